@@ -1,0 +1,9 @@
+/// <summary>
+/// Nothing here enforces that minLv does not exceed maxLv.
+/// </summary>
+public struct EnemyInfo
+{
+    public string name;
+    public int minLv;
+    public int maxLv;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+/// <summary>
+/// Entity label that uses only the behaviour of EntityUIBase.
+/// </summary>
+public class ItemUI : EntityUIBase
+{
+    
+}

@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using Bright.Serialization;
+
+
+namespace cfg.Active
+{
+
+public class TbDrawBoxWishDiffCostgoldPoolConfig
+{
+    private readonly Dictionary<int, DrawBoxWishDiffCostgoldPoolConfig> _dataMap;
+    private readonly List<DrawBoxWishDiffCostgoldPoolConfig> _dataList;
+    
+    public TbDrawBoxWishDiffCostgoldPoolConfig(ByteBuf _buf)
+    {
+        _dataMap = new Dictionary<int, DrawBoxWishDiffCostgoldPoolConfig>();
+        _dataList = new List<DrawBoxWishDiffCostgoldPoolConfig>();
+        
+        // ReadSize gives the row count first, and each pass reads one row in buffer order.
+        for(int n = _buf.ReadSize() ; n > 0 ; --n)
+        {
+            DrawBoxWishDiffCostgoldPoolConfig _v;
+            _v = DrawBoxWishDiffCostgoldPoolConfig.DeserializeDrawBoxWishDiffCostgoldPoolConfig(_buf);
+            // The list keeps the rows in file order, and the map gives lookup by Id.
+            _dataList.Add(_v);
+            // Dictionary.Add throws on a duplicate Id, so two rows sharing an Id stop the whole
+            // load.
+            _dataMap.Add(_v.Id, _v);
+        }
+    }
+
+    public Dictionary<int, DrawBoxWishDiffCostgoldPoolConfig> DataMap => _dataMap;
+    public List<DrawBoxWishDiffCostgoldPoolConfig> DataList => _dataList;
+
+    /// <summary>
+    /// Returns null without logging, for callers that expect a key to be missing.
+    /// </summary>
+    public DrawBoxWishDiffCostgoldPoolConfig GetOrDefault(int key) => _dataMap.TryGetValue(key, out var v) ? v : null;
+
+    /// <summary>
+    /// Logs an error for a missing key and returns null rather than throwing, so the caller must
+    /// still check for null.
+    /// </summary>
+    public DrawBoxWishDiffCostgoldPoolConfig Get(int key)
+    {
+        if (_dataMap.TryGetValue(key, out var v)) { return v; }
+        Log.Error(string.Format("{0} 没有找到这个主键:{1}", "Active.DrawBoxWishDiffCostgoldPoolConfig", key), false);
+        return null;
+    }
+
+    /// <summary>
+    /// Behaves the same as Get: it logs and returns null when the key is missing.
+    /// </summary>
+    public DrawBoxWishDiffCostgoldPoolConfig this[int key]
+    {
+        get
+        {
+            if (_dataMap.TryGetValue(key, out var v)) { return v; }
+            Log.Error(string.Format("{0} 没有找到这个主键:{1}", "Active.DrawBoxWishDiffCostgoldPoolConfig", key), false);
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// Call this after every table is loaded, so that references between rows can be found in
+    /// _tables.
+    /// </summary>
+    public void Resolve(Dictionary<string, object> _tables)
+    {
+        foreach(var v in _dataList)
+        {
+            v.Resolve(_tables);
+        }
+    }
+
+    public void TranslateText(System.Func<string, string, string> translator)
+    {
+        foreach(var v in _dataList)
+        {
+            v.TranslateText(translator);
+        }
+    }
+}
+
+}

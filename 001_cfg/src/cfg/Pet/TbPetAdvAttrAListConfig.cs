@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using Bright.Serialization;
+using System.Collections.Generic;
+
+namespace cfg.Pet
+{
+/// <summary>
+/// Keyed table of advanced attribute list rows, indexed by Id, with the rows also kept in buffer
+/// order.
+/// </summary>
+public class TbPetAdvAttrAListConfig
+{
+    private readonly System.Collections.Generic.Dictionary<int, PetAdvAttrAListConfig> _dataMap;
+    private readonly System.Collections.Generic.List<PetAdvAttrAListConfig> _dataList;
+    
+    public TbPetAdvAttrAListConfig(ByteBuf _buf)
+    {
+        _dataMap = new System.Collections.Generic.Dictionary<int, PetAdvAttrAListConfig>();
+        _dataList = new System.Collections.Generic.List<PetAdvAttrAListConfig>();
+        
+        // A repeated Id makes Add throw and aborts the load. The list keeps buffer order for
+        // anything that iterates it.
+        for(int n = _buf.ReadSize() ; n > 0 ; --n)
+        {
+            PetAdvAttrAListConfig _v;
+            _v = PetAdvAttrAListConfig.DeserializePetAdvAttrAListConfig(_buf);
+            _dataList.Add(_v);
+            _dataMap.Add(_v.Id, _v);
+        }
+    }
+
+    public System.Collections.Generic.Dictionary<int, PetAdvAttrAListConfig> DataMap => _dataMap;
+    public System.Collections.Generic.List<PetAdvAttrAListConfig> DataList => _dataList;
+
+    /// <summary>
+    /// Returns null quietly on a missing key; Get logs the miss before returning null.
+    /// </summary>
+    public PetAdvAttrAListConfig GetOrDefault(int key) => _dataMap.TryGetValue(key, out var v) ? v : null;
+    public PetAdvAttrAListConfig Get(int key)
+    {
+        if (_dataMap.TryGetValue(key, out var v)) return v;
+        Log.Error(string.Format("Pet.PetAdvAttrAListConfig 没有找到这个主键:{0}", key), false);
+        return null;
+    }
+    public PetAdvAttrAListConfig this[int key] => Get(key);
+
+    /// <summary>
+    /// Each row resolves its own references, so call this only once all tables are loaded.
+    /// </summary>
+    public void Resolve(Dictionary<string, object> _tables)
+    {
+        foreach(var v in _dataList)
+        {
+            v.Resolve(_tables);
+        }
+    }
+
+    public void TranslateText(System.Func<string, string, string> translator)
+    {
+        foreach(var v in _dataList)
+        {
+            v.TranslateText(translator);
+        }
+    }
+}
+}

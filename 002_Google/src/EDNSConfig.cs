@@ -1,0 +1,8 @@
+using System.Security.Cryptography;
+using UnityEngine;
+
+public enum EDNSConfig
+{
+    CdnDNS,
+    LoginDNS,
+}

@@ -1,0 +1,33 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SimpleUIAnimation : MonoBehaviour
+{
+	public ESimpleUIAnimType animType;
+	public Vector3 startVectorValue;
+	public Vector3 endVectorValue;
+	public float durationTime;
+	public Ease easeType;
+	public bool autoPlayOnEnable;
+
+	/// <summary>
+	/// Only tweens when enabled with autoPlayOnEnable; each enable restarts from the start value.
+	/// </summary>
+	private void OnEnable()
+	{
+		if(!autoPlayOnEnable)
+			return;
+		if (animType == ESimpleUIAnimType.Scale)
+		{
+			transform.localScale = startVectorValue;
+			transform.DOScale (endVectorValue, durationTime).SetEase (easeType);
+		}
+		else if (animType == ESimpleUIAnimType.Move)
+		{
+			// The start value is local, while DOMove targets a world position.
+			transform.localPosition = startVectorValue;
+			transform.DOMove (endVectorValue, durationTime).SetEase (easeType);
+		}
+	}
+}

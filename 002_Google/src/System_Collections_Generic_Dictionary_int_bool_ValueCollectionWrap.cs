@@ -1,0 +1,103 @@
+public class System_Collections_Generic_Dictionary_int_bool_ValueCollectionWrap
+{
+	public static void Register(LuaInterface.LuaState L)
+	{
+		L.BeginClass(typeof(System.Collections.Generic.Dictionary<int, bool>.ValueCollection), typeof(object), "ValueCollection");
+		L.RegFunction("GetEnumerator", new LuaInterface.LuaCSFunction(GetEnumerator));
+		L.RegFunction("CopyTo", new LuaInterface.LuaCSFunction(CopyTo));
+		L.RegFunction("New", new LuaInterface.LuaCSFunction(_CreateSystem_Collections_Generic_Dictionary_int_bool_ValueCollection));
+		L.RegFunction("__tostring", new LuaInterface.LuaCSFunction(LuaInterface.ToLua.op_ToString));
+		// No setter is given, so Count is read-only from Lua.
+		L.RegVar("Count", new LuaInterface.LuaCSFunction(get_Count), null);
+		L.EndClass();
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int _CreateSystem_Collections_Generic_Dictionary_int_bool_ValueCollection(System.IntPtr L)
+	{
+		try
+		{
+			int count = LuaInterface.LuaDLL.lua_gettop(L);
+
+			// New needs exactly one argument, the owning dictionary. The view reads that
+			// dictionary's values live and holds no copy of its own.
+			if (count == 1)
+			{
+				System.Collections.Generic.Dictionary<int, bool> arg0 = (System.Collections.Generic.Dictionary<int, bool>)LuaInterface.ToLua.CheckObject(L, 1, typeof(System.Collections.Generic.Dictionary<int, bool>));
+				System.Collections.Generic.Dictionary<int, bool>.ValueCollection obj = new System.Collections.Generic.Dictionary<int, bool>.ValueCollection(arg0);
+				LuaInterface.ToLua.PushSealed(L, obj);
+				return 1;
+			}
+			else
+			{
+				return LuaInterface.LuaDLL.luaL_throw(L, "invalid arguments to ctor method: System.Collections.Generic.Dictionary<int,bool>.ValueCollection.New");
+			}
+		}
+		catch (System.Exception e)
+		{
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int GetEnumerator(System.IntPtr L)
+	{
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 1);
+			System.Collections.Generic.Dictionary<int, bool>.ValueCollection obj = (System.Collections.Generic.Dictionary<int, bool>.ValueCollection)LuaInterface.ToLua.CheckObject(L, 1, typeof(System.Collections.Generic.Dictionary<int, bool>.ValueCollection));
+			// Lua gets a boxed copy of the struct enumerator. Any change to the dictionary makes
+			// the next MoveNext throw InvalidOperationException.
+			System.Collections.Generic.Dictionary<int, bool>.ValueCollection.Enumerator o = obj.GetEnumerator();
+			LuaInterface.ToLua.PushValue(L, o);
+			return 1;
+		}
+		catch (System.Exception e)
+		{
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int CopyTo(System.IntPtr L)
+	{
+		try
+		{
+			LuaInterface.ToLua.CheckArgsCount(L, 3);
+			System.Collections.Generic.Dictionary<int, bool>.ValueCollection obj = (System.Collections.Generic.Dictionary<int, bool>.ValueCollection)LuaInterface.ToLua.CheckObject(L, 1, typeof(System.Collections.Generic.Dictionary<int, bool>.ValueCollection));
+			// Values come out in the same order as the matching key view yields keys. So the value
+			// at position i belongs to the key copied to position i.
+			bool[] arg0 = LuaInterface.ToLua.CheckBoolArray(L, 2);
+			// The cast truncates to a zero-based index. Two values copied at index 3 need a length
+			// of at least 5, or CopyTo throws ArgumentException.
+			int arg1 = (int)LuaInterface.LuaDLL.luaL_checknumber(L, 3);
+			obj.CopyTo(arg0, arg1);
+			return 0;
+		}
+		catch (System.Exception e)
+		{
+			return LuaInterface.LuaDLL.toluaL_exception(L, e);
+		}
+	}
+
+	[LuaInterface.MonoPInvokeCallbackAttribute(typeof(LuaInterface.LuaCSFunction))]
+	private static int get_Count(System.IntPtr L)
+	{
+		object obj = null;
+
+		try
+		{
+			obj = LuaInterface.ToLua.ToObject(L, 1);
+			// Count equals the dictionary's entry count. A nil self throws and is reported as
+			// indexing Count on nil.
+			System.Collections.Generic.Dictionary<int, bool>.ValueCollection o = (System.Collections.Generic.Dictionary<int, bool>.ValueCollection)obj;
+			int ret = o.Count;
+			LuaInterface.LuaDLL.lua_pushinteger(L, ret);
+			return 1;
+		}
+		catch (System.Exception e)
+		{
+			return LuaInterface.LuaDLL.toluaL_exception(L, e, obj, "attempt to index Count on a nil value");
+		}
+	}
+}
