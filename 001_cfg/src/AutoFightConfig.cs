@@ -10,7 +10,7 @@ public class AutoFightConfig
 	/// </summary>
 	public PetData GetBattlePetData()
     {
-        Google.Protobuf.Collections.RepeatedField<PetData> arrPetData = PlayerDataHolder.GetPetDatasFromUid(BattleDataHolder.CurrentAccount);
+        System.Collections.Generic.List<PetData> arrPetData = PlayerDataHolder.GetPetDatasFromUid(BattleDataHolder.CurrentAccount);
         foreach (var pet in arrPetData)
         {
             if (pet.data.DepartureBattleStatus == 2)

@@ -22,5 +22,15 @@ public enum EUIRepelGroup
     /// <summary>
     /// Extend ALL whenever a new position bit is added, or that group falls outside it.
     /// </summary>
-    ALL = Left_Up | Middle_Up | Right_Up | Middle_Left | Middle_Middle | Middle_Right | Left_Bottom | Middle_Bottom | Right_Bottom
+    ALL = Left_Up | Middle_Up | Right_Up | Middle_Left | Middle_Middle | Middle_Right | Left_Bottom | Middle_Bottom | Right_Bottom,
+
+    /// <summary>
+    /// The mission sidebar sits at the middle right.
+    /// </summary>
+    MissionSidebarPanel = Middle_Right,
+
+    /// <summary>
+    /// A full-screen strengthen panel: every region.
+    /// </summary>
+    StrengthenGroup1_8 = ALL
 }

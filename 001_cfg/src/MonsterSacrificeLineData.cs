@@ -3,7 +3,6 @@ using DG.Tweening;
 using Google.Protobuf.Collections;
 using Hotfix;
 using Proto;
-using Timer;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -44,7 +44,7 @@ public partial class PlayerInfoPanel : UIPanel
     {
         m_MainRect = gameObject.GetComponent<RectTransform>();
 
-        TrustEventHandle(Manager<RoleManager>.Instance.OnEvent.Add<ROLE_TYPE_EVENT, object>(OnEvent));
+        TrustEventHandle(Manager<RoleManager>.Instance.OnEvent.Add(OnEvent));
 
         // The prefab's own anchors are saved before RefreshUI can overwrite them. They are
         // restored whenever the data asks for the middle position.

@@ -347,7 +347,7 @@ public enum BATTLE_TYPE_EVENT
 /// </summary>
 public enum BATTLE_WATCH_TYPE_EVENT
 {
-	WATCH_DATA,
+	ONUPDATE_WATCH_BATTLE,
 }
 
 /// <summary>

@@ -54,7 +54,7 @@ public class Com_attrs : IUIGeneral
         m_Txt_text.text = attname;
         // The player is looked up before the switch, so the uid must resolve even for labels that
         // have no case.
-        Net.PlayerData  playerData = PlayerDataHolder.GetPlayerFromUid(uid);
+        PlayerData  playerData = PlayerDataHolder.GetPlayerFromUid(uid);
         switch (attname)
         {
             case "攻击":

@@ -441,12 +441,7 @@ public class DownLoadTask
         Stop();
         if (loadThreads != null)
         {
-            //Thread使用Abort方法后，线程会结束，但无法被Join，导致Task无法被析构
-            for (var i = 0; i < maxThreadCount; i++)
-            {
-                // Thread.Abort is not supported on .NET Core and later and can throw there.
-                loadThreads[i].Abort();
-            }
+            // Stop set State to Exception, which ends each worker's loop; the threads are not aborted.
             loadThreads = null;
         }
 

@@ -4,6 +4,7 @@ using System.ComponentModel;
 public enum ESoftWebsiteOption
 {
     None,
+    NULL = None,
     DownLoad,
     Open,
 }
@@ -38,6 +39,9 @@ public enum TimeSection
     
     // 早晨
     Morning,
+
+    // 白天
+    Day = Noon,
 }
 
 [Flags]
@@ -72,6 +76,7 @@ public enum EDownLoadState
     Exception = 3,
     Checking = 4,
     Over = 5,
+    Error = Exception,
 }
 
 public enum EDowningFileState
@@ -93,6 +98,7 @@ public enum EFileStructure
     InAssetPath = 1,
     InStreamingPath = 2,
     InResourcesPath = 3,
+    File = InAssetPath,
 }
 
 public enum ELogLevel
@@ -108,6 +114,7 @@ public enum EWebFileState
 {
     Normal = 0,
     CompressWith7Z = 1,
+    SevenZipFile = CompressWith7Z,
 }
 
 public enum HashType

@@ -99,6 +99,8 @@ public enum CloseReason
     SocketException,        // Socket异常
     SwitchRoute,            // 切换线路
     Test,                   // For Test
+    Common,                 // 普通断开
+    Logout,                 // 登出
 }
 
 /// <summary>
@@ -108,6 +110,7 @@ public enum NetOperationResult
 {
     // 失败
     Faild,
+    Failed = Faild,
 
     // 成功
     Success,

@@ -192,7 +192,7 @@ public class SceneLoaderManager
     {
         for (int i = 0, cnt = sceneList.Count; i < cnt; ++i)
         {
-            if (sceneList[i].State == SceneLoadItem.SceneLoadState.ssIdle)
+            if (sceneList[i].State == ESceneLoadState.Idle)
             {
                 return sceneList[i];
             }

@@ -608,7 +608,7 @@ localAsVersion.softwareVersion, localAsVersion.assetVersion));
 		if (bl)
 		{
 			Log.Debug("On get server file header file!");
-            dicServerAllFileHead = FileUtil.ReadFileHead(bytes,out serverBinFormatVersion);
+            dicServerAllFileHead = FileUtil.ReadFileHead(bytes,ref serverBinFormatVersion);
 
 			compareFileHead();
 		}

@@ -17,11 +17,12 @@ public sealed class AdvVipCardConfig :  Bright.Config.BeanBase
     {
         PricilegeCost = _buf.ReadInt();
         SupermeCost = _buf.ReadInt();
-        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);DayGet = new System.Collections.Generic.List<cfg.Active.Award_s>(n);for(var i = 0 ; i < n ; i++) { cfg.Active.Award_s _e;  _e = cfg.Active.Award_s.DeserializeAward_s(_buf); DayGet.Add(_e);}}
+        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);DayGet = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { Award_s _e;  _e = Award_s.DeserializeAward_s(_buf); DayGet.Add(_e);}}
         Speed = _buf.ReadInt();
         RatePetExp = _buf.ReadInt();
         RateRoleExp = _buf.ReadInt();
         Message = _buf.ReadString();
+        RightDiscrib = _buf.ReadString();
     }
 
     public static AdvVipCardConfig DeserializeAdvVipCardConfig(Bright.Serialization.ByteBuf _buf)
@@ -31,11 +32,12 @@ public sealed class AdvVipCardConfig :  Bright.Config.BeanBase
 
     public int PricilegeCost { get; private set; }
     public int SupermeCost { get; private set; }
-    public System.Collections.Generic.List<cfg.Active.Award_s> DayGet { get; private set; }
+    public System.Collections.Generic.List<Award_s> DayGet { get; private set; }
     public int Speed { get; private set; }
     public int RatePetExp { get; private set; }
     public int RateRoleExp { get; private set; }
     public string Message { get; private set; }
+    public string RightDiscrib { get; private set; }
 
     public const int __ID__ = -712662428;
     public override int GetTypeId() => __ID__;

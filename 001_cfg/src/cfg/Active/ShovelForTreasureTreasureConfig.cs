@@ -11,7 +11,7 @@ public sealed class ShovelForTreasureTreasureConfig :  Bright.Config.BeanBase
     public ShovelForTreasureTreasureConfig(Bright.Serialization.ByteBuf _buf) 
     {
         Id = _buf.ReadInt();
-        {int n0 = System.Math.Min(_buf.ReadSize(), _buf.Size);Goods = new System.Collections.Generic.List<cfg.Comm.Award_s>(n0);for(var i0 = 0 ; i0 < n0 ; i0++) { cfg.Comm.Award_s _e0;  _e0 = cfg.Comm.Award_s.DeserializeAward_s(_buf); Goods.Add(_e0);}}
+        {int n0 = System.Math.Min(_buf.ReadSize(), _buf.Size);Goods = new System.Collections.Generic.List<Award_s>(n0);for(var i0 = 0 ; i0 < n0 ; i0++) { Award_s _e0;  _e0 = Award_s.DeserializeAward_s(_buf); Goods.Add(_e0);}}
         Nums = _buf.ReadInt();
         Odds = _buf.ReadInt();
         Broad = _buf.ReadBool();
@@ -28,7 +28,7 @@ public sealed class ShovelForTreasureTreasureConfig :  Bright.Config.BeanBase
     /// 奖励编号
     /// </summary>
     public int Id { get; private set; }
-    public System.Collections.Generic.List<cfg.Comm.Award_s> Goods { get; private set; }
+    public System.Collections.Generic.List<Award_s> Goods { get; private set; }
     public int Nums { get; private set; }
     /// <summary>
     /// 几率

@@ -16,7 +16,7 @@ public class TbAdvVipCardConfig
 
     public int PricilegeCost => _data.PricilegeCost;
     public int SupermeCost => _data.SupermeCost;
-    public System.Collections.Generic.List<cfg.Comm.Award_s> DayGet => _data.DayGet;
+    public System.Collections.Generic.List<Award_s> DayGet => _data.DayGet;
     public int Speed => _data.Speed;
     public int RatePetExp => _data.RatePetExp;
     public int RateRoleExp => _data.RateRoleExp;
@@ -24,6 +24,7 @@ public class TbAdvVipCardConfig
     /// 升级VIP通知内容
     /// </summary>
     public string Message => _data.Message;
+    public string RightDiscrib => _data.RightDiscrib;
 
     /// <summary>
     /// Passes through to the single row so its links to other tables get filled in.

@@ -19,7 +19,7 @@ public class TbFirstRechargeConfig
     /// <summary>
     /// Returns the row's own list, so changes by a caller are seen by every reader.
     /// </summary>
-    public System.Collections.Generic.List<Active.Award_s> Awards => _data.Awards;
+    public System.Collections.Generic.List<Award_s> Awards => _data.Awards;
 
     public void Resolve(System.Collections.Generic.Dictionary<string, object> _tables)
     {

@@ -14,11 +14,11 @@ public class TbLayerBoxBaseConfig
         if (n != 1) throw new Bright.Serialization.SerializationException("table mode=one, but size != 1");
         _data = Active.LayerBoxBaseConfig.DeserializeLayerBoxBaseConfig(_buf);
     }
-    public System.Collections.Generic.List<Active.Award_s> SingleCost => _data.SingleCost;
+    public System.Collections.Generic.List<Award_s> SingleCost => _data.SingleCost;
     /// <summary>
     /// The list is shared with the row itself, so caller edits change the config.
     /// </summary>
-    public System.Collections.Generic.List<Active.Award_s> TenCost => _data.TenCost;
+    public System.Collections.Generic.List<Award_s> TenCost => _data.TenCost;
     public int LastDay => _data.LastDay;
     public string Message => _data.Message;
 

@@ -18,12 +18,12 @@ public class TbLegacyOfTheLostBaseConfig
     public int Version => _data.Version;
     public int RunDay => _data.RunDay;
     public int FreDay => _data.FreDay;
-    public System.Collections.Generic.List<Active.Award_s> OneCost => _data.OneCost;
-    public System.Collections.Generic.List<Active.Award_s> TenCost => _data.TenCost;
+    public System.Collections.Generic.List<Award_s> OneCost => _data.OneCost;
+    public System.Collections.Generic.List<Award_s> TenCost => _data.TenCost;
     /// <summary>
     /// NineCost is its own list from the row, not derived from OneCost or TenCost.
     /// </summary>
-    public System.Collections.Generic.List<Active.Award_s> NineCost => _data.NineCost;
+    public System.Collections.Generic.List<Award_s> NineCost => _data.NineCost;
     public int RankMin => _data.RankMin;
     public string DrawTitle => _data.DrawTitle;
     public string DrawMsg => _data.DrawMsg;

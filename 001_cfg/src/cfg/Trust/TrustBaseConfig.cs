@@ -23,7 +23,7 @@ public sealed class TrustBaseConfig : Bright.Config.BeanBase
         OpenLevelTip = _buf.ReadString();
         Taskcount = _buf.ReadInt();
         ResetCount = _buf.ReadInt();
-        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);ResetMJ = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { cfg.Trust.Award_s _e;  _e = cfg.Trust.Award_s.DeserializeAward_s(_buf); ResetMJ.Add(_e);}}
+        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);ResetMJ = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { Award_s _e;  _e = Award_s.DeserializeAward_s(_buf); ResetMJ.Add(_e);}}
         ConverMB = _buf.ReadBool();
     }
 

@@ -24,12 +24,12 @@ public sealed class TrustRandItemConfig : Bright.Config.BeanBase
     {
         Id = _buf.ReadInt();
         InitStart = _buf.ReadInt();
-        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);CommitItem = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { cfg.Trust.Award_s _e;  _e = cfg.Trust.Award_s.DeserializeAward_s(_buf); CommitItem.Add(_e);}}
-        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);Award1 = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { cfg.Trust.Award_s _e;  _e = cfg.Trust.Award_s.DeserializeAward_s(_buf); Award1.Add(_e);}}
-        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);Award2 = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { cfg.Trust.Award_s _e;  _e = cfg.Trust.Award_s.DeserializeAward_s(_buf); Award2.Add(_e);}}
-        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);Award3 = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { cfg.Trust.Award_s _e;  _e = cfg.Trust.Award_s.DeserializeAward_s(_buf); Award3.Add(_e);}}
-        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);Award4 = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { cfg.Trust.Award_s _e;  _e = cfg.Trust.Award_s.DeserializeAward_s(_buf); Award4.Add(_e);}}
-        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);Award5 = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { cfg.Trust.Award_s _e;  _e = cfg.Trust.Award_s.DeserializeAward_s(_buf); Award5.Add(_e);}}
+        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);CommitItem = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { Award_s _e;  _e = Award_s.DeserializeAward_s(_buf); CommitItem.Add(_e);}}
+        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);Award1 = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { Award_s _e;  _e = Award_s.DeserializeAward_s(_buf); Award1.Add(_e);}}
+        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);Award2 = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { Award_s _e;  _e = Award_s.DeserializeAward_s(_buf); Award2.Add(_e);}}
+        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);Award3 = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { Award_s _e;  _e = Award_s.DeserializeAward_s(_buf); Award3.Add(_e);}}
+        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);Award4 = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { Award_s _e;  _e = Award_s.DeserializeAward_s(_buf); Award4.Add(_e);}}
+        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);Award5 = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { Award_s _e;  _e = Award_s.DeserializeAward_s(_buf); Award5.Add(_e);}}
         CommitName = _buf.ReadString();
         TipMsg = _buf.ReadString();
     }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Constructor flag of PetBookPanel (open animation).
+/// </summary>
+public enum EUIAnimatorType
+{
+    None = 0,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Constructor flag of SystemSettingPanel.
+/// </summary>
+public enum EUICollider
+{
+    None = 0,
+}

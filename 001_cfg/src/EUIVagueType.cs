@@ -1,0 +1,7 @@
+/// <summary>
+/// Constructor flag of PetLearnSkillPanel (background shade).
+/// </summary>
+public enum EUIVagueType
+{
+    Black = 1,
+}

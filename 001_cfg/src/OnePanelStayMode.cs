@@ -1,0 +1,7 @@
+/// <summary>
+/// Constructor flag of BattleSkillPanel.
+/// </summary>
+public enum OnePanelStayMode
+{
+    None = 0,
+}

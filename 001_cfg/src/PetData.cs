@@ -1,0 +1,14 @@
+/// <summary>
+/// One pet slot of a character: the server's pet record and whether the slot holds a pet.
+/// </summary>
+public class PetData
+{
+    public Proto_PetInfo data = new Proto_PetInfo();
+
+    /// <summary>
+    /// 1 when the slot holds a pet.
+    /// </summary>
+    public int useFlag;
+
+    public int index;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Shows or hides the transition background (EventCenter.ScreenTransiton).
+/// </summary>
+public enum SCREEN_TYPE
+{
+    SHOW,
+    HIDE,
+}

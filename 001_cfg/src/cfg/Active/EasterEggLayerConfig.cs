@@ -1,0 +1,46 @@
+// Config row written for the config runtime replacement from what its callers read.
+using System;
+using System.Collections.Generic;
+
+namespace cfg.Active
+{
+public sealed class EasterEggLayerConfig :  Bright.Config.BeanBase 
+{
+    public EasterEggLayerConfig(Bright.Serialization.ByteBuf _buf) 
+    {
+        Id = _buf.ReadInt();
+        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);Reward = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { Award_s _e;  _e = Award_s.DeserializeAward_s(_buf); Reward.Add(_e);}}
+        {int n = System.Math.Min(_buf.ReadSize(), _buf.Size);ProtectCost = new System.Collections.Generic.List<Award_s>(n);for(var i = 0 ; i < n ; i++) { Award_s _e;  _e = Award_s.DeserializeAward_s(_buf); ProtectCost.Add(_e);}}
+    }
+
+    public static EasterEggLayerConfig DeserializeEasterEggLayerConfig(Bright.Serialization.ByteBuf _buf)
+    {
+        return new EasterEggLayerConfig(_buf);
+    }
+
+    public int Id { get; private set; }
+    public System.Collections.Generic.List<Award_s> Reward { get; private set; }
+    public System.Collections.Generic.List<Award_s> ProtectCost { get; private set; }
+
+    public const int __ID__ = 1405394454;
+    public override int GetTypeId() => __ID__;
+
+    public void Resolve(Dictionary<string, object> _tables)
+    {
+    }
+
+    public void TranslateText(Func<string, string, string> translator)
+    {
+    }
+
+    public override string ToString()
+    {
+        return "{ "
+        + "Id:" + Id + ","
+        + "Reward:" + Bright.Common.StringUtil.CollectionToString(Reward) + ","
+        + "ProtectCost:" + Bright.Common.StringUtil.CollectionToString(ProtectCost) + ","
+        + "}";
+    }
+}
+
+}

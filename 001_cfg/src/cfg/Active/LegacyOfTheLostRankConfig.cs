@@ -1,0 +1,40 @@
+// Config row written for the config runtime replacement from what its callers read.
+using System;
+using System.Collections.Generic;
+
+namespace cfg.Active
+{
+public sealed class LegacyOfTheLostRankConfig :  Bright.Config.BeanBase 
+{
+    public LegacyOfTheLostRankConfig(Bright.Serialization.ByteBuf _buf) 
+    {
+        Id = _buf.ReadInt();
+    }
+
+    public static LegacyOfTheLostRankConfig DeserializeLegacyOfTheLostRankConfig(Bright.Serialization.ByteBuf _buf)
+    {
+        return new LegacyOfTheLostRankConfig(_buf);
+    }
+
+    public int Id { get; private set; }
+
+    public const int __ID__ = 984465253;
+    public override int GetTypeId() => __ID__;
+
+    public void Resolve(Dictionary<string, object> _tables)
+    {
+    }
+
+    public void TranslateText(Func<string, string, string> translator)
+    {
+    }
+
+    public override string ToString()
+    {
+        return "{ "
+        + "Id:" + Id + ","
+        + "}";
+    }
+}
+
+}

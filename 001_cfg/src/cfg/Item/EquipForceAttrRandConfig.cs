@@ -1,0 +1,40 @@
+// Config row written for the config runtime replacement from what its callers read.
+using System;
+using System.Collections.Generic;
+
+namespace cfg.Item
+{
+public sealed class EquipForceAttrRandConfig :  Bright.Config.BeanBase 
+{
+    public EquipForceAttrRandConfig(Bright.Serialization.ByteBuf _buf) 
+    {
+        Id = _buf.ReadInt();
+    }
+
+    public static EquipForceAttrRandConfig DeserializeEquipForceAttrRandConfig(Bright.Serialization.ByteBuf _buf)
+    {
+        return new EquipForceAttrRandConfig(_buf);
+    }
+
+    public int Id { get; private set; }
+
+    public const int __ID__ = -1455029116;
+    public override int GetTypeId() => __ID__;
+
+    public void Resolve(Dictionary<string, object> _tables)
+    {
+    }
+
+    public void TranslateText(Func<string, string, string> translator)
+    {
+    }
+
+    public override string ToString()
+    {
+        return "{ "
+        + "Id:" + Id + ","
+        + "}";
+    }
+}
+
+}

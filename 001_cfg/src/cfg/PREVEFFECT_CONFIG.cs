@@ -1,0 +1,8 @@
+// Config enum written for the config runtime replacement from what its callers read.
+namespace cfg
+{
+public enum PREVEFFECT_CONFIG
+{
+}
+
+}

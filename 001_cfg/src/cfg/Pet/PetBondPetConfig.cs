@@ -1,0 +1,43 @@
+// Config row written for the config runtime replacement from what its callers read.
+using System;
+using System.Collections.Generic;
+
+namespace cfg.Pet
+{
+public sealed class PetBondPetConfig :  Bright.Config.BeanBase 
+{
+    public PetBondPetConfig(Bright.Serialization.ByteBuf _buf) 
+    {
+        Id = _buf.ReadInt();
+        SkillId = _buf.ReadInt();
+    }
+
+    public static PetBondPetConfig DeserializePetBondPetConfig(Bright.Serialization.ByteBuf _buf)
+    {
+        return new PetBondPetConfig(_buf);
+    }
+
+    public int Id { get; private set; }
+    public int SkillId { get; private set; }
+
+    public const int __ID__ = -978512040;
+    public override int GetTypeId() => __ID__;
+
+    public void Resolve(Dictionary<string, object> _tables)
+    {
+    }
+
+    public void TranslateText(Func<string, string, string> translator)
+    {
+    }
+
+    public override string ToString()
+    {
+        return "{ "
+        + "Id:" + Id + ","
+        + "SkillId:" + SkillId + ","
+        + "}";
+    }
+}
+
+}

@@ -1,0 +1,40 @@
+// Config row written for the config runtime replacement from what its callers read.
+using System;
+using System.Collections.Generic;
+
+namespace cfg.Pet
+{
+public sealed class PetMutationHeloConfig :  Bright.Config.BeanBase 
+{
+    public PetMutationHeloConfig(Bright.Serialization.ByteBuf _buf) 
+    {
+        Id = _buf.ReadInt();
+    }
+
+    public static PetMutationHeloConfig DeserializePetMutationHeloConfig(Bright.Serialization.ByteBuf _buf)
+    {
+        return new PetMutationHeloConfig(_buf);
+    }
+
+    public int Id { get; private set; }
+
+    public const int __ID__ = -2024770351;
+    public override int GetTypeId() => __ID__;
+
+    public void Resolve(Dictionary<string, object> _tables)
+    {
+    }
+
+    public void TranslateText(Func<string, string, string> translator)
+    {
+    }
+
+    public override string ToString()
+    {
+        return "{ "
+        + "Id:" + Id + ","
+        + "}";
+    }
+}
+
+}

@@ -1,0 +1,40 @@
+// Config row written for the config runtime replacement from what its callers read.
+using System;
+using System.Collections.Generic;
+
+namespace cfg.Skill
+{
+public sealed class MagicDamageBaseConfig :  Bright.Config.BeanBase 
+{
+    public MagicDamageBaseConfig(Bright.Serialization.ByteBuf _buf) 
+    {
+        Id = _buf.ReadInt();
+    }
+
+    public static MagicDamageBaseConfig DeserializeMagicDamageBaseConfig(Bright.Serialization.ByteBuf _buf)
+    {
+        return new MagicDamageBaseConfig(_buf);
+    }
+
+    public int Id { get; private set; }
+
+    public const int __ID__ = 1050742632;
+    public override int GetTypeId() => __ID__;
+
+    public void Resolve(Dictionary<string, object> _tables)
+    {
+    }
+
+    public void TranslateText(Func<string, string, string> translator)
+    {
+    }
+
+    public override string ToString()
+    {
+        return "{ "
+        + "Id:" + Id + ","
+        + "}";
+    }
+}
+
+}

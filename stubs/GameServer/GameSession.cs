@@ -1,0 +1,272 @@
+// Game server stand-in: one client's game socket — the client's framing (NetworkClient) and the replies its handlers expect.
+using System;
+using System.Buffers.Binary;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using Google.Protobuf;
+
+namespace GameServer
+{
+    /// <summary>
+    /// A frame is a 12-byte little-endian header (ushort body length, ushort LSSPROTO id, long Unix ms)
+    /// and the protobuf body. Bodies are plain: the client encrypts only the ids that
+    /// EncryptionManager.InitConnectPacket marked, and nothing calls it.
+    /// </summary>
+    public class GameSession
+    {
+        private const int HeaderSize = 12;
+
+        private readonly TcpClient m_Client;
+        private readonly NetworkStream m_Stream;
+        private readonly World m_World;
+        private readonly Dictionary<LSSPROTO, Action<byte[]>> m_Handlers;
+        private Role m_Role;
+        private int m_ObjIndex;
+
+        public GameSession(TcpClient client, World world)
+        {
+            m_Client = client;
+            m_Stream = client.GetStream();
+            m_World = world;
+            m_Handlers = new Dictionary<LSSPROTO, Action<byte[]>>
+            {
+                [LSSPROTO.LSSPROTO_LOGIN_FUNC] = OnLogin,
+                [LSSPROTO.LSSPROTO_CREATECHAR_FUNC] = OnCreateChar,
+                [LSSPROTO.LSSPROTO_CHARLOGIN_FUNC] = OnCharLogin,
+                [LSSPROTO.LSSPROTO_ECHO_FUNC] = OnEcho,
+                [LSSPROTO.LSSPROTO_WALK_FUNC] = OnWalk,
+                [LSSPROTO.LSSPROTO_CHARLOGOUT_FUNC] = OnCharLogout,
+                [LSSPROTO.LSSPROTO_LOGIN_SWITCH] = OnLoginSwitch,
+            };
+        }
+
+        public void Run()
+        {
+            byte[] head = new byte[HeaderSize];
+            try
+            {
+                while (true)
+                {
+                    ReadFull(head);
+                    var body = new byte[BinaryPrimitives.ReadUInt16LittleEndian(head)];
+                    var id = (LSSPROTO)BinaryPrimitives.ReadUInt16LittleEndian(head.AsSpan(2));
+                    ReadFull(body);
+                    Console.WriteLine($"game {m_Role?.Cdkey ?? "-"} <- {id}");
+                    lock (m_World)
+                    {
+                        if (m_Handlers.TryGetValue(id, out Action<byte[]> handler))
+                        {
+                            handler(body);
+                        }
+                    }
+                }
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidProtocolBufferException)
+            {
+            }
+            finally
+            {
+                lock (m_World)
+                {
+                    if (m_Role != null)
+                    {
+                        m_Role.Online = false;
+                    }
+                }
+                Close();
+                Console.WriteLine($"game {m_Role?.Cdkey ?? "-"} disconnected");
+            }
+        }
+
+        public void Close()
+        {
+            m_Client.Close();
+        }
+
+        private void ReadFull(byte[] buffer)
+        {
+            int read = 0;
+            while (read < buffer.Length)
+            {
+                int n = m_Stream.Read(buffer, read, buffer.Length - read);
+                if (n <= 0)
+                {
+                    throw new EndOfStreamException();
+                }
+                read += n;
+            }
+        }
+
+        private void Send(LSSPROTO id, IMessage msg)
+        {
+            byte[] body = msg.ToByteArray();
+            var frame = new byte[HeaderSize + body.Length];
+            BinaryPrimitives.WriteUInt16LittleEndian(frame, (ushort)body.Length);
+            BinaryPrimitives.WriteUInt16LittleEndian(frame.AsSpan(2), (ushort)id);
+            BinaryPrimitives.WriteInt64LittleEndian(frame.AsSpan(4), DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+            body.CopyTo(frame, HeaderSize);
+            lock (m_Stream)
+            {
+                m_Stream.Write(frame, 0, frame.Length);
+            }
+            Console.WriteLine($"game {m_Role?.Cdkey ?? "-"} -> {id}");
+        }
+
+        private void OnLogin(byte[] data)
+        {
+            var msg = Proto_CS_Login.Parser.ParseFrom(data);
+            Role role = m_World.FindRole(msg.Cdkey);
+            var reply = new Proto_SC_Login();
+            if (role == null || role.Pass != msg.Passwd)
+            {
+                reply.Result = 1;
+                reply.Data = "账号或密码错误";
+            }
+            else if (role.DeleteAt > 0)
+            {
+                reply.Result = 2;
+                reply.Data = "角色删除中";
+            }
+            else
+            {
+                m_Role = role;
+                role.Online = true;
+            }
+            Send(LSSPROTO.LSSPROTO_LOGIN_FUNC, reply);
+        }
+
+        private void OnCreateChar(byte[] data)
+        {
+            var msg = Proto_CS_Createchar.Parser.ParseFrom(data);
+            var reply = new Proto_SC_Createchar { Result = "failed" };
+            if (m_Role == null)
+            {
+                reply.Data = "请先登录";
+            }
+            else if (m_Role.Character != null)
+            {
+                reply.Data = "角色已存在";
+            }
+            else if (string.IsNullOrWhiteSpace(msg.Charname) || m_World.NameTaken(msg.Charname))
+            {
+                reply.Data = "名字已被使用";
+            }
+            else
+            {
+                StartPoint start = m_World.Start;
+                m_Role.Character = new Character
+                {
+                    Name = msg.Charname, Imgno = msg.Imgno,
+                    Vital = msg.Vital, Str = msg.Str, Tgh = msg.Tgh, Quick = msg.Quick, Magic = msg.Magic,
+                    Earth = msg.Earth, Water = msg.Water, Fire = msg.Fire, Wind = msg.Wind,
+                    MaxHp = 100 + msg.Vital * 10, MaxMp = 50 + msg.Magic * 10,
+                    MapId = start.MapId, Floor = start.Floor, X = start.X, Y = start.Y,
+                };
+                m_Role.Character.Hp = m_Role.Character.MaxHp;
+                m_Role.Character.Mp = m_Role.Character.MaxMp;
+                reply.Result = "successful";
+            }
+            Send(LSSPROTO.LSSPROTO_CREATECHAR_FUNC, reply);
+        }
+
+        /// <summary>
+        /// Entering the map: no direct reply; the pushes in the order the client needs them
+        /// (its uid first, then the server info, the character, the settings, the map).
+        /// </summary>
+        private void OnCharLogin(byte[] data)
+        {
+            Character c = m_Role?.Character;
+            if (c == null)
+            {
+                Send(LSSPROTO.LSSPROTO_KICK_OUT, new Proto_SC_KickOut { Notice = "角色不存在" });
+                return;
+            }
+            string uid = m_Role.Cdkey;
+            if (m_ObjIndex == 0)
+            {
+                m_ObjIndex = m_World.NextObjIndex();
+            }
+            Send(LSSPROTO.LSSPROTO_SELECTPLAYERNO_FUNC, new Proto_SC_SelectPlayerNo { Uid = uid });
+            Send(LSSPROTO.LSSPROTO_SERVER_INFO_FUNC, new Proto_SC_ServerInfo
+            {
+                Objindex = m_ObjIndex, Servertime = Now(), Servernumber = m_World.ServerNumber, KUid = uid,
+            });
+            var update = new Proto_SC_UpdatePlayer { KUid = uid };
+            void Add(PROTO_PLAYER_TYPE type, Action<Proto_SC_UpdatePlayer_Players> set)
+            {
+                var entry = new Proto_SC_UpdatePlayer_Players { Type = type };
+                set(entry);
+                update.Players.Add(entry);
+            }
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CDKEY, p => p.Cdkey = uid);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_NAME, p => p.Name = c.Name);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BASEIMAGE, p => p.BaseImage = c.Imgno);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LEVEL, p => p.Level = c.Level);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_JOB, p => p.Job = c.Job);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAXHP, p => p.Maxhp = c.MaxHp);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, p => p.Hp = c.Hp);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAXMP, p => p.MaxMp = c.MaxMp);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP, p => p.Mp = c.Mp);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_EXP, p => p.Exp = c.Exp);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPEXP, p => p.MaxExp = c.MaxExp);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VITAL, p => p.Vital = c.Vital);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STR, p => p.Str = c.Str);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TGH, p => p.Tgh = c.Tgh);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DEX, p => p.Dex = c.Quick);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAGIC, p => p.Magic = c.Magic);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_EARTH, p => p.Earth = c.Earth);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WATER, p => p.Water = c.Water);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FIRE, p => p.Fire = c.Fire);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WIND, p => p.Wind = c.Wind);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OBJINDEX, p => p.Objindex = m_ObjIndex);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPID, p => p.MapId = c.MapId);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FLOOR, p => p.Floor = c.Floor);
+            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
+            Send(LSSPROTO.LSSPROTO_CONFIG_FUNC, new Proto_SC_Config { Flg = 0, KUid = uid });
+            StartPoint start = m_World.Start;
+            Send(LSSPROTO.LSSPROTO_DUNGEON_FUNC, new Proto_SC_Dungeon
+            {
+                KUid = uid, Mapid = c.MapId, Floor = c.Floor, X = c.X, Y = c.Y,
+                Maxx = start.MaxX, Maxy = start.MaxY, Bgm = start.Bgm,
+            });
+            Send(LSSPROTO.LSSPROTO_MAP_NAME_FUNC, new Proto_SC_MapName { Mapname = start.MapName });
+        }
+
+        private void OnEcho(byte[] data)
+        {
+            Send(LSSPROTO.LSSPROTO_ECHO_FUNC, new Proto_SC_Echo { Time = Now() });
+        }
+
+        private void OnWalk(byte[] data)
+        {
+            var msg = Proto_CS_Walk.Parser.ParseFrom(data);
+            if (m_Role?.Character != null)
+            {
+                m_Role.Character.X = msg.X;
+                m_Role.Character.Y = msg.Y;
+            }
+        }
+
+        private void OnCharLogout(byte[] data)
+        {
+            if (m_Role != null)
+            {
+                m_Role.Online = false;
+            }
+            Send(LSSPROTO.LSSPROTO_CHARLOGOUT_FUNC, new Proto_SC_Charlogout { Result = "successful" });
+        }
+
+        /// <summary>One line only: the switch succeeds at once.</summary>
+        private void OnLoginSwitch(byte[] data)
+        {
+            Send(LSSPROTO.LSSPROTO_LOGIN_SWITCH, new Proto_SC_LoginSwitch { Succ = true });
+        }
+
+        private static int Now()
+        {
+            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+    }
+}

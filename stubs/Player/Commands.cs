@@ -1,0 +1,161 @@
+// Engine stand-in (not Unity): the player's stdin commands (click, type, wait, screen, quit) and the text screen.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace Player
+{
+    internal static class Commands
+    {
+        /// <summary>Runs one command line; returns seconds to wait before the next command.</summary>
+        internal static double Run(string line, out bool quit)
+        {
+            quit = false;
+            line = line.Trim();
+            if (line.Length == 0) return 0;
+            int sp = line.IndexOf(' ');
+            string verb = sp < 0 ? line : line.Substring(0, sp);
+            string rest = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+            try
+            {
+                switch (verb)
+                {
+                    case "click": Click(rest); return 0;
+                    case "type": Type(rest); return 0;
+                    case "screen": Screen(); return 0;
+                    case "quit": quit = true; return 0;
+                    case "wait":
+                        if (double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out double s) && s >= 0) return s;
+                        Console.WriteLine("error: wait needs a number of seconds");
+                        return 0;
+                    default:
+                        Console.WriteLine("error: unknown command " + verb);
+                        return 0;
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + verb + " failed: " + e.Message);
+                Console.Error.WriteLine(e);
+                return 0;
+            }
+        }
+
+        private static GameObject Find(string path)
+        {
+            GameObject go = path.Length == 0 ? null : PlayerLoopStandIn.FindActiveByPath(path);
+            if (go == null) Console.WriteLine("error: no active object at " + path);
+            return go;
+        }
+
+        /// <summary>A tap: pointer down, up and click on the object's handlers (the first object up the hierarchy that has one).</summary>
+        private static void Click(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null) return;
+            PointerEventData data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1, eligibleForClick = true };
+            Vector2 pos = RectTransformUtility.WorldToScreenPoint(null, go.transform.position);
+            data.position = pos;
+            data.pressPosition = pos;
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = go, screenPosition = pos };
+            data.pointerPressRaycast = data.pointerCurrentRaycast;
+            GameObject down = Execute<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            data.pointerPress = down;
+            data.rawPointerPress = go;
+            GameObject up = Execute<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+            GameObject clicked = Execute<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+            if (down == null && up == null && clicked == null) Console.WriteLine("error: nothing to click at " + path);
+        }
+
+        /// <summary>Calls the handlers of the first object from go upwards that has an active one; returns that object.</summary>
+        private static GameObject Execute<T>(GameObject go, Action<T> call) where T : class, IEventSystemHandler
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+            {
+                List<T> handlers = new List<T>();
+                foreach (Component c in t.gameObject.GetComponents<Component>())
+                    if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);
+                if (handlers.Count == 0) continue;
+                foreach (T h in handlers) call(h);
+                return t.gameObject;
+            }
+            return null;
+        }
+
+        /// <summary>Types into the object's input field: sets its text (firing onValueChanged) then ends the edit (onEndEdit).</summary>
+        private static void Type(string rest)
+        {
+            int sp = rest.IndexOf(' ');
+            string path = sp < 0 ? rest : rest.Substring(0, sp);
+            string text = sp < 0 ? "" : rest.Substring(sp + 1);
+            GameObject go = Find(path);
+            if (go == null) return;
+            Component target = null;
+            foreach (Component c in go.GetComponents<Component>())
+                if (TextProperty(c) != null && (target == null || Member(c, "onEndEdit") != null && Member(target, "onEndEdit") == null)) target = c;
+            if (target == null) { Console.WriteLine("error: no text field at " + path); return; }
+            TextProperty(target).SetValue(target, text);
+            if (Member(target, "onEndEdit") is UnityEvent<string> endEdit) endEdit.Invoke(text);
+        }
+
+        private static PropertyInfo TextProperty(Component c)
+        {
+            PropertyInfo p = c.GetType().GetProperty("text", BindingFlags.Instance | BindingFlags.Public, null, typeof(string), System.Type.EmptyTypes, null);
+            return p != null && p.CanWrite ? p : null;
+        }
+
+        private static object Member(object o, string name)
+        {
+            System.Type t = o.GetType();
+            PropertyInfo p = t.GetProperty(name, BindingFlags.Instance | BindingFlags.Public);
+            if (p != null && p.GetIndexParameters().Length == 0) return p.GetValue(o);
+            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public);
+            return f != null ? f.GetValue(o) : null;
+        }
+
+        /// <summary>Every active object with a UI component: "path | value" (text, slider value or toggle state), or just the path.</summary>
+        private static void Screen()
+        {
+            StringBuilder sb = new StringBuilder();
+            sb.AppendLine("== screen ==");
+            foreach (GameObject root in PlayerLoopStandIn.Roots())
+                if (root.activeInHierarchy) Walk(root.transform, root.name, sb);
+            sb.AppendLine("== end ==");
+            Console.Write(sb.ToString());
+        }
+
+        private static void Walk(Transform t, string path, StringBuilder sb)
+        {
+            bool ui = false;
+            string text = null, value = null, state = null;
+            foreach (Component c in t.gameObject.GetComponents<Component>())
+            {
+                if (!(c is UIBehaviour)) continue;
+                ui = true;
+                string n = c.GetType().Name;
+                if (IsA(c, "InputField") || IsA(c, "TMP_InputField")) text = (string)Member(c, "text");
+                else if (text == null && (IsA(c, "Text") || IsA(c, "TMP_Text"))) text = (string)Member(c, "text");
+                else if (IsA(c, "Slider")) value = Convert.ToSingle(Member(c, "value")).ToString(CultureInfo.InvariantCulture);
+                else if (IsA(c, "Toggle")) state = (bool)Member(c, "isOn") ? "on" : "off";
+            }
+            if (ui)
+            {
+                string v = text ?? value ?? state;
+                sb.AppendLine(v == null ? path : path + " | " + v.Replace("\r", "").Replace("\n", "\\n"));
+            }
+            foreach (Transform ch in t)
+                if (ch.gameObject.activeSelf) Walk(ch, path + "/" + ch.name, sb);
+        }
+
+        private static bool IsA(object o, string typeName)
+        {
+            for (System.Type t = o.GetType(); t != null; t = t.BaseType) if (t.Name == typeName) return true;
+            return false;
+        }
+    }
+}

@@ -1,0 +1,81 @@
+// Engine stand-in (not Unity): UnityEngine.UI InputField (text with onValueChanged, onEndEdit and onSubmit).
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class InputField : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        public enum ContentType { Standard = 0, Autocorrected = 1, IntegerNumber = 2, DecimalNumber = 3, Alphanumeric = 4, Name = 5, EmailAddress = 6, Password = 7, Pin = 8, Custom = 9 }
+        public enum InputType { Standard = 0, AutoCorrect = 1, Password = 2 }
+        public enum CharacterValidation { None = 0, Integer = 1, Decimal = 2, Alphanumeric = 3, Name = 4, EmailAddress = 5 }
+        public enum LineType { SingleLine = 0, MultiLineSubmit = 1, MultiLineNewline = 2 }
+
+        public delegate char OnValidateInput(string text, int charIndex, char addedChar);
+
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string> { }
+
+        [Serializable]
+        public class EndEditEvent : UnityEvent<string> { }
+
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string> { }
+
+        [SerializeField] protected string m_Text = string.Empty;
+        private bool m_Focused;
+
+        public Text textComponent { get; set; }
+        public Graphic placeholder { get; set; }
+        [SerializeField] protected int m_CharacterLimit;
+        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = value; } }
+        public ContentType contentType { get; set; }
+        public InputType inputType { get; set; }
+        public CharacterValidation characterValidation { get; set; }
+        public LineType lineType { get; set; }
+        public bool readOnly { get; set; }
+        public bool multiLine { get { return lineType != LineType.SingleLine; } }
+        public int caretPosition { get; set; }
+        public int selectionAnchorPosition { get; set; }
+        public int selectionFocusPosition { get; set; }
+        public bool isFocused { get { return m_Focused; } }
+        public SubmitEvent onSubmit { get; set; } = new SubmitEvent();
+        public EndEditEvent onEndEdit { get; set; } = new EndEditEvent();
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        public OnValidateInput onValidateInput { get; set; }
+
+        public string text { get { return m_Text; } set { SetText(value, true); } }
+
+        public void SetTextWithoutNotify(string input) { SetText(input, false); }
+
+        protected void SetText(string value, bool sendCallback)
+        {
+            value = value ?? string.Empty;
+            if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
+            if (m_Text == value) return;
+            m_Text = value;
+            if (textComponent != null) textComponent.text = value;
+            if (placeholder != null) placeholder.enabled = value.Length == 0;
+            caretPosition = value.Length;
+            if (sendCallback) onValueChanged.Invoke(value);
+        }
+
+        public void ActivateInputField() { m_Focused = true; }
+        public void DeactivateInputField() { if (!m_Focused) return; m_Focused = false; onEndEdit.Invoke(m_Text); }
+        public void MoveTextEnd(bool shift) { caretPosition = m_Text.Length; }
+        public void MoveTextStart(bool shift) { caretPosition = 0; }
+        public void ForceLabelUpdate() { }
+
+        public override void OnSelect(BaseEventData eventData) { base.OnSelect(eventData); ActivateInputField(); }
+        public override void OnDeselect(BaseEventData eventData) { DeactivateInputField(); base.OnDeselect(eventData); }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) ActivateInputField(); }
+
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            onSubmit.Invoke(m_Text);
+            DeactivateInputField();
+        }
+    }
+}

@@ -1,0 +1,89 @@
+// Engine stand-in (not Unity): UnityEngine.UI Toggle (isOn fires onValueChanged, group membership).
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        public enum ToggleTransition { None = 0, Fade = 1 }
+
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleTransition toggleTransition = ToggleTransition.Fade;
+        public Graphic graphic;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        [SerializeField] private ToggleGroup m_Group;
+        [SerializeField] private bool m_IsOn;
+
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set { SetToggleGroup(value, true); }
+        }
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set { Set(value, true); }
+        }
+
+        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            SetToggleGroup(m_Group, false);
+            PlayEffect();
+        }
+
+        protected override void OnDisable()
+        {
+            SetToggleGroup(null, false);
+            base.OnDisable();
+        }
+
+        private void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
+        {
+            if (m_Group != null) m_Group.UnregisterToggle(this);
+            if (setMemberValue) m_Group = newGroup;
+            if (newGroup != null && IsActive()) newGroup.RegisterToggle(this);
+            if (newGroup != null && m_IsOn && IsActive()) newGroup.NotifyToggleOn(this);
+        }
+
+        private void Set(bool value, bool sendCallback)
+        {
+            if (m_IsOn == value) return;
+            m_IsOn = value;
+            if (m_Group != null && m_Group.isActiveAndEnabled && IsActive())
+            {
+                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                {
+                    m_IsOn = true;
+                    m_Group.NotifyToggleOn(this, sendCallback);
+                }
+            }
+            PlayEffect();
+            if (sendCallback) onValueChanged.Invoke(m_IsOn);
+        }
+
+        private void PlayEffect() { }
+
+        private void InternalToggle()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            isOn = !isOn;
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            InternalToggle();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
+    }
+}
