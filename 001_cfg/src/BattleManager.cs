@@ -183,7 +183,7 @@ public class BattleManager : Manager<BattleManager>
                 if (kind == 0)
                 {
                     Dictionary<int, MagicData> magics = PlayerDataHolder.GetMagicDatasFromUid(uid);
-                    return magics.TryGetValue(config.Skillindex, out MagicData magic) ? magic.techs[config.Techindex] : null;
+                    return magics.TryGetValue(config.Skillindex, out MagicData magic) && config.Techindex < magic.techs.Length ? magic.techs[config.Techindex] : null;
                 }
                 PlayerData player = PlayerDataHolder.GetPlayerFromUid(uid);
                 List<PetData> pets = PlayerDataHolder.GetPetDatasFromUid(uid);

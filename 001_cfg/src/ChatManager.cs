@@ -322,7 +322,11 @@ public class ChatManager : Manager<ChatManager>
     private void AddFriendMessage(Proto_SC_TalkEx msg, ChatMessageInfo info)
     {
         bool mine = msg.Player != null && msg.Player.Uid == msg.KUid;
-        string other = mine ? msg.Toplayer.Uid : msg.Player.Uid;
+        string other = mine ? msg.Toplayer?.Uid : msg.Player?.Uid;
+        if (string.IsNullOrEmpty(other))
+        {
+            return;
+        }
         Dictionary<string, FriendInfo> chats = GetFriendMessageByUid(msg.KUid);
         if (!chats.TryGetValue(other, out FriendInfo friend))
         {

@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Data of the GM tools: the commands the player's GM level may use by category, the history of
-/// sent commands (kept in PlayerPrefs), the GM store lists and the index given to fake players.
+/// sent commands (kept in PlayerPrefs), the GM item and pet store lists from the item and pet
+/// tables, the pet effect names and the index given to fake players.
 /// </summary>
 public class GmManager : Manager<GmManager>
 {
@@ -52,6 +53,7 @@ public class GmManager : Manager<GmManager>
         GMPetStoreTypeNames = new List<string>();
         GMPetStoreDatas = new Dictionary<int, List<GMPetStoryItem>>();
         GMPetEffectMaterialsName = new List<string>();
+        InitStores();
         foreach (GmPetEffectConfig config in Manager<cfg.ConfigManager>.Instance.GetTbGmPetEffectConfig().DataList)
         {
             GMPetEffectMaterialsName.Add(config.Name);
@@ -92,6 +94,40 @@ public class GmManager : Manager<GmManager>
                 Dic_GmCommond.Add(config.Type, list);
             }
             list.Add(config);
+        }
+    }
+
+    /// <summary>
+    /// The GM item store lists every item by item type; the pet store every pet by tribe.
+    /// </summary>
+    private void InitStores()
+    {
+        cfg.ConfigManager config = Manager<cfg.ConfigManager>.Instance;
+        Dictionary<int, int> typeIndexes = new Dictionary<int, int>();
+        foreach (var type in config.GetTbItemTypeConfig().DataList)
+        {
+            typeIndexes[type.Type] = GMStoreItemTypeNames.Count;
+            GMStoreItemDatas[GMStoreItemTypeNames.Count] = new List<GMStoryItem>();
+            GMStoreItemTypeNames.Add(type.Name);
+        }
+        foreach (var item in config.GetTbItemConfig().DataList)
+        {
+            if (typeIndexes.TryGetValue(item.Type, out int index))
+            {
+                GMStoreItemDatas[index].Add(new GMStoryItem() { SecretName = item.Secretname, Id = item.Id, ImageNumber = item.Imagenumber, Type = item.Type });
+            }
+        }
+        for (int i = 0; i < 10; i++)
+        {
+            GMPetStoreTypeNames.Add(Manager<PetManager>.Instance.GetTribe(i));
+            GMPetStoreDatas[i] = new List<GMPetStoryItem>();
+        }
+        foreach (var pet in config.GetTbCommEnemyBaseConfig().DataList)
+        {
+            if (GMPetStoreDatas.TryGetValue(pet.ETTRIBE, out List<GMPetStoryItem> list))
+            {
+                list.Add(new GMPetStoryItem() { Name = pet.ETNAME, Id = pet.ETTEMPNO, ImageNumber = pet.ETIMGNUMBER, Type = pet.ETTRIBE });
+            }
         }
     }
 

@@ -119,6 +119,9 @@ public class NpcManager : Manager<NpcManager>
                     injury.Open(bundle);
                 }
                 break;
+            case WindowsMessageType.Close:
+                OnEvent.Dispatch(NPC_TYPE_EVENT.CLOSE, bundle);
+                break;
             case WindowsMessageType.WideMessage:
                 UIManager.GetUIPanel<UI_WIDEMESSAGE>().Open(bundle);
                 break;

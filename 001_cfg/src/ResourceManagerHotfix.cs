@@ -1,11 +1,17 @@
 using UnityEngine.UI;
 
 /// <summary>
-/// Loads head portraits into UI images: player heads by portrait id, pet heads by graphic id, both
-/// from the static picture table of the external bundles.
+/// Resources of the hot-update part: loads the static picture table of the external bundles and
+/// head portraits into UI images (player heads by portrait id, pet heads by graphic id).
 /// </summary>
 public class ResourceManagerHotfix : Manager<ResourceManagerHotfix>
 {
+    protected override void OnInit()
+    {
+        base.OnInit();
+        ExternalAbManager.Init();
+    }
+
     /// <summary>
     /// Shows the player portrait picId on img; an unknown id clears the image.
     /// </summary>

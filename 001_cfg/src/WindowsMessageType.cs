@@ -11,4 +11,6 @@ public enum WindowsMessageType
     Injury = 2,
     /// <summary>An NPC shop; Extensions holds its Proto_Shop (NPCStorePanel).</summary>
     Shop = 3,
+    /// <summary>The talk is over: the open NPC windows close.</summary>
+    Close = 4,
 }

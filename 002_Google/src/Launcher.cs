@@ -20,6 +20,7 @@ public class Launcher : MonoBehaviour
         GameManager.Launcher = this;
         DontDestroyOnLoad(gameObject);
         AppManager.Init();
+        gameObject.AddComponent<LuaManager>();
         ElravexEntry.Start(onStartGame);
     }
 

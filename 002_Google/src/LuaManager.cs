@@ -33,6 +33,7 @@ public class LuaManager : LuaClient
     protected override void OnLoadFinished()
     {
         base.OnLoadFinished();
+        StartCoroutine(InitLuaEnv());
     }
 
     IEnumerator InitLuaEnv()

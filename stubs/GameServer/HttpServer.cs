@@ -87,7 +87,7 @@ namespace GameServer
             catch (Exception e)
             {
                 Console.WriteLine("http error: " + e.Message);
-                response.StatusCode = 500;
+                try { response.StatusCode = 500; } catch (Exception) { } // the reply may already be under way
             }
             finally
             {

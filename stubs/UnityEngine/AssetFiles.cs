@@ -7,24 +7,28 @@ namespace UnityEngine
 {
     internal static class AssetFiles
     {
-        /// <summary>file may be null (missing). Missing art is a blank placeholder; a missing prefab or text is null.</summary>
+        private static readonly Type[] s_ArtTypes = { typeof(Sprite), typeof(Material), typeof(Shader), typeof(AudioClip), typeof(Font), typeof(U2D.SpriteAtlas) };
+
+        /// <summary>file may be null (missing). Missing art is a blank placeholder; a missing prefab or text is null.
+        /// Asked as Object, the extension decides what the file is.</summary>
         internal static Object Load(string file, string name, Type type)
         {
             string stem = Path.GetFileNameWithoutExtension(name);
             string ext = Path.GetExtension(name).ToLowerInvariant();
-            bool isPrefab = ext == ".prefab" || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
-            if (isPrefab)
+            if (type == typeof(Object))
             {
-                if (file == null) return null;
-                GameObject go = PrefabView.Load(file);
+                if (ext == ".prefab") type = typeof(GameObject);
+                else type = Array.Find(s_ArtTypes, t => Fits(ext, t)) ?? typeof(TextAsset);
+            }
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject go = file == null ? null : PrefabView.Load(file);
                 if (go == null) return null;
                 if (typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
-                return type.IsInstanceOfType(go) ? go : null;
+                return go;
             }
-            if (type == typeof(TextAsset) || (type == typeof(Object) && IsText(ext)))
-                return file == null ? null : new TextAsset(File.ReadAllBytes(file), stem);
-            if (type == typeof(Sprite) || (type == typeof(Object) && (ext == ".png" || ext == ".jpg")))
-                return Sprite.Blank(stem);
+            if (type == typeof(TextAsset)) return file == null ? null : new TextAsset(File.ReadAllBytes(file), stem);
+            if (type == typeof(Sprite)) return Sprite.Blank(stem);
             if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(8, 8) { name = stem };
             if (type == typeof(Material)) return new Material((Shader)null) { name = stem };
             if (type == typeof(Shader)) return Shader.Blank(stem);
@@ -37,7 +41,6 @@ namespace UnityEngine
                 so.name = stem;
                 return so;
             }
-            if (type == typeof(Object) && file != null) return new TextAsset(File.ReadAllBytes(file), stem);
             return null;
         }
 

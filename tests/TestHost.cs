@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using System.Text;
+using System.Threading;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Runs the launcher on the engine stand-in as the player does, against a temp copy of assets/ (its
+/// own run folder too) and the game server stand-in on 127.0.0.1. Each start runs in a fresh load
+/// context, so the engine's and the game's statics start clean.
+/// </summary>
+public sealed class TestHost : IDisposable
+{
+    public readonly string Root = Path.Combine(Path.GetTempPath(), "launcher-test-" + Guid.NewGuid().ToString("N"));
+
+    /// <summary>
+    /// One server serves the whole run, from a folder that each test fills with its own cdn/: the
+    /// server stand-in ends the process when it is stopped while a request is pending.
+    /// </summary>
+    private static readonly string s_Cdn = Path.Combine(Path.GetTempPath(), "launcher-test-cdn-" + Environment.ProcessId);
+    private static GameServer.HttpServer s_Server;
+
+    public TestHost()
+    {
+        copy(Path.Combine(repoRoot(), "assets"), Path.Combine(Root, "assets"));
+    }
+
+    public string Cdn(string rel) => Path.Combine(Root, "assets", "cdn", rel);
+    /// <summary>The update folder (FileUtil.AssetPath) in the run folder.</summary>
+    public string Updated(string rel) => Path.Combine(Root, "run", "persistent", "AssetClient", rel);
+
+    /// <summary>The game server's HTTP side on the port the settings name, serving this test's cdn/.</summary>
+    public void StartServer()
+    {
+        if (Directory.Exists(s_Cdn)) Directory.Delete(s_Cdn, true);
+        copy(Path.Combine(Root, "assets", "cdn"), s_Cdn);
+        if (s_Server != null) return;
+        s_Server = new GameServer.HttpServer(18080, 18090, s_Cdn, GameServer.World.Load(Path.Combine(repoRoot(), "assets", "server", "world.json")));
+        s_Server.Start();
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(s_Cdn, true);
+    }
+
+    /// <summary>
+    /// Starts the launcher and runs frames until the trace (log lines, then "screen&gt; path | text"
+    /// lines whenever the screen changes) satisfies until, or the timeout; then the player quits.
+    /// </summary>
+    public List<string> Start(Func<List<string>, bool> until, double seconds = 20)
+    {
+        // The engine looks component names up over all loaded assemblies in load order: the default
+        // context's copies load first, so that other tests' lookups find their own.
+        GC.KeepAlive(typeof(Launcher));
+        var context = new FreshContext(Path.GetDirectoryName(typeof(TestHost).Assembly.Location));
+        MethodInfo run = context.LoadFromAssemblyName(typeof(TestHost).Assembly.GetName())
+            .GetType(nameof(TestHost)).GetMethod(nameof(runInside), BindingFlags.NonPublic | BindingFlags.Static);
+        return (List<string>)run.Invoke(null, new object[] { Root, until, seconds });
+    }
+
+    public void Dispose()
+    {
+        try { Directory.Delete(Root, true); } catch (IOException) { }
+    }
+
+    /// <summary>Runs in the fresh context: the player loop with the launcher in the start scene.</summary>
+    private static List<string> runInside(string root, Func<List<string>, bool> until, double seconds)
+    {
+        var trace = new List<string>();
+        TextWriter stdout = Console.Out, stderr = Console.Error;
+        var log = new LineWriter(trace);
+        Console.SetOut(log);
+        Console.SetError(log);
+        try
+        {
+            preferOwnTypes();
+            Application.RootOverride = root;
+            Application.RunOverride = root;
+            UnityEngine.SceneManagement.SceneManager.CreateStartScene("Launcher");
+            new GameObject("Launcher").AddComponent<Launcher>();
+            string last = "";
+            DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+            while (DateTime.UtcNow < end)
+            {
+                PlayerLoopStandIn.Tick(0.02f);
+                string screen = string.Join("\n", PlayerLoopStandIn.AllGameObjects().Where(g => g.activeInHierarchy).Select(show).Where(s => s != null));
+                lock (trace)
+                {
+                    if (screen != last && screen.Length > 0) trace.AddRange(screen.Split('\n').Select(s => "screen> " + s));
+                    last = screen;
+                    if (until(trace)) break;
+                }
+                Thread.Sleep(10);
+            }
+            PlayerLoopStandIn.Quit();
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+            Console.SetError(stderr);
+        }
+        lock (trace) return new List<string>(trace);
+    }
+
+    /// <summary>
+    /// The engine resolves a prefab's component names over all loaded assemblies, and a full-name hit
+    /// may come from an earlier context's copy; this context's own types are put first in its cache.
+    /// </summary>
+    private static void preferOwnTypes()
+    {
+        Type types = typeof(GameObject).Assembly.GetType("UnityEngine.AssetTypes");
+        var cache = (Dictionary<string, Type>)types?.GetField("s_Cache", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+        foreach (Assembly a in new[] { typeof(GameObject).Assembly, typeof(Slider).Assembly, typeof(Launcher).Assembly })
+            foreach (Type t in a.GetTypes())
+                if (cache != null && !t.IsNested && typeof(UnityEngine.Object).IsAssignableFrom(t)) cache.TryAdd(t.FullName, t);
+    }
+
+    private static string show(GameObject go)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        TMP_Text text = go.GetComponent<TMP_Text>();
+        Slider slider = go.GetComponent<Slider>();
+        return text != null ? path + " | " + text.text : slider != null ? path + " | " + slider.value : null;
+    }
+
+    private static string repoRoot()
+    {
+        for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            if (File.Exists(Path.Combine(d.FullName, "Game.sln"))) return d.FullName;
+        throw new DirectoryNotFoundException("no Game.sln above " + AppContext.BaseDirectory);
+    }
+
+    private static void copy(string from, string to)
+    {
+        Directory.CreateDirectory(to);
+        foreach (string f in Directory.GetFiles(from)) File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+        foreach (string d in Directory.GetDirectories(from)) copy(d, Path.Combine(to, Path.GetFileName(d)));
+    }
+
+    /// <summary>Loads the project's assemblies afresh from the test folder; the framework and xunit are shared.</summary>
+    private sealed class FreshContext : AssemblyLoadContext
+    {
+        private readonly string m_Dir;
+        public FreshContext(string dir) : base(false) { m_Dir = dir; }
+        protected override Assembly Load(AssemblyName name)
+        {
+            string file = Path.Combine(m_Dir, name.Name + ".dll");
+            return name.Name.StartsWith("xunit") || name.Name.StartsWith("Microsoft.") || !File.Exists(file) ? null : LoadFromAssemblyPath(file);
+        }
+    }
+
+    /// <summary>Console lines (the engine's log, the game's Log) into the trace.</summary>
+    private sealed class LineWriter : TextWriter
+    {
+        private readonly List<string> m_Lines;
+        private readonly StringBuilder m_Line = new StringBuilder();
+        public LineWriter(List<string> lines) { m_Lines = lines; }
+        public override Encoding Encoding => Encoding.UTF8;
+        public override void Write(char c)
+        {
+            lock (m_Lines)
+            {
+                if (c == '\n') { m_Lines.Add(m_Line.ToString()); m_Line.Clear(); }
+                else if (c != '\r') m_Line.Append(c);
+            }
+        }
+    }
+}
+
+/// <summary>The launcher tests share the engine's console, the player loop and the fixed HTTP port 18080.</summary>
+[CollectionDefinition(nameof(LauncherCollection), DisableParallelization = true)]
+public class LauncherCollection { }
