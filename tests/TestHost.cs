@@ -77,7 +77,6 @@ public sealed class TestHost : IDisposable
         Console.SetError(log);
         try
         {
-            preferOwnTypes();
             Application.RootOverride = root;
             Application.RunOverride = root;
             UnityEngine.SceneManagement.SceneManager.CreateStartScene("Launcher");
@@ -110,15 +109,6 @@ public sealed class TestHost : IDisposable
     /// The engine resolves a prefab's component names over all loaded assemblies, and a full-name hit
     /// may come from an earlier context's copy; this context's own types are put first in its cache.
     /// </summary>
-    private static void preferOwnTypes()
-    {
-        Type types = typeof(GameObject).Assembly.GetType("UnityEngine.AssetTypes");
-        var cache = (Dictionary<string, Type>)types?.GetField("s_Cache", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
-        foreach (Assembly a in new[] { typeof(GameObject).Assembly, typeof(Slider).Assembly, typeof(Launcher).Assembly })
-            foreach (Type t in a.GetTypes())
-                if (cache != null && !t.IsNested && typeof(UnityEngine.Object).IsAssignableFrom(t)) cache.TryAdd(t.FullName, t);
-    }
-
     private static string show(GameObject go)
     {
         string path = go.name;

@@ -25,6 +25,19 @@ public class AnimationGroupData
         get { return false; }
     }
 
+    /// <summary>
+    /// Whether the group has the start-run and end-run actions; no group has them here.
+    /// </summary>
+    public bool StartRun
+    {
+        get { return false; }
+    }
+
+    public bool EndRun
+    {
+        get { return false; }
+    }
+
     public AnimationInfo GetFirstAnimInfo()
     {
         return null;

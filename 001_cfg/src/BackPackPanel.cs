@@ -823,7 +823,7 @@ public const string RESPATH = "assets/res/prefabs/ui/panels/backpackpanel/backpa
     {
         switch (type)
         {
-            case ITEM_TYPE_EVENT.LGT_BACKPACK:
+            case ITEM_TYPE_EVENT.BACKPACK_MESSAGE:
                 {
                     Proto_SC_Backpack pack = data as Proto_SC_Backpack;
                     switch (pack.Type)

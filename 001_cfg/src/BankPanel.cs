@@ -301,7 +301,7 @@ public class BankPanel : UIPanel, IUIGeneral
         // 银行道具
         int maxItem = 0;
         int maxPet = 0;
-        if (bankType == BANK_TYPE.MY_BANK)
+        if (bankType == BANK_TYPE.PERSONAL_BANK)
         {
             TbRoleBankBaseConfig config = ConfigManager.Instance.GetTbRoleBankBaseConfig();
             maxItem = config.ITEMPOOLMAX;
@@ -374,7 +374,7 @@ public class BankPanel : UIPanel, IUIGeneral
         string str = "";
         switch (bankType)
         {
-            case BANK_TYPE.MY_BANK:
+            case BANK_TYPE.PERSONAL_BANK:
                 m_Btn_tidyBank.gameObject.SetActive(true);
                 m_Btn_takeOutItem.transform.rectTransform().anchoredPosition = new Vector2(-50f, 33f);
                 str = "银 行";
@@ -408,7 +408,7 @@ public class BankPanel : UIPanel, IUIGeneral
         OnItemDataChanged(m_Uid);
         RefreshPet(m_Uid);
         Dictionary<string, Proto_SC_Bank> dic = null;
-        if (bankType == BANK_TYPE.MY_BANK)
+        if (bankType == BANK_TYPE.PERSONAL_BANK)
         {
             dic = RoleManager.Instance.GetBankDataByUid(uid);
         }
@@ -580,7 +580,7 @@ public class BankPanel : UIPanel, IUIGeneral
         {
             // Storable backpack items get the put-in panel, whose button calls
             // OnClickItemHouseUse; other items get a panel with no action.
-            if ((bankType == BANK_TYPE.ACCOUNT_BANK && !(item.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_LOGOUT_PASS) || item.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_DICE_PASS))) || (bankType == BANK_TYPE.MY_BANK && !(item.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_LOGOUT_PASS))))
+            if ((bankType == BANK_TYPE.ACCOUNT_BANK && !(item.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_LOGOUT_PASS) || item.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_DICE_PASS))) || (bankType == BANK_TYPE.PERSONAL_BANK && !(item.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_LOGOUT_PASS))))
             {
                 Manager<ItemManager>.Instance.ShowItem(item, pos,
                     new UnityEngine.Vector2(0.5f, 0.5f), new UnityEngine.Vector2(0.5f, 0.5f), ITEM_INFO_PANEL_TYPE.WAREHOUSE_PUTIN, OnClickItemHouseUse);
@@ -666,7 +666,7 @@ public class BankPanel : UIPanel, IUIGeneral
             {
                 // This is the same storability rule used in OnItemDataChanged; an item that fails
                 // it still opens its info panel but is never added to the multi-select.
-                if ((bankType == BANK_TYPE.ACCOUNT_BANK && !(item.data.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_LOGOUT_PASS) || item.data.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_DICE_PASS))) || (bankType == BANK_TYPE.MY_BANK && !(item.data.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_LOGOUT_PASS))))
+                if ((bankType == BANK_TYPE.ACCOUNT_BANK && !(item.data.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_LOGOUT_PASS) || item.data.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_DICE_PASS))) || (bankType == BANK_TYPE.PERSONAL_BANK && !(item.data.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_LOGOUT_PASS))))
                 {
                     backpackItemBtnList[index].m_Obj_Select.SetActive(true);
                     multipleBackList.Add(index);
@@ -710,7 +710,7 @@ public class BankPanel : UIPanel, IUIGeneral
         {
             // The character bank takes out the whole multi-selection at once. The account bank
             // works on one item, and asks for a quantity when the stack holds more than one.
-            if (bankType == BANK_TYPE.MY_BANK)
+            if (bankType == BANK_TYPE.PERSONAL_BANK)
             {
                 OnClickTakeOutItemBtn();
             }
@@ -783,7 +783,7 @@ public class BankPanel : UIPanel, IUIGeneral
                 // items.
                 if (item != null && item.useFlag == 1)
                 {
-                    if (bankType == BANK_TYPE.MY_BANK && item.data.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_LOGOUT_PASS))
+                    if (bankType == BANK_TYPE.PERSONAL_BANK && item.data.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_LOGOUT_PASS))
                     {
                         btn.UseFlag = false;
                     }
@@ -852,7 +852,7 @@ public class BankPanel : UIPanel, IUIGeneral
     {
         // The character bank is stored per character, so replies for any other selected character
         // are dropped. The account bank is shared, so its replies are always applied.
-        if (bankType == BANK_TYPE.MY_BANK && info.KUid != m_Uid) return;
+        if (bankType == BANK_TYPE.PERSONAL_BANK && info.KUid != m_Uid) return;
         if (info.Type == "更新魔币")
         {
             m_UITxt_BankTotalNum.m_Txt_Money.text = info.PickTotalNum.ToString();
@@ -895,7 +895,7 @@ public class BankPanel : UIPanel, IUIGeneral
         }
         else if (info.Type == "宠物信息")
         {
-            if (bankType == BANK_TYPE.MY_BANK)
+            if (bankType == BANK_TYPE.PERSONAL_BANK)
             {
                 Manager<PetManager>.Instance.ShowPetInfoWindow(info.PetInfo, PET_INFO_CLICK_TYPE.NONE);
             }
@@ -928,7 +928,7 @@ public class BankPanel : UIPanel, IUIGeneral
                 int index = i;
                 Com_PetListTog comPetList = petStoreBtnList[index];
                 comPetList.isLocked = false;
-                if (bankType == BANK_TYPE.MY_BANK)
+                if (bankType == BANK_TYPE.PERSONAL_BANK)
                 {
                     comPetList.SetData(info.UpdatePet[index].Pet, null);
                 }
@@ -950,7 +950,7 @@ public class BankPanel : UIPanel, IUIGeneral
         }
         else if (info.Type == "更新道具详细信息")
         {
-            if (bankType == BANK_TYPE.MY_BANK)
+            if (bankType == BANK_TYPE.PERSONAL_BANK)
             {
                 InitItemInfo(0, info.ItemDetail);
             }
@@ -1176,7 +1176,7 @@ public class BankPanel : UIPanel, IUIGeneral
             if (index >= storeItemInfo.Count) return;
             var bankItem = storeItemInfo[index];
 
-            if (bankType == BANK_TYPE.MY_BANK)
+            if (bankType == BANK_TYPE.PERSONAL_BANK)
             {
                 var targetList = new List<int> { bankItem.Index };
                 RoleManager.Instance.SendBankMessage(bankType, m_Uid, "取道具", 0, 0, targetList);

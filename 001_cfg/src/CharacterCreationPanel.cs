@@ -172,7 +172,7 @@ public partial class CharacterCreationPanel : UIPanel
 
     private void OnEnrerGameEvent(ENRER_GAME_TYPE type)
     {
-        if (type == ENRER_GAME_TYPE.ENRER_SUCCESS)
+        if (type == ENRER_GAME_TYPE.SWITCH_GAME)
         {
             Manager<LoginManager>.Instance.CloseLoading();
             Close();

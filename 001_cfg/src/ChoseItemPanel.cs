@@ -75,9 +75,9 @@ public class ChoseItemPanel : UIPanel, IUIGeneral
     }
     private Dictionary<int, Com_ChoseItem> m_ComDict;
     private Com_ChoseItem nowSelectCom;
-    private Net.Proto_SC_ItemList m_Info;
+    private Proto_SC_ItemList m_Info;
     private ChoseItemPanelData m_PanelData;
-    private List<Net.Proto_ItemData> m_ItemList;
+    private List<Proto_ItemData> m_ItemList;
     private Hotfix.Core.MEventHandle m_Event;
     public void Open(ChoseItemPanelData data)
     {
@@ -107,7 +107,7 @@ public class ChoseItemPanel : UIPanel, IUIGeneral
         // The row cache and item list are created on show and released on destroy, so OnDestroy
         // assumes OnShow ran first.
         m_ComDict = new Dictionary<int, Com_ChoseItem>();
-        m_ItemList = new List<Net.Proto_ItemData>();
+        m_ItemList = new List<Proto_ItemData>();
         m_Btn_Background.onClick.AddListener(OnClose);
         m_Btn_Sure.onClick.AddListener(OnClickSureBtn);
         m_Event = Manager<ItemManager>.Instance.OnEvent.Add(OnEvent);
@@ -219,7 +219,7 @@ public class ChoseItemPanel : UIPanel, IUIGeneral
         switch (type)
         {
             case ITEM_TYPE_EVENT.CHOSE_ITEM_USE:
-                var m_Event = info as Net.Proto_SC_ItemList;
+                var m_Event = info as Proto_SC_ItemList;
                 m_Info = m_Event;
                 RefreshUI();
                 break;
@@ -233,10 +233,10 @@ public class ChoseItemPanel : UIPanel, IUIGeneral
     /// changes that proto object. For example, stacks of 3 and 2 with the same id become one row of
     /// 5. Rows are then sorted by Pile in descending order, so empty stacks sink to the bottom.
     /// </summary>
-    private void FormatItemData(Net.Proto_SC_ItemList info)
+    private void FormatItemData(Proto_SC_ItemList info)
     {
         m_ItemList.Clear();
-        var dic = new Dictionary<int, Net.Proto_ItemData>();
+        var dic = new Dictionary<int, Proto_ItemData>();
         for (int i = 0; i < info.List.Count; i++)
         {
             var itemInfo = info.List[i];

@@ -380,7 +380,7 @@ public class CollectionPanel : UIPanel, IUIGeneral
               //播放描述
               if (m_CoorItems[index].ItemInfo != null && m_CoorItems[index].ItemInfo.UseFlag)
               {
-                  Manager<ItemManager>.Instance.ShowItemTemplate((uint)m_CoorItems[index].ItemInfo.Id, Vector2.zero, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f));
+                  Manager<ItemManager>.Instance.ShowItemTemplate(m_CoorItems[index].ItemInfo.Id, Vector2.zero, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f));
               }
           };
         }
@@ -409,7 +409,7 @@ public class CollectionPanel : UIPanel, IUIGeneral
                 //播放描述
                 if (m_BackPacks[index].ItemInfo != null && m_BackPacks[index].ItemInfo.UseFlag)
                 {
-                    Manager<ItemManager>.Instance.ShowItemTemplate((uint)m_BackPacks[index].ItemInfo.Id, Vector2.zero, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f));
+                    Manager<ItemManager>.Instance.ShowItemTemplate(m_BackPacks[index].ItemInfo.Id, Vector2.zero, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f));
                     m_SelectItemIndex = index;
                 }
                 else
@@ -774,7 +774,7 @@ public class CollectionPanel : UIPanel, IUIGeneral
             // The animation id is picked by Flg - 1, so this line only runs for Flg 1..3; a Flg
             // above 3 would index past the three-entry array.
             this.mImgStatusAnimator.SetAnim((uint)new int[] { 110404, 110406, 110405 }[info.Flg - 1]);
-            this.mImgStatusAnimator.PlayFirstAnim();
+            this.mImgStatusAnimator.PlayFirstAnim(true);
 
         }
         else

@@ -11,8 +11,8 @@ using TMPro;
 /// </summary>
 public class Com_BPPoint : IUIGeneral
 {
-    public PointerClickListener addBtn;
-    public PointerClickListener cutBtn;
+    public PointerOnlyClickListener addBtn;
+    public PointerOnlyClickListener cutBtn;
     public const string RESPATH = "assets/res/prefabs/ui/common/com_bppoint.prefab";
     public ReferenceCollector collector;
     public TextMeshProUGUI m_Txt_TitleText;
@@ -37,9 +37,9 @@ public class Com_BPPoint : IUIGeneral
     private void OnInit()
     {
         // Runs after the buttons are taken from ReferenceMap. Each button object needs a
-        // PointerClickListener or the field stays null.
-        addBtn = m_Btn_add.GetComponent<PointerClickListener>();
-        cutBtn = m_Btn_cut.GetComponent<PointerClickListener>();
+        // PointerOnlyClickListener or the field stays null.
+        addBtn = m_Btn_add.GetComponent<PointerOnlyClickListener>();
+        cutBtn = m_Btn_cut.GetComponent<PointerOnlyClickListener>();
     }
 
     private void OnClear()

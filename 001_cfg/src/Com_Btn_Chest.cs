@@ -101,14 +101,21 @@ public class Com_Btn_Chest : IUIGeneral
 		ShowItem();
 	}
 
+	public enum ButtonState
+	{
+		UnReach = 0,
+		Reach = 1,
+		Get = 2,
+	}
+
 	/// <summary>
 	/// State 0 means not reached, 1 means claimable and 2 means claimed; other values change
 	/// nothing. In state 0 the component is disabled so clicks do nothing.
 	/// </summary>
-	public void SetButton(int state)
+	public void SetButton(ButtonState state)
 	{
 		var btnOutLine = m_Btn_Receive.Title.GetComponent<TMP_Outline>();
-		switch (state)
+		switch ((int)state)
 		{
 			case 0:
 				m_Btn_Receive.gameObject.SetActive(true);

@@ -1,3 +1,5 @@
+using DG.Tweening;
+
 /// <summary>
 /// A single cell of the fruit machine board: shows the symbol from its layout config and blinks its
 /// highlight while marked as a winning result.

@@ -408,7 +408,7 @@ public class Com_Item : IUIGeneral
         }
     }
 
-    public void SetCurrenyData(string name, int num, int id = -1)
+    public void SetCurrenyData(string name, int num = 0, int id = -1)
     {       
         SetEmpty();
         m_Img_Icon.enabled = true;

@@ -266,7 +266,7 @@ public class Com_JackpotTemplate : IUIGeneral
                 }
                 else
                 {
-                    coinPusherCityBonusItem.SetDataById(itemData.Id, (long)itemData.Count, false);
+                    coinPusherCityBonusItem.SetDataById(itemData.Id, itemData.Count, false);
                     coinPusherCityBonusItem.m_Txt_Name.gameObject.SetActive(true);
                     // Looks the name up in ItemDic by id, so every award id must exist there.
                     coinPusherCityBonusItem.m_Txt_Name.text = Manager<ItemManager>.Instance.ItemDic[itemData.Id].Secretname;

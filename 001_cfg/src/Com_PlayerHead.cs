@@ -51,7 +51,7 @@ public class Com_PlayerHead : IUIGeneral
 
     public void SetData(MyEntity info)
     {
-        if (info.entityType == EntityType.Player)
+        if (info.entityType == EntityType.Character)
         {
             SetHead((int)info.avatarID - 2);
             SetBox(info.headFrame,info.level);

@@ -287,7 +287,7 @@ public class Com_PlayerOperation : IUIGeneral
             {
                 //如果装备栏里的东西不满足技能需要装备的条件，默认是物理攻击
                 
-                SkillCommConfig comm = Manager<ConfigManager>.Instance.GetTbCommSkillConfig().GetOrDefault(_battleSkillInfo.SkillId);
+                SkillCommConfig comm = Manager<cfg.ConfigManager>.Instance.GetTbCommSkillConfig().GetOrDefault(_battleSkillInfo.SkillId);
                 if (comm != null)
                 {
                     List<ItemData> playerItems = PlayerDataHolder.GetItemDatasFromUid(uid);

@@ -142,10 +142,10 @@ public class Com_SignIn : IUIGeneral
 			// info is declared inside the loop, so each slot's handler captures its own item.
 			m_item.Button.onClick = (GameObject go) => 
 				Manager<ItemManager>.Instance.ShowItemTemplate(info.Id,
-														center: new Vector2(-180, 0),
-														leftBottomSite: new Vector2(0.5f, 0.5f),
-														triangle: new Vector2(0.5f, 0.5f),
-														target: new Vector2(0.5f, 0.5f));
+														new Vector2(-180, 0),
+														new Vector2(0.5f, 0.5f),
+														new Vector2(0.5f, 0.5f),
+														new Vector2(0.5f, 0.5f));
 		}
 		m_activityId = rInfo.ActivityId;
 		for (int i = 0; i < m_signInItemList.Count; i++)

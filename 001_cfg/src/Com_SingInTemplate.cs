@@ -158,10 +158,10 @@ public class Com_SingInTemplate : IUIGeneral
 			if (item.Tp == 1)
 			{
 				Manager<ItemManager>.Instance.ShowItemTemplate(item.Item.Id,
-														center: new Vector2(-180, 0),
-														leftBottomSite: new Vector2(0.5f, 0.5f),
-														triangle: new Vector2(0.5f, 0.5f),
-														target: new Vector2(0.5f, 0.5f));
+														new Vector2(-180, 0),
+														new Vector2(0.5f, 0.5f),
+														new Vector2(0.5f, 0.5f),
+														new Vector2(0.5f, 0.5f));
 			}
 		};
 
@@ -169,10 +169,10 @@ public class Com_SingInTemplate : IUIGeneral
 			if (vipItem.Tp == 1)
 			{
 				Manager<ItemManager>.Instance.ShowItemTemplate(vipItem.Item.Id,
-														center: new Vector2(-180, 0),
-														leftBottomSite: new Vector2(0.5f, 0.5f),
-														triangle: new Vector2(0.5f, 0.5f),
-														target: new Vector2(0.5f, 0.5f));
+														new Vector2(-180, 0),
+														new Vector2(0.5f, 0.5f),
+														new Vector2(0.5f, 0.5f),
+														new Vector2(0.5f, 0.5f));
 			}
 
 		};

@@ -85,7 +85,7 @@ public class Com_SkinPrefabs : IUIGeneral
         bool isOutline = EntityFactory.GetPlayerAniMatConfig(((int)animId), out matname);
         UIDisplaySys.SetCharacter(animId,0,0,matname);
         UIDisplaySys.SetOutline(isOutline);
-        UIDisplaySys.PlayIdle(Direction.UP_RIGHT);
+        UIDisplaySys.PlayIdle(Direction.RightUp);
     }
 	
 	public void SetOutLine(bool isOutLine){

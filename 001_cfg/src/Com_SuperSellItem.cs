@@ -135,7 +135,7 @@ public class Com_SuperSellItem : IUIGeneral
                 m_Com_Item.SetData(m_Info.Item, true, false, true, false);
                 m_Txt_Name.text = m_Info.Item.Name;
                 m_Com_Item.Button.onClick = (GameObject a) => {
-                    Manager<ItemManager>.Instance.ShowItem(m_Info.Item);
+                    Manager<ItemManager>.Instance.ShowItem(m_Info.Item, Vector2.zero, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f));
                 };
                 break;
         }

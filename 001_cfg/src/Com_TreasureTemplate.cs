@@ -72,7 +72,7 @@ public class Com_TreasureTemplate : IUIGeneral
         // goes through the asynchronous external bundle loader.
         if (rData.Item.Type == 1024)
         {
-            this.m_Img_Icon.LoadSpriteFromProject(string.Format("assets/res/art/ui/atlastex/item/{0}.png", rData.Item.Grano), null, false, true).SetNativeSize(true);
+            this.m_Img_Icon.LoadSpriteFromProject(string.Format("assets/res/art/ui/atlastex/item/{0}.png", rData.Item.Grano), null, false, true).SetNativeSize();
         }
         else
         {

@@ -68,6 +68,6 @@ public class Com_skinlist : IUIGeneral
 		}
 		AnimatorEnity.Animator.ResetData();
 		AnimatorEnity.Animator.SetAnimId(animId);
-		AnimatorEnity.Animator.PlayIdle(Direction.DOWN);
+		AnimatorEnity.Animator.PlayIdle(Direction.Down);
 	}
 }

@@ -11,9 +11,18 @@ public static class CommonUtils
         Timer.AddFrameInvoke(frames, action);
     }
 
-    public static void DelaySecondDoAction(float seconds, Action action)
+    /// <summary>
+    /// realtime: the delay runs on unscaled time.
+    /// </summary>
+    public static void DelaySecondDoAction(float seconds, Action action, bool realtime = false)
     {
-        Timer.AddTimeInvoke(seconds, action);
+        Timer timer = null;
+        timer = Timer.Create(() =>
+        {
+            timer.Destroy();
+            action?.Invoke();
+        }, seconds, 1, realtime);
+        timer.Start();
     }
 
     /// <summary>

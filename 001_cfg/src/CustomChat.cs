@@ -1,4 +1,4 @@
-using SQLite4Unity3d;
+using SQLite;
 /// <summary>
 /// One locally stored chat message row; Id is assigned by SQLite on insert, so leave it unset when
 /// inserting.

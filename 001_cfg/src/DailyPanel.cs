@@ -213,7 +213,7 @@ public class DailyPanel : UIPanel, IUIGeneral
     void OnEvent(ACTIVITY_TYPE_EVENT type, object _obj){
         switch (type)
         {
-            case ACTIVITY_TYPE_EVENT.DAILY:
+            case ACTIVITY_TYPE_EVENT.DAILY_EXPAND:
             {
                 RefreshUi((Proto_SC_DailyExpand)_obj);
             }

@@ -166,7 +166,7 @@ public class DownloadResPanel : UIPanel, IUIGeneral
         m_Com_GreenBatEpx.m_Txt_Value.text = (state.CurProgress * 100).ToString("F2") + "%";
         switch (state.State)
         {
-            case EInnerUpdateState.Pending:
+            case EInnerUpdateState.WaitDownLoad:
             {
                 m_Btn_Start.Title.text = "开始下载";
                 m_Btn_Start.gameObject.SetActive(true);

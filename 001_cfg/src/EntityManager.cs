@@ -355,7 +355,6 @@ public class EntityManager : Manager<EntityManager>
                                         }
                                     }
                                     break;
-                                case CharacterEntityType.Npc:
                                 default:
                                     character = EntityFactory.CreateNPCEntity(characterData);
                                     break;

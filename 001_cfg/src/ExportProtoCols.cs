@@ -1,1 +1,2 @@
-// claimed by helper social-shops
+// Named by a using alias in Com_RewasureExchangeItem.cs; nothing of it is used.
+namespace ExportProtoCols { }

@@ -8,4 +8,5 @@ public enum ITEM_INFO_PANEL_TYPE
     WAREHOUSE_PUTIN,
     WAREHOUSE_TAKEOUT,
     BATTLE,
+    CHAT,
 }

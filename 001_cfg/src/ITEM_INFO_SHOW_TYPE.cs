@@ -1,8 +1,8 @@
 /// <summary>
-/// REAL_DATA is zero and so the default source.
+/// INFO (a real item) is zero and so the default source.
 /// </summary>
 public enum ITEM_INFO_SHOW_TYPE
 {
-    REAL_DATA,
+    INFO,
     TEMPLATE,
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// One item slot of a character (equipment slots first, then the pack): the server's item record
 /// and whether the slot holds an item.
@@ -20,4 +22,11 @@ public class ItemData
     /// 1 when the item kills its target at one blow.
     /// </summary>
     public int deadTargetFlag;
+
+    /// <summary>
+    /// Random attribute ids of an enhanced equipment: applied, and rolled but not yet applied.
+    /// </summary>
+    public List<int> IntensifyInfo = new List<int>();
+
+    public List<int> IntensifyInfoTemp = new List<int>();
 }

@@ -460,6 +460,15 @@ public class ItemManager : Manager<ItemManager>
             infopanel.Open(infodata);
     }
 
+    /// <summary>
+    /// Template tips of a config item at anchoredPosition, anchored and pivoted at the centre.
+    /// </summary>
+    public void ShowItemTemplate(int id, Vector2 anchoredPosition = default)
+    {
+        Vector2 center = new Vector2(0.5f, 0.5f);
+        ShowItemTemplate(id, anchoredPosition, center, center, center);
+    }
+
     public void ShowItemTemplate(int id, Vector2 anchoredPosition, Vector2 anchorMin,
         Vector2 anchorMax, Vector2 Poinv, Action _hidecallback = null, bool isOpenMask = false)
     {

@@ -109,6 +109,15 @@ public class ItemSelectPanel : UIPanel, IUIGeneral
     {
     }
 
+    /// <summary>
+    /// Opens the picker at the centre of the screen.
+    /// </summary>
+    public void Open(string uid, string btnname, Action<int> _callback, Func<int, bool> _conditioncallback)
+    {
+        Vector2 center = new Vector2(0.5f, 0.5f);
+        Open(uid, btnname, _callback, _conditioncallback, Vector2.zero, center, center);
+    }
+
     public void Open(string uid, string btnname, Action<int> _callback, Func<int, bool> _conditioncallback, Vector2 anchoredPosition, Vector2 anchorMin, Vector2 anchorMax, int index = -1, bool isequip = false, bool ischangeBtnName = true)
     {
         // Set after a click outside the panel and cleared when the delayed close runs, so while a

@@ -392,7 +392,7 @@ public class LoginManager : Manager<LoginManager>
         NetManager.Instance.SendMessage(LSSPROTO.LSSPROTO_LOGINGATE_FUNC, proto);
     }
 
-    public void OpenLoading(float delay, string message = "", Action _callback = null)
+    public void OpenLoading(float delay = 5, string message = "", Action _callback = null)
     {
         var panel=UIManager.GetUIPanel<LoadingPanel>();
         // A disabled loading panel cannot open itself, so the request goes out as a LOADING event

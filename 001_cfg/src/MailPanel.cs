@@ -571,7 +571,7 @@ public class MailPanel : UIPanel, IUIGeneral
             if (info.Asbyte)
             {
                 itemData = NetManager.ReadMsg<Proto_ItemData>(info.Bitem.ToByteArray());
-                Manager<ItemManager>.Instance.ShowItem(itemData);
+                Manager<ItemManager>.Instance.ShowItem(itemData, Vector2.zero, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f));
             }
             else
             {

@@ -1182,7 +1182,7 @@ public class MapSidebarPanel : UIPanel, IUIGeneral
 
     private void OnCustomEventCallback(GMCHAT_EVENT type, object obj)
     {
-        if (type == GMCHAT_EVENT.CHAT_INFO)
+        if (type == GMCHAT_EVENT.RED_DOT)
         {
             // The customer-service dot shows if any entry in the dictionary is true. An empty
             // dictionary leaves it hidden.

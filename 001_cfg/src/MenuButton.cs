@@ -28,3 +28,8 @@ public class MenuButtonConfig
     public Sprite normalIcon_CN;
     public Sprite pressedIcon_CN;
 }
+
+/// <summary> 导航菜单按钮 (the button prefab a MenuConfig instantiates) </summary>
+public class MenuButton : MonoBehaviour
+{
+}

@@ -358,7 +358,7 @@ public class MiniMapGenerator
         Vector2Int xa = new Vector2Int(2, 1);
         Vector2Int xb = new Vector2Int(2, -1);
 
-        return (xa * offsetPosition.x + xb * offsetPosition.y) * scale;
+        return (Vector2)(xa * offsetPosition.x + xb * offsetPosition.y) * scale;
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 using Hotfix.Core;
 using LZ4;
-using SQLite4Unity3d;
+using SQLite;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -80,7 +80,7 @@ public class MultiClientManager : Manager<MultiClientManager>
             m_DBConnection.CreateTable<MultiClientData>();
             m_CanWrite = true;
         }
-        catch (SQLite4Unity3d.SQLiteException)
+        catch (SQLite.SQLiteException)
         {
             m_CanWrite = false;
             updateTime++;

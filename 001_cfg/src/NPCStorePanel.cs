@@ -605,7 +605,7 @@ public class NPCStorePanel : UIPanel, IUIGeneral
             int index = i;
             if (!storeSellItemDict.ContainsKey(index))
             {
-                GameObject obj = Instantiate(m_Com_StoreSellItem.collector.gameObject, m_URollv_SellitemList.content);
+                GameObject obj = UnityEngine.Object.Instantiate(m_Com_StoreSellItem.collector.gameObject, m_URollv_SellitemList.content);
                 Com_StoreItem cell = new Com_StoreItem();
                 cell.InitGeneralObjects(obj);
                 // The handler keys everything on the captured sell-list index, not on the cell

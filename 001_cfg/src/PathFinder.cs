@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UniRx;
 
 /// <summary>
 /// Cross-map route planner. The graph holds warp endpoints and fixed record points loaded from a

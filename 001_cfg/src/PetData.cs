@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// One pet slot of a character: the server's pet record and whether the slot holds a pet.
 /// </summary>
@@ -11,4 +13,9 @@ public class PetData
     public int useFlag;
 
     public int index;
+
+    /// <summary>
+    /// Personality ids of the pet (PetAdvAttrAListConfig keys).
+    /// </summary>
+    public List<int> PetPresonality = new List<int>();
 }

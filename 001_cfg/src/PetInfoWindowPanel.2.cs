@@ -5,14 +5,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class PetInfoData : IUIData
-{
-	public ProtocolMessage _proto;
-	public Proto_PetInfo info;
-	public Action<PET_INFO_CLICK_TYPE, int> _callback;
-	public Action _hidecallback;
-	public PET_INFO_CLICK_TYPE type;
-}
 
 public partial class PetInfoWindowPanel : UIPanel
 {

@@ -202,7 +202,7 @@ public class PlayerLearnSkillPanel : UIPanel, IUIGeneral
             Manager<NotifyManager>.Instance.Tip("请重新选择要学习的技能", false);
             return;
         }
-        Manager<SkillManager>.Instance.SendSkillMessage(m_Info.Type, playerIndex, npcObjIndex, m_Info.Skill[selectCanLearnIndex].Index);
+        Manager<SkillManager>.Instance.SendSkillMessage(m_Info.Type, playerIndex, npcObjIndex, m_Info.Skill[selectCanLearnIndex].Index, -1);
     }
     private void OndelPlayerSureBtnClick()
     {
@@ -215,7 +215,7 @@ public class PlayerLearnSkillPanel : UIPanel, IUIGeneral
             Manager<NotifyManager>.Instance.ShowMessageBox(str, "", () => {
                 // playerIndex is read again when the box is confirmed, so a selection changed in
                 // the meantime would forget a different skill.
-                Manager<SkillManager>.Instance.SendSkillMessage(m_Info.Type, PlayerDataHolder.magicDatas[playerIndex].index, npcObjIndex);
+                Manager<SkillManager>.Instance.SendSkillMessage(m_Info.Type, PlayerDataHolder.magicDatas[playerIndex].index, npcObjIndex, -1);
             }, "遗 忘");
         }
     }
@@ -273,7 +273,7 @@ public class PlayerLearnSkillPanel : UIPanel, IUIGeneral
     }
     private void OnEvent(SKILL_EVENT_TYPE type, object obj)
     {
-		if (type == SKILL_EVENT_TYPE.SHOW_SKILL)
+		if (type == SKILL_EVENT_TYPE.PLAYER)
 		{
             m_Info = obj as Proto_SC_Skill;
             RefreshUI();

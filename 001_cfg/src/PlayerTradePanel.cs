@@ -900,7 +900,7 @@ public class PlayerTradePanel : UIPanel, IUIGeneral
                 // The info popups this panel opened are closed together with the panel, so none is
                 // left open after the trade ends.
                 UIManager.GetUIPanel<ItemInfoPanel>().Close();
-                UIManager.GetUIPanel<PetInfoPanel>().Close();
+                UIManager.GetUIPanel<PetInfoWindowPanel>().Close();
                 Close();
                 break;
         }
@@ -1245,7 +1245,7 @@ public class PlayerTradePanel : UIPanel, IUIGeneral
         }
 
         com.SetEmpty();
-        com.m_Com_Item.m_Img_Icon.LoadSpriteFromProject("assets/res/art/ui/atlastex/common_moli/" + imageType + ".png", null, false, true).SetNativeSize(true);
+        com.m_Com_Item.m_Img_Icon.LoadSpriteFromProject("assets/res/art/ui/atlastex/common_moli/" + imageType + ".png", null, false, true).SetNativeSize();
         com.m_Com_Item.m_Img_Icon.enabled = true;
 
         string numStr = num.ToString();

@@ -1762,11 +1762,11 @@ public class RoleManager : Manager<RoleManager>
             }
         }
         cs.KUid = uid;
-        // BANK_TYPE.None goes out on the personal bank protocol. Any other bank type except
+        // PERSONAL_BANK goes out on the personal bank protocol. Any other bank type except
         // ACCOUNT_BANK sends nothing.
         switch(banktype)
         {
-            case BANK_TYPE.None:
+            case BANK_TYPE.PERSONAL_BANK:
                 Manager<NetManager>.Instance.SendMessage(LSSPROTO.LSSPROTO_BANK_FUNC, cs);
                 break;
             case BANK_TYPE.ACCOUNT_BANK:

@@ -124,7 +124,7 @@ public partial class RouteSelectPanel
     {
         switch (type)
         {
-            case ENRER_GAME_TYPE.FINISH:
+            case ENRER_GAME_TYPE.SWITCH_GAME:
                 {
                     Manager<LoginManager>.Instance.CloseLoading();
                     Close();

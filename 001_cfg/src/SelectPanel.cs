@@ -421,7 +421,7 @@ public class SelectPanel : UIPanel, IUIGeneral
         {
             // Slots map one-to-one to Info here, and Type, Append1 and Append2 are passed back
             // unchanged from the request.
-            Manager<RoleManager>.Instance.SendSelectObj(infoFromPlayer.Type, infoFromPlayer.Page[selectPlayerIndex].Info[selectPetIndex].Index, infoFromPlayer.Append1, infoFromPlayer.Append2);
+            Manager<RoleManager>.Instance.SendSelectObj(infoFromPlayer.Type, infoFromPlayer.Page[selectPlayerIndex].Info[selectPetIndex].Index.ToString(), infoFromPlayer.Append1, infoFromPlayer.Append2);
         }
     }
 }

@@ -1,4 +1,5 @@
 using cfg.Active;
+using cfg.Other;
 using proto;
 using UnityEngine;
 using UnityEngine.Events;

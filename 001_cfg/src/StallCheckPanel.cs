@@ -454,7 +454,7 @@ public class StallCheckPanel : UIPanel,IUIGeneral
     /// </summary>
     private void OnEvent(STALLTYPE type, object obj)
     {
-        if (type == STALLTYPE.STALLTYPE_POSITONINFO)
+        if (type == STALLTYPE.CHECK_OTHER_STALL)
         {
             Proto_SC_Street info = obj as Proto_SC_Street;
             RefreshUI(info);

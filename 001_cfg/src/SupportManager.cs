@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
-using SQLite4Unity3d;
+using SQLite;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
@@ -15,8 +15,8 @@ public class SupportManager : Manager<SupportManager>
     private ConcurrentQueue<HttpMsg> messageHttpQueue;
     private bool m_IsSendFlag = false;
     private string MsgType;
-    private string m_HomeUrl = "https://work.support.example/";
-    private string m_WsUrl = "wss://work.support.example:2084";
+    private string m_HomeUrl = "http://127.0.0.1:18080/support/";
+    private string m_WsUrl = "ws://127.0.0.1:18080/support/ws";
     private WebSocketClient m_WebClient;
     public int SelectIndex = 2;
     public List<KbsData> CustomerServiceList;
@@ -1149,7 +1149,7 @@ public class SupportManager : Manager<SupportManager>
             var old = m_ChatList[m_NowChatCustomId];
             m_ChatList[m_NowChatCustomId] = newList;
 
-            List<CustomChat> oldList = old.GetAllItemsFromOldToNew();
+            List<CustomChat> oldList = new List<CustomChat>(old.GetAllItemsFromOldToNew());
 
             foreach (var item in oldList)
             {

@@ -278,11 +278,11 @@ public class TradeRecordPanel : UIPanel, IUIGeneral
                 if (stallLog.ItemType == 1)
                 {
                     Proto_ItemInfo item = stallLog.Item;
-                    stallSellLogDic[i].m_Com_PetAndItem.SetData(item);
+                    stallSellLogDic[i].m_Com_PetAndItem.SetData(item.Data);
                     stallSellLogDic[i].m_Txt_Name.text = item.Name;
                     stallSellLogDic[i].m_Com_PetAndItem.button.onClick.AddListener(() =>
                     {
-                        Manager<ItemManager>.Instance.ShowItem(item);
+                        Manager<ItemManager>.Instance.ShowItem(item.Data, Vector2.zero, new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f));
                     });
                 }
                 else

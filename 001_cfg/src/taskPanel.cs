@@ -11,7 +11,6 @@ using FixMath.NET;
 using System.Security.Cryptography;
 using UnityEngine.EventSystems;
 using Extension;
-using Util;
 using UnityEngine.UI;
 using SuperScrollView;
 using UnityEngine.Playables;

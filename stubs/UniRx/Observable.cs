@@ -59,35 +59,42 @@ namespace UniRx
         /// <summary>Runs the action at once on the thread pool; subscribers get one Unit when it is done.</summary>
         public static IObservable<Unit> Start(Action action)
         {
+            return Start(() => { action(); return Unit.Default; });
+        }
+
+        /// <summary>Runs the function at once on the thread pool; subscribers get its result when it is done.</summary>
+        public static IObservable<T> Start<T>(Func<T> function)
+        {
             object gate = new object();
             bool done = false;
+            T result = default(T);
             Exception error = null;
-            Subject<Unit> subject = new Subject<Unit>();
+            Subject<T> subject = new Subject<T>();
             ThreadPool.QueueUserWorkItem(_ =>
             {
-                try { action(); } catch (Exception ex) { error = ex; }
+                try { result = function(); } catch (Exception ex) { error = ex; }
                 lock (gate) done = true;
-                Deliver(subject, error);
+                Deliver(subject, result, error);
             });
-            return new AnonymousObservable<Unit>(observer =>
+            return new AnonymousObservable<T>(observer =>
             {
                 lock (gate)
                 {
                     if (!done) return subject.Subscribe(observer);
                 }
-                Subject<Unit> one = new Subject<Unit>();
+                Subject<T> one = new Subject<T>();
                 one.Subscribe(observer);
-                Deliver(one, error);
+                Deliver(one, result, error);
                 return null;
             });
         }
 
-        private static void Deliver(Subject<Unit> subject, Exception error)
+        private static void Deliver<T>(Subject<T> subject, T result, Exception error)
         {
             try
             {
                 if (error != null) subject.OnError(error);
-                else { subject.OnNext(Unit.Default); subject.OnCompleted(); }
+                else { subject.OnNext(result); subject.OnCompleted(); }
             }
             catch (Exception ex) { Debug.LogException(ex); }
         }

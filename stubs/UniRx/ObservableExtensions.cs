@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): UniRx Subscribe overloads and AddTo (dispose with a GameObject).
+// Engine stand-in (not Unity): UniRx Subscribe overloads, ObserveOnMainThread and AddTo (dispose with a GameObject).
 using System;
 using UnityEngine;
 
@@ -11,6 +11,15 @@ namespace UniRx
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError) { return source.Subscribe(new AnonymousObserver<T>(onNext, onError, null)); }
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted) { return source.Subscribe(new AnonymousObserver<T>(onNext, null, onCompleted)); }
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted) { return source.Subscribe(new AnonymousObserver<T>(onNext, onError, onCompleted)); }
+
+        /// <summary>Each notification is handed on to the player loop's thread.</summary>
+        public static IObservable<T> ObserveOnMainThread<T>(this IObservable<T> source)
+        {
+            return new AnonymousObservable<T>(observer => source.Subscribe(new AnonymousObserver<T>(
+                x => PlayerLoopStandIn.Post(() => observer.OnNext(x)),
+                e => PlayerLoopStandIn.Post(() => observer.OnError(e)),
+                () => PlayerLoopStandIn.Post(observer.OnCompleted))));
+        }
     }
 
     public static class DisposableExtensions

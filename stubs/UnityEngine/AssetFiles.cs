@@ -80,7 +80,7 @@ namespace UnityEngine
             foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type full = a.GetType(name, false);
-                if (full != null) { t = full; break; }
+                if (full != null && typeof(Object).IsAssignableFrom(full)) { t = full; break; }
                 Type[] types;
                 try { types = a.GetTypes(); }
                 catch (System.Reflection.ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, x => x != null); }

@@ -25,7 +25,6 @@ namespace UnityEngine
             return m;
         }
 
-
         internal static void Call(MonoBehaviour mb, string name)
         {
             MethodInfo m = Find(mb.GetType(), name);
@@ -33,7 +32,7 @@ namespace UnityEngine
             try
             {
                 object r = m.Invoke(mb, null);
-                if (r is System.Collections.IEnumerator e && (name == "Start" || name == "OnEnable" || name == "Awake")) mb.StartCoroutine(e);
+                if (r is System.Collections.IEnumerator e && name == "Start") mb.StartCoroutine(e);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, mb); }
         }

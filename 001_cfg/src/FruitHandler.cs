@@ -1,0 +1,6 @@
+/// <summary>
+/// Helpers of the fruit activities, imported statically by entity rows.
+/// </summary>
+public static class FruitHandler
+{
+}

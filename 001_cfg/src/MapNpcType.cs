@@ -1,0 +1,7 @@
+/// <summary>
+/// The kind of an NPC marked on a map.
+/// </summary>
+public enum MapNpcType
+{
+    None,
+}

@@ -1,1 +1,0 @@
-// claimed by helper social-shops
