@@ -24,8 +24,35 @@ namespace TMPro
         [SerializeField] protected string m_Text = string.Empty;
         private bool m_Focused;
 
-        public TMP_Text textComponent { get; set; }
-        public Graphic placeholder { get; set; }
+        [SerializeField] protected TMP_Text m_TextComponent;
+        [SerializeField] protected Graphic m_Placeholder;
+
+        /// <summary>Unset in a prefab view, the label and placeholder are the children named as in Unity's default input field.</summary>
+        public TMP_Text textComponent
+        {
+            get { if (m_TextComponent == null) m_TextComponent = Child<TMP_Text>("Text Area/Text"); return m_TextComponent; }
+            set { m_TextComponent = value; UpdateLabel(); }
+        }
+        public Graphic placeholder
+        {
+            get { if (m_Placeholder == null) m_Placeholder = Child<Graphic>("Text Area/Placeholder"); return m_Placeholder; }
+            set { m_Placeholder = value; UpdateLabel(); }
+        }
+
+        private T Child<T>(string path) where T : Component
+        {
+            Transform t = transform.Find(path);
+            return t != null ? t.GetComponent<T>() : null;
+        }
+
+        /// <summary>Shows the text on the label (masked for passwords) and the placeholder only while the text is empty.</summary>
+        protected void UpdateLabel()
+        {
+            if (textComponent != null) textComponent.text = contentType == ContentType.Password ? new string('*', m_Text.Length) : m_Text;
+            if (placeholder != null) placeholder.enabled = m_Text.Length == 0;
+        }
+
+        protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }
         public RectTransform textViewport { get; set; }
         public TMP_FontAsset fontAsset { get; set; }
         public float pointSize { get; set; }
@@ -66,8 +93,7 @@ namespace TMPro
             if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
             if (m_Text == value) return;
             m_Text = value;
-            if (textComponent != null) textComponent.text = value;
-            if (placeholder != null) placeholder.enabled = value.Length == 0;
+            UpdateLabel();
             caretPosition = stringPosition = value.Length;
             if (sendCallback) onValueChanged.Invoke(value);
         }

@@ -26,8 +26,35 @@ namespace UnityEngine.UI
         [SerializeField] protected string m_Text = string.Empty;
         private bool m_Focused;
 
-        public Text textComponent { get; set; }
-        public Graphic placeholder { get; set; }
+        [SerializeField] protected Text m_TextComponent;
+        [SerializeField] protected Graphic m_Placeholder;
+
+        /// <summary>Unset in a prefab view, the label and placeholder are the children named as in Unity's default input field.</summary>
+        public Text textComponent
+        {
+            get { if (m_TextComponent == null) m_TextComponent = Child<Text>("Text"); return m_TextComponent; }
+            set { m_TextComponent = value; UpdateLabel(); }
+        }
+        public Graphic placeholder
+        {
+            get { if (m_Placeholder == null) m_Placeholder = Child<Graphic>("Placeholder"); return m_Placeholder; }
+            set { m_Placeholder = value; UpdateLabel(); }
+        }
+
+        private T Child<T>(string path) where T : Component
+        {
+            Transform t = transform.Find(path);
+            return t != null ? t.GetComponent<T>() : null;
+        }
+
+        /// <summary>Shows the text on the label (masked for passwords) and the placeholder only while the text is empty.</summary>
+        protected void UpdateLabel()
+        {
+            if (textComponent != null) textComponent.text = contentType == ContentType.Password ? new string('*', m_Text.Length) : m_Text;
+            if (placeholder != null) placeholder.enabled = m_Text.Length == 0;
+        }
+
+        protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }
         [SerializeField] protected int m_CharacterLimit;
         public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = value; } }
         public ContentType contentType { get; set; }
@@ -55,8 +82,7 @@ namespace UnityEngine.UI
             if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
             if (m_Text == value) return;
             m_Text = value;
-            if (textComponent != null) textComponent.text = value;
-            if (placeholder != null) placeholder.enabled = value.Length == 0;
+            UpdateLabel();
             caretPosition = value.Length;
             if (sendCallback) onValueChanged.Invoke(value);
         }

@@ -37,7 +37,6 @@ namespace UnityEngine.UI
         {
             base.OnEnable();
             SetToggleGroup(m_Group, false);
-            PlayEffect();
         }
 
         protected override void OnDisable()
@@ -66,11 +65,8 @@ namespace UnityEngine.UI
                     m_Group.NotifyToggleOn(this, sendCallback);
                 }
             }
-            PlayEffect();
             if (sendCallback) onValueChanged.Invoke(m_IsOn);
         }
-
-        private void PlayEffect() { }
 
         private void InternalToggle()
         {
