@@ -13,8 +13,8 @@ using Xunit;
 [Collection(nameof(LauncherCollection))]
 public class LauncherTests
 {
-    /// <summary>The launcher's start-game callback, logged as it loads the hot-update part (001_cfg) or fails to.</summary>
-    private const string StartGame = "hot-update part";
+    /// <summary>The launcher's start-game callback, logged as it adds the hot-update part's entry (001_cfg).</summary>
+    private const string StartGame = "Start hot-update part:GameManagerHotfix";
     private const string MessageBox = "screen> LauncherUI/MessageBoxPanel/Txt_Msg | ";
 
     [Fact]

@@ -62,6 +62,30 @@ public sealed class TestHost : IDisposable
         return (List<string>)run.Invoke(null, new object[] { Root, until, seconds });
     }
 
+    /// <summary>
+    /// Runs a static method of this test assembly (by its type and name) in a fresh load context, as
+    /// Start runs the launcher. The method gets the console (the game's log) as its first argument,
+    /// then args; what it throws (failed asserts too) comes out as it is.
+    /// </summary>
+    public object RunFresh(Type type, string method, params object[] args)
+    {
+        GC.KeepAlive(typeof(Launcher));
+        var context = new FreshContext(Path.GetDirectoryName(typeof(TestHost).Assembly.Location));
+        MethodInfo run = context.LoadFromAssemblyName(typeof(TestHost).Assembly.GetName())
+            .GetType(type.FullName).GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+        TextWriter stdout = Console.Out, stderr = Console.Error;
+        var log = new StringWriter();
+        Console.SetOut(TextWriter.Synchronized(log));
+        Console.SetError(Console.Out);
+        try { return run.Invoke(null, new object[] { log }.Concat(args).ToArray()); }
+        catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+        finally
+        {
+            Console.SetOut(stdout);
+            Console.SetError(stderr);
+        }
+    }
+
     public void Dispose()
     {
         try { Directory.Delete(Root, true); } catch (IOException) { }
