@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
 using Bright.Serialization;
 using cfg;
 using UnityEngine;
@@ -22,16 +23,17 @@ public class ConfigTests
     public void MissingTableFileGivesNullAndTheNextCallTriesAgain() => fresh(nameof(missingFile));
 
     [Fact]
-    public void ItemTableFindsRowsByIdAndListsThemInFileOrder() => fresh(nameof(itemTable));
+    public void ItemTableFindsRowsByIdAndListsThemInSourceOrder() => fresh(nameof(itemTable));
 
     [Fact]
     public void OneRowTableReadsItsRowAndRefusesAnyOtherCount() => fresh(nameof(oneRowTable));
 
-    private static void everyGetter(StringWriter log, string root)
+    private static void everyGetter()
     {
-        ConfigManager config = start(root);
+        using var log = new CaughtConsole();
+        ConfigManager config = start();
         MethodInfo[] getters = typeof(ConfigManager).GetMethods().Where(m => m.Name.StartsWith("GetTb") && m.GetParameters().Length == 0).ToArray();
-        Assert.Equal(Directory.GetFiles(Path.Combine(root, "assets", "config"), "*.bytes").Length, getters.Length);
+        Assert.Equal(Directory.GetFiles(Path.Combine(Application.dataPath, "config"), "*.bytes").Length, getters.Length);
         foreach (MethodInfo getter in getters)
         {
             Type table = getter.ReturnType;
@@ -44,12 +46,13 @@ public class ConfigTests
         Assert.DoesNotContain("[Error]", log.ToString());
     }
 
-    private static void missingFile(StringWriter log, string root)
+    private static void missingFile()
     {
-        string file = Path.Combine(root, "assets", "config", "item_tbitemconfig.bytes");
+        using var log = new CaughtConsole();
+        string file = Path.Combine(Application.dataPath, "config", "item_tbitemconfig.bytes");
         byte[] bytes = File.ReadAllBytes(file);
         File.Delete(file);
-        ConfigManager config = start(root);
+        ConfigManager config = start();
 
         Assert.Null(config.GetTbItemConfig());
         Assert.Null(config.GetTbItemConfig());
@@ -62,24 +65,32 @@ public class ConfigTests
         Assert.Null(config.GetTbItemConfig());
         Assert.Equal(1, count(log, "Can't find config file:" + loose));
         FileUtil.SaveFile(loose, bytes);
-        Assert.Equal("小瓶回复药", config.GetTbItemConfig().Get(10001).Name);
+        Assert.NotEmpty(config.GetTbItemConfig().DataList);
     }
 
-    private static void itemTable(StringWriter log, string root)
+    private static void itemTable()
     {
-        cfg.Item.TbItemConfig items = start(root).GetTbItemConfig();
+        using var log = new CaughtConsole();
+        cfg.Item.TbItemConfig items = start().GetTbItemConfig();
+        JsonElement[] rows = JsonDocument.Parse(File.ReadAllText(Path.Combine(Application.dataPath, "config-src", "tables", "item_tbitemconfig.json")))
+            .RootElement.GetProperty("rows").EnumerateArray().ToArray();
 
-        Assert.Equal(new[] { 10001, 10002, 20001, 20002 }, items.DataList.Select(r => r.Id));
-        Assert.Equal("铁剑", items.Get(20001).Name);
-        Assert.Same(items.DataList[2], items[20001]);
+        Assert.Equal(rows.Select(r => r.GetProperty("Id").GetInt32()), items.DataList.Select(r => r.Id));
+        foreach (JsonElement row in rows)
+        {
+            Assert.Equal(row.GetProperty("Name").GetString(), items.Get(row.GetProperty("Id").GetInt32()).Name);
+        }
+        Assert.Same(items.DataList[1], items[rows[1].GetProperty("Id").GetInt32()]);
         Assert.Null(items.Get(99999));
         Assert.Contains("没有找到这个主键:99999", log.ToString());
     }
 
-    private static void oneRowTable(StringWriter log, string root)
+    private static void oneRowTable()
     {
-        File.WriteAllBytes(Path.Combine(root, "assets", "config", "family_tbfamilybaseconfig.bytes"), BitConverter.GetBytes(2));
-        ConfigManager config = start(root);
+        using var log = new CaughtConsole();
+        // A one-row table's file that says it holds 2 rows.
+        File.WriteAllBytes(Path.Combine(Application.dataPath, "config", "family_tbfamilybaseconfig.bytes"), BitConverter.GetBytes(2));
+        ConfigManager config = start();
 
         cfg.Trust.TbTrustBaseConfig trust = config.GetTbTrustBaseConfig();
         Assert.Equal(10, trust.OpenLevel);
@@ -89,10 +100,8 @@ public class ConfigTests
     }
 
     /// <summary>The launcher's set-up of the folders and resources (ElravexEntry), then the manager as the hot-update part makes it.</summary>
-    private static ConfigManager start(string root)
+    private static ConfigManager start()
     {
-        Application.RootOverride = root;
-        Application.RunOverride = root;
         FileUtil.Init();
         bool ready = false;
         ResourceManager.Instance.Init(ok => ready = ok, FileUtil.LoadBytesFromStreamAssets, FileUtil.AssetPath, FileUtil.StreamingPath, GameSetting.Instance.ABInfoFileName);
@@ -100,12 +109,37 @@ public class ConfigTests
         return Manager<ConfigManager>.Instance;
     }
 
-    private static int count(StringWriter log, string text) => log.ToString().Split('\n').Count(l => l.Contains(text));
+    private static int count(CaughtConsole log, string text) => log.ToString().Split('\n').Count(l => l.Contains(text));
 
     /// <summary>Runs the case in a fresh context against a copy of assets/.</summary>
     private static void fresh(string method)
     {
+        GC.KeepAlive(typeof(Launcher));
         using var host = new TestHost();
-        host.RunFresh(typeof(ConfigTests), method, host.Root);
+        host.RunFresh(typeof(ConfigTests), method);
+    }
+
+    /// <summary>The console (the game's and the engine's log) caught while it lives.</summary>
+    internal sealed class CaughtConsole : IDisposable
+    {
+        private readonly TextWriter m_Out = Console.Out, m_Error = Console.Error;
+        private readonly StringWriter m_Log = new StringWriter();
+
+        public CaughtConsole()
+        {
+            Console.SetOut(TextWriter.Synchronized(m_Log));
+            Console.SetError(Console.Out);
+        }
+
+        public override string ToString()
+        {
+            lock (Console.Out) return m_Log.ToString();
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(m_Out);
+            Console.SetError(m_Error);
+        }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using LuaInterface;
@@ -18,24 +17,27 @@ public class LuaTests
     [Fact]
     public void MissionLibraryIsRegisteredAndAnswersFromThePlayerData()
     {
+        GC.KeepAlive(typeof(Launcher));
         using var host = new TestHost();
-        host.RunFresh(typeof(LuaTests), nameof(missionLibrary), host.Root);
+        host.RunFresh(typeof(LuaTests), nameof(missionLibrary));
     }
 
     [Fact]
     public void SceneLoaderLoadsTheLoginAndMainScenesByName()
     {
+        GC.KeepAlive(typeof(Launcher));
         using var host = new TestHost();
         host.StartServer();
-        host.RunFresh(typeof(LuaTests), nameof(scenes), host.Root);
+        host.RunFresh(typeof(LuaTests), nameof(scenes));
     }
 
-    private static void missionLibrary(StringWriter log, string root)
+    private static void missionLibrary()
     {
-        start(root);
+        using var log = new ConfigTests.CaughtConsole();
+        SceneManager.CreateStartScene("Launcher");
         new GameObject("Launcher").AddComponent<LuaManager>();          // the main Lua state, as the launcher adds it
         GC.KeepAlive(MonoSingleton<MissionSystem>.instance);
-        frames(() => false, 0.05);                                      // MissionSystem.Start: LuaMissionLib.Register
+        PlayerLoopStandIn.Tick(0.02f);                                  // MissionSystem.Start: LuaMissionLib.Register
 
         Assert.All(typeof(LuaMissionLibAot).GetFields().Where(f => f.FieldType == typeof(LuaCSFunction)), f => Assert.NotNull(f.GetValue(null)));
         MissionDataHolder.m_eventsUid = "u1";
@@ -51,12 +53,12 @@ public class LuaTests
         Assert.Equal(8.0, lua.GetFunction("GetItemIdNum").Call(10001)[0]);   // the bag's slots 8 on, not 0-7
         Assert.Equal(23.0, lua["playerData.level"]);
         Assert.Throws<LuaException>(() => lua.GetFunction("GetItemIdNum").Call());
-        PlayerLoopStandIn.Quit();
     }
 
-    private static void scenes(StringWriter log, string root)
+    private static void scenes()
     {
-        start(root);
+        using var log = new ConfigTests.CaughtConsole();
+        SceneManager.CreateStartScene("Launcher");
         new GameObject("Launcher").AddComponent<Launcher>();
         Assert.True(frames(() => GameManagerHotfix.instance != null, 20), "the launcher did not reach the hot-update part\n" + log);
         foreach (var (path, name) in new[] { ("Login", "Login"), ("assets/res/art/scenes/main.unity", "Main") })
@@ -70,14 +72,6 @@ public class LuaTests
             Assert.Equal(name, SceneManager.GetActiveScene().name);     // the name LuaManager waits for
         }
         Assert.NotNull(GameManager.Launcher);
-        PlayerLoopStandIn.Quit();
-    }
-
-    private static void start(string root)
-    {
-        Application.RootOverride = root;
-        Application.RunOverride = root;
-        SceneManager.CreateStartScene("Launcher");
     }
 
     /// <summary>Runs frames until done or the time is up; whether done.</summary>

@@ -62,33 +62,39 @@ public sealed class TestHost : IDisposable
         return (List<string>)run.Invoke(null, new object[] { Root, until, seconds });
     }
 
-    /// <summary>
-    /// Runs a static method of this test assembly (by its type and name) in a fresh load context, as
-    /// Start runs the launcher. The method gets the console (the game's log) as its first argument,
-    /// then args; what it throws (failed asserts too) comes out as it is.
-    /// </summary>
-    public object RunFresh(Type type, string method, params object[] args)
-    {
-        GC.KeepAlive(typeof(Launcher));
-        var context = new FreshContext(Path.GetDirectoryName(typeof(TestHost).Assembly.Location));
-        MethodInfo run = context.LoadFromAssemblyName(typeof(TestHost).Assembly.GetName())
-            .GetType(type.FullName).GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
-        TextWriter stdout = Console.Out, stderr = Console.Error;
-        var log = new StringWriter();
-        Console.SetOut(TextWriter.Synchronized(log));
-        Console.SetError(Console.Out);
-        try { return run.Invoke(null, new object[] { log }.Concat(args).ToArray()); }
-        catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
-        finally
-        {
-            Console.SetOut(stdout);
-            Console.SetError(stderr);
-        }
-    }
-
     public void Dispose()
     {
         try { Directory.Delete(Root, true); } catch (IOException) { }
+    }
+
+    /// <summary>
+    /// Runs a static method of this test assembly in a fresh load context, the engine's folders on this
+    /// host's copy, then quits the player: for tests that drive the engine or the program's own
+    /// classes frame by frame. Assertion failures come out as they are.
+    /// </summary>
+    public void RunFresh(Type type, string method)
+    {
+        var context = new FreshContext(Path.GetDirectoryName(typeof(TestHost).Assembly.Location));
+        MethodInfo run = context.LoadFromAssemblyName(typeof(TestHost).Assembly.GetName())
+            .GetType(nameof(TestHost)).GetMethod(nameof(runFreshInside), BindingFlags.NonPublic | BindingFlags.Static);
+        try { run.Invoke(null, new object[] { Root, type.FullName, method }); }
+        catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+    }
+
+    private static void runFreshInside(string root, string type, string method)
+    {
+        Application.RootOverride = root;
+        Application.RunOverride = root;
+        try { typeof(TestHost).Assembly.GetType(type, true).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static).Invoke(null, null); }
+        catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+        finally { PlayerLoopStandIn.Quit(); }
+    }
+
+    /// <summary>One player command (stubs/Player: click PATH, type PATH TEXT, screen) on this context's engine.</summary>
+    public static void Command(string line)
+    {
+        Assembly player = AssemblyLoadContext.GetLoadContext(typeof(TestHost).Assembly).LoadFromAssemblyName(new AssemblyName("Player"));
+        player.GetType("Player.Commands", true).GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { line, false });
     }
 
     /// <summary>Runs in the fresh context: the player loop with the launcher in the start scene.</summary>
@@ -140,6 +146,83 @@ public sealed class TestHost : IDisposable
         TMP_Text text = go.GetComponent<TMP_Text>();
         Slider slider = go.GetComponent<Slider>();
         return text != null ? path + " | " + text.text : slider != null ? path + " | " + slider.value : null;
+    }
+
+    /// <summary>The game server's socket (protocol tests), on the port assets/server/server.json names.</summary>
+    private static GameServer.GameSocketServer s_Game;
+
+    /// <summary>Starts the game server's socket with a fresh world, unless it runs.</summary>
+    public void StartGameSocket()
+    {
+        if (s_Game != null) return;
+        string dir = Path.Combine(repoRoot(), "assets", "server");
+        using var ports = System.Text.Json.JsonDocument.Parse(File.ReadAllText(Path.Combine(dir, "server.json")));
+        var game = new GameServer.GameSocketServer(ports.RootElement.GetProperty("gamePort").GetInt32(), GameServer.World.Load(Path.Combine(dir, "world.json")));
+        game.Start();
+        s_Game = game;
+    }
+
+    /// <summary>Stops the game server's socket and drops its connections.</summary>
+    public static void StopGameSocket()
+    {
+        s_Game?.Stop();
+        s_Game = null;
+    }
+
+    /// <summary>
+    /// Starts the launcher as Start does and plays the commands in order: the Player's commands
+    /// (stubs/Player/Commands.cs), and `waitfor TEXT` (until a trace line since the last command holds
+    /// TEXT), `call Type.Method` (a static method of this assembly taking the trace, run in the fresh
+    /// context), `stopgame` (StopGameSocket). Runs until until holds after the last command, or the timeout.
+    /// </summary>
+    public List<string> Play(Func<List<string>, bool> until, double seconds, params string[] commands)
+    {
+        GC.KeepAlive(typeof(Launcher));
+        var context = new FreshContext(Path.GetDirectoryName(typeof(TestHost).Assembly.Location));
+        MethodInfo play = context.LoadFromAssemblyName(typeof(TestHost).Assembly.GetName())
+            .GetType(nameof(TestHost)).GetMethod(nameof(playInside), BindingFlags.NonPublic | BindingFlags.Static);
+        return (List<string>)play.Invoke(null, new object[] { Root, until, seconds, commands, (Action)StopGameSocket });
+    }
+
+    /// <summary>Runs in the fresh context: the commands are played from the frame loop's check.</summary>
+    private static List<string> playInside(string root, Func<List<string>, bool> until, double seconds, string[] commands, Action stopGame)
+    {
+        MethodInfo run = AssemblyLoadContext.GetLoadContext(typeof(TestHost).Assembly).LoadFromAssemblyName(new AssemblyName("Player"))
+            .GetType("Player.Commands").GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
+        int next = 0, from = 0;
+        DateTime at = DateTime.MinValue;
+        return runInside(root, trace =>
+        {
+            while (next < commands.Length && DateTime.UtcNow >= at)
+            {
+                string command = commands[next];
+                if (command.StartsWith("waitfor "))
+                {
+                    int i = trace.FindIndex(from, l => l.Contains(command.Substring(8)));
+                    if (i < 0) return false;
+                    from = i + 1;
+                }
+                else
+                {
+                    from = trace.Count;
+                    if (command == "stopgame") stopGame();
+                    else if (command.StartsWith("call "))
+                    {
+                        string name = command.Substring(5);
+                        typeof(TestHost).Assembly.GetType(name.Substring(0, name.LastIndexOf('.')))
+                            .GetMethod(name.Substring(name.LastIndexOf('.') + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)
+                            .Invoke(null, new object[] { trace });
+                    }
+                    else
+                    {
+                        var args = new object[] { command, false };
+                        at = DateTime.UtcNow.AddSeconds((double)run.Invoke(null, args));
+                    }
+                }
+                next++;
+            }
+            return next == commands.Length && until(trace);
+        }, seconds);
     }
 
     private static string repoRoot()

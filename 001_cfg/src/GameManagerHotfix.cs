@@ -121,11 +121,25 @@ public class GameManagerHotfix : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A drop in game (not after a kick) starts NetManager's reconnect; when its retries give up and
+    /// the player returns, the game starts over at the login.
+    /// </summary>
     private void OnDisconnect()
     {
         foreach (var manager in s_Managers.ToArray())
         {
             manager.Key();
+        }
+        if (NetManager.Instance.IsClientLogin && !NetManager.Instance.IsKickFlag)
+        {
+            NetManager.Instance.ReConnect(success =>
+            {
+                if (!success)
+                {
+                    Manager<LoginManager>.Instance.OnEvent.Dispatch(LOGIN_TYPE_EVENT.CLEAN, null);
+                }
+            });
         }
     }
 

@@ -150,10 +150,12 @@ public abstract class UIPanel : UIBase
     }
 
     /// <summary>
-    /// Another panel covering this one's regions opened.
+    /// Another panel covering this one's regions opened: the panel closes, unless it overrides this
+    /// (the HUD panels hide instead).
     /// </summary>
     protected virtual void OnCustomRepel()
     {
+        Close();
     }
 
     /// <summary>

@@ -13,7 +13,9 @@ namespace TMPro
         public TMP_FontAsset font { get; set; }
         public virtual Material fontSharedMaterial { get; set; }
         public virtual Material fontMaterial { get { return fontSharedMaterial; } set { fontSharedMaterial = value; } }
-        public TMP_SpriteAsset spriteAsset { get; set; }
+        /// <summary>Unset in a prefab view, a blank sprite asset (art is a placeholder), as the panels' emoji text expects.</summary>
+        public TMP_SpriteAsset spriteAsset { get { return m_spriteAsset != null ? m_spriteAsset : (m_spriteAsset = new TMP_SpriteAsset()); } set { m_spriteAsset = value; } }
+        [SerializeField] protected TMP_SpriteAsset m_spriteAsset;
         [SerializeField] protected float m_fontSize = 36f;
         public float fontSize { get { return m_fontSize; } set { m_fontSize = value; } }
         public float fontSizeMin { get; set; }

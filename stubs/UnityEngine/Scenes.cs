@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): scenes by name (blank), loading over frames, scene events, DontDestroyOnLoad.
+// Engine stand-in (not Unity): scenes by name (blank, or built from a view file), loading over frames, scene events, DontDestroyOnLoad.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -139,6 +139,22 @@ namespace UnityEngine.SceneManagement
             if (s_Active == handle) s_Active = s_Order.Count > 0 ? s_Order[0] : -1;
         }
 
+        /// <summary>
+        /// A scene file that holds a prefab view: its root's children become the scene's root objects,
+        /// awake before sceneLoaded. Other scenes stay blank.
+        /// </summary>
+        private static void BuildView(int handle)
+        {
+            string file = Path.Combine(Application.dataPath, Get(handle).path);
+            GameObject view = File.Exists(file) ? PrefabView.Load(file) : null;
+            if (view == null) return;
+            GameObject copy = (GameObject)EngineClone.Clone(view, null, false, null, null);
+            copy.m_Scene = handle;
+            while (copy.transform.childCount > 0) copy.transform.GetChild(0).SetParent(null, false);
+            EngineLife.DestroyNow(copy);
+            EngineLife.DestroyNow(view);
+        }
+
         /// <summary>Advances pending loads (called by the player loop at the start of each frame).</summary>
         internal static void Tick()
         {
@@ -164,6 +180,7 @@ namespace UnityEngine.SceneManagement
                     s_Active = nh;
                     activeSceneChanged?.Invoke(new Scene(old), ns);
                 }
+                BuildView(nh);
                 sceneLoaded?.Invoke(ns, p.mode);
                 p.op.Complete();
             }

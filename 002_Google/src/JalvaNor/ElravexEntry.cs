@@ -322,7 +322,7 @@ namespace JalvaNor
 			{
 				GameManager.Launcher.StopCoroutine(m_WebCoroutine);
 			}
-			m_WebCoroutine = GameManager.Launcher.StartCoroutine(_WebRequest("http://127.0.0.1:18080/cdn/ip.txt", null, null, OnWebCallback));
+			m_WebCoroutine = GameManager.Launcher.StartCoroutine(_WebRequest(GameSetting.Instance.CDNUrl + "ip.txt", null, null, OnWebCallback));
 		}
 
 		static IEnumerator _WebRequest(string url, UnityEngine.WWWForm wwwParam = null, byte[] upData = null,
