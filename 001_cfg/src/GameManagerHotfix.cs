@@ -87,6 +87,8 @@ public class GameManagerHotfix : MonoBehaviour
         Manager<BountyOfferedManager>.Instance.Init();
         Manager<RechargeManager>.Instance.Init();
         Manager<GmManager>.Instance.Init();
+        // The mission system outlives scene loads; its Start hands the mission library to the Lua state.
+        DontDestroyOnLoad(MonoSingleton<MissionSystem>.instance.gameObject);
 
         new ChatProcesser(this);
         new UIProcesser(this);
