@@ -53,13 +53,17 @@ public sealed class TestHost : IDisposable
     /// </summary>
     public List<string> Start(Func<List<string>, bool> until, double seconds = 20)
     {
-        // The engine looks component names up over all loaded assemblies in load order: the default
-        // context's copies load first, so that other tests' lookups find their own.
-        GC.KeepAlive(typeof(Launcher));
+        return Play(until, seconds);
+    }
+
+    /// <summary>Runs a static method of this class, loaded in a fresh load context; its failures come out as they are.</summary>
+    private object inFresh(string method, params object[] args)
+    {
         var context = new FreshContext(Path.GetDirectoryName(typeof(TestHost).Assembly.Location));
         MethodInfo run = context.LoadFromAssemblyName(typeof(TestHost).Assembly.GetName())
-            .GetType(nameof(TestHost)).GetMethod(nameof(runInside), BindingFlags.NonPublic | BindingFlags.Static);
-        return (List<string>)run.Invoke(null, new object[] { Root, until, seconds });
+            .GetType(nameof(TestHost)).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static);
+        try { return run.Invoke(null, args); }
+        catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
     }
 
     public void Dispose()
@@ -74,11 +78,7 @@ public sealed class TestHost : IDisposable
     /// </summary>
     public void RunFresh(Type type, string method)
     {
-        var context = new FreshContext(Path.GetDirectoryName(typeof(TestHost).Assembly.Location));
-        MethodInfo run = context.LoadFromAssemblyName(typeof(TestHost).Assembly.GetName())
-            .GetType(nameof(TestHost)).GetMethod(nameof(runFreshInside), BindingFlags.NonPublic | BindingFlags.Static);
-        try { run.Invoke(null, new object[] { Root, type.FullName, method }); }
-        catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+        inFresh(nameof(runFreshInside), Root, type.FullName, method);
     }
 
     private static void runFreshInside(string root, string type, string method)
@@ -93,8 +93,14 @@ public sealed class TestHost : IDisposable
     /// <summary>One player command (stubs/Player: click PATH, type PATH TEXT, screen) on this context's engine.</summary>
     public static void Command(string line)
     {
-        Assembly player = AssemblyLoadContext.GetLoadContext(typeof(TestHost).Assembly).LoadFromAssemblyName(new AssemblyName("Player"));
-        player.GetType("Player.Commands", true).GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { line, false });
+        playerCommands().Invoke(null, new object[] { line, false });
+    }
+
+    /// <summary>Player.Commands.Run of this context's player.</summary>
+    private static MethodInfo playerCommands()
+    {
+        return AssemblyLoadContext.GetLoadContext(typeof(TestHost).Assembly).LoadFromAssemblyName(new AssemblyName("Player"))
+            .GetType("Player.Commands", true).GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
     }
 
     /// <summary>Runs in the fresh context: the player loop with the launcher in the start scene.</summary>
@@ -135,10 +141,7 @@ public sealed class TestHost : IDisposable
         lock (trace) return new List<string>(trace);
     }
 
-    /// <summary>
-    /// The engine resolves a prefab's component names over all loaded assemblies, and a full-name hit
-    /// may come from an earlier context's copy; this context's own types are put first in its cache.
-    /// </summary>
+    /// <summary>A screen line: the object's path and its text or slider value, or null.</summary>
     private static string show(GameObject go)
     {
         string path = go.name;
@@ -170,25 +173,23 @@ public sealed class TestHost : IDisposable
     }
 
     /// <summary>
-    /// Starts the launcher as Start does and plays the commands in order: the Player's commands
+    /// Starts the launcher in a fresh load context and plays the commands in order: the Player's commands
     /// (stubs/Player/Commands.cs), and `waitfor TEXT` (until a trace line since the last command holds
     /// TEXT), `call Type.Method` (a static method of this assembly taking the trace, run in the fresh
     /// context), `stopgame` (StopGameSocket). Runs until until holds after the last command, or the timeout.
     /// </summary>
     public List<string> Play(Func<List<string>, bool> until, double seconds, params string[] commands)
     {
+        // The engine looks component names up over all loaded assemblies in load order: the default
+        // context's copies load first, so that other tests' lookups find their own.
         GC.KeepAlive(typeof(Launcher));
-        var context = new FreshContext(Path.GetDirectoryName(typeof(TestHost).Assembly.Location));
-        MethodInfo play = context.LoadFromAssemblyName(typeof(TestHost).Assembly.GetName())
-            .GetType(nameof(TestHost)).GetMethod(nameof(playInside), BindingFlags.NonPublic | BindingFlags.Static);
-        return (List<string>)play.Invoke(null, new object[] { Root, until, seconds, commands, (Action)StopGameSocket });
+        return (List<string>)inFresh(nameof(playInside), Root, until, seconds, commands, (Action)StopGameSocket);
     }
 
     /// <summary>Runs in the fresh context: the commands are played from the frame loop's check.</summary>
     private static List<string> playInside(string root, Func<List<string>, bool> until, double seconds, string[] commands, Action stopGame)
     {
-        MethodInfo run = AssemblyLoadContext.GetLoadContext(typeof(TestHost).Assembly).LoadFromAssemblyName(new AssemblyName("Player"))
-            .GetType("Player.Commands").GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Static);
+        MethodInfo run = playerCommands();
         int next = 0, from = 0;
         DateTime at = DateTime.MinValue;
         return runInside(root, trace =>
