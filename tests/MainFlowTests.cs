@@ -16,18 +16,9 @@ public class MainFlowTests
         using var host = new TestHost();
         host.StartServer();
         host.StartGameSocket();
-        List<string> trace = host.Play(t => t.Any(l => l == "== end =="), 25,
-            "waitfor screen> UIRoot/LoginPanel/Btn_Login",
-            "type UIRoot/LoginPanel/ITxt_Account 13800000001",
-            "type UIRoot/LoginPanel/ITxt_Password 123456",
-            "click UIRoot/LoginPanel/Btn_Login",
-            "waitfor screen> UIRoot/RouteSelectPanel/Com_Server1/Txt_Title",
-            "click UIRoot/RouteSelectPanel/Com_Server1",
-            "click UIRoot/RouteSelectPanel/Btn_EnteyGame",
-            "waitfor screen> UIRoot/SelectPlayerPanel/Com_Role1/Txt_Name",
-            "click UIRoot/SelectPlayerPanel/Com_Role1/Btn_Login",
+        List<string> trace = host.Play(t => t.Any(l => l == "== end =="), 25, TestHost.LogInCommands.Concat(new[] {
             "waitfor screen> UIRoot/MapSidebarPanel/Txt_Coordinate | 50,50",
-            "screen");
+            "screen" }).ToArray());
 
         inOrder(trace,
             "Scene load complete",                                  // main.unity, then CHARLOGIN

@@ -42,7 +42,8 @@ public sealed class TestHost : IDisposable
         if (Directory.Exists(s_Cdn)) Directory.Delete(s_Cdn, true);
         copy(Path.Combine(Root, "assets", "cdn"), s_Cdn);
         if (s_Server != null) return;
-        s_Server = new GameServer.HttpServer(18080, 18090, s_Cdn, GameServer.World.Load(Path.Combine(repoRoot(), "assets", "server", "world.json")));
+        s_World ??= GameServer.World.Load(Path.Combine(repoRoot(), "assets", "server", "world.json"));
+        s_Server = new GameServer.HttpServer(18080, 18090, s_Cdn, s_World);
         s_Server.Start();
         AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(s_Cdn, true);
     }
@@ -154,13 +155,18 @@ public sealed class TestHost : IDisposable
     /// <summary>The game server's socket (protocol tests), on the port assets/server/server.json names.</summary>
     private static GameServer.GameSocketServer s_Game;
 
-    /// <summary>Starts the game server's socket with a fresh world, unless it runs.</summary>
+    /// <summary>The world that the HTTP side and the game socket share.</summary>
+    private static GameServer.World s_World;
+
+    /// <summary>Starts the game server's socket with a fresh world (the HTTP side serves it too), unless it runs.</summary>
     public void StartGameSocket()
     {
         if (s_Game != null) return;
         string dir = Path.Combine(repoRoot(), "assets", "server");
         using var ports = System.Text.Json.JsonDocument.Parse(File.ReadAllText(Path.Combine(dir, "server.json")));
-        var game = new GameServer.GameSocketServer(ports.RootElement.GetProperty("gamePort").GetInt32(), GameServer.World.Load(Path.Combine(dir, "world.json")));
+        s_World = GameServer.World.Load(Path.Combine(dir, "world.json"));
+        s_Server?.SetWorld(s_World);
+        var game = new GameServer.GameSocketServer(ports.RootElement.GetProperty("gamePort").GetInt32(), s_World);
         game.Start();
         s_Game = game;
     }
@@ -189,10 +195,50 @@ public sealed class TestHost : IDisposable
     /// <summary>Runs in the fresh context: the commands are played from the frame loop's check.</summary>
     private static List<string> playInside(string root, Func<List<string>, bool> until, double seconds, string[] commands, Action stopGame)
     {
+        return runInside(root, script(commands, until, stopGame, 0), seconds);
+    }
+
+    /// <summary>
+    /// Runs in the fresh context until quit: each batch (commands, until, seconds, its result) is played in turn
+    /// from the frame loop's check, as Play plays its commands, and gets the trace lines since it began.
+    /// </summary>
+    private static void loopInside(string root, System.Collections.Concurrent.BlockingCollection<Tuple<string[], Func<List<string>, bool>, double, System.Threading.Tasks.TaskCompletionSource<List<string>>>> batches, Action stopGame)
+    {
+        Tuple<string[], Func<List<string>, bool>, double, System.Threading.Tasks.TaskCompletionSource<List<string>>> batch = null;
+        Func<List<string>, bool> step = null;
+        int start = 0;
+        DateTime end = DateTime.MaxValue;
+        runInside(root, trace =>
+        {
+            if (batch == null)
+            {
+                if (batches.IsCompleted) return true;
+                if (!batches.TryTake(out batch)) return false;
+                start = trace.Count;
+                end = DateTime.UtcNow.AddSeconds(batch.Item3);
+                step = script(batch.Item1, t => batch.Item2(t.GetRange(start, t.Count - start)), stopGame, start);
+            }
+            try
+            {
+                if (!step(trace) && DateTime.UtcNow < end) return false;
+                batch.Item4.SetResult(trace.GetRange(start, trace.Count - start));
+            }
+            catch (Exception e)
+            {
+                batch.Item4.SetException(e is TargetInvocationException t ? t.InnerException : e);
+            }
+            batch = null;
+            return false;
+        }, 1e7);
+    }
+
+    /// <summary>The frame loop's check that plays the commands in order (waitfor looks from trace line from on), then holds until until holds.</summary>
+    private static Func<List<string>, bool> script(string[] commands, Func<List<string>, bool> until, Action stopGame, int from)
+    {
         MethodInfo run = playerCommands();
-        int next = 0, from = 0;
+        int next = 0;
         DateTime at = DateTime.MinValue;
-        return runInside(root, trace =>
+        return trace =>
         {
             while (next < commands.Length && DateTime.UtcNow >= at)
             {
@@ -223,7 +269,65 @@ public sealed class TestHost : IDisposable
                 next++;
             }
             return next == commands.Length && until(trace);
-        }, seconds);
+        };
+    }
+
+    /// <summary>The player's commands that log the README's test account in with its first character.</summary>
+    public static readonly string[] LogInCommands =
+    {
+        "waitfor screen> UIRoot/LoginPanel/Btn_Login",
+        "type UIRoot/LoginPanel/ITxt_Account 13800000001",
+        "type UIRoot/LoginPanel/ITxt_Password 123456",
+        "click UIRoot/LoginPanel/Btn_Login",
+        "waitfor screen> UIRoot/RouteSelectPanel/Com_Server1/Txt_Title",
+        "click UIRoot/RouteSelectPanel/Com_Server1",
+        "click UIRoot/RouteSelectPanel/Btn_EnteyGame",
+        "waitfor screen> UIRoot/SelectPlayerPanel/Com_Role1/Txt_Name",
+        "click UIRoot/SelectPlayerPanel/Com_Role1/Btn_Login",
+    };
+
+    /// <summary>
+    /// Starts the launcher in a fresh load context on its own thread and keeps it running: Do plays each
+    /// batch of commands on the same game, so that a test class logs in once. Dispose quits the player.
+    /// </summary>
+    public sealed class Game : IDisposable
+    {
+        public readonly TestHost Host = new TestHost();
+        private readonly System.Collections.Concurrent.BlockingCollection<Tuple<string[], Func<List<string>, bool>, double, System.Threading.Tasks.TaskCompletionSource<List<string>>>> m_Batches = new();
+        private readonly Thread m_Thread;
+
+        /// <summary>With a fresh world on the game server stand-in.</summary>
+        public Game()
+        {
+            Host.StartServer();
+            StopGameSocket();
+            Host.StartGameSocket();
+            GC.KeepAlive(typeof(Launcher));
+            m_Thread = new Thread(() => Host.inFresh(nameof(loopInside), Host.Root, m_Batches, (Action)StopGameSocket)) { IsBackground = true, Name = "game" };
+            m_Thread.Start();
+        }
+
+        /// <summary>Plays the commands (as Play does) and returns the trace since they began, when until holds or after seconds.</summary>
+        public List<string> Do(Func<List<string>, bool> until, double seconds, params string[] commands)
+        {
+            var done = new System.Threading.Tasks.TaskCompletionSource<List<string>>();
+            m_Batches.Add(Tuple.Create(commands, until, seconds, done));
+            return done.Task.GetAwaiter().GetResult();
+        }
+
+        /// <summary>Logs the README's test account in and waits for the main screen.</summary>
+        public List<string> LogIn()
+        {
+            const string at = "screen> UIRoot/MapSidebarPanel/Txt_Coordinate | ";
+            return Do(t => t.Any(l => l.StartsWith(at) && l.Length > at.Length), 30, LogInCommands);
+        }
+
+        public void Dispose()
+        {
+            m_Batches.CompleteAdding();
+            m_Thread.Join(10000);
+            Host.Dispose();
+        }
     }
 
     private static string repoRoot()

@@ -13,7 +13,7 @@ namespace GameServer
     /// and the protobuf body. Bodies are plain: the client encrypts only the ids that
     /// EncryptionManager.InitConnectPacket marked, and nothing calls it.
     /// </summary>
-    public class GameSession
+    public partial class GameSession
     {
         private const int HeaderSize = 12;
 
@@ -39,7 +39,29 @@ namespace GameServer
                 [LSSPROTO.LSSPROTO_CHARLOGOUT_FUNC] = OnCharLogout,
                 [LSSPROTO.LSSPROTO_LOGIN_SWITCH] = OnLoginSwitch,
             };
+            RegisterP01();
+            RegisterP02();
+            RegisterP03();
+            RegisterP04();
+            RegisterP05();
+            RegisterP06();
+            RegisterP07();
+            RegisterP08();
+            RegisterP09();
+            RegisterP10();
         }
+
+        /// <summary>Each part's handlers, added to m_Handlers in the part's own file (GameSession.Pnn.cs).</summary>
+        partial void RegisterP01();
+        partial void RegisterP02();
+        partial void RegisterP03();
+        partial void RegisterP04();
+        partial void RegisterP05();
+        partial void RegisterP06();
+        partial void RegisterP07();
+        partial void RegisterP08();
+        partial void RegisterP09();
+        partial void RegisterP10();
 
         public void Run()
         {

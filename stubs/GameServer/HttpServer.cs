@@ -10,12 +10,25 @@ using System.Threading;
 
 namespace GameServer
 {
-    public class HttpServer
+    public partial class HttpServer
     {
         private readonly HttpListener m_Listener = new HttpListener();
         private readonly string m_CdnRoot;
-        private readonly World m_World;
+        private World m_World;
         private readonly int m_GamePort;
+
+        /// <summary>Web API methods of the parts, added in each part's own file (HttpServer.Pnn.cs).</summary>
+        private readonly Dictionary<string, Func<Dictionary<string, string>, string>> m_Web = new Dictionary<string, Func<Dictionary<string, string>, string>>();
+        partial void RegisterWebP01();
+        partial void RegisterWebP02();
+        partial void RegisterWebP03();
+        partial void RegisterWebP04();
+        partial void RegisterWebP05();
+        partial void RegisterWebP06();
+        partial void RegisterWebP07();
+        partial void RegisterWebP08();
+        partial void RegisterWebP09();
+        partial void RegisterWebP10();
 
         public HttpServer(int port, int gamePort, string cdnRoot, World world)
         {
@@ -23,6 +36,16 @@ namespace GameServer
             m_World = world;
             m_GamePort = gamePort;
             m_Listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            RegisterWebP01();
+            RegisterWebP02();
+            RegisterWebP03();
+            RegisterWebP04();
+            RegisterWebP05();
+            RegisterWebP06();
+            RegisterWebP07();
+            RegisterWebP08();
+            RegisterWebP09();
+            RegisterWebP10();
         }
 
         public void Start()
@@ -49,6 +72,15 @@ namespace GameServer
         public void Stop()
         {
             m_Listener.Close();
+        }
+
+        /// <summary>Serves another world from now on (tests start each class on a fresh one).</summary>
+        public void SetWorld(World world)
+        {
+            lock (m_World)
+            {
+                m_World = world;
+            }
         }
 
         private void Handle(HttpListenerContext context)
@@ -239,7 +271,7 @@ namespace GameServer
                 case "HolidayNotices":
                     return Notices(m_World.HolidayNotices);
                 default:
-                    return Refuse("未知请求");
+                    return m_Web.TryGetValue(method, out Func<Dictionary<string, string>, string> handler) ? handler(data) : Refuse("未知请求");
             }
         }
 

@@ -1,13 +1,15 @@
-// Game server stand-in: the in-memory world (accounts, role slots, characters, notices), seeded from assets/server/world.json.
+// Game server stand-in: the in-memory world (accounts, role slots, characters, notices), seeded from assets/server/world.json
+// and each part's world.*.json merged over it.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 
 namespace GameServer
 {
-    public class World
+    public partial class World
     {
         public int ServerNumber = 1;
         public int RoleSlots = 3;
@@ -29,9 +31,57 @@ namespace GameServer
             PropertyNamingPolicy = JsonNamingPolicy.CamelCase,
         };
 
+        /// <summary>world.json, then each world.*.json beside it (in name order) merged over it.</summary>
         public static World Load(string path)
         {
-            return JsonSerializer.Deserialize<World>(File.ReadAllText(path), Json);
+            JsonNode root = JsonNode.Parse(File.ReadAllText(path));
+            foreach (string part in Directory.GetFiles(Path.GetDirectoryName(path), "world.*.json").OrderBy(f => f, StringComparer.Ordinal))
+            {
+                root = Merge(root, JsonNode.Parse(File.ReadAllText(part)));
+            }
+            return root.Deserialize<World>(Json);
+        }
+
+        /// <summary>Objects merge by key, arrays item by item (extra items are added), other values are replaced.</summary>
+        private static JsonNode Merge(JsonNode into, JsonNode from)
+        {
+            if (into is JsonObject o && from is JsonObject f)
+            {
+                foreach (string key in f.Select(p => p.Key).ToList())
+                {
+                    JsonNode value = f[key];
+                    f.Remove(key);
+                    JsonNode old = o.ContainsKey(key) ? o[key] : null;
+                    JsonNode merged = old == null ? value : Merge(old, value);
+                    if (merged != old)
+                    {
+                        o[key] = merged;
+                    }
+                }
+                return o;
+            }
+            if (into is JsonArray a && from is JsonArray b)
+            {
+                var items = b.ToList();
+                b.Clear();
+                for (int i = 0; i < items.Count; i++)
+                {
+                    if (i < a.Count)
+                    {
+                        JsonNode merged = Merge(a[i], items[i]);
+                        if (merged != a[i])
+                        {
+                            a[i] = merged;
+                        }
+                    }
+                    else
+                    {
+                        a.Add(items[i]);
+                    }
+                }
+                return a;
+            }
+            return from;
         }
 
         public Account FindAccount(string cdkey)
@@ -68,7 +118,7 @@ namespace GameServer
     }
 
     /// <summary>A platform account (the phone number) with its role slots.</summary>
-    public class Account
+    public partial class Account
     {
         public string Cdkey;
         public string Pass;
@@ -77,7 +127,7 @@ namespace GameServer
     }
 
     /// <summary>A role slot: its own cdkey and password for the game socket; Character null = empty slot.</summary>
-    public class Role
+    public partial class Role
     {
         public string Cdkey;
         public string Pass;
@@ -87,7 +137,7 @@ namespace GameServer
         public Character Character;
     }
 
-    public class Character
+    public partial class Character
     {
         public string Name;
         public int Imgno;
