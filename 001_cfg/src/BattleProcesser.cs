@@ -1,10 +1,40 @@
+using System.Collections;
+using System.Collections.Generic;
+using Hotfix.Core;
+using UnityEngine;
+
 /// <summary>
-/// Battle side of the game manager: leaving a battle on the player's demand.
+/// Battle side of the game manager: the battle field. Entering a battle places the fighters (each a
+/// role with its overhead bars, which a tap picks as a target) and opens BattlePanel; each round
+/// refreshes them and plays the actions of the played round; the exit takes them off and closes
+/// the panel. Also leaves a battle on the player's demand.
 /// </summary>
 public class BattleProcesser : ProcesserBase
 {
+    /// <summary>
+    /// Distance between two fighters of a row, and between the two sides, in world units.
+    /// </summary>
+    private const float SLOT_SPACE = 1.2f;
+    private const float SIDE_SPACE = 3f;
+
+    private MEventHandle m_Event;
+    private Coroutine m_Playing;
+
     public BattleProcesser(GameManagerHotfix gameManagerHotfix) : base(gameManagerHotfix)
     {
+    }
+
+    public override void OnInit()
+    {
+        base.OnInit();
+        m_Event = Manager<BattleManager>.Instance.OnEvent.Add(OnBattleEvent);
+    }
+
+    public override void OnDestroy()
+    {
+        Manager<BattleManager>.Instance.OnEvent?.Remove(m_Event);
+        m_Event = null;
+        ClearField();
     }
 
     /// <summary>
@@ -17,6 +47,145 @@ public class BattleProcesser : ProcesserBase
             return;
         }
         BattleDataHolder.IsInBattle = false;
+        SingletonExt<EventCenter>.Instance.ScreenEffect.Dispatch(SCREEN_EFFECT_TYPE.BATTLE_OUT_FRONT);
+        ClearField();
+        UIManager.GetUIPanel<BattlePanel>().Close();
         SingletonExt<EventCenter>.Instance.ExitBattle.Dispatch();
+        SingletonExt<EventCenter>.Instance.ScreenEffect.Dispatch(SCREEN_EFFECT_TYPE.BATTLE_OUT_BACK);
+    }
+
+    private void OnBattleEvent(BATTLE_TYPE_EVENT type, object obj)
+    {
+        switch (type)
+        {
+            case BATTLE_TYPE_EVENT.ENTER_BATTEL:
+                SingletonExt<EventCenter>.Instance.ScreenEffect.Dispatch(SCREEN_EFFECT_TYPE.BATTLE_ENTER_FRONT);
+                ClearField();
+                BattleCommandRunner.runningStatus = RunningStatus.Running;
+                RefreshField(((Proto_SC_Battle)obj).Chars);
+                UIManager.GetUIPanel<BattlePanel>().Open();
+                SingletonExt<EventCenter>.Instance.ScreenEffect.Dispatch(SCREEN_EFFECT_TYPE.BATTLE_ENTER_BACK);
+                break;
+            case BATTLE_TYPE_EVENT.ROUND:
+                RefreshField(Manager<BattleManager>.Instance.BattleChars);
+                break;
+            case BATTLE_TYPE_EVENT.SHOW_ROUND:
+                Proto_SC_Battle msg = (Proto_SC_Battle)obj;
+                if (m_Playing != null)
+                {
+                    GameManager.Launcher.StopCoroutine(m_Playing);
+                }
+                m_Playing = GameManager.Launcher.StartCoroutine(PlayActions(msg));
+                break;
+            case BATTLE_TYPE_EVENT.TIME_SCALE:
+                BattleRoleContainer.SetAllRoleTimeScale((float)obj);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Brings the roles in line with the fighters: new ones are placed on their side's rows, the
+    /// others take their new values, and those no longer fighting (escaped, called back) leave.
+    /// </summary>
+    private void RefreshField(IList<Proto_BattleChar> chars)
+    {
+        var present = new HashSet<int>();
+        foreach (Proto_BattleChar battleChar in chars)
+        {
+            present.Add(battleChar.Index);
+            BattleRoleData data = new BattleRoleData();
+            data.Char = battleChar;
+            data.LevelOneFlag = string.IsNullOrEmpty(battleChar.Uid) && battleChar.Level == 1;
+            if (!BattleRoleContainer.BattleRoleDic.TryGetValue(battleChar.Index, out BattleRole role))
+            {
+                CharacterEntity entity = EntityFactory.CreateBattleCharacterEntity(data);
+                entity.transform.position = FieldPosition(battleChar);
+                role = new BattleRole(entity);
+                BattleRoleContainer.BattleRoleDic[battleChar.Index] = role;
+                PointerClickListener listener = entity.gameObject.GetComponent<PointerClickListener>() ?? entity.gameObject.AddComponent<PointerClickListener>();
+                BattleRole target = role;
+                listener.onClick = go => UIManager.GetUIPanel<BattlePanel>().OnClickRole(target);
+                role.SetGlobalTimeScale(BattleRoleContainer.GlobalTimeScale);
+                role.RefreshData(data);
+                role.RefreshAnimator();
+            }
+            else
+            {
+                role.RefreshData(data);
+            }
+        }
+        foreach (BattleRole role in new List<BattleRole>(BattleRoleContainer.BattleRoleDic.Values))
+        {
+            if (!present.Contains(role.Index))
+            {
+                role.Dispose();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Where a fighter stands: the own side to the lower right of the spot the character stood on the
+    /// map, the other side to the upper left; characters in the front row, their pets behind.
+    /// </summary>
+    private static Vector3 FieldPosition(Proto_BattleChar battleChar)
+    {
+        Vector3 center = Vector3.zero;
+        CharacterEntity player = Manager<PlayerManager>.Instance.playerEntity;
+        if (player != null)
+        {
+            center = player.transform.position;
+        }
+        int slot = battleChar.Index % 5;
+        int row = battleChar.Index % 10 / 5;
+        float side = Manager<BattleManager>.Instance.IsPlayerSide(battleChar.Side) ? 1f : -1f;
+        return center + new Vector3(side * (SIDE_SPACE + row * SLOT_SPACE), side * (slot - 2) * -SLOT_SPACE * 0.5f, 0f);
+    }
+
+    /// <summary>
+    /// Plays the actions of a round in turn: the actor shows the action's name, turns to its target
+    /// and strikes, the target takes the hit and its bars show the HP left.
+    /// </summary>
+    private IEnumerator PlayActions(Proto_SC_Battle msg)
+    {
+        foreach (Proto_BattleAction action in msg.Actions)
+        {
+            if (BattleCommandRunner.runningStatus == RunningStatus.Stop)
+            {
+                break;
+            }
+            if (!BattleRoleContainer.BattleRoleDic.TryGetValue(action.Attacker, out BattleRole attacker))
+            {
+                continue;
+            }
+            BattleRoleContainer.BattleRoleDic.TryGetValue(action.Defender, out BattleRole defender);
+            attacker.WorldUI?.ShowSkillName(action.Name);
+            if (defender != null && defender != attacker)
+            {
+                attacker.CurrentDirection = DirectionExtension.Vector2ToDirection(defender.CurrentPosition - attacker.CurrentPosition);
+                attacker.Play(ActionType.Attack);
+                attacker.AutoBackToIdle();
+                defender.Play(action.Hp > 0 ? ActionType.Damage : ActionType.Dead);
+                defender.RoleData.Char.Hp = action.Hp;
+                defender.WorldUI?.SetHp(action.Hp, Manager<BattleManager>.Instance.IsPlayerSide(defender.Side));
+            }
+            yield return new WaitForSeconds(0.5f / Manager<BattleManager>.Instance.BattleTimeScale);
+        }
+        m_Playing = null;
+    }
+
+    private void ClearField()
+    {
+        BattleCommandRunner.runningStatus = RunningStatus.Stop;
+        if (m_Playing != null)
+        {
+            GameManager.Launcher.StopCoroutine(m_Playing);
+            m_Playing = null;
+        }
+        foreach (BattleRole role in new List<BattleRole>(BattleRoleContainer.BattleRoleDic.Values))
+        {
+            role.Dispose();
+        }
+        BattleRoleContainer.BattleRoleDic.Clear();
+        BattleDataHolder.LastUnit = null;
     }
 }

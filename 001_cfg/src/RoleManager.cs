@@ -2012,6 +2012,27 @@ public class RoleManager : Manager<RoleManager>
     private void OnAutoBattleCallback(byte[] data)
     {
         var msg = NetManager.ReadMsg<Proto_SC_AutoBattle>(data);
+        // Idle farming of the main character shows its window; the start time and the rewards are
+        // kept by uid for the windows, which take the reply through AUTO_BATTLE.
+        switch (msg.Type)
+        {
+            case "开始挂机":
+                OnHookStartTime[msg.KUid] = msg.StartTime;
+                if (msg.KUid == PlayerDataHolder.MainPlayerUid && UIManager.GetUIPanel<OnHookWindowPanel>().eUIState != EUIState.Open)
+                {
+                    UIManager.GetUIPanel<OnHookWindowPanel>().Open();
+                }
+                break;
+            case "停止挂机":
+                OnHookStartTime.Remove(msg.KUid);
+                m_rewardListInfo.Remove(msg.KUid);
+                break;
+            case "奖励查看":
+                OnHookStartTime[msg.KUid] = msg.StartTime;
+                m_rewardListInfo[msg.KUid] = new List<Proto_AutoBattle_Reward>(msg.List);
+                break;
+        }
+        OnEvent.Dispatch(ROLE_TYPE_EVENT.AUTO_BATTLE, msg);
     }
     public List<Proto_AutoBattle_Reward> GetRewardListInfoByUid(string uid)
     {

@@ -1,0 +1,517 @@
+// Game server stand-in, part P04: battles (encounters, command rounds computed from the fighters' values,
+// results and rewards) and idle farming (encounter in place).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Google.Protobuf;
+
+namespace GameServer
+{
+    public partial class GameSession
+    {
+        /// <summary>Seconds between the end of a battle and the next encounter of idle farming.</summary>
+        private const int EncounterDelay = 3;
+
+        partial void RegisterP04()
+        {
+            m_Handlers[LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC] = OnAutoBattle;
+            m_Handlers[LSSPROTO.LSSPROTO_BATTLE_FUNC] = OnBattle;
+            m_Handlers[LSSPROTO.LSSPROTO_BATTLE_CONFIG_FUNC] = OnBattleConfig;
+        }
+
+        /// <summary>
+        /// Idle farming: start, pause, go on and stop set the encounter status (pushed to the client) and an
+        /// encounter follows at once while it is on; "奖励查看" lists what it has brought.
+        /// </summary>
+        private void OnAutoBattle(byte[] data)
+        {
+            var msg = Proto_CS_AutoBattle.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            if (c == null)
+            {
+                return;
+            }
+            switch (msg.Type)
+            {
+                case "开始挂机":
+                    c.EncounterStatus = 1;
+                    c.OnHookStart = Now();
+                    c.OnHookExp = 0;
+                    c.OnHookGold = 0;
+                    break;
+                case "暂停挂机":
+                    c.EncounterStatus = 2;
+                    break;
+                case "继续挂机":
+                    c.EncounterStatus = 1;
+                    break;
+                case "停止挂机":
+                    c.EncounterStatus = 0;
+                    c.OnHookStart = 0;
+                    break;
+                case "奖励查看":
+                    break;
+                default:
+                    return;
+            }
+            if (msg.Type != "奖励查看")
+            {
+                PushPlayer(p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ENCOUNTERSTATUS; p.EncounterStatus = c.EncounterStatus; });
+            }
+            var reply = new Proto_SC_AutoBattle { Type = msg.Type, StartTime = c.OnHookStart, KUid = m_Role.Cdkey };
+            if (c.OnHookExp > 0)
+            {
+                reply.List.Add(new Proto_AutoBattle_Reward { Type = 1, Exp = c.OnHookExp });
+            }
+            Send(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, reply);
+            if (c.EncounterStatus == 1 && m_World.FindBattle(m_Role.Cdkey) == null)
+            {
+                StartEncounter();
+            }
+        }
+
+        /// <summary>The character meets the next group of monsters.</summary>
+        private void StartEncounter()
+        {
+            var battle = new Battle { Index = m_World.NextBattleIndex(), MapName = m_World.Start.MapName };
+            battle.Fighters.Add(CharacterFighter(m_Role, 0, 0));
+            int index = 10;
+            foreach (Monster m in m_World.NextEncounter())
+            {
+                battle.Fighters.Add(new Fighter
+                {
+                    Index = index++, Side = 1, Name = m.Name, AnimationId = m.AnimationId, Level = m.Level,
+                    Hp = m.Hp, MaxHp = m.Hp, Mp = m.Mp, MaxMp = m.Mp, Attack = m.Attack, Defense = m.Defense, Agility = m.Agility,
+                    Fire = m.Fire, Earth = m.Earth, Water = m.Water, Wind = m.Wind, Exp = m.Exp, Gold = m.Gold,
+                });
+            }
+            StartBattle(battle, this);
+        }
+
+        /// <summary>The fighter of a character: its bars, and attack, defence and agility from its points.</summary>
+        private static Fighter CharacterFighter(Role role, int index, int side)
+        {
+            Character c = role.Character;
+            return new Fighter
+            {
+                Index = index, Side = side, Uid = role.Cdkey, Name = c.Name, AnimationId = (uint)c.Imgno, Level = c.Level,
+                Hp = Math.Max(1, c.Hp), MaxHp = c.MaxHp, Mp = c.Mp, MaxMp = c.MaxMp,
+                Attack = c.Str * 4 + c.Level * 2, Defense = c.Tgh * 2 + c.Level, Agility = c.Quick * 2 + c.Level,
+                Fire = c.Fire, Earth = c.Earth, Water = c.Water, Wind = c.Wind, Character = c,
+            };
+        }
+
+        /// <summary>Starts a battle for its players' sessions: the start message, then the first round.</summary>
+        private static void StartBattle(Battle battle, params GameSession[] players)
+        {
+            battle.Players.AddRange(players);
+            battle.Players[0].m_World.Battles.Add(battle);
+            foreach (GameSession session in players)
+            {
+                session.SendBattle(battle, "开始");
+            }
+            StartRound(battle);
+        }
+
+        /// <summary>A command round: the fighters with their remembered commands and the seconds left; missing commands count as none when they run out.</summary>
+        private static void StartRound(Battle battle)
+        {
+            battle.Round++;
+            foreach (Fighter f in battle.Fighters)
+            {
+                f.Commands.Clear();
+                f.Guard = false;
+            }
+            Broadcast(battle, "回合");
+            int round = battle.Round;
+            World world = battle.Players[0].m_World;
+            battle.RoundTimer?.Dispose();
+            battle.RoundTimer = new Timer(_ =>
+            {
+                lock (world)
+                {
+                    if (battle.Round == round && world.Battles.Contains(battle))
+                    {
+                        PlayRound(battle);
+                    }
+                }
+            }, null, (battle.RoundTime + 2) * 1000, Timeout.Infinite);
+        }
+
+        /// <summary>
+        /// "命令" gives the next command of the character ("U" leaves a watched battle), "自动" gives both
+        /// from its auto configs; the round plays once every character has given two.
+        /// </summary>
+        private void OnBattle(byte[] data)
+        {
+            var msg = Proto_CS_Battle.Parser.ParseFrom(data);
+            if (m_Role?.Character == null)
+            {
+                return;
+            }
+            Battle battle = m_World.FindBattle(m_Role.Cdkey);
+            Fighter self = battle?.Fighters.First(f => f.Uid == m_Role.Cdkey && !f.IsPet);
+            switch (msg.Type)
+            {
+                case "命令":
+                    if (battle == null || battle.Index != msg.BattleIndex || self.Commands.Count >= 2)
+                    {
+                        return;
+                    }
+                    self.Commands.Add(msg.Cmd);
+                    break;
+                case "自动":
+                    if (battle == null || self.Commands.Count >= 2)
+                    {
+                        return;
+                    }
+                    while (self.Commands.Count < 2)
+                    {
+                        self.Commands.Add(AutoCommand(battle, self, self.Commands.Count));
+                    }
+                    break;
+                default:
+                    return;
+            }
+            if (battle.Fighters.Where(f => f.Alive && f.Uid != "" && !f.IsPet).All(f => f.Commands.Count >= 2))
+            {
+                PlayRound(battle);
+            }
+        }
+
+        /// <summary>The command of auto slot of a character: its config (1 attack, 2 guard, 3 skill, 4 idle), attack by default.</summary>
+        private static string AutoCommand(Battle battle, Fighter self, int slot)
+        {
+            int[] config = slot < self.Character.AutoConfig.Count ? self.Character.AutoConfig[slot] : new[] { 1, 0, 0 };
+            Fighter target = FirstAlive(battle, 1 - self.Side);
+            switch (config[0])
+            {
+                case 2:
+                    return "G";
+                case 3:
+                    return $"S|{config[1]}|{config[2]}|{target.Index}";
+                case 4:
+                    return "N";
+                default:
+                    return "H|" + target.Index;
+            }
+        }
+
+        /// <summary>Keeps the auto configs the client sets (of the character; a pet's are kept by the pets' part).</summary>
+        private void OnBattleConfig(byte[] data)
+        {
+            var msg = Proto_CS_BattleConfig.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            if (c == null || msg.Kind != 0)
+            {
+                return;
+            }
+            c.AutoConfig = msg.Config.Select(b => new[] { b.Type, b.Skillindex, b.Techindex }).ToList();
+            var reply = new Proto_PlayerBattleConfig { Uid = m_Role.Cdkey };
+            reply.Config.AddRange(msg.Config);
+            Send(LSSPROTO.LSSPROTO_BATTLE_CONFIG_FUNC, reply);
+        }
+
+        private static Fighter FirstAlive(Battle battle, int side)
+        {
+            return battle.Fighters.Where(f => f.Side == side && f.Alive).OrderBy(f => f.Index).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Plays a round: guards first, then each fighter by agility (monsters attack the first fighter of
+        /// the other side); the actions go out, then the next round or the end.
+        /// </summary>
+        private static void PlayRound(Battle battle)
+        {
+            battle.RoundTimer?.Dispose();
+            battle.RoundTimer = null;
+            var actions = new List<Proto_BattleAction>();
+            foreach (Fighter f in battle.Fighters)
+            {
+                f.Guard = Command(battle, f, 0) == "G";
+            }
+            foreach (Fighter f in battle.Fighters.OrderByDescending(f => f.Agility).ThenBy(f => f.Index).ToList())
+            {
+                if (!f.Alive || Winner(battle) >= 0)
+                {
+                    continue;
+                }
+                if (f.Uid == "")
+                {
+                    Fighter target = FirstAlive(battle, 1 - f.Side);
+                    Act(battle, f, "H|" + target.Index, actions);
+                    continue;
+                }
+                Act(battle, f, Command(battle, f, 0), actions);
+                if (!f.IsPet && PetOf(battle, f) == null)
+                {
+                    Act(battle, f, Command(battle, f, 1), actions);
+                }
+            }
+            foreach (Fighter f in battle.Fighters.Where(f => f.Uid != "" && !f.IsPet))
+            {
+                f.LastCommands = f.Commands.Concat(Enumerable.Repeat("N", 2)).Take(2).ToList();
+            }
+            var played = new Proto_SC_Battle();
+            played.Actions.AddRange(actions);
+            Broadcast(battle, "动作", played);
+            int winner = Winner(battle);
+            if (winner < 0)
+            {
+                StartRound(battle);
+            }
+            else
+            {
+                EndBattle(battle, winner);
+            }
+        }
+
+        /// <summary>The command of a fighter for its part of the round: a character's own is its first, a pet's its owner's second.</summary>
+        private static string Command(Battle battle, Fighter f, int slot)
+        {
+            Fighter owner = f.IsPet ? battle.Fighters.First(o => o.Uid == f.Uid && !o.IsPet) : f;
+            int at = f.IsPet ? 1 : slot;
+            return at < owner.Commands.Count ? owner.Commands[at] : "N";
+        }
+
+        private static Fighter PetOf(Battle battle, Fighter owner)
+        {
+            return battle.Fighters.FirstOrDefault(f => f.IsPet && f.Uid == owner.Uid && f.Alive);
+        }
+
+        /// <summary>The side left standing when the other has no fighter in the field, else -1.</summary>
+        private static int Winner(Battle battle)
+        {
+            for (int side = 0; side < 2; side++)
+            {
+                if (!battle.Fighters.Any(f => f.Side == side && f.Alive))
+                {
+                    return 1 - side;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// One command: H|target attacks, G guards, E escapes (when as quick as the quickest of the other side),
+        /// P changes row, N does nothing; an attack on a fallen or own fighter goes to the first of the other side.
+        /// </summary>
+        private static void Act(Battle battle, Fighter f, string command, List<Proto_BattleAction> actions)
+        {
+            string[] args = command.Split('|');
+            var action = new Proto_BattleAction { Attacker = f.Index, Defender = f.Index, Hp = f.Hp };
+            switch (args[0])
+            {
+                case "H":
+                    Fighter target = Target(battle, f, args, 1);
+                    int damage = Damage(f, target);
+                    target.Hp = Math.Max(0, target.Hp - damage);
+                    action.Name = "攻击";
+                    action.Defender = target.Index;
+                    action.Damage = damage;
+                    action.Hp = target.Hp;
+                    action.Success = true;
+                    if (target.Hp == 0 && target.Uid == "" && f.Uid != "")
+                    {
+                        battle.Fighters.First(o => o.Uid == f.Uid && !o.IsPet).Character.Kills++;
+                    }
+                    break;
+                case "G":
+                    action.Name = "防御";
+                    action.Success = true;
+                    break;
+                case "E":
+                    int quickest = battle.Fighters.Where(o => o.Side != f.Side && o.Alive).Max(o => o.Agility);
+                    action.Name = "逃跑";
+                    action.Success = f.Agility >= quickest;
+                    if (action.Success)
+                    {
+                        foreach (Fighter o in battle.Fighters.Where(o => o.Uid == f.Uid && o.Side == f.Side))
+                        {
+                            o.Gone = true;
+                        }
+                    }
+                    break;
+                case "P":
+                    f.Back = !f.Back;
+                    action.Name = "换位";
+                    action.Success = true;
+                    break;
+                default:
+                    return;
+            }
+            actions.Add(action);
+        }
+
+        /// <summary>The fighter named at args[at], or the first of the other side when it has fallen, left or is on the actor's side.</summary>
+        private static Fighter Target(Battle battle, Fighter f, string[] args, int at)
+        {
+            Fighter target = null;
+            if (args.Length > at && int.TryParse(args[at], out int index))
+            {
+                target = battle.Fighters.FirstOrDefault(o => o.Index == index && o.Alive && o.Side != f.Side);
+            }
+            return target ?? FirstAlive(battle, 1 - f.Side);
+        }
+
+        /// <summary>Attack less half the defence, halved by a guard and by each back row, at least 1.</summary>
+        private static int Damage(Fighter attacker, Fighter defender)
+        {
+            int damage = attacker.Attack - defender.Defense / 2;
+            if (defender.Guard)
+            {
+                damage /= 2;
+            }
+            if (attacker.Back)
+            {
+                damage /= 2;
+            }
+            if (defender.Back)
+            {
+                damage /= 2;
+            }
+            return Math.Max(1, damage);
+        }
+
+        /// <summary>
+        /// The end: the characters that stayed on the winning side get the fallen monsters' exp and gold (the
+        /// level goes up while the exp reaches level² × 100), the others keep at least 1 HP; idle farming meets the next group.
+        /// </summary>
+        private static void EndBattle(Battle battle, int winner)
+        {
+            World world = battle.Players[0].m_World;
+            world.Battles.Remove(battle);
+            int exp = battle.Fighters.Where(f => f.Uid == "" && f.Hp == 0).Sum(f => f.Exp);
+            int gold = battle.Fighters.Where(f => f.Uid == "" && f.Hp == 0).Sum(f => f.Gold);
+            foreach (GameSession session in battle.Players.Concat(battle.Watchers).ToList())
+            {
+                session.SendBattle(battle, "结束");
+            }
+            foreach (GameSession session in battle.Players)
+            {
+                Fighter self = battle.Fighters.First(f => f.Uid == session.m_Role.Cdkey && !f.IsPet);
+                Character c = self.Character;
+                c.Hp = Math.Max(1, self.Hp);
+                c.Mp = self.Mp;
+                if (self.Side == winner && self.Alive && battle.Mode == 1)
+                {
+                    session.GiveReward(exp, gold);
+                }
+                session.PushPlayer(p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP; p.Hp = c.Hp; },
+                    p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP; p.Mp = c.Mp; });
+                if (c.EncounterStatus == 1 && battle.Mode == 1)
+                {
+                    new Timer(_ =>
+                    {
+                        lock (world)
+                        {
+                            if (c.EncounterStatus == 1 && session.m_Role?.Online == true && world.FindBattle(session.m_Role.Cdkey) == null)
+                            {
+                                session.StartEncounter();
+                            }
+                        }
+                    }, null, EncounterDelay * 1000, Timeout.Infinite);
+                }
+            }
+        }
+
+        /// <summary>Exp and gold of a won battle: the character's values pushed and the reward told in the system channel.</summary>
+        private void GiveReward(int exp, int gold)
+        {
+            Character c = m_Role.Character;
+            c.Exp += exp;
+            c.Gold += gold;
+            if (c.EncounterStatus != 0)
+            {
+                c.OnHookExp += exp;
+                c.OnHookGold += gold;
+            }
+            while (c.Exp >= c.MaxExp)
+            {
+                c.Level++;
+                c.MaxExp = (long)c.Level * c.Level * 100;
+            }
+            PushPlayer(p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_EXP; p.Exp = c.Exp; },
+                p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPEXP; p.MaxExp = c.MaxExp; },
+                p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LEVEL; p.Level = c.Level; },
+                p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD; p.Gold = c.Gold; });
+            Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip
+            {
+                Type = PROTO_MESSAGETIP_TYPE.PROTO_MESSAGETIP_TYPE_EXP, Message = $"战斗胜利，获得经验{exp}，金币{gold}", KUid = m_Role.Cdkey,
+            });
+        }
+
+        /// <summary>Sends UPDATE_PLAYER with one entry each.</summary>
+        private void PushPlayer(params Action<Proto_SC_UpdatePlayer_Players>[] sets)
+        {
+            var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
+            foreach (var set in sets)
+            {
+                var entry = new Proto_SC_UpdatePlayer_Players();
+                set(entry);
+                update.Players.Add(entry);
+            }
+            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
+        }
+
+        /// <summary>A battle message of type to each player and watcher of the battle.</summary>
+        private static void Broadcast(Battle battle, string type, Proto_SC_Battle msg = null)
+        {
+            foreach (GameSession session in battle.Players.Concat(battle.Watchers).ToList())
+            {
+                session.SendBattle(battle, type, msg);
+            }
+        }
+
+        /// <summary>
+        /// A battle message as this session sees it: its side, watching mode for a watcher, and the fighters
+        /// with their remembered commands.
+        /// </summary>
+        private void SendBattle(Battle battle, string type, Proto_SC_Battle msg = null)
+        {
+            msg = msg?.Clone() ?? new Proto_SC_Battle();
+            Fighter self = battle.Fighters.FirstOrDefault(f => f.Uid == m_Role.Cdkey && !f.IsPet);
+            msg.Type = type;
+            msg.BattleIndex = battle.Index;
+            msg.Mode = self == null ? 3 : battle.Mode;
+            msg.Side = self?.Side ?? 0;
+            msg.Speed = 100;
+            msg.Round = battle.Round;
+            msg.Time = battle.RoundTime;
+            msg.KUid = m_Role.Cdkey;
+            foreach (Fighter f in battle.Fighters.Where(f => !f.Gone))
+            {
+                var c = new Proto_BattleChar
+                {
+                    Index = f.Index, Uid = f.Uid, IsPet = f.IsPet, Side = f.Side, Level = f.Level, Name = f.Name,
+                    Hp = f.Hp, MaxHp = f.MaxHp, Mp = f.Mp, MaxMp = f.MaxMp, AnimationId = f.AnimationId,
+                    Fire = f.Fire, Earth = f.Earth, Water = f.Water, Wind = f.Wind,
+                };
+                foreach (string command in f.LastCommands)
+                {
+                    c.Battleconfig.Add(ConfigOf(command));
+                }
+                msg.Chars.Add(c);
+            }
+            Send(LSSPROTO.LSSPROTO_BATTLE_FUNC, msg);
+        }
+
+        /// <summary>A remembered command as the client reads it: 1 attack, 2 guard, 3 skill (S|skill|tech|target), 4 none.</summary>
+        private static Proto_BattleConfig ConfigOf(string command)
+        {
+            string[] args = command.Split('|');
+            switch (args[0])
+            {
+                case "H":
+                    return new Proto_BattleConfig { Type = 1 };
+                case "G":
+                    return new Proto_BattleConfig { Type = 2 };
+                case "S":
+                    return new Proto_BattleConfig { Type = 3, Skillindex = int.Parse(args[1]), Techindex = int.Parse(args[2]) };
+                default:
+                    return new Proto_BattleConfig { Type = 4 };
+            }
+        }
+    }
+}
