@@ -18,6 +18,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC] = OnAutoBattle;
             m_Handlers[LSSPROTO.LSSPROTO_BATTLE_FUNC] = OnBattle;
             m_Handlers[LSSPROTO.LSSPROTO_BATTLE_CONFIG_FUNC] = OnBattleConfig;
+            m_Handlers[LSSPROTO.LSSPROTO_RANKLIST_FUNC] = OnRankList;
         }
 
         /// <summary>
@@ -83,7 +84,7 @@ namespace GameServer
                 {
                     Index = index++, Side = 1, Name = m.Name, AnimationId = m.AnimationId, Level = m.Level,
                     Hp = m.Hp, MaxHp = m.Hp, Mp = m.Mp, MaxMp = m.Mp, Attack = m.Attack, Defense = m.Defense, Agility = m.Agility,
-                    Fire = m.Fire, Earth = m.Earth, Water = m.Water, Wind = m.Wind, Exp = m.Exp, Gold = m.Gold,
+                    Fire = m.Fire, Earth = m.Earth, Water = m.Water, Wind = m.Wind, Exp = m.Exp, Gold = m.Gold, Stones = m.Stones,
                 });
             }
             StartBattle(battle, this);
@@ -305,6 +306,10 @@ namespace GameServer
             {
                 case "H":
                     Fighter target = Target(battle, f, args, 1);
+                    if (target == null)
+                    {
+                        return;
+                    }
                     int damage = Damage(f, target);
                     target.Hp = Math.Max(0, target.Hp - damage);
                     action.Name = "攻击";
@@ -375,7 +380,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The end: the characters that stayed on the winning side get the fallen monsters' exp and gold (the
+        /// The end: the characters that stayed on the winning side get the fallen monsters' exp, gold and magic stones (the
         /// level goes up while the exp reaches level² × 100), the others keep at least 1 HP; idle farming meets the next group.
         /// </summary>
         private static void EndBattle(Battle battle, int winner)
@@ -384,6 +389,7 @@ namespace GameServer
             world.Battles.Remove(battle);
             int exp = battle.Fighters.Where(f => f.Uid == "" && f.Hp == 0).Sum(f => f.Exp);
             int gold = battle.Fighters.Where(f => f.Uid == "" && f.Hp == 0).Sum(f => f.Gold);
+            int stones = battle.Fighters.Where(f => f.Uid == "" && f.Hp == 0).Sum(f => f.Stones);
             foreach (GameSession session in battle.Players.Concat(battle.Watchers).ToList())
             {
                 session.SendBattle(battle, "结束");
@@ -396,6 +402,7 @@ namespace GameServer
                 c.Mp = self.Mp;
                 if (self.Side == winner && self.Alive && battle.Mode == 1)
                 {
+                    c.MagicStones += stones;
                     session.GiveReward(exp, gold);
                 }
                 session.PushPlayer(p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP; p.Hp = c.Hp; },

@@ -14,6 +14,9 @@ namespace GameServer
         /// <summary>The groups of monsters met together; encounters take them in turn.</summary>
         public List<List<string>> EncounterGroups = new List<List<string>>();
 
+        /// <summary>The leaderboards offered, in the order the client lists them.</summary>
+        public List<RankBoard> RankBoards = new List<RankBoard>();
+
         /// <summary>The battles running now.</summary>
         public List<Battle> Battles = new List<Battle>();
 
@@ -45,10 +48,19 @@ namespace GameServer
         /// <summary>When the idle farming began (Unix seconds) and what it has brought (exp, gold).</summary>
         public int OnHookStart;
         public int OnHookExp, OnHookGold;
-        /// <summary>Monsters this character has defeated.</summary>
-        public int Kills;
+        /// <summary>Monsters this character has defeated, pets it has sealed, magic stones the monsters left, and its reputation.</summary>
+        public int Kills, Seals, MagicStones, Fame;
         /// <summary>The auto-battle actions of the character: type (1 attack, 2 guard, 3 skill, 4 idle), skill and tech index.</summary>
         public List<int[]> AutoConfig = new List<int[]>();
+    }
+
+    /// <summary>A leaderboard: its id, the name listed and the type of its entries' reply, and how many entries it shows.</summary>
+    public class RankBoard
+    {
+        public int RankId;
+        public string Name = "";
+        public string Type = "";
+        public int Size = 50;
     }
 
     /// <summary>A monster of the encounters: its look, level, bars, fighting values and what it leaves.</summary>
@@ -61,6 +73,8 @@ namespace GameServer
         public int Attack, Defense, Agility;
         public int Fire, Earth, Water, Wind;
         public int Exp, Gold;
+        /// <summary>Magic stones it leaves when defeated.</summary>
+        public int Stones;
     }
 
     /// <summary>A battle: its fighters by battle index, the sessions of its players and of its watchers, the round.</summary>
@@ -92,7 +106,7 @@ namespace GameServer
         public int Hp, MaxHp, Mp, MaxMp;
         public int Attack, Defense, Agility;
         public int Fire, Earth, Water, Wind;
-        public int Exp, Gold;
+        public int Exp, Gold, Stones;
         /// <summary>Guarding this round; standing in the back row; escaped.</summary>
         public bool Guard, Back, Gone;
         /// <summary>The commands given this round (a character gives two: its own, then its pet's or a second one).</summary>
