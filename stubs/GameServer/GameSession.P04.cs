@@ -19,6 +19,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_BATTLE_FUNC] = OnBattle;
             m_Handlers[LSSPROTO.LSSPROTO_BATTLE_CONFIG_FUNC] = OnBattleConfig;
             m_Handlers[LSSPROTO.LSSPROTO_RANKLIST_FUNC] = OnRankList;
+            m_Handlers[LSSPROTO.LSSPROTO_WATCH_BATTLE_FUNC] = OnWatchBattle;
         }
 
         /// <summary>
@@ -75,7 +76,7 @@ namespace GameServer
         /// <summary>The character meets the next group of monsters.</summary>
         private void StartEncounter()
         {
-            var battle = new Battle { Index = m_World.NextBattleIndex(), MapName = m_World.Start.MapName };
+            var battle = new Battle { Index = m_World.NextBattleIndex(), MapId = m_Role.Character.MapId, MapName = m_World.Start.MapName };
             battle.Fighters.Add(CharacterFighter(m_Role, 0, 0));
             int index = 10;
             foreach (Monster m in m_World.NextEncounter())
@@ -141,7 +142,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// "命令" gives the next command of the character ("U" leaves a watched battle), "自动" gives both
+        /// "命令" gives the next command of the character ("U" leaves the battles it watches), "自动" gives both
         /// from its auto configs; the round plays once every character has given two.
         /// </summary>
         private void OnBattle(byte[] data)
@@ -155,6 +156,9 @@ namespace GameServer
             Fighter self = battle?.Fighters.First(f => f.Uid == m_Role.Cdkey && !f.IsPet);
             switch (msg.Type)
             {
+                case "命令" when msg.Cmd == "U":
+                    LeaveWatch();
+                    return;
                 case "命令":
                     if (battle == null || battle.Index != msg.BattleIndex || self.Commands.Count >= 2)
                     {

@@ -86,6 +86,8 @@ namespace GameServer
         public int Round;
         /// <summary>Seconds a round waits for the commands.</summary>
         public int RoundTime = 30;
+        /// <summary>The map the battle is fought on.</summary>
+        public int MapId;
         public string MapName = "";
         public List<Fighter> Fighters = new List<Fighter>();
         public List<GameSession> Players = new List<GameSession>();

@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): what a file on disk becomes when loaded (prefab view, text, blank art), and type lookup by name.
+// Engine stand-in (not Unity): what a file on disk becomes when loaded (prefab view, .asset JSON, text, blank art), and type lookup by name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +18,7 @@ namespace UnityEngine
             if (type == typeof(Object))
             {
                 if (ext == ".prefab") type = typeof(GameObject);
+                else if (ext == ".asset" && file != null) return ScriptableObject.Load(file, type);
                 else type = Array.Find(s_ArtTypes, t => Fits(ext, t)) ?? typeof(TextAsset);
             }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
@@ -37,7 +38,7 @@ namespace UnityEngine
             if (type == typeof(U2D.SpriteAtlas)) return U2D.SpriteAtlas.Blank(stem);
             if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract)
             {
-                ScriptableObject so = ScriptableObject.Create(type);
+                ScriptableObject so = file != null && ext == ".asset" ? ScriptableObject.Load(file, type) : ScriptableObject.Create(type);
                 so.name = stem;
                 return so;
             }

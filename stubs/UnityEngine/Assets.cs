@@ -132,6 +132,43 @@ namespace UnityEngine
             }
             return so;
         }
+
+        /// <summary>
+        /// An .asset file in its plain form: JSON of the object's serialized fields, "type" naming its class
+        /// when it is loaded as Object; a reference to art is the art's name (a blank placeholder).
+        /// </summary>
+        internal static ScriptableObject Load(string file, Type type)
+        {
+            System.Text.Json.Nodes.JsonNode json = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(file));
+            if (!typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
+            {
+                type = AssetTypes.Resolve((string)json["type"] ?? "");
+                if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract) return null;
+            }
+            var options = new System.Text.Json.JsonSerializerOptions { IncludeFields = true };
+            options.Converters.Add(new ArtByName());
+            ScriptableObject so = (ScriptableObject)System.Text.Json.JsonSerializer.Deserialize(json, type, options);
+            System.Reflection.MethodInfo m = null;
+            for (Type t = type; t != null && t != typeof(ScriptableObject) && m == null; t = t.BaseType)
+                m = t.GetMethod("Awake", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+            if (m != null)
+            {
+                try { m.Invoke(so, null); } catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            }
+            return so;
+        }
+
+        /// <summary>Art named in an .asset: a blank placeholder of that name (other objects stay null).</summary>
+        private sealed class ArtByName : System.Text.Json.Serialization.JsonConverterFactory
+        {
+            public override bool CanConvert(Type t) { return typeof(Object).IsAssignableFrom(t) && !typeof(ScriptableObject).IsAssignableFrom(t); }
+            public override System.Text.Json.Serialization.JsonConverter CreateConverter(Type t, System.Text.Json.JsonSerializerOptions o) { return (System.Text.Json.Serialization.JsonConverter)Activator.CreateInstance(typeof(Art<>).MakeGenericType(t)); }
+            private sealed class Art<T> : System.Text.Json.Serialization.JsonConverter<T> where T : Object
+            {
+                public override T Read(ref System.Text.Json.Utf8JsonReader r, Type t, System.Text.Json.JsonSerializerOptions o) { string name = r.GetString(); return name == null ? null : AssetFiles.Load(null, name, t) as T; }
+                public override void Write(System.Text.Json.Utf8JsonWriter w, T v, System.Text.Json.JsonSerializerOptions o) { w.WriteStringValue(v?.name); }
+            }
+        }
     }
 
     public static class Resources
