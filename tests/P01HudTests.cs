@@ -213,9 +213,49 @@ public class P01HudTests : IClassFixture<TestHost.Game>
         Assert.Contains("验证码已发送", Regex.Unescape(trace.Last(l => l.StartsWith("[sms]"))));
     }
 
+    [Fact]
+    public void WorldCharacterDrawsItsRideAccessoryAndHaloLayersAndDropsTheRide()
+    {
+        List<string> trace = m_Game.Do(t => t.Count(l => l.StartsWith("[layers]")) == 2, 10,
+            "call P01HudTests.Mount",
+            "wait 0.3",
+            "call P01HudTests.LogLayers",
+            "call P01HudTests.Dismount",
+            "call P01HudTests.LogLayers");
+
+        List<string> layers = trace.Where(l => l.StartsWith("[layers]")).ToList();
+        Assert.Equal("[layers] ride 110001 accessory 120001 halo 5 | Ride on 110001 | Accessory on 120001 | Halo on 5", layers[0]);
+        Assert.Equal("[layers] ride 0 accessory 120001 halo 5 | Ride off  | Accessory on 120001 | Halo on 5", layers[1]);
+    }
+
     private static void WatchTransitions(List<string> trace)
     {
         EventCenter.Instance.ScreenTransiton.Add(type => Console.WriteLine("[transition] " + type));
+    }
+
+    /// <summary>What the map's object reply hands the character's display (EntityManager): a ride, a head accessory, a halo.</summary>
+    private static void Mount(List<string> trace)
+    {
+        CharacterDisplaySystem display = Manager<PlayerManager>.Instance.playerEntity.DisplaySys;
+        display.SetAccessory(120001);
+        display.SetRide(110001);
+        display.SetHalo(5);
+    }
+
+    private static void Dismount(List<string> trace) => Manager<PlayerManager>.Instance.playerEntity.DisplaySys.SetRide(0);
+
+    /// <summary>The display's layers, then each layer object beside the body: shown or not, and its sprite.</summary>
+    private static void LogLayers(List<string> trace)
+    {
+        CharacterDisplaySystem display = Manager<PlayerManager>.Instance.playerEntity.DisplaySys;
+        string line = "[layers] ride " + display.GetCurRideAnimId() + " accessory " + display.GetCurAccessorAnimId() + " halo " + display.GetCurHaloId();
+        foreach (string name in new[] { "Ride", "Accessory", "Halo" })
+        {
+            GameObject layer = GameObject.Find("Entities/CharacterEntity").GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
+            SpriteRenderer renderer = layer.GetComponent<SpriteRenderer>();
+            line += " | " + name + (layer.activeInHierarchy && renderer.sprite != null ? " on " : " off ") + renderer.sprite?.name;
+        }
+        Console.WriteLine(line);
     }
 
     private static void LogGold(List<string> trace) => Console.WriteLine("gold " + PlayerDataHolder.playerData.gold);

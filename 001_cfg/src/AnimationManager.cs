@@ -1,6 +1,6 @@
 /// <summary>
 /// Hands out the sprite animation data of an animation id. This client holds no animation art:
-/// every id answers an empty group, and no asset exists.
+/// the art of every id is its blank placeholder (AnimationGroupData).
 /// </summary>
 public class AnimationManager : Manager<AnimationManager>
 {
@@ -11,7 +11,7 @@ public class AnimationManager : Manager<AnimationManager>
 
     public bool HaveAnimAsset(uint animId)
     {
-        return false;
+        return true;
     }
 
     public void RecycleAnimationData(AnimationGroupData data)

@@ -78,7 +78,19 @@ public class PlayerData
     public int ReBirthView;
     public int dropMagicStoneSwitch;
     public int walkSpeed;
-    public int RideSkinGrano;
+
+    /// <summary>
+    /// The animation of the ride skin (RideSkinId) the character sits on; 0 for none.
+    /// </summary>
+    public int RideSkinGrano
+    {
+        get
+        {
+            var cfg = RideSkinId > 0 ? Manager<cfg.ConfigManager>.Instance.GetTbRidePetSkinConfig()?.GetOrDefault(RideSkinId) : null;
+            return cfg != null ? cfg.Grano : 0;
+        }
+    }
+
     public int RoleHole;
     public int Job;
     public int JobAncestry;
