@@ -92,14 +92,5 @@ public class ProtocolTests
     private static bool has(List<string> trace, string text) => trace.Any(l => l.Contains(text));
 
     /// <summary>Each text appears in the trace, in this order.</summary>
-    private static void inOrder(List<string> trace, params string[] texts)
-    {
-        int at = 0;
-        foreach (string text in texts)
-        {
-            int i = trace.FindIndex(at, l => l.Contains(text));
-            Assert.True(i >= 0, "missing after line " + at + ": " + text + "\n" + string.Join("\n", trace));
-            at = i + 1;
-        }
-    }
+    private static void inOrder(List<string> trace, params string[] texts) => TestHost.InOrder(trace, texts);
 }

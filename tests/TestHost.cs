@@ -330,6 +330,18 @@ public sealed class TestHost : IDisposable
         }
     }
 
+    /// <summary>Each text appears in the trace, in this order.</summary>
+    public static void InOrder(List<string> trace, params string[] texts)
+    {
+        int at = 0;
+        foreach (string text in texts)
+        {
+            int i = trace.FindIndex(at, l => l.Contains(text));
+            Assert.True(i >= 0, "missing after line " + at + ": " + text + "\n" + string.Join("\n", trace));
+            at = i + 1;
+        }
+    }
+
     private static string repoRoot()
     {
         for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
