@@ -51,15 +51,20 @@ public class P01HudTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void CurrencyHeaderShowsTheBalancesOfTheLoginAndItsTapsOpenTheTipAndAskForVigor()
+    public void CurrencyHeaderShowsTheBalancesOfTheLoginAndItsTapsOpenTheTipsAndAskForVigor()
     {
         const string Cur = "UIRoot/SystemSettingPanel/Currency/";
-        List<string> trace = m_Game.Do(t => t.Count(l => l == "== end ==") == 3, 10,
+        const string Tip = "UIRoot/MoneyTipsPanel/Obj_Main/";
+        List<string> trace = m_Game.Do(t => t.Count(l => l == "== end ==") == 4, 10,
             "click " + Bar + "Obj_Bottom/Tran_Horizontal/Btn_Setup",
             "waitfor screen> " + Cur + "Txt_Vigor",
             "screen",
+            "click " + Cur + "Btn_Vigor",
+            "waitfor screen> " + Tip + "Txt_Name",
+            "screen",
+            "click UIRoot/MoneyTipsPanel/Btn_Bg",
             "click " + Cur + "Btn_Crystal",
-            "waitfor screen> UIRoot/MoneyTipsPanel/Obj_Main/Txt_Name",
+            "waitfor screen> " + Tip + "Txt_Name | 水晶",
             "screen",
             "click UIRoot/MoneyTipsPanel/Btn_Bg",
             "click " + Cur + "Btn_VigorAdd",
@@ -70,18 +75,16 @@ public class P01HudTests : IClassFixture<TestHost.Game>
 
         List<List<string>> s = screens(trace);
         Assert.Contains("game 13800000001-1 <- LSSPROTO_UPDATE_PLAYER_FUNC", trace);   // the header asks for the balances
-        Assert.Contains(Cur + "Txt_Vigor | 5/100", s[0]);
-        Assert.Contains(Cur + "Txt_Crystal | 50", s[0]);
-        Assert.Contains(Cur + "Txt_CrystalLock | 20", s[0]);
-        Assert.Contains(Cur + "Txt_Integral | 7", s[0]);
+        Assert.Contains(Cur + "Txt_Vigor | 5/100", s[0]);                             // as the login pushed them
         Assert.Contains(Cur + "Txt_ShenMi | 2", s[0]);
         Assert.DoesNotContain(Bar + "Obj_Bottom/Tran_Horizontal/Btn_Setup", s[0]);   // the settings panel hides the bar
-        Assert.Contains("UIRoot/MoneyTipsPanel/Obj_Main/Txt_Name | 水晶", s[1]);
-        Assert.Contains("UIRoot/MoneyTipsPanel/Obj_Main/Obj_MoneyUnbind/Txt_MoneyUnbindNum | 50", s[1]);
-        Assert.DoesNotContain(s[1], l => l.Contains("Obj_MoneyBind"));              // the header's tip leaves out the bound row
+        Assert.Contains(Tip + "Txt_Name | 活力", s[1]);
+        Assert.Contains(Tip + "Obj_MoneyUnbind/Txt_MoneyUnbindNum | 5", s[1]);
+        Assert.Contains(Tip + "Txt_Memo | 每日恢复，可用水晶购买", s[1]);
+        Assert.DoesNotContain(s[2], l => l.Contains("Obj_MoneyBind"));              // the header's crystal tip leaves out the bound row
         Assert.Contains("game 13800000001-1 <- LSSPROTO_VIGOR_FUNC", trace);           // the top-up of vigor asks the server
-        Assert.Contains(Bar + "Obj_Bottom/Tran_Horizontal/Btn_Setup", s[2]);          // closed: the bar is back
-        Assert.DoesNotContain(s[2], l => l.StartsWith("UIRoot/SystemSettingPanel"));
+        Assert.Contains(Bar + "Obj_Bottom/Tran_Horizontal/Btn_Setup", s[3]);          // closed: the bar is back
+        Assert.DoesNotContain(s[3], l => l.StartsWith("UIRoot/SystemSettingPanel"));
     }
 
     [Fact]

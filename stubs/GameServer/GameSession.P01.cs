@@ -1,5 +1,5 @@
-// Game server stand-in: P01's handlers — the balances of the currency header (UPDATE_PLAYER), the server's message box
-// with its cost options and the player's answer (MESSAGEBOX), and the return to town that asks it (MENU 3).
+// Game server stand-in: P01's handlers — the header's balances after the character login, the server's message box with its
+// cost options and the player's answer (MESSAGEBOX), and the return to town that asks it (MENU 3).
 using System;
 using System.Collections.Generic;
 
@@ -12,51 +12,39 @@ namespace GameServer
 
         partial void RegisterP01()
         {
-            m_Handlers[LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC] = OnUpdatePlayer;
+            Action<byte[]> login = m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC];
+            m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC] = data =>
+            {
+                login(data);
+                if (m_Role?.Character != null)
+                {
+                    Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, Balances(m_Role.Character));
+                }
+            };
             m_Handlers[LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC] = OnMessageBox;
             m_Handlers[LSSPROTO.LSSPROTO_MENU_FUNC] = OnMenu;
         }
 
-        /// <summary>The character's balances, as the login and every change of them push them.</summary>
+        /// <summary>The balances of the header that the login leaves out (vigor of its daily cap, the stones), with the gold.</summary>
         private Proto_SC_UpdatePlayer Balances(Character c)
         {
             var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
             update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = c.Gold });
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, Vigor = c.Vigor });
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR, DayVigor = c.DayVigor });
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT, VigorCount = c.VigorCount });
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CRYSTAL, Crystal = c.Crystal });
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKCRYSTAL, LockCrystal = c.LockCrystal });
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAGICCORE, MagicCore = c.MagicCore });
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_SHAREPOINT, SharePoint = c.SharePoint });
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM, Stoneitem = c.StoneItem });
+            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, Vigor = c.VigorP01 });
+            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR, DayVigor = c.DayVigorP01 });
+            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM, Stoneitem = c.StoneItemP01 });
             return update;
         }
 
-        /// <summary>The character's balance in one currency (PROTO_CURRENCY); one it does not keep is 0.</summary>
+        /// <summary>The character's balance in a currency that the return to town may cost (PROTO_CURRENCY gold or vigor).</summary>
         private static ref int Balance(Character c, int moneyType)
         {
             switch (moneyType)
             {
                 case 1: return ref c.Gold;
-                case 5: return ref c.Vigor;
-                case 6: return ref c.StoneItem;
-                case 7: return ref c.LockCrystal;
-                case 8: return ref c.Crystal;
-                case 9: return ref c.MagicCore;
-                case 10: return ref c.SharePoint;
+                case 5: return ref c.VigorP01;
             }
             throw new ArgumentOutOfRangeException(nameof(moneyType), moneyType, "no such balance");
-        }
-
-        /// <summary>RoleManager.SendPlayerUpdate: id 1 asks for the main character's balances.</summary>
-        private void OnUpdatePlayer(byte[] data)
-        {
-            var msg = Proto_CS_UpdatePlayer.Parser.ParseFrom(data);
-            if (msg.Id == 1 && m_Role?.Character != null)
-            {
-                Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, Balances(m_Role.Character));
-            }
         }
 
         /// <summary>Opens a message box on the client; answer gets the player's operation (0 confirm, 1 cancel) and chosen Select.</summary>

@@ -1,5 +1,5 @@
-// Game server stand-in: P01's part of the world model — the character's balances beside its gold (the currency header),
-// and what the return to town costs.
+// Game server stand-in: P01's part of the world model — the header's balances that no other part keeps yet (vigor with its
+// daily cap, the pet-reset stones), and what the return to town costs.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -12,9 +12,7 @@ namespace GameServer
 
     public partial class Character
     {
-        public int Vigor, DayVigor, VigorCount;
-        public int Crystal, LockCrystal, MagicCore;
-        public int SharePoint, StoneItem;
+        public int VigorP01, DayVigorP01, StoneItemP01;
     }
 
     /// <summary>An amount of one currency (PROTO_CURRENCY).</summary>
