@@ -47,6 +47,7 @@ public class GameManagerHotfix : MonoBehaviour
     private void Start()
     {
         SingletonExt<EventCenter>.Instance.OnDisconnect.Add(OnDisconnect);
+        Belteren.Framework.Netcore.NetworkManager.Client.OnClosed += OnClosed;
         SingletonExt<EventCenter>.Instance.BeginLoadMap.Add(OnBeginLoadMap);
         StartGame();
     }
@@ -142,6 +143,22 @@ public class GameManagerHotfix : MonoBehaviour
                     Manager<LoginManager>.Instance.OnEvent.Dispatch(LOGIN_TYPE_EVENT.CLEAN, null);
                 }
             });
+        }
+    }
+
+    /// <summary>
+    /// A close on purpose: a line switch logs in again on the new line; a logout goes back to the
+    /// login.
+    /// </summary>
+    private void OnClosed(CloseReason reason)
+    {
+        if (reason == CloseReason.SwitchRoute)
+        {
+            NetManager.Instance.SwitchRoute();
+        }
+        else if (reason == CloseReason.Logout || reason == CloseReason.Common || reason == CloseReason.Normal)
+        {
+            Manager<LoginManager>.Instance.OnEvent.Dispatch(LOGIN_TYPE_EVENT.CLEAN, null);
         }
     }
 

@@ -24,6 +24,11 @@ public class NetworkClient
     public event Action<string> OnError;
 
     /// <summary>
+    /// Raised by a close on purpose that gives its reason (a line switch, a logout).
+    /// </summary>
+    public event Action<CloseReason> OnClosed;
+
+    /// <summary>
     /// Gets every message: its id and its body.
     /// </summary>
     public Action<short, byte[]> receiveMsg;
@@ -103,11 +108,16 @@ public class NetworkClient
     public void Close(CloseReason reason)
     {
         Close();
+        OnClosed?.Invoke(reason);
     }
 
+    /// <summary>
+    /// The line-switch dialog's closes: a retry connects to the chosen line again, a reset goes back
+    /// to the login.
+    /// </summary>
     public void Close(Belteren.Framework.Netcore.CloseReason reason)
     {
-        Close();
+        Close(reason == Belteren.Framework.Netcore.CloseReason.ClientReset ? CloseReason.Logout : CloseReason.SwitchRoute);
     }
 
     private void Update()

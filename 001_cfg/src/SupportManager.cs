@@ -15,8 +15,8 @@ public class SupportManager : Manager<SupportManager>
     private ConcurrentQueue<HttpMsg> messageHttpQueue;
     private bool m_IsSendFlag = false;
     private string MsgType;
-    private string m_HomeUrl = "http://127.0.0.1:18080/support/";
-    private string m_WsUrl = "ws://127.0.0.1:18080/support/ws";
+    private string m_HomeUrl = "https://work.support.example/";
+    private string m_WsUrl = "wss://work.support.example:2084";
     private WebSocketClient m_WebClient;
     public int SelectIndex = 2;
     public List<KbsData> CustomerServiceList;
@@ -60,6 +60,8 @@ public class SupportManager : Manager<SupportManager>
         m_JsonBack = "";
         m_InputStatus = new Dictionary<string, bool>();
         messageHttpQueue = new ConcurrentQueue<HttpMsg>();
+        m_HomeUrl = CustomGameConfig.Instance.getConfig("supportUrl") ?? m_HomeUrl;
+        m_WsUrl = CustomGameConfig.Instance.getConfig("supportWsUrl") ?? m_WsUrl;
         m_WebClient = new WebSocketClient();
         m_WebClient.Init(new Uri(m_WsUrl), HandleMessage, OnDisconnection, ParseEventFromJson);
         m_WebClient.Connect();

@@ -4,7 +4,7 @@ using System.IO;
 /// <summary>
 /// 本地自定义配置 (StreamingAssets/customgameconfig.txt, "key=value" text, optional): local
 /// overrides read at start-up (ThreadCountLimit, cdnUrl, serverUrl, serverZone, logLevel,
-/// isMsgLog, isPrintUrl).
+/// isMsgLog, isPrintUrl) and the customer-service chat's addresses (supportUrl, supportWsUrl).
 /// </summary>
 public class CustomGameConfig
 {

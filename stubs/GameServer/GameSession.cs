@@ -3,6 +3,7 @@ using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using Google.Protobuf;
 
@@ -95,6 +96,7 @@ namespace GameServer
                     {
                         m_Role.Online = false;
                     }
+                    m_Multi.ForEach(r => r.Online = false);
                 }
                 Close();
                 Console.WriteLine($"game {m_Role?.Cdkey ?? "-"} disconnected");
@@ -183,7 +185,7 @@ namespace GameServer
                     Vital = msg.Vital, Str = msg.Str, Tgh = msg.Tgh, Quick = msg.Quick, Magic = msg.Magic,
                     Earth = msg.Earth, Water = msg.Water, Fire = msg.Fire, Wind = msg.Wind,
                     MaxHp = 100 + msg.Vital * 10, MaxMp = 50 + msg.Magic * 10,
-                    MapId = start.MapId, Floor = start.Floor, X = start.X, Y = start.Y,
+                    MapId = start.MapId, Floor = start.Floor, X = start.X, Y = start.Y, CreateTime = Now(),
                 };
                 m_Role.Character.Hp = m_Role.Character.MaxHp;
                 m_Role.Character.Mp = m_Role.Character.MaxMp;
@@ -214,6 +216,22 @@ namespace GameServer
             {
                 Objindex = m_ObjIndex, Servertime = Now(), Servernumber = m_World.ServerNumber, KUid = uid,
             });
+            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, UpdatePlayer(m_Role, m_ObjIndex));
+            Send(LSSPROTO.LSSPROTO_CONFIG_FUNC, new Proto_SC_Config { Flg = c.Flags, KUid = uid });
+            StartPoint start = m_World.Start;
+            Send(LSSPROTO.LSSPROTO_DUNGEON_FUNC, new Proto_SC_Dungeon
+            {
+                KUid = uid, Mapid = c.MapId, Floor = c.Floor, X = c.X, Y = c.Y,
+                Maxx = start.MaxX, Maxy = start.MaxY, Bgm = start.Bgm,
+            });
+            Send(LSSPROTO.LSSPROTO_MAP_NAME_FUNC, new Proto_SC_MapName { Mapname = start.MapName });
+        }
+
+        /// <summary>A character's data as the client keeps it (UPDATE_PLAYER with every field).</summary>
+        private static Proto_SC_UpdatePlayer UpdatePlayer(Role role, int objIndex)
+        {
+            string uid = role.Cdkey;
+            Character c = role.Character;
             var update = new Proto_SC_UpdatePlayer { KUid = uid };
             void Add(PROTO_PLAYER_TYPE type, Action<Proto_SC_UpdatePlayer_Players> set)
             {
@@ -242,18 +260,14 @@ namespace GameServer
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FIRE, p => p.Fire = c.Fire);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WIND, p => p.Wind = c.Wind);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OBJINDEX, p => p.Objindex = m_ObjIndex);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OBJINDEX, p => p.Objindex = objIndex);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPID, p => p.MapId = c.MapId);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FLOOR, p => p.Floor = c.Floor);
-            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
-            Send(LSSPROTO.LSSPROTO_CONFIG_FUNC, new Proto_SC_Config { Flg = 0, KUid = uid });
-            StartPoint start = m_World.Start;
-            Send(LSSPROTO.LSSPROTO_DUNGEON_FUNC, new Proto_SC_Dungeon
-            {
-                KUid = uid, Mapid = c.MapId, Floor = c.Floor, X = c.X, Y = c.Y,
-                Maxx = start.MaxX, Maxy = start.MaxY, Bgm = start.Bgm,
-            });
-            Send(LSSPROTO.LSSPROTO_MAP_NAME_FUNC, new Proto_SC_MapName { Mapname = start.MapName });
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GMMODE, p => p.GmMode = c.GmMode);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKFLAG, p => p.LockFlag = c.LockSet ? 1 : 0);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ENCOUNTERSTATUS, p => p.EncounterStatus = c.EncounterStatus);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DOWNLOAD, p => p.Download = c.Download);
+            return update;
         }
 
         private void OnEcho(byte[] data)
@@ -280,10 +294,12 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_CHARLOGOUT_FUNC, new Proto_SC_Charlogout { Result = "successful" });
         }
 
-        /// <summary>One line only: the switch succeeds at once.</summary>
+        /// <summary>Every line is this socket: a switch to a line of the list (1-based) succeeds at once.</summary>
         private void OnLoginSwitch(byte[] data)
         {
-            Send(LSSPROTO.LSSPROTO_LOGIN_SWITCH, new Proto_SC_LoginSwitch { Succ = true });
+            var msg = Proto_CS_LoginSwitch.Parser.ParseFrom(data);
+            bool ok = m_World.ServerGroups.Any(g => g.Servers.Any(l => l.Index + 1 == msg.Gmsv));
+            Send(LSSPROTO.LSSPROTO_LOGIN_SWITCH, new Proto_SC_LoginSwitch { Succ = ok, Error = ok ? "" : "线路不存在" });
         }
 
         private static int Now()

@@ -1,4 +1,5 @@
-// Game server stand-in: HTTP on 127.0.0.1 — GET /cdn/<path> serves assets/cdn/<path>, any POST is the web API (NetManager.SendWeb).
+// Game server stand-in: HTTP on 127.0.0.1 — GET /cdn/<path> serves assets/cdn/<path>, /support/ the customer-service chat
+// (HttpServer.P02.cs), any other POST is the web API (NetManager.SendWeb).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +17,7 @@ namespace GameServer
         private readonly string m_CdnRoot;
         private World m_World;
         private readonly int m_GamePort;
+        private readonly Random m_Random = new Random();
 
         /// <summary>Web API methods of the parts, added in each part's own file (HttpServer.Pnn.cs).</summary>
         private readonly Dictionary<string, Func<Dictionary<string, string>, string>> m_Web = new Dictionary<string, Func<Dictionary<string, string>, string>>();
@@ -104,6 +106,11 @@ namespace GameServer
                     response.OutputStream.Write(bytes, 0, bytes.Length);
                     return;
                 }
+                if (path.StartsWith("/support/"))
+                {
+                    Support(context, path);
+                    return;
+                }
                 if (request.HttpMethod != "POST")
                 {
                     response.StatusCode = 404;
@@ -161,13 +168,13 @@ namespace GameServer
             {
                 case "telCode":
                 {
-                    // The SMS stand-in: the code is the phone's last six digits, printed here.
+                    // The SMS stand-in: a new six-digit code for each request, printed here instead of sent.
                     string phone = Get("phone");
                     if (phone.Length < 6)
                     {
                         return Refuse("手机号错误");
                     }
-                    m_World.Codes[phone] = phone.Substring(phone.Length - 6);
+                    m_World.Codes[phone] = m_Random.Next(1000000).ToString("D6");
                     Console.WriteLine($"SMS to {phone} ({Get("type")}): {m_World.Codes[phone]}");
                     return Reply("验证码已发送");
                 }

@@ -87,7 +87,7 @@ namespace Player
             return null;
         }
 
-        /// <summary>Types into the object's input field: sets its text (firing onValueChanged) then ends the edit (onEndEdit).</summary>
+        /// <summary>Types into the object's input field: sets its text (firing onValueChanged) then ends the edit (onEndEdit); on a slider, drags it to the number typed.</summary>
         private static void Type(string rest)
         {
             int sp = rest.IndexOf(' ');
@@ -98,7 +98,13 @@ namespace Player
             Component target = null;
             foreach (Component c in go.GetComponents<Component>())
                 if (TextProperty(c) != null && (target == null || Member(c, "onEndEdit") != null && Member(target, "onEndEdit") == null)) target = c;
-            if (target == null) { Console.WriteLine("error: no text field at " + path); return; }
+            if (target == null)
+            {
+                foreach (Component c in go.GetComponents<Component>())
+                    if (IsA(c, "Slider")) { c.GetType().GetProperty("value").SetValue(c, float.Parse(text, CultureInfo.InvariantCulture)); return; }
+                Console.WriteLine("error: no text field at " + path);
+                return;
+            }
             TextProperty(target).SetValue(target, text);
             if (Member(target, "onEndEdit") is UnityEvent<string> endEdit) endEdit.Invoke(text);
         }

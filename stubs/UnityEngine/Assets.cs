@@ -25,9 +25,11 @@ namespace UnityEngine
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public void SetPixels(Color[] colors) { }
+        /// <summary>The image data loaded last: a loaded image encodes back to it.</summary>
+        internal byte[] m_Data;
         public bool LoadImage(byte[] data) { return ImageConversion.LoadImage(this, data); }
-        public byte[] EncodeToPNG() { return new byte[0]; }
-        public byte[] EncodeToJPG() { return new byte[0]; }
+        public byte[] EncodeToPNG() { return m_Data ?? new byte[0]; }
+        public byte[] EncodeToJPG() { return m_Data ?? new byte[0]; }
     }
 
     public static class ImageConversion
@@ -36,6 +38,7 @@ namespace UnityEngine
         public static bool LoadImage(Texture2D tex, byte[] data)
         {
             if (data == null || data.Length == 0) return false;
+            tex.m_Data = data;
             if (data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P')
             {
                 tex.m_Width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];

@@ -1,4 +1,5 @@
-// Engine stand-in (not Unity): NativeGallery plug-in; headless there is no gallery (saves fail, picks are cancelled).
+// Engine stand-in (not Unity): NativeGallery plug-in; headless the gallery is the run folder's gallery/ (saves fail, a pick
+// takes its first file, or is cancelled when it holds none).
 using System.IO;
 using UnityEngine;
 
@@ -17,7 +18,10 @@ public static class NativeGallery
 
     public static Permission GetImageFromGallery(MediaPickCallback callback, string title = "", string mime = "image/*")
     {
-        if (callback != null) callback(null);
+        string gallery = Path.Combine(Application.persistentDataPath, "..", "gallery");
+        string[] files = Directory.Exists(gallery) ? Directory.GetFiles(gallery) : new string[0];
+        System.Array.Sort(files, System.StringComparer.Ordinal);
+        if (callback != null) callback(files.Length > 0 ? Path.GetFullPath(files[0]) : null);
         return Permission.Granted;
     }
 
