@@ -268,7 +268,8 @@ public class MapManager : MonoSingleton<MapManager>
     }
 
     /// <summary>
-    /// A tap on the map: the entities on the tapped cell are offered, and the player walks there.
+    /// A tap on the map: the entities on the tapped cell are offered, the player walks there, and the
+    /// tapped entities whose trigger is on get the tap (an NPC near enough stops the walk and talks).
     /// </summary>
     private void OnClickUp(Vector2 screenPosition)
     {
@@ -286,5 +287,12 @@ public class MapManager : MonoSingleton<MapManager>
             clickFlagGameObject.SetActive(true);
             player.MoveTo(cell);
         }
+        EntityContainer.ForEach(entity =>
+        {
+            if (entity.location == cell && entity.trigger != null && entity.trigger.enabled)
+            {
+                entity.OnDown();
+            }
+        });
     }
 }

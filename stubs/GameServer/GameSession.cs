@@ -95,6 +95,7 @@ namespace GameServer
                     {
                         m_Role.Online = false;
                     }
+                    LeaveMap();
                 }
                 Close();
                 Console.WriteLine($"game {m_Role?.Cdkey ?? "-"} disconnected");
@@ -247,13 +248,7 @@ namespace GameServer
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FLOOR, p => p.Floor = c.Floor);
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
             Send(LSSPROTO.LSSPROTO_CONFIG_FUNC, new Proto_SC_Config { Flg = 0, KUid = uid });
-            StartPoint start = m_World.Start;
-            Send(LSSPROTO.LSSPROTO_DUNGEON_FUNC, new Proto_SC_Dungeon
-            {
-                KUid = uid, Mapid = c.MapId, Floor = c.Floor, X = c.X, Y = c.Y,
-                Maxx = start.MaxX, Maxy = start.MaxY, Bgm = start.Bgm,
-            });
-            Send(LSSPROTO.LSSPROTO_MAP_NAME_FUNC, new Proto_SC_MapName { Mapname = start.MapName });
+            EnterMap();
         }
 
         private void OnEcho(byte[] data)

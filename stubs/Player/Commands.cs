@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): the player's stdin commands (click, type, wait, screen, quit) and the text screen.
+// Engine stand-in (not Unity): the player's stdin commands (click, tap, drag, type, wait, screen, quit) and the text screen.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,6 +26,8 @@ namespace Player
                 switch (verb)
                 {
                     case "click": Click(rest); return 0;
+                    case "tap": return Touch(rest, false);
+                    case "drag": return Touch(rest, true);
                     case "type": Type(rest); return 0;
                     case "screen": Screen(); return 0;
                     case "quit": quit = true; return 0;
@@ -69,7 +71,43 @@ namespace Player
             data.rawPointerPress = go;
             GameObject up = Execute<IPointerUpHandler>(go, h => h.OnPointerUp(data));
             GameObject clicked = Execute<IPointerClickHandler>(go, h => h.OnPointerClick(data));
-            if (down == null && up == null && clicked == null) Console.WriteLine("error: nothing to click at " + path);
+            if (down != null || up != null || clicked != null) return;
+            Camera camera = Camera.main;
+            if (go.transform is RectTransform || camera == null) Console.WriteLine("error: nothing to click at " + path);
+            else
+            {
+                Vector2 at = camera.WorldToScreenPoint(go.transform.position);
+                Tap(at, at, 0f);
+            }
+        }
+
+        /// <summary>
+        /// A finger on the screen (pixels from the bottom left): `tap X Y` touches and lifts; `drag X1 Y1 X2 Y2 [SECONDS]`
+        /// touches at the first point, moves to the second, holds there (default 1 s) and lifts. Returns the seconds it takes.
+        /// </summary>
+        private static double Touch(string rest, bool drag)
+        {
+            string[] a = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            float[] v = new float[a.Length];
+            for (int i = 0; i < a.Length; i++)
+                if (!float.TryParse(a[i], NumberStyles.Float, CultureInfo.InvariantCulture, out v[i])) a = new string[0];
+            if (a.Length != (drag ? 4 : 2) && !(drag && a.Length == 5))
+            {
+                Console.WriteLine(drag ? "error: drag needs X1 Y1 X2 Y2 [SECONDS]" : "error: tap needs X Y");
+                return 0;
+            }
+            float hold = drag ? (a.Length == 5 ? v[4] : 1f) : 0f;
+            Vector2 from = new Vector2(v[0], v[1]);
+            Tap(from, drag ? new Vector2(v[2], v[3]) : from, hold);
+            return hold;
+        }
+
+        /// <summary>Feeds the touch: down at from, moved to to (held for hold seconds when it moves), up at to.</summary>
+        private static void Tap(Vector2 from, Vector2 to, float hold)
+        {
+            Input.Feed(new Touch { position = from, phase = TouchPhase.Began });
+            if (to != from) Input.Feed(new Touch { position = to, phase = TouchPhase.Moved }, hold);
+            Input.Feed(new Touch { position = to, phase = TouchPhase.Ended });
         }
 
         /// <summary>Calls the handlers of the first object from go upwards that has an active one; returns that object.</summary>

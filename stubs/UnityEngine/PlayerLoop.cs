@@ -98,6 +98,7 @@ namespace UnityEngine
         internal static void Tick(float deltaTime)
         {
             Time.Advance(deltaTime);
+            Input.NextFrame();
             while (s_MainThread.TryDequeue(out Action a))
             {
                 try { a(); } catch (Exception e) { Debug.LogException(e); }
