@@ -97,6 +97,7 @@ namespace GameServer
                         m_Role.Online = false;
                     }
                     m_Multi.ForEach(r => r.Online = false);
+                    LeaveMap();
                 }
                 Close();
                 Console.WriteLine($"game {m_Role?.Cdkey ?? "-"} disconnected");
@@ -218,13 +219,7 @@ namespace GameServer
             });
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, UpdatePlayer(m_Role, m_ObjIndex));
             Send(LSSPROTO.LSSPROTO_CONFIG_FUNC, new Proto_SC_Config { Flg = c.Flags, KUid = uid });
-            StartPoint start = m_World.Start;
-            Send(LSSPROTO.LSSPROTO_DUNGEON_FUNC, new Proto_SC_Dungeon
-            {
-                KUid = uid, Mapid = c.MapId, Floor = c.Floor, X = c.X, Y = c.Y,
-                Maxx = start.MaxX, Maxy = start.MaxY, Bgm = start.Bgm,
-            });
-            Send(LSSPROTO.LSSPROTO_MAP_NAME_FUNC, new Proto_SC_MapName { Mapname = start.MapName });
+            EnterMap();
         }
 
         /// <summary>A character's data as the client keeps it (UPDATE_PLAYER with every field).</summary>
