@@ -246,6 +246,7 @@ namespace GameServer
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPID, p => p.MapId = c.MapId);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FLOOR, p => p.Floor = c.Floor);
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
+            SendBag();
             Send(LSSPROTO.LSSPROTO_CONFIG_FUNC, new Proto_SC_Config { Flg = 0, KUid = uid });
             StartPoint start = m_World.Start;
             Send(LSSPROTO.LSSPROTO_DUNGEON_FUNC, new Proto_SC_Dungeon
