@@ -131,13 +131,13 @@ public class ItemManager : Manager<ItemManager>
             Proto_ItemData info = itemData.Items[i];
             int index = info.Index;
             ItemData gridDatatemp = GridDataInfos[index];
-            // The slot is cleared first, so an entry flagged as unused acts as a deletion and
-            // leaves the slot empty.
+            // The slot is cleared first and takes the entry, so an entry flagged as unused acts
+            // as a deletion and leaves the slot empty.
             gridDatatemp.useFlag = 0;
+            gridDatatemp.data = info;
             if (info.UseFlag == false)//删除
                 continue;
             gridDatatemp.useFlag = 1;
-            gridDatatemp.data = info;
             // A MaxDurable of -1 is shown as "1/1" and never as a real durability fraction.
             if (gridDatatemp.data.MaxDurable == -1)
                 gridDatatemp.damage = "1/1";

@@ -11,6 +11,10 @@ namespace GameServer
 {
     public partial class World
     {
+        /// <summary>Bag cells that one purchase opens, and the price of the first purchase (each next one costs one more step).</summary>
+        public int BagCells = 5;
+        public int BagCellPrice = 500;
+
         private Dictionary<int, ItemType> m_ItemTypes;
 
         /// <summary>The item types by id, read on first use from the config table source beside assets/server.</summary>
@@ -70,6 +74,9 @@ namespace GameServer
 
         /// <summary>The items carried, each at its slot (Item.Index): 0-7 worn (head, cloth, weapon1, weapon2, boots, ring, trinket, crystal), 8 on the bag.</summary>
         public List<Item> Items = new List<Item>();
+
+        /// <summary>The six-digit security code that unlocks locked items (SecurityCodePanel); 0 = none set.</summary>
+        public int SecurityCodeP05;
 
         public Item ItemAt(int index)
         {
@@ -201,7 +208,7 @@ namespace GameServer
                 Index = Index, Id = Id, Type = t.Type, Name = t.Name, TypeName = t.TypeName ?? "", Level = t.Level, Pile = Pile,
                 Flg = flg, UseFlag = true, MaxDurable = MaxDurable, MinDurable = Durable, Locked = Locked, FroceNum = ForceNum,
                 Quality = Quality, TypeUseFlag = t.Useaction != 0, Battleuseflg = t.Ableusebattle, Target = t.Target,
-                Grano = t.Imagenumber, Modify = 100, Jewelry = Jewelry,
+                Grano = t.Imagenumber, Jewelry = Jewelry,
                 Randatt1 = Randatt1, Randatt2 = Randatt2, Randatt3 = Randatt3, Randatt4 = Randatt4,
             };
             if (t.Type < 23)
