@@ -52,6 +52,9 @@ namespace GameServer
             RegisterP10();
         }
 
+        /// <summary>Each part's pushes after the character's own data on entering the game (its bag, its pets...), added in the part's RegisterPnn.</summary>
+        private readonly List<Action> m_OnCharLogin = new List<Action>();
+
         /// <summary>Each part's handlers, added to m_Handlers in the part's own file (GameSession.Pnn.cs).</summary>
         partial void RegisterP01();
         partial void RegisterP02();
@@ -218,6 +221,7 @@ namespace GameServer
                 Objindex = m_ObjIndex, Servertime = Now(), Servernumber = m_World.ServerNumber, KUid = uid,
             });
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, UpdatePlayer(m_Role, m_ObjIndex));
+            m_OnCharLogin.ForEach(push => push());
             Send(LSSPROTO.LSSPROTO_CONFIG_FUNC, new Proto_SC_Config { Flg = c.Flags, KUid = uid });
             EnterMap();
         }
