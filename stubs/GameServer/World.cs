@@ -29,6 +29,7 @@ namespace GameServer
             IncludeFields = true,
             PropertyNameCaseInsensitive = true,
             PropertyNamingPolicy = JsonNamingPolicy.CamelCase,
+            Converters = { new ProtoJsonConverter() },
         };
 
         /// <summary>world.json, then each world.*.json beside it (in name order) merged over it.</summary>
