@@ -270,7 +270,7 @@ public class PetMainPanel : UIPanel, IUIGeneral
             m_Com_PetRefinement.collector.gameObject.SetActive(false);
             return;
         }
-        m_Txt_Name.text = pet.data.Name;
+        m_Txt_Name.text = string.IsNullOrEmpty(pet.data.FreeName) ? pet.data.Name : pet.data.FreeName;
         m_Txt_Status.text = GetStatusName(pet.data.DepartureBattleStatus);
         m_Com_PetAttribute.SetData(pet);
         m_Com_PetAttribute.SetBpData(pet);

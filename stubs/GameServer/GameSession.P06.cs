@@ -16,6 +16,110 @@ namespace GameServer
                 charLogin(data);
                 SendPets();
             };
+            m_Handlers[LSSPROTO.LSSPROTO_CHANGE_PET_NAME_FUNC] = OnChangePetName;
+            m_Handlers[LSSPROTO.LSSPROTO_OPERATION_PET_FUNC] = OnOperationPet;
+            m_Handlers[LSSPROTO.LSSPROTO_PET_POINT_FUNC] = OnPetPoint;
+        }
+
+        /// <summary>The player's own name for the pet (FreeName); its kind's name stays.</summary>
+        private void OnChangePetName(byte[] data)
+        {
+            var msg = Proto_CS_ChangePetName.Parser.ParseFrom(data);
+            Proto_PetInfo pet = m_Role?.Character?.Pet(msg.Havepetindex);
+            if (pet == null || string.IsNullOrWhiteSpace(msg.Name))
+            {
+                return;
+            }
+            pet.FreeName = msg.Name.Trim();
+            pet.HasChangedName = true;
+            SendPet(pet.Index);
+        }
+
+        /// <summary>The battle status of all five slots at once (CHAR_PET_BATTLE: 0 rest, 1 standby, 2 fight, 3 field); one pet fights at most.</summary>
+        private void OnOperationPet(byte[] data)
+        {
+            var msg = Proto_CS_OperationPet.Parser.ParseFrom(data);
+            int[] status = { msg.Pet1, msg.Pet2, msg.Pet3, msg.Pet4, msg.Pet5 };
+            if (m_Role?.Character == null || status.Count(s => s == 2) > 1)
+            {
+                return;
+            }
+            for (int i = 0; i < status.Length; i++)
+            {
+                Proto_PetInfo pet = m_Role.Character.Pet(i);
+                if (pet != null && pet.DepartureBattleStatus != status[i])
+                {
+                    pet.DepartureBattleStatus = status[i];
+                    SendPet(i);
+                }
+            }
+        }
+
+        /// <summary>
+        /// "加点" spends free points (Pointvalue) on the five stats, "重置BP" gives all spent ones back; "宠物换位" and "宠物技能换位"
+        /// swap two pet slots or two skills of a pet. Stats are kept a hundred times the points.
+        /// </summary>
+        private void OnPetPoint(byte[] data)
+        {
+            var msg = Proto_CS_PetPoint.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            Proto_PetInfo pet = c?.Pet(msg.Havepetindex);
+            switch (msg.Type)
+            {
+                case "加点":
+                    int[] add = { msg.Vital, msg.Str, msg.Tgh, msg.Quick, msg.Magic };
+                    if (pet == null || add.Any(n => n < 0) || add.Sum() == 0 || add.Sum() > pet.Pointvalue)
+                    {
+                        SendMessageBox("宠物加点", "可分配点数不足");
+                        return;
+                    }
+                    pet.BpVital += msg.Vital;
+                    pet.BpAtk += msg.Str;
+                    pet.BpDef += msg.Tgh;
+                    pet.BpQuick += msg.Quick;
+                    pet.BpMagic += msg.Magic;
+                    AddPoints(pet, msg.Vital, msg.Str, msg.Tgh, msg.Quick, msg.Magic);
+                    break;
+                case "重置BP":
+                    if (pet == null)
+                    {
+                        return;
+                    }
+                    AddPoints(pet, -pet.BpVital, -pet.BpAtk, -pet.BpDef, -pet.BpQuick, -pet.BpMagic);
+                    pet.BpVital = pet.BpAtk = pet.BpDef = pet.BpQuick = pet.BpMagic = 0;
+                    break;
+                default:
+                    return;
+            }
+            SendPet(pet.Index);
+            Send(LSSPROTO.LSSPROTO_PET_POINT_FUNC, new Proto_SC_PetPoint { Type = msg.Type });
+        }
+
+        /// <summary>Moves points between the free pool and the five stats, and works out the values they give (as Com_PetAttributeBase shows them).</summary>
+        private static void AddPoints(Proto_PetInfo pet, int vital, int str, int tgh, int quick, int magic)
+        {
+            pet.Pointvalue -= vital + str + tgh + quick + magic;
+            pet.Vital += vital * 100;
+            pet.Atk += str * 100;
+            pet.Def += tgh * 100;
+            pet.Quick += quick * 100;
+            pet.Magic += magic * 100;
+            double v = pet.Vital, a = pet.Atk, d = pet.Def, q = pet.Quick, m = pet.Magic;
+            pet.MaxHp = (int)((v * 8 + a * 2 + d * 3 + q * 3 + m) * 0.01) + 20;
+            pet.MaxMp = (int)((v + a * 2 + d * 2 + q * 2 + m * 10) * 0.01) + 20;
+            pet.AttackPower = (int)((v * 0.2 + a * 2.7 + d * 0.3 + q * 0.3 + m * 0.2) * 0.01) + 20;
+            pet.DefencePower = (int)((v * 0.2 + a * 0.3 + d * 3 + q * 0.3 + m * 0.2) * 0.01) + 20;
+            pet.Agility = (int)((v * 0.1 + a * 0.2 + d * 0.2 + q * 2 + m * 0.1) * 0.01) + 20;
+            pet.Recovery = (int)((v * 0.8 - a * 0.1 - d * 0.1 + q * 0.2 - m * 0.3) * 0.01) + 100;
+            pet.MagicPower = (int)((-v * 0.3 - a * 0.1 + d * 0.2 - q * 0.1 + m * 0.8) * 0.01) + 100;
+            pet.Hp = Math.Min(pet.Hp, pet.MaxHp);
+            pet.Mp = Math.Min(pet.Mp, pet.MaxMp);
+        }
+
+        /// <summary>A server message box (NotifyManager shows it): the refusal of a request the client cannot check itself.</summary>
+        private void SendMessageBox(string title, string text)
+        {
+            Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox { Title = title, Msg = text });
         }
 
         /// <summary>Every pet slot of the character, as the client keeps them after entering the map.</summary>
