@@ -19,6 +19,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_CHANGE_PET_NAME_FUNC] = OnChangePetName;
             m_Handlers[LSSPROTO.LSSPROTO_OPERATION_PET_FUNC] = OnOperationPet;
             m_Handlers[LSSPROTO.LSSPROTO_PET_POINT_FUNC] = OnPetPoint;
+            m_Handlers[LSSPROTO.LSSPROTO_ACCOMPANY_FUNC] = OnAccompany;
         }
 
         /// <summary>The player's own name for the pet (FreeName); its kind's name stays.</summary>
@@ -160,6 +161,58 @@ namespace GameServer
                 tech.Skills.Add(pet.PetSkills);
                 Send(LSSPROTO.LSSPROTO_PET_TECH_FUNC, tech);
             }
+        }
+    
+        /// <summary>
+        /// The mercenary screen: "头像数据" the portraits, "佣兵数据" one mercenary's sheet; "出战" sends it to fight (the one
+        /// fighting before rests) and "休息" rests it, each answered with the portraits and the sheet again.
+        /// </summary>
+        private void OnAccompany(byte[] data)
+        {
+            var msg = Proto_CS_Accompany.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            if (c == null)
+            {
+                return;
+            }
+            Mercenary mercenary = c.Mercenaries.Find(m => m.Id == msg.Id);
+            switch (msg.Type)
+            {
+                case "头像数据":
+                    SendMercenaryHeads(c);
+                    return;
+                case "出战":
+                case "休息":
+                    if (mercenary == null)
+                    {
+                        return;
+                    }
+                    if (msg.Type == "出战")
+                    {
+                        c.Mercenaries.ForEach(m => m.Status = 0);
+                    }
+                    mercenary.Status = msg.Type == "出战" ? 1 : 0;
+                    SendMercenaryHeads(c);
+                    break;
+                case "佣兵数据":
+                    break;
+                default:
+                    return;
+            }
+            if (mercenary != null)
+            {
+                Send(LSSPROTO.LSSPROTO_ACCOMPANY_FUNC, new Proto_SC_Accompany { Type = "佣兵数据", PlayerInfo = mercenary.Info });
+            }
+        }
+
+        private void SendMercenaryHeads(Character c)
+        {
+            var reply = new Proto_SC_Accompany { Type = "头像数据" };
+            foreach (Mercenary m in c.Mercenaries)
+            {
+                reply.HeadInfoList.Add(new Proto_MercenaryHeadInfo { Id = m.Id, Level = m.Level, Name = m.Info.Name, Icon = m.Icon, Status = m.Status });
+            }
+            Send(LSSPROTO.LSSPROTO_ACCOMPANY_FUNC, reply);
         }
     }
 }

@@ -15,6 +15,9 @@ namespace GameServer
 
         public const int MaxPets = 5;
 
+        /// <summary>The mercenary companions, one of which may fight beside the character (Status 1).</summary>
+        public List<Mercenary> Mercenaries = new List<Mercenary>();
+
         /// <summary>The pet in the slot, or null.</summary>
         public Proto_PetInfo Pet(int index)
         {
@@ -33,6 +36,17 @@ namespace GameServer
             }
             return -1;
         }
+    }
+
+    /// <summary>A mercenary companion: its portrait entry and its sheet (stats and skills, Proto_MercenaryPlayerInfo).</summary>
+    public class Mercenary
+    {
+        public int Id;
+        public int Level;
+        public int Icon;
+        /// <summary>1 fighting, 0 resting.</summary>
+        public int Status;
+        public Proto_MercenaryPlayerInfo Info;
     }
 
     /// <summary>Reads and writes protocol messages (Proto_PetInfo and the like) of the seed world in protobuf's JSON form.</summary>
