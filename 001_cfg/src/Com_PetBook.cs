@@ -482,7 +482,7 @@ public class Com_PetBook:IUIGeneral
     {
         switch (type)
         {
-            case PET_TYPE_EVENT.PET_BOOK_CHANGE:
+            case PET_TYPE_EVENT.BOOK:
                 RefreshUi(_obj as Proto_SC_PetBook);
                 break;
         }

@@ -543,14 +543,14 @@ public class PetBookPanel : UIPanel, IUIGeneral
     }
 
     /// <summary>
-    /// Only PET_BOOK_INIT is handled. Every server reply for this book, whatever its Type, arrives
+    /// Only BOOK is handled. Every server reply for this book, whatever its Type, arrives
     /// through this event.
     /// </summary>
     private void OnEvent(PET_TYPE_EVENT type, object _obj)
     {
         switch (type)
         {
-            case PET_TYPE_EVENT.PET_BOOK_INIT:
+            case PET_TYPE_EVENT.BOOK:
                 RefreshUi((Proto_SC_PetBook)_obj);
                 break;
         }

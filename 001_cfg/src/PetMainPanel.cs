@@ -402,9 +402,6 @@ public class PetMainPanel : UIPanel, IUIGeneral
                     m_Com_PetAttribute.SetMutationData(obj as Proto_SC_PetMutation);
                 }
                 break;
-            case PET_TYPE_EVENT.BOOK:
-                m_Com_PetBook.RefreshUi(obj as Proto_SC_PetBook);
-                break;
         }
     }
 }

@@ -2,6 +2,7 @@
 // mercenaries, the breeding lab and the pet sacrifice.
 using System;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Google.Protobuf;
 
 namespace GameServer
@@ -20,6 +21,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_OPERATION_PET_FUNC] = OnOperationPet;
             m_Handlers[LSSPROTO.LSSPROTO_PET_POINT_FUNC] = OnPetPoint;
             m_Handlers[LSSPROTO.LSSPROTO_ACCOMPANY_FUNC] = OnAccompany;
+            m_Handlers[LSSPROTO.LSSPROTO_PETBOOK_FUNC] = OnPetBook;
         }
 
         /// <summary>The player's own name for the pet (FreeName); its kind's name stays.</summary>
@@ -213,6 +215,64 @@ namespace GameServer
                 reply.HeadInfoList.Add(new Proto_MercenaryHeadInfo { Id = m.Id, Level = m.Level, Name = m.Info.Name, Icon = m.Icon, Status = m.Status });
             }
             Send(LSSPROTO.LSSPROTO_ACCOMPANY_FUNC, reply);
+        }
+    
+        /// <summary>
+        /// The encyclopedia: "获取宠物图鉴列表" the kinds of a tribe (Id: tribe + 1), each flagged when the character has
+        /// unlocked it; "获取宠物图鉴数据" one kind's sheet (Id: ETTEMPNO) with where it is caught and its refinement price.
+        /// </summary>
+        private void OnPetBook(byte[] data)
+        {
+            var msg = Proto_CS_PetBook.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            if (c == null)
+            {
+                return;
+            }
+            var reply = new Proto_SC_PetBook { KUid = msg.KUid };
+            if (msg.Type == "获取宠物图鉴列表")
+            {
+                reply.Type = "发送宠物图鉴列表";
+                foreach (JsonNode kind in m_World.PetKinds.Where(k => (int?)k["ETTRIBE"] == msg.Id - 1 && (int?)k["ETALBUMNO"] > 0))
+                {
+                    int id = (int)kind["ETTEMPNO"];
+                    reply.Data2.Add(new Proto_PetBookList { Id = id, Flg = c.PetBook.Contains(id) ? 1 : 0 });
+                }
+            }
+            else if (msg.Type == "获取宠物图鉴数据")
+            {
+                JsonNode kind = m_World.PetKinds.Find(k => (int?)k["ETTEMPNO"] == msg.Id);
+                if (kind == null)
+                {
+                    return;
+                }
+                int Int(JsonNode row, string column) => (int?)row?[column] ?? 0;
+                reply.Type = "发送宠物图鉴数据";
+                reply.Data3 = new Proto_SC_PetBook_Data3
+                {
+                    Name = (string)kind["ETNAME"], Type = Int(kind, "ETRARE"), Flg = Int(kind, "ETALBUMCANPETFLG"),
+                    Earth = Int(kind, "ETEARTHAT"), Water = Int(kind, "ETWATERAT"), Fire = Int(kind, "ETFIREAT"), Wind = Int(kind, "ETWINDAT"),
+                    Maxvitalbase = Int(kind, "ETBASEVITAL"), Maxstrbase = Int(kind, "ETBASESTR"), Maxtghbase = Int(kind, "ETBASETGH"),
+                    Maxquickbase = Int(kind, "ETBASEQUICK"), Maxmagicbase = Int(kind, "ETBASEMAGIC"), Slot = Int(kind, "ETSLOT"),
+                    Critical = Int(kind, "ETCRITICAL"), Counter = Int(kind, "ETCOUNTER"), Hitrate = Int(kind, "ETHITRATE"), Avoidrate = Int(kind, "ETAVOIDRATE"),
+                    Poison = Int(kind, "ETPOISON"), Sleep = Int(kind, "ETSLEEP"), Stone = Int(kind, "ETSTONE"), Drunk = Int(kind, "ETDRUNK"),
+                    Confusion = Int(kind, "ETCONFUSION"), Amnesia = Int(kind, "ETAMNESIA"), AnimationDataID = Int(kind, "ETIMGNUMBER"),
+                    Reset2 = Int(m_World.ConfigRow("pet_tbpetresetpriceconfig", "Id", msg.Id), "Mojing"),
+                };
+                JsonNode book = m_World.ConfigRow("pet_tbpetbookconfig", "Id", msg.Id);
+                if (book != null)
+                {
+                    reply.Data3.Info = new Proto_SC_PetBook_Data3_Info
+                    {
+                        Desc = (string)book["Desc"], From = (string)book["From"], MapId = Int(book, "MapId"), X = Int(book, "X"), Y = Int(book, "Y"),
+                    };
+                }
+            }
+            else
+            {
+                return;
+            }
+            Send(LSSPROTO.LSSPROTO_PETBOOK_FUNC, reply);
         }
     }
 }

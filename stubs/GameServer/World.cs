@@ -22,6 +22,10 @@ namespace GameServer
         /// <summary>SMS codes sent, by phone.</summary>
         public Dictionary<string, string> Codes = new Dictionary<string, string>();
 
+        /// <summary>The folder of world.json (assets/server), set by Load.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public string Folder = "";
+
         private int m_NextObjIndex = 1;
 
         public static readonly JsonSerializerOptions Json = new JsonSerializerOptions
@@ -40,7 +44,9 @@ namespace GameServer
             {
                 root = Merge(root, JsonNode.Parse(File.ReadAllText(part)));
             }
-            return root.Deserialize<World>(Json);
+            World world = root.Deserialize<World>(Json);
+            world.Folder = Path.GetDirectoryName(Path.GetFullPath(path));
+            return world;
         }
 
         /// <summary>Objects merge by key, arrays item by item (extra items are added), other values are replaced.</summary>
