@@ -182,7 +182,7 @@ public class RoleInfoPanel : UIPanel, IUIGeneral
     public void Open(bool OpenFromBullet = false)
     {
         m_OpenFromBullet = OpenFromBullet;
-        Open();
+        base.Open();
     }
 
     /// <summary>
