@@ -13,10 +13,24 @@ public class CustomToggle : Toggle
     private TextMeshProUGUI m_TxtName;
     private TextMeshProUGUI m_TxtUnName;
 
+    /// <summary>
+    /// Setting the value it already has still raises onValueChanged: the panels set IsOn to refresh
+    /// the page that the toggle shows.
+    /// </summary>
     public bool IsOn
     {
         get { return isOn; }
-        set { isOn = value; }
+        set
+        {
+            if (isOn == value)
+            {
+                onValueChanged.Invoke(value);
+            }
+            else
+            {
+                isOn = value;
+            }
+        }
     }
 
     /// <summary>

@@ -1,0 +1,237 @@
+// Game server stand-in: shops and money (part P08): the mall, the character's currencies.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+    public partial class GameSession
+    {
+        partial void RegisterP08()
+        {
+            m_Handlers[LSSPROTO.LSSPROTO_SHOP_FUNC] = OnShop;
+            Action<byte[]> charLogin = m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC];
+            m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC] = data =>
+            {
+                charLogin(data);
+                if (m_Role?.Character != null)
+                {
+                    SendMoney(PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
+                }
+            };
+        }
+
+        /// <summary>The mall: "商店列表" gives the tabs, "商品列表" a tab's goods, "购买商品" buys Infos.Num of the row Infos.Index.</summary>
+        private void OnShop(byte[] data)
+        {
+            var msg = Proto_CS_Shop.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            if (c == null)
+            {
+                return;
+            }
+            var reply = new Proto_SC_Shop { Type = msg.Type, TabIndex = msg.TabIndex, KUid = msg.KUid };
+            ShopTab tab = m_World.FindShop(msg.TabIndex);
+            if (msg.Type == "商店列表")
+            {
+                reply.Tabs.AddRange(m_World.Shops.Select(s => new Proto_ShopTabData { Index = s.Index, Name = s.Name, CurrencyType = s.CurrencyType }));
+            }
+            else if (tab == null)
+            {
+                Tip("商店不存在");
+                return;
+            }
+            else if (msg.Type == "商品列表")
+            {
+                reply.Items.AddRange(tab.Goods.Select(g => ShopRow(c, tab, g)));
+            }
+            else if (msg.Type == "购买商品")
+            {
+                ShopGoods goods = tab.Goods.Find(g => g.Index == msg.Infos?.Index);
+                int num = msg.Infos?.Num ?? 0;
+                if (goods == null || num <= 0)
+                {
+                    Tip("商品不存在");
+                    return;
+                }
+                string key = tab.Index + ":" + goods.Index;
+                c.ShopBought.TryGetValue(key, out int bought);
+                if (goods.Type > 0 && bought + num > goods.LimitMax)
+                {
+                    Tip("已超过限购数量");
+                    return;
+                }
+                PROTO_CURRENCY currency = goods.Isband || tab.Index != m_World.Shops[0].Index ? ShopCurrency(tab.CurrencyType) : PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL;
+                if (!Pay(currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
+                {
+                    return;
+                }
+                c.ShopBought[key] = bought + num;
+                if (goods.Tp == 3)
+                {
+                    AddMoney((PROTO_CURRENCY)goods.Id, goods.Count * num);
+                }
+                else
+                {
+                    GiveItem(goods.Id, goods.Name, goods.ItemType, goods.Count * num);
+                }
+                reply.Items.Add(ShopRow(c, tab, goods));
+            }
+            else
+            {
+                return;
+            }
+            Send(LSSPROTO.LSSPROTO_SHOP_FUNC, reply);
+        }
+
+        private static Proto_ShopItemData ShopRow(Character c, ShopTab tab, ShopGoods g)
+        {
+            c.ShopBought.TryGetValue(tab.Index + ":" + g.Index, out int bought);
+            var row = new Proto_ShopItemData
+            {
+                Index = g.Index, Type = g.Type, Desc = g.Desc, LimitNum = bought, LimitMax = g.LimitMax,
+                Special = g.Special, Price = g.Price, Isband = g.Isband,
+            };
+            row.Classify.Add(g.Classify);
+            row.Args.AddRange(g.Args);
+            row.Item.Add(new Proto_AwardData
+            {
+                Tp = g.Tp, Id = g.Id, Count = g.Count,
+                Item = g.Tp == 1 ? new BagItemP08 { Id = g.Id, Name = g.Name, Type = g.ItemType, Pile = g.Count }.ToProto() : null,
+            });
+            return row;
+        }
+
+        /// <summary>The mall tab's price type as the client reads it (StoreMainPanel.GetCurrType).</summary>
+        private static PROTO_CURRENCY ShopCurrency(int type)
+        {
+            switch (type)
+            {
+                case 2: return PROTO_CURRENCY.PROTO_CURRENCY_GOLD;
+                case 11: return PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT;
+                case 19: return PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE;
+                default: return PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL;
+            }
+        }
+
+        /// <summary>Takes amount of the currency (bound crystal first for CRYSTAL_ALL) and pushes it; too little gets a tip and takes nothing.</summary>
+        private bool Pay(PROTO_CURRENCY currency, int amount)
+        {
+            Character c = m_Role.Character;
+            int have = currency == PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL ? c.Crystal + c.LockCrystal : Money(currency);
+            if (amount < 0 || have < amount)
+            {
+                Tip("货币不足");
+                return false;
+            }
+            if (currency == PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL)
+            {
+                int bound = Math.Min(c.LockCrystal, amount);
+                c.LockCrystal -= bound;
+                c.Crystal -= amount - bound;
+            }
+            else
+            {
+                SetMoney(currency, have - amount);
+            }
+            SendMoney(currency);
+            return true;
+        }
+
+        private void AddMoney(PROTO_CURRENCY currency, int amount)
+        {
+            SetMoney(currency, Money(currency) + amount);
+            SendMoney(currency);
+        }
+
+        private int Money(PROTO_CURRENCY currency)
+        {
+            Character c = m_Role.Character;
+            switch (currency)
+            {
+                case PROTO_CURRENCY.PROTO_CURRENCY_GOLD: return c.Gold;
+                case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL: return c.Crystal;
+                case PROTO_CURRENCY.PROTO_CURRENCY_BIND_CRYSTAL: return c.LockCrystal;
+                case PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE: return c.MagicCore;
+                case PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT: return c.SharePoint;
+                default: return 0;
+            }
+        }
+
+        private void SetMoney(PROTO_CURRENCY currency, int value)
+        {
+            Character c = m_Role.Character;
+            switch (currency)
+            {
+                case PROTO_CURRENCY.PROTO_CURRENCY_GOLD: c.Gold = value; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL: c.Crystal = value; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_BIND_CRYSTAL: c.LockCrystal = value; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE: c.MagicCore = value; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT: c.SharePoint = value; break;
+            }
+        }
+
+        /// <summary>Pushes the character's amounts of these currencies (CRYSTAL_ALL: crystal and bound crystal).</summary>
+        private void SendMoney(params PROTO_CURRENCY[] currencies)
+        {
+            Character c = m_Role.Character;
+            var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
+            foreach (PROTO_CURRENCY currency in currencies)
+            {
+                switch (currency)
+                {
+                    case PROTO_CURRENCY.PROTO_CURRENCY_GOLD:
+                        update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = c.Gold });
+                        break;
+                    case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL:
+                    case PROTO_CURRENCY.PROTO_CURRENCY_BIND_CRYSTAL:
+                    case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL:
+                        update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CRYSTAL, Crystal = c.Crystal });
+                        update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKCRYSTAL, LockCrystal = c.LockCrystal });
+                        break;
+                    case PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE:
+                        update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAGICCORE, MagicCore = c.MagicCore });
+                        break;
+                    case PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT:
+                        update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_SHAREPOINT, SharePoint = c.SharePoint });
+                        break;
+                }
+            }
+            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
+        }
+
+        /// <summary>Puts count of the item into the bag (onto a pile of the same item, else the first free slot) and pushes the slot.</summary>
+        private bool GiveItem(int id, string name, int type, int count)
+        {
+            Character c = m_Role.Character;
+            BagItemP08 item = c.BagP08.Find(b => b.Id == id);
+            if (item == null)
+            {
+                int slot = Enumerable.Range(8, Character.BagSlotsP08 - 8).FirstOrDefault(i => c.BagP08.All(b => b.Index != i));
+                if (slot == 0)
+                {
+                    Tip("背包已满");
+                    return false;
+                }
+                item = new BagItemP08 { Index = slot, Id = id, Name = name, Type = type, Pile = 0 };
+                c.BagP08.Add(item);
+            }
+            item.Pile += count;
+            SendBagSlots(item);
+            return true;
+        }
+
+        private void SendBagSlots(params BagItemP08[] items)
+        {
+            var msg = new Proto_SC_Item { KUid = m_Role.Cdkey };
+            msg.Items.AddRange(items.Select(b => b.ToProto()));
+            Send(LSSPROTO.LSSPROTO_ITEM_FUNC, msg);
+        }
+
+        /// <summary>A refusal or notice, shown in the chat's system line.</summary>
+        private void Tip(string text)
+        {
+            Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip { Message = text, KUid = m_Role?.Cdkey ?? "" });
+        }
+    }
+}
