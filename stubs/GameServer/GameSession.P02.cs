@@ -90,7 +90,7 @@ namespace GameServer
             }
             role.Character.EncounterStatus = msg.Type == "开始挂机" ? 1 : 0;
             SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ENCOUNTERSTATUS, p => p.EncounterStatus = role.Character.EncounterStatus);
-            Send(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, new Proto_SC_AutoBattle { Type = msg.Type, KUid = role.Cdkey });
+            Send(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, new Proto_SC_AutoBattle { Type = msg.Type, StartTime = role.Character.OnHookStart, KUid = role.Cdkey });
         }
 
         /// <summary>Clock-in menu (func 2): card time runs while clocked in; the whole team is the account's logged-in characters.</summary>

@@ -15,7 +15,8 @@ namespace GameServer
 
         partial void RegisterP04()
         {
-            m_Handlers[LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC] = OnAutoBattle;
+            m_Handlers.TryGetValue(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, out Action<byte[]> encounterSwitch);
+            m_Handlers[LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC] = data => OnIdleFarming(data, encounterSwitch);
             m_Handlers[LSSPROTO.LSSPROTO_BATTLE_FUNC] = OnBattle;
             m_Handlers[LSSPROTO.LSSPROTO_BATTLE_CONFIG_FUNC] = OnBattleConfig;
             m_Handlers[LSSPROTO.LSSPROTO_RANKLIST_FUNC] = OnRankList;
@@ -23,10 +24,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Idle farming: start, pause, go on and stop set the encounter status (pushed to the client) and an
-        /// encounter follows at once while it is on; "奖励查看" lists what it has brought.
+        /// Idle farming (encounter in place): start and stop also go to the encounter switch (P02: status, push,
+        /// reply), pause and go on set the status here; an encounter follows at once while it is on, and
+        /// "奖励查看" lists what it has brought since it started.
         /// </summary>
-        private void OnAutoBattle(byte[] data)
+        private void OnIdleFarming(byte[] data, Action<byte[]> encounterSwitch)
         {
             var msg = Proto_CS_AutoBattle.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -37,36 +39,32 @@ namespace GameServer
             switch (msg.Type)
             {
                 case "开始挂机":
-                    c.EncounterStatus = 1;
                     c.OnHookStart = Now();
                     c.OnHookExp = 0;
                     c.OnHookGold = 0;
-                    break;
-                case "暂停挂机":
-                    c.EncounterStatus = 2;
-                    break;
-                case "继续挂机":
-                    c.EncounterStatus = 1;
+                    encounterSwitch?.Invoke(data);
                     break;
                 case "停止挂机":
-                    c.EncounterStatus = 0;
                     c.OnHookStart = 0;
+                    encounterSwitch?.Invoke(data);
+                    break;
+                case "暂停挂机":
+                case "继续挂机":
+                    c.EncounterStatus = msg.Type == "暂停挂机" ? 2 : 1;
+                    PushPlayer(p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ENCOUNTERSTATUS; p.EncounterStatus = c.EncounterStatus; });
+                    Send(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, new Proto_SC_AutoBattle { Type = msg.Type, StartTime = c.OnHookStart, KUid = m_Role.Cdkey });
                     break;
                 case "奖励查看":
-                    break;
+                    var reply = new Proto_SC_AutoBattle { Type = msg.Type, StartTime = c.OnHookStart, KUid = m_Role.Cdkey };
+                    if (c.OnHookExp > 0)
+                    {
+                        reply.List.Add(new Proto_AutoBattle_Reward { Type = 1, Exp = c.OnHookExp });
+                    }
+                    Send(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, reply);
+                    return;
                 default:
                     return;
             }
-            if (msg.Type != "奖励查看")
-            {
-                PushPlayer(p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ENCOUNTERSTATUS; p.EncounterStatus = c.EncounterStatus; });
-            }
-            var reply = new Proto_SC_AutoBattle { Type = msg.Type, StartTime = c.OnHookStart, KUid = m_Role.Cdkey };
-            if (c.OnHookExp > 0)
-            {
-                reply.List.Add(new Proto_AutoBattle_Reward { Type = 1, Exp = c.OnHookExp });
-            }
-            Send(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, reply);
             if (c.EncounterStatus == 1 && m_World.FindBattle(m_Role.Cdkey) == null)
             {
                 StartEncounter();

@@ -43,13 +43,11 @@ namespace GameServer
 
     public partial class Character
     {
-        /// <summary>Idle farming (encounter in place): 0 off, 1 on, 2 paused.</summary>
-        public int EncounterStatus;
-        /// <summary>When the idle farming began (Unix seconds) and what it has brought (exp, gold).</summary>
+        /// <summary>When the idle farming (EncounterStatus 1 on, 2 paused) began (Unix seconds) and what it has brought (exp, gold).</summary>
         public int OnHookStart;
         public int OnHookExp, OnHookGold;
-        /// <summary>Monsters this character has defeated, pets it has sealed, magic stones the monsters left, and its reputation.</summary>
-        public int Kills, Seals, MagicStones, Fame;
+        /// <summary>Monsters this character has defeated, pets it has sealed, magic stones the monsters left.</summary>
+        public int Kills, Seals, MagicStones;
         /// <summary>The auto-battle actions of the character: type (1 attack, 2 guard, 3 skill, 4 idle), skill and tech index.</summary>
         public List<int[]> AutoConfig = new List<int[]>();
     }
