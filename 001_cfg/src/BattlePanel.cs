@@ -162,11 +162,62 @@ public class BattlePanel : UIPanel, IUIGeneral
             case BATTLE_TYPE_EVENT.PLAYER_POS_OPERATION:
                 SendCommand("P");
                 break;
+            case BATTLE_TYPE_EVENT.PLAYER_TECH_OPERATION:
+                Proto_TechData tech = (Proto_TechData)obj;
+                MagicData magic = null;
+                foreach (MagicData data in PlayerDataHolder.GetMagicDatasFromUid(CommandUid).Values)
+                {
+                    if (data.useFlag == 1 && data.skillId == tech.SkillId)
+                    {
+                        magic = data;
+                    }
+                }
+                if (magic != null)
+                {
+                    UseTech("S|" + magic.index + "|" + tech.Index + "|{0}", BATTLE_TYPE_EVENT.SHOW_SKILL_PLAYER, tech);
+                }
+                break;
+            case BATTLE_TYPE_EVENT.PLAYER_PET_TECH_OPERATION:
+                Proto_TechData petTech = (Proto_TechData)obj;
+                UseTech("W|" + petTech.Index + "|{0}", BATTLE_TYPE_EVENT.SHOW_SKILL_PET, petTech);
+                break;
+            case BATTLE_TYPE_EVENT.PLAYER_ITEM_OPERATION:
+                WaitTarget("I|" + ((ItemData)obj).data.Index + "|{0}", BATTLE_TYPE_EVENT.SHOW_SKILL_ITEM, obj);
+                break;
+            case BATTLE_TYPE_EVENT.PLAYER_PET_OUT_OPERATION:
+                SendCommand("T|" + (int)obj);
+                break;
+            case BATTLE_TYPE_EVENT.PLAYER_PET_BACK_OPERATION:
+                SendCommand("T|-1");
+                break;
             case BATTLE_TYPE_EVENT.END_SELECT:
             case BATTLE_TYPE_EVENT.AUTO_OPERATION:
                 m_TargetCmd = null;
                 break;
         }
+    }
+
+    /// <summary>
+    /// The character whose commands are entered.
+    /// </summary>
+    private static string CommandUid
+    {
+        get { return string.IsNullOrEmpty(BattleDataHolder.CurrentAccount) ? PlayerDataHolder.MainPlayerUid : BattleDataHolder.CurrentAccount; }
+    }
+
+    /// <summary>
+    /// A tech that names its target (B_TARGET.WHO) waits for it; another goes out at once on the
+    /// acting fighter itself.
+    /// </summary>
+    private void UseTech(string cmd, BATTLE_TYPE_EVENT show, Proto_TechData tech)
+    {
+        if (((B_TARGET)tech.Target).HasFlag(B_TARGET.WHO))
+        {
+            WaitTarget(cmd, show, tech);
+            return;
+        }
+        int index = BattleRoleContainer.AccountIndexDic[CommandUid];
+        SendCommand(string.Format(cmd, show == BATTLE_TYPE_EVENT.SHOW_SKILL_PET ? index + 5 : index));
     }
 
     /// <summary>

@@ -20,6 +20,11 @@ public class BattleProcesser : ProcesserBase
     private MEventHandle m_Event;
     private Coroutine m_Playing;
 
+    /// <summary>
+    /// Parent of the fighters, apart from the map's entities.
+    /// </summary>
+    private Transform m_Field;
+
     public BattleProcesser(GameManagerHotfix gameManagerHotfix) : base(gameManagerHotfix)
     {
     }
@@ -96,9 +101,21 @@ public class BattleProcesser : ProcesserBase
             BattleRoleData data = new BattleRoleData();
             data.Char = battleChar;
             data.LevelOneFlag = string.IsNullOrEmpty(battleChar.Uid) && battleChar.Level == 1;
-            if (!BattleRoleContainer.BattleRoleDic.TryGetValue(battleChar.Index, out BattleRole role))
+            if (BattleRoleContainer.BattleRoleDic.TryGetValue(battleChar.Index, out BattleRole role) && role.RoleData.Char.Name != battleChar.Name)
+            {
+                // Another fighter took the place (a pet called out in place of the fighting one).
+                role.Dispose();
+                role = null;
+            }
+            if (role == null)
             {
                 CharacterEntity entity = EntityFactory.CreateBattleCharacterEntity(data);
+                if (m_Field == null)
+                {
+                    m_Field = new GameObject("BattleField").transform;
+                    Object.DontDestroyOnLoad(m_Field.gameObject);
+                }
+                entity.transform.SetParent(m_Field, false);
                 entity.transform.position = FieldPosition(battleChar);
                 role = new BattleRole(entity);
                 BattleRoleContainer.BattleRoleDic[battleChar.Index] = role;

@@ -76,6 +76,11 @@ namespace GameServer
         {
             var battle = new Battle { Index = m_World.NextBattleIndex(), MapId = m_Role.Character.MapId, MapName = m_World.Start.MapName };
             battle.Fighters.Add(CharacterFighter(m_Role, 0, 0));
+            Proto_PetInfo pet = m_Role.Character.Pets.FirstOrDefault(p => p.DepartureBattleStatus == 2);
+            if (pet != null)
+            {
+                battle.Fighters.Add(PetFighter(m_Role, pet, 5, 0));
+            }
             int index = 10;
             foreach (Monster m in m_World.NextEncounter())
             {
@@ -89,7 +94,7 @@ namespace GameServer
             StartBattle(battle, this);
         }
 
-        /// <summary>The fighter of a character: its bars, and attack, defence and agility from its points.</summary>
+        /// <summary>The fighter of a character: its bars, and attack, defence and agility as its attributes derive them.</summary>
         private static Fighter CharacterFighter(Role role, int index, int side)
         {
             Character c = role.Character;
@@ -97,8 +102,21 @@ namespace GameServer
             {
                 Index = index, Side = side, Uid = role.Cdkey, Name = c.Name, AnimationId = (uint)c.Imgno, Level = c.Level,
                 Hp = Math.Max(1, c.Hp), MaxHp = c.MaxHp, Mp = c.Mp, MaxMp = c.MaxMp,
-                Attack = c.Str * 4 + c.Level * 2, Defense = c.Tgh * 2 + c.Level, Agility = c.Quick * 2 + c.Level,
+                Attack = Derived(c, 0.1, 2, 0.2, 0.2, 0.1, 20), Defense = Derived(c, 0.1, 0.2, 2, 0.2, 0.1, 20), Agility = Derived(c, 0.1, 0.2, 0.2, 2, 0.1, 20),
                 Fire = c.Fire, Earth = c.Earth, Water = c.Water, Wind = c.Wind, Character = c,
+            };
+        }
+
+        /// <summary>The fighter of a character's pet, standing behind it (battle index + 5).</summary>
+        private static Fighter PetFighter(Role role, Proto_PetInfo pet, int index, int side)
+        {
+            return new Fighter
+            {
+                Index = index, Side = side, Uid = role.Cdkey, IsPet = true, PetIndex = pet.Index,
+                Name = string.IsNullOrEmpty(pet.FreeName) ? pet.Name : pet.FreeName, AnimationId = (uint)pet.AnimationDataID, Level = pet.Level,
+                Hp = Math.Max(1, pet.Hp), MaxHp = pet.MaxHp, Mp = pet.Mp, MaxMp = pet.MaxMp,
+                Attack = pet.AttackPower, Defense = pet.DefencePower, Agility = pet.Agility,
+                Fire = pet.Fire, Earth = pet.Earth, Water = pet.Water, Wind = pet.Wind, Character = role.Character,
             };
         }
 
@@ -298,7 +316,10 @@ namespace GameServer
 
         /// <summary>
         /// One command: H|target attacks, G guards, E escapes (when as quick as the quickest of the other side),
-        /// P changes row, N does nothing; an attack on a fallen or own fighter goes to the first of the other side.
+        /// P changes row, S|skill|tech|target uses a tech of the character's skill (its MP; a tech that heals heals an
+        /// own fighter, another strikes half as hard again), I|bag slot|target uses an item on an own fighter (its HP
+        /// and MP columns), T|pet slot calls that pet out in place of the fighting one (-1 calls it back), W|skill|target
+        /// is the pet's skill, N does nothing; an attack on a fallen or own fighter goes to the first of the other side.
         /// </summary>
         private static void Act(Battle battle, Fighter f, string command, List<Proto_BattleAction> actions)
         {
@@ -312,17 +333,9 @@ namespace GameServer
                     {
                         return;
                     }
-                    int damage = Damage(f, target);
-                    target.Hp = Math.Max(0, target.Hp - damage);
                     action.Name = "攻击";
-                    action.Defender = target.Index;
-                    action.Damage = damage;
-                    action.Hp = target.Hp;
                     action.Success = true;
-                    if (target.Hp == 0 && target.Uid == "" && f.Uid != "")
-                    {
-                        battle.Fighters.First(o => o.Uid == f.Uid && !o.IsPet).Character.Kills++;
-                    }
+                    Hit(battle, f, target, 2, action);
                     break;
                 case "G":
                     action.Name = "防御";
@@ -345,10 +358,138 @@ namespace GameServer
                     action.Name = "换位";
                     action.Success = true;
                     break;
+                case "S":
+                    Tech tech = f.IsPet ? null : f.Character.Skills.FirstOrDefault(k => k.Index == Arg(args, 1))?.Techs.ElementAtOrDefault(Arg(args, 2));
+                    if (tech == null)
+                    {
+                        return;
+                    }
+                    action.Name = tech.Name;
+                    action.TechId = tech.TechId;
+                    action.Success = f.Mp >= tech.Fp;
+                    if (action.Success)
+                    {
+                        f.Mp -= tech.Fp;
+                        if (tech.Heal > 0)
+                        {
+                            Heal(Friend(battle, f, args, 3), tech.Heal, 0, action);
+                        }
+                        else
+                        {
+                            Hit(battle, f, Target(battle, f, args, 3), 3, action);
+                        }
+                    }
+                    break;
+                case "I":
+                    GameSession owner = battle.Players.FirstOrDefault(p => p.m_Role.Cdkey == f.Uid);
+                    Item item = f.IsPet ? null : f.Character.ItemAt(Arg(args, 1));
+                    ItemType type = item == null ? null : owner.TypeOf(item);
+                    if (type == null || type.Ableusebattle == 0 || type.HpMax + type.FpMax <= 0)
+                    {
+                        return;
+                    }
+                    action.Name = type.Name;
+                    action.Success = true;
+                    Heal(Friend(battle, f, args, 2), type.HpMax, type.FpMax, action);
+                    f.Character.TakeFrom(item, 1);
+                    owner.SendItems(item.Index);
+                    break;
+                case "T":
+                    if (f.IsPet || !SwapPet(battle, f, Arg(args, 1), action))
+                    {
+                        return;
+                    }
+                    break;
+                case "W":
+                    Proto_PetInfo pet = f.IsPet ? f.Character.Pet(f.PetIndex) : null;
+                    Proto_TechData petTech = pet?.PetSkills.FirstOrDefault(k => k.Index == Arg(args, 1));
+                    if (petTech == null)
+                    {
+                        return;
+                    }
+                    action.Name = petTech.Name;
+                    action.TechId = petTech.TechId;
+                    action.Success = true;
+                    Hit(battle, f, Target(battle, f, args, 2), 2, action);
+                    break;
                 default:
                     return;
             }
             actions.Add(action);
+        }
+
+        /// <summary>The number at args[at], or -1.</summary>
+        private static int Arg(string[] args, int at)
+        {
+            return args.Length > at && int.TryParse(args[at], out int n) ? n : -1;
+        }
+
+        /// <summary>A strike on target: the damage (times factor halves) taken from its HP; a monster falling counts as the character's kill.</summary>
+        private static void Hit(Battle battle, Fighter f, Fighter target, int factor, Proto_BattleAction action)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            int damage = Damage(f, target) * factor / 2;
+            target.Hp = Math.Max(0, target.Hp - damage);
+            action.Defender = target.Index;
+            action.Damage = damage;
+            action.Hp = target.Hp;
+            if (target.Hp == 0 && target.Uid == "" && f.Uid != "")
+            {
+                f.Character.Kills++;
+            }
+        }
+
+        /// <summary>Restores HP and MP of an own fighter, up to its maximum.</summary>
+        private static void Heal(Fighter target, int hp, int mp, Proto_BattleAction action)
+        {
+            int healed = Math.Min(hp, target.MaxHp - target.Hp);
+            target.Hp += healed;
+            target.Mp = Math.Min(target.MaxMp, target.Mp + mp);
+            action.Defender = target.Index;
+            action.Damage = -healed;
+            action.Hp = target.Hp;
+        }
+
+        /// <summary>The own fighter named at args[at] when it stands, else the actor itself.</summary>
+        private static Fighter Friend(Battle battle, Fighter f, string[] args, int at)
+        {
+            int index = Arg(args, at);
+            return battle.Fighters.FirstOrDefault(o => o.Index == index && o.Alive && o.Side == f.Side) ?? f;
+        }
+
+        /// <summary>
+        /// The character's fighting pet leaves the field (standing by again) and the pet of the slot comes out
+        /// behind it (fighting); a pet that is not there or has no HP left cannot come out. The pets' states go to the client.
+        /// </summary>
+        private static bool SwapPet(Battle battle, Fighter f, int slot, Proto_BattleAction action)
+        {
+            GameSession owner = battle.Players.FirstOrDefault(p => p.m_Role.Cdkey == f.Uid);
+            Proto_PetInfo pet = slot < 0 ? null : f.Character.Pet(slot);
+            Fighter fighting = battle.Fighters.FirstOrDefault(o => o.IsPet && o.Uid == f.Uid);
+            if (slot >= 0 && (pet == null || pet.Hp <= 0 || fighting?.PetIndex == slot) || slot < 0 && fighting == null)
+            {
+                return false;
+            }
+            if (fighting != null)
+            {
+                battle.Fighters.Remove(fighting);
+                f.Character.Pet(fighting.PetIndex).DepartureBattleStatus = 1;
+                owner.SendPet(fighting.PetIndex);
+            }
+            action.Name = pet == null ? "收回" : "召唤";
+            action.Defender = f.Index + 5;
+            action.Success = true;
+            if (pet != null)
+            {
+                pet.DepartureBattleStatus = 2;
+                owner.SendPet(slot);
+                battle.Fighters.Add(PetFighter(owner.m_Role, pet, f.Index + 5, f.Side));
+                action.Hp = pet.Hp;
+            }
+            return true;
         }
 
         /// <summary>The fighter named at args[at], or the first of the other side when it has fallen, left or is on the actor's side.</summary>
@@ -497,7 +638,8 @@ namespace GameServer
                     Hp = f.Hp, MaxHp = f.MaxHp, Mp = f.Mp, MaxMp = f.MaxMp, AnimationId = f.AnimationId,
                     Fire = f.Fire, Earth = f.Earth, Water = f.Water, Wind = f.Wind,
                 };
-                foreach (string command in f.LastCommands)
+                Fighter owner = f.IsPet ? battle.Fighters.FirstOrDefault(o => o.Uid == f.Uid && !o.IsPet) : f;
+                foreach (string command in f.IsPet ? owner?.LastCommands.Skip(1) ?? Enumerable.Empty<string>() : f.LastCommands)
                 {
                     c.Battleconfig.Add(ConfigOf(command));
                 }
@@ -506,7 +648,7 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_BATTLE_FUNC, msg);
         }
 
-        /// <summary>A remembered command as the client reads it: 1 attack, 2 guard, 3 skill (S|skill|tech|target), 4 none.</summary>
+        /// <summary>A remembered command as the client reads it: 1 attack, 2 guard, 3 skill (S|skill|tech|target, a pet's W|skill|target), 4 none.</summary>
         private static Proto_BattleConfig ConfigOf(string command)
         {
             string[] args = command.Split('|');
@@ -517,7 +659,9 @@ namespace GameServer
                 case "G":
                     return new Proto_BattleConfig { Type = 2 };
                 case "S":
-                    return new Proto_BattleConfig { Type = 3, Skillindex = int.Parse(args[1]), Techindex = int.Parse(args[2]) };
+                    return new Proto_BattleConfig { Type = 3, Skillindex = Arg(args, 1), Techindex = Arg(args, 2) };
+                case "W":
+                    return new Proto_BattleConfig { Type = 3, Techindex = Arg(args, 1) };
                 default:
                     return new Proto_BattleConfig { Type = 4 };
             }

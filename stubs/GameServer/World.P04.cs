@@ -113,7 +113,9 @@ namespace GameServer
         public List<string> Commands = new List<string>();
         /// <summary>The commands of the last round, remembered for the command panel.</summary>
         public List<string> LastCommands = new List<string>();
+        /// <summary>The character of the fighter, or the owner of the pet; a pet's slot among its owner's pets.</summary>
         public Character Character;
+        public int PetIndex;
 
         public bool Alive
         {
