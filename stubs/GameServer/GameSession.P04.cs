@@ -21,6 +21,8 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_BATTLE_CONFIG_FUNC] = OnBattleConfig;
             m_Handlers[LSSPROTO.LSSPROTO_RANKLIST_FUNC] = OnRankList;
             m_Handlers[LSSPROTO.LSSPROTO_WATCH_BATTLE_FUNC] = OnWatchBattle;
+            m_Handlers[LSSPROTO.LSSPROTO_TRUST_FUNC] = OnTrust;
+            m_Handlers[LSSPROTO.LSSPROTO_DUNGEON_ENTER_FUNC] = OnDungeonEnter;
         }
 
         /// <summary>
@@ -71,10 +73,10 @@ namespace GameServer
             }
         }
 
-        /// <summary>The character meets the next group of monsters.</summary>
-        private void StartEncounter()
+        /// <summary>The character meets the next group of monsters, or the named ones (a boss).</summary>
+        private void StartEncounter(List<string> group = null, bool boss = false)
         {
-            var battle = new Battle { Index = m_World.NextBattleIndex(), MapId = m_Role.Character.MapId, MapName = m_World.Start.MapName };
+            var battle = new Battle { Index = m_World.NextBattleIndex(), MapId = m_Role.Character.MapId, MapName = m_World.Start.MapName, Boss = boss };
             battle.Fighters.Add(CharacterFighter(m_Role, 0, 0));
             Proto_PetInfo pet = m_Role.Character.Pets.FirstOrDefault(p => p.DepartureBattleStatus == 2);
             if (pet != null)
@@ -82,7 +84,7 @@ namespace GameServer
                 battle.Fighters.Add(PetFighter(m_Role, pet, 5, 0));
             }
             int index = 10;
-            foreach (Monster m in m_World.NextEncounter())
+            foreach (Monster m in m_World.Encounter(group))
             {
                 battle.Fighters.Add(new Fighter
                 {
@@ -629,6 +631,7 @@ namespace GameServer
             msg.Speed = 100;
             msg.Round = battle.Round;
             msg.Time = battle.RoundTime;
+            msg.Boss = battle.Boss;
             msg.KUid = m_Role.Cdkey;
             foreach (Fighter f in battle.Fighters.Where(f => !f.Gone))
             {

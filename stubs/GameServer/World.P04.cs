@@ -17,6 +17,15 @@ namespace GameServer
         /// <summary>The leaderboards offered, in the order the client lists them.</summary>
         public List<RankBoard> RankBoards = new List<RankBoard>();
 
+        /// <summary>The tasks of the bounty board, its reward tiers, and the gold and daily count of adding a star.</summary>
+        public List<TrustTemplate> TrustTasks = new List<TrustTemplate>();
+        public List<TrustReward> TrustRewards = new List<TrustReward>();
+        public int TrustRefreshGold = 100;
+        public int TrustRefreshMax = 5;
+
+        /// <summary>The dungeons entered from the dungeon panel.</summary>
+        public List<Dungeon> Dungeons = new List<Dungeon>();
+
         /// <summary>The battles running now.</summary>
         public List<Battle> Battles = new List<Battle>();
 
@@ -28,10 +37,10 @@ namespace GameServer
             return m_NextBattleIndex++;
         }
 
-        /// <summary>The next group of monsters met, in turn.</summary>
-        public List<Monster> NextEncounter()
+        /// <summary>The monsters of the group, or of the next encounter group in turn.</summary>
+        public List<Monster> Encounter(List<string> group)
         {
-            List<string> group = EncounterGroups[m_NextEncounter++ % EncounterGroups.Count];
+            group = group ?? EncounterGroups[m_NextEncounter++ % EncounterGroups.Count];
             return group.Select(name => Monsters.First(m => m.Name == name)).ToList();
         }
 
@@ -48,6 +57,13 @@ namespace GameServer
         public int OnHookExp, OnHookGold;
         /// <summary>Monsters this character has defeated, pets it has sealed, magic stones the monsters left.</summary>
         public int Kills, Seals, MagicStones;
+        /// <summary>The character's bounty tasks of the day, the stars it added, whether it took the tier reward.</summary>
+        public List<TrustTask> Trust = new List<TrustTask>();
+        public int TrustRefreshes;
+        public bool TrustRewardGot;
+        /// <summary>Dungeon attempts used and bought, by dungeon id.</summary>
+        public Dictionary<int, int> DungeonUsed = new Dictionary<int, int>();
+        public Dictionary<int, int> DungeonBought = new Dictionary<int, int>();
         /// <summary>The auto-battle actions of the character: type (1 attack, 2 guard, 3 skill, 4 idle), skill and tech index.</summary>
         public List<int[]> AutoConfig = new List<int[]>();
     }
@@ -59,6 +75,47 @@ namespace GameServer
         public string Name = "";
         public string Type = "";
         public int Size = 50;
+    }
+
+    /// <summary>
+    /// A bounty task: type 1 fight at an NPC (NpcIdx), 2 hand in a pet of a kind (PetIdx, PetId), 3 hand in items
+    /// (ItemIdx, ItemId, Count); the gold, exp (hundredths of a percent of the level's) and fame it pays a star.
+    /// </summary>
+    public class TrustTemplate
+    {
+        public int Type;
+        public int NpcIdx, PetIdx, ItemIdx;
+        public int PetId, ItemId, Count = 1;
+        public int Gold, Exp, Fame;
+    }
+
+    public class TrustTask
+    {
+        public TrustTemplate Template;
+        public int Star;
+        public bool Finished, GotAward;
+    }
+
+    /// <summary>A reward tier of the bounty board: the stars of finished tasks it needs and its items.</summary>
+    public class TrustReward
+    {
+        public int StarNeed;
+        public List<TrustItem> Items = new List<TrustItem>();
+    }
+
+    public class TrustItem
+    {
+        public int Id, Count = 1;
+    }
+
+    /// <summary>A dungeon: its id (the client's table row), attempts a period, buyable attempts and their gold, the level and the boss group.</summary>
+    public class Dungeon
+    {
+        public int Id;
+        public int Times = 1;
+        public int BuyLimit, BuyGold;
+        public int Level;
+        public List<string> Boss = new List<string>();
     }
 
     /// <summary>A monster of the encounters: its look, level, bars, fighting values and what it leaves.</summary>
@@ -82,6 +139,8 @@ namespace GameServer
         /// <summary>BATTLE_TYPE of the fighters: 1 against monsters, 2 between players.</summary>
         public int Mode = 1;
         public int Round;
+        /// <summary>A boss battle (of a dungeon).</summary>
+        public bool Boss;
         /// <summary>Seconds a round waits for the commands.</summary>
         public int RoundTime = 30;
         /// <summary>The map the battle is fought on.</summary>

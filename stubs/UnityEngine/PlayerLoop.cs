@@ -39,7 +39,8 @@ namespace UnityEngine
             return l;
         }
 
-        /// <summary>The active object at a hierarchy path ("Root/Child/..."), or null.</summary>
+        /// <summary>The active object at a hierarchy path ("Root/Child/..."), or null. "Name:N" is the Nth (from 1) of the
+        /// active children of that name where they stand side by side (list rows cloned from one template).</summary>
         internal static GameObject FindActiveByPath(string path)
         {
             string[] parts = path.Trim('/').Split('/');
@@ -60,6 +61,10 @@ namespace UnityEngine
                     GameObject hit = Walk(c, parts, i + 1);
                     if (hit != null) return hit;
                 }
+            int colon = parts[i].LastIndexOf(':');
+            if (colon <= 0 || !int.TryParse(parts[i].Substring(colon + 1), out int n)) return null;
+            foreach (Transform c in t.m_Children)
+                if (c.m_GameObject.name == parts[i].Substring(0, colon) && c.m_GameObject.activeInHierarchy && --n == 0) return Walk(c, parts, i + 1);
             return null;
         }
 
