@@ -109,7 +109,7 @@ public sealed class TestHost : IDisposable
     {
         var trace = new List<string>();
         TextWriter stdout = Console.Out, stderr = Console.Error;
-        var log = new LineWriter(trace);
+        var log = new LineWriter();
         Console.SetOut(log);
         Console.SetError(log);
         try
@@ -126,6 +126,7 @@ public sealed class TestHost : IDisposable
                 string screen = string.Join("\n", PlayerLoopStandIn.AllGameObjects().Where(g => g.activeInHierarchy).Select(show).Where(s => s != null));
                 lock (trace)
                 {
+                    trace.AddRange(log.Take());
                     if (screen != last && screen.Length > 0) trace.AddRange(screen.Split('\n').Select(s => "screen> " + s));
                     last = screen;
                     if (until(trace)) break;
@@ -139,7 +140,11 @@ public sealed class TestHost : IDisposable
             Console.SetOut(stdout);
             Console.SetError(stderr);
         }
-        lock (trace) return new List<string>(trace);
+        lock (trace)
+        {
+            trace.AddRange(log.Take());
+            return new List<string>(trace);
+        }
     }
 
     /// <summary>A screen line: the object's path and its text or slider value, or null.</summary>
@@ -369,11 +374,14 @@ public sealed class TestHost : IDisposable
     }
 
     /// <summary>Console lines (the engine's log, the game's Log) into the trace.</summary>
+    /// <summary>
+    /// Keeps the lines written from any thread until the frame loop takes them into the trace: the console's own lock
+    /// is never held while waiting for the trace's, which the frame loop holds while it plays commands that log.
+    /// </summary>
     private sealed class LineWriter : TextWriter
     {
-        private readonly List<string> m_Lines;
+        private readonly List<string> m_Lines = new List<string>();
         private readonly StringBuilder m_Line = new StringBuilder();
-        public LineWriter(List<string> lines) { m_Lines = lines; }
         public override Encoding Encoding => Encoding.UTF8;
         public override void Write(char c)
         {
@@ -381,6 +389,15 @@ public sealed class TestHost : IDisposable
             {
                 if (c == '\n') { m_Lines.Add(m_Line.ToString()); m_Line.Clear(); }
                 else if (c != '\r') m_Line.Append(c);
+            }
+        }
+        public List<string> Take()
+        {
+            lock (m_Lines)
+            {
+                var lines = new List<string>(m_Lines);
+                m_Lines.Clear();
+                return lines;
             }
         }
     }

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Google.Protobuf;
 
 namespace GameServer
@@ -26,8 +27,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Idle farming (encounter in place): start and stop also go to the encounter switch (P02: status, push,
-        /// reply), pause and go on set the status here; an encounter follows at once while it is on, and
+        /// Idle farming (encounter in place): start (after the buffs that raise its efficiency) and stop also go to
+        /// the encounter switch (P02: status, push, reply), pause and go on set the status here; an encounter follows at once while it is on, and
         /// "奖励查看" lists what it has brought since it started.
         /// </summary>
         private void OnIdleFarming(byte[] data, Action<byte[]> encounterSwitch)
@@ -44,6 +45,9 @@ namespace GameServer
                     c.OnHookStart = Now();
                     c.OnHookExp = 0;
                     c.OnHookGold = 0;
+                    var buffs = new Proto_SC_PlayerBuff { Type = "玩家BUFF数据", KUid = m_Role.Cdkey };
+                    buffs.Info.AddRange(c.IdleBuffs.Select(b => new Proto_BuffInfo { Id = b.Id, Icon = b.Icon, Str = b.Name, Value = b.Value, Time = b.Time }));
+                    Send(LSSPROTO.LSSPROTO_PLAYERBUFF_FUNC, buffs);
                     encounterSwitch?.Invoke(data);
                     break;
                 case "停止挂机":
@@ -554,7 +558,7 @@ namespace GameServer
                     p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP; p.Mp = c.Mp; });
                 if (c.EncounterStatus == 1 && battle.Mode == 1)
                 {
-                    new Timer(_ =>
+                    Task.Delay(EncounterDelay * 1000).ContinueWith(_ =>
                     {
                         lock (world)
                         {
@@ -563,7 +567,7 @@ namespace GameServer
                                 session.StartEncounter();
                             }
                         }
-                    }, null, EncounterDelay * 1000, Timeout.Infinite);
+                    });
                 }
             }
         }
@@ -651,7 +655,7 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_BATTLE_FUNC, msg);
         }
 
-        /// <summary>A remembered command as the client reads it: 1 attack, 2 guard, 3 skill (S|skill|tech|target, a pet's W|skill|target), 4 none.</summary>
+        /// <summary>A remembered command as the client reads it: 1 attack, 2 guard, 3 skill (S|skill|tech|target, a pet's W|skill|target), 4 none (a pet's W|-1 too).</summary>
         private static Proto_BattleConfig ConfigOf(string command)
         {
             string[] args = command.Split('|');
@@ -663,7 +667,7 @@ namespace GameServer
                     return new Proto_BattleConfig { Type = 2 };
                 case "S":
                     return new Proto_BattleConfig { Type = 3, Skillindex = Arg(args, 1), Techindex = Arg(args, 2) };
-                case "W":
+                case "W" when Arg(args, 1) >= 0:
                     return new Proto_BattleConfig { Type = 3, Techindex = Arg(args, 1) };
                 default:
                     return new Proto_BattleConfig { Type = 4 };

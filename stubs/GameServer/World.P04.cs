@@ -55,6 +55,8 @@ namespace GameServer
         /// <summary>When the idle farming (EncounterStatus 1 on, 2 paused) began (Unix seconds) and what it has brought (exp, gold).</summary>
         public int OnHookStart;
         public int OnHookExp, OnHookGold;
+        /// <summary>The character's buffs that raise the idle farming's efficiency (id 101 the idle card, 2 the exp bonus), in percent.</summary>
+        public List<IdleBuff> IdleBuffs = new List<IdleBuff>();
         /// <summary>Monsters this character has defeated, pets it has sealed, magic stones the monsters left.</summary>
         public int Kills, Seals, MagicStones;
         /// <summary>The character's bounty tasks of the day, the stars it added, whether it took the tier reward.</summary>
@@ -66,6 +68,13 @@ namespace GameServer
         public Dictionary<int, int> DungeonBought = new Dictionary<int, int>();
         /// <summary>The auto-battle actions of the character: type (1 attack, 2 guard, 3 skill, 4 idle), skill and tech index.</summary>
         public List<int[]> AutoConfig = new List<int[]>();
+    }
+
+    /// <summary>A buff of the idle farming: its id, icon, name, percent, and when it runs out (Unix seconds, -1 never).</summary>
+    public class IdleBuff
+    {
+        public int Id, Icon, Value, Time = -1;
+        public string Name = "";
     }
 
     /// <summary>A leaderboard: its id, the name listed and the type of its entries' reply, and how many entries it shows.</summary>

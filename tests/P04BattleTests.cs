@@ -1,0 +1,141 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// Part P04, battle (issue 13), played on one logged-in game against the game server stand-in: a battle met by the
+/// encounter in place (the idle farming stopped at once, so that no other follows), the turn commands of the character
+/// and its pet with the targets tapped on the field and the bars over the fighters, skills, items and the pet swap,
+/// the round countdown, the race tips and the side menu. Every battle here meets a slime first (battle index 10).
+/// </summary>
+[Collection(nameof(LauncherCollection))]
+public class P04BattleTests : IClassFixture<TestHost.Game>
+{
+    private const string Op = "UIRoot/BattlePanel/Com_BattleOperation/";
+    private const string Player = Op + "Com_PlayerOperation/";
+    private const string PetSkills = "UIRoot/BattleSkillPanel/Com_BattleSkill/";
+    private const string Slime = "BattleField/史莱姆/worldUI/";
+    private const string Me = "BattleField/测试角色/worldUI/";
+    /// <summary>A text of the character's command bar: the bar is up (the screen lines carry texts and values only).</summary>
+    private const string Shown = Player + "Txt_VariantTitle";
+
+    private static TestHost.Game s_LoggedIn;
+    private readonly TestHost.Game m_Game;
+
+    public P04BattleTests(TestHost.Game game)
+    {
+        m_Game = game;
+        if (s_LoggedIn != game)
+        {
+            LogIn(game);
+            s_LoggedIn = game;
+        }
+    }
+
+    /// <summary>Logs in and closes the holiday notice that comes after the main screen.</summary>
+    internal static void LogIn(TestHost.Game game)
+    {
+        game.LogIn();
+        game.Do(t => t.Any(l => l.Contains("screen> UIRoot/ToolbarPanel/Com_BarExp/Txt_Exp")), 15,
+            "waitfor screen> UIRoot/NewYearNotice/Txt_Title", "click UIRoot/NewYearNotice/Btn_Close");
+    }
+
+    /// <summary>Meets a battle by the encounter in place, then stops the idle farming: the battle goes on alone.</summary>
+    private List<string> Encounter()
+    {
+        return m_Game.Do(t => t.Any(l => l.Contains("-> LSSPROTO_AUTOBATTLE_FUNC")) && t.Count(l => l.Contains("<- LSSPROTO_AUTOBATTLE_FUNC")) == 2, 15,
+            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly",
+            "waitfor screen> UIRoot/CommonlyPanel/Btn_Encounter/Text",
+            "click UIRoot/CommonlyPanel/Btn_Encounter",
+            "waitfor screen> " + Shown,
+            "click UIRoot/OnHookWindowPanel/Obj_Main/Btn_Stop",
+            "waitfor screen> UIRoot/MessageBoxPanel/Btn_Confirm/Text",
+            "click UIRoot/MessageBoxPanel/Btn_Confirm");
+    }
+
+    /// <summary>The pet's command of the round: it waits (its skill list opens after the character's command).</summary>
+    private static readonly string[] PetWaits = { "waitfor screen> " + PetSkills + "Com_None/Txt_Name", "click " + PetSkills + "Com_None" };
+
+    /// <summary>Ends the battle by escaping (the character is quicker than the monsters met) and waits for the map.</summary>
+    private List<string> Escape()
+    {
+        return m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 15,
+            new[] { "waitfor screen> " + Shown, "click " + Player + "Btn_Escape" }.Concat(PetWaits).ToArray());
+    }
+
+    [Fact]
+    public void TurnCommandsAttackTheTappedTargetGuardChangeRowAndEscape()
+    {
+        Encounter();
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains(Me + "playerHp | 117/150")), 20, new[] {
+            "click " + Player + "Btn_Attack",
+            "waitfor screen> " + Op + "Com_UseSkill/Txt_SkillName | 攻击",   // what is used, waiting for its target
+            "click BattleField/史莱姆" }
+            .Concat(PetWaits).Concat(new[] {
+            "waitfor screen> " + Slime + "hpSlider | 110",                    // 42 attack less half its 4 defence
+            "waitfor screen> " + Me + "playerHp | 133/150",                  // the slime's 30 less half of 27
+            "waitfor screen> " + Shown,
+            "click " + Player + "Btn_Guard" }).Concat(PetWaits).Concat(new[] {
+            "waitfor screen> " + Me + "playerHp | 125/150",                  // guarded: half
+            "waitfor screen> " + Shown,
+            "click " + Player + "Btn_Position" }).Concat(PetWaits).ToArray());
+        TestHost.InOrder(trace,
+            "<- LSSPROTO_BATTLE_FUNC", "<- LSSPROTO_BATTLE_FUNC", Slime + "hpSlider | 110",
+            Me + "playerHp | 125/150", Me + "playerHp | 117/150");                               // back row: half
+        Escape();
+    }
+
+    [Fact]
+    public void SkillItemAndPetSwapAreTurnCommandsToo()
+    {
+        Encounter();
+        const string Tech = "UIRoot/BattleSkillPanel/Com_BattlePlayerTech/Com_Tech1";
+        const string Bag = "UIRoot/ItemSelectPanel/";
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> BattleField/哥布林/worldUI/nameLabel | 哥布林")), 25, new[] {
+            "click " + Player + "Btn_Fairy",
+            "waitfor screen> " + PetSkills + "Com_Skill2/Txt_Name | 连击",
+            "wait 0.3",
+            "click " + PetSkills + "Com_Skill2",
+            "waitfor screen> " + Tech + "/Txt_Mp | 20fp",
+            "click " + Tech }
+            .Concat(PetWaits).Concat(new[] {
+            "waitfor screen> " + Slime + "hpSlider | 90",                     // half as hard again: 60
+            "waitfor screen> " + Me + "playerMp | 60/80",
+            "waitfor screen> " + Shown,
+            "click " + Player + "Btn_Item",
+            "waitfor screen> " + Bag + "Com_Back/Com_Item1/Txt_Num | 5",
+            "click " + Bag + "Com_Back/Com_Item1",
+            "click " + Bag + "Btn_Confirm",
+            "waitfor screen> " + Op + "Com_UseSkill/Txt_SkillName | 小瓶回复药",
+            "click BattleField/测试角色" }).Concat(PetWaits).Concat(new[] {
+            "waitfor -> LSSPROTO_ITEM_FUNC",                                  // one potion less in the bag
+            "waitfor screen> " + Shown,
+            "click " + Player + "Btn_Pet",
+            "waitfor screen> UIRoot/BattlePetPanel/Com_PetSelect/Com_PetListTog2/Txt_Name | 哥布林",
+            "click UIRoot/BattlePetPanel/Com_PetSelect/Com_PetListTog2",
+            "click UIRoot/BattlePetPanel/Btn_Out" }).Concat(PetWaits).ToArray());
+        TestHost.InOrder(trace, Slime + "hpSlider | 90", Me + "skillNameText | 小瓶回复药",
+            "-> LSSPROTO_UPDATE_PET_FUNC", "screen> BattleField/哥布林/worldUI/nameLabel | 哥布林");
+        Assert.DoesNotContain(trace.SkipWhile(l => !l.Contains("nameLabel | 哥布林")), l => l.Contains("BattleField/乌力/"));
+        Escape();
+    }
+
+    [Fact]
+    public void RoundCountsDownAndTheBarOpensTheTipsAndTheSideMenu()
+    {
+        Encounter();
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("[Tip] 到达30级后开启此功能")), 15,
+            "waitfor screen> " + Op + "Com_BattleCountDown/UTxt_Time | 28",
+            "click " + Op + "Btn_Attr",
+            "waitfor screen> UIRoot/BattleTipPanel/Txt_Title",
+            "click UIRoot/BattleTipPanel/Btn_Close",
+            "click UIRoot/BattlePanel/Com_BattleMenu/Btn_Top",
+            "waitfor screen> UIRoot/LeaderboardPanel/Txt_Title | 排行榜",
+            "click UIRoot/LeaderboardPanel/Btn_Close",
+            "click UIRoot/BattlePanel/Com_BattleMenu/Btn_BountyOffered");       // level 1: the menu refuses
+        TestHost.InOrder(trace, "UTxt_Time | 29", "UTxt_Time | 28", "screen> UIRoot/BattleTipPanel/Txt_Title",
+            "-> LSSPROTO_RANKLIST_FUNC", "screen> UIRoot/LeaderboardPanel/Txt_Title | 排行榜");
+        Assert.DoesNotContain(trace, l => l.Contains("<- LSSPROTO_TRUST_FUNC"));
+        Escape();
+    }
+}

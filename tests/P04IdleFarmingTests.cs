@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// Part P04, idle farming and auto battle (issue 13), on one logged-in game: the encounter in place opens the idle
+/// window with its efficiency, auto battle plays the battles through with the auto bar's skills, the rewards gather
+/// in the award window, and the window pauses and stops the farming.
+/// </summary>
+[Collection(nameof(LauncherCollection))]
+public class P04IdleFarmingTests : IClassFixture<TestHost.Game>
+{
+    private const string Window = "UIRoot/OnHookWindowPanel/Obj_Main/";
+    private const string Auto = "UIRoot/BattlePanel/Com_BattleOperation/Com_BattleAutoFight/";
+
+    private static TestHost.Game s_LoggedIn;
+    private readonly TestHost.Game m_Game;
+
+    public P04IdleFarmingTests(TestHost.Game game)
+    {
+        m_Game = game;
+        if (s_LoggedIn != game)
+        {
+            P04BattleTests.LogIn(game);
+            s_LoggedIn = game;
+        }
+    }
+
+    [Fact]
+    public void AutoBattleFarmsUntilStoppedAndTheWindowsShowEfficiencyAndRewards()
+    {
+        List<string> trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_TOOLTIP_FUNC")) >= 2, 25,
+            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly",
+            "waitfor screen> UIRoot/CommonlyPanel/Btn_Encounter/Text",
+            "click UIRoot/CommonlyPanel/Btn_Encounter",
+            "waitfor screen> " + Window + "Txt_Efficiency | 挂机效率120%",        // the idle card's 20 over 100
+            "waitfor screen> UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/Txt_VariantTitle",
+            "click UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/Btn_AutoFight");
+        TestHost.InOrder(trace, Window + "Btn_Pause/Text | 暂停挂机", "<- LSSPROTO_BATTLE_FUNC",
+            Auto + "Txt_Skill1 | 人物", Auto + "Txt_Skill2 | 宠物", Auto + "Btn_Auto/Text | 取消",
+            "-> LSSPROTO_TOOLTIP_FUNC",                                            // won: exp and gold told
+            "-> LSSPROTO_BATTLE_FUNC", "-> LSSPROTO_TOOLTIP_FUNC");                  // the next encounter, won on auto too
+
+        trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/OnHookEfficiencyPanel")) && t.Any(l => l.Contains("-> LSSPROTO_AUTOBATTLE_FUNC")), 15,
+            "click " + Window + "Btn_Detail",
+            "waitfor screen> UIRoot/OnHookAwardPanel/GRoll_ItemScrollView/Viewport/Content/Cell0/Txt_Num",
+            "click UIRoot/OnHookAwardPanel/Btn_Cancel",
+            "click " + Window + "Btn_Efficiency");
+        Assert.Contains(trace, l => l.Contains("UIRoot/OnHookAwardPanel/GRoll_ItemScrollView/Viewport/Content/Cell0/Txt_Num | ") && int.Parse(l.Split("| ")[1]) >= 20);
+        Assert.Contains(trace, l => l.Contains("screen> UIRoot/OnHookEfficiencyPanel") && l.Contains("| 120%"));
+
+        trace = m_Game.Do(t => t.Any(l => l.Contains("<- LSSPROTO_AUTOBATTLE_FUNC") && t.Count(x => x.Contains("<- LSSPROTO_AUTOBATTLE_FUNC")) == 2), 15,
+            "click UIRoot/OnHookEfficiencyPanel/Btn_Close",
+            "click " + Window + "Btn_Pause",
+            "waitfor screen> " + Window + "Btn_Pause/Text | 继续挂机",
+            "click " + Window + "Btn_Stop",
+            "waitfor screen> UIRoot/MessageBoxPanel/Btn_Confirm/Text",
+            "click UIRoot/MessageBoxPanel/Btn_Confirm");
+        TestHost.InOrder(trace, "<- LSSPROTO_AUTOBATTLE_FUNC", "Btn_Pause/Text | 继续挂机", "<- LSSPROTO_AUTOBATTLE_FUNC");
+    }
+}
