@@ -2,6 +2,7 @@
 // results and rewards) and idle farming (encounter in place).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -155,9 +156,22 @@ namespace GameServer
             {
                 lock (world)
                 {
-                    if (battle.Round == round && world.Battles.Contains(battle))
+                    // Sessions that have gone leave the battle; a battle without players ends.
+                    battle.Players.RemoveAll(p => p.m_Role?.Online != true);
+                    battle.Watchers.RemoveAll(p => p.m_Role?.Online != true);
+                    if (battle.Players.Count == 0)
                     {
-                        PlayRound(battle);
+                        world.Battles.Remove(battle);
+                    }
+                    else if (battle.Round == round && world.Battles.Contains(battle))
+                    {
+                        try
+                        {
+                            PlayRound(battle);
+                        }
+                        catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+                        {
+                        }
                     }
                 }
             }, null, (battle.RoundTime + 2) * 1000, Timeout.Infinite);
@@ -564,7 +578,13 @@ namespace GameServer
                         {
                             if (c.EncounterStatus == 1 && session.m_Role?.Online == true && world.FindBattle(session.m_Role.Cdkey) == null)
                             {
-                                session.StartEncounter();
+                                try
+                                {
+                                    session.StartEncounter();
+                                }
+                                catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+                                {
+                                }
                             }
                         }
                     });

@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+/// <summary>
+/// Part P04, the lists and entries beside the battle (issue 13), on one logged-in game: leaderboards built from the
+/// world's characters, the bounty board (an item handed in, its reward; a tier reward refused), the dungeon entries
+/// (an attempt bought, the team check, the boss battle whose boss is too quick to flee), and watching the second
+/// player's battle with a barrage comment.
+/// </summary>
+[Collection(nameof(LauncherCollection))]
+public class P04BoardsTests : IClassFixture<TestHost.Game>
+{
+    private const string Board = "UIRoot/LeaderboardPanel/";
+    private const string Bounty = "UIRoot/BountyOfferedPanel/";
+    private const string Task = Bounty + "URollv_LeftScrollView/Viewport/Content/Com_SubmitResource(Clone)";
+    private const string Dungeon = "UIRoot/DungeonEnterPanel/";
+    private const string Tab = Dungeon + "URollv_LeftScrollView/Viewport/Content/Com_PageToggle(Clone)";
+    private const string Shown = "UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/Txt_VariantTitle";
+
+    private static TestHost.Game s_LoggedIn;
+    private readonly TestHost.Game m_Game;
+
+    public P04BoardsTests(TestHost.Game game)
+    {
+        m_Game = game;
+        if (s_LoggedIn != game)
+        {
+            P04BattleTests.LogIn(game);
+            s_LoggedIn = game;
+        }
+    }
+
+    [Fact]
+    public void LeaderboardsListTheCharactersBestFirstByBoard()
+    {
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("Obj_KillWin/GRoll_KillScrollView/Viewport/Content/Cell1/Txt_FourText")), 10,
+            "click UIRoot/MapSidebarPanel/Btn_Top",
+            "waitfor screen> " + Board + "Obj_LevelWin/GRoll_LevelScrollView/Viewport/Content/Cell1/Txt_TwoText",
+            "click " + Board + "URollv_LeftScrollView/Viewport/Content/Com_PageButtonPrefab(Clone):4");   // 杀敌排行
+        const string Level = Board + "Obj_LevelWin/GRoll_LevelScrollView/Viewport/Content/";
+        const string Kill = Board + "Obj_KillWin/GRoll_KillScrollView/Viewport/Content/";
+        TestHost.InOrder(trace, "Com_PageButtonPrefab(Clone)/Name | 等级排行", "Com_PageButtonPrefab(Clone)/Name | 杀敌排行",
+            Level + "Cell0/Txt_TwoText | 第二玩家", Level + "Cell0/Txt_ThreeText | 3", Level + "Cell1/Txt_TwoText | 测试角色",
+            Kill + "Cell0/Txt_TwoText | 第二玩家", Kill + "Cell0/Txt_FourText | 12", Kill + "Cell1/Txt_TwoText | 测试角色");
+        m_Game.Do(t => true, 2, "click " + Board + "Btn_Close");
+    }
+
+    [Fact]
+    public void BountyBoardTakesAnItemPaysItsTaskAndRefusesATierWithoutStars()
+    {
+        List<string> trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_TRUST_FUNC")) == 4, 15,   // each request shows the board again
+            "click UIRoot/MapSidebarPanel/Btn_BountyOffered",
+            "waitfor Btn_Submit/Text | 提交道具",
+            "click " + Bounty + "Btn_SettlemmentReward",                      // no stars yet: the board refuses the tier
+            "waitfor screen> UIRoot/MessageBoxPanel/Btn_Confirm/Text",
+            "click UIRoot/MessageBoxPanel/Btn_Confirm",
+            "click " + Task + ":2/Btn_Submit",
+            "waitfor screen> UIRoot/ItemSelectPanel/Com_Back/Com_Item4/Txt_Num | 20",
+            "click UIRoot/ItemSelectPanel/Com_Back/Com_Item4",                  // 20 copper ores, 5 asked
+            "click UIRoot/ItemSelectPanel/Btn_Confirm",
+            "waitfor screen> " + Bounty + "Txt_ScheduleNum | 1/3",
+            "click " + Task + ":2/Btn_Submit");                                  // now 领取奖励
+        TestHost.InOrder(trace, "<- LSSPROTO_TRUST_FUNC", "-> LSSPROTO_MESSAGEBOX_FUNC", "星级不足，无法领取",
+            "-> LSSPROTO_ITEM_FUNC", Bounty + "Txt_ScheduleNum | 1/3", "-> LSSPROTO_UPDATE_PLAYER_FUNC", Bounty + "Txt_StarNum | 1/30");
+        trace.AddRange(m_Game.Do(t => false, 1, "wait 0.5"));
+        List<int> gold = trace.Where(l => l.Contains(Bounty + "Currency/Txt_Gold | ")).Select(l => int.Parse(l.Split("| ")[1])).ToList();
+        Assert.Equal(300, gold.Last() - gold.First());                         // the task's gold at its one star
+        m_Game.Do(t => true, 2, "click " + Bounty + "Btn_Close");
+    }
+
+    [Fact]
+    public void DungeonBuysAnAttemptChecksTheTeamAndEntersTheBossBattle()
+    {
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> BattleField/哥布林王/worldUI/nameLabel")), 15,
+            "click UIRoot/MapSidebarPanel/Btn_Dungeon",
+            "waitfor screen> " + Dungeon + "Txt_BossNum | 本日挑战剩余次数：<color=#EC6E23>1次</color>",
+            "click " + Dungeon + "Btn_BuyJoinNum",
+            "waitfor screen> " + Dungeon + "Btn_BuyJoinNum/Text | 购买(1/2)",
+            "click " + Tab + ":2",
+            "waitfor screen> " + Dungeon + "Txt_PlayerNum | 5人",
+            "click " + Dungeon + "Btn_Enter",                                    // a team of 2 is needed
+            "click " + Tab + ":1",
+            "waitfor screen> " + Dungeon + "Txt_BossNum | 本日挑战剩余次数：<color=#EC6E23>2次</color>",
+            "click " + Dungeon + "Btn_Enter",
+            "waitfor screen> UIRoot/MessageBoxPanel/Btn_Confirm/Text",
+            "click UIRoot/MessageBoxPanel/Btn_Confirm");
+        TestHost.InOrder(trace, "<- LSSPROTO_DUNGEON_ENTER_FUNC", Dungeon + "Btn_BuyJoinNum/Text | 购买(1/2)",
+            "[Tip] 需要组队才能进入", "<- LSSPROTO_DUNGEON_ENTER_FUNC", "-> LSSPROTO_BATTLE_FUNC");
+
+        // The boss (agility 30) is quicker than the character (27): the escape fails and the fight goes on.
+        const string PetSkills = "UIRoot/BattleSkillPanel/Com_BattleSkill/";
+        trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_TOOLTIP_FUNC")) == 1, 20,
+            "click " + Dungeon + "Btn_Close",
+            "waitfor screen> " + Shown,
+            "click UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/Btn_Escape",
+            "waitfor screen> " + PetSkills + "Com_Skill1/Txt_Name | 攻击",
+            "click " + PetSkills + "Com_Skill1",
+            "waitfor screen> BattleField/测试角色/worldUI/skillNameText | 逃跑",
+            "waitfor screen> " + Shown,
+            "click UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/Btn_Attack",
+            "click BattleField/哥布林王",
+            "waitfor screen> " + PetSkills + "Com_Skill1/Txt_Name | 攻击",
+            "click " + PetSkills + "Com_Skill1");
+        TestHost.InOrder(trace, "BattleField/哥布林王/worldUI/hpSlider | 105", "-> LSSPROTO_TOOLTIP_FUNC");   // 95 by the pet
+    }
+
+    [Fact]
+    public void WatchingAnotherPlayersBattleShowsItsFightersAndTheBarrage()
+    {
+        using var second = new SecondPlayer();
+        const string Spectate = "UIRoot/SpectateMainPanel/";
+        const string Row = Spectate + "URollv_ListWatch/Viewport/Content/Com_watchListObj(Clone)/";
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("Com_BulletPanel") && l.Contains("| 加油")), 15,
+            "click UIRoot/MapSidebarPanel/Btn_Watch",
+            "waitfor screen> " + Row + "Txt_RoleName | 第二玩家的录像",
+            "click " + Row + "Btn_Start",
+            "waitfor screen> BattleField/第二玩家/worldUI/nameLabel | 第二玩家",
+            "type UIRoot/ChatPanel/Com_ChatMini/Com_Bullet/ITxt_Input 加油",
+            "click UIRoot/ChatPanel/Com_ChatMini/Com_Bullet/Btn_SendBullet");
+        TestHost.InOrder(trace, Spectate + "URollv_ListMap/Viewport/Content/Com_MapObj(Clone)/Name | 新手村",
+            Row + "Com_PlayerHead1/Txt_Level | 3", "screen> BattleField/第二玩家/worldUI/nameLabel", "<- LSSPROTO_WATCH_BATTLE_FUNC",
+            "-> LSSPROTO_WATCH_BATTLE_FUNC", "Com_BulletPanel");
+        Assert.DoesNotContain(trace, l => l.Contains("UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation"));   // no commands while watching
+        trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 10,
+            "click UIRoot/BattlePanel/Com_BattleWatch/Btn_End");
+        Assert.Contains(trace, l => l.Contains("<- LSSPROTO_BATTLE_FUNC"));
+    }
+
+    /// <summary>
+    /// The second account on the game socket, as the client frames it (12-byte header, protobuf body): it logs in,
+    /// enters the map and meets a battle in place, then waits there without commands while the test watches it.
+    /// </summary>
+    private sealed class SecondPlayer : IDisposable
+    {
+        private readonly TcpClient m_Client = new TcpClient("127.0.0.1", 18090);
+        private readonly Thread m_Reader;
+
+        public SecondPlayer()
+        {
+            NetworkStream stream = m_Client.GetStream();
+            m_Reader = new Thread(() => { try { var buf = new byte[4096]; while (stream.Read(buf, 0, buf.Length) > 0) { } } catch (Exception) { } }) { IsBackground = true };
+            m_Reader.Start();
+            Send(59, Field(1, "13800000002-1").Concat(Field(2, "123456")).ToArray());   // LOGIN
+            Send(15, new byte[0]);                                                       // CHARLOGIN
+            Send(8, Field(1, "开始挂机").Concat(Field(99, "13800000002-1")).ToArray());   // AUTOBATTLE
+            Thread.Sleep(500);
+        }
+
+        private void Send(ushort id, byte[] body)
+        {
+            var frame = new byte[12 + body.Length];
+            BitConverter.GetBytes((ushort)body.Length).CopyTo(frame, 0);
+            BitConverter.GetBytes(id).CopyTo(frame, 2);
+            BitConverter.GetBytes(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()).CopyTo(frame, 4);
+            body.CopyTo(frame, 12);
+            m_Client.GetStream().Write(frame, 0, frame.Length);
+        }
+
+        /// <summary>A string field of a protobuf message: tag, length, UTF-8 bytes.</summary>
+        private static IEnumerable<byte> Field(int number, string value)
+        {
+            byte[] text = Encoding.UTF8.GetBytes(value);
+            return Varint((number << 3) | 2).Concat(Varint(text.Length)).Concat(text);
+        }
+
+        private static IEnumerable<byte> Varint(int value)
+        {
+            for (; value >= 0x80; value >>= 7)
+            {
+                yield return (byte)(value | 0x80);
+            }
+            yield return (byte)value;
+        }
+
+        public void Dispose()
+        {
+            m_Client.Close();
+        }
+    }
+}
