@@ -75,8 +75,9 @@ public class P01HudTests : IClassFixture<TestHost.Game>
 
         List<List<string>> s = screens(trace);
         Assert.Contains("game 13800000001-1 <- LSSPROTO_UPDATE_PLAYER_FUNC", trace);   // the header asks for the balances
-        Assert.Contains(Cur + "Txt_Vigor | 5/100", s[0]);                             // as the login pushed them
+        Assert.Contains(Cur + "Txt_Vigor | 5/100", s[0]);                             // the selected character's, as the login pushed them
         Assert.Contains(Cur + "Txt_ShenMi | 2", s[0]);
+        Assert.DoesNotContain(s[0], l => l.StartsWith("UIRoot/SystemSettingPanel/Com_Mulit"));  // one character: the switcher hides itself
         Assert.DoesNotContain(Bar + "Obj_Bottom/Tran_Horizontal/Btn_Setup", s[0]);   // the settings panel hides the bar
         Assert.Contains(Tip + "Txt_Name | 活力", s[1]);
         Assert.Contains(Tip + "Obj_MoneyUnbind/Txt_MoneyUnbindNum | 5", s[1]);
