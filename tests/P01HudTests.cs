@@ -77,7 +77,6 @@ public class P01HudTests : IClassFixture<TestHost.Game>
         Assert.Contains("game 13800000001-1 <- LSSPROTO_UPDATE_PLAYER_FUNC", trace);   // the header asks for the balances
         Assert.Contains(Cur + "Txt_Vigor | 5/100", s[0]);                             // the selected character's, as the login pushed them
         Assert.Contains(Cur + "Txt_ShenMi | 2", s[0]);
-        Assert.DoesNotContain(s[0], l => l.StartsWith("UIRoot/SystemSettingPanel/Com_Mulit"));  // one character: the switcher hides itself
         Assert.DoesNotContain(Bar + "Obj_Bottom/Tran_Horizontal/Btn_Setup", s[0]);   // the settings panel hides the bar
         Assert.Contains(Tip + "Txt_Name | 活力", s[1]);
         Assert.Contains(Tip + "Obj_MoneyUnbind/Txt_MoneyUnbindNum | 5", s[1]);
@@ -86,6 +85,33 @@ public class P01HudTests : IClassFixture<TestHost.Game>
         Assert.Contains("game 13800000001-1 <- LSSPROTO_VIGOR_FUNC", trace);           // the top-up of vigor asks the server
         Assert.Contains(Bar + "Obj_Bottom/Tran_Horizontal/Btn_Setup", s[3]);          // closed: the bar is back
         Assert.DoesNotContain(s[3], l => l.StartsWith("UIRoot/SystemSettingPanel"));
+    }
+
+    [Fact]
+    public void SwitcherInAPanelListsTheLoggedInCharactersAndHandsThePanelTheChosenOne()
+    {
+        const string Mulit = "UIRoot/SystemSettingPanel/Com_Mulit/";
+        const string Cur = "UIRoot/SystemSettingPanel/Currency/";
+        List<string> trace = m_Game.Do(t => true, 15,
+            "click " + Bar + "Obj_Bottom/Tran_Horizontal/Btn_Mulit",
+            "waitfor screen> UIRoot/MulitPanel/Com_BtnMulit2/Txt_PlayerName | 副手",
+            "click UIRoot/MulitPanel/Com_BtnMulit2",                                // offline: logged in beside the main one
+            "waitfor -> LSSPROTO_MULTI_FUNC",
+            "click " + Bar + "Obj_Bottom/Tran_Horizontal/Btn_Setup",
+            "waitfor screen> " + Mulit + "Com_PlayerMulit2/Com_PlayerHead/Txt_Level | 3",
+            "click " + Mulit + "Com_PlayerMulit2/Com_PlayerHead",
+            "waitfor screen> " + Cur + "Txt_Gold | 300",
+            "click " + Mulit + "Com_PlayerMulit1/Com_PlayerHead",
+            "waitfor screen> " + Cur + "Txt_Vigor | 5/100",
+            "click UIRoot/SystemSettingPanel/Btn_Close");
+
+        inOrder(trace,
+            "game 13800000001-1 <- LSSPROTO_MULTI_FUNC",
+            "screen> " + Mulit + "Com_PlayerMulit1/Com_PlayerHead/Txt_Level | 1",     // both logged-in characters, main first
+            "screen> " + Mulit + "Com_PlayerMulit2/Com_PlayerHead/Txt_Level | 3",
+            "screen> " + Cur + "Txt_Gold | 300",                                      // the panel now shows the second's balances
+            "screen> " + Cur + "Txt_Vigor | 40/100",
+            "screen> " + Cur + "Txt_Vigor | 5/100");                                  // and the main one's again
     }
 
     [Fact]

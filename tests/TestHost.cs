@@ -315,11 +315,18 @@ public sealed class TestHost : IDisposable
             return done.Task.GetAwaiter().GetResult();
         }
 
-        /// <summary>Logs the README's test account in and waits for the main screen.</summary>
+        /// <summary>Logs the README's test account in and waits for the main screen; a holiday notice that the login shows is closed.</summary>
         public List<string> LogIn()
         {
             const string at = "screen> UIRoot/MapSidebarPanel/Txt_Coordinate | ";
-            return Do(t => t.Any(l => l.StartsWith(at) && l.Length > at.Length), 30, LogInCommands);
+            List<string> trace = Do(t => t.Any(l => l.StartsWith(at) && l.Length > at.Length), 30, LogInCommands);
+            Func<List<string>, string> notices = t => trace.Concat(t).LastOrDefault(l => l.StartsWith("web HolidayNotices ->"));
+            trace.AddRange(Do(t => notices(t) != null, 10));
+            if (!notices(trace).Contains("\"noticeVOList\":[]"))
+            {
+                trace.AddRange(Do(t => true, 10, "waitfor screen> UIRoot/NewYearNotice/Txt_Title", "click UIRoot/NewYearNotice/Btn_Close"));
+            }
+            return trace;
         }
 
         public void Dispose()

@@ -1,5 +1,5 @@
-// Game server stand-in: P01's handlers — the header's balances after the character login, the server's message box with its
-// cost options and the player's answer (MESSAGEBOX), and the return to town that asks it (MENU 3).
+// Game server stand-in: P01's handlers — the server's message box with its cost options and the player's answer (MESSAGEBOX),
+// and the return to town that asks it (MENU 3). The header's balances go with every character's data (UpdatePlayer).
 using System;
 using System.Collections.Generic;
 
@@ -12,28 +12,8 @@ namespace GameServer
 
         partial void RegisterP01()
         {
-            Action<byte[]> login = m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC];
-            m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC] = data =>
-            {
-                login(data);
-                if (m_Role?.Character != null)
-                {
-                    Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, Balances(m_Role.Character));
-                }
-            };
             m_Handlers[LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC] = OnMessageBox;
             m_Handlers[LSSPROTO.LSSPROTO_MENU_FUNC] = OnMenu;
-        }
-
-        /// <summary>The balances of the header that the login leaves out (vigor of its daily cap, the stones), with the gold.</summary>
-        private Proto_SC_UpdatePlayer Balances(Character c)
-        {
-            var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = c.Gold });
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, Vigor = c.VigorP01 });
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR, DayVigor = c.DayVigorP01 });
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM, Stoneitem = c.StoneItemP01 });
-            return update;
         }
 
         /// <summary>The character's balance in a currency that the return to town may cost (PROTO_CURRENCY gold or vigor).</summary>
@@ -94,7 +74,10 @@ namespace GameServer
                     return;
                 }
                 balance -= cost.Need;
-                Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, Balances(c));
+                var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
+                update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = c.Gold });
+                update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, Vigor = c.VigorP01 });
+                Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
                 StartPoint start = m_World.Start;
                 c.MapId = start.MapId;
                 c.Floor = start.Floor;
