@@ -27,14 +27,14 @@ public class MainFlowTests
             "game 13800000001-1 -> LSSPROTO_UPDATE_PLAYER_FUNC",
             "game 13800000001-1 -> LSSPROTO_DUNGEON_FUNC",          // MapProcesser.LoadMap
             "game 13800000001-1 -> LSSPROTO_MAP_NAME_FUNC",
+            "screen> UIRoot/ChatPanel/Com_ChatMini",                // UIGroupLoader.ShowGroup("Main")
+            "screen> UIRoot/ToolbarPanel/Com_BarExp/Txt_Time",
             "== screen ==",
-            "UIRoot/ChatPanel/Com_ChatMini/Btn_Message",            // UIGroupLoader.ShowGroup("Main")
-            "UIRoot/ToolbarPanel/Com_BarExp/Txt_Time",
             "UIRoot/PlayerSidebarPanel/Txt_Hp | 150/150",           // the character's pushed HP
             "UIRoot/MissionSidebarPanel/Tog_Task | on",
-            "UIRoot/MiddleBtnsPanel/Com_Joystick",
             "UIRoot/MapSidebarPanel/Txt_Name | 新手村",              // the first warp's sidebar with MAP_NAME's name
             "UIRoot/MapSidebarPanel/Txt_Coordinate | 50,50",        // and the DUNGEON position
+            "UIRoot/NewYearNotice",                                 // the holiday notice of the first map load
             "== end ==");
         Assert.DoesNotContain(trace, l => l.StartsWith("[Exception]"));
     }

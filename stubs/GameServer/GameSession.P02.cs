@@ -14,7 +14,6 @@ namespace GameServer
         partial void RegisterP02()
         {
             m_Handlers[LSSPROTO.LSSPROTO_CONFIG_FUNC] = OnConfig;
-            m_Handlers[LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC] = OnAutoBattle;
             m_Handlers[LSSPROTO.LSSPROTO_LOGINGATE_FUNC] = OnLoginGate;
             m_Handlers[LSSPROTO.LSSPROTO_LOCK_FUNC] = OnLock;
             m_Handlers[LSSPROTO.LSSPROTO_RISK_CONTROL] = OnRiskControl;
@@ -77,20 +76,6 @@ namespace GameServer
             }
             role.Character.Flags = msg.Flg;
             Send(LSSPROTO.LSSPROTO_CONFIG_FUNC, new Proto_SC_Config { Flg = msg.Flg, KUid = role.Cdkey });
-        }
-
-        /// <summary>On-the-spot encounters on or off.</summary>
-        private void OnAutoBattle(byte[] data)
-        {
-            var msg = Proto_CS_AutoBattle.Parser.ParseFrom(data);
-            Role role = RoleOf(msg.KUid);
-            if (role?.Character == null || (msg.Type != "开始挂机" && msg.Type != "停止挂机"))
-            {
-                return;
-            }
-            role.Character.EncounterStatus = msg.Type == "开始挂机" ? 1 : 0;
-            SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ENCOUNTERSTATUS, p => p.EncounterStatus = role.Character.EncounterStatus);
-            Send(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, new Proto_SC_AutoBattle { Type = msg.Type, KUid = role.Cdkey });
         }
 
         /// <summary>Clock-in menu (func 2): card time runs while clocked in; the whole team is the account's logged-in characters.</summary>

@@ -42,8 +42,6 @@ namespace GameServer
         /// <summary>The 6-digit secondary password, when LockSet.</summary>
         public bool LockSet;
         public int LockPass;
-        /// <summary>On-the-spot encounters (1) or not (0).</summary>
-        public int EncounterStatus;
         /// <summary>Clocked in (1) or not (0), and the card time left in seconds.</summary>
         public int CardStatus;
         public int CardTime = 3600;

@@ -48,8 +48,8 @@ namespace GameServer
         /// <summary>When the idle farming began (Unix seconds) and what it has brought (exp, gold).</summary>
         public int OnHookStart;
         public int OnHookExp, OnHookGold;
-        /// <summary>Monsters this character has defeated, pets it has sealed, magic stones the monsters left, and its reputation.</summary>
-        public int Kills, Seals, MagicStones, Fame;
+        /// <summary>Monsters this character has defeated, pets it has sealed and magic stones the monsters left (its reputation: Fame).</summary>
+        public int Kills, Seals, MagicStones;
         /// <summary>The auto-battle actions of the character: type (1 attack, 2 guard, 3 skill, 4 idle), skill and tech index.</summary>
         public List<int[]> AutoConfig = new List<int[]>();
     }
