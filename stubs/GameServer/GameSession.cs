@@ -55,7 +55,11 @@ namespace GameServer
         /// <summary>Each part's pushes after the character's own data on entering the game (its bag, its pets...), added in the part's RegisterPnn.</summary>
         private readonly List<Action> m_OnCharLogin = new List<Action>();
 
-        /// <summary>Each part's handlers, added to m_Handlers in the part's own file (GameSession.Pnn.cs).</summary>
+        /// <summary>
+        /// Each part's handlers, added to m_Handlers in the part's own file (GameSession.Pnn.cs). A message that
+        /// several parts answer is chained (each handler takes what it knows and hands on the rest); members that
+        /// another part could name alike carry their part's name (ChainP05).
+        /// </summary>
         partial void RegisterP01();
         partial void RegisterP02();
         partial void RegisterP03();
