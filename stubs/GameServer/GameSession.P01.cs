@@ -8,16 +8,16 @@ namespace GameServer
     public partial class GameSession
     {
         /// <summary>Open server message boxes by their type: what the player's answer (operation, chosen Select) does.</summary>
-        private readonly Dictionary<string, Action<int, int>> m_BoxAnswers = new Dictionary<string, Action<int, int>>();
+        private readonly Dictionary<string, Action<int, int>> m_BoxAnswersP01 = new Dictionary<string, Action<int, int>>();
 
         partial void RegisterP01()
         {
-            m_Handlers[LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC] = OnMessageBox;
-            m_Handlers[LSSPROTO.LSSPROTO_MENU_FUNC] = OnMenu;
+            Chain(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, OnBoxAnswerP01);
+            Chain(LSSPROTO.LSSPROTO_MENU_FUNC, OnReturnToTownP01);
         }
 
         /// <summary>The character's balance in a currency that the return to town may cost (PROTO_CURRENCY gold or vigor).</summary>
-        private static ref int Balance(Character c, int moneyType)
+        private static ref int BalanceP01(Character c, int moneyType)
         {
             switch (moneyType)
             {
@@ -28,49 +28,51 @@ namespace GameServer
         }
 
         /// <summary>Opens a message box on the client; answer gets the player's operation (0 confirm, 1 cancel) and chosen Select.</summary>
-        private void AskMessageBox(Proto_SC_MessageBox box, Action<int, int> answer)
+        private void AskMessageBoxP01(Proto_SC_MessageBox box, Action<int, int> answer)
         {
             box.KUid = m_Role.Cdkey;
-            m_BoxAnswers[box.Type] = answer;
+            m_BoxAnswersP01[box.Type] = answer;
             Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, box);
         }
 
-        /// <summary>NotifyManager.SendMessageBox: the answer to the open box of that type.</summary>
-        private void OnMessageBox(byte[] data)
+        /// <summary>NotifyManager.SendMessageBox: the answer to an open box of this part's, by its type.</summary>
+        private bool OnBoxAnswerP01(byte[] data)
         {
             var msg = Proto_CS_MessageBox.Parser.ParseFrom(data);
-            if (m_BoxAnswers.Remove(msg.Type, out Action<int, int> answer))
+            if (!m_BoxAnswersP01.Remove(msg.Type, out Action<int, int> answer))
             {
-                answer(msg.Operation, msg.Select);
+                return false;
             }
+            answer(msg.Operation, msg.Select);
+            return true;
         }
 
-        /// <summary>RoleManager.SendMenu: function 3 returns to town, paid in one of the world's return costs that the player picks.</summary>
-        private void OnMenu(byte[] data)
+        /// <summary>RoleManager.SendMenu: function 3 returns to town (the world's start point), paid in one of the world's return costs that the player picks.</summary>
+        private bool OnReturnToTownP01(byte[] data)
         {
             var msg = Proto_CS_Menu.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
             if (msg.Func != 3 || c == null)
             {
-                return;
+                return false;
             }
             var box = new Proto_SC_MessageBox { Type = "回城", SelectType = 1, Title = "回城", Msg = "请选择回城的花费" };
             for (int i = 0; i < m_World.ReturnCosts.Count; i++)
             {
-                Cost cost = m_World.ReturnCosts[i];
-                box.Info.Add(new Proto_MessageBox { ItemType = 1, MoneyType = cost.MoneyType, Need = cost.Need, Nums = Balance(c, cost.MoneyType), Select = i + 1 });
+                CostP01 cost = m_World.ReturnCosts[i];
+                box.Info.Add(new Proto_MessageBox { ItemType = 1, MoneyType = cost.MoneyType, Need = cost.Need, Nums = BalanceP01(c, cost.MoneyType), Select = i + 1 });
             }
-            AskMessageBox(box, (operation, select) =>
+            AskMessageBoxP01(box, (operation, select) =>
             {
                 if (operation != 0 || select < 1 || select > m_World.ReturnCosts.Count)
                 {
                     return;
                 }
-                Cost cost = m_World.ReturnCosts[select - 1];
-                ref int balance = ref Balance(c, cost.MoneyType);
+                CostP01 cost = m_World.ReturnCosts[select - 1];
+                ref int balance = ref BalanceP01(c, cost.MoneyType);
                 if (balance < cost.Need)
                 {
-                    AskMessageBox(new Proto_SC_MessageBox { Type = "回城", Btntype = 1, Msg = cost.Name + "不足，无法回城" }, (o, s) => { });
+                    AskMessageBoxP01(new Proto_SC_MessageBox { Type = "回城", Btntype = 1, Msg = cost.Name + "不足，无法回城" }, (o, s) => { });
                     return;
                 }
                 balance -= cost.Need;
@@ -78,13 +80,14 @@ namespace GameServer
                 update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = c.Gold });
                 update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, Vigor = c.VigorP01 });
                 Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
-                StartPoint start = m_World.Start;
-                c.MapId = start.MapId;
-                c.Floor = start.Floor;
-                c.X = start.X;
-                c.Y = start.Y;
-                Send(LSSPROTO.LSSPROTO_DUNGEON_FUNC, new Proto_SC_Dungeon { KUid = m_Role.Cdkey, Mapid = c.MapId, Floor = c.Floor, X = c.X, Y = c.Y, Maxx = start.MaxX, Maxy = start.MaxY, Bgm = start.Bgm });
+                LeaveMap();
+                c.MapId = m_World.Start.MapId;
+                c.Floor = m_World.Start.Floor;
+                c.X = m_World.Start.X;
+                c.Y = m_World.Start.Y;
+                EnterMap();
             });
+            return true;
         }
     }
 }

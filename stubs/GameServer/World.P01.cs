@@ -7,7 +7,7 @@ namespace GameServer
     public partial class World
     {
         /// <summary>The ways to pay for the return to town (MENU 3), one of which the player picks in the server's message box.</summary>
-        public List<Cost> ReturnCosts = new List<Cost>();
+        public List<CostP01> ReturnCosts = new List<CostP01>();
     }
 
     public partial class Character
@@ -16,7 +16,7 @@ namespace GameServer
     }
 
     /// <summary>An amount of one currency (PROTO_CURRENCY).</summary>
-    public class Cost
+    public class CostP01
     {
         public int MoneyType;
         public string Name = "";
