@@ -182,30 +182,36 @@ public class P01HudTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void QuantityPickerKeepsItsBoundsAndTheKeypadTypesIntoIt()
+    public void QuantityPickerOfASplitKeepsItsBoundsAndTheKeypadTypesIntoIt()
     {
+        const string Bag = "UIRoot/BackPackPanel/Com_Back/";
+        const string Use = "UIRoot/ItemInfoPanel/Obj_Main/Obj_ItemUse/";
         string num = "waitfor screen> " + Pick + "Txt_Num | ";
-        List<string> trace = m_Game.Do(t => t.Any(l => l.StartsWith("[picked]")), 15,
-            "call P01HudTests.AskQuantity",
+        List<string> trace = m_Game.Do(t => t.Any(l => l.StartsWith("screen> " + Bag + "Com_Item1/Txt_Num | 2")), 15,
+            "click " + Bar + "Obj_Vertical/Btn_Item",
+            "waitfor screen> " + Bag + "Com_Item1/Txt_Num | 5",                      // five potions in the first cell
+            "click " + Bag + "Com_Item1",
+            "waitfor screen> UIRoot/ItemInfoPanel/Obj_Main/Txt_Name",
+            "click " + Use + "Btn_ItemMore",
+            "click " + Use + "Obj_ItemMore/Btn_Split",
             num + "1",
             "click " + Pick + "Btn_cut", "wait 0.1",                                 // not below 1
             "click " + Pick + "Btn_add", num + "2",
-            "click " + Pick + "Btn_Max", num + "50",
+            "click " + Pick + "Btn_Max", num + "4",                                  // a split leaves one: at most 4
             "click " + Pick + "Btn_Num", "waitfor screen> " + Pad + "Btn_7/Text | 7",
-            "click " + Pad + "Btn_Del", num + "5",
             "click " + Pad + "Btn_Del", "wait 0.1",
             "click " + Pad + "Btn_Confirm", num + "1",                              // emptied: 1 when the keypad closes
             "click " + Pick + "Btn_Num", "waitfor screen> " + Pad + "Btn_7/Text | 7",
-            "click " + Pad + "Btn_7", num + "17",
-            "click " + Pad + "Btn_5", num + "50",                                   // 175 is over the largest: 50
-            "click " + Pad + "Btn_Del", num + "5",
+            "click " + Pad + "Btn_3", num + "4",                                    // 13 is over the largest: 4
+            "click " + Pad + "Btn_Del", "click " + Pad + "Btn_3", num + "3",
             "click " + Pad + "Btn_Confirm",
             "click " + Pick + "Btn_confirm");
 
-        Assert.Contains("screen> " + Pick + "Txt_Title | 取出物品", trace);
-        Assert.Contains("screen> " + Pick + "Txt_msg | 请选择要取出的数量", trace);
+        Assert.Contains("screen> " + Pick + "Txt_Title | 拆分道具", trace);
+        Assert.Contains("screen> " + Pick + "Txt_msg | 确认拆分小瓶回复药?", trace);
         Assert.DoesNotContain("screen> " + Pick + "Txt_Num | 0", trace);
-        Assert.Equal("[picked] 5", trace.Last(l => l.StartsWith("[picked]")));
+        Assert.DoesNotContain("screen> " + Pick + "Txt_Num | 5", trace);
+        Assert.Contains("screen> " + Bag + "Com_Item1/Txt_Num | 2", trace);          // three of the five split off
     }
 
     [Fact]
@@ -295,11 +301,6 @@ public class P01HudTests : IClassFixture<TestHost.Game>
     {
         GameObject content = GameObject.Find(Option).transform.parent.gameObject;
         content.transform.GetChild(1).GetComponent<CustomButton>().onClick.Invoke();
-    }
-
-    private static void AskQuantity(List<string> trace)
-    {
-        Manager<NotifyManager>.Instance.ShowSelectNum("请选择要取出的数量", "取出物品", "取出数量", 50, n => Console.WriteLine("[picked] " + n));
     }
 
     private static void TipCheapCost(List<string> trace) => UIManager.GetUIPanel<TreasureMoneyTipsPanel>().Open(1, 300);

@@ -315,7 +315,7 @@ public sealed class TestHost : IDisposable
             return done.Task.GetAwaiter().GetResult();
         }
 
-        /// <summary>Logs the README's test account in and waits for the main screen; a holiday notice that the login shows is closed.</summary>
+        /// <summary>Logs the README's test account in and waits for the main screen; a holiday notice that the login shows is closed, and the HUD it covered is back.</summary>
         public List<string> LogIn()
         {
             const string at = "screen> UIRoot/MapSidebarPanel/Txt_Coordinate | ";
@@ -324,7 +324,8 @@ public sealed class TestHost : IDisposable
             trace.AddRange(Do(t => notices(t) != null, 10));
             if (!notices(trace).Contains("\"noticeVOList\":[]"))
             {
-                trace.AddRange(Do(t => true, 10, "waitfor screen> UIRoot/NewYearNotice/Txt_Title", "click UIRoot/NewYearNotice/Btn_Close"));
+                trace.AddRange(Do(t => true, 10, "waitfor screen> UIRoot/NewYearNotice/Txt_Title", "click UIRoot/NewYearNotice/Btn_Close",
+                    "waitfor screen> UIRoot/ToolbarPanel/Com_BarExp/Txt_Time"));
             }
             return trace;
         }
