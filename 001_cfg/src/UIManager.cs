@@ -115,15 +115,22 @@ public static class UIManager
     }
 
     /// <summary>
-    /// Closes every open panel, the last opened first (logout).
+    /// Closes every open panel, the last opened first, none coming back from a repel meanwhile, and
+    /// forgets the panels, so that the next start makes them anew (logout).
     /// </summary>
     public static void CloseAll()
     {
+        s_ClosingAll = true;
         for (int i = s_OpenPanels.Count - 1; i >= 0; i = Math.Min(i - 1, s_OpenPanels.Count - 1))
         {
             s_OpenPanels[i].Close();
         }
+        s_ClosingAll = false;
+        s_Panels.Clear();
+        s_Children.Clear();
     }
+
+    private static bool s_ClosingAll;
 
     internal static GameObject CreatePanelObject(IUIGeneral view, string name)
     {
@@ -188,7 +195,7 @@ public static class UIManager
     /// </summary>
     internal static void CancelRepel(UIPanel panel)
     {
-        if (panel.RepelGroup == 0)
+        if (panel.RepelGroup == 0 || s_ClosingAll)
         {
             return;
         }
