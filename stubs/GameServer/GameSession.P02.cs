@@ -118,7 +118,7 @@ namespace GameServer
                 {
                     c.CardStatus = 1;
                 }
-                Send(LSSPROTO.LSSPROTO_PLAYERBUFF_FUNC, new Proto_SC_PlayerBuff { Fervertype = c.CardStatus, Fervertime = c.CardTime, Gold = c.Gold, KUid = role.Cdkey });
+                Send(LSSPROTO.LSSPROTO_PLAYERBUFF_FUNC, new Proto_SC_PlayerBuff { Fervertype = c.CardStatus, Fervertime = c.CardTime, KUid = role.Cdkey });
             }
             return true;
         }
@@ -172,7 +172,6 @@ namespace GameServer
                 c.LockPass = msg.PassWd;
                 c.LockSet = true;
                 SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKFLAG, p => p.LockFlag = 1);
-                SendNotice(role, "二级安全密码设置成功");
             }
             else if (msg.Type == "解锁道具" || msg.Type == "解锁宠物")
             {
@@ -208,7 +207,7 @@ namespace GameServer
             Role role = RoleOf(msg.KUid);
             if (role?.Character != null && msg.Type == "设置离线命令")
             {
-                SendNotice(role, "离线战斗已设置");
+                SendNotice(role, role.Character.OfflineTime > 0 ? "离线战斗已设置" : "离线时间不足");
             }
         }
 
@@ -356,7 +355,6 @@ namespace GameServer
                 case "addgold":
                     c.Gold = Math.Max(0, c.Gold + Arg(1));
                     SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
-                    SendNotice(role, "魔币：" + c.Gold);
                     break;
                 case "warp":
                     // warp 0 <floor> [x y]
@@ -374,7 +372,6 @@ namespace GameServer
                     c.Mp = c.MaxMp;
                     SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, p => p.Hp = c.Hp);
                     SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP, p => p.Mp = c.Mp);
-                    SendNotice(role, "满状态");
                     break;
                 default:
                     SendNotice(role, "未知的GM指令：" + msg.Msg);

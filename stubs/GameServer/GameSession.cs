@@ -267,6 +267,7 @@ namespace GameServer
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKFLAG, p => p.LockFlag = c.LockSet ? 1 : 0);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ENCOUNTERSTATUS, p => p.EncounterStatus = c.EncounterStatus);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DOWNLOAD, p => p.Download = c.Download);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OFFLINETIME, p => p.OffLineTime = c.OfflineTime);
             return update;
         }
 

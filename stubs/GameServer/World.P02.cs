@@ -47,6 +47,8 @@ namespace GameServer
         /// <summary>Clocked in (1) or not (0), and the card time left in seconds.</summary>
         public int CardStatus;
         public int CardTime = 3600;
+        /// <summary>Offline-battle time left, in minutes.</summary>
+        public int OfflineTime;
         /// <summary>The resource-download reward was claimed (1).</summary>
         public int Download;
         /// <summary>HP/MP-pool thresholds (percent, 100 = off) and the pets' use of the pools.</summary>

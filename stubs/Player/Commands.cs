@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): the player's stdin commands (click, type, wait, screen, quit) and the text screen.
+// Engine stand-in (not Unity): the player's stdin commands (click, type, drag, wait, screen, quit) and the text screen.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -27,6 +27,7 @@ namespace Player
                 {
                     case "click": Click(rest); return 0;
                     case "type": Type(rest); return 0;
+                    case "drag": Drag(rest); return 0;
                     case "screen": Screen(); return 0;
                     case "quit": quit = true; return 0;
                     case "wait":
@@ -70,6 +71,21 @@ namespace Player
             GameObject up = Execute<IPointerUpHandler>(go, h => h.OnPointerUp(data));
             GameObject clicked = Execute<IPointerClickHandler>(go, h => h.OnPointerClick(data));
             if (down == null && up == null && clicked == null) Console.WriteLine("error: nothing to click at " + path);
+        }
+
+        /// <summary>A drag by DX DY: begin, one move and end on the object's drag handlers (the first object up the hierarchy that has them).</summary>
+        private static void Drag(string rest)
+        {
+            string[] args = rest.Split(' ');
+            GameObject go = Find(args[0]);
+            if (go == null) return;
+            float dx = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 0;
+            float dy = args.Length > 2 ? float.Parse(args[2], CultureInfo.InvariantCulture) : 0;
+            PointerEventData data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, delta = new Vector2(dx, dy) };
+            GameObject begin = Execute<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
+            GameObject drag = Execute<IDragHandler>(go, h => h.OnDrag(data));
+            GameObject end = Execute<IEndDragHandler>(go, h => h.OnEndDrag(data));
+            if (begin == null && drag == null && end == null) Console.WriteLine("error: nothing to drag at " + args[0]);
         }
 
         /// <summary>Calls the handlers of the first object from go upwards that has an active one; returns that object.</summary>
