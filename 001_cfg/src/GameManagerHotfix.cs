@@ -56,6 +56,7 @@ public class GameManagerHotfix : MonoBehaviour
     {
         NetManager.Instance.Init();
         Manager<cfg.ConfigManager>.Instance.Init();
+        Manager<ResourceManagerHotfix>.Instance.Init();
         Manager<NotifyManager>.Instance.Init();
         Manager<RoleManager>.Instance.Init();
         Manager<ItemManager>.Instance.Init();
