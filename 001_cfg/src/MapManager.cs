@@ -82,10 +82,15 @@ public class MapManager : MonoSingleton<MapManager>
     }
 
     /// <summary>
-    /// The cache file of a map (id 0 for the fixed maps) of a server.
+    /// The file of a map: a fixed map (id 0) ships with the package, beside the warp graph; a
+    /// dungeon's is the cache its server's regions are saved to.
     /// </summary>
     public static string GetMapFileNameByFloor(int mapId, int serverNumber, int floor)
     {
+        if (mapId == 0)
+        {
+            return string.Format("{0}map/0_{1}.dat", FileUtil.StreamingPath, floor);
+        }
         return string.Format("{0}map/{1}/{2}_{3}.dat", FileUtil.DataPath, serverNumber, mapId, floor);
     }
 

@@ -26,24 +26,24 @@ public class SpriteLoader : MonoBehaviour
     }
 
     /// <summary>
-    /// callBack gets this GameObject once the sprite is set.
+    /// callBack gets this GameObject once the sprite is set. The bundles are folders on disk, so the
+    /// sprite is set at once; an async load still calls back on the next update.
     /// </summary>
     public void LoadSprite(string resPath, Action<GameObject> callBack = null, bool isNative = false, bool asyncLoad = true)
     {
         cancelLoad();
         ResourceManager mgr = resMgr ?? ResourceManager.Instance;
+        setSprite(mgr.LoadAsset(resPath, typeof(Sprite)) as Sprite, isNative);
         if (asyncLoad)
         {
             m_LoadHandle = mgr.LoadAssetAsync(resPath, typeof(Sprite), obj =>
             {
                 m_LoadHandle = 0;
-                setSprite(obj as Sprite, isNative);
                 callBack?.Invoke(gameObject);
             });
         }
         else
         {
-            setSprite(mgr.LoadAsset(resPath, typeof(Sprite)) as Sprite, isNative);
             callBack?.Invoke(gameObject);
         }
     }
