@@ -61,6 +61,8 @@ public class MapManager : MonoSingleton<MapManager>
         clickFlagGameObject.SetActive(false);
         currentMapData.InitMazeMapData(0, 0);
         Manager<InputManager>.Instance.OnClickUp += OnClickUp;
+        // Once a map is in, the views of the player's floor (the chat bar's place list) follow it.
+        SingletonExt<EventCenter>.Instance.EndLoadMap.Add(floor => Manager<MiniMapManager>.Instance.OnEvent.Dispatch(MINI_MAP_TYPE_EVENT.MAP_PLAYER_FLOOR, floor));
     }
 
     public static Vector2 LocationToWorldPos(Vector2Int location)

@@ -39,7 +39,10 @@ namespace UnityEngine
             return l;
         }
 
-        /// <summary>The active object at a hierarchy path ("Root/Child/..."), or null.</summary>
+        /// <summary>
+        /// The active object at a hierarchy path ("Root/Child/..."), or null. A name ending in [n] is the n-th
+        /// active one of the siblings of that name (from 1), as the screen lists them.
+        /// </summary>
         internal static GameObject FindActiveByPath(string path)
         {
             string[] parts = path.Trim('/').Split('/');
@@ -54,8 +57,11 @@ namespace UnityEngine
         private static GameObject Walk(Transform t, string[] parts, int i)
         {
             if (i == parts.Length) return t.m_GameObject;
+            string name = parts[i];
+            int nth = 0, seen = 0, open = name.LastIndexOf('[');
+            if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out nth)) name = name.Substring(0, open);
             foreach (Transform c in t.m_Children)
-                if (c.m_GameObject.name == parts[i] && c.m_GameObject.activeInHierarchy)
+                if (c.m_GameObject.name == name && c.m_GameObject.activeInHierarchy && (nth == 0 || ++seen == nth))
                 {
                     GameObject hit = Walk(c, parts, i + 1);
                     if (hit != null) return hit;
