@@ -73,8 +73,8 @@ public class PlayerManager : Manager<PlayerManager>
         WalkSystem walk = playerEntity.walkSys;
         m_WalkHandles.Add(walk.OnPathNodesChange.Add(OnPathNodesChange));
         m_WalkHandles.Add(walk.OnEndRequest.Add(OnEndRequest));
-        // The camera keeps the main character in the middle of the screen.
-        m_WalkHandles.Add(playerEntity.AddPositionListener(pos => MonoSingleton<CameraManager>.instance.SetCameraPos(pos)));
+        // The camera of the map scene keeps the main character in the middle of the screen.
+        m_WalkHandles.Add(playerEntity.AddPositionListener(pos => MonoSingleton<CameraManager>._instance?.SetCameraPos(pos)));
         // The auto-walk indicator listens to the walk system from its construction on.
         UIManager.GetUIPanel<AutoPathFindingPanel>();
     }
