@@ -52,6 +52,8 @@ public class MapManager : MonoSingleton<MapManager>
     }
 
     private PathFinder m_PathFinder;
+    private Vector2Int m_JoystickCell;
+    private int m_JoystickRequestId;
     private readonly HashSet<Vector2Int> m_WarpPoints = new HashSet<Vector2Int>();
 
     protected override void OnAwake()
@@ -262,15 +264,21 @@ public class MapManager : MonoSingleton<MapManager>
     }
 
     /// <summary>
-    /// The joystick points at a world position: the player walks toward its cell.
+    /// The joystick points at a world position: the player walks toward its cell. A walk to the
+    /// same cell still under way goes on (the joystick points there every frame).
     /// </summary>
     public void JoyStickUpdateMouse(Vector2 worldPosition)
     {
         CharacterEntity player = Manager<PlayerManager>.Instance.playerEntity;
         Vector2Int cell = EntityBase.WorldPosToLocation(worldPosition);
-        if (player != null && cell != player.location && IsWalkable(cell))
+        if (player == null || cell == player.location || !IsWalkable(cell))
         {
-            player.MoveTo(cell);
+            return;
+        }
+        if (cell != m_JoystickCell || player.walkSys.GetCurPathRequestId() != m_JoystickRequestId)
+        {
+            m_JoystickCell = cell;
+            m_JoystickRequestId = player.MoveTo(cell);
         }
     }
 
