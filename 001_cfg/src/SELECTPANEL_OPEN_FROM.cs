@@ -1,9 +1,10 @@
 /// <summary>
-/// Where the target picker (SelectPanel) was opened from: a backpack item, the server's use reply, or player info.
+/// Where the target picker (SelectPanel) was opened from: the server's reply to a backpack item, or player info.
 /// </summary>
 public enum SELECTPANEL_OPEN_FROM
 {
     BACKPACK,
-    BACK,
+    /// <summary>The backpack, under the name ItemManager opens the panel with.</summary>
+    BACK = BACKPACK,
     PLAYERINFO,
 }

@@ -302,6 +302,8 @@ namespace GameServer
                     if (item != null && TypeOf(item).Useaction != 0)
                     {
                         UseOnP05(item, msg.Objindex);
+                        // the open target list shows the targets as they are now
+                        Send(LSSPROTO.LSSPROTO_BACKPACK_FUNC, TargetsP05(item.Index));
                     }
                     break;
             }
