@@ -679,6 +679,7 @@ public class ItemInfoPanel : UIPanel,IUIGeneral
                     m_Btn_Security.gameObject.SetActive(false);
                     break;
             }
+            ShowSources(_cfgItem);
             // Memos are rebuilt per item; Exp1 and Exp2 give at most two entries, which is what
             // the memo toggle relies on.
             m_Memos.Clear();
@@ -1122,6 +1123,7 @@ public class ItemInfoPanel : UIPanel,IUIGeneral
             m_Txt_Durable.text = $"{_cfgItem.DurabilityMin}/{_cfgItem.DurabilityMax}";
         }
 
+        ShowSources(_cfgItem);
         m_Memos.Clear();   
         if (_cfgItem.Exp1 != 0)
         {
@@ -1255,6 +1257,27 @@ public class ItemInfoPanel : UIPanel,IUIGeneral
         m_Img_Label.SetNativeSize();
         m_Btn_Security.gameObject.SetActive(false);
         m_Txt_Jewelry.gameObject.SetActive(false);    
+    }
+
+    /// <summary>
+    /// Lists where the item comes from (the config row's Resource ids, at most four) under the
+    /// card; the list is hidden when the row names none.
+    /// </summary>
+    private void ShowSources(cfg.Item.ItemConfig cfgItem)
+    {
+        int count = cfgItem != null ? cfgItem.Resource.Count : 0;
+        m_Obj_Resource.SetActive(count > 0);
+        for (int i = 0; i < m_ResourceItem.Length; i++)
+        {
+            if (i < count)
+            {
+                m_ResourceItem[i].Show(cfgItem.Resource[i], cfgItem.Id);
+            }
+            else
+            {
+                m_ResourceItem[i].Hide();
+            }
+        }
     }
 
     /// <summary>
