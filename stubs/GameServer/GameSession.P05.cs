@@ -14,6 +14,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_BACKPACK_FUNC] = OnBackpack;
             ChainP05(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItem);
             ChainP05(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, OnBoxAnswerP05);
+            m_OnCharLogin.Add(SendBag);
         }
 
         /// <summary>
