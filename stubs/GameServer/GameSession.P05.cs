@@ -12,25 +12,8 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_USE_ITEM_FUNC] = OnUseItem;
             m_Handlers[LSSPROTO.LSSPROTO_MOVE_ITEM_FUNC] = OnMoveItem;
             m_Handlers[LSSPROTO.LSSPROTO_BACKPACK_FUNC] = OnBackpack;
-            ChainP05(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItem);
-            ChainP05(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, OnBoxAnswerP05);
+            Chain(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItem);
             m_OnCharLogin.Add(SendBag);
-        }
-
-        /// <summary>
-        /// Registers a handler for a message that other parts' requests share: it takes the requests it knows
-        /// (returns true) and hands the others to the handler registered before it.
-        /// </summary>
-        private void ChainP05(LSSPROTO id, Func<byte[], bool> handler)
-        {
-            m_Handlers.TryGetValue(id, out Action<byte[]> before);
-            m_Handlers[id] = data =>
-            {
-                if (!handler(data))
-                {
-                    before?.Invoke(data);
-                }
-            };
         }
 
         /// <summary>ITEM push of the slots named: each slot's item, or an empty slot (UseFlag false) where none is.</summary>
@@ -51,75 +34,32 @@ namespace GameServer
             SendItems((IEnumerable<int>)slots);
         }
 
-        /// <summary>The whole bag: the open slot count and whether locked items have a code, then every slot.</summary>
+        /// <summary>The whole bag: the open slot count, then every slot.</summary>
         public void SendBag()
         {
             Character c = m_Role.Character;
-            SendPlayerP05(
-                new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ITEMGRIDNUM, ItemGridNum = c.ItemGridNum },
-                new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKFLAG, LockFlag = c.SecurityCodeP05 != 0 ? 1 : 0 });
+            SendGridNumP05(c);
             SendItems(Enumerable.Range(0, c.ItemGridNum));
         }
 
-        /// <summary>UPDATE_PLAYER of the character's values given.</summary>
-        private void SendPlayerP05(params Proto_SC_UpdatePlayer_Players[] values)
+        private void SendGridNumP05(Character c)
         {
             var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
-            update.Players.Add(values);
+            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ITEMGRIDNUM, ItemGridNum = c.ItemGridNum });
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
         }
 
-        private void SendGoldP05()
+        /// <summary>A server message box asking to confirm (P01's AskMessageBox); confirm runs when the player confirms.</summary>
+        private void ConfirmP05(string type, string text, Action confirm)
         {
-            SendPlayerP05(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = m_Role.Character.Gold });
-        }
-
-        /// <summary>A server message box that only tells the player something.</summary>
-        private void NoticeP05(string text)
-        {
-            Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox { Title = "提示", Msg = text, KUid = m_Role.Cdkey });
-        }
-
-        /// <summary>Open message boxes of this part by type: what confirming one does.</summary>
-        private readonly Dictionary<string, Action<int>> m_BoxesP05 = new Dictionary<string, Action<int>>();
-
-        /// <summary>A server message box asking to confirm; confirm runs with the option chosen.</summary>
-        private void AskP05(string type, string text, Action<int> confirm)
-        {
-            m_BoxesP05[type] = confirm;
-            Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox
+            var box = new Proto_SC_MessageBox { Type = type, Title = type, Msg = text, ConfirmName = "确 定", CancelName = "取 消" };
+            AskMessageBox(box, (operation, select) =>
             {
-                Type = type, Title = type, Msg = text, ConfirmName = "确 定", CancelName = "取 消", KUid = m_Role.Cdkey,
+                if (operation == 0)
+                {
+                    confirm();
+                }
             });
-        }
-
-        /// <summary>NotifyManager.SendMessageBox: operation 0 confirms an open box of this part, 1 cancels it.</summary>
-        private bool OnBoxAnswerP05(byte[] data)
-        {
-            var msg = Proto_CS_MessageBox.Parser.ParseFrom(data);
-            if (!m_BoxesP05.Remove(msg.Type, out Action<int> confirm))
-            {
-                return false;
-            }
-            if (msg.Operation == 0)
-            {
-                confirm(msg.Select);
-            }
-            return true;
-        }
-
-        /// <summary>Takes gold for a service; false (with the refusal shown) when the character has too little.</summary>
-        private bool PayP05(int gold)
-        {
-            Character c = m_Role.Character;
-            if (c.Gold < gold)
-            {
-                NoticeP05("魔币不足");
-                return false;
-            }
-            c.Gold -= gold;
-            SendGoldP05();
-            return true;
         }
 
         /// <summary>
@@ -176,7 +116,7 @@ namespace GameServer
             }
             else if (t.Useaction == 0)
             {
-                NoticeP05("该道具不能直接使用");
+                Tip("该道具不能直接使用");
             }
             else if (t.Target > 0)
             {
@@ -213,9 +153,7 @@ namespace GameServer
             c.Mp = Math.Min(c.MaxMp, c.Mp + t.FpMax);
             c.TakeFrom(item, 1);
             SendItems(item.Index);
-            SendPlayerP05(
-                new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, Hp = c.Hp },
-                new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP, Mp = c.Mp });
+            SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP);
         }
 
         /// <summary>ItemManager.SendItemMove: the two slots swap (a worn slot takes only its kind); ITEM_MOVE tells the client.</summary>
@@ -261,7 +199,7 @@ namespace GameServer
                     }
                     if (item.Locked != 0)
                     {
-                        NoticeP05("道具已上锁，无法丢弃");
+                        Tip("道具已上锁，无法丢弃");
                         return;
                     }
                     c.TakeFrom(item, msg.Num);
@@ -287,7 +225,7 @@ namespace GameServer
                     AddSlotsP05(c);
                     break;
                 case "修理单件":
-                    if (item != null && RepairCostP05(item) > 0 && PayP05(RepairCostP05(item)))
+                    if (item != null && RepairCostP05(item) > 0 && Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RepairCostP05(item)))
                     {
                         RepairP05(item, false);
                         SendItems(item.Index);
@@ -345,17 +283,17 @@ namespace GameServer
         {
             if (c.ItemGridNum >= CharacterMaxSlotsP05)
             {
-                NoticeP05("道具栏已全部开启");
+                Tip("道具栏已全部开启");
                 return;
             }
             int cells = Math.Min(m_World.BagCells, CharacterMaxSlotsP05 - c.ItemGridNum);
             int cost = m_World.BagCellPrice * (1 + (c.ItemGridNum - 28) / m_World.BagCells);
-            AskP05("增加道具栏", $"是否花费{cost}魔币开启{cells}格道具栏？", _ =>
+            ConfirmP05("增加道具栏", $"是否花费{cost}魔币开启{cells}格道具栏？", () =>
             {
-                if (PayP05(cost))
+                if (Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, cost))
                 {
                     c.ItemGridNum += cells;
-                    SendPlayerP05(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ITEMGRIDNUM, ItemGridNum = c.ItemGridNum });
+                    SendGridNumP05(c);
                 }
             });
         }
@@ -389,13 +327,13 @@ namespace GameServer
         {
             if (items.Count == 0)
             {
-                NoticeP05(none);
+                Tip(none);
                 return;
             }
             int total = items.Sum(cost);
-            AskP05(type, $"{verb}{items.Count}件道具需要{total}魔币，是否{verb}？", _ =>
+            ConfirmP05(type, $"{verb}{items.Count}件道具需要{total}魔币，是否{verb}？", () =>
             {
-                if (PayP05(total))
+                if (Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, total))
                 {
                     items.ForEach(work);
                     SendItems(items.Select(i => i.Index));
@@ -417,9 +355,9 @@ namespace GameServer
             {
                 return true;
             }
-            if (msg.Type == "解锁道具" && msg.PassWd != c.SecurityCodeP05)
+            if (msg.Type == "解锁道具" && (!c.LockSet || msg.PassWd != c.LockPass))
             {
-                NoticeP05("二级安全密码错误");
+                Tip("二级安全密码错误");
                 return true;
             }
             item.Locked = msg.Type == "上锁道具" ? 1 : 0;

@@ -75,9 +75,6 @@ namespace GameServer
         /// <summary>The items carried, each at its slot (Item.Index): 0-7 worn (head, cloth, weapon1, weapon2, boots, ring, trinket, crystal), 8 on the bag.</summary>
         public List<Item> Items = new List<Item>();
 
-        /// <summary>The six-digit security code that unlocks locked items (SecurityCodePanel); 0 = none set.</summary>
-        public int SecurityCodeP05;
-
         public Item ItemAt(int index)
         {
             return Items.FirstOrDefault(i => i.Index == index);
