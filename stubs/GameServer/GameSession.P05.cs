@@ -13,6 +13,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_MOVE_ITEM_FUNC] = OnMoveItem;
             m_Handlers[LSSPROTO.LSSPROTO_BACKPACK_FUNC] = OnBackpack;
             Chain(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItem);
+            RegisterGatherP05();
             m_OnCharLogin.Add(SendBag);
         }
 

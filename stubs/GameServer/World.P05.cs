@@ -15,7 +15,24 @@ namespace GameServer
         public int BagCells = 5;
         public int BagCellPrice = 500;
 
+        /// <summary>Gathering: what each kind (page 1..3) yields, the work seconds one yield takes, the bag items that fit as tools.</summary>
+        public List<List<int>> GatherProducts = new List<List<int>>();
+        public int GatherSeconds = 60;
+        public int GatherWorkHours = 8;
+        public List<int> GatherTools = new List<int>();
+
         private Dictionary<int, ItemType> m_ItemTypes;
+        private List<GatherSpot> m_GatherSpots;
+
+        /// <summary>The gathering spots: the rows of the client's collection table (kind 0..2 = page 1..3).</summary>
+        public List<GatherSpot> GatherSpots
+        {
+            get
+            {
+                return m_GatherSpots ??= Rows(Path.Combine(Folder, "..", "config-src", "tables", "collection_tbcollectionconfig.json"))
+                    .Select(r => r.Deserialize<GatherSpot>(Json)).ToList();
+            }
+        }
 
         /// <summary>The item types by id, read on first use from the config table source beside assets/server.</summary>
         public Dictionary<int, ItemType> ItemTypes
@@ -74,6 +91,8 @@ namespace GameServer
 
         /// <summary>The items carried, each at its slot (Item.Index): 0-7 worn (head, cloth, weapon1, weapon2, boots, ring, trinket, crystal), 8 on the bag.</summary>
         public List<Item> Items = new List<Item>();
+
+        public Gathering Gathering = new Gathering();
 
         public Item ItemAt(int index)
         {
@@ -218,6 +237,29 @@ namespace GameServer
             }
             return data;
         }
+    }
+
+    /// <summary>
+    /// A character's gathering: the kind under way (Flg, page 1..3; 0 none) at which spot, the work seconds left and
+    /// counted up to when (Unix seconds), the skill of each kind, the fitted tool and the gathered store (5 slots).
+    /// </summary>
+    public class Gathering
+    {
+        public int Flg, Place, Time;
+        public long Since;
+        public List<int> Level = new List<int> { 1, 1, 1 };
+        public List<int> Exp = new List<int> { 0, 0, 0 };
+        public Item Tool;
+        public List<Item> Store = new List<Item>();
+
+        public const int StoreSlots = 5;
+    }
+
+    /// <summary>A gathering spot (collection table row): its kind, the skill level it needs and where it is.</summary>
+    public class GatherSpot
+    {
+        public int Id, Type, Level, Floor, X, Y;
+        public string Name;
     }
 
     /// <summary>An item type: the columns of the config item row that the server uses.</summary>
