@@ -9,10 +9,10 @@ namespace GameServer
     {
         partial void RegisterP05()
         {
-            m_Handlers[LSSPROTO.LSSPROTO_USE_ITEM_FUNC] = OnUseItem;
-            m_Handlers[LSSPROTO.LSSPROTO_MOVE_ITEM_FUNC] = OnMoveItem;
-            m_Handlers[LSSPROTO.LSSPROTO_BACKPACK_FUNC] = OnBackpack;
-            Chain(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItem);
+            m_Handlers[LSSPROTO.LSSPROTO_USE_ITEM_FUNC] = OnUseItemP05;
+            m_Handlers[LSSPROTO.LSSPROTO_MOVE_ITEM_FUNC] = OnMoveItemP05;
+            m_Handlers[LSSPROTO.LSSPROTO_BACKPACK_FUNC] = OnBackpackP05;
+            Chain(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItemP05);
             RegisterGatherP05();
             m_OnCharLogin.Add(SendBag);
         }
@@ -67,7 +67,7 @@ namespace GameServer
         /// The worn slot of an equipment kind (the kinds of ItemCategory): weapons 2, shield 3, head 0, body 1,
         /// feet 4, ring 5, other trinkets 6, crystal 7; -1 for what is not worn.
         /// </summary>
-        private static int WornSlot(int type)
+        private static int WornSlotP05(int type)
         {
             if (type <= 6) return 2;
             if (type == 7) return 3;
@@ -79,7 +79,7 @@ namespace GameServer
             return type == 22 ? 7 : -1;
         }
 
-        private ItemType TypeOf(Item item)
+        private ItemType TypeOfP05(Item item)
         {
             m_World.ItemTypes.TryGetValue(item.Id, out ItemType t);
             return t ?? new ItemType { Type = 99 };
@@ -89,7 +89,7 @@ namespace GameServer
         /// ItemManager.SendUseItem: equipment goes on (the worn piece comes off into its slot); an item for a
         /// target asks for the target (选择对象数据); another item is used on the character at once.
         /// </summary>
-        private void OnUseItem(byte[] data)
+        private void OnUseItemP05(byte[] data)
         {
             var msg = Proto_CS_UseItem.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -98,8 +98,8 @@ namespace GameServer
             {
                 return;
             }
-            ItemType t = TypeOf(item);
-            int slot = WornSlot(t.Type);
+            ItemType t = TypeOfP05(item);
+            int slot = WornSlotP05(t.Type);
             if (slot >= 0)
             {
                 if (item.Index < 8)
@@ -145,7 +145,7 @@ namespace GameServer
         private void UseOnP05(Item item, int target)
         {
             Character c = m_Role.Character;
-            ItemType t = TypeOf(item);
+            ItemType t = TypeOfP05(item);
             if (target != 0)
             {
                 return;
@@ -158,7 +158,7 @@ namespace GameServer
         }
 
         /// <summary>ItemManager.SendItemMove: the two slots swap (a worn slot takes only its kind); ITEM_MOVE tells the client.</summary>
-        private void OnMoveItem(byte[] data)
+        private void OnMoveItemP05(byte[] data)
         {
             var msg = Proto_CS_MoveItem.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -169,7 +169,7 @@ namespace GameServer
                 return;
             }
             Item other = c.ItemAt(to);
-            if ((to < 8 && WornSlot(TypeOf(item).Type) != to) || (other != null && item.Index < 8 && WornSlot(TypeOf(other).Type) != item.Index))
+            if ((to < 8 && WornSlotP05(TypeOfP05(item).Type) != to) || (other != null && item.Index < 8 && WornSlotP05(TypeOfP05(other).Type) != item.Index))
             {
                 return;
             }
@@ -182,7 +182,7 @@ namespace GameServer
         }
 
         /// <summary>ItemManager.SendBackPackMessage and its kin: the backpack's requests by type.</summary>
-        private void OnBackpack(byte[] data)
+        private void OnBackpackP05(byte[] data)
         {
             var msg = Proto_CS_Backpack.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -239,7 +239,7 @@ namespace GameServer
                     OneKeyP05(c.Items.Where(i => !i.Appraised).ToList(), AppraiseCostP05, "一键鉴定", "鉴定", "没有需要鉴定的道具", i => i.Appraised = true);
                     break;
                 case "使用道具到指定对象":
-                    if (item != null && TypeOf(item).Useaction != 0)
+                    if (item != null && TypeOfP05(item).Useaction != 0)
                     {
                         UseOnP05(item, msg.Objindex);
                         // the open target list shows the targets as they are now
@@ -252,11 +252,11 @@ namespace GameServer
         /// <summary>Merges the bag's piles of one type (up to the pile size) and lays the bag out by kind and id from slot 8.</summary>
         private void SortBagP05(Character c)
         {
-            var bag = c.Items.Where(i => i.Index >= 8).OrderBy(i => TypeOf(i).Type).ThenBy(i => i.Id).ThenBy(i => i.Index).ToList();
+            var bag = c.Items.Where(i => i.Index >= 8).OrderBy(i => TypeOfP05(i).Type).ThenBy(i => i.Id).ThenBy(i => i.Index).ToList();
             var laid = new List<Item>();
             foreach (Item i in bag)
             {
-                int max = Math.Max(1, TypeOf(i).Maxremain);
+                int max = Math.Max(1, TypeOfP05(i).Maxremain);
                 Item pile = laid.LastOrDefault(p => p.Id == i.Id && p.Pile < max && p.Appraised == i.Appraised && p.Locked == i.Locked && max > 1);
                 if (pile != null)
                 {
@@ -305,12 +305,12 @@ namespace GameServer
         /// <summary>Repair of worn durability: level × the durability missing (as makePanel shows it); 0 when nothing is to mend.</summary>
         private int RepairCostP05(Item item)
         {
-            return item.MaxDurable > 0 && item.Durable < item.MaxDurable && item.Appraised ? Math.Max(1, TypeOf(item).Level) * (item.MaxDurable - item.Durable) : 0;
+            return item.MaxDurable > 0 && item.Durable < item.MaxDurable && item.Appraised ? Math.Max(1, TypeOfP05(item).Level) * (item.MaxDurable - item.Durable) : 0;
         }
 
         private int AppraiseCostP05(Item item)
         {
-            return Math.Max(1, TypeOf(item).Level) * 100;
+            return Math.Max(1, TypeOfP05(item).Level) * 100;
         }
 
         /// <summary>Mends the durability; a plain repair costs a tenth of what it mends off the maximum, a perfect one nothing.</summary>
@@ -343,7 +343,7 @@ namespace GameServer
         }
 
         /// <summary>Lock requests on items (上锁道具 / 解锁道具, the latter with the security code); others go on.</summary>
-        private bool OnLockItem(byte[] data)
+        private bool OnLockItemP05(byte[] data)
         {
             var msg = Proto_CS_Lock.Parser.ParseFrom(data);
             if (msg.Type != "上锁道具" && msg.Type != "解锁道具")
