@@ -129,32 +129,54 @@ namespace GameServer
             }
         }
 
-        /// <summary>The targets an item can be used on: the character (Id 0) with its pets.</summary>
+        /// <summary>The targets an item can be used on: the character (Id 0) with its pets (Id slot + 1).</summary>
         private Proto_SC_Backpack TargetsP05(int index)
         {
             Character c = m_Role.Character;
             var reply = new Proto_SC_Backpack { Type = "选择对象数据", Haveitemindex = index, KUid = m_Role.Cdkey };
-            reply.Data.Add(new Proto_BackpackData
+            var self = new Proto_BackpackData
             {
                 Id = 0, Head = c.Imgno, Lv = c.Level, Name = c.Name, Hp = c.Hp, Maxhp = c.MaxHp, Fp = c.Mp, Maxfp = c.MaxMp,
-            });
+            };
+            self.Pet.Add(c.Pets.OrderBy(p => p.Index).Select(p => new Proto_BackpackDataPet
+            {
+                Id = p.Index + 1, AnimationDataID = p.Id, Headid = p.Headid, Lv = p.Level, Name = string.IsNullOrEmpty(p.FreeName) ? p.Name : p.FreeName,
+                Injury = p.Injury, Hp = p.Hp, Maxhp = p.MaxHp, Fp = p.Mp, Maxfp = p.MaxMp,
+            }));
+            reply.Data.Add(self);
             return reply;
         }
 
-        /// <summary>Uses one of the item on the target (0 the character): its Hp and Fp columns restore HP and MP.</summary>
+        /// <summary>Uses one of the item on the target (0 the character, 1.. its pet in slot target - 1): its Hp and Fp columns restore HP and MP.</summary>
         private void UseOnP05(Item item, int target)
         {
             Character c = m_Role.Character;
             ItemType t = TypeOfP05(item);
-            if (target != 0)
+            Proto_PetInfo pet = target > 0 ? c.Pet(target - 1) : null;
+            if (target > 0 && pet == null)
             {
                 return;
             }
-            c.Hp = Math.Min(c.MaxHp, c.Hp + t.HpMax);
-            c.Mp = Math.Min(c.MaxMp, c.Mp + t.FpMax);
+            if (pet != null)
+            {
+                pet.Hp = Math.Min(pet.MaxHp, pet.Hp + t.HpMax);
+                pet.Mp = Math.Min(pet.MaxMp, pet.Mp + t.FpMax);
+            }
+            else
+            {
+                c.Hp = Math.Min(c.MaxHp, c.Hp + t.HpMax);
+                c.Mp = Math.Min(c.MaxMp, c.Mp + t.FpMax);
+            }
             c.TakeFrom(item, 1);
             SendItems(item.Index);
-            SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP);
+            if (pet != null)
+            {
+                SendPet(pet.Index);
+            }
+            else
+            {
+                SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP);
+            }
         }
 
         /// <summary>ItemManager.SendItemMove: the two slots swap (a worn slot takes only its kind); ITEM_MOVE tells the client.</summary>

@@ -2,7 +2,6 @@
 // the client's item table source (assets/config-src/tables/item_tbitemconfig.json), so one row serves both sides.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -29,24 +28,19 @@ namespace GameServer
         {
             get
             {
-                return m_GatherSpots ??= Rows(Path.Combine(Folder, "..", "config-src", "tables", "collection_tbcollectionconfig.json"))
-                    .Select(r => r.Deserialize<GatherSpot>(Json)).ToList();
+                return m_GatherSpots ??= ConfigRows("collection_tbcollectionconfig").Select(r => r.Deserialize<GatherSpot>(Json)).ToList();
             }
         }
 
-        /// <summary>The item types by id, read on first use from the config table source beside assets/server.</summary>
+        /// <summary>The item types by id, read on first use from the config table source.</summary>
         public Dictionary<int, ItemType> ItemTypes
         {
             get
             {
                 if (m_ItemTypes == null)
                 {
-                    string tables = Path.Combine(Folder, "..", "config-src", "tables");
-                    var typeNames = Rows(Path.Combine(tables, "item_tbitemtypeconfig.json"))
-                        .ToDictionary(r => (int)r["Type"], r => (string)r["Name"]);
-                    m_ItemTypes = Rows(Path.Combine(tables, "item_tbitemconfig.json"))
-                        .Select(r => r.Deserialize<ItemType>(Json))
-                        .ToDictionary(t => t.Id);
+                    var typeNames = ConfigRows("item_tbitemtypeconfig").ToDictionary(r => (int)r["Type"], r => (string)r["Name"]);
+                    m_ItemTypes = ConfigRows("item_tbitemconfig").Select(r => r.Deserialize<ItemType>(Json)).ToDictionary(t => t.Id);
                     foreach (ItemType t in m_ItemTypes.Values)
                     {
                         typeNames.TryGetValue(t.Type, out t.TypeName);
@@ -54,11 +48,6 @@ namespace GameServer
                 }
                 return m_ItemTypes;
             }
-        }
-
-        private static IEnumerable<JsonNode> Rows(string table)
-        {
-            return File.Exists(table) ? JsonNode.Parse(File.ReadAllText(table))["rows"].AsArray() : Enumerable.Empty<JsonNode>();
         }
 
         /// <summary>A new piece of the item type, count in its pile; its equipment values rolled in the type's ranges. Null for an unknown id.</summary>
