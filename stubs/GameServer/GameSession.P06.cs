@@ -16,12 +16,17 @@ namespace GameServer
             {
                 charLogin(data);
                 SendPets();
+                if (m_Role?.Character != null)
+                {
+                    SendPetBond("总体数据", 0);
+                }
             };
             m_Handlers[LSSPROTO.LSSPROTO_CHANGE_PET_NAME_FUNC] = OnChangePetName;
             m_Handlers[LSSPROTO.LSSPROTO_OPERATION_PET_FUNC] = OnOperationPet;
             m_Handlers[LSSPROTO.LSSPROTO_PET_POINT_FUNC] = OnPetPoint;
             m_Handlers[LSSPROTO.LSSPROTO_ACCOMPANY_FUNC] = OnAccompany;
             m_Handlers[LSSPROTO.LSSPROTO_PETBOOK_FUNC] = OnPetBook;
+            m_Handlers[LSSPROTO.LSSPROTO_PETBOND_FUNC] = OnPetBond;
         }
 
         /// <summary>The player's own name for the pet (FreeName); its kind's name stays.</summary>
@@ -273,6 +278,95 @@ namespace GameServer
                 return;
             }
             Send(LSSPROTO.LSSPROTO_PETBOOK_FUNC, reply);
+        }
+    
+        /// <summary>
+        /// The bond books: "提交宠物" moves a carried pet (PetIndex) of a kind the books hold into them, "卸下宠物" takes the
+        /// submitted pet of that kind (PetId) back into a free slot; each is answered with the bonuses and skills now given.
+        /// </summary>
+        private void OnPetBond(byte[] data)
+        {
+            var msg = Proto_CS_PetBond.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            if (c == null)
+            {
+                return;
+            }
+            Proto_PetInfo pet;
+            if (msg.Type == "提交宠物")
+            {
+                pet = c.Pet(msg.PetIndex);
+                if (pet == null || !m_World.PetBondBooks.Any(b => b.Pet.Any(p => p.PetId == pet.Id)) || c.BondPets.Any(p => p.Id == pet.Id))
+                {
+                    SendMessageBox("宠物羁绊", "该宠物无法提交");
+                    return;
+                }
+                c.Pets.Remove(pet);
+                c.BondPets.Add(pet);
+                SendPet(msg.PetIndex);
+            }
+            else if (msg.Type == "卸下宠物")
+            {
+                pet = c.BondPets.Find(p => p.Id == msg.PetId);
+                int slot = c.FreePetSlot();
+                if (pet == null || slot < 0)
+                {
+                    SendMessageBox("宠物羁绊", "宠物栏已满");
+                    return;
+                }
+                c.BondPets.Remove(pet);
+                pet.Index = slot;
+                pet.DepartureBattleStatus = 0;
+                c.Pets.Add(pet);
+                SendPet(slot);
+            }
+            else
+            {
+                return;
+            }
+            SendPetBond(msg.Type, pet.Id);
+        }
+
+        /// <summary>
+        /// The bond state: the books with the submitted kinds marked (only "总体数据" carries them), the bond skills
+        /// (PetBondSkillConfig ids) and the attribute bonuses that the submitted pets give.
+        /// </summary>
+        private void SendPetBond(string type, int petId)
+        {
+            Character c = m_Role.Character;
+            var reply = new Proto_SC_PetBond { Type = type, PetId = petId, KUid = m_Role.Cdkey };
+            foreach (Proto_PetBond_Pet entry in m_World.PetBondBooks.SelectMany(b => b.Pet).Where(p => c.BondPets.Any(b => b.Id == p.PetId)))
+            {
+                foreach (int attrId in entry.AttrIds)
+                {
+                    JsonObject attrs = m_World.ConfigRow("pet_tbpetbondattrconfig", "Id", attrId)?["Attr"]?.AsObject();
+                    foreach (var attr in attrs ?? new JsonObject())
+                    {
+                        reply.Attr[attr.Key] = (reply.Attr.TryGetValue(attr.Key, out int sum) ? sum : 0) + (int)attr.Value;
+                    }
+                }
+                foreach (int bondId in entry.BondIds)
+                {
+                    int skill = (int?)m_World.ConfigRow("pet_tbpetbondpetconfig", "Id", bondId)?["SkillId"] ?? 0;
+                    if (skill > 0 && !reply.Skill.Contains(skill))
+                    {
+                        reply.Skill.Add(skill);
+                    }
+                }
+            }
+            if (type == "总体数据")
+            {
+                foreach (Proto_PetBond_Book book in m_World.PetBondBooks)
+                {
+                    Proto_PetBond_Book mine = book.Clone();
+                    foreach (Proto_PetBond_Pet p in mine.Pet)
+                    {
+                        p.Have = c.BondPets.Any(b => b.Id == p.PetId);
+                    }
+                    reply.Data.Add(mine);
+                }
+            }
+            Send(LSSPROTO.LSSPROTO_PETBOND_FUNC, reply);
         }
     }
 }

@@ -13,6 +13,10 @@ namespace GameServer
 {
     public partial class World
     {
+        /// <summary>The bond books: by tribe (1-based, as PetSolderPanel names it), the pet kinds that may be submitted, each with the
+        /// attribute bonuses (PetBondAttrConfig ids) and bond skills (PetBondPetConfig ids) it brings.</summary>
+        public List<Proto_PetBond_Book> PetBondBooks = new List<Proto_PetBond_Book>();
+
         private List<JsonNode> m_PetKinds;
 
         /// <summary>The pet kinds: the rows of the client's enemy table source (pet_tbcommenemybaseconfig.json), in its order.</summary>
@@ -41,6 +45,9 @@ namespace GameServer
         public List<Proto_PetInfo> Pets = new List<Proto_PetInfo>();
 
         public const int MaxPets = 5;
+
+        /// <summary>The pets submitted to the bond books, at most one of a kind.</summary>
+        public List<Proto_PetInfo> BondPets = new List<Proto_PetInfo>();
 
         /// <summary>The pet kinds (ETTEMPNO) unlocked in the encyclopedia.</summary>
         public List<int> PetBook = new List<int>();
