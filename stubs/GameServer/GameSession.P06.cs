@@ -27,6 +27,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_ACCOMPANY_FUNC] = OnAccompany;
             m_Handlers[LSSPROTO.LSSPROTO_PETBOOK_FUNC] = OnPetBook;
             m_Handlers[LSSPROTO.LSSPROTO_PETBOND_FUNC] = OnPetBond;
+            m_Handlers[LSSPROTO.LSSPROTO_PET_SACRIFICE] = OnPetSacrifice;
         }
 
         /// <summary>The player's own name for the pet (FreeName); its kind's name stays.</summary>
@@ -103,7 +104,7 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_PET_POINT_FUNC, new Proto_SC_PetPoint { Type = msg.Type });
         }
 
-        /// <summary>Moves points between the free pool and the five stats, and works out the values they give (as Com_PetAttributeBase shows them).</summary>
+        /// <summary>Moves points between the free pool and the five stats.</summary>
         private static void AddPoints(Proto_PetInfo pet, int vital, int str, int tgh, int quick, int magic)
         {
             pet.Pointvalue -= vital + str + tgh + quick + magic;
@@ -112,16 +113,7 @@ namespace GameServer
             pet.Def += tgh * 100;
             pet.Quick += quick * 100;
             pet.Magic += magic * 100;
-            double v = pet.Vital, a = pet.Atk, d = pet.Def, q = pet.Quick, m = pet.Magic;
-            pet.MaxHp = (int)((v * 8 + a * 2 + d * 3 + q * 3 + m) * 0.01) + 20;
-            pet.MaxMp = (int)((v + a * 2 + d * 2 + q * 2 + m * 10) * 0.01) + 20;
-            pet.AttackPower = (int)((v * 0.2 + a * 2.7 + d * 0.3 + q * 0.3 + m * 0.2) * 0.01) + 20;
-            pet.DefencePower = (int)((v * 0.2 + a * 0.3 + d * 3 + q * 0.3 + m * 0.2) * 0.01) + 20;
-            pet.Agility = (int)((v * 0.1 + a * 0.2 + d * 0.2 + q * 2 + m * 0.1) * 0.01) + 20;
-            pet.Recovery = (int)((v * 0.8 - a * 0.1 - d * 0.1 + q * 0.2 - m * 0.3) * 0.01) + 100;
-            pet.MagicPower = (int)((-v * 0.3 - a * 0.1 + d * 0.2 - q * 0.1 + m * 0.8) * 0.01) + 100;
-            pet.Hp = Math.Min(pet.Hp, pet.MaxHp);
-            pet.Mp = Math.Min(pet.Mp, pet.MaxMp);
+            World.Derive(pet);
         }
 
         /// <summary>A server message box (NotifyManager shows it): the refusal of a request the client cannot check itself.</summary>
@@ -367,6 +359,126 @@ namespace GameServer
                 }
             }
             Send(LSSPROTO.LSSPROTO_PETBOND_FUNC, reply);
+        }
+    
+        /// <summary>
+        /// The pet-sacrifice formation (other_tbpetsacrificebaseconfig): "获取数据" shows it; "刷新阵位" rolls another kind for an
+        /// open node (Index1, 1-based) for FlushSlotCost; "提交宠物" gives a carried pet (Index2) of the node's kind; "献祭完成"
+        /// with every node given grants a pet of the first pool, and "献祭播放完成" then lays out a new formation.
+        /// </summary>
+        private void OnPetSacrifice(byte[] data)
+        {
+            var msg = Proto_CS_PetSacrifice.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            if (c == null)
+            {
+                return;
+            }
+            JsonNode config = m_World.ConfigRows("other_tbpetsacrificebaseconfig").FirstOrDefault();
+            PetSacrifice formation = c.Sacrifice;
+            int node = msg.Index1 - 1;
+            bool open = node >= 0 && node < formation.Status.Count && !formation.Status[node];
+            var reply = new Proto_SC_PetSacrifice { Type = msg.Type, Index1 = msg.Index1, KUid = msg.KUid };
+            switch (msg.Type)
+            {
+                case "获取数据":
+                    if (c.Level < ((int?)config?["OpenLevel"] ?? 0))
+                    {
+                        SendMessageBox("魔兽祭坛", (string)config["OpenLevelTip"]);
+                        return;
+                    }
+                    if (formation.Petids.Count < PetSacrifice.Nodes)
+                    {
+                        NewFormation(formation, config);
+                    }
+                    break;
+                case "刷新阵位":
+                    JsonNode cost = config?["FlushSlotCost"]?.AsArray().FirstOrDefault();
+                    int price = (int?)cost?["Count"] ?? 0;
+                    if (!open || c.Gold < price)
+                    {
+                        SendMessageBox("魔兽祭坛", open ? "金币不足" : "该阵位无法刷新");
+                        return;
+                    }
+                    c.Gold -= price;
+                    SendGold();
+                    formation.Petids[node] = RollSacrificeKind(config);
+                    break;
+                case "提交宠物":
+                    Proto_PetInfo pet = c.Pet(msg.Index2);
+                    if (!open || pet == null || pet.Id != formation.Petids[node])
+                    {
+                        SendMessageBox("魔兽祭坛", "该宠物不符合阵位要求");
+                        return;
+                    }
+                    c.Pets.Remove(pet);
+                    formation.Status[node] = true;
+                    SendPet(pet.Index);
+                    break;
+                case "献祭完成":
+                    int slot = c.FreePetSlot();
+                    if (formation.Status.Count < PetSacrifice.Nodes || formation.Status.Contains(false) || slot < 0)
+                    {
+                        SendMessageBox("魔兽祭坛", slot < 0 ? "宠物栏已满" : "阵位尚未全部献祭");
+                        return;
+                    }
+                    reply.Pet = m_World.NewPet(PoolKinds(0).FirstOrDefault(), slot);
+                    c.Pets.Add(reply.Pet);
+                    SendPet(slot);
+                    break;
+                case "献祭播放完成":
+                    if (formation.Status.Contains(false))
+                    {
+                        return;
+                    }
+                    NewFormation(formation, config);
+                    reply.Type = "获取数据";
+                    break;
+                default:
+                    return;
+            }
+            reply.Status.Add(formation.Status);
+            reply.Petids.Add(formation.Petids);
+            Send(LSSPROTO.LSSPROTO_PET_SACRIFICE, reply);
+        }
+
+        private void NewFormation(PetSacrifice formation, JsonNode config)
+        {
+            formation.Petids.Clear();
+            formation.Status.Clear();
+            for (int i = 0; i < PetSacrifice.Nodes; i++)
+            {
+                formation.Petids.Add(RollSacrificeKind(config));
+                formation.Status.Add(false);
+            }
+        }
+
+        /// <summary>A kind drawn from the three pools (JK, YK, PK), the pool picked by the weights of FlushPoolWgt.</summary>
+        private int RollSacrificeKind(JsonNode config)
+        {
+            int[] weights = config?["FlushPoolWgt"]?.AsArray().Select(w => (int)w).ToArray() ?? new int[0];
+            int roll = Random.Shared.Next(Math.Max(1, weights.Sum()));
+            int pool = 0;
+            while (pool < weights.Length - 1 && roll >= weights[pool])
+            {
+                roll -= weights[pool++];
+            }
+            int[] kinds = PoolKinds(pool);
+            return kinds.Length == 0 ? 0 : kinds[Random.Shared.Next(kinds.Length)];
+        }
+
+        private int[] PoolKinds(int pool)
+        {
+            string[] tables = { "other_tbpetjkpoollistconfig", "other_tbpetykpoollistconfig", "other_tbpetpkpoollistconfig" };
+            return m_World.ConfigRows(tables[pool]).Select(r => (int)r["Petid"]).ToArray();
+        }
+
+        /// <summary>The character's gold, after a payment.</summary>
+        private void SendGold()
+        {
+            var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
+            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = m_Role.Character.Gold });
+            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
         }
     }
 }

@@ -25,6 +25,58 @@ namespace GameServer
             get { return m_PetKinds ??= ConfigRows("pet_tbcommenemybaseconfig"); }
         }
 
+        /// <summary>
+        /// A new pet of the kind (ETTEMPNO) at level 1, its base values rolled up to five below the kind's, in slot index;
+        /// null for an unknown kind.
+        /// </summary>
+        public Proto_PetInfo NewPet(int kindId, int index)
+        {
+            JsonNode k = PetKinds.Find(r => (int?)r["ETTEMPNO"] == kindId);
+            if (k == null)
+            {
+                return null;
+            }
+            int Int(string column) => (int?)k[column] ?? 0;
+            int Roll(string column) => Math.Max(1, Int(column) - Random.Shared.Next(0, 6));
+            var pet = new Proto_PetInfo
+            {
+                Index = index, Id = kindId, Name = (string)k["ETNAME"], Tribe = Int("ETTRIBE"), Level = 1, MaxExp = 100,
+                AnimationDataID = Int("ETIMGNUMBER"), Headid = Int("ETGET"), Rare = Int("ETRARE"), Slot = Int("ETSLOT"),
+                Earth = Int("ETEARTHAT"), Water = Int("ETWATERAT"), Fire = Int("ETFIREAT"), Wind = Int("ETWINDAT"),
+                ModCritical = Int("ETCRITICAL"), ModCounter = Int("ETCOUNTER"), ModHitRate = Int("ETHITRATE"), ModAvoid = Int("ETAVOIDRATE"),
+                Poison = Int("ETPOISON"), Sleep = Int("ETSLEEP"), Stone = Int("ETSTONE"), Drunk = Int("ETDRUNK"), Confusion = Int("ETCONFUSION"), Amnesia = Int("ETAMNESIA"),
+                Maxvitalbase = Int("ETBASEVITAL"), Maxstrbase = Int("ETBASESTR"), Maxtghbase = Int("ETBASETGH"), Maxquickbase = Int("ETBASEQUICK"), Maxmagicbase = Int("ETBASEMAGIC"),
+                Nowvitalbase = Roll("ETBASEVITAL"), Nowstrbase = Roll("ETBASESTR"), Nowtghbase = Roll("ETBASETGH"), Nowquickbase = Roll("ETBASEQUICK"), Nowmagicbase = Roll("ETBASEMAGIC"),
+            };
+            pet.Totalbase = pet.Initbase = pet.Nowvitalbase + pet.Nowstrbase + pet.Nowtghbase + pet.Nowquickbase + pet.Nowmagicbase;
+            pet.ResetInfo = new Proto_PetInfo_ResetInfo { IsReset = true };
+            pet.Vital = pet.Nowvitalbase * 100;
+            pet.Atk = pet.Nowstrbase * 100;
+            pet.Def = pet.Nowtghbase * 100;
+            pet.Quick = pet.Nowquickbase * 100;
+            pet.Magic = pet.Nowmagicbase * 100;
+            Derive(pet);
+            pet.Hp = pet.MaxHp;
+            pet.Mp = pet.MaxMp;
+            pet.PetSkills.Add(new Proto_TechData { Index = 0, TechId = 1, SkillId = 1, Name = "攻击", Memo = "普通攻击", Level = 1, Use = true });
+            return pet;
+        }
+
+        /// <summary>The values that the pet's five stats give (as Com_PetAttributeBase shows them); HP and MP stay within them.</summary>
+        public static void Derive(Proto_PetInfo pet)
+        {
+            double v = pet.Vital, a = pet.Atk, d = pet.Def, q = pet.Quick, m = pet.Magic;
+            pet.MaxHp = (int)((v * 8 + a * 2 + d * 3 + q * 3 + m) * 0.01) + 20;
+            pet.MaxMp = (int)((v + a * 2 + d * 2 + q * 2 + m * 10) * 0.01) + 20;
+            pet.AttackPower = (int)((v * 0.2 + a * 2.7 + d * 0.3 + q * 0.3 + m * 0.2) * 0.01) + 20;
+            pet.DefencePower = (int)((v * 0.2 + a * 0.3 + d * 3 + q * 0.3 + m * 0.2) * 0.01) + 20;
+            pet.Agility = (int)((v * 0.1 + a * 0.2 + d * 0.2 + q * 2 + m * 0.1) * 0.01) + 20;
+            pet.Recovery = (int)((v * 0.8 - a * 0.1 - d * 0.1 + q * 0.2 - m * 0.3) * 0.01) + 100;
+            pet.MagicPower = (int)((-v * 0.3 - a * 0.1 + d * 0.2 - q * 0.1 + m * 0.8) * 0.01) + 100;
+            pet.Hp = Math.Min(pet.Hp, pet.MaxHp);
+            pet.Mp = Math.Min(pet.Mp, pet.MaxMp);
+        }
+
         /// <summary>The rows of a config table source beside assets/server (assets/config-src/tables), none when it is missing.</summary>
         public List<JsonNode> ConfigRows(string table)
         {
@@ -48,6 +100,9 @@ namespace GameServer
 
         /// <summary>The pets submitted to the bond books, at most one of a kind.</summary>
         public List<Proto_PetInfo> BondPets = new List<Proto_PetInfo>();
+
+        /// <summary>The pet-sacrifice formation of the character.</summary>
+        public PetSacrifice Sacrifice = new PetSacrifice();
 
         /// <summary>The pet kinds (ETTEMPNO) unlocked in the encyclopedia.</summary>
         public List<int> PetBook = new List<int>();
@@ -73,6 +128,14 @@ namespace GameServer
             }
             return -1;
         }
+    }
+
+    /// <summary>The pet-sacrifice formation: the kind of pet each of its 18 nodes asks for, and whether one was given.</summary>
+    public class PetSacrifice
+    {
+        public const int Nodes = 18;
+        public List<int> Petids = new List<int>();
+        public List<bool> Status = new List<bool>();
     }
 
     /// <summary>A mercenary companion: its portrait entry and its sheet (stats and skills, Proto_MercenaryPlayerInfo).</summary>
