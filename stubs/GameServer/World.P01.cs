@@ -1,0 +1,25 @@
+// Game server stand-in: P01's part of the world model — the header's balances that no other part keeps yet (vigor with its
+// daily cap, the pet-reset stones), and what the return to town costs.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public partial class World
+    {
+        /// <summary>The ways to pay for the return to town (MENU 3), one of which the player picks in the server's message box.</summary>
+        public List<Cost> ReturnCosts = new List<Cost>();
+    }
+
+    public partial class Character
+    {
+        public int VigorP01, DayVigorP01, StoneItemP01;
+    }
+
+    /// <summary>An amount of one currency (PROTO_CURRENCY).</summary>
+    public class Cost
+    {
+        public int MoneyType;
+        public string Name = "";
+        public int Need;
+    }
+}
