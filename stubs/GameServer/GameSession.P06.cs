@@ -79,7 +79,7 @@ namespace GameServer
                     int[] add = { msg.Vital, msg.Str, msg.Tgh, msg.Quick, msg.Magic };
                     if (pet == null || add.Any(n => n < 0) || add.Sum() == 0 || add.Sum() > pet.Pointvalue)
                     {
-                        SendMessageBox("宠物加点", "可分配点数不足");
+                        Tip("可分配点数不足");
                         return;
                     }
                     pet.BpVital += msg.Vital;
@@ -114,12 +114,6 @@ namespace GameServer
             pet.Quick += quick * 100;
             pet.Magic += magic * 100;
             World.Derive(pet);
-        }
-
-        /// <summary>A server message box (NotifyManager shows it): the refusal of a request the client cannot check itself.</summary>
-        private void SendMessageBox(string title, string text)
-        {
-            Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox { Title = title, Msg = text });
         }
 
         /// <summary>Every pet slot of the character, as the client keeps them after entering the map.</summary>
@@ -290,7 +284,7 @@ namespace GameServer
                 pet = c.Pet(msg.PetIndex);
                 if (pet == null || !m_World.PetBondBooks.Any(b => b.Pet.Any(p => p.PetId == pet.Id)) || c.BondPets.Any(p => p.Id == pet.Id))
                 {
-                    SendMessageBox("宠物羁绊", "该宠物无法提交");
+                    Tip("该宠物无法提交");
                     return;
                 }
                 c.Pets.Remove(pet);
@@ -303,7 +297,7 @@ namespace GameServer
                 int slot = c.FreePetSlot();
                 if (pet == null || slot < 0)
                 {
-                    SendMessageBox("宠物羁绊", "宠物栏已满");
+                    Tip("宠物栏已满");
                     return;
                 }
                 c.BondPets.Remove(pet);
@@ -384,7 +378,7 @@ namespace GameServer
                 case "获取数据":
                     if (c.Level < ((int?)config?["OpenLevel"] ?? 0))
                     {
-                        SendMessageBox("魔兽祭坛", (string)config["OpenLevelTip"]);
+                        Tip((string)config["OpenLevelTip"]);
                         return;
                     }
                     if (formation.Petids.Count < PetSacrifice.Nodes)
@@ -394,21 +388,22 @@ namespace GameServer
                     break;
                 case "刷新阵位":
                     JsonNode cost = config?["FlushSlotCost"]?.AsArray().FirstOrDefault();
-                    int price = (int?)cost?["Count"] ?? 0;
-                    if (!open || c.Gold < price)
+                    if (!open)
                     {
-                        SendMessageBox("魔兽祭坛", open ? "金币不足" : "该阵位无法刷新");
+                        Tip("该阵位无法刷新");
                         return;
                     }
-                    c.Gold -= price;
-                    SendGold();
+                    if (!Pay((PROTO_CURRENCY)((int?)cost?["Id"] ?? 1), (int?)cost?["Count"] ?? 0))
+                    {
+                        return;
+                    }
                     formation.Petids[node] = RollSacrificeKind(config);
                     break;
                 case "提交宠物":
                     Proto_PetInfo pet = c.Pet(msg.Index2);
                     if (!open || pet == null || pet.Id != formation.Petids[node])
                     {
-                        SendMessageBox("魔兽祭坛", "该宠物不符合阵位要求");
+                        Tip("该宠物不符合阵位要求");
                         return;
                     }
                     c.Pets.Remove(pet);
@@ -419,7 +414,7 @@ namespace GameServer
                     int slot = c.FreePetSlot();
                     if (formation.Status.Count < PetSacrifice.Nodes || formation.Status.Contains(false) || slot < 0)
                     {
-                        SendMessageBox("魔兽祭坛", slot < 0 ? "宠物栏已满" : "阵位尚未全部献祭");
+                        Tip(slot < 0 ? "宠物栏已满" : "阵位尚未全部献祭");
                         return;
                     }
                     reply.Pet = m_World.NewPet(PoolKinds(0).FirstOrDefault(), slot);
@@ -473,12 +468,5 @@ namespace GameServer
             return m_World.ConfigRows(tables[pool]).Select(r => (int)r["Petid"]).ToArray();
         }
 
-        /// <summary>The character's gold, after a payment.</summary>
-        private void SendGold()
-        {
-            var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = m_Role.Character.Gold });
-            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
-        }
     }
 }

@@ -80,8 +80,7 @@ namespace GameServer
         /// <summary>The rows of a config table source beside assets/server (assets/config-src/tables), none when it is missing.</summary>
         public List<JsonNode> ConfigRows(string table)
         {
-            string file = Path.Combine(Folder, "..", "config-src", "tables", table + ".json");
-            return File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file))["rows"].AsArray().ToList() : new List<JsonNode>();
+            return Rows(Path.Combine(Folder, "..", "config-src", "tables", table + ".json")).ToList();
         }
 
         /// <summary>The row of a config table source whose key column holds id, or null.</summary>
