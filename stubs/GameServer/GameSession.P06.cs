@@ -24,6 +24,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_CHANGE_PET_NAME_FUNC] = OnChangePetName;
             m_Handlers[LSSPROTO.LSSPROTO_OPERATION_PET_FUNC] = OnOperationPet;
             m_Handlers[LSSPROTO.LSSPROTO_PET_POINT_FUNC] = OnPetPoint;
+            m_Handlers[LSSPROTO.LSSPROTO_PET_RESET_FUNC] = OnPetReset;
             m_Handlers[LSSPROTO.LSSPROTO_ACCOMPANY_FUNC] = OnAccompany;
             m_Handlers[LSSPROTO.LSSPROTO_PETBOOK_FUNC] = OnPetBook;
             m_Handlers[LSSPROTO.LSSPROTO_PETBOND_FUNC] = OnPetBond;
@@ -104,6 +105,95 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_PET_POINT_FUNC, new Proto_SC_PetPoint { Type = msg.Type });
         }
 
+        /// <summary>
+        /// Refinement of a pet's base values (ResetInfo): "宠物洗档" rolls new ones (up to the kind's maxima) for the unlocked stats, paid in crystal
+        /// ("魔晶消耗") or refinement stones ("道具消耗") at the kind's price (pet_tbpetresetpriceconfig); "替换洗档" takes the roll;
+        /// "宠物锁档" keeps stats out of the roll; "设置连续" sets the targets of repeated rolls.
+        /// </summary>
+        private void OnPetReset(byte[] data)
+        {
+            var msg = Proto_CS_PetReset.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            Proto_PetInfo pet = c?.Pet(msg.Index);
+            Proto_PetInfo_ResetInfo reset = pet?.ResetInfo;
+            if (reset == null || !reset.IsReset)
+            {
+                return;
+            }
+            switch (msg.Type)
+            {
+                case "宠物洗档":
+                    if (pet.Wild > 1)
+                    {
+                        Tip("该宠物暂时无法洗练");
+                        return;
+                    }
+                    if (msg.CostType == "道具消耗")
+                    {
+                        if (c.StoneItemP01 < reset.StoneItem)
+                        {
+                            Tip("神秘晶石不足");
+                            return;
+                        }
+                        c.StoneItemP01 -= reset.StoneItem;
+                        var stones = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
+                        stones.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM, Stoneitem = c.StoneItemP01 });
+                        Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, stones);
+                    }
+                    else if (!Pay(PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, reset.Crystal))
+                    {
+                        return;
+                    }
+                    int Roll(bool locked, int now, int max) => locked ? now : Math.Max(1, max - Random.Shared.Next(0, 9));
+                    reset.Vitalbase = Roll(reset.VitalLock, pet.Nowvitalbase, pet.Maxvitalbase);
+                    reset.Strbase = Roll(reset.StrLock, pet.Nowstrbase, pet.Maxstrbase);
+                    reset.Tghbase = Roll(reset.TghLock, pet.Nowtghbase, pet.Maxtghbase);
+                    reset.Quickbase = Roll(reset.QuickLock, pet.Nowquickbase, pet.Maxquickbase);
+                    reset.Magicbase = Roll(reset.MagicLock, pet.Nowmagicbase, pet.Maxmagicbase);
+                    reset.UseFlag = true;
+                    reset.Luck++;
+                    pet.PetResetTime++;
+                    break;
+                case "替换洗档":
+                    if (!reset.UseFlag)
+                    {
+                        return;
+                    }
+                    pet.Vital += (reset.Vitalbase - pet.Nowvitalbase) * 100;
+                    pet.Atk += (reset.Strbase - pet.Nowstrbase) * 100;
+                    pet.Def += (reset.Tghbase - pet.Nowtghbase) * 100;
+                    pet.Quick += (reset.Quickbase - pet.Nowquickbase) * 100;
+                    pet.Magic += (reset.Magicbase - pet.Nowmagicbase) * 100;
+                    pet.Nowvitalbase = reset.Vitalbase;
+                    pet.Nowstrbase = reset.Strbase;
+                    pet.Nowtghbase = reset.Tghbase;
+                    pet.Nowquickbase = reset.Quickbase;
+                    pet.Nowmagicbase = reset.Magicbase;
+                    pet.Totalbase = pet.Nowvitalbase + pet.Nowstrbase + pet.Nowtghbase + pet.Nowquickbase + pet.Nowmagicbase;
+                    World.Derive(pet);
+                    reset.UseFlag = false;
+                    break;
+                case "宠物锁档":
+                    reset.VitalLock = msg.VitalLock;
+                    reset.StrLock = msg.StrLock;
+                    reset.TghLock = msg.TghLock;
+                    reset.QuickLock = msg.QuickLock;
+                    reset.MagicLock = msg.MagicLock;
+                    break;
+                case "设置连续":
+                    reset.VitalAuto = msg.VitalAuto;
+                    reset.StrAuto = msg.StrAuto;
+                    reset.TghAuto = msg.TghAuto;
+                    reset.QuickAuto = msg.QuickAuto;
+                    reset.MagicAuto = msg.MagicAuto;
+                    break;
+                default:
+                    return;
+            }
+            SendPet(pet.Index);
+            Send(LSSPROTO.LSSPROTO_PET_RESET_FUNC, new Proto_SC_PetReset { Type = msg.Type });
+        }
+
         /// <summary>Moves points between the free pool and the five stats.</summary>
         private static void AddPoints(Proto_PetInfo pet, int vital, int str, int tgh, int quick, int magic)
         {
@@ -140,6 +230,12 @@ namespace GameServer
             var update = new Proto_SC_UpdatePet { Index = index, Useflg = pet != null, KUid = uid };
             if (pet != null)
             {
+                if (pet.ResetInfo != null)
+                {
+                    JsonNode price = m_World.ConfigRow("pet_tbpetresetpriceconfig", "Id", pet.Id);
+                    pet.ResetInfo.Crystal = (int?)price?["Mojing"] ?? 0;
+                    pet.ResetInfo.StoneItem = (int?)price?["Stone"] ?? 0;
+                }
                 Proto_PetInfo fields = pet.Clone();
                 fields.PetSkills.Clear();
                 foreach (PROTO_PET_TYPE type in Enum.GetValues<PROTO_PET_TYPE>().Where(t => t != PROTO_PET_TYPE.PROTO_PET_TYPE_NONE))
