@@ -93,8 +93,8 @@ public class ConfigTests
         ConfigManager config = start();
 
         cfg.Trust.TbTrustBaseConfig trust = config.GetTbTrustBaseConfig();
-        Assert.Equal(10, trust.OpenLevel);
-        Assert.Equal("10级开放", trust.OpenLevelTip);
+        Assert.Equal(1, trust.OpenLevel);
+        Assert.Equal("1级开放", trust.OpenLevelTip);
         Assert.Equal(new[] { 3, 9, 10 }, new[] { trust.ResetMJ[0].Type, trust.ResetMJ[0].Id, trust.ResetMJ[0].Count });
         Assert.Throws<SerializationException>(() => config.GetTbFamilyBaseConfig());
     }

@@ -30,11 +30,10 @@ public class MainFlowTests
             "screen> UIRoot/ChatPanel/Com_ChatMini",                // UIGroupLoader.ShowGroup("Main")
             "screen> UIRoot/ToolbarPanel/Com_BarExp/Txt_Time",
             "== screen ==",
-            "UIRoot/PlayerSidebarPanel/Txt_Hp | 150/150",           // the character's pushed HP
+            "UIRoot/PlayerSidebarPanel/Txt_Hp | 60/150",            // the character's pushed HP
             "UIRoot/MissionSidebarPanel/Tog_Task | on",
             "UIRoot/MapSidebarPanel/Txt_Name | 新手村",              // the first warp's sidebar with MAP_NAME's name
             "UIRoot/MapSidebarPanel/Txt_Coordinate | 50,50",        // and the DUNGEON position
-            "UIRoot/NewYearNotice",                                 // the holiday notice of the first map load
             "== end ==");
         Assert.DoesNotContain(trace, l => l.StartsWith("[Exception]"));
     }

@@ -94,8 +94,8 @@ public class P01HudTests : IClassFixture<TestHost.Game>
         const string Cur = "UIRoot/SystemSettingPanel/Currency/";
         List<string> trace = m_Game.Do(t => true, 15,
             "click " + Bar + "Obj_Bottom/Tran_Horizontal/Btn_Mulit",
-            "waitfor screen> UIRoot/MulitPanel/Com_BtnMulit2/Txt_PlayerName | 副手",
-            "click UIRoot/MulitPanel/Com_BtnMulit2",                                // offline: logged in beside the main one
+            "waitfor screen> UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2/Txt_PlayerName | 副手",
+            "click UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2",                                // offline: logged in beside the main one
             "waitfor -> LSSPROTO_MULTI_FUNC",
             "click " + Bar + "Obj_Bottom/Tran_Horizontal/Btn_Setup",
             "waitfor screen> " + Mulit + "Com_PlayerMulit2/Com_PlayerHead/Txt_Level | 3",

@@ -385,7 +385,7 @@ namespace GameServer
                 case "I":
                     GameSession owner = battle.Players.FirstOrDefault(p => p.m_Role.Cdkey == f.Uid);
                     Item item = f.IsPet ? null : f.Character.ItemAt(Arg(args, 1));
-                    ItemType type = item == null ? null : owner.TypeOf(item);
+                    ItemType type = item == null ? null : owner.TypeOfP05(item);
                     if (type == null || type.Ableusebattle == 0 || type.HpMax + type.FpMax <= 0)
                     {
                         return;

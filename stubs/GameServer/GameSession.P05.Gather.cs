@@ -75,7 +75,7 @@ namespace GameServer
                     {
                         c.VigorP01 -= vigor;
                         g.Time += msg.Num;
-                        Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, Balances(c));
+                        Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, UpdatePlayer(m_Role, m_ObjIndex));
                     }
                     break;
                 case "删除物品":

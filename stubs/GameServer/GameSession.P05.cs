@@ -54,7 +54,7 @@ namespace GameServer
         private void ConfirmP05(string type, string text, Action confirm)
         {
             var box = new Proto_SC_MessageBox { Type = type, Title = type, Msg = text, ConfirmName = "确 定", CancelName = "取 消" };
-            AskMessageBox(box, (operation, select) =>
+            AskMessageBoxP01(box, (operation, select) =>
             {
                 if (operation == 0)
                 {

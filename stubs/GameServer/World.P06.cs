@@ -80,7 +80,8 @@ namespace GameServer
         /// <summary>The rows of a config table source beside assets/server (assets/config-src/tables), none when it is missing.</summary>
         public List<JsonNode> ConfigRows(string table)
         {
-            return Rows(Path.Combine(Folder, "..", "config-src", "tables", table + ".json")).ToList();
+            string file = Path.Combine(Folder, "..", "config-src", "tables", table + ".json");
+            return File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file))["rows"].AsArray().ToList() : new List<JsonNode>();
         }
 
         /// <summary>The row of a config table source whose key column holds id, or null.</summary>
