@@ -24,6 +24,16 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_PLAYER_SKILLS_FUNC] = OnPlayerSkills;
             m_Handlers[LSSPROTO.LSSPROTO_SKILL_EXCHANGE_FUNC] = OnSkillExchange;
             m_Handlers[LSSPROTO.LSSPROTO_USE_TECH_FUNC] = OnUseTech;
+            m_Handlers[LSSPROTO.LSSPROTO_SKILL_FUNC] = OnSkill;
+            RegisterCosmeticsP07();
+            m_Handlers.TryGetValue(LSSPROTO.LSSPROTO_LOOK_FUNC, out Action<byte[]> look);
+            m_Handlers[LSSPROTO.LSSPROTO_LOOK_FUNC] = data =>
+            {
+                if (!OnLookTeacher(data))
+                {
+                    look?.Invoke(data);
+                }
+            };
         }
 
         /// <summary>The character's own data after entering the map: the attributes the login push leaves out, its skills.</summary>
@@ -39,8 +49,8 @@ namespace GameServer
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_POINTVALUE, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BPNUM,
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BPUSE, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FAME,
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAILYFAME, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_JOBNAME,
-                PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT,
-            }).ToArray());
+                PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLENAME,
+            }).Concat(s_WornTypes).ToArray());
             SendSkills(c);
         }
 
@@ -94,6 +104,14 @@ namespace GameServer
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAILYFAME: p.DailyFame = c.DailyFame; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT: p.HaveSkillLimit = c.SkillLimit; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD: p.Gold = c.Gold; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLENAME: p.TitleName = TitleName(c); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HEADID: p.HeadID = Worn(c, "头像框"); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CHATID: p.ChatID = Worn(c, "聊天框"); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLEID: p.TitleID = Worn(c, "称号框"); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_SKINID: p.SkinId = Worn(c, "皮肤"); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HEADDRESS: p.HeadDress = WornImage(c, "头饰"); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_RIDESKIN: p.RideSkin = Worn(c, "骑宠皮肤"); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ROLEHALO: p.RoleHalo = WornImage(c, "光环"); break;
                 }
                 update.Players.Add(p);
             }
@@ -446,6 +464,73 @@ namespace GameServer
                 SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP);
                 SendNotice($"{t.Name}：恢复{healed}点生命");
             }
+        }
+
+        /// <summary>Talking to a skill teacher opens the learning (or forgetting) window; false for other NPCs.</summary>
+        private bool OnLookTeacher(byte[] data)
+        {
+            var msg = Proto_CS_Look.Parser.ParseFrom(data);
+            SkillTeacher teacher = m_World.SkillTeachers.FirstOrDefault(t => t.ObjIndex == msg.Objindex);
+            if (teacher == null || m_Role?.Character == null)
+            {
+                return false;
+            }
+            var reply = new Proto_SC_Skill { Type = teacher.Forget ? "人物技能遗忘" : "人物学习技能", Objindex = teacher.ObjIndex };
+            foreach (TeachSkill s in teacher.Skills.Select(id => m_World.SkillBook.FirstOrDefault(k => k.Id == id)).Where(k => k != null))
+            {
+                reply.Skill.Add(new Proto_SkillItem
+                {
+                    Name = s.Name, Gold = s.Price, Slot = s.RequireSlot, Icon = s.Id, Level = 1, Info = s.Memo,
+                    Mp = s.Techs.Count > 0 ? s.Techs[0].Fp : 0, Index = s.Id,
+                });
+            }
+            Send(LSSPROTO.LSSPROTO_SKILL_FUNC, reply);
+            return true;
+        }
+
+        /// <summary>Learning a taught skill into a slot (replacing what is there) for its price, or forgetting the skill of a slot.</summary>
+        private void OnSkill(byte[] data)
+        {
+            var msg = Proto_CS_Skill.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            SkillTeacher teacher = m_World.SkillTeachers.FirstOrDefault(t => t.ObjIndex == msg.Objindex);
+            if (c == null || teacher == null)
+            {
+                return;
+            }
+            if (msg.Type == "人物技能遗忘" && teacher.Forget)
+            {
+                Skill old = c.Skills.FirstOrDefault(s => s.Index == msg.Skillindex);
+                if (old != null)
+                {
+                    c.Skills.Remove(old);
+                    SendSkills(c);
+                    SendNotice($"已遗忘技能【{old.Name}】");
+                }
+                return;
+            }
+            TeachSkill taught = teacher.Skills.Contains(msg.Buyindex) ? m_World.SkillBook.FirstOrDefault(k => k.Id == msg.Buyindex) : null;
+            if (msg.Type != "人物学习技能" || taught == null || msg.Skillindex < 0 || msg.Skillindex >= c.SkillLimit)
+            {
+                return;
+            }
+            if (c.Skills.Any(s => s.Id == taught.Id))
+            {
+                SendNotice("已经学会该技能");
+                return;
+            }
+            if (!PayGold(c, taught.Price))
+            {
+                return;
+            }
+            c.Skills.RemoveAll(s => s.Index == msg.Skillindex);
+            c.Skills.Add(new Skill
+            {
+                Index = msg.Skillindex, Id = taught.Id, Name = taught.Name, Memo = taught.Memo, Level = 1, MaxLevel = taught.MaxLevel,
+                NextExp = taught.NextExp, RequireSlot = taught.RequireSlot, Techs = taught.Techs,
+            });
+            SendSkills(c);
+            SendNotice($"学会了技能【{taught.Name}】");
         }
     }
 }

@@ -15,6 +15,11 @@ namespace GameServer
         public int JobSlotMax = 5;
         /// <summary>Gold for each skill slot opened (HaveSkillLimit up to 15).</summary>
         public int SkillSlotPrice = 200;
+        /// <summary>The skills NPCs teach (a learnt one starts at level 1), and who teaches which.</summary>
+        public List<TeachSkill> SkillBook = new List<TeachSkill>();
+        public List<SkillTeacher> SkillTeachers = new List<SkillTeacher>();
+        /// <summary>Every frame, skin, headgear, barrage frame, ride skin and halo there is (Kind tells which).</summary>
+        public List<Cosmetic> Cosmetics = new List<Cosmetic>();
     }
 
     public partial class Character
@@ -40,6 +45,36 @@ namespace GameServer
         /// <summary>Skill slots opened (HaveSkillLimit), and the skills by slot.</summary>
         public int SkillLimit = 5;
         public List<Skill> Skills = new List<Skill>();
+        /// <summary>Titles earned, the one shown (-1 none) and the custom title's text.</summary>
+        public List<Title> Titles = new List<Title>();
+        public int TitleUse = -1;
+        public string CustomTitle = "";
+        /// <summary>Ids of the cosmetics owned, and the one worn of each kind.</summary>
+        public List<int> Cosmetics = new List<int>();
+        public Dictionary<string, int> Worn = new Dictionary<string, int>();
+    }
+
+    /// <summary>A title earned.</summary>
+    public class Title
+    {
+        public int Id;
+        public string Name = "";
+        public string Describe = "";
+        public string Obtain = "";
+    }
+
+    /// <summary>
+    /// A cosmetic of a kind (头像框, 聊天框, 称号框, 皮肤, 头饰, 弹幕框, 骑宠皮肤, 光环): Image is its picture or
+    /// animation id, Memo how it is obtained; Attrs the attributes a skin gives.
+    /// </summary>
+    public class Cosmetic
+    {
+        public string Kind = "";
+        public int Id;
+        public string Name = "";
+        public int Image;
+        public string Memo = "";
+        public Dictionary<string, int> Attrs = new Dictionary<string, int>();
     }
 
     /// <summary>A skill in slot Index; Id is its skill id (skill_tbskillconfig), Techs its techs by level.</summary>
@@ -55,6 +90,21 @@ namespace GameServer
         public int NextExp = 100;
         public int RequireSlot = 1;
         public List<Tech> Techs = new List<Tech>();
+    }
+
+    /// <summary>A skill as taught: its price in gold.</summary>
+    public class TeachSkill : Skill
+    {
+        public int Price;
+    }
+
+    /// <summary>An NPC (by its map object index) who teaches the skills of these ids, or (Forget) lets skills be forgotten.</summary>
+    public class SkillTeacher
+    {
+        public int ObjIndex;
+        public string Name = "";
+        public List<int> Skills = new List<int>();
+        public bool Forget;
     }
 
     /// <summary>A tech of a skill: Fp is its MP cost; Heal the HP it restores when used out of battle (0 = battle only).</summary>
