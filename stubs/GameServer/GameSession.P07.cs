@@ -26,14 +26,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_USE_TECH_FUNC] = OnUseTech;
             m_Handlers[LSSPROTO.LSSPROTO_SKILL_FUNC] = OnSkill;
             RegisterCosmeticsP07();
-            m_Handlers.TryGetValue(LSSPROTO.LSSPROTO_LOOK_FUNC, out Action<byte[]> look);
-            m_Handlers[LSSPROTO.LSSPROTO_LOOK_FUNC] = data =>
-            {
-                if (!OnLookTeacher(data))
-                {
-                    look?.Invoke(data);
-                }
-            };
+            NpcFuns["teacher"] = OnTeacher;
         }
 
         /// <summary>The character's own data after entering the map: the attributes the login push leaves out, its skills.</summary>
@@ -466,16 +459,15 @@ namespace GameServer
             }
         }
 
-        /// <summary>Talking to a skill teacher opens the learning (or forgetting) window; false for other NPCs.</summary>
-        private bool OnLookTeacher(byte[] data)
+        /// <summary>Talking to a skill teacher (NPC function "teacher") opens the learning, or the forgetting, window.</summary>
+        private void OnTeacher(Npc npc)
         {
-            var msg = Proto_CS_Look.Parser.ParseFrom(data);
-            SkillTeacher teacher = m_World.SkillTeachers.FirstOrDefault(t => t.ObjIndex == msg.Objindex);
+            SkillTeacher teacher = m_World.SkillTeachers.FirstOrDefault(t => t.Npc == npc.NpcIndex);
             if (teacher == null || m_Role?.Character == null)
             {
-                return false;
+                return;
             }
-            var reply = new Proto_SC_Skill { Type = teacher.Forget ? "人物技能遗忘" : "人物学习技能", Objindex = teacher.ObjIndex };
+            var reply = new Proto_SC_Skill { Type = teacher.Forget ? "人物技能遗忘" : "人物学习技能", Objindex = npc.ObjIndex };
             foreach (TeachSkill s in teacher.Skills.Select(id => m_World.SkillBook.FirstOrDefault(k => k.Id == id)).Where(k => k != null))
             {
                 reply.Skill.Add(new Proto_SkillItem
@@ -485,7 +477,6 @@ namespace GameServer
                 });
             }
             Send(LSSPROTO.LSSPROTO_SKILL_FUNC, reply);
-            return true;
         }
 
         /// <summary>Learning a taught skill into a slot (replacing what is there) for its price, or forgetting the skill of a slot.</summary>
@@ -493,8 +484,9 @@ namespace GameServer
         {
             var msg = Proto_CS_Skill.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
-            SkillTeacher teacher = m_World.SkillTeachers.FirstOrDefault(t => t.ObjIndex == msg.Objindex);
-            if (c == null || teacher == null)
+            Npc npc = m_World.FindNpc(msg.Objindex, out GameMap map);
+            SkillTeacher teacher = m_World.SkillTeachers.FirstOrDefault(t => t.Npc == npc?.NpcIndex);
+            if (c == null || teacher == null || map != MyMap)
             {
                 return;
             }

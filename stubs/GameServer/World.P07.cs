@@ -33,7 +33,7 @@ namespace GameServer
         public List<string> BpNames = new List<string> { "", "", "", "", "" };
         /// <summary>The points of the schemes not in use, by scheme number; the one in use lives in the fields.</summary>
         public Dictionary<int, BpScheme> Schemes = new Dictionary<int, BpScheme>();
-        public int Fame, DailyFame;
+        public int DailyFame;
         public string JobName = "";
         /// <summary>Saved jobs (job storage), and the storage slots opened.</summary>
         public List<SavedJob> Jobs = new List<SavedJob>();
@@ -98,11 +98,11 @@ namespace GameServer
         public int Price;
     }
 
-    /// <summary>An NPC (by its map object index) who teaches the skills of these ids, or (Forget) lets skills be forgotten.</summary>
+    /// <summary>A skill teacher: the NPC (P03's Npc.NpcIndex, its Fun "teacher") who teaches the skills of these ids,
+    /// or (Forget) lets skills be forgotten.</summary>
     public class SkillTeacher
     {
-        public int ObjIndex;
-        public string Name = "";
+        public int Npc;
         public List<int> Skills = new List<int>();
         public bool Forget;
     }
