@@ -136,6 +136,8 @@ public class PlayerSidebarPanel : UIPanel, IUIGeneral
 
         SetData(PlayerDataHolder.MainPlayerUid);
         OnPetDataChanged(PlayerDataHolder.MainPlayerUid);
+        // The HUD opens after the first map load, when the login's buff data has already arrived.
+        RefreshBuff();
 
         NeedUpdate = true;
     }

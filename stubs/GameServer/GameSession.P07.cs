@@ -18,7 +18,7 @@ namespace GameServer
                 OnCharLoginP07();
             };
             m_Handlers[LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC] = OnUpdatePlayer;
-            m_Handlers[LSSPROTO.LSSPROTO_PLAYER_POING_FUNC] = OnPlayerPoint;
+            Chain(LSSPROTO.LSSPROTO_PLAYER_POING_FUNC, OnPlayerPoint);
             m_Handlers[LSSPROTO.LSSPROTO_POS_FUNC] = OnPos;
             m_Handlers[LSSPROTO.LSSPROTO_JOBSWITCH_FUNC] = OnJobSwitch;
             m_Handlers[LSSPROTO.LSSPROTO_PLAYER_SKILLS_FUNC] = OnPlayerSkills;
@@ -26,6 +26,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_USE_TECH_FUNC] = OnUseTech;
             m_Handlers[LSSPROTO.LSSPROTO_SKILL_FUNC] = OnSkill;
             RegisterCosmeticsP07();
+            RegisterPoolP07();
             NpcFuns["teacher"] = OnTeacher;
         }
 
@@ -43,8 +44,12 @@ namespace GameServer
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BPUSE, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FAME,
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAILYFAME, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_JOBNAME,
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLENAME,
+                PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HPPOND, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MPPOND,
+                PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR,
+                PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT,
             }).Concat(s_WornTypes).ToArray());
             SendSkills(c);
+            SendBuffs(c);
         }
 
         /// <summary>The attributes that BP points change.</summary>
@@ -98,6 +103,13 @@ namespace GameServer
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT: p.HaveSkillLimit = c.SkillLimit; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD: p.Gold = c.Gold; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLENAME: p.TitleName = TitleName(c); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HPPOND: p.HpPond = c.HpPond; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MPPOND: p.MpPond = c.MpPond; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR: p.Vigor = c.Vigor; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR: p.DayVigor = c.DayVigor; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT: p.VigorCount = c.VigorCount; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CRYSTAL: p.Crystal = c.Crystal; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKCRYSTAL: p.LockCrystal = c.LockCrystal; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HEADID: p.HeadID = Worn(c, "头像框"); break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CHATID: p.ChatID = Worn(c, "聊天框"); break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLEID: p.TitleID = Worn(c, "称号框"); break;
@@ -163,14 +175,14 @@ namespace GameServer
             }
         }
 
-        /// <summary>BP points, schemes, elements and the character's name (PLAYER_POING, by Type).</summary>
-        private void OnPlayerPoint(byte[] data)
+        /// <summary>BP points, schemes, elements and the character's name (PLAYER_POING, by Type); other types go on.</summary>
+        private bool OnPlayerPoint(byte[] data)
         {
             var msg = Proto_CS_PlayerPoint.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
             if (c == null)
             {
-                return;
+                return false;
             }
             switch (msg.Type)
             {
@@ -203,7 +215,7 @@ namespace GameServer
                     if (msg.Bpindex < 1 || msg.Bpindex > c.BpNames.Count || string.IsNullOrWhiteSpace(msg.Name))
                     {
                         SendNotice("方案名称不能为空");
-                        return;
+                        return true;
                     }
                     c.BpNames[msg.Bpindex - 1] = msg.Name.Trim();
                     Send(LSSPROTO.LSSPROTO_PLAYER_POING_FUNC, new Proto_SC_PlayerPoint { Type = msg.Type, Name = { c.BpNames } });
@@ -227,7 +239,10 @@ namespace GameServer
                 case "修改属性":
                     SetElements(c, msg);
                     break;
+                default:
+                    return false;
             }
+            return true;
         }
 
         /// <summary>Spends unspent points on the five attributes (one point = 100 hundredths).</summary>

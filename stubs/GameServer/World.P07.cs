@@ -2,6 +2,7 @@
 // buffs, HP/MP pool and vigor (part P07), seeded from assets/server/world.p07.json.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
@@ -20,6 +21,16 @@ namespace GameServer
         public List<SkillTeacher> SkillTeachers = new List<SkillTeacher>();
         /// <summary>Every frame, skin, headgear, barrage frame, ride skin and halo there is (Kind tells which).</summary>
         public List<Cosmetic> Cosmetics = new List<Cosmetic>();
+        /// <summary>Vigor one purchase gives, and its crystal price (each purchase of the day costs that much more).</summary>
+        public int VigorAmount = 50;
+        public int VigorPrice = 10;
+
+        /// <summary>The HP/MP pool's size for a character: the Max of the highest pool rule (hpmppool table) its level reaches.</summary>
+        public int PoolMax(Character c)
+        {
+            return ConfigRows("hpmppool_tbhpmppoolnoticeconfig").Where(r => (int)r["Level"] <= c.Level)
+                .Select(r => (int)r["Max"]).DefaultIfEmpty(0).Last();
+        }
     }
 
     public partial class Character
@@ -52,6 +63,35 @@ namespace GameServer
         /// <summary>Ids of the cosmetics owned, and the one worn of each kind.</summary>
         public List<int> Cosmetics = new List<int>();
         public Dictionary<string, int> Worn = new Dictionary<string, int>();
+        /// <summary>Vigor, its daily cap and the purchases made today.</summary>
+        public int Vigor, DayVigor = 100, VigorCount;
+        /// <summary>The HP/MP pool: what each holds, whether it refills (1) and its log, newest last.</summary>
+        public int HpPond, MpPond, PoolStatus;
+        public List<PoolLog> PoolLogs = new List<PoolLog>();
+        /// <summary>The buffs shown on the HUD.</summary>
+        public List<Buff> Buffs = new List<Buff>();
+    }
+
+    /// <summary>A fill of the pool: what was added and what it held after, the potion used (0: after a battle).</summary>
+    public class PoolLog
+    {
+        public int Time, Hp, CurHp, Fp, CurFp, ItemId, Count;
+    }
+
+    /// <summary>
+    /// A buff: Id (the client's: 1 card time, 5 HP/MP pool, ...), icon, name and text. It lasts Seconds from its
+    /// first showing (0: for good); Until is then its end (Unix seconds). ShowsEnd sends the end rather than the time left.
+    /// </summary>
+    public class Buff
+    {
+        public int Id;
+        public int Icon;
+        public string Str = "";
+        public string Str2 = "";
+        public string Color = "";
+        public int Seconds;
+        public long Until;
+        public bool ShowsEnd;
     }
 
     /// <summary>A title earned.</summary>
