@@ -159,19 +159,11 @@ namespace GameServer
                 {
                     SendNotice("活力已达上限");
                 }
-                else if (c.Crystal + c.LockCrystal < price)
+                else if (PayCrystal(c, price))
                 {
-                    SendNotice($"鼠钻不足，需要{price}鼠钻");
-                }
-                else
-                {
-                    int bound = Math.Min(c.LockCrystal, price);
-                    c.LockCrystal -= bound;
-                    c.Crystal -= price - bound;
                     c.Vigor += m_World.VigorAmount;
                     c.VigorCount++;
-                    SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT,
-                        PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CRYSTAL, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKCRYSTAL);
+                    SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT);
                 }
             }
         }

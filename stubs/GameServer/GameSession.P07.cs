@@ -28,6 +28,7 @@ namespace GameServer
             RegisterCosmeticsP07();
             RegisterPoolP07();
             NpcFuns["teacher"] = OnTeacher;
+            m_Handlers[LSSPROTO.LSSPROTO_CHARACTER_CHANGE_FUNC] = OnCharacterChange;
         }
 
         /// <summary>The character's own data after entering the map: the attributes the login push leaves out, its skills.</summary>
@@ -46,7 +47,7 @@ namespace GameServer
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLENAME,
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HPPOND, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MPPOND,
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR,
-                PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT,
+                PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_AVATARID,
             }).Concat(s_WornTypes).ToArray());
             SendSkills(c);
             SendBuffs(c);
@@ -103,6 +104,8 @@ namespace GameServer
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT: p.HaveSkillLimit = c.SkillLimit; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD: p.Gold = c.Gold; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLENAME: p.TitleName = TitleName(c); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BASEIMAGE: p.BaseImage = c.Imgno; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_AVATARID: p.AvatarID = c.Imgno; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HPPOND: p.HpPond = c.HpPond; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MPPOND: p.MpPond = c.MpPond; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR: p.Vigor = c.Vigor; break;
@@ -160,6 +163,21 @@ namespace GameServer
             }
             c.Gold -= price;
             SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD);
+            return true;
+        }
+
+        /// <summary>Takes the price in crystal, bound crystal first, and pushes both; false (with a notice) when they fall short.</summary>
+        private bool PayCrystal(Character c, int price)
+        {
+            if (c.Crystal + c.LockCrystal < price)
+            {
+                SendNotice($"鼠钻不足，需要{price}鼠钻");
+                return false;
+            }
+            int bound = Math.Min(c.LockCrystal, price);
+            c.LockCrystal -= bound;
+            c.Crystal -= price - bound;
+            SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CRYSTAL, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKCRYSTAL);
             return true;
         }
 
@@ -297,6 +315,31 @@ namespace GameServer
             c.Wind = e[3];
             SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_EARTH, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WATER,
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FIRE, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WIND);
+        }
+
+        /// <summary>A new look (animation id) for the price of the model-change table (other_tbmodelchangeframeconfig) in gold or crystal.</summary>
+        private void OnCharacterChange(byte[] data)
+        {
+            var msg = Proto_CS_ChangeCharacter.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            var costs = m_World.ConfigRows("other_tbmodelchangeframeconfig").FirstOrDefault();
+            bool gold = msg.Type == "更改形像魔币";
+            if (c == null || costs == null || msg.Grano <= 0 || !gold && msg.Type != "更改形像魔晶")
+            {
+                return;
+            }
+            int price = (int)costs[gold ? "CostMB" : "CostMJ"][0]["Count"];
+            if (gold && !PayGold(c, price))
+            {
+                return;
+            }
+            if (!gold && !PayCrystal(c, price))
+            {
+                return;
+            }
+            c.Imgno = msg.Grano;
+            SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BASEIMAGE, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_AVATARID);
+            SendNotice("形象更换成功");
         }
 
         /// <summary>The battle row: 0 back, 1 front.</summary>
