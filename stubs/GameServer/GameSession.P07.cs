@@ -11,12 +11,7 @@ namespace GameServer
     {
         partial void RegisterP07()
         {
-            Action<byte[]> login = m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC];
-            m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC] = data =>
-            {
-                login(data);
-                OnCharLoginP07();
-            };
+            m_OnCharLogin.Add(OnCharLoginP07);
             m_Handlers[LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC] = OnUpdatePlayer;
             Chain(LSSPROTO.LSSPROTO_PLAYER_POING_FUNC, OnPlayerPoint);
             m_Handlers[LSSPROTO.LSSPROTO_POS_FUNC] = OnPos;
@@ -31,14 +26,10 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_CHARACTER_CHANGE_FUNC] = OnCharacterChange;
         }
 
-        /// <summary>The character's own data after entering the map: the attributes the login push leaves out, its skills.</summary>
+        /// <summary>The character's own data on entering the game that the login push leaves out: attributes, skills, buffs.</summary>
         private void OnCharLoginP07()
         {
-            Character c = m_Role?.Character;
-            if (c == null)
-            {
-                return;
-            }
+            Character c = m_Role.Character;
             SendCharacter(c, s_Attributes.Concat(new[]
             {
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_POINTVALUE, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BPNUM,

@@ -44,7 +44,8 @@ namespace GameServer
         public List<string> BpNames = new List<string> { "", "", "", "", "" };
         /// <summary>The points of the schemes not in use, by scheme number; the one in use lives in the fields.</summary>
         public Dictionary<int, BpScheme> Schemes = new Dictionary<int, BpScheme>();
-        public int DailyFame;
+        /// <summary>Reputation, and the reputation earned today.</summary>
+        public int Fame, DailyFame;
         public string JobName = "";
         /// <summary>Saved jobs (job storage), and the storage slots opened.</summary>
         public List<SavedJob> Jobs = new List<SavedJob>();

@@ -39,8 +39,8 @@ namespace UnityEngine
             return l;
         }
 
-        /// <summary>The active object at a hierarchy path ("Root/Child/..."), or null. A name ending in [N] is the N-th
-        /// (from 0) active object of that name under its parent, for lists of clones that share one name.</summary>
+        /// <summary>The active object at a hierarchy path ("Root/Child/..."), or null. "Name:N" is the Nth (from 1) of the
+        /// active children of that name where they stand side by side (list rows cloned from one template).</summary>
         internal static GameObject FindActiveByPath(string path)
         {
             string[] parts = path.Trim('/').Split('/');
@@ -55,21 +55,16 @@ namespace UnityEngine
         private static GameObject Walk(Transform t, string[] parts, int i)
         {
             if (i == parts.Length) return t.m_GameObject;
-            string name = parts[i];
-            int b = name.LastIndexOf('['), seen = 0;
-            if (!(b > 0 && name.EndsWith("]") && int.TryParse(name.Substring(b + 1, name.Length - b - 2), out int nth))) nth = -1;
-            else name = name.Substring(0, b);
             foreach (Transform c in t.m_Children)
-                if (c.m_GameObject.name == name && c.m_GameObject.activeInHierarchy)
+                if (c.m_GameObject.name == parts[i] && c.m_GameObject.activeInHierarchy)
                 {
-                    if (nth >= 0)
-                    {
-                        if (seen++ == nth) return Walk(c, parts, i + 1);
-                        continue;
-                    }
                     GameObject hit = Walk(c, parts, i + 1);
                     if (hit != null) return hit;
                 }
+            int colon = parts[i].LastIndexOf(':');
+            if (colon <= 0 || !int.TryParse(parts[i].Substring(colon + 1), out int n)) return null;
+            foreach (Transform c in t.m_Children)
+                if (c.m_GameObject.name == parts[i].Substring(0, colon) && c.m_GameObject.activeInHierarchy && --n == 0) return Walk(c, parts, i + 1);
             return null;
         }
 
