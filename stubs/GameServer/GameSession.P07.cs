@@ -11,37 +11,37 @@ namespace GameServer
     {
         partial void RegisterP07()
         {
-            Action<byte[]> login = m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC];
-            m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC] = data =>
-            {
-                login(data);
-                OnCharLoginP07();
-            };
+            m_OnCharLogin.Add(OnCharLoginP07);
             m_Handlers[LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC] = OnUpdatePlayer;
-            m_Handlers[LSSPROTO.LSSPROTO_PLAYER_POING_FUNC] = OnPlayerPoint;
+            Chain(LSSPROTO.LSSPROTO_PLAYER_POING_FUNC, OnPlayerPoint);
             m_Handlers[LSSPROTO.LSSPROTO_POS_FUNC] = OnPos;
             m_Handlers[LSSPROTO.LSSPROTO_JOBSWITCH_FUNC] = OnJobSwitch;
             m_Handlers[LSSPROTO.LSSPROTO_PLAYER_SKILLS_FUNC] = OnPlayerSkills;
             m_Handlers[LSSPROTO.LSSPROTO_SKILL_EXCHANGE_FUNC] = OnSkillExchange;
             m_Handlers[LSSPROTO.LSSPROTO_USE_TECH_FUNC] = OnUseTech;
+            m_Handlers[LSSPROTO.LSSPROTO_SKILL_FUNC] = OnSkill;
+            RegisterCosmeticsP07();
+            RegisterPoolP07();
+            NpcFuns["teacher"] = OnTeacher;
+            m_Handlers[LSSPROTO.LSSPROTO_CHARACTER_CHANGE_FUNC] = OnCharacterChange;
         }
 
-        /// <summary>The character's own data after entering the map: the attributes the login push leaves out, its skills.</summary>
+        /// <summary>The character's own data on entering the game that the login push leaves out: attributes, skills, buffs.</summary>
         private void OnCharLoginP07()
         {
-            Character c = m_Role?.Character;
-            if (c == null)
-            {
-                return;
-            }
+            Character c = m_Role.Character;
             SendCharacter(c, s_Attributes.Concat(new[]
             {
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_POINTVALUE, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BPNUM,
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BPUSE, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FAME,
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAILYFAME, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_JOBNAME,
-                PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT,
-            }).ToArray());
+                PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLENAME,
+                PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HPPOND, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MPPOND,
+                PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR,
+                PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_AVATARID,
+            }).Concat(s_WornTypes).ToArray());
             SendSkills(c);
+            SendBuffs(c);
         }
 
         /// <summary>The attributes that BP points change.</summary>
@@ -94,6 +94,23 @@ namespace GameServer
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAILYFAME: p.DailyFame = c.DailyFame; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT: p.HaveSkillLimit = c.SkillLimit; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD: p.Gold = c.Gold; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLENAME: p.TitleName = TitleName(c); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BASEIMAGE: p.BaseImage = c.Imgno; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_AVATARID: p.AvatarID = c.Imgno; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HPPOND: p.HpPond = c.HpPond; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MPPOND: p.MpPond = c.MpPond; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR: p.Vigor = c.Vigor; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR: p.DayVigor = c.DayVigor; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT: p.VigorCount = c.VigorCount; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CRYSTAL: p.Crystal = c.Crystal; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKCRYSTAL: p.LockCrystal = c.LockCrystal; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HEADID: p.HeadID = Worn(c, "头像框"); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CHATID: p.ChatID = Worn(c, "聊天框"); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLEID: p.TitleID = Worn(c, "称号框"); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_SKINID: p.SkinId = Worn(c, "皮肤"); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HEADDRESS: p.HeadDress = WornImage(c, "头饰"); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_RIDESKIN: p.RideSkin = Worn(c, "骑宠皮肤"); break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ROLEHALO: p.RoleHalo = WornImage(c, "光环"); break;
                 }
                 update.Players.Add(p);
             }
@@ -140,6 +157,21 @@ namespace GameServer
             return true;
         }
 
+        /// <summary>Takes the price in crystal, bound crystal first, and pushes both; false (with a notice) when they fall short.</summary>
+        private bool PayCrystal(Character c, int price)
+        {
+            if (c.Crystal + c.LockCrystal < price)
+            {
+                SendNotice($"鼠钻不足，需要{price}鼠钻");
+                return false;
+            }
+            int bound = Math.Min(c.LockCrystal, price);
+            c.LockCrystal -= bound;
+            c.Crystal -= price - bound;
+            SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CRYSTAL, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKCRYSTAL);
+            return true;
+        }
+
         /// <summary>Id 1: the main character's data (the currency bar asks it when shown).</summary>
         private void OnUpdatePlayer(byte[] data)
         {
@@ -152,14 +184,14 @@ namespace GameServer
             }
         }
 
-        /// <summary>BP points, schemes, elements and the character's name (PLAYER_POING, by Type).</summary>
-        private void OnPlayerPoint(byte[] data)
+        /// <summary>BP points, schemes, elements and the character's name (PLAYER_POING, by Type); other types go on.</summary>
+        private bool OnPlayerPoint(byte[] data)
         {
             var msg = Proto_CS_PlayerPoint.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
             if (c == null)
             {
-                return;
+                return false;
             }
             switch (msg.Type)
             {
@@ -192,7 +224,7 @@ namespace GameServer
                     if (msg.Bpindex < 1 || msg.Bpindex > c.BpNames.Count || string.IsNullOrWhiteSpace(msg.Name))
                     {
                         SendNotice("方案名称不能为空");
-                        return;
+                        return true;
                     }
                     c.BpNames[msg.Bpindex - 1] = msg.Name.Trim();
                     Send(LSSPROTO.LSSPROTO_PLAYER_POING_FUNC, new Proto_SC_PlayerPoint { Type = msg.Type, Name = { c.BpNames } });
@@ -216,7 +248,10 @@ namespace GameServer
                 case "修改属性":
                     SetElements(c, msg);
                     break;
+                default:
+                    return false;
             }
+            return true;
         }
 
         /// <summary>Spends unspent points on the five attributes (one point = 100 hundredths).</summary>
@@ -271,6 +306,31 @@ namespace GameServer
             c.Wind = e[3];
             SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_EARTH, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WATER,
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FIRE, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WIND);
+        }
+
+        /// <summary>A new look (animation id) for the price of the model-change table (other_tbmodelchangeframeconfig) in gold or crystal.</summary>
+        private void OnCharacterChange(byte[] data)
+        {
+            var msg = Proto_CS_ChangeCharacter.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            var costs = m_World.ConfigRows("other_tbmodelchangeframeconfig").FirstOrDefault();
+            bool gold = msg.Type == "更改形像魔币";
+            if (c == null || costs == null || msg.Grano <= 0 || !gold && msg.Type != "更改形像魔晶")
+            {
+                return;
+            }
+            int price = (int)costs[gold ? "CostMB" : "CostMJ"][0]["Count"];
+            if (gold && !PayGold(c, price))
+            {
+                return;
+            }
+            if (!gold && !PayCrystal(c, price))
+            {
+                return;
+            }
+            c.Imgno = msg.Grano;
+            SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BASEIMAGE, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_AVATARID);
+            SendNotice("形象更换成功");
         }
 
         /// <summary>The battle row: 0 back, 1 front.</summary>
@@ -446,6 +506,72 @@ namespace GameServer
                 SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP);
                 SendNotice($"{t.Name}：恢复{healed}点生命");
             }
+        }
+
+        /// <summary>Talking to a skill teacher (NPC function "teacher") opens the learning, or the forgetting, window.</summary>
+        private void OnTeacher(Npc npc)
+        {
+            SkillTeacher teacher = m_World.SkillTeachers.FirstOrDefault(t => t.Npc == npc.NpcIndex);
+            if (teacher == null || m_Role?.Character == null)
+            {
+                return;
+            }
+            var reply = new Proto_SC_Skill { Type = teacher.Forget ? "人物技能遗忘" : "人物学习技能", Objindex = npc.ObjIndex };
+            foreach (TeachSkill s in teacher.Skills.Select(id => m_World.SkillBook.FirstOrDefault(k => k.Id == id)).Where(k => k != null))
+            {
+                reply.Skill.Add(new Proto_SkillItem
+                {
+                    Name = s.Name, Gold = s.Price, Slot = s.RequireSlot, Icon = s.Id, Level = 1, Info = s.Memo,
+                    Mp = s.Techs.Count > 0 ? s.Techs[0].Fp : 0, Index = s.Id,
+                });
+            }
+            Send(LSSPROTO.LSSPROTO_SKILL_FUNC, reply);
+        }
+
+        /// <summary>Learning a taught skill into a slot (replacing what is there) for its price, or forgetting the skill of a slot.</summary>
+        private void OnSkill(byte[] data)
+        {
+            var msg = Proto_CS_Skill.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            Npc npc = m_World.FindNpc(msg.Objindex, out GameMap map);
+            SkillTeacher teacher = m_World.SkillTeachers.FirstOrDefault(t => t.Npc == npc?.NpcIndex);
+            if (c == null || teacher == null || map != MyMap)
+            {
+                return;
+            }
+            if (msg.Type == "人物技能遗忘" && teacher.Forget)
+            {
+                Skill old = c.Skills.FirstOrDefault(s => s.Index == msg.Skillindex);
+                if (old != null)
+                {
+                    c.Skills.Remove(old);
+                    SendSkills(c);
+                    SendNotice($"已遗忘技能【{old.Name}】");
+                }
+                return;
+            }
+            TeachSkill taught = teacher.Skills.Contains(msg.Buyindex) ? m_World.SkillBook.FirstOrDefault(k => k.Id == msg.Buyindex) : null;
+            if (msg.Type != "人物学习技能" || taught == null || msg.Skillindex < 0 || msg.Skillindex >= c.SkillLimit)
+            {
+                return;
+            }
+            if (c.Skills.Any(s => s.Id == taught.Id))
+            {
+                SendNotice("已经学会该技能");
+                return;
+            }
+            if (!PayGold(c, taught.Price))
+            {
+                return;
+            }
+            c.Skills.RemoveAll(s => s.Index == msg.Skillindex);
+            c.Skills.Add(new Skill
+            {
+                Index = msg.Skillindex, Id = taught.Id, Name = taught.Name, Memo = taught.Memo, Level = 1, MaxLevel = taught.MaxLevel,
+                NextExp = taught.NextExp, RequireSlot = taught.RequireSlot, Techs = taught.Techs,
+            });
+            SendSkills(c);
+            SendNotice($"学会了技能【{taught.Name}】");
         }
     }
 }
