@@ -166,7 +166,8 @@ public static class UIManager
     }
 
     /// <summary>
-    /// The panel just opened repels the open panels whose regions it overlaps.
+    /// The panel just opened repels the open panels whose regions it overlaps; a HUD panel (one that
+    /// hides when repelled) repels only the other HUD panels, so the HUD showing leaves a popup open.
     /// </summary>
     internal static void Repel(UIPanel panel)
     {
@@ -176,7 +177,7 @@ public static class UIManager
         }
         foreach (UIPanel other in s_OpenPanels.ToArray())
         {
-            if (other != panel && (other.RepelGroup & panel.RepelGroup) != 0)
+            if (other != panel && (other.RepelGroup & panel.RepelGroup) != 0 && (!panel.HidesWhenRepelled || other.HidesWhenRepelled))
             {
                 other.SetRepelled(true);
             }

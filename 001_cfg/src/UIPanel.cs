@@ -170,6 +170,14 @@ public abstract class UIPanel : UIBase
         get { return customRepelGroupId; }
     }
 
+    /// <summary>
+    /// The HUD panels override OnCustomRepel to hide instead of closing.
+    /// </summary>
+    internal bool HidesWhenRepelled
+    {
+        get { return GetType().GetMethod(nameof(OnCustomRepel), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).DeclaringType != typeof(UIPanel); }
+    }
+
     internal bool IsRepelled
     {
         get { return m_Repelled; }

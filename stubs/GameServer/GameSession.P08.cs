@@ -17,6 +17,7 @@ namespace GameServer
                 if (m_Role?.Character != null)
                 {
                     SendMoney(PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
+                    SendLimitSale();
                 }
             };
         }
@@ -82,6 +83,26 @@ namespace GameServer
                 return;
             }
             Send(LSSPROTO.LSSPROTO_SHOP_FUNC, reply);
+        }
+
+        /// <summary>The timed sale, while it runs: the first mall tab's goods that have a sale price.</summary>
+        private void SendLimitSale()
+        {
+            LimitSale sale = m_World.LimitSale;
+            if (m_World.Shops.Count == 0 || DateTime.Now < sale.Start || DateTime.Now > sale.End)
+            {
+                return;
+            }
+            var msg = new Proto_SC_NewYearsDay2025
+            {
+                Sdate1 = sale.Start.ToString("yyyy-MM-dd"), Sdate2 = sale.End.ToString("yyyy-MM-dd"),
+                Btime = (int)new DateTimeOffset(sale.Start).ToUnixTimeSeconds(), Etime = (int)new DateTimeOffset(sale.End).ToUnixTimeSeconds(),
+            };
+            foreach (ShopGoods g in m_World.Shops[0].Goods.Where(g => g.Special > 0 && g.Tp == 1))
+            {
+                msg.ShopList.Add(new Proto_SC_NewYearsDay2025_ShopList { Item = new BagItemP08 { Id = g.Id, Name = g.Name, Type = g.ItemType, Pile = g.Count }.ToProto() });
+            }
+            Send(LSSPROTO.LSSPROTO_NEWYEARSDAY2025, msg);
         }
 
         private static Proto_ShopItemData ShopRow(Character c, ShopTab tab, ShopGoods g)

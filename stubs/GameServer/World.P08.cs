@@ -1,11 +1,15 @@
 // Game server stand-in: shops and money (part P08): the mall's tabs and goods, the character's currencies,
 // seeded from assets/server/world.p08.json.
+using System;
 using System.Collections.Generic;
 
 namespace GameServer
 {
     public partial class World
     {
+        /// <summary>The timed sale shown on entering the game: the first tab's goods with a sale price, between these dates.</summary>
+        public LimitSale LimitSale = new LimitSale();
+
         /// <summary>The mall: its tabs in order, each with its goods.</summary>
         public List<ShopTab> Shops = new List<ShopTab>();
 
@@ -46,6 +50,12 @@ namespace GameServer
                 MaxDurable = -1, Flg = PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_APPRAISAL, Equip = new Proto_EquipData(),
             };
         }
+    }
+
+    public class LimitSale
+    {
+        public DateTime Start;
+        public DateTime End;
     }
 
     /// <summary>A mall tab: CurrencyType is the client's price type (1 crystal, 2 gold, 11 share points, 19 magic core).</summary>
