@@ -10,16 +10,11 @@ namespace GameServer
         partial void RegisterP08()
         {
             m_Handlers[LSSPROTO.LSSPROTO_SHOP_FUNC] = OnShop;
-            Action<byte[]> charLogin = m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC];
-            m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC] = data =>
+            m_OnCharLogin.Add(() =>
             {
-                charLogin(data);
-                if (m_Role?.Character != null)
-                {
-                    SendMoney(PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
-                    SendLimitSale();
-                }
-            };
+                SendMoney(PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
+                SendLimitSale();
+            });
         }
 
         /// <summary>The mall: "商店列表" gives the tabs, "商品列表" a tab's goods, "购买商品" buys Infos.Num of the row Infos.Index.</summary>
@@ -63,7 +58,7 @@ namespace GameServer
                     return;
                 }
                 PROTO_CURRENCY currency = goods.Isband || tab.Index != m_World.Shops[0].Index ? ShopCurrency(tab.CurrencyType) : PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL;
-                if (!Pay(currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
+                if (goods.Tp == 1 && !Fits(goods.Id, goods.Count * num) || !Pay(currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
                 {
                     return;
                 }
@@ -74,7 +69,7 @@ namespace GameServer
                 }
                 else
                 {
-                    GiveItem(goods.Id, goods.Name, goods.ItemType, goods.Count * num);
+                    SendItems(c.AddItem(m_World, goods.Id, goods.Count * num));
                 }
                 reply.Items.Add(ShopRow(c, tab, goods));
             }
@@ -100,12 +95,12 @@ namespace GameServer
             };
             foreach (ShopGoods g in m_World.Shops[0].Goods.Where(g => g.Special > 0 && g.Tp == 1))
             {
-                msg.ShopList.Add(new Proto_SC_NewYearsDay2025_ShopList { Item = new BagItemP08 { Id = g.Id, Name = g.Name, Type = g.ItemType, Pile = g.Count }.ToProto() });
+                msg.ShopList.Add(new Proto_SC_NewYearsDay2025_ShopList { Item = m_World.NewItem(g.Id, g.Count)?.ToProto(m_World) });
             }
             Send(LSSPROTO.LSSPROTO_NEWYEARSDAY2025, msg);
         }
 
-        private static Proto_ShopItemData ShopRow(Character c, ShopTab tab, ShopGoods g)
+        private Proto_ShopItemData ShopRow(Character c, ShopTab tab, ShopGoods g)
         {
             c.ShopBought.TryGetValue(tab.Index + ":" + g.Index, out int bought);
             var row = new Proto_ShopItemData
@@ -118,7 +113,7 @@ namespace GameServer
             row.Item.Add(new Proto_AwardData
             {
                 Tp = g.Tp, Id = g.Id, Count = g.Count,
-                Item = g.Tp == 1 ? new BagItemP08 { Id = g.Id, Name = g.Name, Type = g.ItemType, Pile = g.Count }.ToProto() : null,
+                Item = g.Tp == 1 ? m_World.NewItem(g.Id, g.Count)?.ToProto(m_World) : null,
             });
             return row;
         }
@@ -221,32 +216,18 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
         }
 
-        /// <summary>Puts count of the item into the bag (onto a pile of the same item, else the first free slot) and pushes the slot.</summary>
-        private bool GiveItem(int id, string name, int type, int count)
+        /// <summary>Whether count of the item fits into the bag; a tip says so when it doesn't.</summary>
+        private bool Fits(int id, int count)
         {
             Character c = m_Role.Character;
-            BagItemP08 item = c.BagP08.Find(b => b.Id == id);
-            if (item == null)
+            List<int> slots = c.AddItem(m_World, id, count);
+            if (slots == null)
             {
-                int slot = Enumerable.Range(8, Character.BagSlotsP08 - 8).FirstOrDefault(i => c.BagP08.All(b => b.Index != i));
-                if (slot == 0)
-                {
-                    Tip("背包已满");
-                    return false;
-                }
-                item = new BagItemP08 { Index = slot, Id = id, Name = name, Type = type, Pile = 0 };
-                c.BagP08.Add(item);
+                Tip("背包空间不足");
+                return false;
             }
-            item.Pile += count;
-            SendBagSlots(item);
+            c.TakeItem(id, count);
             return true;
-        }
-
-        private void SendBagSlots(params BagItemP08[] items)
-        {
-            var msg = new Proto_SC_Item { KUid = m_Role.Cdkey };
-            msg.Items.AddRange(items.Select(b => b.ToProto()));
-            Send(LSSPROTO.LSSPROTO_ITEM_FUNC, msg);
         }
 
         /// <summary>A refusal or notice, shown in the chat's system line.</summary>

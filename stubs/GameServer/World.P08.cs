@@ -26,30 +26,6 @@ namespace GameServer
         /// <summary>Goods bought from limited mall rows, by "tab:index".</summary>
         public Dictionary<string, int> ShopBought = new Dictionary<string, int>();
 
-        /// <summary>The bag (slots 8 and up) until the items part's model lands in main: the least the shops need.</summary>
-        public List<BagItemP08> BagP08 = new List<BagItemP08>();
-
-        public const int BagSlotsP08 = 28;
-    }
-
-    /// <summary>An item in a bag slot (the items part owns the full model).</summary>
-    public class BagItemP08
-    {
-        public int Index;
-        public int Id;
-        public int Pile = 1;
-        public string Name = "";
-        public int Type;
-
-        /// <summary>As the client receives it (its picture number is its id).</summary>
-        public Proto_ItemData ToProto()
-        {
-            return new Proto_ItemData
-            {
-                Index = Index, Id = Id, Name = Name, Type = Type, Grano = Id, Pile = Pile, UseFlag = Pile > 0,
-                MaxDurable = -1, Flg = PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_APPRAISAL, Equip = new Proto_EquipData(),
-            };
-        }
     }
 
     public class LimitSale
@@ -68,7 +44,7 @@ namespace GameServer
     }
 
     /// <summary>
-    /// One row of a mall tab: Tp 1 an item (Id, Count, Name, ItemType), Tp 3 a currency (Id = PROTO_CURRENCY); Type above 0
+    /// One row of a mall tab: Tp 1 an item (Id, Count), Tp 3 a currency (Id = PROTO_CURRENCY); Type above 0
     /// limits the buys to LimitMax; Special above 0 is the sale price; Args [1, character, seconds] marks a skin.
     /// </summary>
     public class ShopGoods
@@ -85,7 +61,5 @@ namespace GameServer
         public int Tp = 1;
         public int Id;
         public int Count = 1;
-        public string Name = "";
-        public int ItemType;
     }
 }
