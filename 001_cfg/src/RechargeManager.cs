@@ -99,15 +99,20 @@ public class RechargeManager : Manager<RechargeManager>
     }
 
     /// <summary>
-    /// A platform list opens RechargeTipPanel; a payment link opens in the browser; anything else
-    /// (such as an unpaid answer) is shown as a tip.
+    /// A platform list opens RechargeTipPanel; a payment link is shown there as a QR code with its
+    /// order number (in the browser when the panel is closed); anything else is shown as a tip.
     /// </summary>
     private void OnRechargeCallback(byte[] data)
     {
         Proto_SC_Recharge msg = NetManager.ReadMsg<Proto_SC_Recharge>(data);
+        RechargeTipPanel panel = UIManager.GetUIPanel<RechargeTipPanel>();
         if (msg.Plats.Count > 0)
         {
-            UIManager.GetUIPanel<RechargeTipPanel>().Open(msg.Id, new Dictionary<string, string>(msg.Plats));
+            panel.Open(msg.Id, new Dictionary<string, string>(msg.Plats));
+        }
+        else if (!string.IsNullOrEmpty(msg.Url) && panel.eUIState == EUIState.Open)
+        {
+            panel.ShowPayCode(msg.Url, msg.Order, msg.Msg);
         }
         else if (!string.IsNullOrEmpty(msg.Url))
         {

@@ -1,4 +1,5 @@
-// Game server stand-in: shops and money (part P08): the mall, the character's currencies.
+// Game server stand-in: shops and money (part P08): the mall and its timed sale, the character's currencies. The
+// NPC shops, stalls, banks and top-ups are in the GameSession.P08.*.cs files beside this one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,18 +11,43 @@ namespace GameServer
         partial void RegisterP08()
         {
             m_Handlers[LSSPROTO.LSSPROTO_SHOP_FUNC] = OnShop;
+            m_Handlers[LSSPROTO.LSSPROTO_STREET_FUNC] = OnStreet;
+            m_Handlers[LSSPROTO.LSSPROTO_AUCTIONHOUSE_FUNC] = OnStallMarket;
+            m_Handlers[LSSPROTO.LSSPROTO_BANK_FUNC] = data => OnBank(data, false);
+            m_Handlers[LSSPROTO.LSSPROTO_ACCOUNT_BANK_FUNC] = data => OnBank(data, true);
+            m_Handlers[LSSPROTO.LSSPROTO_RECHARGE_FUNC] = OnRecharge;
+            Chain(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, OnActivityP08);
+            NpcFuns["shop"] = OnNpcShop;
+            NpcReplies["shop"] = OnNpcShopReply;
             m_OnCharLogin.Add(() =>
             {
-                SendMoney(PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
+                SendMoney(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
                 SendLimitSale();
+                SendBankState(m_Role, true);
+                SendStallVendors();
             });
+        }
+
+        /// <summary>ACTIVITY requests of this part: the remote bank; the others go on to the activities' handler.</summary>
+        private bool OnActivityP08(byte[] data)
+        {
+            var msg = Proto_CS_Activity.Parser.ParseFrom(data);
+            Role role = RoleOf(msg.KUid);
+            if (msg.Type == "远程个人仓库" && role?.Character != null)
+            {
+                SendBankState(role, false);
+                Send(LSSPROTO.LSSPROTO_BANK_FUNC, new Proto_SC_Bank { OpenWindow = "Bank", KUid = role.Cdkey });
+                return true;
+            }
+            return false;
         }
 
         /// <summary>The mall: "商店列表" gives the tabs, "商品列表" a tab's goods, "购买商品" buys Infos.Num of the row Infos.Index.</summary>
         private void OnShop(byte[] data)
         {
             var msg = Proto_CS_Shop.Parser.ParseFrom(data);
-            Character c = m_Role?.Character;
+            Role role = RoleOf(msg.KUid);
+            Character c = role?.Character;
             if (c == null)
             {
                 return;
@@ -34,7 +60,7 @@ namespace GameServer
             }
             else if (tab == null)
             {
-                Tip("商店不存在");
+                SendNotice(role, "商店不存在");
                 return;
             }
             else if (msg.Type == "商品列表")
@@ -47,25 +73,26 @@ namespace GameServer
                 int num = msg.Infos?.Num ?? 0;
                 if (goods == null || num <= 0)
                 {
-                    Tip("商品不存在");
+                    SendNotice(role, "商品不存在");
                     return;
                 }
                 string key = tab.Index + ":" + goods.Index;
                 c.ShopBought.TryGetValue(key, out int bought);
                 if (goods.Type > 0 && bought + num > goods.LimitMax)
                 {
-                    Tip("已超过限购数量");
+                    SendNotice(role, "已超过限购数量");
                     return;
                 }
                 PROTO_CURRENCY currency = goods.Isband || tab.Index != m_World.Shops[0].Index ? ShopCurrency(tab.CurrencyType) : PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL;
-                if (goods.Tp == 1 && !Fits(goods.Id, goods.Count * num) || !Pay(currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
+                if (goods.Tp == 1 && !Fits(role, goods.Id, goods.Count * num) || !Pay(role, currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
                 {
                     return;
                 }
                 c.ShopBought[key] = bought + num;
                 if (goods.Tp == 3)
                 {
-                    AddMoney((PROTO_CURRENCY)goods.Id, goods.Count * num);
+                    AddTo(c, (PROTO_CURRENCY)goods.Id, goods.Count * num);
+                    SendMoney(role, (PROTO_CURRENCY)goods.Id);
                 }
                 else
                 {
@@ -130,42 +157,34 @@ namespace GameServer
             }
         }
 
-        /// <summary>Takes amount of the currency (bound crystal first for CRYSTAL_ALL) and pushes it; too little gets a tip and takes nothing.</summary>
-        private bool Pay(PROTO_CURRENCY currency, int amount)
+        /// <summary>Takes amount of the currency (bound crystal first for CRYSTAL_ALL) and pushes it; too little gets a notice and takes nothing.</summary>
+        private bool Pay(Role role, PROTO_CURRENCY currency, int amount)
         {
-            Character c = m_Role.Character;
-            int have = currency == PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL ? c.Crystal + c.LockCrystal : Money(currency);
-            if (amount < 0 || have < amount)
+            Character c = role.Character;
+            if (amount < 0 || Money(c, currency) < amount)
             {
-                Tip("货币不足");
+                SendNotice(role, "货币不足");
                 return false;
             }
-            if (currency == PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL)
-            {
-                int bound = Math.Min(c.LockCrystal, amount);
-                c.LockCrystal -= bound;
-                c.Crystal -= amount - bound;
-            }
-            else
-            {
-                SetMoney(currency, have - amount);
-            }
-            SendMoney(currency);
+            AddTo(c, currency, -amount);
+            SendMoney(role, currency);
             return true;
         }
 
-        private void AddMoney(PROTO_CURRENCY currency, int amount)
+        /// <summary>Gives amount of the currency to this session's character and pushes it (a paid top-up).</summary>
+        public void Credit(PROTO_CURRENCY currency, int amount)
         {
-            SetMoney(currency, Money(currency) + amount);
-            SendMoney(currency);
+            AddTo(m_Role.Character, currency, amount);
+            SendMoney(m_Role, currency);
         }
 
-        private int Money(PROTO_CURRENCY currency)
+        /// <summary>How much of the currency the character has; CRYSTAL_ALL counts crystal and bound crystal.</summary>
+        private static int Money(Character c, PROTO_CURRENCY currency)
         {
-            Character c = m_Role.Character;
             switch (currency)
             {
                 case PROTO_CURRENCY.PROTO_CURRENCY_GOLD: return c.Gold;
+                case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL: return c.Crystal + c.LockCrystal;
                 case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL: return c.Crystal;
                 case PROTO_CURRENCY.PROTO_CURRENCY_BIND_CRYSTAL: return c.LockCrystal;
                 case PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE: return c.MagicCore;
@@ -174,24 +193,29 @@ namespace GameServer
             }
         }
 
-        private void SetMoney(PROTO_CURRENCY currency, int value)
+        /// <summary>Adds amount (taken when negative) of the currency; CRYSTAL_ALL takes bound crystal first.</summary>
+        public static void AddTo(Character c, PROTO_CURRENCY currency, int amount)
         {
-            Character c = m_Role.Character;
             switch (currency)
             {
-                case PROTO_CURRENCY.PROTO_CURRENCY_GOLD: c.Gold = value; break;
-                case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL: c.Crystal = value; break;
-                case PROTO_CURRENCY.PROTO_CURRENCY_BIND_CRYSTAL: c.LockCrystal = value; break;
-                case PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE: c.MagicCore = value; break;
-                case PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT: c.SharePoint = value; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_GOLD: c.Gold += amount; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL: c.Crystal += amount; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_BIND_CRYSTAL: c.LockCrystal += amount; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE: c.MagicCore += amount; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT: c.SharePoint += amount; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL:
+                    int bound = amount < 0 ? Math.Max(amount, -c.LockCrystal) : 0;
+                    c.LockCrystal += bound;
+                    c.Crystal += amount - bound;
+                    break;
             }
         }
 
-        /// <summary>Pushes the character's amounts of these currencies (CRYSTAL_ALL: crystal and bound crystal).</summary>
-        private void SendMoney(params PROTO_CURRENCY[] currencies)
+        /// <summary>Pushes the character's amounts of these currencies (the crystals: crystal and bound crystal).</summary>
+        private void SendMoney(Role role, params PROTO_CURRENCY[] currencies)
         {
-            Character c = m_Role.Character;
-            var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
+            Character c = role.Character;
+            var update = new Proto_SC_UpdatePlayer { KUid = role.Cdkey };
             foreach (PROTO_CURRENCY currency in currencies)
             {
                 switch (currency)
@@ -216,24 +240,17 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
         }
 
-        /// <summary>Whether count of the item fits into the bag; a tip says so when it doesn't.</summary>
-        private bool Fits(int id, int count)
+        /// <summary>Whether count of the item fits into the bag; a notice says so when it doesn't.</summary>
+        private bool Fits(Role role, int id, int count)
         {
-            Character c = m_Role.Character;
-            List<int> slots = c.AddItem(m_World, id, count);
-            if (slots == null)
+            Character c = role.Character;
+            if (c.AddItem(m_World, id, count) == null)
             {
-                Tip("背包空间不足");
+                SendNotice(role, "背包空间不足");
                 return false;
             }
             c.TakeItem(id, count);
             return true;
-        }
-
-        /// <summary>A refusal or notice, shown in the chat's system line.</summary>
-        private void Tip(string text)
-        {
-            Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip { Message = text, KUid = m_Role?.Cdkey ?? "" });
         }
     }
 }

@@ -1,7 +1,9 @@
-// Game server stand-in: shops and money (part P08): the mall's tabs and goods, the character's currencies,
+// Game server stand-in: shops and money (part P08): the mall's tabs and goods, the NPC shops, the character's
+// currencies, stalls and their sales log, the banks, and the top-up orders (unpaid unless a test marks them paid);
 // seeded from assets/server/world.p08.json.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
@@ -17,6 +19,66 @@ namespace GameServer
         {
             return Shops.Find(s => s.Index == index);
         }
+
+        /// <summary>The goods of the NPCs whose function is "shop", by NPC index.</summary>
+        public List<NpcShop> NpcShops = new List<NpcShop>();
+
+        /// <summary>Stall rules: hours a stall stays open (and one extension adds), the gold an extension costs, the sale tax in percent.</summary>
+        public int StallHours = 2;
+        public int StallExtendPrice = 100;
+        public int StallTaxPercent = 2;
+
+        /// <summary>Gold that opens more bank cells (5 item cells or 1 pet place).</summary>
+        public int BankCellPrice = 1000;
+
+        /// <summary>The looks a stall can take (Proto_SkinInfo: price and picture).</summary>
+        public List<StallSkin> StallSkins = new List<StallSkin>();
+
+        /// <summary>Payment platforms offered for a top-up, key and name.</summary>
+        public Dictionary<string, string> PayPlats = new Dictionary<string, string>();
+
+        /// <summary>Top-up orders; each stays unpaid until a test's own call marks it paid.</summary>
+        public List<RechargeOrder> Orders = new List<RechargeOrder>();
+
+        /// <summary>The characters whose stall is open.</summary>
+        public IEnumerable<Role> Stalls()
+        {
+            foreach (Account a in Accounts)
+            {
+                foreach (Role r in a.Roles)
+                {
+                    if (r.Character?.Stall?.Open == true)
+                    {
+                        yield return r;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// A test's own call (billing never pays by itself): marks the order paid and gives its currency to the
+        /// character, pushing it when the character is on a map.
+        /// </summary>
+        public bool MarkPaid(string orderId)
+        {
+            lock (this)
+            {
+                RechargeOrder order = Orders.Find(o => o.Id == orderId && !o.Paid);
+                Role role = order == null ? null : FindRole(order.Cdkey);
+                if (role?.Character == null)
+                {
+                    return false;
+                }
+                order.Paid = true;
+                role.Character.RechargeTotal += order.Rmb;
+                MapSessions.Find(s => s.Role == role)?.Credit(order.Currency, order.Amount);
+                if (MapSessions.All(s => s.Role != role))
+                {
+                    GameSession.AddTo(role.Character, order.Currency, order.Amount);
+                }
+                return true;
+            }
+        }
     }
 
     public partial class Character
@@ -26,6 +88,108 @@ namespace GameServer
         /// <summary>Goods bought from limited mall rows, by "tab:index".</summary>
         public Dictionary<string, int> ShopBought = new Dictionary<string, int>();
 
+        /// <summary>The character's stall (null until first used) and its sales and purchases log, newest first.</summary>
+        public Stall Stall;
+        public List<StallLog> StallLogs = new List<StallLog>();
+
+        /// <summary>The character's own bank.</summary>
+        public Bank Bank = new Bank();
+
+        /// <summary>Money paid for top-ups (yuan).</summary>
+        public int RechargeTotal;
+    }
+
+    public partial class Account
+    {
+        /// <summary>The bank that the account's characters share.</summary>
+        public Bank Bank = new Bank();
+    }
+
+    /// <summary>A player's stall: listed goods, open on a map spot until Until (Unix seconds).</summary>
+    public class Stall
+    {
+        public string Name = "";
+        public bool Open;
+        public int Until;
+        public int MapId, Floor, X, Y;
+        public int ObjIndex;
+        public int Skin;
+        public int NextId = 1;
+        public List<StallGoods> Goods = new List<StallGoods>();
+
+        /// <summary>The client's stall status: 1 nothing listed, 3 listed but not open, 2 open.</summary>
+        public int Status
+        {
+            get { return Open ? 2 : Goods.Count > 0 ? 3 : 1; }
+        }
+    }
+
+    /// <summary>One listing: an item (Type 1) or a pet (Type 2), priced per piece in gold (PricType 0) or crystal (1).</summary>
+    public class StallGoods
+    {
+        public string Id = "";
+        public int Type = 1;
+        public int PricType;
+        public int Pric;
+        public Item Item;
+        public Proto_PetInfo Pet;
+    }
+
+    /// <summary>A line of the stall log: a sale (Earn, to be claimed; Flg 1 once claimed) or a purchase.</summary>
+    public class StallLog
+    {
+        public int Id;
+        public bool Earn;
+        public string Text = "";
+        public int Currency;
+        public int Pric;
+        public int Flg;
+        public int Time;
+        public Item Item;
+        public Proto_PetInfo Pet;
+    }
+
+    public class StallSkin
+    {
+        public int Pric;
+        public int GraNo;
+    }
+
+    /// <summary>A bank: gold, item cells (Item.Index is the cell) and pet places.</summary>
+    public class Bank
+    {
+        public int Gold;
+        public int ItemGrids = 10;
+        public int PetGrids = 2;
+        public List<Item> Items = new List<Item>();
+        public List<Proto_PetInfo> Pets = new List<Proto_PetInfo>();
+    }
+
+    /// <summary>An NPC's shop: what it sells (item id and gold price); it buys back bag items at half their cost.</summary>
+    public class NpcShop
+    {
+        public int NpcIndex;
+        public string Welcome = "";
+        public List<NpcShopGoods> Goods = new List<NpcShopGoods>();
+    }
+
+    public class NpcShopGoods
+    {
+        public int Id;
+        public int Price;
+    }
+
+    /// <summary>A top-up order: the recharge row (or a custom magic-core amount), what it gives once paid.</summary>
+    public class RechargeOrder
+    {
+        public string Id = "";
+        public string Cdkey = "";
+        public int RechargeId;
+        public string Plat = "";
+        public int Rmb;
+        public PROTO_CURRENCY Currency;
+        public int Amount;
+        public bool Paid;
     }
 
     public class LimitSale
