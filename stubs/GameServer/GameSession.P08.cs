@@ -19,6 +19,7 @@ namespace GameServer
             Chain(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, OnActivityP08);
             NpcFuns["shop"] = OnNpcShop;
             NpcReplies["shop"] = OnNpcShopReply;
+            NpcFuns["bank"] = npc => OpenBank(m_Role);
             m_OnCharLogin.Add(() =>
             {
                 SendMoney(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
@@ -35,11 +36,17 @@ namespace GameServer
             Role role = RoleOf(msg.KUid);
             if (msg.Type == "远程个人仓库" && role?.Character != null)
             {
-                SendBankState(role, false);
-                Send(LSSPROTO.LSSPROTO_BANK_FUNC, new Proto_SC_Bank { OpenWindow = "Bank", KUid = role.Cdkey });
+                OpenBank(role);
                 return true;
             }
             return false;
+        }
+
+        /// <summary>The character's bank: its contents, then the window that opens it.</summary>
+        private void OpenBank(Role role)
+        {
+            SendBankState(role, false);
+            Send(LSSPROTO.LSSPROTO_BANK_FUNC, new Proto_SC_Bank { OpenWindow = "Bank", KUid = role.Cdkey });
         }
 
         /// <summary>The mall: "商店列表" gives the tabs, "商品列表" a tab's goods, "购买商品" buys Infos.Num of the row Infos.Index.</summary>
