@@ -18,7 +18,7 @@ namespace GameServer
             {
                 return;
             }
-            Bank bank = account ? AccountOf(role).Bank : c.Bank;
+            Bank bank = account ? AccountOfP08(role).Bank : c.Bank;
             LSSPROTO id = account ? LSSPROTO.LSSPROTO_ACCOUNT_BANK_FUNC : LSSPROTO.LSSPROTO_BANK_FUNC;
             switch (msg.Type)
             {
@@ -32,7 +32,7 @@ namespace GameServer
                     }
                     c.Gold += save ? -msg.Num : msg.Num;
                     bank.Gold += save ? msg.Num : -msg.Num;
-                    SendMoney(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD);
+                    SendMoneyP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD);
                     Send(id, BankGold(role, bank));
                     return;
                 case "存道具":
@@ -53,7 +53,7 @@ namespace GameServer
                         bank.Items.Add(item);
                         saved.Add(slot);
                     }
-                    Renumber(bank);
+                    RenumberP08(bank);
                     SendItems(saved);
                     Send(id, BankItems(role, bank));
                     return;
@@ -81,7 +81,7 @@ namespace GameServer
                         c.Items.Add(moved);
                         taken.Add(slot);
                     }
-                    Renumber(bank);
+                    RenumberP08(bank);
                     SendItems(taken);
                     Send(id, BankItems(role, bank));
                     return;
@@ -121,7 +121,7 @@ namespace GameServer
                     return;
                 case "整理仓库":
                     bank.Items = bank.Items.OrderBy(i => i.Id).ThenByDescending(i => i.Pile).ToList();
-                    Renumber(bank);
+                    RenumberP08(bank);
                     Send(id, BankItems(role, bank));
                     return;
                 case "道具仓库扩展":
@@ -134,7 +134,7 @@ namespace GameServer
                         SendNotice(role, "仓库已扩展到最大");
                         return;
                     }
-                    if (!Pay(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.BankCellPrice))
+                    if (!PayP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.BankCellPrice))
                     {
                         return;
                     }
@@ -169,13 +169,13 @@ namespace GameServer
             }
         }
 
-        private Account AccountOf(Role role)
+        private Account AccountOfP08(Role role)
         {
             return m_World.Accounts.First(a => a.Roles.Contains(role));
         }
 
         /// <summary>The bank's cells are its items in order.</summary>
-        private static void Renumber(Bank bank)
+        private static void RenumberP08(Bank bank)
         {
             for (int i = 0; i < bank.Items.Count; i++)
             {
@@ -189,7 +189,7 @@ namespace GameServer
         /// </summary>
         private void SendBankState(Role role, bool account)
         {
-            Bank bank = account ? AccountOf(role).Bank : role.Character.Bank;
+            Bank bank = account ? AccountOfP08(role).Bank : role.Character.Bank;
             LSSPROTO id = account ? LSSPROTO.LSSPROTO_ACCOUNT_BANK_FUNC : LSSPROTO.LSSPROTO_BANK_FUNC;
             Send(id, BankGold(role, bank));
             Send(id, BankItems(role, bank));

@@ -51,7 +51,7 @@ namespace GameServer
                 && index >= 0 && index < shop.Goods.Count && count > 0)
             {
                 NpcShopGoods goods = shop.Goods[index];
-                if (Fits(m_Role, goods.Id, count) && Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, goods.Price * count))
+                if (FitsP08(m_Role, goods.Id, count) && PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, goods.Price * count))
                 {
                     SendItems(c.AddItem(m_World, goods.Id, count));
                 }
@@ -74,7 +74,7 @@ namespace GameServer
                 {
                     c.Gold += gold;
                     SendItems(sold);
-                    SendMoney(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD);
+                    SendMoneyP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD);
                 }
             }
             SendShopWindow(npc, shop, msg.Seqno == NpcShopSell ? NpcShopSell : NpcShopBuy);

@@ -22,7 +22,7 @@ namespace GameServer
             NpcFuns["bank"] = npc => OpenBank(m_Role);
             m_OnCharLogin.Add(() =>
             {
-                SendMoney(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
+                SendMoneyP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
                 SendLimitSale();
                 SendBankState(m_Role, true);
                 SendStallVendors();
@@ -91,15 +91,15 @@ namespace GameServer
                     return;
                 }
                 PROTO_CURRENCY currency = goods.Isband || tab.Index != m_World.Shops[0].Index ? ShopCurrency(tab.CurrencyType) : PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL;
-                if (goods.Tp == 1 && !Fits(role, goods.Id, goods.Count * num) || !Pay(role, currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
+                if (goods.Tp == 1 && !FitsP08(role, goods.Id, goods.Count * num) || !PayP08(role, currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
                 {
                     return;
                 }
                 c.ShopBought[key] = bought + num;
                 if (goods.Tp == 3)
                 {
-                    AddTo(c, (PROTO_CURRENCY)goods.Id, goods.Count * num);
-                    SendMoney(role, (PROTO_CURRENCY)goods.Id);
+                    AddMoneyP08(c, (PROTO_CURRENCY)goods.Id, goods.Count * num);
+                    SendMoneyP08(role, (PROTO_CURRENCY)goods.Id);
                 }
                 else
                 {
@@ -165,28 +165,28 @@ namespace GameServer
         }
 
         /// <summary>Takes amount of the currency (bound crystal first for CRYSTAL_ALL) and pushes it; too little gets a notice and takes nothing.</summary>
-        private bool Pay(Role role, PROTO_CURRENCY currency, int amount)
+        private bool PayP08(Role role, PROTO_CURRENCY currency, int amount)
         {
             Character c = role.Character;
-            if (amount < 0 || Money(c, currency) < amount)
+            if (amount < 0 || MoneyP08(c, currency) < amount)
             {
                 SendNotice(role, "货币不足");
                 return false;
             }
-            AddTo(c, currency, -amount);
-            SendMoney(role, currency);
+            AddMoneyP08(c, currency, -amount);
+            SendMoneyP08(role, currency);
             return true;
         }
 
         /// <summary>Gives amount of the currency to this session's character and pushes it (a paid top-up).</summary>
-        public void Credit(PROTO_CURRENCY currency, int amount)
+        public void CreditP08(PROTO_CURRENCY currency, int amount)
         {
-            AddTo(m_Role.Character, currency, amount);
-            SendMoney(m_Role, currency);
+            AddMoneyP08(m_Role.Character, currency, amount);
+            SendMoneyP08(m_Role, currency);
         }
 
         /// <summary>How much of the currency the character has; CRYSTAL_ALL counts crystal and bound crystal.</summary>
-        private static int Money(Character c, PROTO_CURRENCY currency)
+        private static int MoneyP08(Character c, PROTO_CURRENCY currency)
         {
             switch (currency)
             {
@@ -201,7 +201,7 @@ namespace GameServer
         }
 
         /// <summary>Adds amount (taken when negative) of the currency; CRYSTAL_ALL takes bound crystal first.</summary>
-        public static void AddTo(Character c, PROTO_CURRENCY currency, int amount)
+        public static void AddMoneyP08(Character c, PROTO_CURRENCY currency, int amount)
         {
             switch (currency)
             {
@@ -219,7 +219,7 @@ namespace GameServer
         }
 
         /// <summary>Pushes the character's amounts of these currencies (the crystals: crystal and bound crystal).</summary>
-        private void SendMoney(Role role, params PROTO_CURRENCY[] currencies)
+        private void SendMoneyP08(Role role, params PROTO_CURRENCY[] currencies)
         {
             Character c = role.Character;
             var update = new Proto_SC_UpdatePlayer { KUid = role.Cdkey };
@@ -248,7 +248,7 @@ namespace GameServer
         }
 
         /// <summary>Whether count of the item fits into the bag; a notice says so when it doesn't.</summary>
-        private bool Fits(Role role, int id, int count)
+        private bool FitsP08(Role role, int id, int count)
         {
             Character c = role.Character;
             if (c.AddItem(m_World, id, count) == null)

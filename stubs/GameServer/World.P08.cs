@@ -71,10 +71,10 @@ namespace GameServer
                 }
                 order.Paid = true;
                 role.Character.RechargeTotal += order.Rmb;
-                MapSessions.Find(s => s.Role == role)?.Credit(order.Currency, order.Amount);
+                MapSessions.Find(s => s.Role == role)?.CreditP08(order.Currency, order.Amount);
                 if (MapSessions.All(s => s.Role != role))
                 {
-                    GameSession.AddTo(role.Character, order.Currency, order.Amount);
+                    GameSession.AddMoneyP08(role.Character, order.Currency, order.Amount);
                 }
                 return true;
             }
