@@ -30,6 +30,7 @@ public abstract class UIPanel : UIBase
     private readonly List<UIChild> m_Children = new List<UIChild>();
     private bool m_Hide;
     private bool m_Repelled;
+    private readonly bool m_IgnoreRepel;
 
     protected UIPanel(EUILayer localLayer)
     {
@@ -39,8 +40,12 @@ public abstract class UIPanel : UIBase
     {
     }
 
+    /// <summary>
+    /// A panel built to ignore repelling (the notices) takes no part in it: it covers no region.
+    /// </summary>
     protected UIPanel(EUILayer layer, EUIRepelType repelType, EUIRepelType closeType) : this(layer)
     {
+        m_IgnoreRepel = repelType == EUIRepelType.Ignore && closeType == EUIRepelType.Ignore;
     }
 
     protected UIPanel(EUILayer layer, EUIRepelType repel, EUIRepelOptionArg repelOption) : this(layer)
@@ -167,7 +172,7 @@ public abstract class UIPanel : UIBase
 
     internal int RepelGroup
     {
-        get { return customRepelGroupId; }
+        get { return m_IgnoreRepel ? 0 : customRepelGroupId; }
     }
 
     /// <summary>
