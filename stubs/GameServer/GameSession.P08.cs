@@ -16,7 +16,11 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_BANK_FUNC] = data => OnBank(data, false);
             m_Handlers[LSSPROTO.LSSPROTO_ACCOUNT_BANK_FUNC] = data => OnBank(data, true);
             m_Handlers[LSSPROTO.LSSPROTO_RECHARGE_FUNC] = OnRecharge;
+            m_Handlers[LSSPROTO.LSSPROTO_FLASHSALE_FUNC] = data => OnFlashSale(data, 0);
+            m_Handlers[LSSPROTO.LSSPROTO_FLASHLIMIT_FUNC] = data => OnFlashSale(data, 1);
             Chain(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, OnActivityP08);
+            Chain(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, OnEggExchangeP08);
+            Chain(LSSPROTO.LSSPROTO_BOX_FRUITY, OnFruityExchangeP08);
             NpcFuns["shop"] = OnNpcShop;
             NpcReplies["shop"] = OnNpcShopReply;
             NpcFuns["bank"] = npc => OpenBank(m_Role);
@@ -26,6 +30,7 @@ namespace GameServer
                 SendLimitSale();
                 SendBankState(m_Role, true);
                 SendStallVendors();
+                SendFlashSaleState();
             });
         }
 

@@ -34,6 +34,9 @@ namespace GameServer
         /// <summary>The looks a stall can take (Proto_SkinInfo: price and picture).</summary>
         public List<StallSkin> StallSkins = new List<StallSkin>();
 
+        /// <summary>The flash sale (store 0) and the single-buy store (1).</summary>
+        public List<FlashGoods> FlashSales = new List<FlashGoods>();
+
         /// <summary>Payment platforms offered for a top-up, key and name.</summary>
         public Dictionary<string, string> PayPlats = new Dictionary<string, string>();
 
@@ -97,6 +100,12 @@ namespace GameServer
 
         /// <summary>Money paid for top-ups (yuan).</summary>
         public int RechargeTotal;
+
+        /// <summary>Flash-sale goods priced in yuan that wait for their payment, until when (Unix seconds).</summary>
+        public Dictionary<int, int> FlashPayP08 = new Dictionary<int, int>();
+
+        /// <summary>The fruity box's score that its exchange shop takes, until the activities part keeps the box.</summary>
+        public int FruityScoreP08;
     }
 
     public partial class Account
@@ -177,6 +186,25 @@ namespace GameServer
     {
         public int Id;
         public int Price;
+    }
+
+    /// <summary>
+    /// One of a flash sale's goods: GoodsType 3 an item (ItemId, Count), 2 gold (Money); priced NowPrice in gold
+    /// (BuyType 1), crystal (2) or yuan (3, through the recharge row ChargeId); Nums left in stock.
+    /// </summary>
+    public class FlashGoods
+    {
+        public int Store;
+        public int GoodsId;
+        public int GoodsType = 3;
+        public int Money;
+        public int ItemId;
+        public int Count = 1;
+        public int BuyType = 1;
+        public int OrgPrice, NowPrice;
+        public int Nums;
+        public int StartTime, EndTime;
+        public int ChargeId;
     }
 
     /// <summary>A top-up order: the recharge row (or a custom magic-core amount), what it gives once paid.</summary>
