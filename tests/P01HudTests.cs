@@ -75,7 +75,7 @@ public class P01HudTests : IClassFixture<TestHost.Game>
 
         List<List<string>> s = screens(trace);
         Assert.Contains("game 13800000001-1 <- LSSPROTO_UPDATE_PLAYER_FUNC", trace);   // the header asks for the balances
-        Assert.Contains(Cur + "Txt_Vigor | 5/100", s[0]);                             // as the login pushed them
+        Assert.Contains(Cur + "Txt_Vigor | 5/100", s[0]);                             // the selected character's, as the login pushed them
         Assert.Contains(Cur + "Txt_ShenMi | 2", s[0]);
         Assert.DoesNotContain(Bar + "Obj_Bottom/Tran_Horizontal/Btn_Setup", s[0]);   // the settings panel hides the bar
         Assert.Contains(Tip + "Txt_Name | 活力", s[1]);
@@ -85,6 +85,33 @@ public class P01HudTests : IClassFixture<TestHost.Game>
         Assert.Contains("game 13800000001-1 <- LSSPROTO_VIGOR_FUNC", trace);           // the top-up of vigor asks the server
         Assert.Contains(Bar + "Obj_Bottom/Tran_Horizontal/Btn_Setup", s[3]);          // closed: the bar is back
         Assert.DoesNotContain(s[3], l => l.StartsWith("UIRoot/SystemSettingPanel"));
+    }
+
+    [Fact]
+    public void SwitcherInAPanelListsTheLoggedInCharactersAndHandsThePanelTheChosenOne()
+    {
+        const string Mulit = "UIRoot/SystemSettingPanel/Com_Mulit/";
+        const string Cur = "UIRoot/SystemSettingPanel/Currency/";
+        List<string> trace = m_Game.Do(t => true, 15,
+            "click " + Bar + "Obj_Bottom/Tran_Horizontal/Btn_Mulit",
+            "waitfor screen> UIRoot/MulitPanel/Com_BtnMulit2/Txt_PlayerName | 副手",
+            "click UIRoot/MulitPanel/Com_BtnMulit2",                                // offline: logged in beside the main one
+            "waitfor -> LSSPROTO_MULTI_FUNC",
+            "click " + Bar + "Obj_Bottom/Tran_Horizontal/Btn_Setup",
+            "waitfor screen> " + Mulit + "Com_PlayerMulit2/Com_PlayerHead/Txt_Level | 3",
+            "click " + Mulit + "Com_PlayerMulit2/Com_PlayerHead",
+            "waitfor screen> " + Cur + "Txt_Gold | 300",
+            "click " + Mulit + "Com_PlayerMulit1/Com_PlayerHead",
+            "waitfor screen> " + Cur + "Txt_Vigor | 5/100",
+            "click UIRoot/SystemSettingPanel/Btn_Close");
+
+        inOrder(trace,
+            "game 13800000001-1 <- LSSPROTO_MULTI_FUNC",
+            "screen> " + Mulit + "Com_PlayerMulit1/Com_PlayerHead/Txt_Level | 1",     // both logged-in characters, main first
+            "screen> " + Mulit + "Com_PlayerMulit2/Com_PlayerHead/Txt_Level | 3",
+            "screen> " + Cur + "Txt_Gold | 300",                                      // the panel now shows the second's balances
+            "screen> " + Cur + "Txt_Vigor | 40/100",
+            "screen> " + Cur + "Txt_Vigor | 5/100");                                  // and the main one's again
     }
 
     [Fact]
@@ -155,30 +182,36 @@ public class P01HudTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void QuantityPickerKeepsItsBoundsAndTheKeypadTypesIntoIt()
+    public void QuantityPickerOfASplitKeepsItsBoundsAndTheKeypadTypesIntoIt()
     {
+        const string Bag = "UIRoot/BackPackPanel/Com_Back/";
+        const string Use = "UIRoot/ItemInfoPanel/Obj_Main/Obj_ItemUse/";
         string num = "waitfor screen> " + Pick + "Txt_Num | ";
-        List<string> trace = m_Game.Do(t => t.Any(l => l.StartsWith("[picked]")), 15,
-            "call P01HudTests.AskQuantity",
+        List<string> trace = m_Game.Do(t => t.Any(l => l.StartsWith("screen> " + Bag + "Com_Item1/Txt_Num | 2")), 15,
+            "click " + Bar + "Obj_Vertical/Btn_Item",
+            "waitfor screen> " + Bag + "Com_Item1/Txt_Num | 5",                      // five potions in the first cell
+            "click " + Bag + "Com_Item1",
+            "waitfor screen> UIRoot/ItemInfoPanel/Obj_Main/Txt_Name",
+            "click " + Use + "Btn_ItemMore",
+            "click " + Use + "Obj_ItemMore/Btn_Split",
             num + "1",
             "click " + Pick + "Btn_cut", "wait 0.1",                                 // not below 1
             "click " + Pick + "Btn_add", num + "2",
-            "click " + Pick + "Btn_Max", num + "50",
+            "click " + Pick + "Btn_Max", num + "4",                                  // a split leaves one: at most 4
             "click " + Pick + "Btn_Num", "waitfor screen> " + Pad + "Btn_7/Text | 7",
-            "click " + Pad + "Btn_Del", num + "5",
             "click " + Pad + "Btn_Del", "wait 0.1",
             "click " + Pad + "Btn_Confirm", num + "1",                              // emptied: 1 when the keypad closes
             "click " + Pick + "Btn_Num", "waitfor screen> " + Pad + "Btn_7/Text | 7",
-            "click " + Pad + "Btn_7", num + "17",
-            "click " + Pad + "Btn_5", num + "50",                                   // 175 is over the largest: 50
-            "click " + Pad + "Btn_Del", num + "5",
+            "click " + Pad + "Btn_3", num + "4",                                    // 13 is over the largest: 4
+            "click " + Pad + "Btn_Del", "click " + Pad + "Btn_3", num + "3",
             "click " + Pad + "Btn_Confirm",
             "click " + Pick + "Btn_confirm");
 
-        Assert.Contains("screen> " + Pick + "Txt_Title | 取出物品", trace);
-        Assert.Contains("screen> " + Pick + "Txt_msg | 请选择要取出的数量", trace);
+        Assert.Contains("screen> " + Pick + "Txt_Title | 拆分道具", trace);
+        Assert.Contains("screen> " + Pick + "Txt_msg | 确认拆分小瓶回复药?", trace);
         Assert.DoesNotContain("screen> " + Pick + "Txt_Num | 0", trace);
-        Assert.Equal("[picked] 5", trace.Last(l => l.StartsWith("[picked]")));
+        Assert.DoesNotContain("screen> " + Pick + "Txt_Num | 5", trace);
+        Assert.Contains("screen> " + Bag + "Com_Item1/Txt_Num | 2", trace);          // three of the five split off
     }
 
     [Fact]
@@ -268,11 +301,6 @@ public class P01HudTests : IClassFixture<TestHost.Game>
     {
         GameObject content = GameObject.Find(Option).transform.parent.gameObject;
         content.transform.GetChild(1).GetComponent<CustomButton>().onClick.Invoke();
-    }
-
-    private static void AskQuantity(List<string> trace)
-    {
-        Manager<NotifyManager>.Instance.ShowSelectNum("请选择要取出的数量", "取出物品", "取出数量", 50, n => Console.WriteLine("[picked] " + n));
     }
 
     private static void TipCheapCost(List<string> trace) => UIManager.GetUIPanel<TreasureMoneyTipsPanel>().Open(1, 300);

@@ -52,6 +52,8 @@ public class MapManager : MonoSingleton<MapManager>
     }
 
     private PathFinder m_PathFinder;
+    private Vector2Int m_JoystickCell;
+    private int m_JoystickRequestId;
     private readonly HashSet<Vector2Int> m_WarpPoints = new HashSet<Vector2Int>();
 
     protected override void OnAwake()
@@ -61,6 +63,8 @@ public class MapManager : MonoSingleton<MapManager>
         clickFlagGameObject.SetActive(false);
         currentMapData.InitMazeMapData(0, 0);
         Manager<InputManager>.Instance.OnClickUp += OnClickUp;
+        // Once a map is in, the views of the player's floor (the chat bar's place list) follow it.
+        SingletonExt<EventCenter>.Instance.EndLoadMap.Add(floor => Manager<MiniMapManager>.Instance.OnEvent.Dispatch(MINI_MAP_TYPE_EVENT.MAP_PLAYER_FLOOR, floor));
     }
 
     public static Vector2 LocationToWorldPos(Vector2Int location)
@@ -82,10 +86,15 @@ public class MapManager : MonoSingleton<MapManager>
     }
 
     /// <summary>
-    /// The cache file of a map (id 0 for the fixed maps) of a server.
+    /// The file of a map: a fixed map (id 0) ships with the package, beside the warp graph; a
+    /// dungeon's is the cache its server's regions are saved to.
     /// </summary>
     public static string GetMapFileNameByFloor(int mapId, int serverNumber, int floor)
     {
+        if (mapId == 0)
+        {
+            return string.Format("{0}map/0_{1}.dat", FileUtil.StreamingPath, floor);
+        }
         return string.Format("{0}map/{1}/{2}_{3}.dat", FileUtil.DataPath, serverNumber, mapId, floor);
     }
 
@@ -255,15 +264,21 @@ public class MapManager : MonoSingleton<MapManager>
     }
 
     /// <summary>
-    /// The joystick points at a world position: the player walks toward its cell.
+    /// The joystick points at a world position: the player walks toward its cell. A walk to the
+    /// same cell still under way goes on (the joystick points there every frame).
     /// </summary>
     public void JoyStickUpdateMouse(Vector2 worldPosition)
     {
         CharacterEntity player = Manager<PlayerManager>.Instance.playerEntity;
         Vector2Int cell = EntityBase.WorldPosToLocation(worldPosition);
-        if (player != null && cell != player.location && IsWalkable(cell))
+        if (player == null || cell == player.location || !IsWalkable(cell))
         {
-            player.MoveTo(cell);
+            return;
+        }
+        if (cell != m_JoystickCell || player.walkSys.GetCurPathRequestId() != m_JoystickRequestId)
+        {
+            m_JoystickCell = cell;
+            m_JoystickRequestId = player.MoveTo(cell);
         }
     }
 

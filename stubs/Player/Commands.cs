@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): the player's stdin commands (click, tap, drag, type, wait, screen, quit) and the text screen.
+// Engine stand-in (not Unity): the player's stdin commands (click, tap, swipe, drag, type, wait, screen, quit) and the text screen.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -27,8 +27,9 @@ namespace Player
                 {
                     case "click": Click(rest); return 0;
                     case "tap": return Touch(rest, false);
-                    case "drag": return Touch(rest, true);
+                    case "swipe": return Touch(rest, true);
                     case "type": Type(rest); return 0;
+                    case "drag": Drag(rest); return 0;
                     case "screen": Screen(); return 0;
                     case "quit": quit = true; return 0;
                     case "wait":
@@ -82,7 +83,7 @@ namespace Player
         }
 
         /// <summary>
-        /// A finger on the screen (pixels from the bottom left): `tap X Y` touches and lifts; `drag X1 Y1 X2 Y2 [SECONDS]`
+        /// A finger on the screen (pixels from the bottom left): `tap X Y` touches and lifts; `swipe X1 Y1 X2 Y2 [SECONDS]`
         /// touches at the first point, moves to the second, holds there (default 1 s) and lifts. Returns the seconds it takes.
         /// </summary>
         private static double Touch(string rest, bool drag)
@@ -93,7 +94,7 @@ namespace Player
                 if (!float.TryParse(a[i], NumberStyles.Float, CultureInfo.InvariantCulture, out v[i])) a = new string[0];
             if (a.Length != (drag ? 4 : 2) && !(drag && a.Length == 5))
             {
-                Console.WriteLine(drag ? "error: drag needs X1 Y1 X2 Y2 [SECONDS]" : "error: tap needs X Y");
+                Console.WriteLine(drag ? "error: swipe needs X1 Y1 X2 Y2 [SECONDS]" : "error: tap needs X Y");
                 return 0;
             }
             float hold = drag ? (a.Length == 5 ? v[4] : 1f) : 0f;
@@ -108,6 +109,21 @@ namespace Player
             Input.Feed(new Touch { position = from, phase = TouchPhase.Began });
             if (to != from) Input.Feed(new Touch { position = to, phase = TouchPhase.Moved }, hold);
             Input.Feed(new Touch { position = to, phase = TouchPhase.Ended });
+        }
+
+        /// <summary>`drag PATH DX DY`: a drag of the object by DX DY: begin, one move and end on the object's drag handlers (the first object up the hierarchy that has them).</summary>
+        private static void Drag(string rest)
+        {
+            string[] args = rest.Split(' ');
+            GameObject go = Find(args[0]);
+            if (go == null) return;
+            float dx = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 0;
+            float dy = args.Length > 2 ? float.Parse(args[2], CultureInfo.InvariantCulture) : 0;
+            PointerEventData data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, delta = new Vector2(dx, dy) };
+            GameObject begin = Execute<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
+            GameObject drag = Execute<IDragHandler>(go, h => h.OnDrag(data));
+            GameObject end = Execute<IEndDragHandler>(go, h => h.OnEndDrag(data));
+            if (begin == null && drag == null && end == null) Console.WriteLine("error: nothing to drag at " + args[0]);
         }
 
         /// <summary>Calls the handlers of the first object from go upwards that has an active one; returns that object.</summary>
