@@ -38,15 +38,15 @@ namespace GameServer
                     }
                     if (spot == null)
                     {
-                        Tip("附近没有可采集的地点");
+                        SendNotice("附近没有可采集的地点");
                     }
                     else if (spot.Level > g.Level[msg.Flg - 1])
                     {
-                        Tip("采集等级不足");
+                        SendNotice("采集等级不足");
                     }
                     else if (g.Time < m_World.GatherSeconds)
                     {
-                        Tip("工时不足，请增加工时");
+                        SendNotice("工时不足，请增加工时");
                     }
                     else
                     {
@@ -65,11 +65,11 @@ namespace GameServer
                     int max = m_World.GatherWorkHours * 3600;
                     if (msg.Num <= 0 || g.Time + msg.Num > max)
                     {
-                        Tip("工时已达上限");
+                        SendNotice("工时已达上限");
                     }
                     else if (c.VigorP01 < vigor)
                     {
-                        Tip("活力不足");
+                        SendNotice("活力不足");
                     }
                     else
                     {
@@ -92,7 +92,7 @@ namespace GameServer
                     List<int> slots = c.AddItem(m_World, stored.Id, msg.Num);
                     if (slots == null)
                     {
-                        Tip("背包已满");
+                        SendNotice("背包已满");
                         return;
                     }
                     stored.Pile -= msg.Num;

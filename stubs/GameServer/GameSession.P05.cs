@@ -117,7 +117,7 @@ namespace GameServer
             }
             else if (t.Useaction == 0)
             {
-                Tip("该道具不能直接使用");
+                SendNotice("该道具不能直接使用");
             }
             else if (t.Target > 0)
             {
@@ -222,7 +222,7 @@ namespace GameServer
                     }
                     if (item.Locked != 0)
                     {
-                        Tip("道具已上锁，无法丢弃");
+                        SendNotice("道具已上锁，无法丢弃");
                         return;
                     }
                     c.TakeFrom(item, msg.Num);
@@ -248,7 +248,7 @@ namespace GameServer
                     AddSlotsP05(c);
                     break;
                 case "修理单件":
-                    if (item != null && RepairCostP05(item) > 0 && Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RepairCostP05(item)))
+                    if (item != null && RepairCostP05(item) > 0 && PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RepairCostP05(item)))
                     {
                         RepairP05(item, false);
                         SendItems(item.Index);
@@ -306,14 +306,14 @@ namespace GameServer
         {
             if (c.ItemGridNum >= CharacterMaxSlotsP05)
             {
-                Tip("道具栏已全部开启");
+                SendNotice("道具栏已全部开启");
                 return;
             }
             int cells = Math.Min(m_World.BagCells, CharacterMaxSlotsP05 - c.ItemGridNum);
             int cost = m_World.BagCellPrice * (1 + (c.ItemGridNum - 28) / m_World.BagCells);
             ConfirmP05("增加道具栏", $"是否花费{cost}魔币开启{cells}格道具栏？", () =>
             {
-                if (Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, cost))
+                if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, cost))
                 {
                     c.ItemGridNum += cells;
                     SendGridNumP05(c);
@@ -350,13 +350,13 @@ namespace GameServer
         {
             if (items.Count == 0)
             {
-                Tip(none);
+                SendNotice(none);
                 return;
             }
             int total = items.Sum(cost);
             ConfirmP05(type, $"{verb}{items.Count}件道具需要{total}魔币，是否{verb}？", () =>
             {
-                if (Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, total))
+                if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, total))
                 {
                     items.ForEach(work);
                     SendItems(items.Select(i => i.Index));
@@ -380,7 +380,7 @@ namespace GameServer
             }
             if (msg.Type == "解锁道具" && (!c.LockSet || msg.PassWd != c.LockPass))
             {
-                Tip("二级安全密码错误");
+                SendNotice("二级安全密码错误");
                 return true;
             }
             item.Locked = msg.Type == "上锁道具" ? 1 : 0;

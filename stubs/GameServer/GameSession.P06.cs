@@ -80,7 +80,7 @@ namespace GameServer
                     int[] add = { msg.Vital, msg.Str, msg.Tgh, msg.Quick, msg.Magic };
                     if (pet == null || add.Any(n => n < 0) || add.Sum() == 0 || add.Sum() > pet.Pointvalue)
                     {
-                        Tip("可分配点数不足");
+                        SendNotice("可分配点数不足");
                         return;
                     }
                     pet.BpVital += msg.Vital;
@@ -125,14 +125,14 @@ namespace GameServer
                 case "宠物洗档":
                     if (pet.Wild > 1)
                     {
-                        Tip("该宠物暂时无法洗练");
+                        SendNotice("该宠物暂时无法洗练");
                         return;
                     }
                     if (msg.CostType == "道具消耗")
                     {
                         if (c.StoneItemP01 < reset.StoneItem)
                         {
-                            Tip("神秘晶石不足");
+                            SendNotice("神秘晶石不足");
                             return;
                         }
                         c.StoneItemP01 -= reset.StoneItem;
@@ -140,7 +140,7 @@ namespace GameServer
                         stones.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM, Stoneitem = c.StoneItemP01 });
                         Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, stones);
                     }
-                    else if (!Pay(PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, reset.Crystal))
+                    else if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, reset.Crystal))
                     {
                         return;
                     }
@@ -380,7 +380,7 @@ namespace GameServer
                 pet = c.Pet(msg.PetIndex);
                 if (pet == null || !m_World.PetBondBooks.Any(b => b.Pet.Any(p => p.PetId == pet.Id)) || c.BondPets.Any(p => p.Id == pet.Id))
                 {
-                    Tip("该宠物无法提交");
+                    SendNotice("该宠物无法提交");
                     return;
                 }
                 c.Pets.Remove(pet);
@@ -393,7 +393,7 @@ namespace GameServer
                 int slot = c.FreePetSlot();
                 if (pet == null || slot < 0)
                 {
-                    Tip("宠物栏已满");
+                    SendNotice("宠物栏已满");
                     return;
                 }
                 c.BondPets.Remove(pet);
@@ -474,7 +474,7 @@ namespace GameServer
                 case "获取数据":
                     if (c.Level < ((int?)config?["OpenLevel"] ?? 0))
                     {
-                        Tip((string)config["OpenLevelTip"]);
+                        SendNotice((string)config["OpenLevelTip"]);
                         return;
                     }
                     if (formation.Petids.Count < PetSacrifice.Nodes)
@@ -486,10 +486,10 @@ namespace GameServer
                     JsonNode cost = config?["FlushSlotCost"]?.AsArray().FirstOrDefault();
                     if (!open)
                     {
-                        Tip("该阵位无法刷新");
+                        SendNotice("该阵位无法刷新");
                         return;
                     }
-                    if (!Pay((PROTO_CURRENCY)((int?)cost?["Id"] ?? 1), (int?)cost?["Count"] ?? 0))
+                    if (!PayP08(m_Role, (PROTO_CURRENCY)((int?)cost?["Id"] ?? 1), (int?)cost?["Count"] ?? 0))
                     {
                         return;
                     }
@@ -499,7 +499,7 @@ namespace GameServer
                     Proto_PetInfo pet = c.Pet(msg.Index2);
                     if (!open || pet == null || pet.Id != formation.Petids[node])
                     {
-                        Tip("该宠物不符合阵位要求");
+                        SendNotice("该宠物不符合阵位要求");
                         return;
                     }
                     c.Pets.Remove(pet);
@@ -510,7 +510,7 @@ namespace GameServer
                     int slot = c.FreePetSlot();
                     if (formation.Status.Count < PetSacrifice.Nodes || formation.Status.Contains(false) || slot < 0)
                     {
-                        Tip(slot < 0 ? "宠物栏已满" : "阵位尚未全部献祭");
+                        SendNotice(slot < 0 ? "宠物栏已满" : "阵位尚未全部献祭");
                         return;
                     }
                     reply.Pet = m_World.NewPet(PoolKinds(0).FirstOrDefault(), slot);
