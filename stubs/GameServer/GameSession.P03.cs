@@ -168,7 +168,11 @@ namespace GameServer
             switch (g.Type)
             {
                 case 1:
-                    obj.Char = new Proto_Obj_Char { Type = 3, Index = g.ObjIndex, Id = "pet" + g.ObjIndex, Name = g.Name, Grano = g.Image, Headgrano = g.Image, Level = g.Level, X = g.X, Y = g.Y, Npcindex = -1 };
+                    obj.Char = new Proto_Obj_Char
+                    {
+                        Type = 3, Index = g.ObjIndex, Id = "pet" + g.ObjIndex, Name = g.Pet.Name, Grano = g.Pet.AnimationDataID, Headgrano = g.Pet.Headid,
+                        Level = g.Pet.Level, X = g.X, Y = g.Y, Npcindex = -1,
+                    };
                     break;
                 case 3:
                     obj.Gold = new Proto_ObjData_Gold { Index = g.ObjIndex, X = g.X, Y = g.Y, Money = g.Gold };
@@ -313,43 +317,62 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The healer's list: four fields a target (name, pet slot, injury, price): the character, its price the
-        /// HP and MP it lacks, one gold a point.
+        /// The healer's list: four fields a target (name, pet slot, injury, price), the character first, then its
+        /// pets; a price is the HP and MP the target lacks, one gold a point.
         /// </summary>
         private string HealList()
         {
             Character c = Me;
-            return string.Join("|", c.Name, -1, 0, HealPrice());
+            var rows = new List<string> { string.Join("|", c.Name, -1, 0, Math.Max(0, c.MaxHp - c.Hp) + Math.Max(0, c.MaxMp - c.Mp)) };
+            rows.AddRange(HealPets().Select(p => string.Join("|", p.Name, p.Index, p.Injury, Math.Max(0, p.MaxHp - p.Hp) + Math.Max(0, p.MaxMp - p.Mp))));
+            return string.Join("|", rows);
         }
 
-        private int HealPrice()
+        private List<Proto_PetInfo> HealPets()
         {
-            return Math.Max(0, Me.MaxHp - Me.Hp) + Math.Max(0, Me.MaxMp - Me.Mp);
+            return Me.Pets.OrderBy(p => p.Index).ToList();
         }
 
-        /// <summary>Heals the character ("7" all, "1" the character) for the price, or tells that the gold is short.</summary>
+        /// <summary>
+        /// Heals the healer's list ("7" all of it, "n" its n-th row) for the price of the rows, or tells that the gold
+        /// is short.
+        /// </summary>
         private void Heal(Npc npc, string target)
         {
             Character c = Me;
-            int price = HealPrice();
-            if (target != "7" && target != "1")
+            List<Proto_PetInfo> pets = HealPets();
+            int row = target == "7" ? 0 : int.TryParse(target, out int n) && n >= 1 && n <= pets.Count + 1 ? n : -1;
+            if (row < 0)
             {
                 SendWindow(npc, -1, new NpcWindow { Type = 4 });
+                return;
             }
-            else if (c.Gold < price)
+            bool healMe = row <= 1;
+            List<Proto_PetInfo> healed = row == 0 ? pets : row == 1 ? new List<Proto_PetInfo>() : new List<Proto_PetInfo> { pets[row - 2] };
+            int price = (healMe ? Math.Max(0, c.MaxHp - c.Hp) + Math.Max(0, c.MaxMp - c.Mp) : 0)
+                + healed.Sum(p => Math.Max(0, p.MaxHp - p.Hp) + Math.Max(0, p.MaxMp - p.Mp));
+            if (c.Gold < price)
             {
                 SendWindow(npc, -1, new NpcWindow { Text = "魔币不足，治疗需要" + price + "魔币。", Buttons = "1|确 定" });
+                return;
             }
-            else
+            c.Gold -= price;
+            if (healMe)
             {
-                c.Gold -= price;
                 c.Hp = c.MaxHp;
                 c.Mp = c.MaxMp;
                 SendPlayer(p => p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, p => p.Hp = c.Hp);
                 SendPlayer(p => p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP, p => p.Mp = c.Mp);
-                SendPlayer(p => p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
-                SendWindow(npc, -1, new NpcWindow { Text = "治疗完毕，花费" + price + "魔币。", Buttons = "1|确 定" });
             }
+            foreach (Proto_PetInfo pet in healed)
+            {
+                pet.Hp = pet.MaxHp;
+                pet.Mp = pet.MaxMp;
+                pet.Injury = 0;
+                SendPet(pet.Index);
+            }
+            SendPlayer(p => p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
+            SendWindow(npc, -1, new NpcWindow { Text = "治疗完毕，花费" + price + "魔币。", Buttons = "1|确 定" });
         }
 
         /// <summary>One field of the character (UPDATE_PLAYER).</summary>
@@ -408,15 +431,37 @@ namespace GameServer
             ToOthers(LSSPROTO.LSSPROTO_CLEAR_OBJ_FUNC, s => clear);
         }
 
-        /// <summary>What the ground object gives the character; false when it can't take it.</summary>
+        /// <summary>What the ground object gives the character: gold, an item into the bag, a pet into a free slot; false (with the reason) when there is no room.</summary>
         private bool TakeFromGround(GroundObject g)
         {
-            if (g.Type != 3)
+            Character c = Me;
+            if (g.Type == 3)
             {
+                c.Gold += g.Gold;
+                SendPlayer(p => p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
+                return true;
+            }
+            if (g.Type == 1)
+            {
+                int slot = c.FreePetSlot();
+                if (slot < 0 || g.Pet == null)
+                {
+                    SendSystem("宠物栏已满，无法捡起。");
+                    return false;
+                }
+                Proto_PetInfo pet = g.Pet.Clone();
+                pet.Index = slot;
+                c.Pets.Add(pet);
+                SendPet(slot);
+                return true;
+            }
+            List<int> slots = c.AddItem(m_World, g.ItemId, g.Pile);
+            if (slots == null)
+            {
+                SendSystem("背包已满，无法捡起。");
                 return false;
             }
-            Me.Gold += g.Gold;
-            SendPlayer(p => p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = Me.Gold);
+            SendItems(slots);
             return true;
         }
 
@@ -462,13 +507,18 @@ namespace GameServer
         {
             GameMap map = MyMap;
             Treasure dig = m_World.Dig;
-            if (map == null || dig == null || map.Floor != dig.Floor || dig.Finds.Count == 0)
+            if (map == null || dig == null || dig.Finds.Count == 0 || Me.ItemAt(2)?.Id != dig.ShovelId)
+            {
+                SendSystem("没有装备挖宝铲，无法挖宝。");
+                return;
+            }
+            if (map.Floor != dig.Floor)
             {
                 SendSystem("这里什么也挖不到。");
                 return;
             }
             GroundObject find = dig.Finds[dig.Next++ % dig.Finds.Count];
-            var g = new GroundObject { Type = find.Type, Name = find.Name, Image = find.Image, ItemId = find.ItemId, Pile = find.Pile, Gold = find.Gold, X = Me.X, Y = Me.Y, ObjIndex = m_World.NextObjIndex() };
+            var g = new GroundObject { Type = find.Type, Name = find.Name, Image = find.Image, ItemId = find.ItemId, Pile = find.Pile, Gold = find.Gold, Pet = find.Pet, X = Me.X, Y = Me.Y, ObjIndex = m_World.NextObjIndex() };
             map.Ground.Add(g);
             var objs = new Proto_SC_UpdateObj { KUid = m_Role.Cdkey, Objs = { GroundObj(g) } };
             Send(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, objs);

@@ -95,24 +95,28 @@ namespace GameServer
         public Dictionary<string, int> Next = new Dictionary<string, int>();
     }
 
-    /// <summary>What lies on the ground: Type 1 a pet (a character), 2 an item, 3 gold.</summary>
+    /// <summary>What lies on the ground: Type 1 a pet (a character; Pet is the pet), 2 an item, 3 gold.</summary>
     public class GroundObject
     {
         public int Type = 2;
+        public Proto_PetInfo Pet;
         public string Name = "";
         public int Image;
         public int ItemId;
         public int Pile = 1;
         public int Gold;
-        public int Level = 1;
         public int X, Y;
         public int ObjIndex;
     }
 
-    /// <summary>The treasure floor and its finds (GroundObjects without place or index), handed out in turn.</summary>
+    /// <summary>
+    /// The treasure floor, the shovel that must be worn (in the first weapon slot) to dig, and its finds
+    /// (GroundObjects without place or index), handed out in turn.
+    /// </summary>
     public class Treasure
     {
         public int Floor;
+        public int ShovelId;
         public List<GroundObject> Finds = new List<GroundObject>();
         public int Next;
     }
