@@ -39,10 +39,8 @@ namespace UnityEngine
             return l;
         }
 
-        /// <summary>
-        /// The active object at a hierarchy path ("Root/Child/..."), or null. A name ending in [n] is the n-th
-        /// active one of the siblings of that name (from 1), as the screen lists them.
-        /// </summary>
+        /// <summary>The active object at a hierarchy path ("Root/Child/..."), or null. "Name:N" is the Nth (from 1) of the
+        /// active children of that name where they stand side by side (list rows cloned from one template).</summary>
         internal static GameObject FindActiveByPath(string path)
         {
             string[] parts = path.Trim('/').Split('/');
@@ -57,15 +55,16 @@ namespace UnityEngine
         private static GameObject Walk(Transform t, string[] parts, int i)
         {
             if (i == parts.Length) return t.m_GameObject;
-            string name = parts[i];
-            int nth = 0, seen = 0, open = name.LastIndexOf('[');
-            if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out nth)) name = name.Substring(0, open);
             foreach (Transform c in t.m_Children)
-                if (c.m_GameObject.name == name && c.m_GameObject.activeInHierarchy && (nth == 0 || ++seen == nth))
+                if (c.m_GameObject.name == parts[i] && c.m_GameObject.activeInHierarchy)
                 {
                     GameObject hit = Walk(c, parts, i + 1);
                     if (hit != null) return hit;
                 }
+            int colon = parts[i].LastIndexOf(':');
+            if (colon <= 0 || !int.TryParse(parts[i].Substring(colon + 1), out int n)) return null;
+            foreach (Transform c in t.m_Children)
+                if (c.m_GameObject.name == parts[i].Substring(0, colon) && c.m_GameObject.activeInHierarchy && --n == 0) return Walk(c, parts, i + 1);
             return null;
         }
 
