@@ -52,7 +52,7 @@ public static class UIManager
     }
 
     /// <summary>
-    /// The camera the UI canvas renders with.
+    /// The camera the UI canvas renders with: orthographic over the canvas.
     /// </summary>
     public static Camera UICamera
     {
@@ -63,6 +63,9 @@ public static class UIManager
                 var go = new GameObject("UICamera");
                 UnityEngine.Object.DontDestroyOnLoad(go);
                 s_UICamera = go.AddComponent<Camera>();
+                // The canvas spans CanvasHeight units from bottom to top, so screen points map to canvas units.
+                s_UICamera.orthographic = true;
+                s_UICamera.orthographicSize = CanvasHeight / 2f;
             }
             return s_UICamera;
         }

@@ -9,6 +9,9 @@ namespace GameServer
 {
     public partial class GameSession
     {
+        /// <summary>The pet slot that the open release window (CODE_PET_WINDOWS) is for; -1 when none is open.</summary>
+        private int m_PetRecycle = -1;
+
         partial void RegisterP06()
         {
             Action<byte[]> charLogin = m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC];
@@ -29,6 +32,13 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_PETBOOK_FUNC] = OnPetBook;
             m_Handlers[LSSPROTO.LSSPROTO_PETBOND_FUNC] = OnPetBond;
             m_Handlers[LSSPROTO.LSSPROTO_PET_SACRIFICE] = OnPetSacrifice;
+            m_Handlers[LSSPROTO.LSSPROTO_SKILL_FUNC] = OnPetSkill;
+            m_Handlers[LSSPROTO.LSSPROTO_SELECT_PET_WINDOWS_FUNC] = OnSelectPetWindows;
+            m_Handlers[LSSPROTO.LSSPROTO_CODE_PET_WINDOWS_FUNC] = OnCodePetWindows;
+            m_Handlers[LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC] = OnPetUpStar;
+            m_Handlers[LSSPROTO.LSSPROTO_PET_Mutation_FUNC] = OnPetMutation;
+            NpcFuns["pet"] = OnPetKeeper;
+            NpcReplies["pet"] = OnPetKeeperReply;
         }
 
         /// <summary>The player's own name for the pet (FreeName); its kind's name stays.</summary>
@@ -221,7 +231,7 @@ namespace GameServer
 
         /// <summary>
         /// One pet slot: UPDATE_PET with an entry for each field (the client copies the field its type names), or the
-        /// slot emptied; then the pet's skills (PET_TECH).
+        /// slot emptied; then the pet's skills (PET_TECH), one entry a skill slot (Use false where it is empty).
         /// </summary>
         private void SendPet(int index)
         {
@@ -247,7 +257,10 @@ namespace GameServer
             if (pet != null)
             {
                 var tech = new Proto_SC_PetTech { Petindex = index, KUid = uid };
-                tech.Skills.Add(pet.PetSkills);
+                for (int i = 0; i < Math.Max(pet.Slot, pet.PetSkills.Count); i++)
+                {
+                    tech.Skills.Add(pet.PetSkills.FirstOrDefault(k => k.Index == i) ?? new Proto_TechData { Index = i });
+                }
                 Send(LSSPROTO.LSSPROTO_PET_TECH_FUNC, tech);
             }
         }
@@ -564,5 +577,188 @@ namespace GameServer
             return m_World.ConfigRows(tables[pool]).Select(r => (int)r["Petid"]).ToArray();
         }
 
+    
+        /// <summary>The pet keeper (an NPC of function "pet"): its window offers its services.</summary>
+        private void OnPetKeeper(Npc npc)
+        {
+            SendWindow(npc, 0, new NpcWindow
+            {
+                Type = 0, Text = "我是宠物管理员，需要什么帮助？",
+                Buttons = "65|学习宠物技能|66|遗忘宠物技能|67|宠物回收|68|宠物升星|69|宠物变异|2|取 消",
+            });
+        }
+
+        /// <summary>
+        /// The service picked in the pet keeper's window: the skill window to learn or forget (SKILL), or the list of pets
+        /// to release (SELECT_PET_WINDOWS), to raise a star (PET_UPSTAR) or to mutate (PET_Mutation).
+        /// </summary>
+        private void OnPetKeeperReply(Npc npc, Proto_CS_Windows msg)
+        {
+            SendWindow(npc, msg.Seqno, new NpcWindow { Type = 4 });
+            Character c = m_Role?.Character;
+            if (c == null || !int.TryParse(msg.Data, out int line))
+            {
+                return;
+            }
+            string uid = m_Role.Cdkey;
+            switch (line)
+            {
+                case 1:
+                case 2:
+                    var skills = new Proto_SC_Skill { Type = line == 1 ? "宠物学习技能" : "宠物技能遗忘", Objindex = npc.ObjIndex };
+                    if (line == 1)
+                    {
+                        skills.Skill.Add(m_World.PetSkillBook);
+                    }
+                    Send(LSSPROTO.LSSPROTO_SKILL_FUNC, skills);
+                    break;
+                case 3:
+                    var release = new Proto_SC_PetSelectWindows { Type = "宠物回收", KUid = uid };
+                    release.List.Add(c.Pets.Where(p => p.DepartureBattleStatus != 2).Select(p => p.Index).OrderBy(i => i));
+                    Send(LSSPROTO.LSSPROTO_SELECT_PET_WINDOWS_FUNC, release);
+                    break;
+                case 4:
+                    var star = new Proto_SC_PetUpStar { KUid = uid };
+                    star.List.Add(c.Pets.Select(p => p.Index).OrderBy(i => i));
+                    Send(LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC, star);
+                    break;
+                case 5:
+                    var mutation = new Proto_SC_PetMutation { Type = "变异列表", KUid = uid };
+                    mutation.List.Add(c.Pets.Where(p => !p.Mutation).Select(p => p.Index).OrderBy(i => i));
+                    Send(LSSPROTO.LSSPROTO_PET_Mutation_FUNC, mutation);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// At the pet keeper: "宠物学习技能" teaches a skill of its book (Buyindex) into a skill slot (Skillindex) of a pet
+        /// (Petindex) for its price in gold; "宠物技能遗忘" empties the slot.
+        /// </summary>
+        private void OnPetSkill(byte[] data)
+        {
+            var msg = Proto_CS_Skill.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            Npc npc = m_World.FindNpc(msg.Objindex, out GameMap map);
+            Proto_PetInfo pet = c?.Pet(msg.Petindex);
+            if (pet == null || npc?.Fun != "pet" || map != MyMap || msg.Skillindex < 0 || msg.Skillindex >= pet.Slot)
+            {
+                return;
+            }
+            var slot = new Proto_TechData { Index = msg.Skillindex };
+            if (msg.Type == "宠物学习技能")
+            {
+                Proto_SkillItem taught = m_World.PetSkillBook.Find(k => k.Index == msg.Buyindex);
+                if (taught == null)
+                {
+                    return;
+                }
+                if (pet.PetSkills.Any(k => k.Use && k.SkillId == taught.Index))
+                {
+                    Tip("该宠物已学会此技能");
+                    return;
+                }
+                if (!Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, taught.Gold))
+                {
+                    return;
+                }
+                slot = new Proto_TechData
+                {
+                    Index = msg.Skillindex, TechId = taught.Index, SkillId = taught.Index, Name = taught.Name, Memo = taught.Info,
+                    Level = taught.Level, Fp = taught.Mp, Use = true,
+                };
+            }
+            else if (msg.Type != "宠物技能遗忘")
+            {
+                return;
+            }
+            pet.PetSkills.Remove(pet.PetSkills.FirstOrDefault(k => k.Index == msg.Skillindex));
+            pet.PetSkills.Add(slot);
+            SendPet(pet.Index);
+        }
+
+        /// <summary>A pet picked in a server select window: for "宠物回收", the release window with the code and what it brings.</summary>
+        private void OnSelectPetWindows(byte[] data)
+        {
+            var msg = Proto_CS_PetSelectWindows.Parser.ParseFrom(data);
+            Proto_PetInfo pet = m_Role?.Character?.Pet(msg.PetIndex);
+            if (msg.Type != "宠物回收" || pet == null || pet.DepartureBattleStatus == 2)
+            {
+                return;
+            }
+            m_PetRecycle = pet.Index;
+            var window = new Proto_SC_PetCodeWindows { Type = msg.Type, PetIndex = pet.Index };
+            window.Awards.Add(new Proto_AwardData { Tp = 3, Id = (int)PROTO_CURRENCY.PROTO_CURRENCY_GOLD, Count = RecycleGold(pet) });
+            Send(LSSPROTO.LSSPROTO_CODE_PET_WINDOWS_FUNC, window);
+        }
+
+        /// <summary>The code of the release window was typed: the pet is released and its gold paid.</summary>
+        private void OnCodePetWindows(byte[] data)
+        {
+            var msg = Proto_CS_PetCodeWindows.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            Proto_PetInfo pet = c?.Pet(m_PetRecycle);
+            m_PetRecycle = -1;
+            if (msg.Type != "宠物回收" || pet == null)
+            {
+                return;
+            }
+            c.Pets.Remove(pet);
+            SendPet(pet.Index);
+            AddMoney(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RecycleGold(pet));
+        }
+
+        /// <summary>What releasing a pet brings: 50 gold a level.</summary>
+        private static int RecycleGold(Proto_PetInfo pet)
+        {
+            return 50 * pet.Level;
+        }
+
+        /// <summary>"宠物升星": one more star on each of the pet's five stats, five at most above its first stars.</summary>
+        private void OnPetUpStar(byte[] data)
+        {
+            var msg = Proto_CS_PetUpStar.Parser.ParseFrom(data);
+            Proto_PetInfo pet = m_Role?.Character?.Pet(msg.Index);
+            if (msg.Type != "宠物升星" || pet == null)
+            {
+                return;
+            }
+            if (pet.NowVitalStar - pet.Initvitalstar >= 5)
+            {
+                Tip("该宠物已达最高星级");
+                return;
+            }
+            pet.NowVitalStar++;
+            pet.NowStrStar++;
+            pet.NowTghStar++;
+            pet.NowQuickStar++;
+            pet.NowMagicStar++;
+            SendPet(pet.Index);
+        }
+
+        /// <summary>"宠物变异": the pet mutates once, its critical, counter, hit and avoid rolled anew and shown on the pet screen.</summary>
+        private void OnPetMutation(byte[] data)
+        {
+            var msg = Proto_CS_PetMutation.Parser.ParseFrom(data);
+            Proto_PetInfo pet = m_Role?.Character?.Pet(msg.Index);
+            if (msg.Type != "宠物变异" || pet == null)
+            {
+                return;
+            }
+            if (pet.Mutation)
+            {
+                Tip("该宠物已经变异");
+                return;
+            }
+            pet.Mutation = true;
+            pet.ModCritical += Random.Shared.Next(1, 11);
+            pet.ModCounter += Random.Shared.Next(1, 11);
+            pet.ModHitRate += Random.Shared.Next(1, 11);
+            pet.ModAvoid += Random.Shared.Next(1, 11);
+            SendPet(pet.Index);
+            Send(LSSPROTO.LSSPROTO_PET_Mutation_FUNC, new Proto_SC_PetMutation
+            {
+                Type = "面板宠物变异", Critical = pet.ModCritical, Counter = pet.ModCounter, Hitrate = pet.ModHitRate, Avoid = pet.ModAvoid, KUid = m_Role.Cdkey,
+            });
+        }
     }
 }

@@ -17,6 +17,9 @@ namespace GameServer
         /// attribute bonuses (PetBondAttrConfig ids) and bond skills (PetBondPetConfig ids) it brings.</summary>
         public List<Proto_PetBond_Book> PetBondBooks = new List<Proto_PetBond_Book>();
 
+        /// <summary>The skills the pet keeper teaches, as its skill window lists them (Index: the skill's id, Gold: its price).</summary>
+        public List<Proto_SkillItem> PetSkillBook = new List<Proto_SkillItem>();
+
         private List<JsonNode> m_PetKinds;
 
         /// <summary>The pet kinds: the rows of the client's enemy table source (pet_tbcommenemybaseconfig.json), in its order.</summary>
