@@ -15,7 +15,10 @@ public class PetData
     public int index;
 
     /// <summary>
-    /// Personality ids of the pet (PetAdvAttrAListConfig keys).
+    /// Personality ids of the pet (PetAdvAttrAListConfig keys): its entry attributes (ENTRY_ATT) that are set.
     /// </summary>
-    public List<int> PetPresonality = new List<int>();
+    public List<int> PetPresonality
+    {
+        get { return new List<int> { data.Entry1, data.Entry2, data.Entry3 }.FindAll(id => id > 0); }
+    }
 }
