@@ -1,6 +1,7 @@
 // Game server stand-in: part P06's handlers — the character's pets (pushes, screen actions, bond, book, refinement),
 // mercenaries, the breeding lab and the pet sacrifice.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Google.Protobuf;
@@ -32,6 +33,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_PETBOOK_FUNC] = OnPetBook;
             m_Handlers[LSSPROTO.LSSPROTO_PETBOND_FUNC] = OnPetBond;
             m_Handlers[LSSPROTO.LSSPROTO_PET_SACRIFICE] = OnPetSacrifice;
+            m_Handlers[LSSPROTO.LSSPROTO_MONSTER_BREED_FUNC] = OnMonsterBreed;
             m_Handlers[LSSPROTO.LSSPROTO_SKILL_FUNC] = OnPetSkill;
             m_Handlers[LSSPROTO.LSSPROTO_SELECT_PET_WINDOWS_FUNC] = OnSelectPetWindows;
             m_Handlers[LSSPROTO.LSSPROTO_CODE_PET_WINDOWS_FUNC] = OnCodePetWindows;
@@ -578,6 +580,71 @@ namespace GameServer
         }
 
     
+        /// <summary>
+        /// The monster-breeding lab: "获取数据" shows it; "单个培养" feeds one of a feed item (ItemId), "一键培养" feeds all
+        /// the feed items carried until the value is full; "孕育宠物" hatches a pet of the lab's kinds from a full value.
+        /// </summary>
+        private void OnMonsterBreed(byte[] data)
+        {
+            var msg = Proto_CS_MonsterBreed.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            if (c == null)
+            {
+                return;
+            }
+            MonsterBreed lab = m_World.Breed;
+            switch (msg.Type)
+            {
+                case "获取数据":
+                    break;
+                case "单个培养":
+                case "一键培养":
+                    var fed = new List<int>();
+                    foreach (BreedItem feed in lab.Items.Where(i => msg.Type == "一键培养" || i.Id == msg.ItemId))
+                    {
+                        while (c.BreedValue < lab.Max && c.CountItem(feed.Id) > 0 && (msg.Type == "一键培养" || fed.Count == 0))
+                        {
+                            fed.AddRange(c.TakeItem(feed.Id, 1));
+                            c.BreedValue = Math.Min(lab.Max, c.BreedValue + feed.Value);
+                        }
+                    }
+                    if (fed.Count == 0)
+                    {
+                        Tip(c.BreedValue >= lab.Max ? "培养值已满，请孕育宠物" : "培养道具不足");
+                        return;
+                    }
+                    SendItems(fed);
+                    break;
+                case "孕育宠物":
+                    int slot = c.FreePetSlot();
+                    if (c.BreedValue < lab.Max || slot < 0 || lab.Kinds.Count == 0)
+                    {
+                        Tip(slot < 0 ? "宠物栏已满" : "培养值不足");
+                        return;
+                    }
+                    Proto_PetInfo pet = m_World.NewPet(lab.Kinds[Random.Shared.Next(lab.Kinds.Count)], slot);
+                    c.BreedValue = 0;
+                    c.Pets.Add(pet);
+                    if (!c.PetBook.Contains(pet.Id))
+                    {
+                        c.PetBook.Add(pet.Id);
+                    }
+                    SendPet(slot);
+                    Tip("孕育成功，获得宠物【" + pet.Name + "】");
+                    break;
+                default:
+                    return;
+            }
+            var reply = new Proto_SC_MonsterBreed { Msg = lab.Msg, Value = c.BreedValue, Max = lab.Max };
+            foreach (BreedItem feed in lab.Items)
+            {
+                Proto_ItemData item = m_World.NewItem(feed.Id)?.ToProto(m_World) ?? new Proto_ItemData { Id = feed.Id };
+                item.Pile = c.CountItem(feed.Id);
+                reply.List.Add(item);
+            }
+            Send(LSSPROTO.LSSPROTO_MONSTER_BREED_FUNC, reply);
+        }
+
         /// <summary>The pet keeper (an NPC of function "pet"): its window offers its services.</summary>
         private void OnPetKeeper(Npc npc)
         {
@@ -713,7 +780,10 @@ namespace GameServer
             return 50 * pet.Level;
         }
 
-        /// <summary>"宠物升星": one more star on each of the pet's five stats, five at most above its first stars.</summary>
+        /// <summary>The item that raising a pet's star takes (宠物升星卡).</summary>
+        private const int UpStarCard = 661377;
+
+        /// <summary>"宠物升星": for one up-star card, one more star on each of the pet's five stats, five at most above its first stars.</summary>
         private void OnPetUpStar(byte[] data)
         {
             var msg = Proto_CS_PetUpStar.Parser.ParseFrom(data);
@@ -727,6 +797,13 @@ namespace GameServer
                 Tip("该宠物已达最高星级");
                 return;
             }
+            List<int> card = m_Role.Character.TakeItem(UpStarCard, 1);
+            if (card == null)
+            {
+                Tip("宠物升星卡不足");
+                return;
+            }
+            SendItems(card);
             pet.NowVitalStar++;
             pet.NowStrStar++;
             pet.NowTghStar++;

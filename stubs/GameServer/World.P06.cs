@@ -20,6 +20,9 @@ namespace GameServer
         /// <summary>The skills the pet keeper teaches, as its skill window lists them (Index: the skill's id, Gold: its price).</summary>
         public List<Proto_SkillItem> PetSkillBook = new List<Proto_SkillItem>();
 
+        /// <summary>The monster-breeding lab: what its feed items give and the pets it hatches.</summary>
+        public MonsterBreed Breed = new MonsterBreed();
+
         private List<JsonNode> m_PetKinds;
 
         /// <summary>The pet kinds: the rows of the client's enemy table source (pet_tbcommenemybaseconfig.json), in its order.</summary>
@@ -106,6 +109,9 @@ namespace GameServer
         /// <summary>The pet-sacrifice formation of the character.</summary>
         public PetSacrifice Sacrifice = new PetSacrifice();
 
+        /// <summary>The breeding value fed into the lab so far.</summary>
+        public int BreedValue;
+
         /// <summary>The pet kinds (ETTEMPNO) unlocked in the encyclopedia.</summary>
         public List<int> PetBook = new List<int>();
 
@@ -138,6 +144,22 @@ namespace GameServer
         public const int Nodes = 18;
         public List<int> Petids = new List<int>();
         public List<bool> Status = new List<bool>();
+    }
+
+    /// <summary>The monster-breeding lab: a pet hatches when the value fed reaches Max; each feed item gives its value.</summary>
+    public class MonsterBreed
+    {
+        public int Max = 100;
+        public string Msg = "";
+        public List<BreedItem> Items = new List<BreedItem>();
+        /// <summary>The pet kinds (ETTEMPNO) a hatch may give.</summary>
+        public List<int> Kinds = new List<int>();
+    }
+
+    public class BreedItem
+    {
+        public int Id;
+        public int Value;
     }
 
     /// <summary>A mercenary companion: its portrait entry and its sheet (stats and skills, Proto_MercenaryPlayerInfo).</summary>
