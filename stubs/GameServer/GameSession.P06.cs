@@ -34,6 +34,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_PETBOND_FUNC] = OnPetBond;
             m_Handlers[LSSPROTO.LSSPROTO_PET_SACRIFICE] = OnPetSacrifice;
             m_Handlers[LSSPROTO.LSSPROTO_MONSTER_BREED_FUNC] = OnMonsterBreed;
+            m_Handlers[LSSPROTO.LSSPROTO_PET_EQUIP_FUNC] = OnPetEquip;
             m_Handlers[LSSPROTO.LSSPROTO_SKILL_FUNC] = OnPetSkill;
             m_Handlers[LSSPROTO.LSSPROTO_SELECT_PET_WINDOWS_FUNC] = OnSelectPetWindows;
             m_Handlers[LSSPROTO.LSSPROTO_CODE_PET_WINDOWS_FUNC] = OnCodePetWindows;
@@ -580,6 +581,54 @@ namespace GameServer
         }
 
     
+        /// <summary>
+        /// A pet's equipment (Proto_PetInfo.Equip, an item id): "穿戴装备" puts on the bag item of slot Grid, the one worn
+        /// before going back to the bag; "卸下装备" takes it off into the bag.
+        /// </summary>
+        private void OnPetEquip(byte[] data)
+        {
+            var msg = Proto_CS_PetEquip.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            Proto_PetInfo pet = c?.Pet(msg.Solt);
+            if (pet == null)
+            {
+                return;
+            }
+            var changed = new List<int>();
+            Item item = null;
+            if (msg.Type == "穿戴装备")
+            {
+                item = c.ItemAt(msg.Grid);
+                if (item == null || msg.Grid < 8)
+                {
+                    return;
+                }
+                c.TakeFrom(item, 1);
+                changed.Add(msg.Grid);
+            }
+            else if (msg.Type != "卸下装备" || pet.Equip < 1)
+            {
+                return;
+            }
+            if (pet.Equip > 0)
+            {
+                List<int> back = c.AddItem(m_World, pet.Equip, 1);
+                if (back == null)
+                {
+                    if (item != null)
+                    {
+                        c.AddItem(m_World, item.Id, 1);
+                    }
+                    Tip("背包已满");
+                    return;
+                }
+                changed.AddRange(back);
+            }
+            pet.Equip = item?.Id ?? 0;
+            SendItems(changed);
+            SendPet(pet.Index);
+        }
+
         /// <summary>
         /// The monster-breeding lab: "获取数据" shows it; "单个培养" feeds one of a feed item (ItemId), "一键培养" feeds all
         /// the feed items carried until the value is full; "孕育宠物" hatches a pet of the lab's kinds from a full value.
