@@ -35,7 +35,6 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_PET_SACRIFICE] = OnPetSacrifice;
             m_Handlers[LSSPROTO.LSSPROTO_MONSTER_BREED_FUNC] = OnMonsterBreed;
             m_Handlers[LSSPROTO.LSSPROTO_PET_EQUIP_FUNC] = OnPetEquip;
-            m_Handlers[LSSPROTO.LSSPROTO_SKILL_FUNC] = OnPetSkill;
             m_Handlers[LSSPROTO.LSSPROTO_SELECT_PET_WINDOWS_FUNC] = OnSelectPetWindows;
             m_Handlers[LSSPROTO.LSSPROTO_CODE_PET_WINDOWS_FUNC] = OnCodePetWindows;
             m_Handlers[LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC] = OnPetUpStar;
@@ -619,7 +618,7 @@ namespace GameServer
                     {
                         c.AddItem(m_World, item.Id, 1);
                     }
-                    Tip("背包已满");
+                    SendNotice("背包已满");
                     return;
                 }
                 changed.AddRange(back);
@@ -659,7 +658,7 @@ namespace GameServer
                     }
                     if (fed.Count == 0)
                     {
-                        Tip(c.BreedValue >= lab.Max ? "培养值已满，请孕育宠物" : "培养道具不足");
+                        SendNotice(c.BreedValue >= lab.Max ? "培养值已满，请孕育宠物" : "培养道具不足");
                         return;
                     }
                     SendItems(fed);
@@ -668,7 +667,7 @@ namespace GameServer
                     int slot = c.FreePetSlot();
                     if (c.BreedValue < lab.Max || slot < 0 || lab.Kinds.Count == 0)
                     {
-                        Tip(slot < 0 ? "宠物栏已满" : "培养值不足");
+                        SendNotice(slot < 0 ? "宠物栏已满" : "培养值不足");
                         return;
                     }
                     Proto_PetInfo pet = m_World.NewPet(lab.Kinds[Random.Shared.Next(lab.Kinds.Count)], slot);
@@ -679,7 +678,7 @@ namespace GameServer
                         c.PetBook.Add(pet.Id);
                     }
                     SendPet(slot);
-                    Tip("孕育成功，获得宠物【" + pet.Name + "】");
+                    SendNotice("孕育成功，获得宠物【" + pet.Name + "】");
                     break;
                 default:
                     return;
@@ -747,12 +746,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// At the pet keeper: "宠物学习技能" teaches a skill of its book (Buyindex) into a skill slot (Skillindex) of a pet
+        /// SKILL at the pet keeper (handed on by P07's OnSkill): "宠物学习技能" teaches a skill of its book (Buyindex) into a skill slot (Skillindex) of a pet
         /// (Petindex) for its price in gold; "宠物技能遗忘" empties the slot.
         /// </summary>
-        private void OnPetSkill(byte[] data)
+        private void OnPetSkill(Proto_CS_Skill msg)
         {
-            var msg = Proto_CS_Skill.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
             Npc npc = m_World.FindNpc(msg.Objindex, out GameMap map);
             Proto_PetInfo pet = c?.Pet(msg.Petindex);
@@ -770,10 +768,10 @@ namespace GameServer
                 }
                 if (pet.PetSkills.Any(k => k.Use && k.SkillId == taught.Index))
                 {
-                    Tip("该宠物已学会此技能");
+                    SendNotice("该宠物已学会此技能");
                     return;
                 }
-                if (!Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, taught.Gold))
+                if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, taught.Gold))
                 {
                     return;
                 }
@@ -820,7 +818,7 @@ namespace GameServer
             }
             c.Pets.Remove(pet);
             SendPet(pet.Index);
-            AddMoney(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RecycleGold(pet));
+            CreditP08(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RecycleGold(pet));
         }
 
         /// <summary>What releasing a pet brings: 50 gold a level.</summary>
@@ -843,13 +841,13 @@ namespace GameServer
             }
             if (pet.NowVitalStar - pet.Initvitalstar >= 5)
             {
-                Tip("该宠物已达最高星级");
+                SendNotice("该宠物已达最高星级");
                 return;
             }
             List<int> card = m_Role.Character.TakeItem(UpStarCard, 1);
             if (card == null)
             {
-                Tip("宠物升星卡不足");
+                SendNotice("宠物升星卡不足");
                 return;
             }
             SendItems(card);
@@ -872,7 +870,7 @@ namespace GameServer
             }
             if (pet.Mutation)
             {
-                Tip("该宠物已经变异");
+                SendNotice("该宠物已经变异");
                 return;
             }
             pet.Mutation = true;

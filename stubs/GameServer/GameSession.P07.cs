@@ -528,10 +528,18 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_SKILL_FUNC, reply);
         }
 
-        /// <summary>Learning a taught skill into a slot (replacing what is there) for its price, or forgetting the skill of a slot.</summary>
+        /// <summary>
+        /// Learning a taught skill into a slot (replacing what is there) for its price, or forgetting the skill of a slot;
+        /// a pet's skills ("宠物学习技能", "宠物技能遗忘") go to the pet keeper (OnPetSkill).
+        /// </summary>
         private void OnSkill(byte[] data)
         {
             var msg = Proto_CS_Skill.Parser.ParseFrom(data);
+            if (msg.Type.StartsWith("宠物"))
+            {
+                OnPetSkill(msg);
+                return;
+            }
             Character c = m_Role?.Character;
             Npc npc = m_World.FindNpc(msg.Objindex, out GameMap map);
             SkillTeacher teacher = m_World.SkillTeachers.FirstOrDefault(t => t.Npc == npc?.NpcIndex);
