@@ -93,6 +93,8 @@ public class SkillPanel : UIPanel, IUIGeneral
     /// </summary>
     public void Open(SkillData info)
     {
+        // An open tooltip is closed first: closing clears m_Info, so it must not follow the store.
+        Close();
         m_Info = info;
         Open();
     }

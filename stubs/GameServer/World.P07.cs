@@ -11,7 +11,7 @@ namespace GameServer
         /// <summary>Gold for each BP scheme opened beyond the first.</summary>
         public int BpSchemePrice = 500;
         /// <summary>Gold for each job storage slot opened.</summary>
-        public int JobSlotPrice = 500;
+        public int JobSlotPrice = 200;
         /// <summary>Most job storage slots a character may open.</summary>
         public int JobSlotMax = 5;
         /// <summary>Gold for each skill slot opened (HaveSkillLimit up to 15).</summary>
