@@ -9,28 +9,12 @@ namespace GameServer
     {
         partial void RegisterP05()
         {
-            m_Handlers[LSSPROTO.LSSPROTO_USE_ITEM_FUNC] = OnUseItem;
-            m_Handlers[LSSPROTO.LSSPROTO_MOVE_ITEM_FUNC] = OnMoveItem;
-            m_Handlers[LSSPROTO.LSSPROTO_BACKPACK_FUNC] = OnBackpack;
-            ChainP05(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItem);
-            ChainP05(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, OnBoxAnswerP05);
+            m_Handlers[LSSPROTO.LSSPROTO_USE_ITEM_FUNC] = OnUseItemP05;
+            m_Handlers[LSSPROTO.LSSPROTO_MOVE_ITEM_FUNC] = OnMoveItemP05;
+            m_Handlers[LSSPROTO.LSSPROTO_BACKPACK_FUNC] = OnBackpackP05;
+            Chain(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItemP05);
+            RegisterGatherP05();
             m_OnCharLogin.Add(SendBag);
-        }
-
-        /// <summary>
-        /// Registers a handler for a message that other parts' requests share: it takes the requests it knows
-        /// (returns true) and hands the others to the handler registered before it.
-        /// </summary>
-        private void ChainP05(LSSPROTO id, Func<byte[], bool> handler)
-        {
-            m_Handlers.TryGetValue(id, out Action<byte[]> before);
-            m_Handlers[id] = data =>
-            {
-                if (!handler(data))
-                {
-                    before?.Invoke(data);
-                }
-            };
         }
 
         /// <summary>ITEM push of the slots named: each slot's item, or an empty slot (UseFlag false) where none is.</summary>
@@ -51,82 +35,39 @@ namespace GameServer
             SendItems((IEnumerable<int>)slots);
         }
 
-        /// <summary>The whole bag: the open slot count and whether locked items have a code, then every slot.</summary>
+        /// <summary>The whole bag: the open slot count, then every slot.</summary>
         public void SendBag()
         {
             Character c = m_Role.Character;
-            SendPlayerP05(
-                new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ITEMGRIDNUM, ItemGridNum = c.ItemGridNum },
-                new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKFLAG, LockFlag = c.SecurityCodeP05 != 0 ? 1 : 0 });
+            SendGridNumP05(c);
             SendItems(Enumerable.Range(0, c.ItemGridNum));
         }
 
-        /// <summary>UPDATE_PLAYER of the character's values given.</summary>
-        private void SendPlayerP05(params Proto_SC_UpdatePlayer_Players[] values)
+        private void SendGridNumP05(Character c)
         {
             var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
-            update.Players.Add(values);
+            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ITEMGRIDNUM, ItemGridNum = c.ItemGridNum });
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
         }
 
-        private void SendGoldP05()
+        /// <summary>A server message box asking to confirm (P01's AskMessageBox); confirm runs when the player confirms.</summary>
+        private void ConfirmP05(string type, string text, Action confirm)
         {
-            SendPlayerP05(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = m_Role.Character.Gold });
-        }
-
-        /// <summary>A server message box that only tells the player something.</summary>
-        private void NoticeP05(string text)
-        {
-            Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox { Title = "提示", Msg = text, KUid = m_Role.Cdkey });
-        }
-
-        /// <summary>Open message boxes of this part by type: what confirming one does.</summary>
-        private readonly Dictionary<string, Action<int>> m_BoxesP05 = new Dictionary<string, Action<int>>();
-
-        /// <summary>A server message box asking to confirm; confirm runs with the option chosen.</summary>
-        private void AskP05(string type, string text, Action<int> confirm)
-        {
-            m_BoxesP05[type] = confirm;
-            Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox
+            var box = new Proto_SC_MessageBox { Type = type, Title = type, Msg = text, ConfirmName = "确 定", CancelName = "取 消" };
+            AskMessageBoxP01(box, (operation, select) =>
             {
-                Type = type, Title = type, Msg = text, ConfirmName = "确 定", CancelName = "取 消", KUid = m_Role.Cdkey,
+                if (operation == 0)
+                {
+                    confirm();
+                }
             });
-        }
-
-        /// <summary>NotifyManager.SendMessageBox: operation 0 confirms an open box of this part, 1 cancels it.</summary>
-        private bool OnBoxAnswerP05(byte[] data)
-        {
-            var msg = Proto_CS_MessageBox.Parser.ParseFrom(data);
-            if (!m_BoxesP05.Remove(msg.Type, out Action<int> confirm))
-            {
-                return false;
-            }
-            if (msg.Operation == 0)
-            {
-                confirm(msg.Select);
-            }
-            return true;
-        }
-
-        /// <summary>Takes gold for a service; false (with the refusal shown) when the character has too little.</summary>
-        private bool PayP05(int gold)
-        {
-            Character c = m_Role.Character;
-            if (c.Gold < gold)
-            {
-                NoticeP05("魔币不足");
-                return false;
-            }
-            c.Gold -= gold;
-            SendGoldP05();
-            return true;
         }
 
         /// <summary>
         /// The worn slot of an equipment kind (the kinds of ItemCategory): weapons 2, shield 3, head 0, body 1,
         /// feet 4, ring 5, other trinkets 6, crystal 7; -1 for what is not worn.
         /// </summary>
-        private static int WornSlot(int type)
+        private static int WornSlotP05(int type)
         {
             if (type <= 6) return 2;
             if (type == 7) return 3;
@@ -138,7 +79,7 @@ namespace GameServer
             return type == 22 ? 7 : -1;
         }
 
-        private ItemType TypeOf(Item item)
+        private ItemType TypeOfP05(Item item)
         {
             m_World.ItemTypes.TryGetValue(item.Id, out ItemType t);
             return t ?? new ItemType { Type = 99 };
@@ -148,7 +89,7 @@ namespace GameServer
         /// ItemManager.SendUseItem: equipment goes on (the worn piece comes off into its slot); an item for a
         /// target asks for the target (选择对象数据); another item is used on the character at once.
         /// </summary>
-        private void OnUseItem(byte[] data)
+        private void OnUseItemP05(byte[] data)
         {
             var msg = Proto_CS_UseItem.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -157,8 +98,8 @@ namespace GameServer
             {
                 return;
             }
-            ItemType t = TypeOf(item);
-            int slot = WornSlot(t.Type);
+            ItemType t = TypeOfP05(item);
+            int slot = WornSlotP05(t.Type);
             if (slot >= 0)
             {
                 if (item.Index < 8)
@@ -176,7 +117,7 @@ namespace GameServer
             }
             else if (t.Useaction == 0)
             {
-                NoticeP05("该道具不能直接使用");
+                SendNotice("该道具不能直接使用");
             }
             else if (t.Target > 0)
             {
@@ -188,38 +129,58 @@ namespace GameServer
             }
         }
 
-        /// <summary>The targets an item can be used on: the character (Id 0) with its pets.</summary>
+        /// <summary>The targets an item can be used on: the character (Id 0) with its pets (Id slot + 1).</summary>
         private Proto_SC_Backpack TargetsP05(int index)
         {
             Character c = m_Role.Character;
             var reply = new Proto_SC_Backpack { Type = "选择对象数据", Haveitemindex = index, KUid = m_Role.Cdkey };
-            reply.Data.Add(new Proto_BackpackData
+            var self = new Proto_BackpackData
             {
                 Id = 0, Head = c.Imgno, Lv = c.Level, Name = c.Name, Hp = c.Hp, Maxhp = c.MaxHp, Fp = c.Mp, Maxfp = c.MaxMp,
-            });
+            };
+            self.Pet.Add(c.Pets.OrderBy(p => p.Index).Select(p => new Proto_BackpackDataPet
+            {
+                Id = p.Index + 1, AnimationDataID = p.Id, Headid = p.Headid, Lv = p.Level, Name = string.IsNullOrEmpty(p.FreeName) ? p.Name : p.FreeName,
+                Injury = p.Injury, Hp = p.Hp, Maxhp = p.MaxHp, Fp = p.Mp, Maxfp = p.MaxMp,
+            }));
+            reply.Data.Add(self);
             return reply;
         }
 
-        /// <summary>Uses one of the item on the target (0 the character): its Hp and Fp columns restore HP and MP.</summary>
+        /// <summary>Uses one of the item on the target (0 the character, 1.. its pet in slot target - 1): its Hp and Fp columns restore HP and MP.</summary>
         private void UseOnP05(Item item, int target)
         {
             Character c = m_Role.Character;
-            ItemType t = TypeOf(item);
-            if (target != 0)
+            ItemType t = TypeOfP05(item);
+            Proto_PetInfo pet = target > 0 ? c.Pet(target - 1) : null;
+            if (target > 0 && pet == null)
             {
                 return;
             }
-            c.Hp = Math.Min(c.MaxHp, c.Hp + t.HpMax);
-            c.Mp = Math.Min(c.MaxMp, c.Mp + t.FpMax);
+            if (pet != null)
+            {
+                pet.Hp = Math.Min(pet.MaxHp, pet.Hp + t.HpMax);
+                pet.Mp = Math.Min(pet.MaxMp, pet.Mp + t.FpMax);
+            }
+            else
+            {
+                c.Hp = Math.Min(c.MaxHp, c.Hp + t.HpMax);
+                c.Mp = Math.Min(c.MaxMp, c.Mp + t.FpMax);
+            }
             c.TakeFrom(item, 1);
             SendItems(item.Index);
-            SendPlayerP05(
-                new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, Hp = c.Hp },
-                new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP, Mp = c.Mp });
+            if (pet != null)
+            {
+                SendPet(pet.Index);
+            }
+            else
+            {
+                SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP);
+            }
         }
 
         /// <summary>ItemManager.SendItemMove: the two slots swap (a worn slot takes only its kind); ITEM_MOVE tells the client.</summary>
-        private void OnMoveItem(byte[] data)
+        private void OnMoveItemP05(byte[] data)
         {
             var msg = Proto_CS_MoveItem.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -230,7 +191,7 @@ namespace GameServer
                 return;
             }
             Item other = c.ItemAt(to);
-            if ((to < 8 && WornSlot(TypeOf(item).Type) != to) || (other != null && item.Index < 8 && WornSlot(TypeOf(other).Type) != item.Index))
+            if ((to < 8 && WornSlotP05(TypeOfP05(item).Type) != to) || (other != null && item.Index < 8 && WornSlotP05(TypeOfP05(other).Type) != item.Index))
             {
                 return;
             }
@@ -243,7 +204,7 @@ namespace GameServer
         }
 
         /// <summary>ItemManager.SendBackPackMessage and its kin: the backpack's requests by type.</summary>
-        private void OnBackpack(byte[] data)
+        private void OnBackpackP05(byte[] data)
         {
             var msg = Proto_CS_Backpack.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -261,7 +222,7 @@ namespace GameServer
                     }
                     if (item.Locked != 0)
                     {
-                        NoticeP05("道具已上锁，无法丢弃");
+                        SendNotice("道具已上锁，无法丢弃");
                         return;
                     }
                     c.TakeFrom(item, msg.Num);
@@ -287,7 +248,7 @@ namespace GameServer
                     AddSlotsP05(c);
                     break;
                 case "修理单件":
-                    if (item != null && RepairCostP05(item) > 0 && PayP05(RepairCostP05(item)))
+                    if (item != null && RepairCostP05(item) > 0 && PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RepairCostP05(item)))
                     {
                         RepairP05(item, false);
                         SendItems(item.Index);
@@ -300,9 +261,11 @@ namespace GameServer
                     OneKeyP05(c.Items.Where(i => !i.Appraised).ToList(), AppraiseCostP05, "一键鉴定", "鉴定", "没有需要鉴定的道具", i => i.Appraised = true);
                     break;
                 case "使用道具到指定对象":
-                    if (item != null && TypeOf(item).Useaction != 0)
+                    if (item != null && TypeOfP05(item).Useaction != 0)
                     {
                         UseOnP05(item, msg.Objindex);
+                        // the open target list shows the targets as they are now
+                        Send(LSSPROTO.LSSPROTO_BACKPACK_FUNC, TargetsP05(item.Index));
                     }
                     break;
             }
@@ -311,11 +274,11 @@ namespace GameServer
         /// <summary>Merges the bag's piles of one type (up to the pile size) and lays the bag out by kind and id from slot 8.</summary>
         private void SortBagP05(Character c)
         {
-            var bag = c.Items.Where(i => i.Index >= 8).OrderBy(i => TypeOf(i).Type).ThenBy(i => i.Id).ThenBy(i => i.Index).ToList();
+            var bag = c.Items.Where(i => i.Index >= 8).OrderBy(i => TypeOfP05(i).Type).ThenBy(i => i.Id).ThenBy(i => i.Index).ToList();
             var laid = new List<Item>();
             foreach (Item i in bag)
             {
-                int max = Math.Max(1, TypeOf(i).Maxremain);
+                int max = Math.Max(1, TypeOfP05(i).Maxremain);
                 Item pile = laid.LastOrDefault(p => p.Id == i.Id && p.Pile < max && p.Appraised == i.Appraised && p.Locked == i.Locked && max > 1);
                 if (pile != null)
                 {
@@ -343,17 +306,17 @@ namespace GameServer
         {
             if (c.ItemGridNum >= CharacterMaxSlotsP05)
             {
-                NoticeP05("道具栏已全部开启");
+                SendNotice("道具栏已全部开启");
                 return;
             }
             int cells = Math.Min(m_World.BagCells, CharacterMaxSlotsP05 - c.ItemGridNum);
             int cost = m_World.BagCellPrice * (1 + (c.ItemGridNum - 28) / m_World.BagCells);
-            AskP05("增加道具栏", $"是否花费{cost}魔币开启{cells}格道具栏？", _ =>
+            ConfirmP05("增加道具栏", $"是否花费{cost}魔币开启{cells}格道具栏？", () =>
             {
-                if (PayP05(cost))
+                if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, cost))
                 {
                     c.ItemGridNum += cells;
-                    SendPlayerP05(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ITEMGRIDNUM, ItemGridNum = c.ItemGridNum });
+                    SendGridNumP05(c);
                 }
             });
         }
@@ -364,12 +327,12 @@ namespace GameServer
         /// <summary>Repair of worn durability: level × the durability missing (as makePanel shows it); 0 when nothing is to mend.</summary>
         private int RepairCostP05(Item item)
         {
-            return item.MaxDurable > 0 && item.Durable < item.MaxDurable && item.Appraised ? Math.Max(1, TypeOf(item).Level) * (item.MaxDurable - item.Durable) : 0;
+            return item.MaxDurable > 0 && item.Durable < item.MaxDurable && item.Appraised ? Math.Max(1, TypeOfP05(item).Level) * (item.MaxDurable - item.Durable) : 0;
         }
 
         private int AppraiseCostP05(Item item)
         {
-            return Math.Max(1, TypeOf(item).Level) * 100;
+            return Math.Max(1, TypeOfP05(item).Level) * 100;
         }
 
         /// <summary>Mends the durability; a plain repair costs a tenth of what it mends off the maximum, a perfect one nothing.</summary>
@@ -387,13 +350,13 @@ namespace GameServer
         {
             if (items.Count == 0)
             {
-                NoticeP05(none);
+                SendNotice(none);
                 return;
             }
             int total = items.Sum(cost);
-            AskP05(type, $"{verb}{items.Count}件道具需要{total}魔币，是否{verb}？", _ =>
+            ConfirmP05(type, $"{verb}{items.Count}件道具需要{total}魔币，是否{verb}？", () =>
             {
-                if (PayP05(total))
+                if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, total))
                 {
                     items.ForEach(work);
                     SendItems(items.Select(i => i.Index));
@@ -402,7 +365,7 @@ namespace GameServer
         }
 
         /// <summary>Lock requests on items (上锁道具 / 解锁道具, the latter with the security code); others go on.</summary>
-        private bool OnLockItem(byte[] data)
+        private bool OnLockItemP05(byte[] data)
         {
             var msg = Proto_CS_Lock.Parser.ParseFrom(data);
             if (msg.Type != "上锁道具" && msg.Type != "解锁道具")
@@ -415,9 +378,9 @@ namespace GameServer
             {
                 return true;
             }
-            if (msg.Type == "解锁道具" && msg.PassWd != c.SecurityCodeP05)
+            if (msg.Type == "解锁道具" && (!c.LockSet || msg.PassWd != c.LockPass))
             {
-                NoticeP05("二级安全密码错误");
+                SendNotice("二级安全密码错误");
                 return true;
             }
             item.Locked = msg.Type == "上锁道具" ? 1 : 0;

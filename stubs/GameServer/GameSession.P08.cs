@@ -1,4 +1,5 @@
-// Game server stand-in: shops and money (part P08): the mall, the character's currencies.
+// Game server stand-in: shops and money (part P08): the mall and its timed sale, the character's currencies. The
+// NPC shops, stalls, banks and top-ups are in the GameSession.P08.*.cs files beside this one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,22 +11,55 @@ namespace GameServer
         partial void RegisterP08()
         {
             m_Handlers[LSSPROTO.LSSPROTO_SHOP_FUNC] = OnShop;
-            Action<byte[]> charLogin = m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC];
-            m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC] = data =>
+            m_Handlers[LSSPROTO.LSSPROTO_STREET_FUNC] = OnStreet;
+            m_Handlers[LSSPROTO.LSSPROTO_AUCTIONHOUSE_FUNC] = OnStallMarket;
+            m_Handlers[LSSPROTO.LSSPROTO_BANK_FUNC] = data => OnBank(data, false);
+            m_Handlers[LSSPROTO.LSSPROTO_ACCOUNT_BANK_FUNC] = data => OnBank(data, true);
+            m_Handlers[LSSPROTO.LSSPROTO_RECHARGE_FUNC] = OnRecharge;
+            m_Handlers[LSSPROTO.LSSPROTO_FLASHSALE_FUNC] = data => OnFlashSale(data, 0);
+            m_Handlers[LSSPROTO.LSSPROTO_FLASHLIMIT_FUNC] = data => OnFlashSale(data, 1);
+            Chain(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, OnActivityP08);
+            Chain(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, OnEggExchangeP08);
+            Chain(LSSPROTO.LSSPROTO_BOX_FRUITY, OnFruityExchangeP08);
+            NpcFuns["shop"] = OnNpcShop;
+            NpcReplies["shop"] = OnNpcShopReply;
+            NpcFuns["bank"] = npc => OpenBank(m_Role);
+            m_OnCharLogin.Add(() =>
             {
-                charLogin(data);
-                if (m_Role?.Character != null)
-                {
-                    SendMoney(PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
-                }
-            };
+                SendMoneyP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
+                SendLimitSale();
+                SendBankState(m_Role, true);
+                SendStallVendors();
+                SendFlashSaleState();
+            });
+        }
+
+        /// <summary>ACTIVITY requests of this part: the remote bank; the others go on to the activities' handler.</summary>
+        private bool OnActivityP08(byte[] data)
+        {
+            var msg = Proto_CS_Activity.Parser.ParseFrom(data);
+            Role role = RoleOf(msg.KUid);
+            if (msg.Type == "远程个人仓库" && role?.Character != null)
+            {
+                OpenBank(role);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>The character's bank: its contents, then the window that opens it.</summary>
+        private void OpenBank(Role role)
+        {
+            SendBankState(role, false);
+            Send(LSSPROTO.LSSPROTO_BANK_FUNC, new Proto_SC_Bank { OpenWindow = "Bank", KUid = role.Cdkey });
         }
 
         /// <summary>The mall: "商店列表" gives the tabs, "商品列表" a tab's goods, "购买商品" buys Infos.Num of the row Infos.Index.</summary>
         private void OnShop(byte[] data)
         {
             var msg = Proto_CS_Shop.Parser.ParseFrom(data);
-            Character c = m_Role?.Character;
+            Role role = RoleOf(msg.KUid);
+            Character c = role?.Character;
             if (c == null)
             {
                 return;
@@ -38,7 +72,7 @@ namespace GameServer
             }
             else if (tab == null)
             {
-                Tip("商店不存在");
+                SendNotice(role, "商店不存在");
                 return;
             }
             else if (msg.Type == "商品列表")
@@ -51,29 +85,30 @@ namespace GameServer
                 int num = msg.Infos?.Num ?? 0;
                 if (goods == null || num <= 0)
                 {
-                    Tip("商品不存在");
+                    SendNotice(role, "商品不存在");
                     return;
                 }
                 string key = tab.Index + ":" + goods.Index;
                 c.ShopBought.TryGetValue(key, out int bought);
                 if (goods.Type > 0 && bought + num > goods.LimitMax)
                 {
-                    Tip("已超过限购数量");
+                    SendNotice(role, "已超过限购数量");
                     return;
                 }
                 PROTO_CURRENCY currency = goods.Isband || tab.Index != m_World.Shops[0].Index ? ShopCurrency(tab.CurrencyType) : PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL;
-                if (!Pay(currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
+                if (goods.Tp == 1 && !FitsP08(role, goods.Id, goods.Count * num) || !PayP08(role, currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
                 {
                     return;
                 }
                 c.ShopBought[key] = bought + num;
                 if (goods.Tp == 3)
                 {
-                    AddMoney((PROTO_CURRENCY)goods.Id, goods.Count * num);
+                    AddMoneyP08(c, (PROTO_CURRENCY)goods.Id, goods.Count * num);
+                    SendMoneyP08(role, (PROTO_CURRENCY)goods.Id);
                 }
                 else
                 {
-                    GiveItem(goods.Id, goods.Name, goods.ItemType, goods.Count * num);
+                    SendItems(c.AddItem(m_World, goods.Id, goods.Count * num));
                 }
                 reply.Items.Add(ShopRow(c, tab, goods));
             }
@@ -84,7 +119,27 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_SHOP_FUNC, reply);
         }
 
-        private static Proto_ShopItemData ShopRow(Character c, ShopTab tab, ShopGoods g)
+        /// <summary>The timed sale, while it runs: the first mall tab's goods that have a sale price.</summary>
+        private void SendLimitSale()
+        {
+            LimitSale sale = m_World.LimitSale;
+            if (m_World.Shops.Count == 0 || DateTime.Now < sale.Start || DateTime.Now > sale.End)
+            {
+                return;
+            }
+            var msg = new Proto_SC_NewYearsDay2025
+            {
+                Sdate1 = sale.Start.ToString("yyyy-MM-dd"), Sdate2 = sale.End.ToString("yyyy-MM-dd"),
+                Btime = (int)new DateTimeOffset(sale.Start).ToUnixTimeSeconds(), Etime = (int)new DateTimeOffset(sale.End).ToUnixTimeSeconds(),
+            };
+            foreach (ShopGoods g in m_World.Shops[0].Goods.Where(g => g.Special > 0 && g.Tp == 1))
+            {
+                msg.ShopList.Add(new Proto_SC_NewYearsDay2025_ShopList { Item = m_World.NewItem(g.Id, g.Count)?.ToProto(m_World) });
+            }
+            Send(LSSPROTO.LSSPROTO_NEWYEARSDAY2025, msg);
+        }
+
+        private Proto_ShopItemData ShopRow(Character c, ShopTab tab, ShopGoods g)
         {
             c.ShopBought.TryGetValue(tab.Index + ":" + g.Index, out int bought);
             var row = new Proto_ShopItemData
@@ -97,7 +152,7 @@ namespace GameServer
             row.Item.Add(new Proto_AwardData
             {
                 Tp = g.Tp, Id = g.Id, Count = g.Count,
-                Item = g.Tp == 1 ? new BagItemP08 { Id = g.Id, Name = g.Name, Type = g.ItemType, Pile = g.Count }.ToProto() : null,
+                Item = g.Tp == 1 ? m_World.NewItem(g.Id, g.Count)?.ToProto(m_World) : null,
             });
             return row;
         }
@@ -114,42 +169,34 @@ namespace GameServer
             }
         }
 
-        /// <summary>Takes amount of the currency (bound crystal first for CRYSTAL_ALL) and pushes it; too little gets a tip and takes nothing.</summary>
-        private bool Pay(PROTO_CURRENCY currency, int amount)
+        /// <summary>Takes amount of the currency (bound crystal first for CRYSTAL_ALL) and pushes it; too little gets a notice and takes nothing.</summary>
+        private bool PayP08(Role role, PROTO_CURRENCY currency, int amount)
         {
-            Character c = m_Role.Character;
-            int have = currency == PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL ? c.Crystal + c.LockCrystal : Money(currency);
-            if (amount < 0 || have < amount)
+            Character c = role.Character;
+            if (amount < 0 || MoneyP08(c, currency) < amount)
             {
-                Tip("货币不足");
+                SendNotice(role, "货币不足");
                 return false;
             }
-            if (currency == PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL)
-            {
-                int bound = Math.Min(c.LockCrystal, amount);
-                c.LockCrystal -= bound;
-                c.Crystal -= amount - bound;
-            }
-            else
-            {
-                SetMoney(currency, have - amount);
-            }
-            SendMoney(currency);
+            AddMoneyP08(c, currency, -amount);
+            SendMoneyP08(role, currency);
             return true;
         }
 
-        private void AddMoney(PROTO_CURRENCY currency, int amount)
+        /// <summary>Gives amount of the currency to this session's character and pushes it (a paid top-up).</summary>
+        public void CreditP08(PROTO_CURRENCY currency, int amount)
         {
-            SetMoney(currency, Money(currency) + amount);
-            SendMoney(currency);
+            AddMoneyP08(m_Role.Character, currency, amount);
+            SendMoneyP08(m_Role, currency);
         }
 
-        private int Money(PROTO_CURRENCY currency)
+        /// <summary>How much of the currency the character has; CRYSTAL_ALL counts crystal and bound crystal.</summary>
+        private static int MoneyP08(Character c, PROTO_CURRENCY currency)
         {
-            Character c = m_Role.Character;
             switch (currency)
             {
                 case PROTO_CURRENCY.PROTO_CURRENCY_GOLD: return c.Gold;
+                case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL: return c.Crystal + c.LockCrystal;
                 case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL: return c.Crystal;
                 case PROTO_CURRENCY.PROTO_CURRENCY_BIND_CRYSTAL: return c.LockCrystal;
                 case PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE: return c.MagicCore;
@@ -158,24 +205,29 @@ namespace GameServer
             }
         }
 
-        private void SetMoney(PROTO_CURRENCY currency, int value)
+        /// <summary>Adds amount (taken when negative) of the currency; CRYSTAL_ALL takes bound crystal first.</summary>
+        public static void AddMoneyP08(Character c, PROTO_CURRENCY currency, int amount)
         {
-            Character c = m_Role.Character;
             switch (currency)
             {
-                case PROTO_CURRENCY.PROTO_CURRENCY_GOLD: c.Gold = value; break;
-                case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL: c.Crystal = value; break;
-                case PROTO_CURRENCY.PROTO_CURRENCY_BIND_CRYSTAL: c.LockCrystal = value; break;
-                case PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE: c.MagicCore = value; break;
-                case PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT: c.SharePoint = value; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_GOLD: c.Gold += amount; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL: c.Crystal += amount; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_BIND_CRYSTAL: c.LockCrystal += amount; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE: c.MagicCore += amount; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT: c.SharePoint += amount; break;
+                case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL:
+                    int bound = amount < 0 ? Math.Max(amount, -c.LockCrystal) : 0;
+                    c.LockCrystal += bound;
+                    c.Crystal += amount - bound;
+                    break;
             }
         }
 
-        /// <summary>Pushes the character's amounts of these currencies (CRYSTAL_ALL: crystal and bound crystal).</summary>
-        private void SendMoney(params PROTO_CURRENCY[] currencies)
+        /// <summary>Pushes the character's amounts of these currencies (the crystals: crystal and bound crystal).</summary>
+        private void SendMoneyP08(Role role, params PROTO_CURRENCY[] currencies)
         {
-            Character c = m_Role.Character;
-            var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
+            Character c = role.Character;
+            var update = new Proto_SC_UpdatePlayer { KUid = role.Cdkey };
             foreach (PROTO_CURRENCY currency in currencies)
             {
                 switch (currency)
@@ -200,38 +252,17 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
         }
 
-        /// <summary>Puts count of the item into the bag (onto a pile of the same item, else the first free slot) and pushes the slot.</summary>
-        private bool GiveItem(int id, string name, int type, int count)
+        /// <summary>Whether count of the item fits into the bag; a notice says so when it doesn't.</summary>
+        private bool FitsP08(Role role, int id, int count)
         {
-            Character c = m_Role.Character;
-            BagItemP08 item = c.BagP08.Find(b => b.Id == id);
-            if (item == null)
+            Character c = role.Character;
+            if (c.AddItem(m_World, id, count) == null)
             {
-                int slot = Enumerable.Range(8, Character.BagSlotsP08 - 8).FirstOrDefault(i => c.BagP08.All(b => b.Index != i));
-                if (slot == 0)
-                {
-                    Tip("背包已满");
-                    return false;
-                }
-                item = new BagItemP08 { Index = slot, Id = id, Name = name, Type = type, Pile = 0 };
-                c.BagP08.Add(item);
+                SendNotice(role, "背包空间不足");
+                return false;
             }
-            item.Pile += count;
-            SendBagSlots(item);
+            c.TakeItem(id, count);
             return true;
-        }
-
-        private void SendBagSlots(params BagItemP08[] items)
-        {
-            var msg = new Proto_SC_Item { KUid = m_Role.Cdkey };
-            msg.Items.AddRange(items.Select(b => b.ToProto()));
-            Send(LSSPROTO.LSSPROTO_ITEM_FUNC, msg);
-        }
-
-        /// <summary>A refusal or notice, shown in the chat's system line.</summary>
-        private void Tip(string text)
-        {
-            Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip { Message = text, KUid = m_Role?.Cdkey ?? "" });
         }
     }
 }

@@ -2,7 +2,6 @@
 // the client's item table source (assets/config-src/tables/item_tbitemconfig.json), so one row serves both sides.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -15,21 +14,33 @@ namespace GameServer
         public int BagCells = 5;
         public int BagCellPrice = 500;
 
-        private Dictionary<int, ItemType> m_ItemTypes;
+        /// <summary>Gathering: what each kind (page 1..3) yields, the work seconds one yield takes, the bag items that fit as tools.</summary>
+        public List<List<int>> GatherProducts = new List<List<int>>();
+        public int GatherSeconds = 60;
+        public int GatherWorkHours = 8;
+        public List<int> GatherTools = new List<int>();
 
-        /// <summary>The item types by id, read on first use from the config table source beside assets/server.</summary>
+        private Dictionary<int, ItemType> m_ItemTypes;
+        private List<GatherSpot> m_GatherSpots;
+
+        /// <summary>The gathering spots: the rows of the client's collection table (kind 0..2 = page 1..3).</summary>
+        public List<GatherSpot> GatherSpots
+        {
+            get
+            {
+                return m_GatherSpots ??= ConfigRows("collection_tbcollectionconfig").Select(r => r.Deserialize<GatherSpot>(Json)).ToList();
+            }
+        }
+
+        /// <summary>The item types by id, read on first use from the config table source.</summary>
         public Dictionary<int, ItemType> ItemTypes
         {
             get
             {
                 if (m_ItemTypes == null)
                 {
-                    string tables = Path.Combine(Folder, "..", "config-src", "tables");
-                    var typeNames = Rows(Path.Combine(tables, "item_tbitemtypeconfig.json"))
-                        .ToDictionary(r => (int)r["Type"], r => (string)r["Name"]);
-                    m_ItemTypes = Rows(Path.Combine(tables, "item_tbitemconfig.json"))
-                        .Select(r => r.Deserialize<ItemType>(Json))
-                        .ToDictionary(t => t.Id);
+                    var typeNames = ConfigRows("item_tbitemtypeconfig").ToDictionary(r => (int)r["Type"], r => (string)r["Name"]);
+                    m_ItemTypes = ConfigRows("item_tbitemconfig").Select(r => r.Deserialize<ItemType>(Json)).ToDictionary(t => t.Id);
                     foreach (ItemType t in m_ItemTypes.Values)
                     {
                         typeNames.TryGetValue(t.Type, out t.TypeName);
@@ -37,11 +48,6 @@ namespace GameServer
                 }
                 return m_ItemTypes;
             }
-        }
-
-        private static IEnumerable<JsonNode> Rows(string table)
-        {
-            return File.Exists(table) ? JsonNode.Parse(File.ReadAllText(table))["rows"].AsArray() : Enumerable.Empty<JsonNode>();
         }
 
         /// <summary>A new piece of the item type, count in its pile; its equipment values rolled in the type's ranges. Null for an unknown id.</summary>
@@ -75,8 +81,7 @@ namespace GameServer
         /// <summary>The items carried, each at its slot (Item.Index): 0-7 worn (head, cloth, weapon1, weapon2, boots, ring, trinket, crystal), 8 on the bag.</summary>
         public List<Item> Items = new List<Item>();
 
-        /// <summary>The six-digit security code that unlocks locked items (SecurityCodePanel); 0 = none set.</summary>
-        public int SecurityCodeP05;
+        public Gathering Gathering = new Gathering();
 
         public Item ItemAt(int index)
         {
@@ -221,6 +226,29 @@ namespace GameServer
             }
             return data;
         }
+    }
+
+    /// <summary>
+    /// A character's gathering: the kind under way (Flg, page 1..3; 0 none) at which spot, the work seconds left and
+    /// counted up to when (Unix seconds), the skill of each kind, the fitted tool and the gathered store (5 slots).
+    /// </summary>
+    public class Gathering
+    {
+        public int Flg, Place, Time;
+        public long Since;
+        public List<int> Level = new List<int> { 1, 1, 1 };
+        public List<int> Exp = new List<int> { 0, 0, 0 };
+        public Item Tool;
+        public List<Item> Store = new List<Item>();
+
+        public const int StoreSlots = 5;
+    }
+
+    /// <summary>A gathering spot (collection table row): its kind, the skill level it needs and where it is.</summary>
+    public class GatherSpot
+    {
+        public int Id, Type, Level, Floor, X, Y;
+        public string Name;
     }
 
     /// <summary>An item type: the columns of the config item row that the server uses.</summary>
