@@ -99,8 +99,8 @@ namespace GameServer
                     {
                         goods.Buys.Add(new Proto_ShopBuyItemData
                         {
-                            Price = g.Price, Name = item.Name, Grano = item.Grano, Equips = item.Equip, Pile = 1, Level = item.Level,
-                            Durable = item.MaxDurable < 0 ? "" : item.MaxDurable + "/" + item.MaxDurable,
+                            Type = item.TypeName, Price = g.Price, Name = item.Name, Grano = item.Grano, Equips = item.Equip ?? new Proto_EquipData(), Pile = 1, Level = item.Level,
+                            Durable = item.MinDurable + "/" + item.MaxDurable,
                         });
                     }
                 }
