@@ -1,36 +1,39 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using Google.Protobuf;
-using Newtonsoft.Json;
-using UnityEngine;
+using SQLite;
 
 /// <summary>
-/// Local store of each character's friend chats: one file a character under the persistent data
-/// folder, a list a friend (the friend's card first, then the messages from old to new).
+/// Local store of each character's friend chats, kept in SQLite (FileUtil.TempPath + "ChatFriend.db"): for each
+/// friend a row with the friend's card, then a row a message from old to new.
 /// </summary>
 public class ChatDBServiceManager : Manager<ChatDBServiceManager>
 {
+    private readonly string m_DBPath = FileUtil.TempPath + "ChatFriend.db";
+
     /// <summary>
     /// Replaces the saved friend chats of character uid with those ChatManager holds now.
     /// </summary>
     public void SaveChatFriendByUid(string uid)
     {
-        Dictionary<string, List<string>> saved = new Dictionary<string, List<string>>();
-        foreach (KeyValuePair<string, FriendInfo> pair in Manager<ChatManager>.Instance.GetFriendMessageByUid(uid))
+        using (SQLiteConnection db = OpenDB())
         {
-            List<string> lines = new List<string>();
-            lines.Add(ToText(pair.Value.player ?? new Proto_PlayerInfo { Uid = pair.Key }));
-            foreach (ChatMessageInfo info in pair.Value.FriendMessage.GetAllItemsFromOldToNew())
+            db.RunInTransaction(() =>
             {
-                if (info?.talk != null)
+                db.Execute("delete from ChatFriendRecord where Owner = ?", uid ?? "");
+                foreach (KeyValuePair<string, FriendInfo> pair in Manager<ChatManager>.Instance.GetFriendMessageByUid(uid))
                 {
-                    lines.Add(ToText(info.talk));
+                    Proto_PlayerInfo player = pair.Value.player ?? new Proto_PlayerInfo { Uid = pair.Key };
+                    db.Insert(new ChatFriendRecord { Owner = uid ?? "", Friend = pair.Key, IsCard = true, Data = player.ToByteArray() });
+                    foreach (ChatMessageInfo info in pair.Value.FriendMessage.GetAllItemsFromOldToNew())
+                    {
+                        if (info?.talk != null)
+                        {
+                            db.Insert(new ChatFriendRecord { Owner = uid ?? "", Friend = pair.Key, Data = info.talk.ToByteArray() });
+                        }
+                    }
                 }
-            }
-            saved[pair.Key] = lines;
+            });
         }
-        Write(uid, saved);
     }
 
     /// <summary>
@@ -38,37 +41,42 @@ public class ChatDBServiceManager : Manager<ChatDBServiceManager>
     /// </summary>
     public void ClearFriendMessages(string uid, string friendUid)
     {
-        Dictionary<string, List<string>> saved = Read(uid);
-        if (saved.Remove(friendUid ?? ""))
+        using (SQLiteConnection db = OpenDB())
         {
-            Write(uid, saved);
+            db.Execute("delete from ChatFriendRecord where Owner = ? and Friend = ?", uid ?? "", friendUid ?? "");
         }
     }
 
-    private static string ToText(IMessage message)
+    /// <summary>
+    /// The saved friend chats of character uid into chats, by the friend's uid.
+    /// </summary>
+    public void LoadChatFriendByUid(string uid, Dictionary<string, FriendInfo> chats)
     {
-        return Convert.ToBase64String(message.ToByteArray());
-    }
-
-    private static string GetPath(string uid)
-    {
-        return Path.Combine(Application.persistentDataPath, "chat", (uid ?? "") + ".json");
-    }
-
-    private static Dictionary<string, List<string>> Read(string uid)
-    {
-        string path = GetPath(uid);
-        if (!File.Exists(path))
+        using (SQLiteConnection db = OpenDB())
         {
-            return new Dictionary<string, List<string>>();
+            foreach (ChatFriendRecord row in db.Query<ChatFriendRecord>("select * from ChatFriendRecord where Owner = ? order by Id", uid ?? ""))
+            {
+                if (!chats.TryGetValue(row.Friend, out FriendInfo friend))
+                {
+                    friend = new FriendInfo();
+                    chats[row.Friend] = friend;
+                }
+                if (row.IsCard)
+                {
+                    friend.player = Proto_PlayerInfo.Parser.ParseFrom(row.Data);
+                }
+                else
+                {
+                    friend.FriendMessage.Add(new ChatMessageInfo { talk = Proto_SC_TalkEx.Parser.ParseFrom(row.Data) });
+                }
+            }
         }
-        return JsonConvert.DeserializeObject<Dictionary<string, List<string>>>(File.ReadAllText(path)) ?? new Dictionary<string, List<string>>();
     }
 
-    private static void Write(string uid, Dictionary<string, List<string>> saved)
+    private SQLiteConnection OpenDB()
     {
-        string path = GetPath(uid);
-        Directory.CreateDirectory(Path.GetDirectoryName(path));
-        File.WriteAllText(path, JsonConvert.SerializeObject(saved));
+        var db = new SQLiteConnection(m_DBPath, SQLiteOpenFlags.Create | SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.FullMutex, false);
+        db.CreateTable<ChatFriendRecord>();
+        return db;
     }
 }

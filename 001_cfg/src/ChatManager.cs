@@ -218,7 +218,7 @@ public class ChatManager : Manager<ChatManager>
     }
 
     /// <summary>
-    /// Private chats of character uid by the other player's uid.
+    /// Private chats of character uid by the other player's uid (those saved locally the first time).
     /// </summary>
     public Dictionary<string, FriendInfo> GetFriendMessageByUid(string uid)
     {
@@ -226,6 +226,7 @@ public class ChatManager : Manager<ChatManager>
         {
             chats = new Dictionary<string, FriendInfo>();
             m_FriendChats[uid ?? ""] = chats;
+            Manager<ChatDBServiceManager>.Instance.LoadChatFriendByUid(uid, chats);
         }
         return chats;
     }
@@ -331,10 +332,11 @@ public class ChatManager : Manager<ChatManager>
         if (!chats.TryGetValue(other, out FriendInfo friend))
         {
             friend = new FriendInfo();
-            friend.player = mine ? new Proto_PlayerInfo() { Uid = other } : msg.Player;
+            friend.player = mine ? KnownPlayer(msg.KUid, other) : msg.Player;
             chats[other] = friend;
         }
         friend.FriendMessage.Add(info);
+        Manager<ChatDBServiceManager>.Instance.SaveChatFriendByUid(msg.KUid);
         if (!mine && other != FriendNowId)
         {
             FriendNewId = other;
@@ -344,6 +346,22 @@ public class ChatManager : Manager<ChatManager>
             Manager<RedDotManager>.Instance.ChatRedPointEvent.Dispatch(CHAT_REDPOINT_TYPE.FRIEND);
         }
         OnEvent.Dispatch(CHAT_TYPE_EVENT.NEW_FRIEND_MESSAGE, new string[] { msg.KUid, other });
+    }
+
+    /// <summary>
+    /// The card of a player from the character's friend, request or black list, or a bare one with its uid.
+    /// </summary>
+    private static Proto_PlayerInfo KnownPlayer(string uid, string other)
+    {
+        foreach (FRIEND_INFO_TYPE type in new[] { FRIEND_INFO_TYPE.FRIEND, FRIEND_INFO_TYPE.FRIEND_ADD, FRIEND_INFO_TYPE.FRIEND_BLACKLIST })
+        {
+            FriendInfo known = PlayerDataHolder.GetFriendInfoByUid(uid, type).Find(f => f.player.Uid == other);
+            if (known != null)
+            {
+                return known.player;
+            }
+        }
+        return new Proto_PlayerInfo() { Uid = other };
     }
 
     /// <summary>

@@ -27,6 +27,7 @@ public class NotifyManager : Manager<NotifyManager>
         base.OnInit();
         OnEvent = MEvent<NOTIFY_TYPE_EVENT, object>.Create();
         NetManager.Instance.Register(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, OnMessageBoxCallback);
+        NetManager.Instance.Register(LSSPROTO.LSSPROTO_BROADCAST_FUNC, OnBroadcastCallback);
     }
 
     protected override void OnDisConnect()
@@ -36,6 +37,7 @@ public class NotifyManager : Manager<NotifyManager>
     protected override void OnDestroy()
     {
         NetManager.Instance.Unregister(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC);
+        NetManager.Instance.Unregister(LSSPROTO.LSSPROTO_BROADCAST_FUNC);
         OnEvent.Destroy();
         OnEvent = null;
         BroadcastMsgs.Clear();
@@ -173,6 +175,15 @@ public class NotifyManager : Manager<NotifyManager>
         {
             panel.Open(msg, MessageNotify.Server);
         }
+    }
+
+    /// <summary>
+    /// A broadcast from the server: its speaker (highlighted as the preview shows it) and text join the banner's queue.
+    /// </summary>
+    private void OnBroadcastCallback(byte[] data)
+    {
+        var msg = NetManager.ReadMsg<Proto_SC_Broadcast>(data);
+        BroadcastAdd(string.IsNullOrEmpty(msg.Talker) ? "" : "<color=#02d3d2>" + msg.Talker + "</color>", msg.Msg, msg.Type, msg.Count, 0);
     }
 
     /// <summary>

@@ -20,6 +20,9 @@ namespace SuperScrollView
         internal Func<int, TItem> GetItem;
         internal int Count;
         internal int First;
+        /// <summary>A refresh asked for while the list was inactive: done when it is enabled (the list builds its items only while active).</summary>
+        internal bool Pending;
+        private bool m_Refreshing;
         internal readonly SortedDictionary<int, TItem> Shown = new SortedDictionary<int, TItem>();
 
         internal ListViewCore(MonoBehaviour view, Func<TItem, string> getName, Action<TItem, string, int> setup)
@@ -108,18 +111,29 @@ namespace SuperScrollView
         }
 
         /// <summary>Recycles the shown items and asks the callback again for every index of the window.</summary>
+        /// <summary>A refresh asked for from a callback of this one is left to it: it builds the whole window anyway.</summary>
         internal void Refresh()
         {
+            Pending = !m_View.gameObject.activeInHierarchy;
+            if (Pending || m_Refreshing) return;
             foreach (TItem it in Shown.Values) Recycle(it);
             Shown.Clear();
             if (GetItem == null) return;
             int end = Math.Min(Count, First + MaxShown);
-            for (int i = First; i < end; i++)
+            m_Refreshing = true;
+            try
             {
-                TItem item = GetItem(i);
-                if (item == null) break;
-                m_Setup(item, null, i);
-                Shown[i] = item;
+                for (int i = First; i < end; i++)
+                {
+                    TItem item = GetItem(i);
+                    if (item == null) break;
+                    m_Setup(item, null, i);
+                    Shown[i] = item;
+                }
+            }
+            finally
+            {
+                m_Refreshing = false;
             }
         }
 

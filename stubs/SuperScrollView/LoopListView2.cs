@@ -61,6 +61,11 @@ namespace SuperScrollView
         public int CurSnapNearestItemIndex { get { return m_CurSnapNearestItemIndex; } }
         public bool IsDraging { get; private set; }
 
+        private void OnEnable()
+        {
+            if (m_Core != null && m_Core.Pending) m_Core.Refresh();
+        }
+
         public void InitListView(int itemTotalCount, Func<LoopListView2, int, LoopListViewItem2> onGetItemByIndex, LoopListViewInitParam initParam = null)
         {
             Core.GetItem = index => onGetItemByIndex(this, index);

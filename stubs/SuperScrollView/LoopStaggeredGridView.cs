@@ -67,6 +67,11 @@ namespace SuperScrollView
         public RectTransform ContainerTrans { get { return Core.Content as RectTransform; } }
         public int ItemTotalCount { get { return Core.Count; } }
 
+        private void OnEnable()
+        {
+            if (m_Core != null && m_Core.Pending) m_Core.Refresh();
+        }
+
         public void InitListView(int itemTotalCount, GridViewLayoutParam layoutParam, Func<LoopStaggeredGridView, int, LoopStaggeredGridViewItem> onGetItemByItemIndex, StaggeredGridViewInitParam initParam = null)
         {
             LayoutParam = layoutParam;
