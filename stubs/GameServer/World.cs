@@ -49,7 +49,20 @@ namespace GameServer
             return world;
         }
 
-        /// <summary>Objects merge by key, arrays item by item (extra items are added), other values are replaced.</summary>
+        /// <summary>
+        /// Objects merge by key; an array's item merges into the item of the same identity (IdentityKeys), or is added
+        /// when there is none; an item without one merges into the item at its place (or is added past the end).
+        /// Other values are replaced.
+        /// </summary>
+        private static readonly string[] IdentityKeys = { "cdkey", "npcIndex", "index", "id" };
+
+        /// <summary>The first identity key of an object item and its value, or null.</summary>
+        private static string Identity(JsonNode item)
+        {
+            string key = item is JsonObject o ? IdentityKeys.FirstOrDefault(o.ContainsKey) : null;
+            return key == null ? null : key + "=" + item[key]?.ToJsonString();
+        }
+
         private static JsonNode Merge(JsonNode into, JsonNode from)
         {
             if (into is JsonObject o && from is JsonObject f)
@@ -73,17 +86,16 @@ namespace GameServer
                 b.Clear();
                 for (int i = 0; i < items.Count; i++)
                 {
-                    if (i < a.Count)
-                    {
-                        JsonNode merged = Merge(a[i], items[i]);
-                        if (merged != a[i])
-                        {
-                            a[i] = merged;
-                        }
-                    }
-                    else
+                    int at = Identity(items[i]) is string id ? a.ToList().FindIndex(x => Identity(x) == id) : i < a.Count ? i : -1;
+                    if (at < 0)
                     {
                         a.Add(items[i]);
+                        continue;
+                    }
+                    JsonNode merged = Merge(a[at], items[i]);
+                    if (merged != a[at])
+                    {
+                        a[at] = merged;
                     }
                 }
                 return a;
