@@ -27,12 +27,11 @@ public class MainFlowTests
             "game 13800000001-1 -> LSSPROTO_UPDATE_PLAYER_FUNC",
             "game 13800000001-1 -> LSSPROTO_DUNGEON_FUNC",          // MapProcesser.LoadMap
             "game 13800000001-1 -> LSSPROTO_MAP_NAME_FUNC",
+            "screen> UIRoot/ChatPanel/Com_ChatMini",                // UIGroupLoader.ShowGroup("Main")
+            "screen> UIRoot/ToolbarPanel/Com_BarExp/Txt_Time",
             "== screen ==",
-            "UIRoot/ChatPanel/Com_ChatMini/Btn_Message",            // UIGroupLoader.ShowGroup("Main")
-            "UIRoot/ToolbarPanel/Com_BarExp/Txt_Time",
-            "UIRoot/PlayerSidebarPanel/Txt_Hp | 150/150",           // the character's pushed HP
+            "UIRoot/PlayerSidebarPanel/Txt_Hp | 60/150",            // the character's pushed HP
             "UIRoot/MissionSidebarPanel/Tog_Task | on",
-            "UIRoot/MiddleBtnsPanel/Com_Joystick",
             "UIRoot/MapSidebarPanel/Txt_Name | 新手村",              // the first warp's sidebar with MAP_NAME's name
             "UIRoot/MapSidebarPanel/Txt_Coordinate | 50,50",        // and the DUNGEON position
             "== end ==");
@@ -40,14 +39,5 @@ public class MainFlowTests
     }
 
     /// <summary>Each text appears in the trace, in this order.</summary>
-    private static void inOrder(List<string> trace, params string[] texts)
-    {
-        int at = 0;
-        foreach (string text in texts)
-        {
-            int i = trace.FindIndex(at, l => l.Contains(text));
-            Assert.True(i >= 0, "missing after line " + at + ": " + text + "\n" + string.Join("\n", trace));
-            at = i + 1;
-        }
-    }
+    private static void inOrder(List<string> trace, params string[] texts) => TestHost.InOrder(trace, texts);
 }

@@ -52,7 +52,7 @@ public static class UIManager
     }
 
     /// <summary>
-    /// The camera the UI canvas renders with.
+    /// The camera the UI canvas renders with: orthographic over the canvas.
     /// </summary>
     public static Camera UICamera
     {
@@ -63,6 +63,9 @@ public static class UIManager
                 var go = new GameObject("UICamera");
                 UnityEngine.Object.DontDestroyOnLoad(go);
                 s_UICamera = go.AddComponent<Camera>();
+                // The canvas spans CanvasHeight units from bottom to top, so screen points map to canvas units.
+                s_UICamera.orthographic = true;
+                s_UICamera.orthographicSize = CanvasHeight / 2f;
             }
             return s_UICamera;
         }
@@ -173,7 +176,8 @@ public static class UIManager
     }
 
     /// <summary>
-    /// The panel just opened repels the open panels whose regions it overlaps.
+    /// The panel just opened repels the open panels whose regions it overlaps; a HUD panel (one that
+    /// hides when repelled) repels only the other HUD panels, so the HUD showing leaves a popup open.
     /// </summary>
     internal static void Repel(UIPanel panel)
     {
@@ -183,7 +187,7 @@ public static class UIManager
         }
         foreach (UIPanel other in s_OpenPanels.ToArray())
         {
-            if (other != panel && (other.RepelGroup & panel.RepelGroup) != 0)
+            if (other != panel && (other.RepelGroup & panel.RepelGroup) != 0 && (!panel.HidesWhenRepelled || other.HidesWhenRepelled))
             {
                 other.SetRepelled(true);
             }

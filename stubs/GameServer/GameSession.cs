@@ -52,7 +52,14 @@ namespace GameServer
             RegisterP10();
         }
 
-        /// <summary>Each part's handlers, added to m_Handlers in the part's own file (GameSession.Pnn.cs).</summary>
+        /// <summary>Each part's pushes after the character's own data on entering the game (its bag, its pets...), added in the part's RegisterPnn.</summary>
+        private readonly List<Action> m_OnCharLogin = new List<Action>();
+
+        /// <summary>
+        /// Each part's handlers, added to m_Handlers in the part's own file (GameSession.Pnn.cs). A message that
+        /// several parts answer is chained (each handler takes what it knows and hands on the rest); members that
+        /// another part could name alike carry their part's name (ChainP05).
+        /// </summary>
         partial void RegisterP01();
         partial void RegisterP02();
         partial void RegisterP03();
@@ -97,6 +104,7 @@ namespace GameServer
                         m_Role.Online = false;
                     }
                     m_Multi.ForEach(r => r.Online = false);
+                    LeaveMap();
                 }
                 Close();
                 Console.WriteLine($"game {m_Role?.Cdkey ?? "-"} disconnected");
@@ -217,14 +225,9 @@ namespace GameServer
                 Objindex = m_ObjIndex, Servertime = Now(), Servernumber = m_World.ServerNumber, KUid = uid,
             });
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, UpdatePlayer(m_Role, m_ObjIndex));
+            m_OnCharLogin.ForEach(push => push());
             Send(LSSPROTO.LSSPROTO_CONFIG_FUNC, new Proto_SC_Config { Flg = c.Flags, KUid = uid });
-            StartPoint start = m_World.Start;
-            Send(LSSPROTO.LSSPROTO_DUNGEON_FUNC, new Proto_SC_Dungeon
-            {
-                KUid = uid, Mapid = c.MapId, Floor = c.Floor, X = c.X, Y = c.Y,
-                Maxx = start.MaxX, Maxy = start.MaxY, Bgm = start.Bgm,
-            });
-            Send(LSSPROTO.LSSPROTO_MAP_NAME_FUNC, new Proto_SC_MapName { Mapname = start.MapName });
+            EnterMap();
         }
 
         /// <summary>A character's data as the client keeps it (UPDATE_PLAYER with every field).</summary>
@@ -260,6 +263,9 @@ namespace GameServer
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FIRE, p => p.Fire = c.Fire);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WIND, p => p.Wind = c.Wind);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, p => p.Vigor = c.VigorP01);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR, p => p.DayVigor = c.DayVigorP01);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM, p => p.Stoneitem = c.StoneItemP01);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OBJINDEX, p => p.Objindex = objIndex);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPID, p => p.MapId = c.MapId);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FLOOR, p => p.Floor = c.Floor);

@@ -1,0 +1,93 @@
+// Game server stand-in: P01's handlers — the server's message box with its cost options and the player's answer (MESSAGEBOX),
+// and the return to town that asks it (MENU 3). The header's balances go with every character's data (UpdatePlayer).
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public partial class GameSession
+    {
+        /// <summary>Open server message boxes by their type: what the player's answer (operation, chosen Select) does.</summary>
+        private readonly Dictionary<string, Action<int, int>> m_BoxAnswersP01 = new Dictionary<string, Action<int, int>>();
+
+        partial void RegisterP01()
+        {
+            Chain(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, OnBoxAnswerP01);
+            Chain(LSSPROTO.LSSPROTO_MENU_FUNC, OnReturnToTownP01);
+        }
+
+        /// <summary>The character's balance in a currency that the return to town may cost (PROTO_CURRENCY gold or vigor).</summary>
+        private static ref int BalanceP01(Character c, int moneyType)
+        {
+            switch (moneyType)
+            {
+                case 1: return ref c.Gold;
+                case 5: return ref c.VigorP01;
+            }
+            throw new ArgumentOutOfRangeException(nameof(moneyType), moneyType, "no such balance");
+        }
+
+        /// <summary>Opens a message box on the client; answer gets the player's operation (0 confirm, 1 cancel) and chosen Select.</summary>
+        private void AskMessageBoxP01(Proto_SC_MessageBox box, Action<int, int> answer)
+        {
+            box.KUid = m_Role.Cdkey;
+            m_BoxAnswersP01[box.Type] = answer;
+            Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, box);
+        }
+
+        /// <summary>NotifyManager.SendMessageBox: the answer to an open box of this part's, by its type.</summary>
+        private bool OnBoxAnswerP01(byte[] data)
+        {
+            var msg = Proto_CS_MessageBox.Parser.ParseFrom(data);
+            if (!m_BoxAnswersP01.Remove(msg.Type, out Action<int, int> answer))
+            {
+                return false;
+            }
+            answer(msg.Operation, msg.Select);
+            return true;
+        }
+
+        /// <summary>RoleManager.SendMenu: function 3 returns to town (the world's start point), paid in one of the world's return costs that the player picks.</summary>
+        private bool OnReturnToTownP01(byte[] data)
+        {
+            var msg = Proto_CS_Menu.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            if (msg.Func != 3 || c == null)
+            {
+                return false;
+            }
+            var box = new Proto_SC_MessageBox { Type = "回城", SelectType = 1, Title = "回城", Msg = "请选择回城的花费" };
+            for (int i = 0; i < m_World.ReturnCosts.Count; i++)
+            {
+                CostP01 cost = m_World.ReturnCosts[i];
+                box.Info.Add(new Proto_MessageBox { ItemType = 1, MoneyType = cost.MoneyType, Need = cost.Need, Nums = BalanceP01(c, cost.MoneyType), Select = i + 1 });
+            }
+            AskMessageBoxP01(box, (operation, select) =>
+            {
+                if (operation != 0 || select < 1 || select > m_World.ReturnCosts.Count)
+                {
+                    return;
+                }
+                CostP01 cost = m_World.ReturnCosts[select - 1];
+                ref int balance = ref BalanceP01(c, cost.MoneyType);
+                if (balance < cost.Need)
+                {
+                    AskMessageBoxP01(new Proto_SC_MessageBox { Type = "回城", Btntype = 1, Msg = cost.Name + "不足，无法回城" }, (o, s) => { });
+                    return;
+                }
+                balance -= cost.Need;
+                var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
+                update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = c.Gold });
+                update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, Vigor = c.VigorP01 });
+                Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
+                LeaveMap();
+                c.MapId = m_World.Start.MapId;
+                c.Floor = m_World.Start.Floor;
+                c.X = m_World.Start.X;
+                c.Y = m_World.Start.Y;
+                EnterMap();
+            });
+            return true;
+        }
+    }
+}

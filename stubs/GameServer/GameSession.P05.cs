@@ -1,0 +1,391 @@
+// Game server stand-in: items (P05) — the bag pushes and the item, backpack, lock, crafting, crystal and gathering requests.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+    public partial class GameSession
+    {
+        partial void RegisterP05()
+        {
+            m_Handlers[LSSPROTO.LSSPROTO_USE_ITEM_FUNC] = OnUseItemP05;
+            m_Handlers[LSSPROTO.LSSPROTO_MOVE_ITEM_FUNC] = OnMoveItemP05;
+            m_Handlers[LSSPROTO.LSSPROTO_BACKPACK_FUNC] = OnBackpackP05;
+            Chain(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItemP05);
+            RegisterGatherP05();
+            m_OnCharLogin.Add(SendBag);
+        }
+
+        /// <summary>ITEM push of the slots named: each slot's item, or an empty slot (UseFlag false) where none is.</summary>
+        public void SendItems(IEnumerable<int> slots)
+        {
+            Character c = m_Role.Character;
+            var push = new Proto_SC_Item { KUid = m_Role.Cdkey };
+            foreach (int slot in slots.Distinct())
+            {
+                Item item = c.ItemAt(slot);
+                push.Items.Add(item != null ? item.ToProto(m_World) : new Proto_ItemData { Index = slot });
+            }
+            Send(LSSPROTO.LSSPROTO_ITEM_FUNC, push);
+        }
+
+        public void SendItems(params int[] slots)
+        {
+            SendItems((IEnumerable<int>)slots);
+        }
+
+        /// <summary>The whole bag: the open slot count, then every slot.</summary>
+        public void SendBag()
+        {
+            Character c = m_Role.Character;
+            SendGridNumP05(c);
+            SendItems(Enumerable.Range(0, c.ItemGridNum));
+        }
+
+        private void SendGridNumP05(Character c)
+        {
+            var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
+            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ITEMGRIDNUM, ItemGridNum = c.ItemGridNum });
+            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
+        }
+
+        /// <summary>A server message box asking to confirm (P01's AskMessageBox); confirm runs when the player confirms.</summary>
+        private void ConfirmP05(string type, string text, Action confirm)
+        {
+            var box = new Proto_SC_MessageBox { Type = type, Title = type, Msg = text, ConfirmName = "确 定", CancelName = "取 消" };
+            AskMessageBoxP01(box, (operation, select) =>
+            {
+                if (operation == 0)
+                {
+                    confirm();
+                }
+            });
+        }
+
+        /// <summary>
+        /// The worn slot of an equipment kind (the kinds of ItemCategory): weapons 2, shield 3, head 0, body 1,
+        /// feet 4, ring 5, other trinkets 6, crystal 7; -1 for what is not worn.
+        /// </summary>
+        private static int WornSlotP05(int type)
+        {
+            if (type <= 6) return 2;
+            if (type == 7) return 3;
+            if (type <= 9) return 0;
+            if (type <= 12) return 1;
+            if (type <= 14) return 4;
+            if (type == 18) return 5;
+            if (type <= 21) return 6;
+            return type == 22 ? 7 : -1;
+        }
+
+        private ItemType TypeOfP05(Item item)
+        {
+            m_World.ItemTypes.TryGetValue(item.Id, out ItemType t);
+            return t ?? new ItemType { Type = 99 };
+        }
+
+        /// <summary>
+        /// ItemManager.SendUseItem: equipment goes on (the worn piece comes off into its slot); an item for a
+        /// target asks for the target (选择对象数据); another item is used on the character at once.
+        /// </summary>
+        private void OnUseItemP05(byte[] data)
+        {
+            var msg = Proto_CS_UseItem.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            Item item = c?.ItemAt(msg.Haveitemindex);
+            if (item == null || !item.Appraised)
+            {
+                return;
+            }
+            ItemType t = TypeOfP05(item);
+            int slot = WornSlotP05(t.Type);
+            if (slot >= 0)
+            {
+                if (item.Index < 8)
+                {
+                    return;
+                }
+                Item worn = c.ItemAt(slot);
+                if (worn != null)
+                {
+                    worn.Index = item.Index;
+                }
+                int from = item.Index;
+                item.Index = slot;
+                SendItems(from, slot);
+            }
+            else if (t.Useaction == 0)
+            {
+                SendNotice("该道具不能直接使用");
+            }
+            else if (t.Target > 0)
+            {
+                Send(LSSPROTO.LSSPROTO_BACKPACK_FUNC, TargetsP05(item.Index));
+            }
+            else
+            {
+                UseOnP05(item, 0);
+            }
+        }
+
+        /// <summary>The targets an item can be used on: the character (Id 0) with its pets (Id slot + 1).</summary>
+        private Proto_SC_Backpack TargetsP05(int index)
+        {
+            Character c = m_Role.Character;
+            var reply = new Proto_SC_Backpack { Type = "选择对象数据", Haveitemindex = index, KUid = m_Role.Cdkey };
+            var self = new Proto_BackpackData
+            {
+                Id = 0, Head = c.Imgno, Lv = c.Level, Name = c.Name, Hp = c.Hp, Maxhp = c.MaxHp, Fp = c.Mp, Maxfp = c.MaxMp,
+            };
+            self.Pet.Add(c.Pets.OrderBy(p => p.Index).Select(p => new Proto_BackpackDataPet
+            {
+                Id = p.Index + 1, AnimationDataID = p.Id, Headid = p.Headid, Lv = p.Level, Name = string.IsNullOrEmpty(p.FreeName) ? p.Name : p.FreeName,
+                Injury = p.Injury, Hp = p.Hp, Maxhp = p.MaxHp, Fp = p.Mp, Maxfp = p.MaxMp,
+            }));
+            reply.Data.Add(self);
+            return reply;
+        }
+
+        /// <summary>Uses one of the item on the target (0 the character, 1.. its pet in slot target - 1): its Hp and Fp columns restore HP and MP.</summary>
+        private void UseOnP05(Item item, int target)
+        {
+            Character c = m_Role.Character;
+            ItemType t = TypeOfP05(item);
+            Proto_PetInfo pet = target > 0 ? c.Pet(target - 1) : null;
+            if (target > 0 && pet == null)
+            {
+                return;
+            }
+            if (pet != null)
+            {
+                pet.Hp = Math.Min(pet.MaxHp, pet.Hp + t.HpMax);
+                pet.Mp = Math.Min(pet.MaxMp, pet.Mp + t.FpMax);
+            }
+            else
+            {
+                c.Hp = Math.Min(c.MaxHp, c.Hp + t.HpMax);
+                c.Mp = Math.Min(c.MaxMp, c.Mp + t.FpMax);
+            }
+            c.TakeFrom(item, 1);
+            SendItems(item.Index);
+            if (pet != null)
+            {
+                SendPet(pet.Index);
+            }
+            else
+            {
+                SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP);
+            }
+        }
+
+        /// <summary>ItemManager.SendItemMove: the two slots swap (a worn slot takes only its kind); ITEM_MOVE tells the client.</summary>
+        private void OnMoveItemP05(byte[] data)
+        {
+            var msg = Proto_CS_MoveItem.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            Item item = c?.ItemAt(msg.Fromindex);
+            int to = msg.Toindex;
+            if (item == null || to < 0 || to >= c.ItemGridNum || to == item.Index)
+            {
+                return;
+            }
+            Item other = c.ItemAt(to);
+            if ((to < 8 && WornSlotP05(TypeOfP05(item).Type) != to) || (other != null && item.Index < 8 && WornSlotP05(TypeOfP05(other).Type) != item.Index))
+            {
+                return;
+            }
+            if (other != null)
+            {
+                other.Index = item.Index;
+            }
+            item.Index = to;
+            Send(LSSPROTO.LSSPROTO_ITEM_MOVE_FUNC, new Proto_SC_ItemMove { Fromindex = msg.Fromindex, Toindex = to, KUid = m_Role.Cdkey });
+        }
+
+        /// <summary>ItemManager.SendBackPackMessage and its kin: the backpack's requests by type.</summary>
+        private void OnBackpackP05(byte[] data)
+        {
+            var msg = Proto_CS_Backpack.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            if (c == null)
+            {
+                return;
+            }
+            Item item = c.ItemAt(msg.Haveitemindex);
+            switch (msg.Type)
+            {
+                case "丢弃道具":
+                    if (item == null || msg.Num <= 0 || msg.Num > item.Pile)
+                    {
+                        return;
+                    }
+                    if (item.Locked != 0)
+                    {
+                        SendNotice("道具已上锁，无法丢弃");
+                        return;
+                    }
+                    c.TakeFrom(item, msg.Num);
+                    SendItems(item.Index);
+                    break;
+                case "拆分道具":
+                    int free = c.FreeSlot();
+                    if (item == null || item.Index < 8 || msg.Num <= 0 || msg.Num >= item.Pile || free < 0)
+                    {
+                        return;
+                    }
+                    Item part = m_World.NewItem(item.Id, msg.Num);
+                    part.Index = free;
+                    item.Pile -= msg.Num;
+                    c.Items.Add(part);
+                    SendItems(item.Index, free);
+                    break;
+                case "整理背包":
+                    SortBagP05(c);
+                    SendItems(Enumerable.Range(8, c.ItemGridNum - 8));
+                    break;
+                case "增加道具栏":
+                    AddSlotsP05(c);
+                    break;
+                case "修理单件":
+                    if (item != null && RepairCostP05(item) > 0 && PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RepairCostP05(item)))
+                    {
+                        RepairP05(item, false);
+                        SendItems(item.Index);
+                    }
+                    break;
+                case "获取一键修理价格":
+                    OneKeyP05(c.Items.Where(i => RepairCostP05(i) > 0).ToList(), RepairCostP05, "一键修理", "修理", "没有需要修理的装备", i => RepairP05(i, false));
+                    break;
+                case "获取一键鉴定价格":
+                    OneKeyP05(c.Items.Where(i => !i.Appraised).ToList(), AppraiseCostP05, "一键鉴定", "鉴定", "没有需要鉴定的道具", i => i.Appraised = true);
+                    break;
+                case "使用道具到指定对象":
+                    if (item != null && TypeOfP05(item).Useaction != 0)
+                    {
+                        UseOnP05(item, msg.Objindex);
+                        // the open target list shows the targets as they are now
+                        Send(LSSPROTO.LSSPROTO_BACKPACK_FUNC, TargetsP05(item.Index));
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>Merges the bag's piles of one type (up to the pile size) and lays the bag out by kind and id from slot 8.</summary>
+        private void SortBagP05(Character c)
+        {
+            var bag = c.Items.Where(i => i.Index >= 8).OrderBy(i => TypeOfP05(i).Type).ThenBy(i => i.Id).ThenBy(i => i.Index).ToList();
+            var laid = new List<Item>();
+            foreach (Item i in bag)
+            {
+                int max = Math.Max(1, TypeOfP05(i).Maxremain);
+                Item pile = laid.LastOrDefault(p => p.Id == i.Id && p.Pile < max && p.Appraised == i.Appraised && p.Locked == i.Locked && max > 1);
+                if (pile != null)
+                {
+                    int n = Math.Min(i.Pile, max - pile.Pile);
+                    pile.Pile += n;
+                    i.Pile -= n;
+                }
+                if (i.Pile > 0)
+                {
+                    laid.Add(i);
+                }
+                else
+                {
+                    c.Items.Remove(i);
+                }
+            }
+            for (int n = 0; n < laid.Count; n++)
+            {
+                laid[n].Index = 8 + n;
+            }
+        }
+
+        /// <summary>The next cells of the bag for gold, after the player confirms their price.</summary>
+        private void AddSlotsP05(Character c)
+        {
+            if (c.ItemGridNum >= CharacterMaxSlotsP05)
+            {
+                SendNotice("道具栏已全部开启");
+                return;
+            }
+            int cells = Math.Min(m_World.BagCells, CharacterMaxSlotsP05 - c.ItemGridNum);
+            int cost = m_World.BagCellPrice * (1 + (c.ItemGridNum - 28) / m_World.BagCells);
+            ConfirmP05("增加道具栏", $"是否花费{cost}魔币开启{cells}格道具栏？", () =>
+            {
+                if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, cost))
+                {
+                    c.ItemGridNum += cells;
+                    SendGridNumP05(c);
+                }
+            });
+        }
+
+        /// <summary>The client's slot count (CharacterDefine.MAX_ITEM_COUNT).</summary>
+        private const int CharacterMaxSlotsP05 = 68;
+
+        /// <summary>Repair of worn durability: level × the durability missing (as makePanel shows it); 0 when nothing is to mend.</summary>
+        private int RepairCostP05(Item item)
+        {
+            return item.MaxDurable > 0 && item.Durable < item.MaxDurable && item.Appraised ? Math.Max(1, TypeOfP05(item).Level) * (item.MaxDurable - item.Durable) : 0;
+        }
+
+        private int AppraiseCostP05(Item item)
+        {
+            return Math.Max(1, TypeOfP05(item).Level) * 100;
+        }
+
+        /// <summary>Mends the durability; a plain repair costs a tenth of what it mends off the maximum, a perfect one nothing.</summary>
+        private static void RepairP05(Item item, bool perfect)
+        {
+            if (!perfect)
+            {
+                item.MaxDurable -= (item.MaxDurable - item.Durable) / 10;
+            }
+            item.Durable = item.MaxDurable;
+        }
+
+        /// <summary>A one-key service over the items given: their total price to confirm, then each done and pushed.</summary>
+        private void OneKeyP05(List<Item> items, Func<Item, int> cost, string type, string verb, string none, Action<Item> work)
+        {
+            if (items.Count == 0)
+            {
+                SendNotice(none);
+                return;
+            }
+            int total = items.Sum(cost);
+            ConfirmP05(type, $"{verb}{items.Count}件道具需要{total}魔币，是否{verb}？", () =>
+            {
+                if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, total))
+                {
+                    items.ForEach(work);
+                    SendItems(items.Select(i => i.Index));
+                }
+            });
+        }
+
+        /// <summary>Lock requests on items (上锁道具 / 解锁道具, the latter with the security code); others go on.</summary>
+        private bool OnLockItemP05(byte[] data)
+        {
+            var msg = Proto_CS_Lock.Parser.ParseFrom(data);
+            if (msg.Type != "上锁道具" && msg.Type != "解锁道具")
+            {
+                return false;
+            }
+            Character c = m_Role?.Character;
+            Item item = c?.ItemAt(msg.Index);
+            if (item == null)
+            {
+                return true;
+            }
+            if (msg.Type == "解锁道具" && (!c.LockSet || msg.PassWd != c.LockPass))
+            {
+                SendNotice("二级安全密码错误");
+                return true;
+            }
+            item.Locked = msg.Type == "上锁道具" ? 1 : 0;
+            SendItems(item.Index);
+            return true;
+        }
+    }
+}
