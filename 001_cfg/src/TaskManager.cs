@@ -175,8 +175,8 @@ public class TaskManager : Manager<TaskManager>
         MissionData.currentExecuting = info;
         RunTaskId = MissionData.currentExecuting.GroupId;
         OnEvent.Dispatch(TASK_TYPE_EVENT.RUN, null); //通知刷新界面
-        // Movement coordinates are cast to ushort, so negative or values above 65535 wrap.
-        MissionSystem.TaskMoveTo(new MapPoint((ushort)info.scriptData.movePoint.x, (ushort)info.scriptData.movePoint.y, (ushort)info.scriptData.movePoint.z, null), OnTaskCallback);
+        // The move point holds (x, y, map); its parts are cast to ushort, so negative or values above 65535 wrap.
+        MissionSystem.TaskMoveTo(new MapPoint((ushort)info.scriptData.movePoint.z, (ushort)info.scriptData.movePoint.x, (ushort)info.scriptData.movePoint.y, null), OnTaskCallback);
 
     }
     private void OnTaskCallback(int type)
