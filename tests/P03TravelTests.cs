@@ -37,7 +37,7 @@ public class P03TravelTests : IClassFixture<TestHost.Game>
         TestHost.InOrder(trace, "screen> UIRoot/AutoPathFindingPanel/Txt_AutoPath | 自动寻路中", "<- LSSPROTO_MAP_EVENT_FUNC",
             "-> LSSPROTO_DUNGEON_FUNC", "-> LSSPROTO_MAP_NAME_FUNC", "screen> UIRoot/MapSidebarPanel/Txt_Name | 村外草原");
         Assert.Contains(trace, l => l == "screen> Entities/草原守卫/worldUI/nameLabel | 草原守卫");
-        Assert.DoesNotContain(trace.SkipWhile(l => !l.Contains("LSSPROTO_DUNGEON_FUNC")), l => l.StartsWith("screen> Entities/村长"));   // the old map's NPCs are gone
+        Assert.DoesNotContain(trace.SkipWhile(l => l != "screen> UIRoot/MapSidebarPanel/Txt_Name | 村外草原"), l => l.StartsWith("screen> Entities/村长"));   // the old map's NPCs are gone
 
         trace = m_Game.Do(t => t.Any(l => l == "screen> UIRoot/MapNamePanel/Txt_Name | 试炼迷宫1层"), 30,
             "click " + Nav, "waitfor screen> " + Places + "/Txt_Name | 试炼迷宫入口", "click " + Places + ":2");

@@ -111,7 +111,7 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
 
         trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_CLEAR_OBJ_FUNC")) == 3, 15,
             "call P03WorldTests.LogGoldAndPets", "click " + Pick + "Cell1", "waitfor -> LSSPROTO_CLEAR_OBJ_FUNC",
-            "click Entities/小瓶回复药", "waitfor screen> " + Pick + "Cell1/Txt_Name | 迷路的乌力", "click " + Pick + "Cell0",
+            "click Entities/小瓶回复药", "waitfor screen> " + Pick + "Cell1/Txt_Name | 迷路的乌力", "wait 0.3", "click " + Pick + "Cell0",
             "waitfor -> LSSPROTO_CLEAR_OBJ_FUNC", "click Entities/迷路的乌力", "waitfor screen> UIRoot/EntityInteractionPanel/Com_PetHead",
             "click UIRoot/EntityInteractionPanel/Com_PetHead");
         m_Game.Do(t => true, 5, "wait 0.5", "call P03WorldTests.LogGoldAndPets");
@@ -129,10 +129,10 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
     {
         List<string> trace = m_Game.Do(t => true, 15, "call P03WorldTests.LogPlace", "tap 767 375", "wait 1.5", "call P03WorldTests.LogPlace",
             "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "waitfor -> LSSPROTO_UPDATE_PLAYER_FUNC", "wait 0.1", "screen",
-            "drag 667 375 667 275 1", "wait 0.3", "call P03WorldTests.LogPlace", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "wait 0.3");
+            "swipe 667 375 667 275 1", "wait 0.3", "call P03WorldTests.LogPlace", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "wait 0.3");
 
         List<string> places = trace.Where(l => l.StartsWith("at ")).ToList();
-        Assert.Equal(3, places.Count);
+        Assert.True(places.Count == 3, string.Join("\n", trace.Where(l => !l.StartsWith("screen>"))));
         Assert.NotEqual(places[0], places[1]);                              // the tap: to the right of the player
         Assert.NotEqual(places[1], places[2]);                              // the joystick: upwards
         TestHost.InOrder(trace, "<- LSSPROTO_WALK_FUNC", "<- LSSPROTO_TALK_FUNC", "-> LSSPROTO_UPDATE_PLAYER_FUNC", "<- LSSPROTO_WALK_FUNC");
@@ -173,18 +173,17 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
     [Fact]
     public void AnotherPlayerEnteringIsSeenWalksAndFollowsThePlayerInAParty()
     {
-        using var second = new P03SecondPlayer();
-        List<string> trace = m_Game.Do(t => t.Any(l => l.StartsWith("screen> Entities/第二玩家/worldUI/nameLabel")), 10);
-        Assert.Contains("screen> Entities/第二玩家/worldUI/nameLabel | 第二玩家", trace);
+        List<string> trace = m_Game.Do(t => t.Any(l => l.StartsWith("screen> Entities/第二玩家/worldUI/nameLabel")), 10, "call P03WorldTests.SecondEnters");
+        TestHost.InOrder(trace, "game 13800000002-1 <- LSSPROTO_CHARLOGIN_FUNC", "game 13800000001-1 -> LSSPROTO_UPDATE_OBJ_FUNC",
+            "screen> Entities/第二玩家/worldUI/nameLabel | 第二玩家");
 
-        second.Walk(53, 49);
-        trace = m_Game.Do(t => t.Any(l => l == "第二玩家 at 53,49"), 10, "waitfor -> LSSPROTO_OBJ_ADDITIONAL_FUNC", "wait 1", "call P03WorldTests.LogSecond");
-        Assert.Contains("第二玩家 at 53,49", trace);                               // walked where the server said
+        trace = m_Game.Do(t => t.Any(l => l == "第二玩家 at 53,49"), 10, "call P03WorldTests.SecondWalks", "wait 1", "call P03WorldTests.LogSecond");
+        TestHost.InOrder(trace, "game 13800000001-1 -> LSSPROTO_OBJ_ADDITIONAL_FUNC", "第二玩家 at 53,49");   // walked where the server said
 
-        trace = m_Game.Do(t => true, 10, "call P03WorldTests.Party", "call P03WorldTests.LogSecond", "tap 567 375", "wait 2", "call P03WorldTests.LogSecond");
+        trace = m_Game.Do(t => true, 10, "call P03WorldTests.Party", "call P03WorldTests.LogSecond", "tap 567 375", "wait 2", "call P03WorldTests.LogSecond",
+            "call P03WorldTests.NoParty", "call P03WorldTests.SecondLeaves");
         List<string> places = trace.Where(l => l.StartsWith("第二玩家 at ")).ToList();
         Assert.NotEqual(places[0], places[1]);                                   // the member followed its leader
-        m_Game.Do(t => true, 5, "call P03WorldTests.NoParty");
     }
 
     /// <summary>In the game's context: the character is wounded again on the server and has too little gold for the healer.</summary>
@@ -213,6 +212,15 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
     private static void LogGoldAndPets(List<string> trace) =>
         Console.WriteLine("gold=" + PlayerDataHolder.playerData.gold + " pets=" + PlayerDataHolder.petDatas.Count(p => p != null && p.useFlag != 0));
 
+    /// <summary>The second player's connection, in the game's context.</summary>
+    private static P03SecondPlayer s_Second;
+
+    private static void SecondEnters(List<string> trace) => s_Second = new P03SecondPlayer();
+
+    private static void SecondWalks(List<string> trace) => s_Second.Walk(53, 49);
+
+    private static void SecondLeaves(List<string> trace) => s_Second.Dispose();
+
     private static void LogSecond(List<string> trace)
     {
         EntityBase second = EntityContainer.entities.Values.First(e => e.name == "第二玩家");
@@ -223,18 +231,22 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
     private static void Party(List<string> trace)
     {
         EntityBase second = EntityContainer.entities.Values.First(e => e.name == "第二玩家");
-        PlayerDataHolder.teamData.SetValue(Member(PlayerDataHolder.playerData.objindex), 0);
-        PlayerDataHolder.teamData.SetValue(Member(((CharacterEntity)second).data.objindex), 1);
+        PlayerDataHolder.teamData.SetValue(Member(Manager<PlayerManager>.Instance.playerEntity.data), 0);
+        PlayerDataHolder.teamData.SetValue(Member(((CharacterEntity)second).data), 1);
         PlayerDataHolder.RefreshData(DataRefreshType.PartyInfo, PlayerDataHolder.MainPlayerUid);
     }
 
     /// <summary>A member entry (Proto_TeamInfo, which the test sees both in the game and in the server).</summary>
-    private static object Member(int objindex)
+    private static object Member(CharacterData who)
     {
         Type info = PlayerDataHolder.teamData.GetType().GetElementType();
         object member = Activator.CreateInstance(info);
         info.GetProperty("UseFlag").SetValue(member, 1);
-        info.GetProperty("ObjIndex").SetValue(member, objindex);
+        info.GetProperty("ObjIndex").SetValue(member, who.objindex);
+        object player = Activator.CreateInstance(info.GetProperty("Player").PropertyType);
+        player.GetType().GetProperty("Uid").SetValue(player, who.id);
+        player.GetType().GetProperty("Name").SetValue(player, who.name);
+        info.GetProperty("Player").SetValue(member, player);
         return member;
     }
 
