@@ -52,7 +52,7 @@ public static class UIManager
     }
 
     /// <summary>
-    /// The camera the UI canvas renders with.
+    /// The camera the UI canvas renders with: orthographic over the canvas.
     /// </summary>
     public static Camera UICamera
     {
@@ -63,6 +63,9 @@ public static class UIManager
                 var go = new GameObject("UICamera");
                 UnityEngine.Object.DontDestroyOnLoad(go);
                 s_UICamera = go.AddComponent<Camera>();
+                // The canvas spans CanvasHeight units from bottom to top, so screen points map to canvas units.
+                s_UICamera.orthographic = true;
+                s_UICamera.orthographicSize = CanvasHeight / 2f;
             }
             return s_UICamera;
         }
@@ -115,15 +118,22 @@ public static class UIManager
     }
 
     /// <summary>
-    /// Closes every open panel, the last opened first (logout).
+    /// Closes every open panel, the last opened first, none coming back from a repel meanwhile, and
+    /// forgets the panels, so that the next start makes them anew (logout).
     /// </summary>
     public static void CloseAll()
     {
+        s_ClosingAll = true;
         for (int i = s_OpenPanels.Count - 1; i >= 0; i = Math.Min(i - 1, s_OpenPanels.Count - 1))
         {
             s_OpenPanels[i].Close();
         }
+        s_ClosingAll = false;
+        s_Panels.Clear();
+        s_Children.Clear();
     }
+
+    private static bool s_ClosingAll;
 
     internal static GameObject CreatePanelObject(IUIGeneral view, string name)
     {
@@ -166,7 +176,8 @@ public static class UIManager
     }
 
     /// <summary>
-    /// The panel just opened repels the open panels whose regions it overlaps.
+    /// The panel just opened repels the open panels whose regions it overlaps; a HUD panel (one that
+    /// hides when repelled) repels only the other HUD panels, so the HUD showing leaves a popup open.
     /// </summary>
     internal static void Repel(UIPanel panel)
     {
@@ -176,7 +187,7 @@ public static class UIManager
         }
         foreach (UIPanel other in s_OpenPanels.ToArray())
         {
-            if (other != panel && (other.RepelGroup & panel.RepelGroup) != 0)
+            if (other != panel && (other.RepelGroup & panel.RepelGroup) != 0 && (!panel.HidesWhenRepelled || other.HidesWhenRepelled))
             {
                 other.SetRepelled(true);
             }
@@ -188,7 +199,7 @@ public static class UIManager
     /// </summary>
     internal static void CancelRepel(UIPanel panel)
     {
-        if (panel.RepelGroup == 0)
+        if (panel.RepelGroup == 0 || s_ClosingAll)
         {
             return;
         }

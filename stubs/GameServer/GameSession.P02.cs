@@ -118,7 +118,7 @@ namespace GameServer
                 {
                     c.CardStatus = 1;
                 }
-                Send(LSSPROTO.LSSPROTO_PLAYERBUFF_FUNC, new Proto_SC_PlayerBuff { Fervertype = c.CardStatus, Fervertime = c.CardTime, Gold = c.Gold, KUid = role.Cdkey });
+                Send(LSSPROTO.LSSPROTO_PLAYERBUFF_FUNC, new Proto_SC_PlayerBuff { Fervertype = c.CardStatus, Fervertime = c.CardTime, KUid = role.Cdkey });
             }
             return true;
         }
@@ -172,7 +172,6 @@ namespace GameServer
                 c.LockPass = msg.PassWd;
                 c.LockSet = true;
                 SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKFLAG, p => p.LockFlag = 1);
-                SendNotice(role, "二级安全密码设置成功");
             }
             else if (msg.Type == "解锁道具" || msg.Type == "解锁宠物")
             {
@@ -208,7 +207,7 @@ namespace GameServer
             Role role = RoleOf(msg.KUid);
             if (role?.Character != null && msg.Type == "设置离线命令")
             {
-                SendNotice(role, "离线战斗已设置");
+                SendNotice(role, role.Character.OfflineTime > 0 ? "离线战斗已设置" : "离线时间不足");
             }
         }
 
@@ -330,6 +329,31 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_MULTI_FUNC, reply);
         }
 
+        /// <summary>The GM-given items of these pack slots as they are now (an empty slot clears it).</summary>
+        private void SendItems(Role role, IEnumerable<int> slots)
+        {
+            var items = new Proto_SC_Item { KUid = role.Cdkey };
+            foreach (int slot in slots)
+            {
+                bool used = role.Character.GmItems.TryGetValue(slot, out GmItem item);
+                items.Items.Add(new Proto_ItemData { Index = slot, UseFlag = used, Id = used ? item.Id : 0, Pile = used ? item.Pile : 0, MaxDurable = -1 });
+            }
+            Send(LSSPROTO.LSSPROTO_ITEM_FUNC, items);
+        }
+
+        /// <summary>A GM-given pet slot as it is now: its pet at level 1, or empty.</summary>
+        private void SendPet(Role role, int slot)
+        {
+            var update = new Proto_SC_UpdatePet { Index = slot, KUid = role.Cdkey };
+            if (role.Character.GmPets.TryGetValue(slot, out int id))
+            {
+                update.Useflg = true;
+                update.Pets.Add(new Proto_PetData { Type = PROTO_PET_TYPE.PROTO_PET_TYPE_ID, Pet = new Proto_PetInfo { Id = id } });
+                update.Pets.Add(new Proto_PetData { Type = PROTO_PET_TYPE.PROTO_PET_TYPE_LEVEL, Pet = new Proto_PetInfo { Level = 1 } });
+            }
+            Send(LSSPROTO.LSSPROTO_UPDATE_PET_FUNC, update);
+        }
+
         /// <summary>GM commands (the GM channel of the chat), for characters with a GM level.</summary>
         private bool OnGmCommand(byte[] data)
         {
@@ -356,7 +380,6 @@ namespace GameServer
                 case "addgold":
                     c.Gold = Math.Max(0, c.Gold + Arg(1));
                     SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
-                    SendNotice(role, "魔币：" + c.Gold);
                     break;
                 case "warp":
                     // warp 0 <floor> [x y]
@@ -374,7 +397,37 @@ namespace GameServer
                     c.Mp = c.MaxMp;
                     SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, p => p.Hp = c.Hp);
                     SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP, p => p.Mp = c.Mp);
-                    SendNotice(role, "满状态");
+                    break;
+                case "additem":
+                    // additem <count> <item id> [bag]: into the first free pack slot
+                    int slot = Enumerable.Range(8, 60).FirstOrDefault(i => !c.GmItems.ContainsKey(i));
+                    if (Arg(1) <= 0 || Arg(2) <= 0 || slot == 0)
+                    {
+                        SendNotice(role, slot == 0 ? "背包已满" : "参数错误：" + msg.Msg);
+                        break;
+                    }
+                    c.GmItems[slot] = new GmItem { Id = Arg(2), Pile = Arg(1) };
+                    SendItems(role, new[] { slot });
+                    break;
+                case "clearplayerbag":
+                    List<int> slots = c.GmItems.Keys.ToList();
+                    c.GmItems.Clear();
+                    SendItems(role, slots);
+                    break;
+                case "makepet":
+                    int petSlot = Enumerable.Range(0, 5).Where(i => !c.GmPets.ContainsKey(i)).DefaultIfEmpty(-1).First();
+                    if (Arg(1) <= 0 || petSlot < 0)
+                    {
+                        SendNotice(role, petSlot < 0 ? "宠物栏已满" : "参数错误：" + msg.Msg);
+                        break;
+                    }
+                    c.GmPets[petSlot] = Arg(1);
+                    SendPet(role, petSlot);
+                    break;
+                case "delpet":
+                    List<int> pets = c.GmPets.Keys.ToList();
+                    c.GmPets.Clear();
+                    pets.ForEach(i => SendPet(role, i));
                     break;
                 default:
                     SendNotice(role, "未知的GM指令：" + msg.Msg);

@@ -55,7 +55,11 @@ namespace GameServer
         /// <summary>Each part's pushes after the character's own data on entering the game (its bag, its pets...), added in the part's RegisterPnn.</summary>
         private readonly List<Action> m_OnCharLogin = new List<Action>();
 
-        /// <summary>Each part's handlers, added to m_Handlers in the part's own file (GameSession.Pnn.cs).</summary>
+        /// <summary>
+        /// Each part's handlers, added to m_Handlers in the part's own file (GameSession.Pnn.cs). A message that
+        /// several parts answer is chained (each handler takes what it knows and hands on the rest); members that
+        /// another part could name alike carry their part's name (ChainP05).
+        /// </summary>
         partial void RegisterP01();
         partial void RegisterP02();
         partial void RegisterP03();
@@ -259,6 +263,9 @@ namespace GameServer
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FIRE, p => p.Fire = c.Fire);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WIND, p => p.Wind = c.Wind);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, p => p.Vigor = c.VigorP01);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR, p => p.DayVigor = c.DayVigorP01);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM, p => p.Stoneitem = c.StoneItemP01);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OBJINDEX, p => p.Objindex = objIndex);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPID, p => p.MapId = c.MapId);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FLOOR, p => p.Floor = c.Floor);
@@ -266,6 +273,7 @@ namespace GameServer
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKFLAG, p => p.LockFlag = c.LockSet ? 1 : 0);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ENCOUNTERSTATUS, p => p.EncounterStatus = c.EncounterStatus);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DOWNLOAD, p => p.Download = c.Download);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OFFLINETIME, p => p.OffLineTime = c.OfflineTime);
             return update;
         }
 
