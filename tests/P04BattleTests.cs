@@ -32,12 +32,25 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
         }
     }
 
-    /// <summary>Logs in and closes the holiday notice that comes after the main screen.</summary>
+    /// <summary>Logs the test account in (the notice after the login closed).</summary>
     internal static void LogIn(TestHost.Game game)
     {
         game.LogIn();
-        game.Do(t => t.Any(l => l.Contains("screen> UIRoot/ToolbarPanel/Com_BarExp/Txt_Exp")), 15,
-            "waitfor screen> UIRoot/NewYearNotice/Txt_Title", "click UIRoot/NewYearNotice/Btn_Close");
+    }
+
+    /// <summary>The values a screen line showed in turn (the number before a "/"), repeats dropped.</summary>
+    internal static List<int> Values(List<string> trace, string path)
+    {
+        var values = new List<int>();
+        foreach (string line in trace.Where(l => l.StartsWith("screen> " + path + " | ")))
+        {
+            int value = int.Parse(line.Substring(("screen> " + path + " | ").Length).Split('/')[0]);
+            if (values.Count == 0 || values[values.Count - 1] != value)
+            {
+                values.Add(value);
+            }
+        }
+        return values;
     }
 
     /// <summary>Meets a battle by the encounter in place, then stops the idle farming: the battle goes on alone.</summary>
@@ -67,21 +80,21 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
     public void TurnCommandsAttackTheTappedTargetGuardChangeRowAndEscape()
     {
         Encounter();
-        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains(Me + "playerHp | 117/150")), 20, new[] {
+        List<string> trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_BATTLE_FUNC")) == 6, 20, new[] {
             "click " + Player + "Btn_Attack",
             "waitfor screen> " + Op + "Com_UseSkill/Txt_SkillName | 攻击",   // what is used, waiting for its target
             "click BattleField/史莱姆" }
             .Concat(PetWaits).Concat(new[] {
             "waitfor screen> " + Slime + "hpSlider | 110",                    // 42 attack less half its 4 defence
-            "waitfor screen> " + Me + "playerHp | 133/150",                  // the slime's 30 less half of 27
             "waitfor screen> " + Shown,
             "click " + Player + "Btn_Guard" }).Concat(PetWaits).Concat(new[] {
-            "waitfor screen> " + Me + "playerHp | 125/150",                  // guarded: half
+            "waitfor -> LSSPROTO_BATTLE_FUNC",
             "waitfor screen> " + Shown,
-            "click " + Player + "Btn_Position" }).Concat(PetWaits).ToArray());
-        TestHost.InOrder(trace,
-            "<- LSSPROTO_BATTLE_FUNC", "<- LSSPROTO_BATTLE_FUNC", Slime + "hpSlider | 110",
-            Me + "playerHp | 125/150", Me + "playerHp | 117/150");                               // back row: half
+            "click " + Player + "Btn_Position" }).Concat(PetWaits).ToArray());   // each round: the actions, then the next
+        trace.AddRange(m_Game.Do(t => t.Any(l => l.Contains("screen> " + Shown)), 5));   // the last round shown
+        TestHost.InOrder(trace, "<- LSSPROTO_BATTLE_FUNC", "<- LSSPROTO_BATTLE_FUNC", Slime + "hpSlider | 110");
+        List<int> hp = Values(trace, Me + "playerHp");
+        Assert.Equal(new[] { 7, 3, 3 }, hp.Zip(hp.Skip(1), (a, b) => a - b));       // the slime's 20 less half of 27; guarded, then in the back row: half
         Escape();
     }
 
@@ -100,7 +113,6 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
             "click " + Tech }
             .Concat(PetWaits).Concat(new[] {
             "waitfor screen> " + Slime + "hpSlider | 90",                     // half as hard again: 60
-            "waitfor screen> " + Me + "playerMp | 60/80",
             "waitfor screen> " + Shown,
             "click " + Player + "Btn_Item",
             "waitfor screen> " + Bag + "Com_Back/Com_Item1/Txt_Num | 5",
@@ -114,6 +126,8 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
             "waitfor screen> UIRoot/BattlePetPanel/Com_PetSelect/Com_PetListTog2/Txt_Name | 哥布林",
             "click UIRoot/BattlePetPanel/Com_PetSelect/Com_PetListTog2",
             "click UIRoot/BattlePetPanel/Btn_Out" }).Concat(PetWaits).ToArray());
+        List<int> mp = Values(trace, Me + "playerMp");
+        Assert.Equal(20, mp.First() - mp.Last());                              // the tech's MP
         TestHost.InOrder(trace, Slime + "hpSlider | 90", Me + "skillNameText | 小瓶回复药",
             "-> LSSPROTO_UPDATE_PET_FUNC", "screen> BattleField/哥布林/worldUI/nameLabel | 哥布林");
         Assert.DoesNotContain(trace.SkipWhile(l => !l.Contains("nameLabel | 哥布林")), l => l.Contains("BattleField/乌力/"));

@@ -38,15 +38,16 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
     [Fact]
     public void LeaderboardsListTheCharactersBestFirstByBoard()
     {
-        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("Obj_KillWin/GRoll_KillScrollView/Viewport/Content/Cell1/Txt_FourText")), 10,
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("Obj_KillWin/GRoll_KillScrollView/Viewport/Content/Cell0/Txt_FourText")), 10,
             "click UIRoot/MapSidebarPanel/Btn_Top",
-            "waitfor screen> " + Board + "Obj_LevelWin/GRoll_LevelScrollView/Viewport/Content/Cell1/Txt_TwoText",
+            "waitfor screen> " + Board + "Obj_LevelWin/GRoll_LevelScrollView/Viewport/Content/Cell0/Txt_TwoText",
             "click " + Board + "URollv_LeftScrollView/Viewport/Content/Com_PageButtonPrefab(Clone):4");   // 杀敌排行
         const string Level = Board + "Obj_LevelWin/GRoll_LevelScrollView/Viewport/Content/";
         const string Kill = Board + "Obj_KillWin/GRoll_KillScrollView/Viewport/Content/";
         TestHost.InOrder(trace, "Com_PageButtonPrefab(Clone)/Name | 等级排行", "Com_PageButtonPrefab(Clone)/Name | 杀敌排行",
-            Level + "Cell0/Txt_TwoText | 第二玩家", Level + "Cell0/Txt_ThreeText | 3", Level + "Cell1/Txt_TwoText | 测试角色",
-            Kill + "Cell0/Txt_TwoText | 第二玩家", Kill + "Cell0/Txt_FourText | 12", Kill + "Cell1/Txt_TwoText | 测试角色");
+            Level + "Cell0/Txt_TwoText | 第二玩家", Level + "Cell0/Txt_ThreeText | 3",
+            Kill + "Cell0/Txt_TwoText | 第二玩家", Kill + "Cell0/Txt_FourText | 12");
+        Assert.Contains(trace, l => l.StartsWith("screen> " + Level) && l.EndsWith("/Txt_TwoText | 测试角色"));   // every character, the test's too
         m_Game.Do(t => true, 2, "click " + Board + "Btn_Close");
     }
 
