@@ -110,6 +110,51 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
         TestHost.InOrder(trace, "BattleField/哥布林王/worldUI/hpSlider | 105", "-> LSSPROTO_TOOLTIP_FUNC");   // 95 by the pet
     }
 
+    /// <summary>Asks for the peak contest's detail (activity 15), as the activity panel's ladder tab does.</summary>
+    public static void AskLadder(List<string> trace)
+    {
+        Manager<ActivityManager>.Instance.SendActivity("活动信息", PlayerDataHolder.MainPlayerUid, 15);
+    }
+
+    /// <summary>The sign-up of the ladder tab: a name too short, a good one, the same character again.</summary>
+    public static void LadderSignUps(List<string> trace)
+    {
+        foreach (string name in new[] { "雷", "雷霆战队", "雷霆二队" })
+        {
+            Manager<ActivityManager>.Instance.SendPVPSkyLadder("战队报名", 15, PlayerDataHolder.MainPlayerUid, name);
+        }
+    }
+
+    /// <summary>Buys the first goods of the ladder shop, as its buy button does with the row chosen.</summary>
+    public static void BuyLadderGoods(List<string> trace)
+    {
+        Manager<ActivityManager>.Instance.SendPVPSkyLadder("兑换商品", Manager<ActivityManager>.Instance.PVPSkyActivityID, PlayerDataHolder.MainPlayerUid, "", 1, 1);
+    }
+
+    /// <summary>The ladder's activity and its shop rows, none bought yet, are kept for the ladder shop.</summary>
+    public static void LadderKept(List<string> trace)
+    {
+        Assert.Equal(15, Manager<ActivityManager>.Instance.PVPSkyActivityID);
+        Assert.Equal(new[] { 1, 2 }, Manager<ActivityManager>.Instance.GetPVPSkyShopBuyByUid(PlayerDataHolder.MainPlayerUid).Where(p => p.Value == 0).Select(p => p.Key).OrderBy(k => k));
+    }
+
+    [Fact]
+    public void PvpLadderGivesItsSeasonSignsUpByNameAndSellsForItsCoins()
+    {
+        List<string> trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_ACTIVITY_FUNC")) == 5, 10,
+            "call P04BoardsTests.AskLadder",
+            "waitfor -> LSSPROTO_ACTIVITY_FUNC",
+            "wait 0.5",
+            "call P04BoardsTests.LadderKept",
+            "call P04BoardsTests.LadderSignUps",
+            "call P04BoardsTests.BuyLadderGoods");
+        trace.AddRange(m_Game.Do(t => t.Any(l => l.StartsWith("screen> UIRoot/MessageBoxPanel/")), 5));
+        // refused: the name too short, the second name (signed up already), the goods (no coins in the bag)
+        Assert.Equal(3, trace.Count(l => l.Contains("-> LSSPROTO_MESSAGEBOX_FUNC")));
+        Assert.Contains(trace, l => l.StartsWith("screen> UIRoot/MessageBoxPanel/") && l.EndsWith("| 战队名字需2到6个字"));
+        m_Game.Do(t => true, 2, "click UIRoot/MessageBoxPanel/Btn_Confirm");
+    }
+
     [Fact]
     public void WatchingAnotherPlayersBattleShowsItsFightersAndTheBarrage()
     {

@@ -25,6 +25,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_WATCH_BATTLE_FUNC] = OnWatchBattle;
             m_Handlers[LSSPROTO.LSSPROTO_TRUST_FUNC] = OnTrust;
             m_Handlers[LSSPROTO.LSSPROTO_DUNGEON_ENTER_FUNC] = OnDungeonEnter;
+            Chain(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, OnLadder);
         }
 
         /// <summary>

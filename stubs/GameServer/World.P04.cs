@@ -26,6 +26,9 @@ namespace GameServer
         /// <summary>The dungeons entered from the dungeon panel.</summary>
         public List<Dungeon> Dungeons = new List<Dungeon>();
 
+        /// <summary>The PvP ladders by their activity.</summary>
+        public List<Ladder> Ladders = new List<Ladder>();
+
         /// <summary>The battles running now.</summary>
         public List<Battle> Battles = new List<Battle>();
 
@@ -66,6 +69,8 @@ namespace GameServer
         /// <summary>Dungeon attempts used and bought, by dungeon id.</summary>
         public Dictionary<int, int> DungeonUsed = new Dictionary<int, int>();
         public Dictionary<int, int> DungeonBought = new Dictionary<int, int>();
+        /// <summary>What the character bought of each ladder shop row.</summary>
+        public Dictionary<int, int> LadderBought = new Dictionary<int, int>();
         /// <summary>The auto-battle actions of the character: type (1 attack, 2 guard, 3 skill, 4 idle), skill and tech index.</summary>
         public List<int[]> AutoConfig = new List<int[]>();
     }
@@ -125,6 +130,35 @@ namespace GameServer
         public int BuyLimit, BuyGold;
         public int Level;
         public List<string> Boss = new List<string>();
+    }
+
+    /// <summary>
+    /// A PvP ladder: its activity, the reply type the client shows it by, the season and last champion, the teams, the
+    /// length a team name takes and the score a team starts with, and its shop paid in the coin item.
+    /// </summary>
+    public class Ladder
+    {
+        public int ActivityId;
+        public string Type = "";
+        public int Season;
+        public string Champion = "";
+        public int NameMin = 2, NameMax = 6, StartScore = 1000;
+        public int CoinId;
+        public List<LadderTeam> Teams = new List<LadderTeam>();
+        public List<LadderGoods> Shop = new List<LadderGoods>();
+    }
+
+    public class LadderTeam
+    {
+        public string Name = "";
+        public string Leader = "";
+        public int Score;
+    }
+
+    /// <summary>A row of a ladder shop (its config row's id): the item and count it gives, how many a character may buy, the coins it costs.</summary>
+    public class LadderGoods
+    {
+        public int Id, ItemId, Count = 1, Limit, Price;
     }
 
     /// <summary>A monster of the encounters: its look, level, bars, fighting values and what it leaves.</summary>
