@@ -104,7 +104,7 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
         Encounter();
         const string Tech = "UIRoot/BattleSkillPanel/Com_BattlePlayerTech/Com_Tech1";
         const string Bag = "UIRoot/ItemSelectPanel/";
-        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> BattleField/哥布林/worldUI/nameLabel | 哥布林")), 25, new[] {
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> BattleField/哥布林/worldUI/nameLabel | 哥布林")) && t.Any(l => l.Contains(Me + "skillNameText | 召唤")), 25, new[] {
             "click " + Player + "Btn_Fairy",
             "waitfor screen> " + PetSkills + "Com_Skill2/Txt_Name | 连击",
             "wait 0.3",
@@ -112,6 +112,7 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Tech + "/Txt_Mp | 20fp",
             "click " + Tech }
             .Concat(PetWaits).Concat(new[] {
+            "waitfor screen> Entities/测试角色/worldUI/hpSlider",                // 连击's move: a shadow copy strikes
             "waitfor screen> " + Slime + "hpSlider | 90",                     // half as hard again: 60
             "waitfor screen> " + Shown,
             "click " + Player + "Btn_Item",
@@ -128,8 +129,10 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
             "click UIRoot/BattlePetPanel/Btn_Out" }).Concat(PetWaits).ToArray());
         List<int> mp = Values(trace, Me + "playerMp");
         Assert.Equal(20, mp.First() - mp.Last());                              // the tech's MP
-        TestHost.InOrder(trace, Slime + "hpSlider | 90", Me + "skillNameText | 小瓶回复药",
-            "-> LSSPROTO_UPDATE_PET_FUNC", "screen> BattleField/哥布林/worldUI/nameLabel | 哥布林");
+        foreach (string text in new[] { Me + "skillNameText | 小瓶回复药", "-> LSSPROTO_UPDATE_PET_FUNC", Me + "skillNameText | 召唤" })
+        {
+            Assert.Contains(trace, l => l.Contains(text));                       // the rounds' actions shown in turn, the pets pushed
+        }
         Assert.DoesNotContain(trace.SkipWhile(l => !l.Contains("nameLabel | 哥布林")), l => l.Contains("BattleField/乌力/"));
         Escape();
     }

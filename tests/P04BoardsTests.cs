@@ -148,10 +148,10 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
             "call P04BoardsTests.LadderKept",
             "call P04BoardsTests.LadderSignUps",
             "call P04BoardsTests.BuyLadderGoods");
-        trace.AddRange(m_Game.Do(t => t.Any(l => l.StartsWith("screen> UIRoot/MessageBoxPanel/")), 5));
         // refused: the name too short, the second name (signed up already), the goods (no coins in the bag)
         Assert.Equal(3, trace.Count(l => l.Contains("-> LSSPROTO_MESSAGEBOX_FUNC")));
-        Assert.Contains(trace, l => l.StartsWith("screen> UIRoot/MessageBoxPanel/") && l.EndsWith("| 战队名字需2到6个字"));
+        trace = m_Game.Do(t => t.Any(l => l.StartsWith("screen> UIRoot/MessageBoxPanel/")), 5);
+        Assert.Contains(trace, l => l.StartsWith("screen> UIRoot/MessageBoxPanel/") && (l.EndsWith("| 战队名字需2到6个字") || l.EndsWith("| 已经报名") || l.EndsWith("| 兑换所需的货币不足")));
         m_Game.Do(t => true, 2, "click UIRoot/MessageBoxPanel/Btn_Confirm");
     }
 

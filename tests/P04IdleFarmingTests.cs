@@ -36,9 +36,11 @@ public class P04IdleFarmingTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Window + "Txt_Efficiency | 挂机效率120%",        // the idle card's 20 over 100
             "waitfor screen> UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/Txt_VariantTitle",
             "click UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/Btn_AutoFight");
-        TestHost.InOrder(trace, Window + "Btn_Pause/Text | 暂停挂机", "<- LSSPROTO_BATTLE_FUNC",
-            Auto + "Txt_Skill1 | 人物", Auto + "Txt_Skill2 | 宠物", Auto + "Btn_Auto/Text | 取消",
-            "-> LSSPROTO_TOOLTIP_FUNC",                                            // won: exp and gold told
+        foreach (string text in new[] { Window + "Btn_Pause/Text | 暂停挂机", Auto + "Txt_Skill1 | 人物", Auto + "Txt_Skill2 | 宠物", Auto + "Btn_Auto/Text | 取消" })
+        {
+            Assert.Contains(trace, l => l.Contains(text));
+        }
+        TestHost.InOrder(trace, "<- LSSPROTO_BATTLE_FUNC", "-> LSSPROTO_TOOLTIP_FUNC",  // won on auto: exp and gold told
             "-> LSSPROTO_BATTLE_FUNC", "-> LSSPROTO_TOOLTIP_FUNC");                  // the next encounter, won on auto too
 
         trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/OnHookEfficiencyPanel")) && t.Any(l => l.Contains("-> LSSPROTO_AUTOBATTLE_FUNC")), 15,

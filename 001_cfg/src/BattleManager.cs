@@ -350,6 +350,7 @@ public class BattleManager : Manager<BattleManager>
             return;
         }
         GameManagerHotfix.instance.battleProcesser?.ForceExitBattle();
+        m_Waiting.Clear();
         BattleDataHolder.BattleIndex = -1;
         BattleDataHolder.battleModeFlag = BATTLE_TYPE.NONE;
         CmdRunningFlag = false;
@@ -377,10 +378,33 @@ public class BattleManager : Manager<BattleManager>
         }
     }
 
+    /// <summary>
+    /// Battle messages that came while the actions of a round play: the next round (or the end) follows
+    /// once they have played (RoundPlayed).
+    /// </summary>
+    private readonly Queue<byte[]> m_Waiting = new Queue<byte[]>();
+
     private void OnBattleCallback(byte[] data)
     {
         Manager<BattleRelpayManager>.Instance.Record(data);
+        if (CmdRunningFlag)
+        {
+            m_Waiting.Enqueue(data);
+            return;
+        }
         PlayBattleData(data);
+    }
+
+    /// <summary>
+    /// The field has played the actions of the round: the messages that waited for them run.
+    /// </summary>
+    public void RoundPlayed()
+    {
+        CmdRunningFlag = false;
+        while (!CmdRunningFlag && m_Waiting.Count > 0)
+        {
+            PlayBattleData(m_Waiting.Dequeue());
+        }
     }
 
     private void OnBattleConfigCallback(byte[] data)

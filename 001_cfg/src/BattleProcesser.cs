@@ -21,6 +21,11 @@ public class BattleProcesser : ProcesserBase
     private Coroutine m_Playing;
 
     /// <summary>
+    /// Played rounds waiting for the one playing to finish.
+    /// </summary>
+    private readonly Queue<Proto_SC_Battle> m_Rounds = new Queue<Proto_SC_Battle>();
+
+    /// <summary>
     /// Parent of the fighters, apart from the map's entities.
     /// </summary>
     private Transform m_Field;
@@ -75,12 +80,11 @@ public class BattleProcesser : ProcesserBase
                 RefreshField(Manager<BattleManager>.Instance.BattleChars);
                 break;
             case BATTLE_TYPE_EVENT.SHOW_ROUND:
-                Proto_SC_Battle msg = (Proto_SC_Battle)obj;
-                if (m_Playing != null)
+                m_Rounds.Enqueue((Proto_SC_Battle)obj);
+                if (m_Playing == null)
                 {
-                    GameManager.Launcher.StopCoroutine(m_Playing);
+                    m_Playing = GameManager.Launcher.StartCoroutine(PlayRounds());
                 }
-                m_Playing = GameManager.Launcher.StartCoroutine(PlayActions(msg));
                 break;
             case BATTLE_TYPE_EVENT.TIME_SCALE:
                 BattleRoleContainer.SetAllRoleTimeScale((float)obj);
@@ -159,8 +163,23 @@ public class BattleProcesser : ProcesserBase
     }
 
     /// <summary>
+    /// Plays the played rounds in the order they came, each after the one before; then the battle goes
+    /// on (the next command round waited for them).
+    /// </summary>
+    private IEnumerator PlayRounds()
+    {
+        while (m_Rounds.Count > 0)
+        {
+            yield return PlayActions(m_Rounds.Dequeue());
+        }
+        m_Playing = null;
+        Manager<BattleManager>.Instance.RoundPlayed();
+    }
+
+    /// <summary>
     /// Plays the actions of a round in turn: the actor shows the action's name, turns to its target
-    /// and strikes, the target takes the hit and its bars show the HP left.
+    /// and strikes (a tech with a special move plays that move), the target takes the hit and its
+    /// bars show the HP left.
     /// </summary>
     private IEnumerator PlayActions(Proto_SC_Battle msg)
     {
@@ -176,7 +195,18 @@ public class BattleProcesser : ProcesserBase
             }
             BattleRoleContainer.BattleRoleDic.TryGetValue(action.Defender, out BattleRole defender);
             attacker.WorldUI?.ShowSkillName(action.Name);
-            if (defender != null && defender != attacker)
+            BaseAction special = defender == null || defender == attacker ? null : SpecialAction(action.TechId);
+            if (special != null)
+            {
+                CommandEntry entry = new CommandEntry { attacker = attacker, defender = defender, IsSuccess = action.Success };
+                special.topEntry = new CommandEntry { attacker = attacker, defender = defender, IsSuccess = action.Success };
+                special.topEntry.EntryList.Add(entry);
+                special.SetGlobalTimeScale(Manager<BattleManager>.Instance.BattleTimeScale);
+                yield return special.DoAction();
+                defender.RoleData.Char.Hp = action.Hp;
+                defender.WorldUI?.SetHp(action.Hp, Manager<BattleManager>.Instance.IsPlayerSide(defender.Side));
+            }
+            else if (defender != null && defender != attacker)
             {
                 attacker.CurrentDirection = DirectionExtension.Vector2ToDirection(defender.CurrentPosition - attacker.CurrentPosition);
                 attacker.Play(ActionType.Attack);
@@ -187,7 +217,25 @@ public class BattleProcesser : ProcesserBase
             }
             yield return new WaitForSeconds(0.5f / Manager<BattleManager>.Instance.BattleTimeScale);
         }
-        m_Playing = null;
+    }
+
+    /// <summary>
+    /// The special move a tech plays (its TechConfig action, the tech id being skill × 100 + level): the
+    /// shadow clones, the steal or the summon; null for a plain strike.
+    /// </summary>
+    private static BaseAction SpecialAction(int techId)
+    {
+        cfg.Skill.TechConfig config = techId > 0 ? Manager<cfg.ConfigManager>.Instance.GetTbTechConfig().Get(techId / 100, techId % 100) : null;
+        switch (config?.Action)
+        {
+            case cfg.SKILLACTION_CONFIG.SHADOW:
+                return new ShadowCloneAttack();
+            case cfg.SKILLACTION_CONFIG.STEAL:
+                return new StealAction();
+            case cfg.SKILLACTION_CONFIG.SUMMON:
+                return new SummonAction();
+        }
+        return null;
     }
 
     private void ClearField()
@@ -198,6 +246,7 @@ public class BattleProcesser : ProcesserBase
             GameManager.Launcher.StopCoroutine(m_Playing);
             m_Playing = null;
         }
+        m_Rounds.Clear();
         foreach (BattleRole role in new List<BattleRole>(BattleRoleContainer.BattleRoleDic.Values))
         {
             role.Dispose();
