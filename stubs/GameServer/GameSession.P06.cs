@@ -785,7 +785,11 @@ namespace GameServer
             {
                 return;
             }
-            pet.PetSkills.Remove(pet.PetSkills.FirstOrDefault(k => k.Index == msg.Skillindex));
+            Proto_TechData before = pet.PetSkills.FirstOrDefault(k => k.Index == msg.Skillindex);
+            if (before != null)
+            {
+                pet.PetSkills.Remove(before);
+            }
             pet.PetSkills.Add(slot);
             SendPet(pet.Index);
         }
