@@ -274,6 +274,8 @@ public class PetMainPanel : UIPanel, IUIGeneral
         m_Txt_Status.text = GetStatusName(pet.data.DepartureBattleStatus);
         m_Com_PetAttribute.SetData(pet);
         m_Com_PetAttribute.SetBpData(pet);
+        PetManager pets = Manager<PetManager>.Instance;
+        m_Com_PetAttribute.m_Com_PetAttrStatus.SetData(pets.GetPetNowBaseValue(pet.data) - pets.GetPetTotalBaseValue(pet.data), pet.data.Rare);
         m_Com_PetSkill.SetData(pet, m_Uid);
         m_Com_PetRefinement.SetData(m_Uid, pet.data, true);
         RefreshTab();
