@@ -31,9 +31,7 @@ public class P07CharacterTests : IClassFixture<TestHost.Game>
         m_Game = game;
         if (s_LoggedIn != game)
         {
-            // The holiday notice of the first map load covers the bottom bar: it is closed first.
-            game.Do(t => t.Any(l => l.StartsWith("screen> UIRoot/NewYearNotice/Btn_Close")), 30, TestHost.LogInCommands);
-            game.Do(t => true, 5, "click UIRoot/NewYearNotice/Btn_Close");
+            game.LogIn();
             s_LoggedIn = game;
         }
     }
