@@ -1,6 +1,7 @@
 // Game server stand-in: part P06's handlers — the character's pets (pushes, screen actions, bond, book, refinement),
 // mercenaries, the breeding lab and the pet sacrifice.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Google.Protobuf;
@@ -9,6 +10,9 @@ namespace GameServer
 {
     public partial class GameSession
     {
+        /// <summary>The pet slot that the open release window (CODE_PET_WINDOWS) is for; -1 when none is open.</summary>
+        private int m_PetRecycle = -1;
+
         partial void RegisterP06()
         {
             Action<byte[]> charLogin = m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC];
@@ -29,6 +33,14 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_PETBOOK_FUNC] = OnPetBook;
             m_Handlers[LSSPROTO.LSSPROTO_PETBOND_FUNC] = OnPetBond;
             m_Handlers[LSSPROTO.LSSPROTO_PET_SACRIFICE] = OnPetSacrifice;
+            m_Handlers[LSSPROTO.LSSPROTO_MONSTER_BREED_FUNC] = OnMonsterBreed;
+            m_Handlers[LSSPROTO.LSSPROTO_PET_EQUIP_FUNC] = OnPetEquip;
+            m_Handlers[LSSPROTO.LSSPROTO_SELECT_PET_WINDOWS_FUNC] = OnSelectPetWindows;
+            m_Handlers[LSSPROTO.LSSPROTO_CODE_PET_WINDOWS_FUNC] = OnCodePetWindows;
+            m_Handlers[LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC] = OnPetUpStar;
+            m_Handlers[LSSPROTO.LSSPROTO_PET_Mutation_FUNC] = OnPetMutation;
+            NpcFuns["pet"] = OnPetKeeper;
+            NpcReplies["pet"] = OnPetKeeperReply;
         }
 
         /// <summary>The player's own name for the pet (FreeName); its kind's name stays.</summary>
@@ -80,7 +92,7 @@ namespace GameServer
                     int[] add = { msg.Vital, msg.Str, msg.Tgh, msg.Quick, msg.Magic };
                     if (pet == null || add.Any(n => n < 0) || add.Sum() == 0 || add.Sum() > pet.Pointvalue)
                     {
-                        Tip("可分配点数不足");
+                        SendNotice("可分配点数不足");
                         return;
                     }
                     pet.BpVital += msg.Vital;
@@ -125,14 +137,14 @@ namespace GameServer
                 case "宠物洗档":
                     if (pet.Wild > 1)
                     {
-                        Tip("该宠物暂时无法洗练");
+                        SendNotice("该宠物暂时无法洗练");
                         return;
                     }
                     if (msg.CostType == "道具消耗")
                     {
                         if (c.StoneItemP01 < reset.StoneItem)
                         {
-                            Tip("神秘晶石不足");
+                            SendNotice("神秘晶石不足");
                             return;
                         }
                         c.StoneItemP01 -= reset.StoneItem;
@@ -140,7 +152,7 @@ namespace GameServer
                         stones.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM, Stoneitem = c.StoneItemP01 });
                         Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, stones);
                     }
-                    else if (!Pay(PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, reset.Crystal))
+                    else if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, reset.Crystal))
                     {
                         return;
                     }
@@ -221,7 +233,7 @@ namespace GameServer
 
         /// <summary>
         /// One pet slot: UPDATE_PET with an entry for each field (the client copies the field its type names), or the
-        /// slot emptied; then the pet's skills (PET_TECH).
+        /// slot emptied; then the pet's skills (PET_TECH), one entry a skill slot (Use false where it is empty).
         /// </summary>
         private void SendPet(int index)
         {
@@ -247,7 +259,10 @@ namespace GameServer
             if (pet != null)
             {
                 var tech = new Proto_SC_PetTech { Petindex = index, KUid = uid };
-                tech.Skills.Add(pet.PetSkills);
+                for (int i = 0; i < Math.Max(pet.Slot, pet.PetSkills.Count); i++)
+                {
+                    tech.Skills.Add(pet.PetSkills.FirstOrDefault(k => k.Index == i) ?? new Proto_TechData { Index = i });
+                }
                 Send(LSSPROTO.LSSPROTO_PET_TECH_FUNC, tech);
             }
         }
@@ -380,7 +395,7 @@ namespace GameServer
                 pet = c.Pet(msg.PetIndex);
                 if (pet == null || !m_World.PetBondBooks.Any(b => b.Pet.Any(p => p.PetId == pet.Id)) || c.BondPets.Any(p => p.Id == pet.Id))
                 {
-                    Tip("该宠物无法提交");
+                    SendNotice("该宠物无法提交");
                     return;
                 }
                 c.Pets.Remove(pet);
@@ -393,7 +408,7 @@ namespace GameServer
                 int slot = c.FreePetSlot();
                 if (pet == null || slot < 0)
                 {
-                    Tip("宠物栏已满");
+                    SendNotice("宠物栏已满");
                     return;
                 }
                 c.BondPets.Remove(pet);
@@ -474,7 +489,7 @@ namespace GameServer
                 case "获取数据":
                     if (c.Level < ((int?)config?["OpenLevel"] ?? 0))
                     {
-                        Tip((string)config["OpenLevelTip"]);
+                        SendNotice((string)config["OpenLevelTip"]);
                         return;
                     }
                     if (formation.Petids.Count < PetSacrifice.Nodes)
@@ -486,10 +501,10 @@ namespace GameServer
                     JsonNode cost = config?["FlushSlotCost"]?.AsArray().FirstOrDefault();
                     if (!open)
                     {
-                        Tip("该阵位无法刷新");
+                        SendNotice("该阵位无法刷新");
                         return;
                     }
-                    if (!Pay((PROTO_CURRENCY)((int?)cost?["Id"] ?? 1), (int?)cost?["Count"] ?? 0))
+                    if (!PayP08(m_Role, (PROTO_CURRENCY)((int?)cost?["Id"] ?? 1), (int?)cost?["Count"] ?? 0))
                     {
                         return;
                     }
@@ -499,7 +514,7 @@ namespace GameServer
                     Proto_PetInfo pet = c.Pet(msg.Index2);
                     if (!open || pet == null || pet.Id != formation.Petids[node])
                     {
-                        Tip("该宠物不符合阵位要求");
+                        SendNotice("该宠物不符合阵位要求");
                         return;
                     }
                     c.Pets.Remove(pet);
@@ -510,7 +525,7 @@ namespace GameServer
                     int slot = c.FreePetSlot();
                     if (formation.Status.Count < PetSacrifice.Nodes || formation.Status.Contains(false) || slot < 0)
                     {
-                        Tip(slot < 0 ? "宠物栏已满" : "阵位尚未全部献祭");
+                        SendNotice(slot < 0 ? "宠物栏已满" : "阵位尚未全部献祭");
                         return;
                     }
                     reply.Pet = m_World.NewPet(PoolKinds(0).FirstOrDefault(), slot);
@@ -564,5 +579,310 @@ namespace GameServer
             return m_World.ConfigRows(tables[pool]).Select(r => (int)r["Petid"]).ToArray();
         }
 
+    
+        /// <summary>
+        /// A pet's equipment (Proto_PetInfo.Equip, an item id): "穿戴装备" puts on the bag item of slot Grid, the one worn
+        /// before going back to the bag; "卸下装备" takes it off into the bag.
+        /// </summary>
+        private void OnPetEquip(byte[] data)
+        {
+            var msg = Proto_CS_PetEquip.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            Proto_PetInfo pet = c?.Pet(msg.Solt);
+            if (pet == null)
+            {
+                return;
+            }
+            var changed = new List<int>();
+            Item item = null;
+            if (msg.Type == "穿戴装备")
+            {
+                item = c.ItemAt(msg.Grid);
+                if (item == null || msg.Grid < 8)
+                {
+                    return;
+                }
+                c.TakeFrom(item, 1);
+                changed.Add(msg.Grid);
+            }
+            else if (msg.Type != "卸下装备" || pet.Equip < 1)
+            {
+                return;
+            }
+            if (pet.Equip > 0)
+            {
+                List<int> back = c.AddItem(m_World, pet.Equip, 1);
+                if (back == null)
+                {
+                    if (item != null)
+                    {
+                        c.AddItem(m_World, item.Id, 1);
+                    }
+                    SendNotice("背包已满");
+                    return;
+                }
+                changed.AddRange(back);
+            }
+            pet.Equip = item?.Id ?? 0;
+            SendItems(changed);
+            SendPet(pet.Index);
+        }
+
+        /// <summary>
+        /// The monster-breeding lab: "获取数据" shows it; "单个培养" feeds one of a feed item (ItemId), "一键培养" feeds all
+        /// the feed items carried until the value is full; "孕育宠物" hatches a pet of the lab's kinds from a full value.
+        /// </summary>
+        private void OnMonsterBreed(byte[] data)
+        {
+            var msg = Proto_CS_MonsterBreed.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            if (c == null)
+            {
+                return;
+            }
+            MonsterBreed lab = m_World.Breed;
+            switch (msg.Type)
+            {
+                case "获取数据":
+                    break;
+                case "单个培养":
+                case "一键培养":
+                    var fed = new List<int>();
+                    foreach (BreedItem feed in lab.Items.Where(i => msg.Type == "一键培养" || i.Id == msg.ItemId))
+                    {
+                        while (c.BreedValue < lab.Max && c.CountItem(feed.Id) > 0 && (msg.Type == "一键培养" || fed.Count == 0))
+                        {
+                            fed.AddRange(c.TakeItem(feed.Id, 1));
+                            c.BreedValue = Math.Min(lab.Max, c.BreedValue + feed.Value);
+                        }
+                    }
+                    if (fed.Count == 0)
+                    {
+                        SendNotice(c.BreedValue >= lab.Max ? "培养值已满，请孕育宠物" : "培养道具不足");
+                        return;
+                    }
+                    SendItems(fed);
+                    break;
+                case "孕育宠物":
+                    int slot = c.FreePetSlot();
+                    if (c.BreedValue < lab.Max || slot < 0 || lab.Kinds.Count == 0)
+                    {
+                        SendNotice(slot < 0 ? "宠物栏已满" : "培养值不足");
+                        return;
+                    }
+                    Proto_PetInfo pet = m_World.NewPet(lab.Kinds[Random.Shared.Next(lab.Kinds.Count)], slot);
+                    c.BreedValue = 0;
+                    c.Pets.Add(pet);
+                    if (!c.PetBook.Contains(pet.Id))
+                    {
+                        c.PetBook.Add(pet.Id);
+                    }
+                    SendPet(slot);
+                    SendNotice("孕育成功，获得宠物【" + pet.Name + "】");
+                    break;
+                default:
+                    return;
+            }
+            var reply = new Proto_SC_MonsterBreed { Msg = lab.Msg, Value = c.BreedValue, Max = lab.Max };
+            foreach (BreedItem feed in lab.Items)
+            {
+                Proto_ItemData item = m_World.NewItem(feed.Id)?.ToProto(m_World) ?? new Proto_ItemData { Id = feed.Id };
+                item.Pile = c.CountItem(feed.Id);
+                reply.List.Add(item);
+            }
+            Send(LSSPROTO.LSSPROTO_MONSTER_BREED_FUNC, reply);
+        }
+
+        /// <summary>The pet keeper (an NPC of function "pet"): its window offers its services.</summary>
+        private void OnPetKeeper(Npc npc)
+        {
+            SendWindow(npc, 0, new NpcWindow
+            {
+                Type = 0, Text = "我是宠物管理员，需要什么帮助？",
+                Buttons = "65|学习宠物技能|66|遗忘宠物技能|67|宠物回收|68|宠物升星|69|宠物变异|2|取 消",
+            });
+        }
+
+        /// <summary>
+        /// The service picked in the pet keeper's window: the skill window to learn or forget (SKILL), or the list of pets
+        /// to release (SELECT_PET_WINDOWS), to raise a star (PET_UPSTAR) or to mutate (PET_Mutation).
+        /// </summary>
+        private void OnPetKeeperReply(Npc npc, Proto_CS_Windows msg)
+        {
+            SendWindow(npc, msg.Seqno, new NpcWindow { Type = 4 });
+            Character c = m_Role?.Character;
+            if (c == null || !int.TryParse(msg.Data, out int line))
+            {
+                return;
+            }
+            string uid = m_Role.Cdkey;
+            switch (line)
+            {
+                case 1:
+                case 2:
+                    var skills = new Proto_SC_Skill { Type = line == 1 ? "宠物学习技能" : "宠物技能遗忘", Objindex = npc.ObjIndex };
+                    if (line == 1)
+                    {
+                        skills.Skill.Add(m_World.PetSkillBook);
+                    }
+                    Send(LSSPROTO.LSSPROTO_SKILL_FUNC, skills);
+                    break;
+                case 3:
+                    var release = new Proto_SC_PetSelectWindows { Type = "宠物回收", KUid = uid };
+                    release.List.Add(c.Pets.Where(p => p.DepartureBattleStatus != 2).Select(p => p.Index).OrderBy(i => i));
+                    Send(LSSPROTO.LSSPROTO_SELECT_PET_WINDOWS_FUNC, release);
+                    break;
+                case 4:
+                    var star = new Proto_SC_PetUpStar { KUid = uid };
+                    star.List.Add(c.Pets.Select(p => p.Index).OrderBy(i => i));
+                    Send(LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC, star);
+                    break;
+                case 5:
+                    var mutation = new Proto_SC_PetMutation { Type = "变异列表", KUid = uid };
+                    mutation.List.Add(c.Pets.Where(p => !p.Mutation).Select(p => p.Index).OrderBy(i => i));
+                    Send(LSSPROTO.LSSPROTO_PET_Mutation_FUNC, mutation);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// SKILL at the pet keeper (handed on by P07's OnSkill): "宠物学习技能" teaches a skill of its book (Buyindex) into a skill slot (Skillindex) of a pet
+        /// (Petindex) for its price in gold; "宠物技能遗忘" empties the slot.
+        /// </summary>
+        private void OnPetSkill(Proto_CS_Skill msg)
+        {
+            Character c = m_Role?.Character;
+            Npc npc = m_World.FindNpc(msg.Objindex, out GameMap map);
+            Proto_PetInfo pet = c?.Pet(msg.Petindex);
+            if (pet == null || npc?.Fun != "pet" || map != MyMap || msg.Skillindex < 0 || msg.Skillindex >= pet.Slot)
+            {
+                return;
+            }
+            var slot = new Proto_TechData { Index = msg.Skillindex };
+            if (msg.Type == "宠物学习技能")
+            {
+                Proto_SkillItem taught = m_World.PetSkillBook.Find(k => k.Index == msg.Buyindex);
+                if (taught == null)
+                {
+                    return;
+                }
+                if (pet.PetSkills.Any(k => k.Use && k.SkillId == taught.Index))
+                {
+                    SendNotice("该宠物已学会此技能");
+                    return;
+                }
+                if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, taught.Gold))
+                {
+                    return;
+                }
+                slot = new Proto_TechData
+                {
+                    Index = msg.Skillindex, TechId = taught.Index, SkillId = taught.Index, Name = taught.Name, Memo = taught.Info,
+                    Level = taught.Level, Fp = taught.Mp, Use = true,
+                };
+            }
+            else if (msg.Type != "宠物技能遗忘")
+            {
+                return;
+            }
+            pet.PetSkills.Remove(pet.PetSkills.FirstOrDefault(k => k.Index == msg.Skillindex));
+            pet.PetSkills.Add(slot);
+            SendPet(pet.Index);
+        }
+
+        /// <summary>A pet picked in a server select window: for "宠物回收", the release window with the code and what it brings.</summary>
+        private void OnSelectPetWindows(byte[] data)
+        {
+            var msg = Proto_CS_PetSelectWindows.Parser.ParseFrom(data);
+            Proto_PetInfo pet = m_Role?.Character?.Pet(msg.PetIndex);
+            if (msg.Type != "宠物回收" || pet == null || pet.DepartureBattleStatus == 2)
+            {
+                return;
+            }
+            m_PetRecycle = pet.Index;
+            var window = new Proto_SC_PetCodeWindows { Type = msg.Type, PetIndex = pet.Index };
+            window.Awards.Add(new Proto_AwardData { Tp = 3, Id = (int)PROTO_CURRENCY.PROTO_CURRENCY_GOLD, Count = RecycleGold(pet) });
+            Send(LSSPROTO.LSSPROTO_CODE_PET_WINDOWS_FUNC, window);
+        }
+
+        /// <summary>The code of the release window was typed: the pet is released and its gold paid.</summary>
+        private void OnCodePetWindows(byte[] data)
+        {
+            var msg = Proto_CS_PetCodeWindows.Parser.ParseFrom(data);
+            Character c = m_Role?.Character;
+            Proto_PetInfo pet = c?.Pet(m_PetRecycle);
+            m_PetRecycle = -1;
+            if (msg.Type != "宠物回收" || pet == null)
+            {
+                return;
+            }
+            c.Pets.Remove(pet);
+            SendPet(pet.Index);
+            CreditP08(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RecycleGold(pet));
+        }
+
+        /// <summary>What releasing a pet brings: 50 gold a level.</summary>
+        private static int RecycleGold(Proto_PetInfo pet)
+        {
+            return 50 * pet.Level;
+        }
+
+        /// <summary>The item that raising a pet's star takes (宠物升星卡).</summary>
+        private const int UpStarCard = 661377;
+
+        /// <summary>"宠物升星": for one up-star card, one more star on each of the pet's five stats, five at most above its first stars.</summary>
+        private void OnPetUpStar(byte[] data)
+        {
+            var msg = Proto_CS_PetUpStar.Parser.ParseFrom(data);
+            Proto_PetInfo pet = m_Role?.Character?.Pet(msg.Index);
+            if (msg.Type != "宠物升星" || pet == null)
+            {
+                return;
+            }
+            if (pet.NowVitalStar - pet.Initvitalstar >= 5)
+            {
+                SendNotice("该宠物已达最高星级");
+                return;
+            }
+            List<int> card = m_Role.Character.TakeItem(UpStarCard, 1);
+            if (card == null)
+            {
+                SendNotice("宠物升星卡不足");
+                return;
+            }
+            SendItems(card);
+            pet.NowVitalStar++;
+            pet.NowStrStar++;
+            pet.NowTghStar++;
+            pet.NowQuickStar++;
+            pet.NowMagicStar++;
+            SendPet(pet.Index);
+        }
+
+        /// <summary>"宠物变异": the pet mutates once, its critical, counter, hit and avoid rolled anew and shown on the pet screen.</summary>
+        private void OnPetMutation(byte[] data)
+        {
+            var msg = Proto_CS_PetMutation.Parser.ParseFrom(data);
+            Proto_PetInfo pet = m_Role?.Character?.Pet(msg.Index);
+            if (msg.Type != "宠物变异" || pet == null)
+            {
+                return;
+            }
+            if (pet.Mutation)
+            {
+                SendNotice("该宠物已经变异");
+                return;
+            }
+            pet.Mutation = true;
+            pet.ModCritical += Random.Shared.Next(1, 11);
+            pet.ModCounter += Random.Shared.Next(1, 11);
+            pet.ModHitRate += Random.Shared.Next(1, 11);
+            pet.ModAvoid += Random.Shared.Next(1, 11);
+            SendPet(pet.Index);
+            Send(LSSPROTO.LSSPROTO_PET_Mutation_FUNC, new Proto_SC_PetMutation
+            {
+                Type = "面板宠物变异", Critical = pet.ModCritical, Counter = pet.ModCounter, Hitrate = pet.ModHitRate, Avoid = pet.ModAvoid, KUid = m_Role.Cdkey,
+            });
+        }
     }
 }

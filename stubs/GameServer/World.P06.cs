@@ -17,6 +17,12 @@ namespace GameServer
         /// attribute bonuses (PetBondAttrConfig ids) and bond skills (PetBondPetConfig ids) it brings.</summary>
         public List<Proto_PetBond_Book> PetBondBooks = new List<Proto_PetBond_Book>();
 
+        /// <summary>The skills the pet keeper teaches, as its skill window lists them (Index: the skill's id, Gold: its price).</summary>
+        public List<Proto_SkillItem> PetSkillBook = new List<Proto_SkillItem>();
+
+        /// <summary>The monster-breeding lab: what its feed items give and the pets it hatches.</summary>
+        public MonsterBreed Breed = new MonsterBreed();
+
         private List<JsonNode> m_PetKinds;
 
         /// <summary>The pet kinds: the rows of the client's enemy table source (pet_tbcommenemybaseconfig.json), in its order.</summary>
@@ -80,7 +86,8 @@ namespace GameServer
         /// <summary>The rows of a config table source beside assets/server (assets/config-src/tables), none when it is missing.</summary>
         public List<JsonNode> ConfigRows(string table)
         {
-            return Rows(Path.Combine(Folder, "..", "config-src", "tables", table + ".json")).ToList();
+            string file = Path.Combine(Folder, "..", "config-src", "tables", table + ".json");
+            return File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file))["rows"].AsArray().ToList() : new List<JsonNode>();
         }
 
         /// <summary>The row of a config table source whose key column holds id, or null.</summary>
@@ -102,6 +109,9 @@ namespace GameServer
 
         /// <summary>The pet-sacrifice formation of the character.</summary>
         public PetSacrifice Sacrifice = new PetSacrifice();
+
+        /// <summary>The breeding value fed into the lab so far.</summary>
+        public int BreedValue;
 
         /// <summary>The pet kinds (ETTEMPNO) unlocked in the encyclopedia.</summary>
         public List<int> PetBook = new List<int>();
@@ -135,6 +145,22 @@ namespace GameServer
         public const int Nodes = 18;
         public List<int> Petids = new List<int>();
         public List<bool> Status = new List<bool>();
+    }
+
+    /// <summary>The monster-breeding lab: a pet hatches when the value fed reaches Max; each feed item gives its value.</summary>
+    public class MonsterBreed
+    {
+        public int Max = 100;
+        public string Msg = "";
+        public List<BreedItem> Items = new List<BreedItem>();
+        /// <summary>The pet kinds (ETTEMPNO) a hatch may give.</summary>
+        public List<int> Kinds = new List<int>();
+    }
+
+    public class BreedItem
+    {
+        public int Id;
+        public int Value;
     }
 
     /// <summary>A mercenary companion: its portrait entry and its sheet (stats and skills, Proto_MercenaryPlayerInfo).</summary>
