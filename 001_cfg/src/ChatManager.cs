@@ -268,15 +268,19 @@ public class ChatManager : Manager<ChatManager>
     }
 
     /// <summary>
-    /// The message text with its attached [names] highlighted; type 1 (a line of the chat strip)
-    /// also starts with the speaker's name.
+    /// The message text with its attached [names] highlighted as links to the attachment of their order (the link id
+    /// the chat rows parse); type 1 (a line of the chat strip) also starts with the speaker's name as a link to the
+    /// player ("privateChat").
     /// </summary>
     public string InitChatMessageColor(ChatMessageInfo info, int type)
     {
-        string text = Regex.Replace(info.talk.Msg ?? "", @"\[(.+?)\]", "<color=#02d3d2>[$1]</color>");
+        int attach = 0;
+        string text = Regex.Replace(info.talk.Msg ?? "", @"\[(.+?)\]", m => attach < info.talk.Attach.Count
+            ? "<link=" + attach++ + "><color=#02d3d2>" + m.Value + "</color></link>"
+            : "<color=#02d3d2>" + m.Value + "</color>");
         if (type == 1 && info.talk.Player != null && !string.IsNullOrEmpty(info.talk.Player.Name))
         {
-            text = "<color=#02d3d2>" + info.talk.Player.Name + "</color>：" + text;
+            text = "<link=\"privateChat\"><color=#02d3d2>" + info.talk.Player.Name + "</color></link>：" + text;
         }
         return text;
     }

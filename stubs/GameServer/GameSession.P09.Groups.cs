@@ -349,11 +349,11 @@ namespace GameServer
             trade.Offers[trade.B] = new List<Proto_TradeInfo>();
             SessionP09(trade.A).Send(LSSPROTO.LSSPROTO_TRADE_FUNC, new Proto_SC_Trade
             {
-                Type = "开始交易", Cdkey = trade.B, SameAccount = trade.SameAccount, KUid = SessionP09(trade.A).m_Role.Cdkey,
+                Type = "开始交易", Cdkey = trade.B, Id = m_World.FindRole(trade.B).Character.Name, SameAccount = trade.SameAccount, KUid = SessionP09(trade.A).m_Role.Cdkey,
             });
             if (!trade.SameAccount)
             {
-                SessionP09(trade.B).Send(LSSPROTO.LSSPROTO_TRADE_FUNC, new Proto_SC_Trade { Type = "开始交易", Cdkey = trade.A, KUid = trade.B });
+                SessionP09(trade.B).Send(LSSPROTO.LSSPROTO_TRADE_FUNC, new Proto_SC_Trade { Type = "开始交易", Cdkey = trade.A, Id = m_World.FindRole(trade.A).Character.Name, KUid = trade.B });
             }
         }
 

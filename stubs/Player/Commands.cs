@@ -49,6 +49,30 @@ namespace Player
             }
         }
 
+        /// <summary>`click TEXTPATH/LINK`: a text shown at TEXTPATH (of those there, the one) whose &lt;link&gt; shows LINK (its tags left out), else null.</summary>
+        private static TMPro.TMP_Text LinkedText(string path, out int link)
+        {
+            link = -1;
+            int slash = path.LastIndexOf('/');
+            if (slash <= 0 || PlayerLoopStandIn.FindActiveByPath(path) != null) return null;
+            string at = path.Substring(0, slash).Trim('/'), shown = path.Substring(slash + 1);
+            foreach (GameObject go in PlayerLoopStandIn.AllGameObjects())
+            {
+                TMPro.TMP_Text text = go.activeInHierarchy ? go.GetComponent<TMPro.TMP_Text>() : null;
+                if (text == null || PathOf(go) != at) continue;
+                link = System.Array.FindIndex(text.textInfo.linkInfo, l => System.Text.RegularExpressions.Regex.Replace(l.GetLinkText(), "<[^<>]*>", "") == shown);
+                if (link >= 0) return text;
+            }
+            return null;
+        }
+
+        private static string PathOf(GameObject go)
+        {
+            string path = go.name;
+            for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+            return path;
+        }
+
         private static GameObject Find(string path)
         {
             GameObject go = path.Length == 0 ? null : PlayerLoopStandIn.FindActiveByPath(path);
@@ -59,10 +83,11 @@ namespace Player
         /// <summary>A tap: pointer down, up and click on the object's handlers (the first object up the hierarchy that has one).</summary>
         private static void Click(string path)
         {
-            GameObject go = Find(path);
+            TMPro.TMP_Text linked = LinkedText(path, out int link);
+            GameObject go = linked != null ? linked.gameObject : Find(path);
             if (go == null) return;
             PointerEventData data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, clickCount = 1, eligibleForClick = true };
-            Vector2 pos = RectTransformUtility.WorldToScreenPoint(null, go.transform.position);
+            Vector2 pos = linked != null ? TMPro.TMP_TextUtilities.LinkPoint(linked, link, null) : RectTransformUtility.WorldToScreenPoint(null, go.transform.position);
             data.position = pos;
             data.pressPosition = pos;
             data.pointerCurrentRaycast = new RaycastResult { gameObject = go, screenPosition = pos };
