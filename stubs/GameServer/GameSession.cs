@@ -130,6 +130,7 @@ namespace GameServer
             }
         }
 
+        /// <summary>Frames and sends a message; nothing to a connection that has dropped.</summary>
         private void Send(LSSPROTO id, IMessage msg)
         {
             byte[] body = msg.ToByteArray();
@@ -138,9 +139,16 @@ namespace GameServer
             BinaryPrimitives.WriteUInt16LittleEndian(frame.AsSpan(2), (ushort)id);
             BinaryPrimitives.WriteInt64LittleEndian(frame.AsSpan(4), DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
             body.CopyTo(frame, HeaderSize);
-            lock (m_Stream)
+            try
             {
-                m_Stream.Write(frame, 0, frame.Length);
+                lock (m_Stream)
+                {
+                    m_Stream.Write(frame, 0, frame.Length);
+                }
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+            {
+                return; // a session that has dropped (another session's push to it)
             }
             Console.WriteLine($"game {m_Role?.Cdkey ?? "-"} -> {id}");
         }
