@@ -39,35 +39,53 @@ public class P02CharacterTests : IClassFixture<TestHost.Game>
         Assert.Contains(points, l => l == "screen> " + Create + "USld_Magic | 0");
         Assert.Contains(points, l => l == "screen> " + Create + "Txt_Attr | 0");
         Assert.DoesNotContain(points, l => l == "screen> " + Create + "USld_Fire | 3");
-        return m_Game.Do(t => P02.Has(t, "screen> " + P02.Coordinate), 40, "click " + Create + "Btn_Confirm");
+        List<string> entered = m_Game.Do(t => P02.Has(t, "screen> " + P02.Coordinate), 40, "click " + Create + "Btn_Confirm");
+        m_Game.Do(t => true, 15, P02.CloseHoliday);
+        return entered;
     }
 
     [Fact]
     public void TheCreatedCharacterEntersTheGame()
     {
-        P02.InOrder(s_Created, "game - <- LSSPROTO_LOGIN_FUNC", "game 13800000002-2 -> LSSPROTO_LOGIN_FUNC", "<- LSSPROTO_CREATECHAR_FUNC", "-> LSSPROTO_CREATECHAR_FUNC",
+        TestHost.InOrder(s_Created, "game - <- LSSPROTO_LOGIN_FUNC", "game 13800000002-2 -> LSSPROTO_LOGIN_FUNC", "<- LSSPROTO_CREATECHAR_FUNC", "-> LSSPROTO_CREATECHAR_FUNC",
             "<- LSSPROTO_CHARLOGIN_FUNC", "screen> UIRoot/PlayerSidebarPanel/Txt_Hp | 200/200");
         // an ordinary player: the server refuses the GM commands
         List<string> t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_TOOLTIP_FUNC"), 10,
             "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm", "type UIRoot/GMToolsPanel/ITxt_Gm addgold 100", "click UIRoot/GMToolsPanel/Btn_Send");
-        Assert.DoesNotContain(t, l => l.EndsWith("-> LSSPROTO_UPDATE_PLAYER_FUNC"));
-        m_Game.Do(x => true, 5, "click UIRoot/GMToolsPanel/Btn_Close", "wait 1");
+        Assert.Contains(t, l => l.EndsWith("-> LSSPROTO_TOOLTIP_FUNC"));
+        m_Game.Do(x => true, 5, "call P02CharacterTests.NoGold", "click UIRoot/GMToolsPanel/Btn_Close", "wait 1");
     }
+
+    /// <summary>A character without a secondary password sets one at once.</summary>
+    [Fact]
+    public void TheFirstSecondaryPasswordIsSetAtOnce()
+    {
+        P02.HudBack(m_Game);
+        List<string> t = m_Game.Do(x => x.SkipWhile(l => !l.EndsWith("<- LSSPROTO_LOCK_FUNC")).Any(l => l.EndsWith("-> LSSPROTO_UPDATE_PLAYER_FUNC")), 15, new[]
+            { "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Setup", "click UIRoot/SystemSettingPanel/Btn_BackRegistration",
+              "waitfor screen> UIRoot/SecurityCodePanel/Txt_Message | 设置二级安全密码" }
+            .Concat(P02InGameTests.Keys("123456")).Concat(new[] { "click UIRoot/SecurityCodePanel/Btn_Submit" }).ToArray());
+        Assert.Contains(t, l => l.EndsWith("<- LSSPROTO_LOCK_FUNC"));
+        m_Game.Do(x => true, 5, "call P02CharacterTests.Locked", "click UIRoot/SystemSettingPanel/Btn_Close", "wait 1");
+    }
+
+    private static void Locked(List<string> trace) => Assert.Equal(1, PlayerDataHolder.playerData.lockFlag);
 
     /// <summary>Online characters come first, then by creation: the new one leads until the first one logs in beside it.</summary>
     [Fact]
     public void BothCharactersOfTheAccountAreControlledTogether()
     {
         const string role = Mulit + "Obj_Role/Com_BtnMulit";
-        List<string> t = m_Game.Do(x => P02.Has(x, "screen> " + role + "2/Txt_PlayerName | 第二玩家"), 10, "click UIRoot/ToolbarPanel/Btn_Mulit");
+        P02.HudBack(m_Game);
+        List<string> t = m_Game.Do(x => P02.Has(x, "screen> " + role + "2/Txt_PlayerName | 第二玩家"), 10, "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Mulit");
         Assert.Contains(t, l => l == "screen> " + role + "1/Txt_PlayerName | 新角色");
         t = m_Game.Do(x => P02.Has(x, "screen> " + role + "1/Txt_PlayerName | 第二玩家"), 10, "call P02CharacterTests.Second", "click " + role + "2");
-        P02.InOrder(t, "<- LSSPROTO_MULTI_FUNC", "-> LSSPROTO_UPDATE_PLAYER_FUNC", "-> LSSPROTO_MULTI_FUNC");
+        TestHost.InOrder(t, "<- LSSPROTO_MULTI_FUNC", "-> LSSPROTO_UPDATE_PLAYER_FUNC", "-> LSSPROTO_MULTI_FUNC");
         t = m_Game.Do(x => P02.Has(x, "screen> UIRoot/PlayerSidebarPanel/Txt_Hp | 150/150"), 20,
             "call P02CharacterTests.Second", "click " + role + "1", "click " + Mulit + "Obj_Btn/Btn_Switch");
-        P02.InOrder(t, "game 13800000002-1 -> LSSPROTO_SELECTPLAYERNO_FUNC", "screen> UIRoot/PlayerSidebarPanel/Txt_Hp | 150/150");
+        TestHost.InOrder(t, "game 13800000002-1 -> LSSPROTO_SELECTPLAYERNO_FUNC", "screen> UIRoot/PlayerSidebarPanel/Txt_Hp | 150/150");
         t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_MULTI_FUNC"), 10,
-            "wait 1", "click UIRoot/ToolbarPanel/Btn_Mulit", "call P02CharacterTests.Second", "click " + role + "2", "click " + Mulit + "Obj_Btn/Btn_Call");
+            "wait 1", "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Mulit", "call P02CharacterTests.Second", "click " + role + "2", "click " + Mulit + "Obj_Btn/Btn_Call");
         Assert.Contains(t, l => l.EndsWith("<- LSSPROTO_MULTI_FUNC"));
         m_Game.Do(x => P02.Has(x, "-> LSSPROTO_MULTI_FUNC"), 10, "call P02CharacterTests.Second", "click " + role + "2", "click " + Mulit + "Obj_Btn/Btn_Esc");
         m_Game.Do(x => true, 5, "call P02CharacterTests.OneOnline");
@@ -81,6 +99,8 @@ public class P02CharacterTests : IClassFixture<TestHost.Game>
             UnityEngine.Time.Advance(0.25f);
         }
     }
+
+    private static void NoGold(List<string> trace) => Assert.Equal(0, PlayerDataHolder.playerData.gold);
 
     private static void OneOnline(List<string> trace) => Assert.Equal(1, Manager<TeamManager>.Instance.MultiInfo.Players.Count(p => p.Online > 0));
 }
@@ -106,6 +126,8 @@ public class P02DownloadTests
         List<string> t = host.Play(x => x.Any(l => l.StartsWith("P02 screen ")), 40, TestHost.LogInCommands.Concat(new[]
         {
             "waitfor screen> " + P02.Coordinate,
+        }).Concat(P02.CloseHoliday).Concat(new[]
+        {
             "click UIRoot/ChatPanel/Com_ChatMini/Com_DownloadBtn",
             "waitfor screen> " + d + "Btn_Start/Text | 领取奖励",
             "click " + d + "Btn_Start",
@@ -113,9 +135,36 @@ public class P02DownloadTests
             "wait 0.5",
             "call P02.Capture",
         }).ToArray());
-        P02.InOrder(t, "The inner CdnUrl:", "screen> " + d + "Txt_Msg | 更新完成！", "screen> " + d + "URollv_Rewards/Viewport/Content/Com_Item(Clone)/Txt_Name | 魔币",
+        TestHost.InOrder(t, "The inner CdnUrl:", "screen> " + d + "Txt_Msg | 更新完成！", "screen> " + d + "URollv_Rewards/Viewport/Content/Com_Item(Clone)/Txt_Name | 魔币",
             "game 13800000001-1 -> LSSPROTO_UPDATE_PLAYER_FUNC", "P02 screen " + d + "Btn_CanNotClick");
         Assert.True(File.Exists(host.Updated("update/extra.txt")));
         Assert.DoesNotContain(t, l => l.StartsWith("P02 screen " + d + "Btn_Start"));
     }
+}
+
+/// <summary>
+/// Part P02 (issue 11): the quick menu's switch of encounters on the spot, on a game of its own (the
+/// encounters that follow are battles).
+/// </summary>
+[Collection(nameof(LauncherCollection))]
+public class P02EncounterTests
+{
+    [Fact]
+    public void TheQuickMenuSwitchesEncountersOnTheSpotOn()
+    {
+        using var host = new TestHost();
+        host.StartServer();
+        host.StartGameSocket();
+        List<string> t = host.Play(x => P02.Has(x, "-> LSSPROTO_BATTLE_FUNC"), 40, TestHost.LogInCommands
+            .Concat(new[] { "waitfor screen> " + P02.Coordinate }).Concat(P02.CloseHoliday).Concat(new[]
+            {
+                "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly",
+                "click UIRoot/CommonlyPanel/Btn_Encounter",
+                "waitfor -> LSSPROTO_AUTOBATTLE_FUNC",
+                "call P02EncounterTests.On",
+            }).ToArray());
+        TestHost.InOrder(t, "<- LSSPROTO_AUTOBATTLE_FUNC", "-> LSSPROTO_AUTOBATTLE_FUNC", "-> LSSPROTO_BATTLE_FUNC");
+    }
+
+    private static void On(List<string> trace) => Assert.Equal(1, PlayerDataHolder.playerData.encounterStatus);
 }

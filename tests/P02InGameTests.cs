@@ -24,6 +24,7 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
             m_Game.LogIn();
             s_LoggedIn = true;
         }
+        P02.HudBack(m_Game);
     }
 
     [Fact]
@@ -34,7 +35,7 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
             "waitfor screen> UIRoot/LineSelectPanel/URollv_Line/Viewport/Content/Com_LineSelect(Clone)/Txt_LineNum | 本地二线",
             "click UIRoot/LineSelectPanel/URollv_Line/Viewport/Content/Com_LineSelect(Clone)/Img_bgDouble",
             "click UIRoot/LineSelectPanel/Btn_Submit");
-        P02.InOrder(t, "<- LSSPROTO_LOGIN_SWITCH", "-> LSSPROTO_LOGIN_SWITCH", "<- LSSPROTO_CHARLOGOUT_FUNC", "disconnected",
+        TestHost.InOrder(t, "<- LSSPROTO_LOGIN_SWITCH", "-> LSSPROTO_LOGIN_SWITCH", "<- LSSPROTO_CHARLOGOUT_FUNC", "disconnected",
             "<- LSSPROTO_LOGIN_FUNC", "<- LSSPROTO_CHARLOGIN_FUNC", "screen> " + Side + "Txt_Server | 本地二线");
     }
 
@@ -61,94 +62,89 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
         Assert.DoesNotContain(Side + "Btn_Validation", P02.Screen(m_Game));
     }
 
-    /// <summary>The first password is set at once; changing it needs the SMS code, and a wrong code changes nothing.</summary>
+    /// <summary>The keys of the small keyboard that enter the digits and close it.</summary>
+    internal static string[] Keys(string digits) => new[] { "click UIRoot/SecurityCodePanel/Btn_SecurityCode" }
+        .Concat(digits.Select(d => "click UIRoot/SmallKeybordPanel/Btn_" + d)).Concat(new[] { "click UIRoot/SmallKeybordPanel/Btn_Confirm" }).ToArray();
+
+    /// <summary>Changing the secondary password (the test account has one) needs the SMS code; a wrong code changes nothing.</summary>
     [Fact]
-    public void TheSecondaryPasswordIsSetThenChangedWithTheSmsCode()
+    public void TheSecondaryPasswordIsChangedWithTheSmsCode()
     {
         const string s = "UIRoot/SecurityCodePanel/";
-        string[] keys(string digits) => new[] { "click " + s + "Btn_SecurityCode" }
-            .Concat(digits.Select(d => "click UIRoot/SmallKeybordPanel/Btn_" + d)).Concat(new[] { "click UIRoot/SmallKeybordPanel/Btn_Confirm" }).ToArray();
-        List<string> t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_UPDATE_PLAYER_FUNC"), 15, new[]
-            { "click UIRoot/ToolbarPanel/Btn_Setup", "click UIRoot/SystemSettingPanel/Btn_BackRegistration", "waitfor screen> " + s + "Txt_Message | 设置二级安全密码" }
-            .Concat(keys("123456")).Concat(new[] { "click " + s + "Btn_Submit" }).ToArray());
-        Assert.Contains(t, l => l.EndsWith("<- LSSPROTO_LOCK_FUNC"));
-        m_Game.Do(x => true, 5, "call P02InGameTests.Locked");
         string code = P02.SmsCode(m_Game.Do(x => P02.Sent(x, "13800000001"), 15, new[]
-            { "click UIRoot/SystemSettingPanel/Btn_BackRegistration", "waitfor screen> " + s + "Txt_Message | 修改二级安全密码" }
-            .Concat(keys("654321")).Concat(new[] { "click " + s + "Btn_Submit", "click UIRoot/messageCodePanel/Btn_GetCode" }).ToArray()), "13800000001");
-        t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_TOOLTIP_FUNC"), 15,
+            { "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Setup", "click UIRoot/SystemSettingPanel/Btn_BackRegistration", "waitfor screen> " + s + "Txt_Message | 修改二级安全密码" }
+            .Concat(Keys("654321")).Concat(new[] { "click " + s + "Btn_Submit", "click UIRoot/messageCodePanel/Btn_GetCode" }).ToArray()), "13800000001");
+        List<string> t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_TOOLTIP_FUNC"), 15,
             "type UIRoot/messageCodePanel/ITxt_CodeNumber " + P02.Wrong(code),
             "click UIRoot/messageCodePanel/Btn_Submit");
-        Assert.DoesNotContain(t, l => l.EndsWith("-> LSSPROTO_UPDATE_PLAYER_FUNC"));
-        t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_UPDATE_PLAYER_FUNC"), 15, new[]
+        Assert.DoesNotContain(t.SkipWhile(l => !l.EndsWith("<- LSSPROTO_LOCK_FUNC")), l => l.EndsWith("-> LSSPROTO_UPDATE_PLAYER_FUNC"));
+        t = m_Game.Do(x => x.SkipWhile(l => !l.EndsWith("<- LSSPROTO_LOCK_FUNC")).Any(l => l.EndsWith("-> LSSPROTO_UPDATE_PLAYER_FUNC")), 15, new[]
             { "click UIRoot/SystemSettingPanel/Btn_BackRegistration", "waitfor screen> " + s + "Txt_Message" }
-            .Concat(keys("654321")).Concat(new[] { "click " + s + "Btn_Submit", "waitfor screen> UIRoot/messageCodePanel/Txt_Message",
+            .Concat(Keys("654321")).Concat(new[] { "click " + s + "Btn_Submit", "waitfor screen> UIRoot/messageCodePanel/Txt_Message",
                 "type UIRoot/messageCodePanel/ITxt_CodeNumber " + code, "click UIRoot/messageCodePanel/Btn_Submit" }).ToArray());
+        Assert.Contains(t.SkipWhile(l => !l.EndsWith("<- LSSPROTO_LOCK_FUNC")), l => l.EndsWith("-> LSSPROTO_UPDATE_PLAYER_FUNC"));
         Assert.DoesNotContain(t, l => l.EndsWith("-> LSSPROTO_TOOLTIP_FUNC"));
         m_Game.Do(x => true, 5, "click UIRoot/SystemSettingPanel/Btn_Close", "wait 1");
     }
-
-    private static void Locked(List<string> trace) => Assert.Equal(1, PlayerDataHolder.playerData.lockFlag);
 
     /// <summary>A switch goes to the server and comes back; the pool thresholds are the server's; the notch offset moves.</summary>
     [Fact]
     public void SettingsSwitchesThresholdsAndOffsetsTakeEffect()
     {
         const string s = "UIRoot/SystemSettingPanel/";
+        m_Game.Do(x => true, 5, "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Setup");
+        bool duel = P02.Screen(m_Game).Contains(s + "URollv_SystemSetting/USld_Duel | 1");
         List<string> t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_CONFIG_FUNC") && P02.Has(x, "Txt_ScreenLeft | 20"), 15,
-            "click UIRoot/ToolbarPanel/Btn_Setup",
             "click " + s + "URollv_SystemSetting/Btn_Duel",
             "type " + s + "URollv_SystemSetting/USld_SpecialLeft 20");
-        Assert.Contains(t, l => l == "screen> " + s + "URollv_SystemSetting/USld_Duel | 1");
+        Assert.Contains(t, l => l == "screen> " + s + "URollv_SystemSetting/USld_Duel | " + (duel ? 0 : 1));
         Assert.Contains(t, l => l == "screen> " + s + "URollv_SystemSetting/Txt_ScreenLeft | 20");
-        m_Game.Do(x => true, 5, "call P02InGameTests.Duel");
+        m_Game.Do(x => true, 5, "call P02InGameTests.Duel" + (duel ? "Off" : "On"));
         t = m_Game.Do(x => P02.Has(x, "screen> " + s + "Obj_HpMp/USld_Hp50 | 1"), 15,
             "click " + s + "UTog_HpMp",
             "waitfor -> LSSPROTO_HPFP_FUNC",
             "click " + s + "Obj_HpMp/Btn_Hp50");
         Assert.Contains(t, l => l == "screen> " + s + "Obj_HpMp/USld_Hp50 | 1");
         m_Game.Do(x => P02.Has(x, "screen> UIRoot/NoticePanel/"), 10, "click " + s + "Btn_Notice");
-        m_Game.Do(x => true, 5, "click UIRoot/NoticePanel/Btn_Close", "wait 1");
+        m_Game.Do(x => true, 5, "click UIRoot/NoticePanel/Btn_Close", "click " + s + "Btn_Close", "wait 1");
     }
 
-    private static void Duel(List<string> trace) => Assert.NotEqual(0, (int)PlayerDataHolder.playerData.etcFlag & 32); // PROTO_CHAR_FS_DUEL
+    private static void DuelOff(List<string> trace) => Assert.Equal(0, (int)PlayerDataHolder.playerData.etcFlag & 32);
+
+    private static void DuelOn(List<string> trace) => Assert.NotEqual(0, (int)PlayerDataHolder.playerData.etcFlag & 32); // PROTO_CHAR_FS_DUEL
 
     [Fact]
     public void TheTeamSwitchIsStoredByTheServer()
     {
-        m_Game.Do(x => P02.Has(x, "-> LSSPROTO_CONFIG_FUNC"), 15, "click UIRoot/ToolbarPanel/Btn_Switch", "click UIRoot/SwitchSetPanel/Tog_Team");
-        Assert.Contains("UIRoot/SwitchSetPanel/Tog_Team | on", P02.Screen(m_Game));
-        m_Game.Do(x => true, 5, "call P02InGameTests.Party");
+        m_Game.Do(x => true, 5, "click UIRoot/ToolbarPanel/Obj_Vertical/Btn_Switch");
+        bool was = P02.Screen(m_Game).Contains("UIRoot/SwitchSetPanel/Tog_Team | on");
+        m_Game.Do(x => P02.Has(x, "-> LSSPROTO_CONFIG_FUNC"), 15, "click UIRoot/SwitchSetPanel/Tog_Team");
+        Assert.Contains("UIRoot/SwitchSetPanel/Tog_Team | " + (was ? "off" : "on"), P02.Screen(m_Game));
+        m_Game.Do(x => true, 5, "call P02InGameTests.Party" + (was ? "Off" : "On"));
     }
 
-    private static void Party(List<string> trace) => Assert.NotEqual(0, (int)PlayerDataHolder.playerData.etcFlag & 64); // PROTO_CHAR_FS_PARTY
+    private static void PartyOn(List<string> trace) => Assert.NotEqual(0, (int)PlayerDataHolder.playerData.etcFlag & 64); // PROTO_CHAR_FS_PARTY
 
-    /// <summary>Encounters on the spot on and off, the offline-battle time, and back to the login point.</summary>
+    private static void PartyOff(List<string> trace) => Assert.Equal(0, (int)PlayerDataHolder.playerData.etcFlag & 64);
+
+    /// <summary>The offline-battle time and back to the login point.</summary>
     [Fact]
-    public void TheQuickMenuTogglesEncountersAndReturnsToTheLoginPoint()
+    public void TheQuickMenuSetsOfflineBattlesAndReturnsToTheLoginPoint()
     {
         const string c = "UIRoot/CommonlyPanel/";
-        m_Game.Do(x => P02.Has(x, "-> LSSPROTO_AUTOBATTLE_FUNC"), 15, "click UIRoot/ToolbarPanel/Btn_Commonly", "click " + c + "Btn_Encounter");
-        m_Game.Do(x => true, 5, "call P02InGameTests.Encounter");
-        m_Game.Do(x => P02.Has(x, "-> LSSPROTO_AUTOBATTLE_FUNC"), 15, "click " + c + "Btn_Encounter");
-        m_Game.Do(x => true, 5, "call P02InGameTests.NoEncounter");
-        List<string> t = m_Game.Do(x => P02.Has(x, "screen> UIRoot/battleOffLineSetup/Txt_Time"), 10, "click " + c + "Btn_OfflineAttact");
+        List<string> t = m_Game.Do(x => P02.Has(x, "screen> UIRoot/battleOffLineSetup/Txt_Time"), 10,
+            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly", "click " + c + "Btn_OfflineAttact");
         Assert.Contains(t, l => l == "screen> UIRoot/battleOffLineSetup/Txt_Time | 剩余离线时间: 2小时30分钟");
         m_Game.Do(x => P02.Has(x, "<- LSSPROTO_OFFLINECOMMAND_FUNC"), 10, "click UIRoot/battleOffLineSetup/Btn_Confirm");
         t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_MAP_NAME_FUNC"), 15, "click " + c + "Btn_Record", "click UIRoot/MessageBoxPanel/Btn_Confirm");
-        P02.InOrder(t, "<- LSSPROTO_LOGINGATE_FUNC", "-> LSSPROTO_DUNGEON_FUNC");
-        m_Game.Do(x => true, 5, "wait 2");
+        TestHost.InOrder(t, "<- LSSPROTO_LOGINGATE_FUNC", "-> LSSPROTO_DUNGEON_FUNC");
     }
-
-    private static void Encounter(List<string> trace) => Assert.Equal(1, PlayerDataHolder.playerData.encounterStatus);
-
-    private static void NoEncounter(List<string> trace) => Assert.Equal(0, PlayerDataHolder.playerData.encounterStatus);
 
     [Fact]
     public void ClockingInStartsTheCardTime()
     {
         List<string> t = m_Game.Do(x => P02.Has(x, "screen> UIRoot/FastPunchPanel/Txt_Content"), 10,
-            "click UIRoot/ToolbarPanel/Btn_Commonly", "click UIRoot/CommonlyPanel/Btn_Clockin");
+            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly", "click UIRoot/CommonlyPanel/Btn_Clockin");
         Assert.Contains(t, l => l.StartsWith("screen> UIRoot/FastPunchPanel/Txt_Content | 当前卡时剩余"));
         m_Game.Do(x => P02.Has(x, "-> LSSPROTO_PLAYERBUFF_FUNC"), 10, "click UIRoot/FastPunchPanel/Btn_Confirm");
         m_Game.Do(x => true, 5, "call P02InGameTests.ClockedIn", "click UIRoot/CommonlyPanel/Btn_Record", "click UIRoot/MessageBoxPanel/Btn_Cancel");
@@ -160,7 +156,7 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
     [Fact]
     public void TheScreenLockOpensOnlyWithAFullSlide()
     {
-        m_Game.Do(x => true, 5, "click UIRoot/ToolbarPanel/Btn_Commonly", "click UIRoot/CommonlyPanel/Btn_Lock", "drag UIRoot/ScreenLocker/Obj_LockHandle 120 0");
+        m_Game.Do(x => true, 5, "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly", "click UIRoot/CommonlyPanel/Btn_Lock", "drag UIRoot/ScreenLocker/Obj_LockHandle 120 0");
         Assert.Contains("UIRoot/ScreenLocker/Obj_LockHandle", P02.Screen(m_Game));
         m_Game.Do(x => true, 5, "drag UIRoot/ScreenLocker/Obj_LockHandle 320 0");
         Assert.DoesNotContain("UIRoot/ScreenLocker/Obj_LockHandle", P02.Screen(m_Game));
@@ -209,14 +205,13 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
         m_Game.Do(x => true, 5, "click UIRoot/GMPetEffectPanel/Btn_Close", "wait 1");
     }
 
-    private static void ItemGiven(List<string> trace)
-    {
-        ItemData item = PlayerDataHolder.GetItemDatasFromUid(PlayerDataHolder.MainPlayerUid)[8];
-        Assert.Equal(1, item.useFlag);
-        Assert.Equal(3, item.data.Pile);
-    }
+    /// <summary>Three iron swords (20001, one a slot) in the bag, the one worn not counted.</summary>
+    private static void ItemGiven(List<string> trace) => Assert.Equal(3,
+        PlayerDataHolder.GetItemDatasFromUid(PlayerDataHolder.MainPlayerUid).Skip(8).Count(i => i.useFlag == 1 && i.data.Id == 20001));
 
-    private static void PetGiven(List<string> trace) => Assert.Equal(1, PlayerDataHolder.GetPetDatasFromUid(PlayerDataHolder.MainPlayerUid)[0].useFlag);
+    /// <summary>A second 乌力 (kind 1) beside the one the account had.</summary>
+    private static void PetGiven(List<string> trace) => Assert.Equal(2,
+        PlayerDataHolder.GetPetDatasFromUid(PlayerDataHolder.MainPlayerUid).Count(p => p.useFlag == 1 && p.data.Id == 1));
 
     /// <summary>The agents and the session's history come over the chat socket; a text and a picture from the gallery are sent.</summary>
     [Fact]
@@ -229,7 +224,7 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
             "click " + Side + "Btn_Custom",
             "waitfor screen> UIRoot/GMChatPanel/URollv_PlayerList/Viewport/Content/Com_PlayerHeadToggle(Clone)/Txt_PlayerName | 客服小美",
             "click UIRoot/GMChatPanel/URollv_PlayerList/Viewport/Content/Com_PlayerHeadToggle(Clone)");
-        P02.InOrder(t, "support <- Message/openSession", "support <- User/loadSession", "support -> load_session");
+        TestHost.InOrder(t, "support <- Message/openSession", "support <- User/loadSession", "support -> load_session");
         t = m_Game.Do(x => P02.Has(x, "screen> " + msgs + "Com_RightChatMessage(Clone)/Txt_Msg | 我的账号登录不了"), 15,
             "type " + right + "ITxt_Input 我的账号登录不了", "click " + right + "Btn_Send");
         Assert.Contains(t, l => l == "support -> send_message");

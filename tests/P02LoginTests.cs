@@ -88,7 +88,7 @@ public class P02LoginTests : IClassFixture<TestHost.Game>
             "type " + Login + "ITxt_Password 123456",
             "click " + Login + "Btn_Login",
             "call P02.LoadingShows");
-        P02.InOrder(t, "web login -> ", "screen> " + r + "Tog_Menu1/Txt_Name | 本地");
+        TestHost.InOrder(t, "web login -> ", "screen> " + r + "Tog_Menu1/Txt_Name | 本地");
         t = m_Game.Do(x => P02.Has(x, "screen> UIRoot/NoticePanel/Txt_NoticeMsg | 本地测试服"), 15,
             "click " + r + "Btn_Bulletin",
             "waitfor screen> UIRoot/NoticePanel/URollv_TitleList/Viewport/Content/Com_TitleToggle(Clone)/Txt_Name | 公告",
@@ -143,18 +143,20 @@ public class P02LoginTests : IClassFixture<TestHost.Game>
     {
         m_Game.Do(t => P02.Has(t, "screen> " + P02.Coordinate), 40, P02.ToRoleList("13800000001", "123456")
             .Concat(new[] { "click UIRoot/SelectPlayerPanel/Com_Role1/Btn_Login" }).ToArray());
+        m_Game.Do(t => true, 15, P02.CloseHoliday);
         List<string> t = m_Game.Do(x => P02.Has(x, "screen> " + Login + "Btn_Login"), 20,
-            "click UIRoot/ToolbarPanel/Btn_Setup",
+            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Setup",
             "wait 1",
             "click UIRoot/SystemSettingPanel/Btn_LogOut",
             "click UIRoot/MessageBoxPanel/Btn_Confirm");
-        P02.InOrder(t, "game 13800000001-1 <- LSSPROTO_CHARLOGOUT_FUNC", "game 13800000001-1 disconnected");
+        TestHost.InOrder(t, "game 13800000001-1 <- LSSPROTO_CHARLOGOUT_FUNC", "game 13800000001-1 disconnected");
         Assert.DoesNotContain(t, l => l.StartsWith("[Exception]"));
         t = m_Game.Do(x => P02.Has(x, "screen> " + P02.Coordinate), 40, P02.ToRoleList("13800000001", "123456")
             .Concat(new[] { "click UIRoot/SelectPlayerPanel/Com_Role1/Btn_Login" }).ToArray());
         Assert.DoesNotContain(t, l => l.StartsWith("[Exception]"));
+        m_Game.Do(x => true, 15, P02.CloseHoliday);
         m_Game.Do(x => P02.Has(x, "screen> " + Login + "Btn_Login"), 20,
-            "click UIRoot/ToolbarPanel/Btn_Setup",
+            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Setup",
             "wait 1",
             "click UIRoot/SystemSettingPanel/Btn_LogOut",
             "click UIRoot/MessageBoxPanel/Btn_Confirm");
@@ -167,6 +169,14 @@ internal static class P02
     public const string Coordinate = "UIRoot/MapSidebarPanel/Txt_Coordinate | 50,50";
 
     public static bool Has(List<string> trace, string text) => trace.Any(l => l.Contains(text));
+
+    /// <summary>The holiday notice of the first map load covers the HUD: it is read and closed, and the HUD is back.</summary>
+    public static readonly string[] CloseHoliday =
+    {
+        "waitfor screen> UIRoot/NewYearNotice/Txt_Content | 新春期间登录即可领取福袋。",
+        "click UIRoot/NewYearNotice/Btn_Close",
+        "waitfor screen> UIRoot/ToolbarPanel/Com_BarExp/Txt_Time",
+    };
 
     public static bool Sent(List<string> trace, string phone) => Has(trace, "SMS to " + phone + " (");
 
@@ -210,6 +220,15 @@ internal static class P02
         trace.AddRange(screen.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => "P02 screen " + l.TrimEnd('\r')));
     }
 
+    /// <summary>Waits while a panel closed last still gives the HUD back (its restore runs on game time, slower in the tests).</summary>
+    public static void HudBack(TestHost.Game game)
+    {
+        for (int i = 0; i < 20 && !Screen(game).Contains("UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Setup"); i++)
+        {
+            game.Do(t => true, 2, "wait 0.5");
+        }
+    }
+
     /// <summary>Called right after a web request: the loading overlay covers the screen while it is under way.</summary>
     public static void LoadingShows(List<string> trace)
     {
@@ -223,17 +242,5 @@ internal static class P02
         System.IO.Directory.CreateDirectory(dir);
         System.IO.File.WriteAllBytes(System.IO.Path.Combine(dir, "photo.png"), Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEklEQVR4nGP4z8DAwMDAxMDAAAAVFgIB4w5vEAAAAABJRU5ErkJggg=="));
-    }
-
-    /// <summary>Each text appears in the trace, in this order.</summary>
-    public static void InOrder(List<string> trace, params string[] texts)
-    {
-        int at = 0;
-        foreach (string text in texts)
-        {
-            int i = trace.FindIndex(at, l => l.Contains(text));
-            Assert.True(i >= 0, "missing after line " + at + ": " + text + "\n" + string.Join("\n", trace));
-            at = i + 1;
-        }
     }
 }

@@ -329,31 +329,6 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_MULTI_FUNC, reply);
         }
 
-        /// <summary>The GM-given items of these pack slots as they are now (an empty slot clears it).</summary>
-        private void SendItems(Role role, IEnumerable<int> slots)
-        {
-            var items = new Proto_SC_Item { KUid = role.Cdkey };
-            foreach (int slot in slots)
-            {
-                bool used = role.Character.GmItems.TryGetValue(slot, out GmItem item);
-                items.Items.Add(new Proto_ItemData { Index = slot, UseFlag = used, Id = used ? item.Id : 0, Pile = used ? item.Pile : 0, MaxDurable = -1 });
-            }
-            Send(LSSPROTO.LSSPROTO_ITEM_FUNC, items);
-        }
-
-        /// <summary>A GM-given pet slot as it is now: its pet at level 1, or empty.</summary>
-        private void SendPet(Role role, int slot)
-        {
-            var update = new Proto_SC_UpdatePet { Index = slot, KUid = role.Cdkey };
-            if (role.Character.GmPets.TryGetValue(slot, out int id))
-            {
-                update.Useflg = true;
-                update.Pets.Add(new Proto_PetData { Type = PROTO_PET_TYPE.PROTO_PET_TYPE_ID, Pet = new Proto_PetInfo { Id = id } });
-                update.Pets.Add(new Proto_PetData { Type = PROTO_PET_TYPE.PROTO_PET_TYPE_LEVEL, Pet = new Proto_PetInfo { Level = 1 } });
-            }
-            Send(LSSPROTO.LSSPROTO_UPDATE_PET_FUNC, update);
-        }
-
         /// <summary>GM commands (the GM channel of the chat), for characters with a GM level.</summary>
         private bool OnGmCommand(byte[] data)
         {
@@ -399,35 +374,36 @@ namespace GameServer
                     SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP, p => p.Mp = c.Mp);
                     break;
                 case "additem":
-                    // additem <count> <item id> [bag]: into the first free pack slot
-                    int slot = Enumerable.Range(8, 60).FirstOrDefault(i => !c.GmItems.ContainsKey(i));
-                    if (Arg(1) <= 0 || Arg(2) <= 0 || slot == 0)
+                    // additem <count> <item id> [bag]: into the main character's bag (P05's)
+                    List<int> slots = role == m_Role && Arg(1) > 0 ? c.AddItem(m_World, Arg(2), Arg(1)) : null;
+                    if (slots == null)
                     {
-                        SendNotice(role, slot == 0 ? "背包已满" : "参数错误：" + msg.Msg);
+                        SendNotice(role, "无法添加道具：" + msg.Msg);
                         break;
                     }
-                    c.GmItems[slot] = new GmItem { Id = Arg(2), Pile = Arg(1) };
-                    SendItems(role, new[] { slot });
+                    SendItems(slots);
                     break;
                 case "clearplayerbag":
-                    List<int> slots = c.GmItems.Keys.ToList();
-                    c.GmItems.Clear();
-                    SendItems(role, slots);
+                    List<int> bag = c.Items.Where(i => i.Index >= 8).Select(i => i.Index).ToList();
+                    c.Items.RemoveAll(i => i.Index >= 8);
+                    SendItems(bag);
                     break;
                 case "makepet":
-                    int petSlot = Enumerable.Range(0, 5).Where(i => !c.GmPets.ContainsKey(i)).DefaultIfEmpty(-1).First();
-                    if (Arg(1) <= 0 || petSlot < 0)
+                    // makepet <pet kind>: into the first free pet slot (P06's pets)
+                    int slot = c.FreePetSlot();
+                    Proto_PetInfo pet = role == m_Role && slot >= 0 ? m_World.NewPet(Arg(1), slot) : null;
+                    if (pet == null)
                     {
-                        SendNotice(role, petSlot < 0 ? "宠物栏已满" : "参数错误：" + msg.Msg);
+                        SendNotice(role, slot < 0 ? "宠物栏已满" : "无法添加宠物：" + msg.Msg);
                         break;
                     }
-                    c.GmPets[petSlot] = Arg(1);
-                    SendPet(role, petSlot);
+                    c.Pets.Add(pet);
+                    SendPet(slot);
                     break;
                 case "delpet":
-                    List<int> pets = c.GmPets.Keys.ToList();
-                    c.GmPets.Clear();
-                    pets.ForEach(i => SendPet(role, i));
+                    List<int> pets = c.Pets.Select(p => p.Index).ToList();
+                    c.Pets.Clear();
+                    pets.ForEach(SendPet);
                     break;
                 default:
                     SendNotice(role, "未知的GM指令：" + msg.Msg);

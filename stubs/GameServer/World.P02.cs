@@ -56,18 +56,6 @@ namespace GameServer
         public bool PetOpenHp, PetOpenFp;
         /// <summary>Unix seconds of creation; orders the account's characters in the multi-character list.</summary>
         public int CreateTime;
-        /// <summary>
-        /// Items and pets that GM commands gave, by bag slot (8..67) and pet slot (0..4): the least of a bag and of pets
-        /// that the GM stores need, until the parts that own them (P05 items, P06 pets) land.
-        /// </summary>
-        public Dictionary<int, GmItem> GmItems = new Dictionary<int, GmItem>();
-        public Dictionary<int, int> GmPets = new Dictionary<int, int>();
-    }
-
-    public class GmItem
-    {
-        public int Id;
-        public int Pile;
     }
 
     public class SupportAgent
