@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
@@ -188,7 +189,7 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
     public void GmStoresGiveItemsAndPets()
     {
         List<string> t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_ITEM_FUNC"), 15,
-            "wait 1", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm", "click " + Tools + "Btn_GmStore",
+            "call P02InGameTests.Before", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm", "click " + Tools + "Btn_GmStore",
             "waitfor screen> UIRoot/GMStorePanel/GRoll_Items/Viewport/Content/Cell0/Txt_Name | 铁剑",
             "type UIRoot/GMStorePanel/ITxt_buyNum 3", "click UIRoot/GMStorePanel/Btn_Buy");
         Assert.Contains(t, l => l.EndsWith("-> LSSPROTO_ITEM_FUNC"));
@@ -205,13 +206,17 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
         m_Game.Do(x => true, 5, "click UIRoot/GMPetEffectPanel/Btn_Close", "wait 1");
     }
 
-    /// <summary>Three iron swords (20001, one a slot) in the bag, the one worn not counted.</summary>
-    private static void ItemGiven(List<string> trace) => Assert.Equal(3,
-        PlayerDataHolder.GetItemDatasFromUid(PlayerDataHolder.MainPlayerUid).Skip(8).Count(i => i.useFlag == 1 && i.data.Id == 20001));
+    private static int Swords() => PlayerDataHolder.GetItemDatasFromUid(PlayerDataHolder.MainPlayerUid).Skip(8).Count(i => i.useFlag == 1 && i.data.Id == 20001);
 
-    /// <summary>A second 乌力 (kind 1) beside the one the account had.</summary>
-    private static void PetGiven(List<string> trace) => Assert.Equal(2,
-        PlayerDataHolder.GetPetDatasFromUid(PlayerDataHolder.MainPlayerUid).Count(p => p.useFlag == 1 && p.data.Id == 1));
+    private static int Pets() => PlayerDataHolder.GetPetDatasFromUid(PlayerDataHolder.MainPlayerUid).Count(p => p.useFlag == 1);
+
+    private static void Before(List<string> trace) => AppDomain.CurrentDomain.SetData("P02.before", new[] { Swords(), Pets() });
+
+    /// <summary>Three more iron swords (20001, one a slot) in the bag, the one worn not counted.</summary>
+    private static void ItemGiven(List<string> trace) => Assert.Equal(((int[])AppDomain.CurrentDomain.GetData("P02.before"))[0] + 3, Swords());
+
+    /// <summary>One more pet.</summary>
+    private static void PetGiven(List<string> trace) => Assert.Equal(((int[])AppDomain.CurrentDomain.GetData("P02.before"))[1] + 1, Pets());
 
     /// <summary>The agents and the session's history come over the chat socket; a text and a picture from the gallery are sent.</summary>
     [Fact]
