@@ -126,3 +126,32 @@ public class P03QuestWalkTests : IClassFixture<TestHost.Game>
         Manager<ItemManager>.Instance.SendUseItem(PlayerDataHolder.location.x, PlayerDataHolder.location.y, slot.data.Index, PlayerDataHolder.MainPlayerUid);
     }
 }
+
+/// <summary>
+/// Part P03, the world (issue 12): the map sidebar hub that the first map load opens: its buttons reach the features
+/// of the other parts (leaderboards, store, stalls, dungeons, the line choice); one login, as the panels stay open.
+/// </summary>
+[Collection(nameof(LauncherCollection))]
+public class P03HubTests : IClassFixture<TestHost.Game>
+{
+    private const string Hub = "UIRoot/MapSidebarPanel/";
+
+    private readonly TestHost.Game m_Game;
+
+    public P03HubTests(TestHost.Game game)
+    {
+        m_Game = game;
+        game.LogIn();
+    }
+
+    [Fact]
+    public void SidebarButtonsOpenTheFeaturesTheyName()
+    {
+        List<string> trace = m_Game.Do(t => t.Any(l => l.StartsWith("screen> UIRoot/LineSelectPanel")), 15,
+            "click " + Hub + "Btn_Top", "waitfor screen> UIRoot/LeaderboardPanel/Txt_Title | 排行榜",
+            "click " + Hub + "Btn_Store", "waitfor screen> UIRoot/StoreMainPanel/Txt_Title | 商 店",
+            "click " + Hub + "Btn_Stall", "waitfor screen> UIRoot/StallPanel/Txt_Title | 摊位管理",
+            "click " + Hub + "Btn_Dungeon", "waitfor screen> UIRoot/DungeonEnterPanel", "click " + Hub + "Btn_Server");
+        Assert.Contains(trace, l => l.StartsWith("screen> UIRoot/LineSelectPanel"));
+    }
+}

@@ -158,7 +158,7 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void QuestLogShowsTheTreeAndTheChosenQuestsDetailsAndRewards()
+    public void QuestLogShowsTheTreeAndTheChosenQuestsDetailsAndRewardsAndThePartyTabItsCreateView()
     {
         List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("Txt_Message | 到新手村")), 10,
             "click UIRoot/MissionSidebarPanel/Tog_Task", "click UIRoot/MissionSidebarPanel/Tog_Task");
@@ -167,7 +167,9 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
             Tree + "Com_PageThirdBtn(Clone)/Txt_Name | 拜见村长", Tree + "Com_PageToggle(Clone)/Name | 支线任务");
         TestHost.InOrder(trace, "screen> UIRoot/taskPanel/Obj_Have/Txt_TaskTitle | 拜见村长",
             "screen> UIRoot/taskPanel/Obj_Have/Tran_ItemGroup/Com_TaskDropItem(Clone)/Txt_Num | 100");   // the gold reward
-        m_Game.Do(t => true, 5, "click UIRoot/taskPanel/Btn_Close");
+        trace = m_Game.Do(t => t.Contains("== end =="), 5, "click UIRoot/taskPanel/Btn_Close", "click UIRoot/MissionSidebarPanel/Tog_Team", "screen",
+            "click UIRoot/MissionSidebarPanel/Tog_Task");
+        Assert.Contains("UIRoot/MissionSidebarPanel/Com_CreateTeam/Btn_CreateTeam", trace);   // the party tab without a party
     }
 
     [Fact]

@@ -44,6 +44,8 @@ public class EntityHintPanel : UIPanel, IUIGeneral
     {
         this.collector = collector;
         var objMap = collector.ReferenceMap;
+        this.hintWindow = objMap[0] as RectTransform;
+        this.contentLabel = objMap[1] as TextMeshProUGUI;
     }
 
     public void ClearGeneralObjects()
