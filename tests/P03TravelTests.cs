@@ -23,7 +23,7 @@ public class P03TravelTests : IClassFixture<TestHost.Game>
         m_Game = game;
         if (s_LoggedIn != game)
         {
-            game.LogIn();
+            P03WorldTests.EnterTheMap(game);
             s_LoggedIn = game;
         }
     }
@@ -69,7 +69,7 @@ public class P03QuestWalkTests : IClassFixture<TestHost.Game>
         m_Game = game;
         if (s_LoggedIn != game)
         {
-            game.LogIn();
+            P03WorldTests.EnterTheMap(game);
             s_LoggedIn = game;
         }
     }
@@ -82,12 +82,13 @@ public class P03QuestWalkTests : IClassFixture<TestHost.Game>
         TestHost.InOrder(trace, "screen> UIRoot/AutoPathFindingPanel/Txt_AutoPath | 自动寻路中", "<- LSSPROTO_MAP_EVENT_FUNC",
             "screen> UIRoot/MapSidebarPanel/Txt_Name | 村外草原", "<- LSSPROTO_LOOK_FUNC",
             "screen> UIRoot/UI_WindowsMessage/Txt_Content | 前方（20,20）是试炼迷宫的入口，小心行事。");
+        m_Game.Do(t => true, 5, "click UIRoot/UI_WindowsMessage/Btn_Commond1", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "wait 0.3");
     }
 
     [Fact]
     public void BackOnTheTreasureMapDiggingNeedsTheShovelWornAndLeavesTheFindAtTheFeet()
     {
-        List<string> trace = m_Game.Do(t => true, 30, "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "call P03QuestWalkTests.GoToTheGrassland",
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("需要装备挖宝铲后才能挖宝哦")), 30, "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "call P03QuestWalkTests.GoToTheGrassland",
             "waitfor screen> UIRoot/MapSidebarPanel/Txt_Coordinate | 12,12", "call P03QuestWalkTests.BackToTheVillage",
             "waitfor screen> UIRoot/MapNamePanel/Txt_Name | 新手村", "wait 0.5", "click UIRoot/ToolbarPanel/Btn_Dig", "wait 0.3");
         TestHost.InOrder(trace, "需要装备挖宝铲后才能挖宝哦");               // the dig button shows on the treasure map
@@ -141,7 +142,7 @@ public class P03HubTests : IClassFixture<TestHost.Game>
     public P03HubTests(TestHost.Game game)
     {
         m_Game = game;
-        game.LogIn();
+        P03WorldTests.EnterTheMap(game);
     }
 
     [Fact]

@@ -28,9 +28,17 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
         m_Game = game;
         if (s_LoggedIn != game)
         {
-            s_Login = game.LogIn();
+            s_Login = EnterTheMap(game);
             s_LoggedIn = game;
         }
+    }
+
+    /// <summary>Logs in and closes the limit sale that the first map load opens over the map.</summary>
+    internal static List<string> EnterTheMap(TestHost.Game game)
+    {
+        List<string> trace = game.LogIn();
+        game.Do(t => true, 5, "click UIRoot/LimitSalePanel/Btn_Close", "wait 0.2");
+        return trace;
     }
 
     [Fact]
@@ -114,8 +122,7 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
             "click Entities/小瓶回复药", "waitfor screen> " + Pick + "Cell1/Txt_Name | 迷路的乌力", "wait 0.3", "click " + Pick + "Cell0",
             "waitfor -> LSSPROTO_CLEAR_OBJ_FUNC", "click Entities/迷路的乌力", "waitfor screen> UIRoot/EntityInteractionPanel/Com_PetHead",
             "click UIRoot/EntityInteractionPanel/Com_PetHead");
-        m_Game.Do(t => true, 5, "wait 0.5", "call P03WorldTests.LogGoldAndPets");
-        List<string> after = m_Game.Do(t => true, 5, "call P03WorldTests.LogGoldAndPets");
+        List<string> after = m_Game.Do(t => t.Any(l => l.StartsWith("gold=")), 5, "wait 0.5", "call P03WorldTests.LogGoldAndPets");
         TestHost.InOrder(trace, "-> LSSPROTO_CLEAR_OBJ_FUNC", "-> LSSPROTO_ITEM_FUNC", "-> LSSPROTO_CLEAR_OBJ_FUNC", "-> LSSPROTO_UPDATE_PET_FUNC");
         string before = trace.First(l => l.StartsWith("gold="));
         int gold = int.Parse(before.Substring(5, before.IndexOf(' ') - 5));
@@ -127,17 +134,19 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
     [Fact]
     public void WalkingByTapByJoystickAndSprintingReportsTheSteps()
     {
-        List<string> trace = m_Game.Do(t => true, 15, "call P03WorldTests.LogPlace", "tap 767 375", "wait 1.5", "call P03WorldTests.LogPlace",
+        List<string> trace = m_Game.Do(t => t.Count(l => l.StartsWith("at ")) == 2, 10, "call P03WorldTests.LogPlace", "tap 767 375", "wait 1.5",
+            "call P03WorldTests.LogPlace");
+        List<string> walk = m_Game.Do(t => t.Count(l => l.StartsWith("at ")) == 2, 10, "call P03WorldTests.LogPlace",
             "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "waitfor -> LSSPROTO_UPDATE_PLAYER_FUNC", "wait 0.1", "screen",
-            "swipe 667 375 667 275 1", "wait 0.3", "call P03WorldTests.LogPlace", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "wait 0.3");
+            "swipe 667 375 667 275 1", "wait 0.3", "call P03WorldTests.LogPlace");
+        m_Game.Do(t => true, 5, "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "wait 0.3");
 
-        List<string> places = trace.Where(l => l.StartsWith("at ")).ToList();
-        Assert.True(places.Count == 3, string.Join("\n", trace.Where(l => !l.StartsWith("screen>"))));
+        List<string> places = trace.Concat(walk).Where(l => l.StartsWith("at ")).ToList();
         Assert.NotEqual(places[0], places[1]);                              // the tap: to the right of the player
-        Assert.NotEqual(places[1], places[2]);                              // the joystick: upwards
-        TestHost.InOrder(trace, "<- LSSPROTO_WALK_FUNC", "<- LSSPROTO_TALK_FUNC", "-> LSSPROTO_UPDATE_PLAYER_FUNC", "<- LSSPROTO_WALK_FUNC");
-        Assert.Contains(trace, l => l.StartsWith("screen> UIRoot/MapSidebarPanel/Txt_Coordinate | " + places[2].Substring(3)));
-        Assert.Contains("UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint/end", trace);  // the sprint mark
+        Assert.NotEqual(places[2], places[3]);                              // the joystick: downwards
+        TestHost.InOrder(trace, "<- LSSPROTO_WALK_FUNC");
+        TestHost.InOrder(walk, "<- LSSPROTO_TALK_FUNC", "-> LSSPROTO_UPDATE_PLAYER_FUNC", "UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint/end",  // the sprint mark
+            "<- LSSPROTO_WALK_FUNC", "screen> UIRoot/MapSidebarPanel/Txt_Coordinate | " + places[3].Substring(3));
     }
 
     [Fact]
@@ -182,8 +191,9 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
         trace = m_Game.Do(t => t.Any(l => l == "第二玩家 at 53,49"), 10, "call P03WorldTests.SecondWalks", "wait 1", "call P03WorldTests.LogSecond");
         TestHost.InOrder(trace, "game 13800000001-1 -> LSSPROTO_OBJ_ADDITIONAL_FUNC", "第二玩家 at 53,49");   // walked where the server said
 
-        trace = m_Game.Do(t => true, 10, "call P03WorldTests.Party", "call P03WorldTests.LogSecond", "tap 567 375", "wait 2", "call P03WorldTests.LogSecond",
-            "call P03WorldTests.NoParty", "call P03WorldTests.SecondLeaves");
+        trace = m_Game.Do(t => t.Count(l => l.StartsWith("第二玩家 at ")) == 2, 10, "call P03WorldTests.Party", "call P03WorldTests.LogSecond",
+            "tap 567 375", "wait 2", "call P03WorldTests.LogSecond");
+        m_Game.Do(t => true, 5, "call P03WorldTests.NoParty", "call P03WorldTests.SecondLeaves");
         List<string> places = trace.Where(l => l.StartsWith("第二玩家 at ")).ToList();
         Assert.NotEqual(places[0], places[1]);                                   // the member followed its leader
     }
