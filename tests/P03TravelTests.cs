@@ -23,7 +23,7 @@ public class P03TravelTests : IClassFixture<TestHost.Game>
         m_Game = game;
         if (s_LoggedIn != game)
         {
-            game.LogIn();
+            P03WorldTests.EnterTheMap(game);
             s_LoggedIn = game;
         }
     }
@@ -69,7 +69,7 @@ public class P03QuestWalkTests : IClassFixture<TestHost.Game>
         m_Game = game;
         if (s_LoggedIn != game)
         {
-            game.LogIn();
+            P03WorldTests.EnterTheMap(game);
             s_LoggedIn = game;
         }
     }
@@ -82,12 +82,13 @@ public class P03QuestWalkTests : IClassFixture<TestHost.Game>
         TestHost.InOrder(trace, "screen> UIRoot/AutoPathFindingPanel/Txt_AutoPath | 自动寻路中", "<- LSSPROTO_MAP_EVENT_FUNC",
             "screen> UIRoot/MapSidebarPanel/Txt_Name | 村外草原", "<- LSSPROTO_LOOK_FUNC",
             "screen> UIRoot/UI_WindowsMessage/Txt_Content | 前方（20,20）是试炼迷宫的入口，小心行事。");
+        m_Game.Do(t => true, 5, "click UIRoot/UI_WindowsMessage/Btn_Commond1", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "wait 0.3");
     }
 
     [Fact]
     public void BackOnTheTreasureMapDiggingNeedsTheShovelWornAndLeavesTheFindAtTheFeet()
     {
-        List<string> trace = m_Game.Do(t => true, 30, "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "call P03QuestWalkTests.GoToTheGrassland",
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("需要装备挖宝铲后才能挖宝哦")), 30, "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "call P03QuestWalkTests.GoToTheGrassland",
             "waitfor screen> UIRoot/MapSidebarPanel/Txt_Coordinate | 12,12", "call P03QuestWalkTests.BackToTheVillage",
             "waitfor screen> UIRoot/MapNamePanel/Txt_Name | 新手村", "wait 0.5", "click UIRoot/ToolbarPanel/Btn_Dig", "wait 0.3");
         TestHost.InOrder(trace, "需要装备挖宝铲后才能挖宝哦");               // the dig button shows on the treasure map
@@ -124,5 +125,34 @@ public class P03QuestWalkTests : IClassFixture<TestHost.Game>
     {
         var slot = PlayerDataHolder.GetItemDatasFromUid(PlayerDataHolder.MainPlayerUid).First(i => i != null && i.useFlag == 1 && i.data.Id == 20007);
         Manager<ItemManager>.Instance.SendUseItem(PlayerDataHolder.location.x, PlayerDataHolder.location.y, slot.data.Index, PlayerDataHolder.MainPlayerUid);
+    }
+}
+
+/// <summary>
+/// Part P03, the world (issue 12): the map sidebar hub that the first map load opens: its buttons reach the features
+/// of the other parts (leaderboards, store, stalls, dungeons, the line choice); one login, as the panels stay open.
+/// </summary>
+[Collection(nameof(LauncherCollection))]
+public class P03HubTests : IClassFixture<TestHost.Game>
+{
+    private const string Hub = "UIRoot/MapSidebarPanel/";
+
+    private readonly TestHost.Game m_Game;
+
+    public P03HubTests(TestHost.Game game)
+    {
+        m_Game = game;
+        P03WorldTests.EnterTheMap(game);
+    }
+
+    [Fact]
+    public void SidebarButtonsOpenTheFeaturesTheyName()
+    {
+        List<string> trace = m_Game.Do(t => t.Any(l => l.StartsWith("screen> UIRoot/LineSelectPanel")), 15,
+            "click " + Hub + "Btn_Top", "waitfor screen> UIRoot/LeaderboardPanel/Txt_Title | 排行榜",
+            "click " + Hub + "Btn_Store", "waitfor screen> UIRoot/StoreMainPanel/Txt_Title | 商 店",
+            "click " + Hub + "Btn_Stall", "waitfor screen> UIRoot/StallPanel/Txt_Title | 摊位管理",
+            "click " + Hub + "Btn_Dungeon", "waitfor screen> UIRoot/DungeonEnterPanel", "click " + Hub + "Btn_Server");
+        Assert.Contains(trace, l => l.StartsWith("screen> UIRoot/LineSelectPanel"));
     }
 }
