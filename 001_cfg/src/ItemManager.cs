@@ -152,6 +152,13 @@ public class ItemManager : Manager<ItemManager>
             }
             else
                 gridDatatemp.deadTargetFlag = 0;
+            // The random attributes on the piece, as the enhancement view lists them.
+            gridDatatemp.IntensifyInfo = new List<int>();
+            foreach (int attr in new[] { info.Randatt1, info.Randatt2, info.Randatt3, info.Randatt4 })
+            {
+                if (attr > 0)
+                    gridDatatemp.IntensifyInfo.Add(attr);
+            }
 
             // Stats are scaled only when the item has equipment data and at least one enhancement
             // level. Stats arrive unscaled and are scaled in place here, once per reply.

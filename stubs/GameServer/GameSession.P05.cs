@@ -14,6 +14,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_BACKPACK_FUNC] = OnBackpackP05;
             Chain(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItemP05);
             RegisterGatherP05();
+            RegisterMakeP05();
             m_OnCharLogin.Add(SendBag);
         }
 

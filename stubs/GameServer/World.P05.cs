@@ -20,6 +20,9 @@ namespace GameServer
         public int GatherWorkHours = 8;
         public List<int> GatherTools = new List<int>();
 
+        /// <summary>The recipes the make view lists, by kind.</summary>
+        public List<RecipeKind> RecipeKinds = new List<RecipeKind>();
+
         private Dictionary<int, ItemType> m_ItemTypes;
         private List<GatherSpot> m_GatherSpots;
 
@@ -82,6 +85,9 @@ namespace GameServer
         public List<Item> Items = new List<Item>();
 
         public Gathering Gathering = new Gathering();
+
+        /// <summary>The making skill: its level and the exp towards the next.</summary>
+        public int MakeLevel = 1, MakeExp;
 
         public Item ItemAt(int index)
         {
@@ -201,6 +207,23 @@ namespace GameServer
         public int Randatt1, Randatt2, Randatt3, Randatt4;
         /// <summary>The gem set into it, as shown.</summary>
         public string Jewelry = "";
+        /// <summary>Random attributes rolled by refining and not yet put on.</summary>
+        public List<int> Refined = new List<int>();
+
+        /// <summary>The random attributes on (Randatt1..4 that are set).</summary>
+        public List<int> RandomAttrs()
+        {
+            return new[] { Randatt1, Randatt2, Randatt3, Randatt4 }.Where(a => a > 0).ToList();
+        }
+
+        public void SetRandomAttrs(List<int> attrs)
+        {
+            int At(int i) => i < attrs.Count ? attrs[i] : 0;
+            Randatt1 = At(0);
+            Randatt2 = At(1);
+            Randatt3 = At(2);
+            Randatt4 = At(3);
+        }
 
         /// <summary>The item as the client's bag holds it; worn ones flagged equipped.</summary>
         public Proto_ItemData ToProto(World world)
@@ -242,6 +265,20 @@ namespace GameServer
         public List<Item> Store = new List<Item>();
 
         public const int StoreSlots = 5;
+    }
+
+    /// <summary>A kind of recipes (a group of the make view's list).</summary>
+    public class RecipeKind
+    {
+        public string Name = "";
+        public List<Recipe> Recipes = new List<Recipe>();
+    }
+
+    /// <summary>A recipe: its product (item id, also the recipe's id), the making level it needs, its gold and its materials ([item id, count]).</summary>
+    public class Recipe
+    {
+        public int Item, Level = 1, Gold;
+        public List<List<int>> Needs = new List<List<int>>();
     }
 
     /// <summary>A gathering spot (collection table row): its kind, the skill level it needs and where it is.</summary>
