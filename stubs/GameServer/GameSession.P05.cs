@@ -15,6 +15,7 @@ namespace GameServer
             Chain(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItemP05);
             RegisterGatherP05();
             RegisterMakeP05();
+            m_Handlers[LSSPROTO.LSSPROTO_CRYSTAL_FUNC] = OnCrystalP05;
             m_OnCharLogin.Add(SendBag);
         }
 

@@ -20,6 +20,8 @@ namespace GameServer
         public int GatherWorkHours = 8;
         public List<int> GatherTools = new List<int>();
 
+        public CrystalRules CrystalRules = new CrystalRules();
+
         /// <summary>The recipes the make view lists, by kind.</summary>
         public List<RecipeKind> RecipeKinds = new List<RecipeKind>();
 
@@ -85,6 +87,8 @@ namespace GameServer
         public List<Item> Items = new List<Item>();
 
         public Gathering Gathering = new Gathering();
+
+        public Crystal CrystalGrowth = new Crystal();
 
         /// <summary>The making skill: its level and the exp towards the next.</summary>
         public int MakeLevel = 1, MakeExp;
@@ -265,6 +269,36 @@ namespace GameServer
         public List<Item> Store = new List<Item>();
 
         public const int StoreSlots = 5;
+    }
+
+    /// <summary>The worn crystal's growth: level and exp, elements (earth, water, fire, wind; 10 points), injected fragments of each element, attributes by name.</summary>
+    public class Crystal
+    {
+        public int Level = 1;
+        public long Exp;
+        public List<int> Elements = new List<int> { 10, 0, 0, 0 };
+        public List<int> Fragments = new List<int> { 0, 0, 0, 0 };
+        public Dictionary<string, int> Attrs = new Dictionary<string, int>();
+    }
+
+    /// <summary>
+    /// The crystal's rules: each level's attribute sets (one is rolled), the fragment items of each element and how many make an
+    /// element point, the exp items with their exp, the gold a point of durability and a reroll cost.
+    /// </summary>
+    public class CrystalRules
+    {
+        public List<List<List<CrystalAttr>>> Levels = new List<List<List<CrystalAttr>>>();
+        public List<int> Fragments = new List<int> { 0, 0, 0, 0 };
+        public int NeedNum = 10;
+        public List<int> ExpItems = new List<int>();
+        public List<int> ExpValues = new List<int>();
+        public int RepairGold = 1, ResetGold = 100;
+    }
+
+    public class CrystalAttr
+    {
+        public string Type = "";
+        public int Min, Max;
     }
 
     /// <summary>A kind of recipes (a group of the make view's list).</summary>
