@@ -22,6 +22,9 @@ namespace GameServer
 
         public CrystalRules CrystalRules = new CrystalRules();
 
+        /// <summary>The pet up-star card (宠物升星卡), the item id the item tooltip offers to compound.</summary>
+        public int UpStarCard = 661377;
+
         /// <summary>The recipes the make view lists, by kind.</summary>
         public List<RecipeKind> RecipeKinds = new List<RecipeKind>();
 
