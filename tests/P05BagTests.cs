@@ -32,7 +32,7 @@ public class P05BagTests : IClassFixture<TestHost.Game>
     {
         var all = new List<string> { "click UIRoot/ToolbarPanel/Obj_Vertical/Btn_Item", "waitfor screen> " + Cell + "1/Txt_Num" };
         all.AddRange(commands);
-        all.AddRange(new[] { "wait 0.3", "call P05BagTests.Items", "screen", "click " + Bag + "Btn_Close" });
+        all.AddRange(new[] { "wait 0.3", "call P05BagTests.Items", "screen", "call P05BagTests.CloseTips", "click " + Bag + "Btn_Close", "wait 1", "screen" });
         return m_Game.Do(t => t.Contains("== end =="), 20, all.ToArray());
     }
 
@@ -42,49 +42,52 @@ public class P05BagTests : IClassFixture<TestHost.Game>
         List<string> trace = inBag(
             "call P05BagTests.Items",
             "call P05BagTests.TapBoots",
-            "waitfor screen> " + Tip + "Obj_EquipUse/Btn_EquipUse",
+            "waitfor screen> " + Tip + "Txt_Name | 皮靴",
             "click " + Tip + "Obj_EquipUse/Btn_EquipUse",
             "waitfor screen> " + Bag + "Com_boots/Txt_Durability | 100/100",
             "click " + Bag + "Com_weapon1",                          // the sword comes off into the first free slot
-            "waitfor screen> " + Tip + "Obj_EquipUse/Btn_Remove",
+            "waitfor screen> " + Tip + "Txt_Name | 铁剑",
             "click " + Tip + "Obj_EquipUse/Btn_Remove",
             "waitfor -> LSSPROTO_ITEM_MOVE_FUNC",
+            "wait 0.3",
             "call P05BagTests.TapPotion",                            // split 1 potion off
             "click " + Tip + "Obj_ItemUse/Btn_ItemMore",
             "click " + Tip + "Obj_ItemUse/Obj_ItemMore/Btn_Split",
             "waitfor screen> UIRoot/SelectNumPanel/Txt_Num | 1",
             "click UIRoot/SelectNumPanel/Btn_confirm",
             "waitfor -> LSSPROTO_ITEM_FUNC",
+            "wait 0.3",
             "call P05BagTests.Items",
             "call P05BagTests.TapBread",                             // drop all bread but one
             "click " + Tip + "Obj_ItemUse/Btn_ItemMore",
             "click " + Tip + "Obj_ItemUse/Obj_ItemMore/Btn_ItemDiscard2",
-            "waitfor screen> UIRoot/SelectNumPanel/Btn_Max",
+            "waitfor screen> UIRoot/SelectNumPanel/Txt_Num",
             "click UIRoot/SelectNumPanel/Btn_Max",
             "click UIRoot/SelectNumPanel/Btn_cut",
             "click UIRoot/SelectNumPanel/Btn_confirm",
             "waitfor -> LSSPROTO_ITEM_FUNC",
+            "wait 0.3",
             "click " + Bag + "Btn_sort",
             "waitfor -> LSSPROTO_ITEM_FUNC");
 
-        List<List<string>> bags = bagsOf(trace);
+        List<List<string>> bags = BagsOf(trace);
         Assert.Equal(3, bags.Count);
         Assert.Contains("bag> 4 | 皮靴 1 appraised", bags[2]);      // worn
         Assert.DoesNotContain(bags[2], l => l.StartsWith("bag> 2 |"));  // the sword is off, in the bag
         Assert.Contains(bags[2], l => l.EndsWith("| 铁剑 1 appraised"));
         Assert.Equal(2, bags[1].Count(l => l.Contains("| 小瓶回复药")));  // split in two...
         Assert.Equal(1, bags[2].Count(l => l.Contains("| 小瓶回复药")));  // ...and merged by the sort
-        Assert.Equal(1, pile(bags[2], "面包"));                      // all but one dropped
-        Assert.Equal(pile(bags[0], "小瓶回复药"), pile(bags[2], "小瓶回复药"));
+        Assert.Equal(1, Pile(bags[2], "面包"));                      // all but one dropped
+        Assert.Equal(Pile(bags[0], "小瓶回复药"), Pile(bags[2], "小瓶回复药"));
     }
 
     /// <summary>The bags that Items wrote, in order.</summary>
-    private static List<List<string>> bagsOf(List<string> trace)
+    internal static List<List<string>> BagsOf(List<string> trace)
     {
         var bags = new List<List<string>>();
         foreach (string line in trace.Where(l => l.StartsWith("bag> ")))
         {
-            if (bags.Count == 0 || bags[bags.Count - 1].Any(l => l.StartsWith("bag> gold")))
+            if (bags.Count == 0 || bags[bags.Count - 1].Any(l => l.StartsWith("bag> vigor")))
             {
                 bags.Add(new List<string>());
             }
@@ -94,9 +97,9 @@ public class P05BagTests : IClassFixture<TestHost.Game>
     }
 
     /// <summary>How many of the named item a bag holds.</summary>
-    private static int pile(List<string> bag, string name)
+    internal static int Pile(List<string> bag, string name)
     {
-        return bag.Where(l => l.Contains("| " + name + " ")).Sum(l => int.Parse(l.Split(' ')[3]));
+        return bag.Where(l => l.Contains("| " + name + " ")).Sum(l => int.Parse(l.Split(' ')[4]));
     }
 
     [Fact]
@@ -107,6 +110,7 @@ public class P05BagTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Box + "Txt_ContentClient | 是否花费500魔币开启5格道具栏？",
             "click " + Box + "Btn_Confirm",
             "waitfor <- LSSPROTO_MESSAGEBOX_FUNC",
+            "wait 0.3",
             "click " + Bag + "Btn_More",
             "click " + Bag + "Btn_OnKeyAraisal",
             "waitfor screen> " + Box + "Txt_ContentClient | 鉴定1件道具需要100魔币，是否鉴定？",
@@ -128,6 +132,7 @@ public class P05BagTests : IClassFixture<TestHost.Game>
             "screen",
             "click " + Tip + "Btn_Security",
             "waitfor -> LSSPROTO_ITEM_FUNC",
+            "wait 0.3",
             "call P05BagTests.Items",
             "call P05BagTests.TapHat",
             "click " + Tip + "Btn_Security",
@@ -139,7 +144,7 @@ public class P05BagTests : IClassFixture<TestHost.Game>
             "click UIRoot/SecurityCodePanel/Btn_Submit",
             "waitfor -> LSSPROTO_ITEM_FUNC");
 
-        List<List<string>> bags = bagsOf(trace);
+        List<List<string>> bags = BagsOf(trace);
         TestHost.InOrder(trace,
             "== screen ==",
             Tip + "Obj_Type/Txt_Type | 帽",
@@ -155,17 +160,19 @@ public class P05BagTests : IClassFixture<TestHost.Game>
     {
         List<string> trace = inBag(
             "call P05BagTests.TapWood",
-            "waitfor screen> " + Tip + "Btn_Security",
+            "waitfor screen> " + Tip + "Txt_Name | 木材",
             "click " + Tip + "Btn_Security",
             "waitfor -> LSSPROTO_ITEM_FUNC",
+            "wait 0.3",
             "call P05BagTests.TapWood",
             "click " + Tip + "Obj_ItemUse/Btn_ItemDiscard",
-            "waitfor screen> UIRoot/SelectNumPanel/Btn_confirm",
+            "waitfor screen> UIRoot/SelectNumPanel/Txt_Num",
             "click UIRoot/SelectNumPanel/Btn_confirm",
             "waitfor -> LSSPROTO_TOOLTIP_FUNC",
+            "wait 0.3",
             "call P05BagTests.TapWood",
             "click " + Tip + "Btn_Security",
-            "waitfor screen> UIRoot/SecurityCodePanel/Btn_SecurityCode",
+            "waitfor screen> UIRoot/SecurityCodePanel/Txt_Message",
             "click UIRoot/SecurityCodePanel/Btn_SecurityCode",
             "click UIRoot/SmallKeybordPanel/Btn_6", "click UIRoot/SmallKeybordPanel/Btn_5", "click UIRoot/SmallKeybordPanel/Btn_4",
             "click UIRoot/SmallKeybordPanel/Btn_3", "click UIRoot/SmallKeybordPanel/Btn_2", "click UIRoot/SmallKeybordPanel/Btn_1",
@@ -196,7 +203,7 @@ public class P05BagTests : IClassFixture<TestHost.Game>
     {
         List<string> trace = inBag(
             "call P05BagTests.TapPotion",
-            "waitfor screen> " + Tip + "Obj_ItemUse/Btn_Use",
+            "waitfor screen> " + Tip + "Obj_ItemUse/Btn_Use/Text | 使 用",
             "click " + Tip + "Obj_ItemUse/Btn_Use",
             "waitfor screen> UIRoot/SelectPanel/URollv_List/Viewport/Content/Com_UseItemSelectTog0/Txt_Name | 测试角色",
             "click UIRoot/SelectPanel/URollv_List/Viewport/Content/Com_UseItemSelectTog0",
@@ -205,10 +212,12 @@ public class P05BagTests : IClassFixture<TestHost.Game>
             "click UIRoot/SelectPanel/URollv_List/Viewport/Content/Com_UseItemSelectTog1",
             "click UIRoot/SelectPanel/Btn_Use",
             "waitfor -> LSSPROTO_UPDATE_PET_FUNC",
+            "waitfor -> LSSPROTO_BACKPACK_FUNC",                     // the targets as they are now
+            "wait 0.3",
             "click UIRoot/SelectPanel/Btn_Close");
 
         Assert.Contains(trace, l => l.StartsWith("screen> UIRoot/SelectPanel/URollv_List/Viewport/Content/Com_UseItemSelectTog1/Txt_Name | "));
-        Assert.Contains(trace, l => l.EndsWith("| 小瓶回复药 3"));      // one on the character, one on the pet
+        Assert.Contains(trace, l => l.Contains("| 小瓶回复药 3 "));      // one on the character, one on the pet
     }
 
     [Fact]
@@ -217,33 +226,38 @@ public class P05BagTests : IClassFixture<TestHost.Game>
         List<string> trace = inBag(
             "call P05BagTests.Stars",
             "call P05BagTests.TapCards",
-            "waitfor screen> " + Tip + "Obj_ItemUse/Btn_ItemMore",
+            "waitfor screen> " + Tip + "Txt_Name | 宠物升星卡",
             "click " + Tip + "Obj_ItemUse/Btn_ItemMore",
             "click " + Tip + "Obj_ItemUse/Obj_ItemMore/Btn_ItemCompound",
-            "waitfor screen> UIRoot/PetSelectPanel/Com_PetListTog1",
+            "waitfor screen> UIRoot/PetSelectPanel/URollv_Pet/Com_PetListTog1/Txt_Name",
             "click UIRoot/PetSelectPanel/Btn_Submit",
             "waitfor -> LSSPROTO_UPDATE_PET_FUNC",
+            "wait 0.3",
             "wait 0.2",
             "call P05BagTests.Stars");
 
         List<string> stars = trace.Where(l => l.StartsWith("stars> ")).ToList();
         Assert.Equal(2, stars.Count);
         Assert.NotEqual(stars[0], stars[1]);
-        Assert.DoesNotContain(trace, l => l.Contains("| 宠物升星卡"));  // both cards taken
+        Assert.DoesNotContain(trace, l => l.StartsWith("bag> ") && l.Contains("| 宠物升星卡"));  // both cards taken
     }
 
-    /// <summary>In the game: the main character's bag as "bag> slot | name pile [appraised] [locked]", its cells and gold.</summary>
+    /// <summary>In the game: the main character's bag as "bag> slot | name pile [appraised] [locked]", its cells, gold and vigor (last).</summary>
     public static void Items(List<string> trace)
     {
         string uid = PlayerDataHolder.MainPlayerUid;
         var lines = PlayerDataHolder.GetItemDatasFromUid(uid).Where(i => i.useFlag == 1).Select(i =>
             $"bag> {i.data.Index} | {i.data.Name} {i.data.Pile}"
-            + (i.data.Flg.HasFlag(PROTO_ITEM_FLAG.PROTO_ITEM_FLAG_APPRAISAL) ? " appraised" : "") + (i.data.Locked != 0 ? " locked" : "")).ToList();
+            + (((int)i.data.Flg & 2) != 0 ? " appraised" : "") + (i.data.Locked != 0 ? " locked" : "")).ToList();
         PlayerData player = PlayerDataHolder.GetPlayerFromUid(uid);
         lines.Add("bag> cells | " + player.itemGridNum);
         lines.Add("bag> gold | " + player.gold);
+        lines.Add("bag> vigor | " + player.vigor);
         lock (trace) trace.AddRange(lines);
     }
+
+    /// <summary>In the game: the tooltip leaves as the game sends it away (a tap beside it would also walk the character).</summary>
+    public static void CloseTips(List<string> trace) => Manager<ItemManager>.Instance.OnEvent.Dispatch(ITEM_TYPE_EVENT.EXIT_ITEMINFO, null);
 
     public static void TapPotion(List<string> trace) => tap(10001);
     public static void TapBread(List<string> trace) => tap(10002);
@@ -263,7 +277,7 @@ public class P05BagTests : IClassFixture<TestHost.Game>
     /// <summary>In the game: the growth stars of the first pet.</summary>
     public static void Stars(List<string> trace)
     {
-        Proto_PetInfo pet = PlayerDataHolder.GetPetDatasFromUid(PlayerDataHolder.MainPlayerUid)[0].data;
+        var pet = PlayerDataHolder.GetPetDatasFromUid(PlayerDataHolder.MainPlayerUid)[0].data;
         lock (trace) trace.Add($"stars> {pet.NowVitalStar} {pet.NowStrStar} {pet.NowTghStar} {pet.NowQuickStar} {pet.NowMagicStar}");
     }
 }

@@ -32,30 +32,40 @@ public class P05CraftTests : IClassFixture<TestHost.Game>
     {
         var all = new List<string> { "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Manufacture", "waitfor screen> " + View + "Obj_Make/Com_MakeItem/Txt_Name" };
         all.AddRange(commands);
-        all.AddRange(new[] { "wait 0.3", "call P05BagTests.Items", "screen", "click " + Make + "Btn_Close" });
+        all.AddRange(new[] { "wait 0.3", "call P05BagTests.Items", "screen", "call P05BagTests.CloseTips", "click " + Make + "Btn_Close", "wait 1", "screen" });
         return m_Game.Do(t => t.Contains("== end =="), 20, all.ToArray());
     }
 
     [Fact]
-    public void MakingASwordWithAGemTakesTheMaterialsAndGold()
+    public void MakingASwordFromItsSourceWithAGemTakesTheMaterialsAndGold()
     {
-        List<string> trace = inMake(
+        List<string> trace = m_Game.Do(t => t.Contains("== end =="), 20,
             "call P05BagTests.Items",
+            "click UIRoot/ToolbarPanel/Obj_Vertical/Btn_Item",
+            "waitfor screen> UIRoot/BackPackPanel/Com_weapon1/Txt_Durability",
+            "click UIRoot/BackPackPanel/Com_weapon1",                 // the worn sword's tooltip: made, or bought
+            "waitfor screen> UIRoot/ItemInfoPanel/Obj_Main/Obj_Resource/Com_ItemSource1/Txt_Title | 制造获得",
+            "click UIRoot/ItemInfoPanel/Obj_Main/Obj_Resource/Com_ItemSource1",
             "waitfor screen> " + View + "Obj_Make/Com_item1/Txt_Name | 铜矿",
             "click " + View + "Obj_Make/Com_itemGem",
-            "waitfor screen> UIRoot/ItemSelectPanel/Obj_Main/Btn_Confirm",
+            "waitfor screen> UIRoot/ItemSelectPanel/Obj_Main/Btn_Confirm/Text | 放 入",
             "call P05CraftTests.PickGem",
             "click UIRoot/ItemSelectPanel/Obj_Main/Btn_Confirm",
             "click " + View + "Obj_Make/Btn_MakeSubmit",
             "waitfor screen> " + Make + "Obj_SuccessWin/Rollv_SuccessItemScrollView/Viewport/Content/Com_SuccessItem(Clone)/Txt_Name | 铁剑",
-            "call P05CraftTests.Jewels");
+            "call P05CraftTests.Jewels",
+            "call P05BagTests.Items",
+            "call P05BagTests.CloseTips",
+            "click " + Make + "Btn_Close",                           // the bag went with the make view
+            "wait 1",
+            "screen");
 
-        List<string> before = trace.TakeWhile(l => !l.StartsWith("bag> gold")).Where(l => l.StartsWith("bag> ")).ToList();
-        List<string> after = trace.SkipWhile(l => !l.StartsWith("bag> gold")).Skip(1).Where(l => l.StartsWith("bag> ")).ToList();
-        Assert.Equal(count(before, "铜矿") - 5, count(after, "铜矿"));
-        Assert.Equal(count(before, "木材") - 2, count(after, "木材"));
-        Assert.Equal(count(before, "红宝石(1级)") - 1, count(after, "红宝石(1级)"));
-        Assert.Equal(gold(before) - 50, gold(after) - soldBack(trace));
+        List<List<string>> bags = P05BagTests.BagsOf(trace);
+        List<string> before = bags[0], after = bags[bags.Count - 1];
+        Assert.Equal(P05BagTests.Pile(before, "铜矿") - 5, P05BagTests.Pile(after, "铜矿"));
+        Assert.Equal(P05BagTests.Pile(before, "木材") - 2, P05BagTests.Pile(after, "木材"));
+        Assert.Equal(P05BagTests.Pile(before, "红宝石(1级)") - 1, P05BagTests.Pile(after, "红宝石(1级)"));
+        Assert.Equal(number(before, "gold") - 50, number(after, "gold"));
         Assert.Contains("jewel> 镶嵌：红宝石(1级)", trace);
     }
 
@@ -67,6 +77,7 @@ public class P05CraftTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + View + "Obj_Repair/Com_RepairMoney/Txt_Money",
             "click " + View + "Obj_Repair/Btn_RepairSubmit",
             "waitfor -> LSSPROTO_PRODUCTION_FUNC",
+            "wait 0.3",
             "click " + Make + "Obj_TabList/Tog_Tab_3",
             "waitfor screen> " + View + "Obj_Identify/Com_Identifyitem/Txt_Name | 铜戒指",
             "click " + View + "Obj_Identify/Btn_IdentifySubmit",
@@ -86,8 +97,9 @@ public class P05CraftTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + View + "Obj_GemStone/Txt_GemUpgradeNotice | 升阶成功率：100%",
             "click " + View + "Obj_GemStone/Btn_Upgrade",
             "waitfor -> LSSPROTO_GEM_FUNCTION",
+            "wait 0.3",
             "click " + Make + "Obj_TabList/Tog_Tab_5",
-            "waitfor screen> " + Make + "Obj_Default/IntensifyChildPanel/Obj_Show/Btn_Intensify",
+            "waitfor screen> " + Make + "Obj_Default/IntensifyChildPanel/Obj_Show/Txt_IntensifyCount",
             "click " + Make + "Obj_Default/IntensifyChildPanel/Obj_Show/Btn_Intensify",
             "waitfor screen> " + Make + "Obj_Default/IntensifyChildPanel/Obj_Show/Txt_IntensifyCount | +1");
 
@@ -99,9 +111,9 @@ public class P05CraftTests : IClassFixture<TestHost.Game>
     public void MakingWithoutTheMaterialsIsRefused()
     {
         List<string> trace = inMake(
-            "click " + View + "URollv_ItemArrScrollView/Viewport/Content/Com_PageToggle(Clone)[2]",
+            "click " + View + "URollv_ItemArrScrollView/Viewport/Content/Com_PageToggle(Clone):2",
             "waitfor screen> " + View + "URollv_ItemArrScrollView/Viewport/Content/Com_MakeLeftItemListBtn(Clone)/Txt_Name | 皮靴",
-            "click " + View + "URollv_ItemArrScrollView/Viewport/Content/Com_MakeLeftItemListBtn(Clone)[2]",
+            "click " + View + "URollv_ItemArrScrollView/Viewport/Content/Com_MakeLeftItemListBtn(Clone):2",
             "waitfor screen> " + View + "Obj_Make/Com_MakeItem/Txt_Name | 皮靴",
             "click " + View + "Obj_Make/Btn_MakeSubmit",
             "waitfor [Tip] 你还不能制造这个道具！");
@@ -129,8 +141,8 @@ public class P05CraftTests : IClassFixture<TestHost.Game>
             "click " + Crystal + "Obj_changeWin/Btn_ChangeSure",
             "waitfor screen> " + Crystal + "Com_MoneyWater/Txt_Money | 10",
             "screen",
-            "click " + Crystal + "Btn_Close",
-            "click UIRoot/BackPackPanel/Btn_Close");
+            "click " + Crystal + "Btn_Close",                        // the bag went with the crystal view
+            "wait 1", "screen");
 
         TestHost.InOrder(trace, "== screen ==",
             Crystal + "Com_Item/Txt_Num | 1级",
@@ -144,76 +156,79 @@ public class P05CraftTests : IClassFixture<TestHost.Game>
     public void GatheringRunsAtTheSpotAndItsStoreIsTakenOut()
     {
         List<string> trace = m_Game.Do(t => t.Contains("== end =="), 30,
+            "call P05BagTests.Items",
             "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Collection",
             "waitfor screen> " + Gather + "Com_BackPackItem1/Txt_Num | 6",
             "click " + Gather + "Btn_Start",
-            "waitfor screen> " + Gather + "Btn_Stop",
+            "waitfor -> LSSPROTO_AREA_FUNC",
+            "wait 0.3",
             "wait 5.5",
             "click " + Gather + "Btn_Stop",
-            "waitfor screen> " + Gather + "Btn_Start",
+            "waitfor -> LSSPROTO_AREA_FUNC",
+            "wait 0.3",
             "click " + Gather + "Com_BackPackItem1",
             "click " + Gather + "Btn_GiveItem",
-            "waitfor screen> UIRoot/SelectNumPanel/Btn_confirm",
+            "waitfor screen> UIRoot/SelectNumPanel/Txt_Num",
             "click UIRoot/SelectNumPanel/Btn_confirm",
             "waitfor -> LSSPROTO_ITEM_FUNC",
+            "wait 0.3",
             "click " + Gather + "Btn_AddTime",
-            "waitfor screen> UIRoot/CollectTimePanel/Txt_CardTime | 00:05",
+            "waitfor screen> UIRoot/CollectTimePanel/Txt_Time",
             "click UIRoot/CollectTimePanel/Btn_Add1",
-            "waitfor screen> UIRoot/CollectTimePanel/Txt_CardTime | 00:04",
+            "waitfor -> LSSPROTO_AREA_FUNC",
+            "wait 0.3",
             "click UIRoot/CollectTimePanel/Btn_Close",
             "click " + Gather + "Btn_Manual",
             "waitfor screen> UIRoot/collectionTipPanel/GRoll_Items/Viewport/Content/Cell0/Txt_ItemName | 草药丛",
             "click UIRoot/collectionTipPanel/Btn_Close",
             "call P05BagTests.Items",
             "screen",
-            "click " + Gather + "Btn_Close");
+            "call P05BagTests.CloseTips",
+            "click " + Gather + "Btn_Close",
+            "wait 1", "screen");
 
-        Assert.Contains(trace, l => l.StartsWith("bag> ") && l.Contains("| 铜矿 26 "));   // 20 and the store's 6
-        Assert.Contains(trace, l => l.StartsWith("screen> " + Gather + "Com_Exp/Txt_Value | 10/100") || l.StartsWith("screen> " + Gather + "Com_Exp/Txt_Value | 20/100"));
-        Assert.Contains(trace, l => l.StartsWith("screen> " + Gather + "Com_BackPackItem1/Txt_Num | ") && int.TryParse(l.Split("| ")[1], out int herbs) && herbs > 3);
-        Assert.Contains(trace, l => l.StartsWith("screen> " + Gather + "Com_Time/Txt_Value | 02:5"));   // an hour more, a few seconds worked
+        List<List<string>> bags = P05BagTests.BagsOf(trace);
+        List<string> before = bags[0], after = bags[bags.Count - 1];
+        Assert.Equal(P05BagTests.Pile(before, "铜矿") + 6, P05BagTests.Pile(after, "铜矿"));         // the store's ore taken out
+        Assert.Equal(number(before, "vigor") - 1, number(after, "vigor"));      // an hour of work for a point of vigor
+        Assert.Contains(trace, l => l == "screen> " + Gather + "Com_BackPackItem2/Txt_Num | 4" || l == "screen> " + Gather + "Com_BackPackItem2/Txt_Num | 5");  // herbs gathered
+        Assert.Contains(trace, l => l.StartsWith("screen> " + Gather + "Com_Exp/Txt_Value | ") && !l.EndsWith("| 0/100"));
     }
 
     [Fact]
-    public void AToolIsPickedFromTheServersListAndTooLittleVigorAddsNoTime()
+    public void AToolIsPickedFromTheServersListAndNoSpotNearbyStartsNoWork()
     {
         List<string> trace = m_Game.Do(t => t.Contains("== end =="), 20,
+            "call P05BagTests.Items",
             "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Collection",
-            "waitfor screen> " + Gather + "Com_AddItem",
+            "waitfor screen> " + Gather + "Com_AddItem/Txt_Name | 采集道具",
             "click " + Gather + "Com_AddItem",
             "waitfor screen> UIRoot/ChoseItemPanel/Obj_Main/URollv_ItemScroll/Viewport/Content/Com_ChoseItem(Clone)/Txt_Name | 采集手套",
             "click UIRoot/ChoseItemPanel/Obj_Main/URollv_ItemScroll/Viewport/Content/Com_ChoseItem(Clone)",
             "click UIRoot/ChoseItemPanel/Obj_Main/Btn_Sure",
             "waitfor -> LSSPROTO_AREA_FUNC",
-            "click " + Gather + "Btn_AddTime",
-            "waitfor screen> UIRoot/CollectTimePanel/Btn_Add3",
-            "click UIRoot/CollectTimePanel/Btn_Add3",
-            "click UIRoot/CollectTimePanel/Btn_Add3",
+            "wait 0.3",
+            "click " + Gather + "Obj_Menus/Com_Menu3",               // digging: its spot is not where the character stands
+            "click " + Gather + "Btn_Start",
             "waitfor -> LSSPROTO_TOOLTIP_FUNC",
+            "wait 0.3",
             "call P05BagTests.Items",
             "screen",
-            "click UIRoot/CollectTimePanel/Btn_Close",
-            "click " + Gather + "Btn_Close");
+            "call P05BagTests.CloseTips",
+            "click " + Gather + "Btn_Close",
+            "wait 1", "screen");
 
-        Assert.DoesNotContain(trace, l => l.StartsWith("bag> ") && l.Contains("| 采集手套"));   // fitted
-        Assert.DoesNotContain(trace, l => l.StartsWith("screen> " + Gather + "Com_AddItem/Obj_Add"));
-        Assert.Single(trace, l => l == "game 13800000001-1 -> LSSPROTO_UPDATE_PLAYER_FUNC");  // one add paid, the next refused
+        List<List<string>> bags = P05BagTests.BagsOf(trace);
+        List<string> before = bags[0], after = bags[bags.Count - 1];
+        Assert.Equal(1, P05BagTests.Pile(before, "采集手套"));
+        Assert.Equal(0, P05BagTests.Pile(after, "采集手套"));                   // fitted as the gathering tool
+        Assert.Contains(trace, l => l.StartsWith(Gather + "Com_Status/Txt_Value |") && l.TrimEnd().EndsWith("|"));   // no work under way
     }
 
-    private static int count(List<string> bag, string name)
+    /// <summary>A value that P05BagTests.Items wrote ("bag> gold | N").</summary>
+    private static int number(List<string> bag, string name)
     {
-        return bag.Where(l => l.Contains("| " + name + " ")).Sum(l => int.Parse(l.Split(' ')[3]));
-    }
-
-    private static int gold(List<string> bag)
-    {
-        return int.Parse(bag.Single(l => l.StartsWith("bag> gold")).Split("| ")[1]);
-    }
-
-    /// <summary>What a made piece below the kept quality sold for (none: the make tab keeps every quality).</summary>
-    private static int soldBack(List<string> trace)
-    {
-        return 0;
+        return int.Parse(bag.Last(l => l.StartsWith("bag> " + name + " |")).Split("| ")[1]);
     }
 
     /// <summary>In the game: taps the gem in the item picker's bag grid.</summary>

@@ -19,7 +19,7 @@ namespace GameServer
             Item worn = c?.ItemAt(7);
             if (worn == null)
             {
-                Tip("请先装备水晶");
+                SendNotice("请先装备水晶");
                 return;
             }
             Crystal x = c.CrystalGrowth;
@@ -61,7 +61,7 @@ namespace GameServer
                     }
                     if (changed.Count == 0)
                     {
-                        Tip("背包内没有水晶碎片");
+                        SendNotice("背包内没有水晶碎片");
                         return;
                     }
                     SendItems(changed);
@@ -70,12 +70,12 @@ namespace GameServer
                     int[] points = { msg.Earth, msg.Water, msg.Fire, msg.Wind };
                     if (points.Any(p => p < 0) || points.Sum() != 10 || (points[0] > 0 && points[2] > 0) || (points[1] > 0 && points[3] > 0))
                     {
-                        Tip("元素分配不正确");
+                        SendNotice("元素分配不正确");
                         return;
                     }
                     if (Enumerable.Range(0, 4).Any(e => x.Fragments[e] < points[e] * rules.NeedNum))
                     {
-                        Tip("水晶碎片不足");
+                        SendNotice("水晶碎片不足");
                         return;
                     }
                     for (int e = 0; e < 4; e++)
@@ -85,7 +85,7 @@ namespace GameServer
                     x.Elements = points.ToList();
                     break;
                 case "修复耐久":
-                    if (worn.Durable >= worn.MaxDurable || !Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, (worn.MaxDurable - worn.Durable) * rules.RepairGold))
+                    if (worn.Durable >= worn.MaxDurable || !PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, (worn.MaxDurable - worn.Durable) * rules.RepairGold))
                     {
                         return;
                     }
@@ -93,7 +93,7 @@ namespace GameServer
                     SendItems(worn.Index);
                     break;
                 case "重置属性":
-                    if (!Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, rules.ResetGold))
+                    if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, rules.ResetGold))
                     {
                         return;
                     }
@@ -104,12 +104,12 @@ namespace GameServer
                     int kind = msg.Type == "使用经验道具" ? msg.ExpItemType - 1 : Enumerable.Range(0, rules.ExpItems.Count).FirstOrDefault(k => c.CountItem(rules.ExpItems[k]) > 0, -1);
                     if (kind < 0 || kind >= rules.ExpItems.Count || c.CountItem(rules.ExpItems[kind]) == 0)
                     {
-                        Tip("没有可以使用的经验道具");
+                        SendNotice("没有可以使用的经验道具");
                         return;
                     }
                     if (x.Level >= rules.Levels.Count)
                     {
-                        Tip("水晶已达到最大等级");
+                        SendNotice("水晶已达到最大等级");
                         return;
                     }
                     SendItems(c.TakeItem(rules.ExpItems[kind], 1));

@@ -67,15 +67,15 @@ namespace GameServer
                     {
                         SendNotice("工时已达上限");
                     }
-                    else if (c.VigorP01 < vigor)
+                    else if (c.Vigor < vigor)
                     {
                         SendNotice("活力不足");
                     }
                     else
                     {
-                        c.VigorP01 -= vigor;
+                        c.Vigor -= vigor;
                         g.Time += msg.Num;
-                        Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, UpdatePlayer(m_Role, m_ObjIndex));
+                        SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR);
                     }
                     break;
                 case "删除物品":

@@ -111,24 +111,24 @@ namespace GameServer
             Item perfect = msg.FirstGoodIndex >= 8 ? c.ItemAt(msg.FirstGoodIndex) : null;
             if (r.Level > c.MakeLevel)
             {
-                Tip("制造等级不足");
+                SendNotice("制造等级不足");
                 return false;
             }
             if (r.Needs.Any(n => c.CountItem(n[0]) < n[1] * num) || (gem != null && gem.Pile < num))
             {
-                Tip("材料不足");
+                SendNotice("材料不足");
                 return false;
             }
             if (c.Gold < r.Gold * num)
             {
-                Tip("魔币不足");
+                SendNotice("魔币不足");
                 return false;
             }
             bool equip = TypeOfP05(m_World.NewItem(r.Item)).Type < 23;
             int free = Enumerable.Range(8, c.ItemGridNum - 8).Count(i => c.ItemAt(i) == null);
             if (free < (equip ? num : 1))
             {
-                Tip("背包已满");
+                SendNotice("背包已满");
                 return false;
             }
             var changed = new List<int>();
@@ -212,9 +212,9 @@ namespace GameServer
                 int cost = perfect ? PerfectRepairCostP05(item.Quality, sacrifice.Quality) : RepairCostP05(item);
                 if (msg.Flg == 1 && !perfect)
                 {
-                    Tip("当前物品不可放入");
+                    SendNotice("当前物品不可放入");
                 }
-                else if (RepairCostP05(item) > 0 && Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, cost))
+                else if (RepairCostP05(item) > 0 && PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, cost))
                 {
                     RepairP05(item, perfect);
                     if (perfect)
@@ -229,7 +229,7 @@ namespace GameServer
             else if (msg.Type == "鉴定道具")
             {
                 reply.Type = "发送鉴定数据";
-                if (!item.Appraised && Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, AppraiseCostP05(item)))
+                if (!item.Appraised && PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, AppraiseCostP05(item)))
                 {
                     item.Appraised = true;
                     SendItems(item.Index);
@@ -276,16 +276,16 @@ namespace GameServer
             List<int> targets = families.Where(f => f.Count > (wash ? level - 1 : level)).Select(f => f[wash ? level - 1 : level]).ToList();
             if (cost == null || targets.Count == 0)
             {
-                Tip("宝石已达最高等级");
+                SendNotice("宝石已达最高等级");
                 return;
             }
             List<List<int>> items = cost[wash ? "XlCostItem" : "SjCostItem"].AsArray().Select(a => new List<int> { (int)a["Id"], (int)a["Count"] }).ToList();
             if (c.CountItem(msg.Id) < need || items.Any(i => c.CountItem(i[0]) < i[1]))
             {
-                Tip("材料不足");
+                SendNotice("材料不足");
                 return;
             }
-            if (!Pay(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, (int)cost[wash ? "Xlmb" : "Sjmb"]))
+            if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, (int)cost[wash ? "Xlmb" : "Sjmb"]))
             {
                 return;
             }
@@ -300,7 +300,7 @@ namespace GameServer
             }
             else
             {
-                Tip(wash ? "洗练失败" : "升阶失败");
+                SendNotice(wash ? "洗练失败" : "升阶失败");
             }
             Send(LSSPROTO.LSSPROTO_GEM_FUNCTION, reply);
         }
@@ -327,11 +327,11 @@ namespace GameServer
                     JsonNode cost = m_World.ConfigRow("item_tbequipforcecostconfig", "Id", Math.Min(16, item.ForceNum + 1));
                     if (item.ForceNum >= item.Quality * 4 || cost == null)
                     {
-                        Tip("已达强化上限");
+                        SendNotice("已达强化上限");
                         return;
                     }
                     JsonNode price = cost["Cost"][0];
-                    if (!Pay((PROTO_CURRENCY)(int)price["Id"], (int)price["Count"]))
+                    if (!PayP08(m_Role, (PROTO_CURRENCY)(int)price["Id"], (int)price["Count"]))
                     {
                         return;
                     }
@@ -343,7 +343,7 @@ namespace GameServer
                     break;
                 case "装备精炼":
                     JsonNode refine = baseRow?["RefineCost"]?[0];
-                    if (refine == null || pool.Count == 0 || !Pay((PROTO_CURRENCY)(int)refine["Id"], (int)refine["Count"]))
+                    if (refine == null || pool.Count == 0 || !PayP08(m_Role, (PROTO_CURRENCY)(int)refine["Id"], (int)refine["Count"]))
                     {
                         return;
                     }
@@ -352,7 +352,7 @@ namespace GameServer
                 case "属性替换":
                     if (item.Refined.Count == 0)
                     {
-                        Tip("请先精炼");
+                        SendNotice("请先精炼");
                         return;
                     }
                     item.SetRandomAttrs(item.Refined);

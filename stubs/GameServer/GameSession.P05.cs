@@ -422,7 +422,7 @@ namespace GameServer
                 }
                 if (c.CountItem(card) < UpStarCardsP05)
                 {
-                    Tip($"需要{UpStarCardsP05}张升星卡");
+                    SendNotice($"需要{UpStarCardsP05}张升星卡");
                     return;
                 }
                 var reply = new Proto_SC_PetUpStar { KUid = m_Role.Cdkey };
@@ -434,7 +434,7 @@ namespace GameServer
                 Proto_PetInfo pet = c.Pet(msg.Index);
                 if (pet == null || Full(pet) || c.CountItem(card) < UpStarCardsP05)
                 {
-                    Tip("无法升星");
+                    SendNotice("无法升星");
                     return;
                 }
                 SendItems(c.TakeItem(card, UpStarCardsP05));
