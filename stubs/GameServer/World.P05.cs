@@ -20,6 +20,14 @@ namespace GameServer
         public int GatherWorkHours = 8;
         public List<int> GatherTools = new List<int>();
 
+        public CrystalRules CrystalRules = new CrystalRules();
+
+        /// <summary>The pet up-star card (宠物升星卡), the item id the item tooltip offers to compound.</summary>
+        public int UpStarCard = 661377;
+
+        /// <summary>The recipes the make view lists, by kind.</summary>
+        public List<RecipeKind> RecipeKinds = new List<RecipeKind>();
+
         private Dictionary<int, ItemType> m_ItemTypes;
         private List<GatherSpot> m_GatherSpots;
 
@@ -82,6 +90,11 @@ namespace GameServer
         public List<Item> Items = new List<Item>();
 
         public Gathering Gathering = new Gathering();
+
+        public Crystal CrystalGrowth = new Crystal();
+
+        /// <summary>The making skill: its level and the exp towards the next.</summary>
+        public int MakeLevel = 1, MakeExp;
 
         public Item ItemAt(int index)
         {
@@ -201,6 +214,23 @@ namespace GameServer
         public int Randatt1, Randatt2, Randatt3, Randatt4;
         /// <summary>The gem set into it, as shown.</summary>
         public string Jewelry = "";
+        /// <summary>Random attributes rolled by refining and not yet put on.</summary>
+        public List<int> Refined = new List<int>();
+
+        /// <summary>The random attributes on (Randatt1..4 that are set).</summary>
+        public List<int> RandomAttrs()
+        {
+            return new[] { Randatt1, Randatt2, Randatt3, Randatt4 }.Where(a => a > 0).ToList();
+        }
+
+        public void SetRandomAttrs(List<int> attrs)
+        {
+            int At(int i) => i < attrs.Count ? attrs[i] : 0;
+            Randatt1 = At(0);
+            Randatt2 = At(1);
+            Randatt3 = At(2);
+            Randatt4 = At(3);
+        }
 
         /// <summary>The item as the client's bag holds it; worn ones flagged equipped.</summary>
         public Proto_ItemData ToProto(World world)
@@ -242,6 +272,50 @@ namespace GameServer
         public List<Item> Store = new List<Item>();
 
         public const int StoreSlots = 5;
+    }
+
+    /// <summary>The worn crystal's growth: level and exp, elements (earth, water, fire, wind; 10 points), injected fragments of each element, attributes by name.</summary>
+    public class Crystal
+    {
+        public int Level = 1;
+        public long Exp;
+        public List<int> Elements = new List<int> { 10, 0, 0, 0 };
+        public List<int> Fragments = new List<int> { 0, 0, 0, 0 };
+        public Dictionary<string, int> Attrs = new Dictionary<string, int>();
+    }
+
+    /// <summary>
+    /// The crystal's rules: each level's attribute sets (one is rolled), the fragment items of each element and how many make an
+    /// element point, the exp items with their exp, the gold a point of durability and a reroll cost.
+    /// </summary>
+    public class CrystalRules
+    {
+        public List<List<List<CrystalAttr>>> Levels = new List<List<List<CrystalAttr>>>();
+        public List<int> Fragments = new List<int> { 0, 0, 0, 0 };
+        public int NeedNum = 10;
+        public List<int> ExpItems = new List<int>();
+        public List<int> ExpValues = new List<int>();
+        public int RepairGold = 1, ResetGold = 100;
+    }
+
+    public class CrystalAttr
+    {
+        public string Type = "";
+        public int Min, Max;
+    }
+
+    /// <summary>A kind of recipes (a group of the make view's list).</summary>
+    public class RecipeKind
+    {
+        public string Name = "";
+        public List<Recipe> Recipes = new List<Recipe>();
+    }
+
+    /// <summary>A recipe: its product (item id, also the recipe's id), the making level it needs, its gold and its materials ([item id, count]).</summary>
+    public class Recipe
+    {
+        public int Item, Level = 1, Gold;
+        public List<List<int>> Needs = new List<List<int>>();
     }
 
     /// <summary>A gathering spot (collection table row): its kind, the skill level it needs and where it is.</summary>
