@@ -91,7 +91,7 @@ public class P06PetServicesTests : IClassFixture<TestHost.Game>
         const string Altar = "UIRoot/MonsterSacrificePanel/";
         List<string> trace = play("screen> " + Altar + "Obj_Notice/Txt_NoticeMsg | 恭喜您获得：<color=#ff0000>石像人</color>",
             "click UIRoot/MapSidebarPanel/Btn_MonsterSacrifice",
-            "waitfor game 13800000001-1 -> LSSPROTO_PET_SACRIFICE",
+            "waitfor screen> UIRoot/MonsterSacrificePanel/Currency/Txt_Gold",
             "click " + Altar + "Com_MonsterHead17/Btn_PetHead",
             "waitfor screen> " + Altar + "Obj_Confire/Txt_PetName | 哥布林",
             "click " + Altar + "Obj_Confire/Btn_Submit",
@@ -132,6 +132,26 @@ public class P06PetServicesTests : IClassFixture<TestHost.Game>
         Assert.Contains("screen> " + Lab + "Com_Item2/Txt_Num | <color=#04ed1a>12/1</color>", trace);  // then the rest: 2 bread, 8 ore
         TestHost.InOrder(trace, "game 13800000001-1 -> LSSPROTO_ITEM_FUNC", "game 13800000001-1 <- LSSPROTO_MONSTER_BREED_FUNC",
             "game 13800000001-1 -> LSSPROTO_UPDATE_PET_FUNC", "screen> " + Lab + "Txt_Value | 当前值：<color=#CCCC00>0/100</color>");
+    }
+
+    [Fact]
+    public void TheLabAndTheAltarRefuseToGiveAPetBeforeTheyAreFull()
+    {
+        List<string> trace = play("game 13800000001-1 -> LSSPROTO_TOOLTIP_FUNC",
+            "click UIRoot/MapSidebarPanel/Btn_MonsterBreed",
+            "waitfor screen> UIRoot/InstitutePanel/Txt_Title | 魔物研究所",
+            "click UIRoot/InstitutePanel/Btn_GetPet",
+            "waitfor game 13800000001-1 -> LSSPROTO_TOOLTIP_FUNC");
+        close("UIRoot/InstitutePanel/Btn_Close");
+        trace.AddRange(play("game 13800000001-1 -> LSSPROTO_TOOLTIP_FUNC",
+            "click UIRoot/MapSidebarPanel/Btn_MonsterSacrifice",
+            "waitfor screen> UIRoot/MonsterSacrificePanel/Currency/Txt_Gold",
+            "click UIRoot/MonsterSacrificePanel/Btn_Open"));
+        close("UIRoot/MonsterSacrificePanel/Btn_Close");
+
+        TestHost.InOrder(trace, "<- LSSPROTO_MONSTER_BREED_FUNC", "<- LSSPROTO_MONSTER_BREED_FUNC", "-> LSSPROTO_TOOLTIP_FUNC",
+            "<- LSSPROTO_PET_SACRIFICE", "<- LSSPROTO_PET_SACRIFICE", "-> LSSPROTO_TOOLTIP_FUNC");
+        Assert.DoesNotContain("game 13800000001-1 -> LSSPROTO_UPDATE_PET_FUNC", trace);   // no pet given
     }
 
     [Fact]
