@@ -1,5 +1,5 @@
-// Game server stand-in: part P06's handlers — the character's pets (pushes, screen actions, bond, book, refinement),
-// mercenaries, the breeding lab and the pet sacrifice.
+// Game server stand-in: part P06's handlers — the character's pets (pushes, screen actions, refinement, equipment, bond,
+// encyclopedia), the pet keeper NPC (skills, release, up-star, mutation), mercenaries, the breeding lab and the pet sacrifice.
 using System;
 using System.Collections.Generic;
 using System.Linq;
