@@ -58,7 +58,7 @@ public class P08ShopTests : IClassFixture<TestHost.Game>
     [Fact]
     public void MallBuysTheChosenGoodsForTheirPriceAfterTheConfirmation()
     {
-        List<string> trace = m_Game.Do(t => true, 15,
+        List<string> trace = m_Game.Do(t => t.Contains("== end =="), 15,
             "click UIRoot/MapSidebarPanel/Btn_Store",
             "waitfor screen> " + Cells + "Cell1/Txt_Name | 面包",
             "click " + Cells + "Cell1",

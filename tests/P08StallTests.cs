@@ -30,7 +30,7 @@ public class P08StallTests : IClassFixture<TestHost.Game>
     [Fact]
     public void OwnStallListsABagItemAtItsPriceAndOpensUnderItsName()
     {
-        List<string> trace = m_Game.Do(t => true, 15,
+        List<string> trace = m_Game.Do(t => t.Contains("== end =="), 15,
             "click UIRoot/MapSidebarPanel/Btn_Stall",
             "waitfor screen> " + Stall + "Txt_Title | 摊位管理",
             "click " + Stall + "Tog_1",                                                   // nothing listed: the goods
@@ -89,7 +89,7 @@ public class P08StallTests : IClassFixture<TestHost.Game>
     public void SalesLogShowsWhatWasSoldAndItsEarningsAreClaimedOnce()
     {
         const string Log = "UIRoot/TradeRecordPanel/Com_TradeItem0/";
-        List<string> trace = m_Game.Do(t => true, 15,
+        List<string> trace = m_Game.Do(t => t.Count(l => l.StartsWith("gold ")) == 2, 15,
             "click UIRoot/MapSidebarPanel/Btn_Stall",
             "waitfor screen> " + Stall + "Txt_Title | 摊位管理",
             "click " + Stall + "Tog_8",
