@@ -1,5 +1,6 @@
 // Game server stand-in: top-up (part P08). Billing is not rebuilt: a top-up gets its platforms and then an order
-// with a pay link, and the order stays unpaid (no goods) until a test's own call marks it paid (World.MarkPaid).
+// with a pay link, and the order stays unpaid (no goods) until a test's own call marks it paid (World.MarkPaid):
+// crystal or magic-core packs give their currency, the card rows (Type 2) their card.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -54,7 +55,7 @@ namespace GameServer
                         Id = DateTime.Now.ToString("yyyyMMddHHmmss") + (m_World.Orders.Count + 1).ToString("D4"),
                         Cdkey = role.Cdkey, RechargeId = msg.Id, Plat = msg.Plat,
                         Rmb = custom ? msg.Money : (int?)row["Rmb"] ?? 0,
-                        Currency = custom || type == 3 ? PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE : PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL,
+                        Currency = custom || type == 3 ? PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE : type == 1 ? PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL : PROTO_CURRENCY.PROTO_CURRENCY_NONE,
                         Amount = custom ? msg.Money * rate : (int?)row["TotalMagic"] ?? 0,
                     };
                     m_World.Orders.Add(order);

@@ -31,20 +31,26 @@ namespace GameServer
                 SendBankState(m_Role, true);
                 SendStallVendors();
                 SendFlashSaleState();
+                SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_SUPREME_TIME, p => p.SupremeTime = m_Role.Character.PromotionsP08.ZzkTime);
+                SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_PRIVILEGE_TIME, p => p.PrivilegeTime = m_Role.Character.PromotionsP08.TqkTime);
             });
         }
 
-        /// <summary>ACTIVITY requests of this part: the remote bank; the others go on to the activities' handler.</summary>
+        /// <summary>ACTIVITY requests of this part: the remote bank and the promotions; the others go on to the activities' handler.</summary>
         private bool OnActivityP08(byte[] data)
         {
             var msg = Proto_CS_Activity.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
-            if (msg.Type == "远程个人仓库" && role?.Character != null)
+            if (role?.Character == null)
+            {
+                return false;
+            }
+            if (msg.Type == "远程个人仓库")
             {
                 OpenBank(role);
                 return true;
             }
-            return false;
+            return OnPromotionP08(msg, role);
         }
 
         /// <summary>The character's bank: its contents, then the window that opens it.</summary>

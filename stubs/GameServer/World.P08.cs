@@ -37,6 +37,9 @@ namespace GameServer
         /// <summary>The flash sale (store 0) and the single-buy store (1).</summary>
         public List<FlashGoods> FlashSales = new List<FlashGoods>();
 
+        /// <summary>The paid promotions, tabs of the activity panel: Kind is the page (首充奖励, 累充活动, 至尊特权, 特权月卡, 萌子理财).</summary>
+        public List<Promotion> Promotions = new List<Promotion>();
+
         /// <summary>Payment platforms offered for a top-up, key and name.</summary>
         public Dictionary<string, string> PayPlats = new Dictionary<string, string>();
 
@@ -59,8 +62,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A test's own call (billing never pays by itself): marks the order paid and gives its currency to the
-        /// character, pushing it when the character is on a map.
+        /// A test's own call (billing never pays by itself): marks the order of a character on a map paid and gives
+        /// it what the order bought, pushed.
         /// </summary>
         public bool MarkPaid(string orderId)
         {
@@ -72,12 +75,20 @@ namespace GameServer
                 {
                     return false;
                 }
+                GameSession session = MapSessions.Find(s => s.Role == role);
+                if (session == null)
+                {
+                    return false;
+                }
                 order.Paid = true;
                 role.Character.RechargeTotal += order.Rmb;
-                MapSessions.Find(s => s.Role == role)?.CreditP08(order.Currency, order.Amount);
-                if (MapSessions.All(s => s.Role != role))
+                if (order.Currency == PROTO_CURRENCY.PROTO_CURRENCY_NONE)
                 {
-                    GameSession.AddMoneyP08(role.Character, order.Currency, order.Amount);
+                    session.GrantCardP08(order.RechargeId);
+                }
+                else
+                {
+                    session.CreditP08(order.Currency, order.Amount);
                 }
                 return true;
             }
@@ -103,6 +114,9 @@ namespace GameServer
 
         /// <summary>Flash-sale goods priced in yuan that wait for their payment, until when (Unix seconds).</summary>
         public Dictionary<int, int> FlashPayP08 = new Dictionary<int, int>();
+
+        /// <summary>What the character has of the paid promotions.</summary>
+        public PromotionsP08 PromotionsP08 = new PromotionsP08();
 
         /// <summary>The fruity box's score that its exchange shop takes, until the activities part keeps the box.</summary>
         public int FruityScoreP08;
@@ -205,6 +219,33 @@ namespace GameServer
         public int Nums;
         public int StartTime, EndTime;
         public int ChargeId;
+    }
+
+    public class Promotion
+    {
+        public int Id;
+        public string Name = "";
+        public string Kind = "";
+        /// <summary>When it ends (Unix seconds).</summary>
+        public int End;
+    }
+
+    /// <summary>
+    /// A character's promotions: the first top-up's reward and the accumulated top-up's tiers claimed; the supreme card
+    /// (until when, -1 for good; its settings and the period of each reward last claimed); the enjoy and play cards'
+    /// ends, the day the enjoy card's reward was claimed and its switches; the investment plan and its steps claimed.
+    /// </summary>
+    public class PromotionsP08
+    {
+        public bool FirstClaimed;
+        public List<int> TotalClaimed = new List<int>();
+        public int SupremeUntil;
+        public bool[] SupremeSettings = new bool[2];
+        public int[] SupremeClaimed = new int[3];
+        public int TqkTime, ZzkTime, TqkDay;
+        public bool TqkDele, Noencount;
+        public bool InvestBought;
+        public List<int> InvestClaimed = new List<int>();
     }
 
     /// <summary>A top-up order: the recharge row (or a custom magic-core amount), what it gives once paid.</summary>
