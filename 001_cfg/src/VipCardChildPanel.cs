@@ -96,6 +96,8 @@ public class VipCardChildPanel : UIChild, IUIGeneral
         ((UnityEngine.UI.Button)this.m_Btn_BuyEnjoy).onClick.AddListener(new UnityEngine.Events.UnityAction(this.OnClickBuyEnjoyCallback));
         ((UnityEngine.UI.Button)this.m_Btn_Receive).onClick.AddListener(new UnityEngine.Events.UnityAction(this.OnClickReceivedEnjoyCallback));
         ((UnityEngine.UI.Button)this.m_Btn_BuyPlayCard).onClick.AddListener(new UnityEngine.Events.UnityAction(this.OnClickPlayBuyCallback));
+        this.m_Btn_PlayReceived.onClick.AddListener(this.OnClickPlayReceivedCallback);
+        this.m_Btn_EnjoyReceived.onClick.AddListener(this.OnClickEnjoyReceivedCallback);
         this.m_Btn_EnjoySelect.onClick.AddListener(new UnityEngine.Events.UnityAction(this.OnClickSelectCallback));
         this.m_Btn_CardSelect.onClick.AddListener(new UnityEngine.Events.UnityAction(this.OnClickPlayCardSelectCallback));
         ((UnityEngine.UI.Button)this.m_Btn_Detail).onClick.AddListener(new UnityEngine.Events.UnityAction(this.OnClickDetailCallback));

@@ -10,8 +10,9 @@ namespace GameServer
     public partial class GameSession
     {
         /// <summary>
-        /// "获取平台"/"获取魔核平台": the platforms for the recharge row Id; "充值": an order for that row, "魔核充值": an
-        /// order of Money yuan of magic cores; both answered with the pay link and the order number, unpaid.
+        /// "获取平台": the platforms for the recharge row Id, "获取魔核平台" for a custom magic-core amount; "充值": an
+        /// order for that row, "魔核充值": an order of Money yuan of magic cores; both answered with the pay link and the
+        /// order number, unpaid.
         /// </summary>
         private void OnRecharge(byte[] data)
         {
@@ -25,7 +26,7 @@ namespace GameServer
             JsonNode row = m_World.ConfigRow("other_tbrechargeconfig", "Id", msg.Id);
             if (msg.Type == "获取平台" || msg.Type == "获取魔核平台")
             {
-                if (row == null)
+                if (row == null && msg.Type == "获取平台")
                 {
                     reply.Msg = "充值项不存在";
                 }
