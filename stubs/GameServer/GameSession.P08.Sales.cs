@@ -157,6 +157,27 @@ namespace GameServer
             Send(id, reply);
         }
 
+        /// <summary>
+        /// The easter egg's and the fruity box's state that their exchange shops read (the shops' counts, the box's
+        /// score), while the events run; the least that the exchange shops need until the activities part keeps the events.
+        /// </summary>
+        private void SendExchangeStatesP08()
+        {
+            Character c = m_Role.Character;
+            if (m_World.EggEndP08 > Now())
+            {
+                var egg = new Proto_SC_EasterEgg { Type = "玩家上线", EndTime = m_World.EggEndP08, KUid = m_Role.Cdkey };
+                egg.Shop.Add(ExchangedP08(c, "egg"));
+                Send(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, egg);
+            }
+            if (m_World.FruityEndP08 > Now())
+            {
+                var box = new Proto_SC_FruityBox { Type = "获取数据", Score = c.FruityScoreP08, EndTime = m_World.FruityEndP08, KUid = m_Role.Cdkey };
+                box.Shop.Add(ExchangedP08(c, "fruity"));
+                Send(LSSPROTO.LSSPROTO_BOX_FRUITY, box);
+            }
+        }
+
         /// <summary>"秒杀状态" of both stores while they run: the map's sidebar shows their buttons until the end time.</summary>
         private void SendFlashSaleState()
         {

@@ -19,6 +19,16 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_FLASHSALE_FUNC] = data => OnFlashSale(data, 0);
             m_Handlers[LSSPROTO.LSSPROTO_FLASHLIMIT_FUNC] = data => OnFlashSale(data, 1);
             Chain(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, OnActivityP08);
+            Chain(LSSPROTO.LSSPROTO_MULTI_FUNC, data =>
+            {
+                // "获取多控" comes once the first map is in and the map's sidebar listens: the sales' states for its buttons.
+                if (Proto_CS_Multi.Parser.ParseFrom(data).Type == "获取多控" && m_Role?.Character != null)
+                {
+                    SendFlashSaleState();
+                    SendExchangeStatesP08();
+                }
+                return false;
+            });
             Chain(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, OnEggExchangeP08);
             Chain(LSSPROTO.LSSPROTO_BOX_FRUITY, OnFruityExchangeP08);
             NpcFuns["shop"] = OnNpcShop;
@@ -30,7 +40,6 @@ namespace GameServer
                 SendLimitSale();
                 SendBankState(m_Role, true);
                 SendStallVendors();
-                SendFlashSaleState();
                 SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_SUPREME_TIME, p => p.SupremeTime = m_Role.Character.PromotionsP08.ZzkTime);
                 SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_PRIVILEGE_TIME, p => p.PrivilegeTime = m_Role.Character.PromotionsP08.TqkTime);
             });

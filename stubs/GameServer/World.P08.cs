@@ -34,6 +34,9 @@ namespace GameServer
         /// <summary>The looks a stall can take (Proto_SkinInfo: price and picture).</summary>
         public List<StallSkin> StallSkins = new List<StallSkin>();
 
+        /// <summary>When the easter egg and the fruity box end (Unix seconds), until the activities part keeps the events.</summary>
+        public int EggEndP08, FruityEndP08;
+
         /// <summary>The flash sale (store 0) and the single-buy store (1).</summary>
         public List<FlashGoods> FlashSales = new List<FlashGoods>();
 
