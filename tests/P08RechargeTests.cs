@@ -4,14 +4,16 @@ using System.Reflection;
 using Xunit;
 
 /// <summary>
-/// Part P08, top-up (issue 17), played on one logged-in game against the game server stand-in: the recharge packs of
-/// the currency header, the payment platforms, and the order with its QR code that billing leaves unpaid until the
-/// test's own call pays it.
+/// Part P08, top-up and paid promotions (issue 17), played on one logged-in game against the game server stand-in: the
+/// recharge packs of the currency header, the payment platforms, the order with its QR code that billing leaves unpaid
+/// until the test's own call pays it, the promotions' tabs of the activity panel, and the magic-core top-up.
 /// </summary>
 [Collection(nameof(LauncherCollection))]
 public class P08RechargeTests : IClassFixture<TestHost.Game>
 {
     private const string Tip = "UIRoot/RechargeTipPanel/";
+    private const string Act = "UIRoot/ActivityPanel/";
+    private const string Tabs = Act + "URollv_Page/Viewport/Content/Com_Page(Clone)";
 
     private static TestHost.Game s_LoggedIn;
     private readonly TestHost.Game m_Game;
@@ -27,7 +29,7 @@ public class P08RechargeTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void TopUpPackGetsAnOrderThatStaysUnpaidUntilTheTestPaysIt()
+    public void TopUpPackGetsAnOrderThatStaysUnpaidUntilTheTestPaysItAndThenTheFirstTopUpReward()
     {
         List<string> trace = m_Game.Do(t => t.Any(l => l.StartsWith("crystal ")), 15,
             "click UIRoot/MapSidebarPanel/Btn_Store",
@@ -45,7 +47,12 @@ public class P08RechargeTests : IClassFixture<TestHost.Game>
         trace.AddRange(m_Game.Do(t => t.Any(l => l.StartsWith("crystal ")), 10,
             "wait 0.5",                                                                   // the pushed crystal, taken in
             "call P08RechargeTests.PrintCrystal",
-            "click " + Tip + "Btn_SubClose"));
+            "click " + Tip + "Btn_SubClose",
+            "click UIRoot/MapSidebarPanel/Btn_Activity",                                  // paid once: the first top-up's reward
+            "waitfor screen> " + Act + "Com_FirstRecharge/Btn_Submit/Text | 领 取",
+            "click " + Act + "Com_FirstRecharge/Btn_Submit",
+            "waitfor screen> " + Act + "Com_FirstRecharge/Btn_Submit/Text | 已领取",
+            "click " + Act + "Btn_Close"));
 
         TestHost.InOrder(trace,
             "game 13800000001-1 <- LSSPROTO_RECHARGE_FUNC",                              // 获取平台 of pack 1
@@ -55,8 +62,76 @@ public class P08RechargeTests : IClassFixture<TestHost.Game>
             "game 13800000001-1 -> LSSPROTO_RECHARGE_FUNC",
             "screen> " + Tip + "Txt_PayMoney | 6",                                         // the QR code's order
             "crystal 500",                                                                 // unpaid: nothing given
-            "crystal 560");                                                                // paid by the test: the pack arrives
+            "crystal 560",                                                                 // paid by the test: the pack arrives
+            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 领取首充奖励: its items and gold
+            "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",
+            "screen> " + Act + "Com_FirstRecharge/Btn_Submit/Text | 已领取");
         Assert.Contains(trace, l => System.Text.RegularExpressions.Regex.IsMatch(l, "^screen> " + Tip + "Txt_CommodityCode \\| \\d{18}$"));
+    }
+
+    [Fact]
+    public void PromotionTabsShowTheirOffersAndTheAccumulatedTopUp()
+    {
+        var world = (GameServer.World)typeof(TestHost).GetField("s_World", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        int paid = world.FindRole("13800000001-1").Character.RechargeTotal;
+        List<string> trace = m_Game.Do(t => true, 15,
+            "click UIRoot/MapSidebarPanel/Btn_Activity",
+            "waitfor screen> " + Act + "Txt_Title | 首充奖励",
+            "click " + Tabs + ":2",
+            "waitfor screen> " + Act + "Txt_Title | 累计充值",
+            "click " + Tabs + ":3",
+            "waitfor screen> " + Act + "Txt_Title | 畅玩卡",
+            "click " + Tabs + ":4",
+            "waitfor screen> " + Act + "Txt_Title | 月卡",
+            "click " + Tabs + ":5",
+            "waitfor screen> " + Act + "Txt_Title | 萌子理财计划",
+            "click " + Act + "Btn_Close");
+
+        foreach (string line in new[]
+        {
+            Tabs + "/Name | 萌子理财",                                                      // the list of the promotions
+            Act + "Com_FirstRecharge/Com_NameTitle2/Txt_Name | 铜戒指",                     // the first top-up's special item
+            Act + "Com_AccumulatedRecharge/Txt_Accumulated | " + paid,                      // the yuan paid so far
+            Act + "Com_SupremeCard/Txt_Right | 至尊卡特权",
+            Act + "Tran_Right/VipCardChildPanel/Btn_BuyEnjoy/Text | 30元",                 // the month card's child panel
+            Act + "Com_FinancialProducts/Btn_Buy/Text | ￥88 购买",
+        })
+        {
+            Assert.Contains("screen> " + line, trace);
+        }
+        Assert.Contains("screen> " + Act + "Com_AccumulatedRecharge/URollv_Infos/Viewport/Content/Com_AccumulatedRechargeList(Clone)/Txt_Money | 累计充值:<color=#EC630E>98</color>", trace);
+        Assert.Contains("screen> " + Act + "Com_SupremeCard/Com_Everyday/Btn_Get/Text | 未达成", trace);       // no card bought
+    }
+
+    [Fact]
+    public void RenewingTheMonthCardWithoutMagicCoresLeadsToTheMagicCoreTopUpThatChecksTheAmount()
+    {
+        List<string> trace = m_Game.Do(t => true, 15,
+            "click UIRoot/MapSidebarPanel/Btn_Activity",
+            "waitfor screen> " + Act + "Txt_Title | 首充奖励",
+            "click " + Tabs + ":4",
+            "waitfor screen> " + Act + "Tran_Right/VipCardChildPanel/Btn_BuyEnjoy/Text | 30元",
+            "click " + Act + "Tran_Right/VipCardChildPanel/Btn_PlayReceived",             // the play card runs: renew it
+            "waitfor screen> UIRoot/MessageBoxPanel/Txt_Title | 续费",
+            "click UIRoot/MessageBoxPanel/Btn_Confirm",                                    // 30 magic cores, 98 needed
+            "waitfor screen> UIRoot/MagicCoreRechargePanel/Txt_Title | 魔核充值",
+            "click UIRoot/MagicCoreRechargePanel/Btn_CustomRecharge",
+            "waitfor screen> " + Tip + "Txt_CommodityWay | 魔核数量",
+            "type " + Tip + "ITxt_Money 0",
+            "click " + Tip + "Btn_Confirm",
+            "waitfor [Tip] 充值金额不正确",
+            "type " + Tip + "ITxt_Money 50",
+            "click " + Tip + "Btn_Confirm",
+            "waitfor screen> " + Tip + "Txt_PayMessage | 订单未支付，支付完成后到账",
+            "click " + Tip + "Btn_SubClose");
+
+        Assert.Contains("screen> UIRoot/MagicCoreRechargePanel/URollv_ScrollView/Viewport/Content/Com_MagicCoreRecharge(Clone)/Txt_Money | 300魔核", trace);
+        TestHost.InOrder(trace,
+            "game 13800000001-1 <- LSSPROTO_RECHARGE_FUNC",                               // 获取魔核平台
+            "game 13800000001-1 <- LSSPROTO_RECHARGE_FUNC",                               // 魔核充值 of 0 yuan: refused
+            "[Tip] 充值金额不正确",
+            "game 13800000001-1 <- LSSPROTO_RECHARGE_FUNC",                               // of 50 yuan: an order
+            "screen> " + Tip + "Txt_PayMoney | 50");
     }
 
     /// <summary>The crystal that the client holds for the character, into the trace.</summary>
