@@ -83,6 +83,28 @@ public class P08ShopTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void ItemSourceOpensTheMallAtItsTabWithTheItemChosen()
+    {
+        List<string> trace = m_Game.Do(t => true, 10,
+            "call P08ShopTests.OpenItemSource",
+            "waitfor screen> " + Store + "Com_ItemInfoInStore/Txt_itemName | 铁剑",
+            "click " + Store + "Btn_Close");
+
+        TestHost.InOrder(trace,
+            "game 13800000001-1 <- LSSPROTO_SHOP_FUNC",                                   // the tabs, then the source's tab
+            "game 13800000001-1 <- LSSPROTO_SHOP_FUNC",
+            "screen> " + Store + "Com_ItemInfoInStore/Txt_itemName | 铁剑");
+        Assert.Contains("screen> " + Cells + "Cell1/Txt_Name | 皮甲", trace);                 // the gold tab's goods
+        Assert.Contains("screen> " + Store + "Com_Money/Txt_Money | <color=#008000>300</color>", trace);  // the sword, chosen
+    }
+
+    /// <summary>An item's source "魔币商店" (Com_ItemSource's click): the mall at its tab, for the iron sword.</summary>
+    private static void OpenItemSource(List<string> trace)
+    {
+        Manager<ItemManager>.Instance.GoToItemResource(5, 20001);
+    }
+
+    [Fact]
     public void BuyingWithNothingChosenAsksToChooseFirst()
     {
         List<string> trace = m_Game.Do(t => true, 10,
