@@ -58,7 +58,7 @@ public class P08ShopTests : IClassFixture<TestHost.Game>
     [Fact]
     public void MallBuysTheChosenGoodsForTheirPriceAfterTheConfirmation()
     {
-        List<string> trace = m_Game.Do(t => true, 15,
+        List<string> trace = m_Game.Do(t => t.Contains("== end =="), 15,
             "click UIRoot/MapSidebarPanel/Btn_Store",
             "waitfor screen> " + Cells + "Cell1/Txt_Name | 面包",
             "click " + Cells + "Cell1",
@@ -80,6 +80,28 @@ public class P08ShopTests : IClassFixture<TestHost.Game>
             "== screen ==",
             Store + "Currency/Txt_CrystalLock | 14",                                      // bound crystal goes first: 20 - 6
             Store + "Currency/Txt_Crystal | 500");
+    }
+
+    [Fact]
+    public void ItemSourceOpensTheMallAtItsTabWithTheItemChosen()
+    {
+        List<string> trace = m_Game.Do(t => true, 10,
+            "call P08ShopTests.OpenItemSource",
+            "waitfor screen> " + Store + "Com_ItemInfoInStore/Txt_itemName | 铁剑",
+            "click " + Store + "Btn_Close");
+
+        TestHost.InOrder(trace,
+            "game 13800000001-1 <- LSSPROTO_SHOP_FUNC",                                   // the tabs, then the source's tab
+            "game 13800000001-1 <- LSSPROTO_SHOP_FUNC",
+            "screen> " + Store + "Com_ItemInfoInStore/Txt_itemName | 铁剑");
+        Assert.Contains("screen> " + Cells + "Cell1/Txt_Name | 皮甲", trace);                 // the gold tab's goods
+        Assert.Contains("screen> " + Store + "Com_Money/Txt_Money | <color=#008000>300</color>", trace);  // the sword, chosen
+    }
+
+    /// <summary>An item's source "魔币商店" (Com_ItemSource's click): the mall at its tab, for the iron sword.</summary>
+    private static void OpenItemSource(List<string> trace)
+    {
+        Manager<ItemManager>.Instance.GoToItemResource(5, 20001);
     }
 
     [Fact]
