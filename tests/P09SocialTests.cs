@@ -78,10 +78,8 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "waitfor screen> UIRoot/BroadcastPanel/Tran_Mask/Obj_Message |",
             "call P09SocialTests.LogCrystal");
 
-        System.IO.File.WriteAllLines("/tmp/p09-t-broadcast.txt", trace);
         Assert.Contains(trace, l => l.StartsWith("screen> UIRoot/BroadcastPanel/Tran_Mask/Obj_Message | ") && l.Contains("测试角色") && l.Contains("今晚八点法兰城集合"));
         Assert.Contains("crystal=500+10", trace);     // 500 crystal and 20 bound: the price comes from the bound crystal first
-        System.IO.File.WriteAllLines("/tmp/p09-t-after.txt", m_Game.Do(t => true, 3, "wait 2"));
         Assert.Contains(trace, l => l.EndsWith("[Tip] 请输入内容再预览"));                            // an empty text is not previewed
         Assert.Equal("今晚八点法兰城集合", Peer.WaitFor<server::Proto_SC_Broadcast>(server::LSSPROTO.LSSPROTO_BROADCAST_FUNC).Msg);
     }
@@ -114,9 +112,100 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "click UIRoot/ActionPanel/Obj_Main/Com_Action1",
             "waitfor game 13800000001-1 <- LSSPROTO_ACTION_FUNC"));
 
-        System.IO.File.WriteAllLines("/tmp/p09-t-filter.txt", trace);
         Assert.Contains(Setup + "Tog_Menu2 | on", trace);
         Assert.DoesNotContain(trace, l => l.Contains("世界频道听不到"));
         Assert.Equal(16, Peer.WaitFor<server::Proto_SC_ObjAdditional>(server::LSSPROTO.LSSPROTO_OBJ_ADDITIONAL_FUNC, o => o.Objs.Any(x => x.Act != 0)).Objs[0].Act);  // nod
+    }
+
+    [Fact]
+    public void FriendRequestIsAgreedAndTheFriendsTalkOneToOne()
+    {
+        const string Panel = "UIRoot/FriendPanel/";
+        const string Row = Panel + "URollv_FriendList/Viewport/Content/Com_FriendBtn(Clone)";
+        PeerLater(() =>
+        {
+            Peer.Send(server::LSSPROTO.LSSPROTO_FRIEND_FUNC, new server::Proto_CS_Friend { Type = "删除好友", Id = "13800000001-1", KUid = P09Peer.Uid });
+            Peer.Send(server::LSSPROTO.LSSPROTO_FRIEND_FUNC, new server::Proto_CS_Friend { Type = "添加好友", Id = "13800000001-1", KUid = P09Peer.Uid });
+        });
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor game 13800000002-1 -> LSSPROTO_FRIEND_FUNC",
+            "click " + Mini + "Btn_Friend",
+            "click " + Panel + "Tog_NewFriends",
+            "waitfor screen> " + Row + "/Txt_Name | 第二玩家",
+            "click " + Row + "/Btn_Agree",
+            "waitfor [Tip] 已添加好友",
+            "click " + Panel + "Tog_Contacts",
+            "waitfor screen> " + Row + "/Txt_Status | <color=#53880D>在线</color>",
+            "click " + Row,
+            "type " + Panel + "Obj_Input/ITxt_Message 今天一起打怪吗",
+            "click " + Panel + "Obj_Input/Btn_Send",
+            "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_RightChatMessage(Clone)/Txt_Msg | 今天一起打怪吗");
+        server::Proto_SC_TalkEx heard = Peer.WaitFor<server::Proto_SC_TalkEx>(server::LSSPROTO.LSSPROTO_TALK_FUNC, m => m.Channel == server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND);
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TALK_FUNC, new server::Proto_CS_Talk
+        {
+            Type = "聊天", Channel = server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND, Touid = "13800000001-1", Msg = "好啊，老地方见", KUid = P09Peer.Uid,
+        }));
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_LeftChatMessage(Clone)/Txt_Msg | 好啊，老地方见",
+            "click " + Panel + "Btn_Close"));
+
+        Assert.Equal(("今天一起打怪吗", "测试角色"), (heard.Msg, heard.Player.Name));       // the friend heard it from the player
+        TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_FRIEND_FUNC", "[Tip] 已添加好友", Row + "/Txt_Name | 第二玩家",
+            "Com_NameTitle/Txt_Name | 第二玩家", "Com_RightChatMessage(Clone)/Txt_Name | 测试角色", "Com_LeftChatMessage(Clone)/Txt_Name | 第二玩家");
+    }
+
+    [Fact]
+    public void MailIsReadAndItsAttachmentsGoToTheBagAndPurse()
+    {
+        const string Panel = "UIRoot/MailPanel/";
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.LogGold",
+            "click " + Mini + "Btn_Mail",
+            "waitfor screen> " + Panel + "Obj_NotEmpty/Txt_MailText | 欢迎来到魔力世界，这是给你的新手礼包。",
+            "click " + Panel + "Obj_NotEmpty/Btn_Receive",
+            "waitfor Txt_State | 已领取",
+            "call P09SocialTests.LogGold",
+            "click " + Panel + "Btn_Close");
+
+        TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_MAIL_FUNC",                       // 读取邮件: the mail whole
+            "URollv_MailList/Viewport/Content/Com_MailListBtn(Clone)/Txt_State | 可领取",
+            "Obj_NotEmpty/URollv_Rewards/Viewport/Content/Com_PetAndItem(Clone)/Com_Item/Txt_Num | 2",
+            "game 13800000001-1 <- LSSPROTO_MAIL_FUNC", "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",  // 领取邮件: two potions into the bag
+            "Txt_State | 已领取");
+        List<int> gold = trace.Where(l => l.StartsWith("gold ")).Select(l => int.Parse(l.Substring(5))).ToList();
+        Assert.Equal(500, gold[1] - gold[0]);                                                    // and 500 gold
+    }
+
+    private static void LogGold(List<string> trace) => Console.WriteLine("gold " + PlayerDataHolder.playerData.gold);
+
+    [Fact]
+    public void NearbyTeamIsJoinedAndLeftFromTheTeamSidebar()
+    {
+        const string Team = "UIRoot/MissionSidebarPanel/Com_Team/";
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "创建队伍" }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor game 13800000002-1 -> LSSPROTO_TEAM_FUNC",
+            "click " + Mini + "Btn_Nearby",
+            "click UIRoot/NearbyPanel/Tog_Tab2",
+            "waitfor screen> UIRoot/NearbyPanel/Obj_Other/Com_NearbyOther1/Btn_Team/Text | 加入队伍",
+            "click UIRoot/NearbyPanel/Obj_Other/Com_NearbyOther1/Btn_Team",
+            "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC",
+            "click UIRoot/MissionSidebarPanel/Tog_Team",
+            "waitfor screen> " + Team + "Com_TeamItem2/Txt_Name | 测试角色",
+            "click " + Team + "Com_TeamItem2",
+            "click " + Team + "Obj_TeamTip/Btn_TeamLeave",
+            "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC",
+            "screen",
+            "click UIRoot/MissionSidebarPanel/Tog_Task");
+        Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "解散队伍" });
+
+        TestHost.InOrder(trace, "UIRoot/NearbyPanel/Obj_Other/Com_NearbyOther1/Txt_Name | 第二玩家",
+            Team + "Com_TeamItem1/Txt_Name | 第二玩家", Team + "Com_TeamItem2/Txt_Name | 测试角色", "game 13800000001-1 <- LSSPROTO_TEAM_FUNC");
+        List<string> left = trace.Skip(trace.LastIndexOf("== screen ==")).ToList();           // out of the team: the create button again
+        Assert.Contains("UIRoot/MissionSidebarPanel/Com_CreateTeam/Btn_CreateTeam", left);
+        Assert.DoesNotContain(left, l => l.StartsWith(Team + "Com_TeamItem2"));
     }
 }

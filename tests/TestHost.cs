@@ -109,7 +109,7 @@ public sealed class TestHost : IDisposable
     {
         var trace = new List<string>();
         TextWriter stdout = Console.Out, stderr = Console.Error;
-        var log = new LineWriter(trace);
+        var log = new LineWriter();
         Console.SetOut(log);
         Console.SetError(log);
         try
@@ -126,6 +126,7 @@ public sealed class TestHost : IDisposable
                 string screen = string.Join("\n", PlayerLoopStandIn.AllGameObjects().Where(g => g.activeInHierarchy).Select(show).Where(s => s != null));
                 lock (trace)
                 {
+                    log.MoveTo(trace);
                     if (screen != last && screen.Length > 0) trace.AddRange(screen.Split('\n').Select(s => "screen> " + s));
                     last = screen;
                     if (until(trace)) break;
@@ -139,7 +140,11 @@ public sealed class TestHost : IDisposable
             Console.SetOut(stdout);
             Console.SetError(stderr);
         }
-        lock (trace) return new List<string>(trace);
+        lock (trace)
+        {
+            log.MoveTo(trace);
+            return new List<string>(trace);
+        }
     }
 
     /// <summary>A screen line: the object's path and its text or slider value, or null.</summary>
@@ -240,6 +245,7 @@ public sealed class TestHost : IDisposable
         DateTime at = DateTime.MinValue;
         return trace =>
         {
+            bool ran = false;
             while (next < commands.Length && DateTime.UtcNow >= at)
             {
                 string command = commands[next];
@@ -252,6 +258,7 @@ public sealed class TestHost : IDisposable
                 else
                 {
                     from = trace.Count;
+                    ran = true;
                     if (command == "stopgame") stopGame();
                     else if (command.StartsWith("call "))
                     {
@@ -268,7 +275,8 @@ public sealed class TestHost : IDisposable
                 }
                 next++;
             }
-            return next == commands.Length && until(trace);
+            // What a command just wrote reaches the trace with the next frame: until sees it then.
+            return next == commands.Length && !ran && until(trace);
         };
     }
 
@@ -376,12 +384,15 @@ public sealed class TestHost : IDisposable
         }
     }
 
-    /// <summary>Console lines (the engine's log, the game's Log) into the trace.</summary>
+    /// <summary>
+    /// Console lines (the engine's log, the game's Log, the server's) for the trace, which takes them each frame
+    /// (MoveTo): the lines wait under their own lock, so a thread that writes while the frame holds the trace does
+    /// not wait on a writer that waits on the trace.
+    /// </summary>
     private sealed class LineWriter : TextWriter
     {
-        private readonly List<string> m_Lines;
+        private readonly List<string> m_Lines = new List<string>();
         private readonly StringBuilder m_Line = new StringBuilder();
-        public LineWriter(List<string> lines) { m_Lines = lines; }
         public override Encoding Encoding => Encoding.UTF8;
         public override void Write(char c)
         {
@@ -389,6 +400,14 @@ public sealed class TestHost : IDisposable
             {
                 if (c == '\n') { m_Lines.Add(m_Line.ToString()); m_Line.Clear(); }
                 else if (c != '\r') m_Line.Append(c);
+            }
+        }
+        public void MoveTo(List<string> trace)
+        {
+            lock (m_Lines)
+            {
+                trace.AddRange(m_Lines);
+                m_Lines.Clear();
             }
         }
     }

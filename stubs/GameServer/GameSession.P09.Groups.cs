@@ -590,6 +590,7 @@ namespace GameServer
                         if (join.Status == 1)
                         {
                             EnterFamilyP09(m_Role.Cdkey, join, 1);
+                            Send(LSSPROTO.LSSPROTO_FAMILY_FUNC, new Proto_SC_Family { Type = "家族信息", SelfInfo = SelfInfoP09(join, join.Members.Last()) });
                         }
                         else
                         {
@@ -624,6 +625,7 @@ namespace GameServer
                         m_World.Families.Add(family);
                         family.Members.Add(new FamilyMember { Uid = m_Role.Cdkey, Identity = 4 });
                         EnterFamilyP09(m_Role.Cdkey, family, 4);
+                        Send(LSSPROTO.LSSPROTO_FAMILY_FUNC, new Proto_SC_Family { Type = "家族信息", SelfInfo = SelfInfoP09(family, family.Members[0]) });
                     }
                     return;
             }
