@@ -126,7 +126,7 @@ public sealed class TestHost : IDisposable
                 string screen = string.Join("\n", PlayerLoopStandIn.AllGameObjects().Where(g => g.activeInHierarchy).Select(show).Where(s => s != null));
                 lock (trace)
                 {
-                    trace.AddRange(log.Take());
+                    log.MoveTo(trace);
                     if (screen != last && screen.Length > 0) trace.AddRange(screen.Split('\n').Select(s => "screen> " + s));
                     last = screen;
                     if (until(trace)) break;
@@ -142,7 +142,7 @@ public sealed class TestHost : IDisposable
         }
         lock (trace)
         {
-            trace.AddRange(log.Take());
+            log.MoveTo(trace);
             return new List<string>(trace);
         }
     }
@@ -245,6 +245,7 @@ public sealed class TestHost : IDisposable
         DateTime at = DateTime.MinValue;
         return trace =>
         {
+            bool ran = false;
             while (next < commands.Length && DateTime.UtcNow >= at)
             {
                 string command = commands[next];
@@ -257,6 +258,7 @@ public sealed class TestHost : IDisposable
                 else
                 {
                     from = trace.Count;
+                    ran = true;
                     if (command == "stopgame") stopGame();
                     else if (command.StartsWith("call "))
                     {
@@ -273,7 +275,8 @@ public sealed class TestHost : IDisposable
                 }
                 next++;
             }
-            return next == commands.Length && until(trace);
+            // What a command just wrote reaches the trace with the next frame: until sees it then.
+            return next == commands.Length && !ran && until(trace);
         };
     }
 
@@ -381,10 +384,10 @@ public sealed class TestHost : IDisposable
         }
     }
 
-    /// <summary>Console lines (the engine's log, the game's Log) into the trace.</summary>
     /// <summary>
-    /// Keeps the lines written from any thread until the frame loop takes them into the trace: the console's own lock
-    /// is never held while waiting for the trace's, which the frame loop holds while it plays commands that log.
+    /// Console lines (the engine's log, the game's Log, the server's) for the trace, which takes them each frame
+    /// (MoveTo): the lines wait under their own lock, so a thread that writes while the frame holds the trace does
+    /// not wait on a writer that waits on the trace.
     /// </summary>
     private sealed class LineWriter : TextWriter
     {
@@ -399,13 +402,12 @@ public sealed class TestHost : IDisposable
                 else if (c != '\r') m_Line.Append(c);
             }
         }
-        public List<string> Take()
+        public void MoveTo(List<string> trace)
         {
             lock (m_Lines)
             {
-                var lines = new List<string>(m_Lines);
+                trace.AddRange(m_Lines);
                 m_Lines.Clear();
-                return lines;
             }
         }
     }
