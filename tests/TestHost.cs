@@ -225,7 +225,13 @@ public sealed class TestHost : IDisposable
             }
             try
             {
-                if (!step(trace) && DateTime.UtcNow < end) return false;
+                // Done: the batch gets its lines on the next frame, when the lines its last command logged are in.
+                if (step != null && !step(trace) && DateTime.UtcNow < end) return false;
+                if (step != null)
+                {
+                    step = null;
+                    return false;
+                }
                 batch.Item4.SetResult(trace.GetRange(start, trace.Count - start));
             }
             catch (Exception e)
