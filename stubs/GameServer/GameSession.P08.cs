@@ -19,6 +19,16 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_FLASHSALE_FUNC] = data => OnFlashSale(data, 0);
             m_Handlers[LSSPROTO.LSSPROTO_FLASHLIMIT_FUNC] = data => OnFlashSale(data, 1);
             Chain(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, OnActivityP08);
+            Chain(LSSPROTO.LSSPROTO_MULTI_FUNC, data =>
+            {
+                // "获取多控" comes once the first map is in and the map's sidebar listens: the sales' states for its buttons.
+                if (Proto_CS_Multi.Parser.ParseFrom(data).Type == "获取多控" && m_Role?.Character != null)
+                {
+                    SendFlashSaleState();
+                    SendExchangeStatesP08();
+                }
+                return false;
+            });
             Chain(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, OnEggExchangeP08);
             Chain(LSSPROTO.LSSPROTO_BOX_FRUITY, OnFruityExchangeP08);
             NpcFuns["shop"] = OnNpcShop;
@@ -30,21 +40,26 @@ namespace GameServer
                 SendLimitSale();
                 SendBankState(m_Role, true);
                 SendStallVendors();
-                SendFlashSaleState();
+                SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_SUPREME_TIME, p => p.SupremeTime = m_Role.Character.PromotionsP08.ZzkTime);
+                SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_PRIVILEGE_TIME, p => p.PrivilegeTime = m_Role.Character.PromotionsP08.TqkTime);
             });
         }
 
-        /// <summary>ACTIVITY requests of this part: the remote bank; the others go on to the activities' handler.</summary>
+        /// <summary>ACTIVITY requests of this part: the remote bank and the promotions; the others go on to the activities' handler.</summary>
         private bool OnActivityP08(byte[] data)
         {
             var msg = Proto_CS_Activity.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
-            if (msg.Type == "远程个人仓库" && role?.Character != null)
+            if (role?.Character == null)
+            {
+                return false;
+            }
+            if (msg.Type == "远程个人仓库")
             {
                 OpenBank(role);
                 return true;
             }
-            return false;
+            return OnPromotionP08(msg, role);
         }
 
         /// <summary>The character's bank: its contents, then the window that opens it.</summary>
