@@ -124,25 +124,39 @@ public class P05BagTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void TooltipShowsTheItemAndLocksAndUnlocksItWithTheSecurityCode()
+    public void TooltipShowsTheItemAndLocksItBehindTheSecurityCode()
     {
-        List<string> trace = inBag(
+        string[] code = { "1", "2", "3", "4", "5", "6" };          // the seeded account's code
+        List<string> trace = inBag(new[] {
             "call P05BagTests.TapHat",
             "waitfor screen> " + Tip + "Txt_Name | 皮帽",
             "screen",
-            "click " + Tip + "Btn_Security",
+            "click " + Tip + "Btn_Security",                       // the account has a code: the tap locks
             "waitfor -> LSSPROTO_ITEM_FUNC",
             "wait 0.3",
             "call P05BagTests.Items",
             "call P05BagTests.TapHat",
+            "click " + Tip + "Btn_Security",                       // a locked piece asks for the code
+            "waitfor screen> UIRoot/SecurityCodePanel/Txt_Message | 输入二级安全密码" }
+            .Concat(keypad(code))
+            .Concat(new[] {
+            "waitfor -> LSSPROTO_ITEM_FUNC",
+            "wait 0.3",
+            "call P05BagTests.Items",
+            "call P05BagTests.TapWood",
             "click " + Tip + "Btn_Security",
-            "waitfor screen> UIRoot/SecurityCodePanel/Txt_Message | 输入二级安全密码",
-            "click UIRoot/SecurityCodePanel/Btn_SecurityCode",
-            "click UIRoot/SmallKeybordPanel/Btn_1", "click UIRoot/SmallKeybordPanel/Btn_2", "click UIRoot/SmallKeybordPanel/Btn_3",
-            "click UIRoot/SmallKeybordPanel/Btn_4", "click UIRoot/SmallKeybordPanel/Btn_5", "click UIRoot/SmallKeybordPanel/Btn_6",
-            "click UIRoot/SmallKeybordPanel/Btn_Confirm",
-            "click UIRoot/SecurityCodePanel/Btn_Submit",
-            "waitfor -> LSSPROTO_ITEM_FUNC");
+            "waitfor -> LSSPROTO_ITEM_FUNC",
+            "wait 0.3",
+            "call P05BagTests.TapWood",                              // a locked piece is not dropped
+            "click " + Tip + "Obj_ItemUse/Btn_ItemDiscard",
+            "waitfor screen> UIRoot/SelectNumPanel/Txt_Num",
+            "click UIRoot/SelectNumPanel/Btn_confirm",
+            "waitfor -> LSSPROTO_TOOLTIP_FUNC",
+            "call P05BagTests.TapWood",
+            "click " + Tip + "Btn_Security",
+            "waitfor screen> UIRoot/SecurityCodePanel/Txt_Message | 输入二级安全密码" })
+            .Concat(keypad(new[] { "6", "5", "4", "3", "2", "1" }))   // nor unlocked with a wrong code
+            .Concat(new[] { "waitfor -> LSSPROTO_TOOLTIP_FUNC", "wait 0.3" }).ToArray());
 
         List<List<string>> bags = BagsOf(trace);
         TestHost.InOrder(trace,
@@ -151,37 +165,18 @@ public class P05BagTests : IClassFixture<TestHost.Game>
             Tip + "Obj_Durable/Txt_Durable | 70/100",
             Tip + "Txt_Memo | 普通的皮帽",
             "== end ==");
-        Assert.Contains(bags[0], l => l.EndsWith("| 皮帽 1 appraised locked"));    // locked by the first tap
+        Assert.Contains(bags[0], l => l.EndsWith("| 皮帽 1 appraised locked"));    // locked by the tap
         Assert.Contains(bags[1], l => l.EndsWith("| 皮帽 1 appraised"));           // unlocked with the code
+        Assert.Contains(bags[2], l => l.EndsWith("| 木材 10 appraised locked"));   // neither dropped nor unlocked
     }
 
-    [Fact]
-    public void LockedItemIsNotDroppedAndAWrongCodeLeavesItLocked()
+    /// <summary>The security code typed on the code panel's keypad, then submitted.</summary>
+    private static IEnumerable<string> keypad(string[] digits)
     {
-        List<string> trace = inBag(
-            "call P05BagTests.TapWood",
-            "waitfor screen> " + Tip + "Txt_Name | 木材",
-            "click " + Tip + "Btn_Security",
-            "waitfor -> LSSPROTO_ITEM_FUNC",
-            "wait 0.3",
-            "call P05BagTests.TapWood",
-            "click " + Tip + "Obj_ItemUse/Btn_ItemDiscard",
-            "waitfor screen> UIRoot/SelectNumPanel/Txt_Num",
-            "click UIRoot/SelectNumPanel/Btn_confirm",
-            "waitfor -> LSSPROTO_TOOLTIP_FUNC",
-            "wait 0.3",
-            "call P05BagTests.TapWood",
-            "click " + Tip + "Btn_Security",
-            "waitfor screen> UIRoot/SecurityCodePanel/Txt_Message",
-            "click UIRoot/SecurityCodePanel/Btn_SecurityCode",
-            "click UIRoot/SmallKeybordPanel/Btn_6", "click UIRoot/SmallKeybordPanel/Btn_5", "click UIRoot/SmallKeybordPanel/Btn_4",
-            "click UIRoot/SmallKeybordPanel/Btn_3", "click UIRoot/SmallKeybordPanel/Btn_2", "click UIRoot/SmallKeybordPanel/Btn_1",
-            "click UIRoot/SmallKeybordPanel/Btn_Confirm",
-            "click UIRoot/SecurityCodePanel/Btn_Submit",
-            "waitfor <- LSSPROTO_LOCK_FUNC");
-
-        Assert.Contains(trace, l => l.StartsWith("bag> ") && l.EndsWith("| 木材 10 appraised locked"));   // not dropped, not unlocked
-        Assert.Equal(2, trace.Count(l => l == "game 13800000001-1 -> LSSPROTO_TOOLTIP_FUNC"));
+        yield return "click UIRoot/SecurityCodePanel/Btn_SecurityCode";
+        foreach (string d in digits) yield return "click UIRoot/SmallKeybordPanel/Btn_" + d;
+        yield return "click UIRoot/SmallKeybordPanel/Btn_Confirm";
+        yield return "click UIRoot/SecurityCodePanel/Btn_Submit";
     }
 
     [Fact]
@@ -239,7 +234,7 @@ public class P05BagTests : IClassFixture<TestHost.Game>
         List<string> stars = trace.Where(l => l.StartsWith("stars> ")).ToList();
         Assert.Equal(2, stars.Count);
         Assert.NotEqual(stars[0], stars[1]);
-        Assert.DoesNotContain(trace, l => l.StartsWith("bag> ") && l.Contains("| 宠物升星卡"));  // both cards taken
+        Assert.Contains(trace, l => l.StartsWith("bag> ") && l.Contains("| 宠物升星卡 1 "));  // one of the two cards taken
     }
 
     /// <summary>In the game: the main character's bag as "bag> slot | name pile [appraised] [locked]", its cells, gold and vigor (last).</summary>

@@ -17,7 +17,7 @@ namespace GameServer
             RegisterGatherP05();
             RegisterMakeP05();
             m_Handlers[LSSPROTO.LSSPROTO_CRYSTAL_FUNC] = OnCrystalP05;
-            m_Handlers[LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC] = OnPetUpStarP05;
+            Chain(LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC, OnPetUpStarP05);
             m_OnCharLogin.Add(SendBag);
         }
 
@@ -395,56 +395,27 @@ namespace GameServer
             SendItems(item.Index);
             return true;
         }
-    
-        /// <summary>Up-star cards a pet takes for a star, and the most stars a growth attribute gets.</summary>
-        private const int UpStarCardsP05 = 2, MaxStarP05 = 10;
 
         /// <summary>
-        /// ItemManager.SendPetUpStarMessage (升星卡合成, Index the card's slot): the pets to choose from (those with a star to gain);
-        /// PetManager's answer 宠物升星 (Index the pet's slot) takes the cards and gives each growth attribute a star.
+        /// ItemManager.SendPetUpStarMessage (升星卡合成, Index the card's slot): the pets that can take a star (P06's rule: five at
+        /// most above their first), to choose from; PetManager's answer (宠物升星) is P06's, which takes the card.
         /// </summary>
-        private void OnPetUpStarP05(byte[] data)
+        private bool OnPetUpStarP05(byte[] data)
         {
             var msg = Proto_CS_PetUpStar.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
-            if (c == null)
+            if (msg.Type != "升星卡合成")
             {
-                return;
+                return false;
             }
-            bool Full(Proto_PetInfo p) => new[] { p.NowVitalStar, p.NowStrStar, p.NowTghStar, p.NowQuickStar, p.NowMagicStar }.All(s => s >= MaxStarP05);
-            int card = m_World.UpStarCard;
-            if (msg.Type == "升星卡合成")
+            Item item = c?.ItemAt(msg.Index);
+            if (item != null && item.Id == m_World.UpStarCard)
             {
-                Item item = c.ItemAt(msg.Index);
-                if (item == null || item.Id != card)
-                {
-                    return;
-                }
-                if (c.CountItem(card) < UpStarCardsP05)
-                {
-                    SendNotice($"需要{UpStarCardsP05}张升星卡");
-                    return;
-                }
                 var reply = new Proto_SC_PetUpStar { KUid = m_Role.Cdkey };
-                reply.List.Add(c.Pets.Where(p => !Full(p)).Select(p => p.Index).OrderBy(i => i));
+                reply.List.Add(c.Pets.Where(p => p.NowVitalStar - p.Initvitalstar < 5).Select(p => p.Index).OrderBy(i => i));
                 Send(LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC, reply);
             }
-            else if (msg.Type == "宠物升星")
-            {
-                Proto_PetInfo pet = c.Pet(msg.Index);
-                if (pet == null || Full(pet) || c.CountItem(card) < UpStarCardsP05)
-                {
-                    SendNotice("无法升星");
-                    return;
-                }
-                SendItems(c.TakeItem(card, UpStarCardsP05));
-                pet.NowVitalStar = Math.Min(MaxStarP05, pet.NowVitalStar + 1);
-                pet.NowStrStar = Math.Min(MaxStarP05, pet.NowStrStar + 1);
-                pet.NowTghStar = Math.Min(MaxStarP05, pet.NowTghStar + 1);
-                pet.NowQuickStar = Math.Min(MaxStarP05, pet.NowQuickStar + 1);
-                pet.NowMagicStar = Math.Min(MaxStarP05, pet.NowMagicStar + 1);
-                SendPet(pet.Index);
-            }
+            return true;
         }
     }
 }

@@ -37,7 +37,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_PET_EQUIP_FUNC] = OnPetEquip;
             m_Handlers[LSSPROTO.LSSPROTO_SELECT_PET_WINDOWS_FUNC] = OnSelectPetWindows;
             m_Handlers[LSSPROTO.LSSPROTO_CODE_PET_WINDOWS_FUNC] = OnCodePetWindows;
-            m_Handlers[LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC] = OnPetUpStar;
+            Chain(LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC, OnPetUpStar);
             m_Handlers[LSSPROTO.LSSPROTO_PET_Mutation_FUNC] = OnPetMutation;
             NpcFuns["pet"] = OnPetKeeper;
             NpcReplies["pet"] = OnPetKeeperReply;
@@ -835,24 +835,28 @@ namespace GameServer
         private const int UpStarCard = 661377;
 
         /// <summary>"宠物升星": for one up-star card, one more star on each of the pet's five stats, five at most above its first stars.</summary>
-        private void OnPetUpStar(byte[] data)
+        private bool OnPetUpStar(byte[] data)
         {
             var msg = Proto_CS_PetUpStar.Parser.ParseFrom(data);
             Proto_PetInfo pet = m_Role?.Character?.Pet(msg.Index);
-            if (msg.Type != "宠物升星" || pet == null)
+            if (msg.Type != "宠物升星")
             {
-                return;
+                return false;
+            }
+            if (pet == null)
+            {
+                return true;
             }
             if (pet.NowVitalStar - pet.Initvitalstar >= 5)
             {
                 SendNotice("该宠物已达最高星级");
-                return;
+                return true;
             }
             List<int> card = m_Role.Character.TakeItem(UpStarCard, 1);
             if (card == null)
             {
                 SendNotice("宠物升星卡不足");
-                return;
+                return true;
             }
             SendItems(card);
             pet.NowVitalStar++;
@@ -861,6 +865,7 @@ namespace GameServer
             pet.NowQuickStar++;
             pet.NowMagicStar++;
             SendPet(pet.Index);
+            return true;
         }
 
         /// <summary>"宠物变异": the pet mutates once, its critical, counter, hit and avoid rolled anew and shown on the pet screen.</summary>
