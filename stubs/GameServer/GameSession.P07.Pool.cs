@@ -159,7 +159,7 @@ namespace GameServer
                 {
                     SendNotice("活力已达上限");
                 }
-                else if (PayCrystal(c, price))
+                else if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, price))
                 {
                     c.Vigor += m_World.VigorAmount;
                     c.VigorCount++;

@@ -102,8 +102,6 @@ namespace GameServer
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR: p.Vigor = c.Vigor; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR: p.DayVigor = c.DayVigor; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT: p.VigorCount = c.VigorCount; break;
-                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CRYSTAL: p.Crystal = c.Crystal; break;
-                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKCRYSTAL: p.LockCrystal = c.LockCrystal; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HEADID: p.HeadID = Worn(c, "头像框"); break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CHATID: p.ChatID = Worn(c, "聊天框"); break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLEID: p.TitleID = Worn(c, "称号框"); break;
@@ -142,34 +140,6 @@ namespace GameServer
         private void SendNotice(string message)
         {
             Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip { Message = message, KUid = m_Role?.Cdkey ?? "" });
-        }
-
-        /// <summary>Takes the price in gold and pushes the new gold; false (with a notice) when it is short.</summary>
-        private bool PayGold(Character c, int price)
-        {
-            if (c.Gold < price)
-            {
-                SendNotice($"金币不足，需要{price}金币");
-                return false;
-            }
-            c.Gold -= price;
-            SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD);
-            return true;
-        }
-
-        /// <summary>Takes the price in crystal, bound crystal first, and pushes both; false (with a notice) when they fall short.</summary>
-        private bool PayCrystal(Character c, int price)
-        {
-            if (c.Crystal + c.LockCrystal < price)
-            {
-                SendNotice($"鼠钻不足，需要{price}鼠钻");
-                return false;
-            }
-            int bound = Math.Min(c.LockCrystal, price);
-            c.LockCrystal -= bound;
-            c.Crystal -= price - bound;
-            SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CRYSTAL, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKCRYSTAL);
-            return true;
         }
 
         /// <summary>Id 1: the main character's data (the currency bar asks it when shown).</summary>
@@ -211,7 +181,7 @@ namespace GameServer
                     {
                         SendNotice("方案已全部开通");
                     }
-                    else if (PayGold(c, m_World.BpSchemePrice))
+                    else if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.BpSchemePrice))
                     {
                         c.BpNum++;
                         SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BPNUM);
@@ -320,11 +290,11 @@ namespace GameServer
                 return;
             }
             int price = (int)costs[gold ? "CostMB" : "CostMJ"][0]["Count"];
-            if (gold && !PayGold(c, price))
+            if (gold && !PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, price))
             {
                 return;
             }
-            if (!gold && !PayCrystal(c, price))
+            if (!gold && !PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, price))
             {
                 return;
             }
@@ -375,7 +345,7 @@ namespace GameServer
                         SendNotice("储存栏位已全部开通");
                         return;
                     }
-                    if (!PayGold(c, m_World.JobSlotPrice))
+                    if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.JobSlotPrice))
                     {
                         return;
                     }
@@ -447,7 +417,7 @@ namespace GameServer
             {
                 SendNotice("技能栏已全部开通");
             }
-            else if (PayGold(c, m_World.SkillSlotPrice))
+            else if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.SkillSlotPrice))
             {
                 c.SkillLimit++;
                 SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT);
@@ -560,7 +530,7 @@ namespace GameServer
                 SendNotice("已经学会该技能");
                 return;
             }
-            if (!PayGold(c, taught.Price))
+            if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, taught.Price))
             {
                 return;
             }
