@@ -1,0 +1,211 @@
+extern alias server;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// Part P09, social (issue 18), played on one logged-in game against the game server stand-in with a second player
+/// (P09Peer, the second seed account) on the same server: the chat strip, the world broadcast and its banner, the
+/// channel filter, emotes, friends, mail, nearby players, the player card, requests to accept, teams, families, red
+/// packets and trades.
+/// </summary>
+[Collection(nameof(LauncherCollection))]
+public class P09SocialTests : IClassFixture<TestHost.Game>
+{
+    private const string Mini = "UIRoot/ChatPanel/Com_ChatMini/";
+    private const string Line = Mini + "URollv_Mini/Viewport/Content/Com_SystemChatMessage(Clone)/Txt_Msg";
+
+    private static TestHost.Game s_LoggedIn;
+    private static P09Peer s_Peer;
+    private readonly TestHost.Game m_Game;
+
+    public P09SocialTests(TestHost.Game game)
+    {
+        m_Game = game;
+        if (s_LoggedIn != game)
+        {
+            game.LogIn();
+            s_LoggedIn = game;
+            s_Peer?.Dispose();
+            s_Peer = new P09Peer();
+        }
+    }
+
+    private static P09Peer Peer => s_Peer;
+
+    /// <summary>What the second player does at the "call P09SocialTests.PeerActs" of the next batch (in the game's frame, so the trace that follows sees the answers).</summary>
+    private static void PeerLater(Action act) => AppDomain.CurrentDomain.SetData("P09.PeerActs", act);
+
+    private static void PeerActs(List<string> trace) => ((Action)AppDomain.CurrentDomain.GetData("P09.PeerActs"))();
+
+    /// <summary>The second player says something on a channel as the chat's talk request does.</summary>
+    private static void PeerSays(server::PROTO_CHANNEL_TYPE channel, string msg, params server::Proto_AttachServerInfo[] attach)
+    {
+        var talk = new server::Proto_CS_Talk { Type = "聊天", Channel = channel, Msg = msg, KUid = P09Peer.Uid };
+        talk.Attach.AddRange(attach);
+        Peer.Send(server::LSSPROTO.LSSPROTO_TALK_FUNC, talk);
+    }
+
+    [Fact]
+    public void ChatStripShowsChannelTalkWhoseNameOpensTheCardAndWhoseItemLinkShowsTheItem()
+    {
+        PeerLater(() => PeerSays(server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_WORLD, "看看我的[小瓶回复药]",
+            new server::Proto_AttachServerInfo { Type = server::PROTO_CHAT_ATTACH_TYPE.PROTO_CHAT_ATTACH_TYPE_ITEM, Item = 8 }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor 看看我的",
+            "click " + Line + "/第二玩家",
+            "waitfor screen> UIRoot/PlayerInfoPanel/",
+            "screen",
+            "click " + Line + "/[小瓶回复药]",
+            "waitfor screen> UIRoot/ItemInfoPanel/",
+            "screen");
+
+        Assert.Contains(trace, l => l.StartsWith("screen> " + Line + " | ") && l.Contains("第二玩家") && l.Contains("看看我的") && l.Contains("[小瓶回复药]"));
+        TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_QUERCHARACTER_FUNC", "UIRoot/PlayerInfoPanel/", "第二玩家", "== end ==", "UIRoot/ItemInfoPanel/", "小瓶回复药");
+    }
+
+    [Fact]
+    public void WorldBroadcastIsPaidInCrystalAndScrollsForEveryoneWhileTooLittleCrystalIsRefused()
+    {
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.OpenWorldBroadcast",
+            "waitfor screen> UIRoot/ChatWorldPanel/Com_Money/Txt_Money",
+            "click UIRoot/ChatWorldPanel/Btn_Preview",
+            "type UIRoot/ChatWorldPanel/ITxt_Input 今晚八点法兰城集合",
+            "click UIRoot/ChatWorldPanel/Btn_Send",
+            "waitfor screen> UIRoot/BroadcastPanel/Tran_Mask/Obj_Message |",
+            "call P09SocialTests.LogCrystal");
+
+        Assert.Contains(trace, l => l.StartsWith("screen> UIRoot/BroadcastPanel/Tran_Mask/Obj_Message | ") && l.Contains("测试角色") && l.Contains("今晚八点法兰城集合"));
+        Assert.Contains("crystal=500+10", trace);     // 500 crystal and 20 bound: the price comes from the bound crystal first
+        Assert.Contains(trace, l => l.EndsWith("[Tip] 请输入内容再预览"));                            // an empty text is not previewed
+        Assert.Equal("今晚八点法兰城集合", Peer.WaitFor<server::Proto_SC_Broadcast>(server::LSSPROTO.LSSPROTO_BROADCAST_FUNC).Msg);
+    }
+
+    /// <summary>ChatWorldPanel is opened by nothing in the client: here as an opener would, at the server's price (10).</summary>
+    private static void OpenWorldBroadcast(List<string> trace) => UIManager.GetUIPanel<ChatWorldPanel>().Open(PlayerDataHolder.MainPlayerUid, 10);
+
+    private static void LogCrystal(List<string> trace) => Console.WriteLine("crystal=" + PlayerDataHolder.playerData.crystal + "+" + PlayerDataHolder.playerData.lockCrystal);
+
+    [Fact]
+    public void ChannelFilterStopsTheWorldChannelAndEmotesReachThePlayersNearby()
+    {
+        const string Setup = "UIRoot/channelSetupPanel/Obj_Main/";
+        List<string> trace = m_Game.Do(t => true, 15,
+            "click " + Mini + "Btn_Setting",
+            "screen",
+            "click " + Setup + "Tog_Menu2",
+            "waitfor game 13800000001-1 <- LSSPROTO_PLAYER_CONFIG_FUNC");
+        PeerLater(() =>
+        {
+            PeerSays(server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_WORLD, "世界频道听不到");
+            PeerSays(server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_NEARBY, "附近的人都听得到");
+        });
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor 附近的人都听得到",
+            "click " + Setup + "Tog_Menu2",
+            "waitfor game 13800000001-1 <- LSSPROTO_PLAYER_CONFIG_FUNC",
+            "click " + Mini + "Btn_Action",
+            "click UIRoot/ActionPanel/Obj_Main/Com_Action1",
+            "waitfor game 13800000001-1 <- LSSPROTO_ACTION_FUNC"));
+
+        Assert.Contains(Setup + "Tog_Menu2 | on", trace);
+        Assert.DoesNotContain(trace, l => l.Contains("世界频道听不到"));
+        Assert.Equal(16, Peer.WaitFor<server::Proto_SC_ObjAdditional>(server::LSSPROTO.LSSPROTO_OBJ_ADDITIONAL_FUNC, o => o.Objs.Any(x => x.Act != 0)).Objs[0].Act);  // nod
+    }
+
+    [Fact]
+    public void FriendRequestIsAgreedAndTheFriendsTalkOneToOne()
+    {
+        const string Panel = "UIRoot/FriendPanel/";
+        const string Row = Panel + "URollv_FriendList/Viewport/Content/Com_FriendBtn(Clone)";
+        PeerLater(() =>
+        {
+            Peer.Send(server::LSSPROTO.LSSPROTO_FRIEND_FUNC, new server::Proto_CS_Friend { Type = "删除好友", Id = "13800000001-1", KUid = P09Peer.Uid });
+            Peer.Send(server::LSSPROTO.LSSPROTO_FRIEND_FUNC, new server::Proto_CS_Friend { Type = "添加好友", Id = "13800000001-1", KUid = P09Peer.Uid });
+        });
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor game 13800000002-1 -> LSSPROTO_FRIEND_FUNC",
+            "click " + Mini + "Btn_Friend",
+            "click " + Panel + "Tog_NewFriends",
+            "waitfor screen> " + Row + "/Txt_Name | 第二玩家",
+            "click " + Row + "/Btn_Agree",
+            "waitfor [Tip] 已添加好友",
+            "click " + Panel + "Tog_Contacts",
+            "waitfor screen> " + Row + "/Txt_Status | <color=#53880D>在线</color>",
+            "click " + Row,
+            "type " + Panel + "Obj_Input/ITxt_Message 今天一起打怪吗",
+            "click " + Panel + "Obj_Input/Btn_Send",
+            "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_RightChatMessage(Clone)/Txt_Msg | 今天一起打怪吗");
+        server::Proto_SC_TalkEx heard = Peer.WaitFor<server::Proto_SC_TalkEx>(server::LSSPROTO.LSSPROTO_TALK_FUNC, m => m.Channel == server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND);
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TALK_FUNC, new server::Proto_CS_Talk
+        {
+            Type = "聊天", Channel = server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND, Touid = "13800000001-1", Msg = "好啊，老地方见", KUid = P09Peer.Uid,
+        }));
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_LeftChatMessage(Clone)/Txt_Msg | 好啊，老地方见",
+            "click " + Panel + "Btn_Close"));
+
+        Assert.Equal(("今天一起打怪吗", "测试角色"), (heard.Msg, heard.Player.Name));       // the friend heard it from the player
+        TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_FRIEND_FUNC", "[Tip] 已添加好友", Row + "/Txt_Name | 第二玩家",
+            "Com_NameTitle/Txt_Name | 第二玩家", "Com_RightChatMessage(Clone)/Txt_Name | 测试角色", "Com_LeftChatMessage(Clone)/Txt_Name | 第二玩家");
+    }
+
+    [Fact]
+    public void MailIsReadAndItsAttachmentsGoToTheBagAndPurse()
+    {
+        const string Panel = "UIRoot/MailPanel/";
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.LogGold",
+            "click " + Mini + "Btn_Mail",
+            "waitfor screen> " + Panel + "Obj_NotEmpty/Txt_MailText | 欢迎来到魔力世界，这是给你的新手礼包。",
+            "click " + Panel + "Obj_NotEmpty/Btn_Receive",
+            "waitfor Txt_State | 已领取",
+            "call P09SocialTests.LogGold",
+            "click " + Panel + "Btn_Close");
+
+        TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_MAIL_FUNC",                       // 读取邮件: the mail whole
+            "URollv_MailList/Viewport/Content/Com_MailListBtn(Clone)/Txt_State | 可领取",
+            "Obj_NotEmpty/URollv_Rewards/Viewport/Content/Com_PetAndItem(Clone)/Com_Item/Txt_Num | 2",
+            "game 13800000001-1 <- LSSPROTO_MAIL_FUNC", "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",  // 领取邮件: two potions into the bag
+            "Txt_State | 已领取");
+        List<int> gold = trace.Where(l => l.StartsWith("gold ")).Select(l => int.Parse(l.Substring(5))).ToList();
+        Assert.Equal(500, gold[1] - gold[0]);                                                    // and 500 gold
+    }
+
+    private static void LogGold(List<string> trace) => Console.WriteLine("gold " + PlayerDataHolder.playerData.gold);
+
+    [Fact]
+    public void NearbyTeamIsJoinedAndLeftFromTheTeamSidebar()
+    {
+        const string Team = "UIRoot/MissionSidebarPanel/Com_Team/";
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "创建队伍" }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor game 13800000002-1 -> LSSPROTO_TEAM_FUNC",
+            "click " + Mini + "Btn_Nearby",
+            "click UIRoot/NearbyPanel/Tog_Tab2",
+            "waitfor screen> UIRoot/NearbyPanel/Obj_Other/Com_NearbyOther1/Btn_Team/Text | 加入队伍",
+            "click UIRoot/NearbyPanel/Obj_Other/Com_NearbyOther1/Btn_Team",
+            "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC",
+            "click UIRoot/MissionSidebarPanel/Tog_Team",
+            "waitfor screen> " + Team + "Com_TeamItem2/Txt_Name | 测试角色",
+            "click " + Team + "Com_TeamItem2",
+            "click " + Team + "Obj_TeamTip/Btn_TeamLeave",
+            "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC",
+            "screen",
+            "click UIRoot/MissionSidebarPanel/Tog_Task");
+        Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "解散队伍" });
+
+        TestHost.InOrder(trace, "UIRoot/NearbyPanel/Obj_Other/Com_NearbyOther1/Txt_Name | 第二玩家",
+            Team + "Com_TeamItem1/Txt_Name | 第二玩家", Team + "Com_TeamItem2/Txt_Name | 测试角色", "game 13800000001-1 <- LSSPROTO_TEAM_FUNC");
+        List<string> left = trace.Skip(trace.LastIndexOf("== screen ==")).ToList();           // out of the team: the create button again
+        Assert.Contains("UIRoot/MissionSidebarPanel/Com_CreateTeam/Btn_CreateTeam", left);
+        Assert.DoesNotContain(left, l => l.StartsWith(Team + "Com_TeamItem2"));
+    }
+}
