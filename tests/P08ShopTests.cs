@@ -83,6 +83,33 @@ public class P08ShopTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void MallSellsASkinForTheMagicCoresOfItsTabAndNotWithTooFew()
+    {
+        List<string> trace = m_Game.Do(t => true, 15,
+            "click UIRoot/MapSidebarPanel/Btn_Store",
+            "waitfor screen> " + Store + "Tog_Tab_4/Txt_Name | 魔晶",
+            "click " + Store + "Tog_Tab_4",
+            "waitfor screen> " + Cells + "Cell1/Txt_Name | 武者装",
+            "click " + Cells + "Cell1",
+            "waitfor screen> " + Store + "Com_SkinInfoInStore/Txt_SkinTime | 永久",
+            "click " + Store + "Btn_Buy",
+            "waitfor screen> UIRoot/BuyItemPanel/Txt_Title | 购买商品",
+            "click UIRoot/BuyItemPanel/Btn_confirm",
+            "waitfor screen> " + Store + "Currency/Txt_MagicCore | 10",
+            "click " + Store + "Btn_Buy",                                                  // again, with 10 of the 20
+            "waitfor [Tip] 您身上的货币不足",
+            "click " + Store + "Btn_Close");
+
+        Assert.Contains("screen> " + Store + "Com_SkinInfoInStore/Txt_SkinName | 武者装", trace);  // the skin on its character
+        TestHost.InOrder(trace,
+            "game 13800000001-1 <- LSSPROTO_SHOP_FUNC",                                   // 购买商品: 20 of the 30 magic cores
+            "game 13800000001-1 -> LSSPROTO_UPDATE_PLAYER_FUNC",
+            "screen> " + Store + "Currency/Txt_MagicCore | 10",
+            "[Tip] 您身上的货币不足");                                                      // not sent
+        Assert.Equal(4, trace.Count(l => l == "game 13800000001-1 <- LSSPROTO_SHOP_FUNC"));  // tabs, goods, magic-core goods, one purchase
+    }
+
+    [Fact]
     public void ItemSourceOpensTheMallAtItsTabWithTheItemChosen()
     {
         List<string> trace = m_Game.Do(t => true, 10,

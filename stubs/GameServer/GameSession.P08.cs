@@ -111,12 +111,22 @@ namespace GameServer
                     return;
                 }
                 PROTO_CURRENCY currency = goods.Isband || tab.Index != m_World.Shops[0].Index ? ShopCurrency(tab.CurrencyType) : PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL;
-                if (goods.Tp == 1 && !FitsP08(role, goods.Id, goods.Count * num) || !PayP08(role, currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
+                bool skin = goods.Args.Count > 0 && goods.Args[0] == 1;
+                if (skin && c.Cosmetics.Contains(goods.Id))
+                {
+                    SendNotice(role, "已拥有该外观");
+                    return;
+                }
+                if (goods.Tp == 1 && !skin && !FitsP08(role, goods.Id, goods.Count * num) || !PayP08(role, currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
                 {
                     return;
                 }
                 c.ShopBought[key] = bought + num;
-                if (goods.Tp == 3)
+                if (skin)
+                {
+                    c.Cosmetics.Add(goods.Id);
+                }
+                else if (goods.Tp == 3)
                 {
                     AddMoneyP08(c, (PROTO_CURRENCY)goods.Id, goods.Count * num);
                     SendMoneyP08(role, (PROTO_CURRENCY)goods.Id);
@@ -167,9 +177,16 @@ namespace GameServer
             row.Item.Add(new Proto_AwardData
             {
                 Tp = g.Tp, Id = g.Id, Count = g.Count,
-                Item = g.Tp == 1 ? m_World.NewItem(g.Id, g.Count)?.ToProto(m_World) : null,
+                Item = g.Args.Count > 0 && g.Args[0] == 1 ? SkinGoodsP08(g.Id) : g.Tp == 1 ? m_World.NewItem(g.Id, g.Count)?.ToProto(m_World) : null,
             });
             return row;
+        }
+
+        /// <summary>A skin on sale, shown by its name and picture (the character cosmetics of that id).</summary>
+        private Proto_ItemData SkinGoodsP08(int id)
+        {
+            Cosmetic skin = m_World.Cosmetics.FirstOrDefault(x => x.Id == id);
+            return new Proto_ItemData { Id = id, Name = skin?.Name ?? "", Grano = skin?.Image ?? 0, Pile = 1, UseFlag = true, Equip = new Proto_EquipData() };
         }
 
         /// <summary>The mall tab's price type as the client reads it (StoreMainPanel.GetCurrType).</summary>

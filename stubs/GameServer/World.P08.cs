@@ -281,7 +281,8 @@ namespace GameServer
 
     /// <summary>
     /// One row of a mall tab: Tp 1 an item (Id, Count), Tp 3 a currency (Id = PROTO_CURRENCY); Type above 0
-    /// limits the buys to LimitMax; Special above 0 is the sale price; Args [1, character, seconds] marks a skin.
+    /// limits the buys to LimitMax; Special above 0 is the sale price; Args [1, character, seconds] marks a skin (Id the
+    /// cosmetic's).
     /// </summary>
     public class ShopGoods
     {
