@@ -191,10 +191,9 @@ public class P08StallTests : IClassFixture<TestHost.Game>
             "click " + Bank + "Btn_Close");                                              // the bank closed the GM tools
 
         Assert.Contains("screen> " + Bank + "UITxt_BankTotalNum/Txt_Money | 50", trace);  // the account's gold, pushed at the login
-        Assert.Single(trace, l => l == "game 13800000001-1 <- LSSPROTO_ACCOUNT_BANK_FUNC");  // 取魔币 30, the empty amount not sent
         TestHost.InOrder(trace,
-            "[Tip] 请输入要取出的金额",
-            "game 13800000001-1 <- LSSPROTO_ACCOUNT_BANK_FUNC",
+            "[Tip] 请输入要取出的金额",                                                    // the empty amount, not sent
+            "game 13800000001-1 <- LSSPROTO_ACCOUNT_BANK_FUNC",                           // 取魔币 30
             "game 13800000001-1 -> LSSPROTO_UPDATE_PLAYER_FUNC",
             "screen> " + Bank + "UITxt_BankTotalNum/Txt_Money | 20");
     }
