@@ -30,6 +30,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             s_Peer?.Dispose();
             s_Peer = new P09Peer();
         }
+        game.Do(t => true, 2, "wait 0.2");   // the HUD that a panel of the test before pushed aside is back
     }
 
     private static P09Peer Peer => s_Peer;
@@ -60,10 +61,14 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "screen",
             "click " + Line + "/[小瓶回复药]",
             "waitfor screen> UIRoot/ItemInfoPanel/",
+            "screen",
+            "tap 1 1",
+            "wait 0.1",
             "screen");
 
         Assert.Contains(trace, l => l.StartsWith("screen> " + Line + " | ") && l.Contains("第二玩家") && l.Contains("看看我的") && l.Contains("[小瓶回复药]"));
         TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_QUERCHARACTER_FUNC", "UIRoot/PlayerInfoPanel/", "第二玩家", "== end ==", "UIRoot/ItemInfoPanel/", "小瓶回复药");
+        Assert.DoesNotContain(trace.Skip(trace.LastIndexOf("== screen ==")), l => l.StartsWith("UIRoot/PlayerInfoPanel/"));   // a tap beside the card closes it
     }
 
     [Fact]
@@ -114,7 +119,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
 
         Assert.Contains(Setup + "Tog_Menu2 | on", trace);
         Assert.DoesNotContain(trace, l => l.Contains("世界频道听不到"));
-        Assert.Equal(16, Peer.WaitFor<server::Proto_SC_ObjAdditional>(server::LSSPROTO.LSSPROTO_OBJ_ADDITIONAL_FUNC, o => o.Objs.Any(x => x.Act != 0)).Objs[0].Act);  // nod
+        Assert.Equal(16, Peer.WaitFor<server::Proto_SC_ObjAdditional>(server::LSSPROTO.LSSPROTO_OBJ_ADDITIONAL_FUNC, o => o.Objs.Any(x => x.Act == 16)).Objs[0].Act);  // nod
     }
 
     [Fact]
@@ -198,6 +203,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "click " + Team + "Com_TeamItem2",
             "click " + Team + "Obj_TeamTip/Btn_TeamLeave",
             "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC",
+            "wait 0.2",
             "screen",
             "click UIRoot/MissionSidebarPanel/Tog_Task");
         Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "解散队伍" });
@@ -207,5 +213,199 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
         List<string> left = trace.Skip(trace.LastIndexOf("== screen ==")).ToList();           // out of the team: the create button again
         Assert.Contains("UIRoot/MissionSidebarPanel/Com_CreateTeam/Btn_CreateTeam", left);
         Assert.DoesNotContain(left, l => l.StartsWith(Team + "Com_TeamItem2"));
+    }
+
+    [Fact]
+    public void TeamInvitationIsAcceptedFromTheRequestBarAndTheLeadersSettingsKeepStrangersOut()
+    {
+        const string Team = "UIRoot/MissionSidebarPanel/Com_Team/";
+        const string Apply = Mini + "Com_ApplyConfirm/";
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "邀请组队", Id = "13800000001-1" }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor screen> " + Apply + "Txt_Status | 邀请你加入队伍",
+            "click " + Apply + "Btn_Submit",
+            "click UIRoot/MissionSidebarPanel/Tog_Team",
+            "waitfor screen> " + Team + "Com_TeamItem2/Txt_Name | 测试角色");
+        PeerLater(() =>
+        {
+            Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "踢出队伍", Id = "13800000001-1" });
+            Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "解散队伍" });
+        });
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC",
+            "wait 0.2",
+            "click UIRoot/MissionSidebarPanel/Com_CreateTeam/Btn_CreateTeam",
+            "waitfor screen> " + Team + "Com_TeamItem1/Txt_Name | 测试角色",
+            "click " + Team + "Com_TeamItem1",
+            "click " + Team + "Obj_TeamTip/Btn_TeamSetup",
+            "waitfor screen> UIRoot/TeamSettingPanel/USld_AutoJoinIn1 | 1",
+            "type UIRoot/TeamSettingPanel/USld_ConditionAutoJoinIn 1",
+            "screen",
+            "click UIRoot/TeamSettingPanel/Btn_Close",
+            "waitfor game 13800000001-1 <- LSSPROTO_TEAMCONFIG_FUNC"));
+        Peer.Skip();
+        Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "加入队伍", Id = "13800000001-1" });
+        string refusal = Peer.WaitFor<server::Proto_SC_ToolTip>(server::LSSPROTO.LSSPROTO_TOOLTIP_FUNC).Message;
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "click " + Team + "Com_TeamItem1",
+            "click " + Team + "Obj_TeamTip/Btn_TeamDismiss",
+            "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC",
+            "click UIRoot/MissionSidebarPanel/Tog_Task"));
+
+        TestHost.InOrder(trace, Apply + "Txt_Name | 第二玩家", Team + "Com_TeamItem1/Txt_Name | 第二玩家", Team + "Com_TeamItem2/Txt_Name | 测试角色",
+            Team + "Com_TeamItem1/Txt_Name | 测试角色", "UIRoot/TeamSettingPanel/USld_AutoJoinIn1 | 0");
+        Assert.Equal("队长设置了入队条件", refusal);                                                     // only family, friends or named players may join now
+    }
+
+    [Fact]
+    public void TradeAskedByTheOtherPlayerExchangesGoldForItsItemWhenBothLockAndConfirm()
+    {
+        const string T = "UIRoot/PlayerTradePanel/";
+        const string Apply = Mini + "Com_ApplyConfirm/";
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "请求交易", Id = "13800000001-1", KUid = P09Peer.Uid }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.LogGold",
+            "call P09SocialTests.PeerActs",
+            "waitfor screen> " + Apply + "Txt_Status | 请求与你交易",
+            "click " + Apply + "Btn_Submit",
+            "waitfor screen> " + T + "Txt_OtherName | 第二玩家",
+            "click " + T + "Obj_TabList/Tog_Tab_3",
+            "click " + T + "Obj_Gold/Obj_GoldKey/1",
+            "click " + T + "Obj_Gold/Obj_GoldKey/0",
+            "click " + T + "Obj_Gold/Obj_GoldKey/0",
+            "click " + T + "Obj_Gold/Btn_SureGold",
+            "click " + T + "Obj_tradeTip/Btn_PutOnSure",
+            "waitfor screen> " + T + "Txt_SelfQuantity | 1");
+        Peer.WaitFor<server::Proto_SC_Trade>(server::LSSPROTO.LSSPROTO_TRADE_FUNC, m => m.Type == "增加商品");
+        PeerLater(() =>
+        {
+            Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "增加商品", List = new server::Proto_TradeList { Type = 1, Index = { 8 } }, KUid = P09Peer.Uid });
+            Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "锁定交易", KUid = P09Peer.Uid });
+        });
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor screen> " + T + "Txt_OtherQuantity | 1",
+            "click " + T + "Btn_Lock",
+            "waitfor game 13800000001-1 <- LSSPROTO_TRADE_FUNC",
+            "wait 0.2",
+            "click " + T + "Btn_TradeSure",
+            "waitfor game 13800000001-1 <- LSSPROTO_TRADE_FUNC"));
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "确认交易", KUid = P09Peer.Uid }));
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor 交易成功",
+            "call P09SocialTests.LogGold",
+            "call P09SocialTests.LogPotions"));
+
+        List<int> gold = trace.Where(l => l.StartsWith("gold ")).Select(l => int.Parse(l.Substring(5))).ToList();
+        Assert.Equal(-100, gold[1] - gold[0]);
+        Assert.Contains("potions from 13800000002-1: 3", trace);                                  // the peer's pile of three, in a slot of its own
+        Assert.Contains(Peer.WaitFor<server::Proto_SC_UpdatePlayer>(server::LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC,
+            m => m.Players.Any(p => p.Type == server::PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD)).Players, p => p.Gold == 1100);
+    }
+
+    private static void LogPotions(List<string> trace) => Console.WriteLine("potions from 13800000002-1: " + string.Join(",",
+        PlayerDataHolder.GetItemDatasFromUid(PlayerDataHolder.MainPlayerUid).Where(i => i != null && i.useFlag == 1 && i.data.Id == 10001 && i.data.Pile == 3).Select(i => i.data.Pile)));
+
+    [Fact]
+    public void FamilyIsJoinedItsPresidentRanksTheNewcomerWhoOpensTheRedPacketAndQuits()
+    {
+        const string F = "UIRoot/familyPanel/";
+        const string Tab = F + "Obj_CurrFamily/Tran_LeftTogGroup/Com_LeftPageToggle(Clone)";
+        const string Members = F + "Obj_CurrFamily/Obj_Member/GRoll_FamilyMemberScrollView/Viewport/Content/";
+        List<string> trace = m_Game.Do(t => true, 15,
+            "click UIRoot/MapSidebarPanel/Btn_Family",
+            "waitfor screen> " + F + "Obj_FamilyList/GRoll_FamilyListScrollView/Viewport/Content/Cell0/Txt_State | 招募中",
+            "click " + F + "Obj_FamilyList/GRoll_FamilyListScrollView/Viewport/Content/Cell0",
+            "waitfor screen> " + F + "Obj_FamilyInfoWin/Txt_FamilyInfoPresident | 第二玩家",
+            "click " + F + "Obj_FamilyInfoWin/Btn_FamilyInfoSubmit",
+            "waitfor game 13800000001-1 -> LSSPROTO_FAMILY_REDPACK",
+            "wait 0.2",
+            "click " + Tab + ":2",
+            "waitfor screen> " + F + "Obj_CurrFamily/Obj_FamilySelf/Txt_SelfFamilyJob | 成员");
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_FAMILY_FUNC, new server::Proto_CS_Family { Type = "设为骨干", Id = "13800000001-1" }));
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor game 13800000001-1 -> LSSPROTO_UPDATE_PLAYER_FUNC",
+            "wait 0.2",
+            "click " + Tab + ":3",
+            "waitfor screen> " + Members + "Cell1/Txt_Position | 骨干",
+            "click " + F + "Btn_Close",
+            "call P09SocialTests.LogCrystal",
+            "click UIRoot/MiddleBtnsPanel/Btn_RedPacket",
+            "click UIRoot/RedPacketPanel/Obj_NotOpen/Btn_Open",
+            "waitfor screen> UIRoot/RedPacketPanel/Obj_Open/Obj_Get/Txt_SelfGetNum | ",
+            "call P09SocialTests.LogCrystal",
+            "click UIRoot/RedPacketPanel/Btn_Bg",
+            "click UIRoot/MapSidebarPanel/Btn_Family",
+            "wait 0.2",
+            "click " + Tab + ":2",
+            "waitfor screen> " + F + "Obj_CurrFamily/Obj_FamilySelf/Txt_SelfFamilyJob | 骨干",
+            "click " + F + "Obj_CurrFamily/Obj_FamilySelf/Btn_SelfFamilyQuit",
+            "click UIRoot/MessageBoxPanel/Btn_Confirm",
+            "waitfor game 13800000001-1 -> LSSPROTO_UPDATE_PLAYER_FUNC",
+            "waitfor screen> " + F + "Obj_FamilyList/GRoll_FamilyListScrollView/Viewport/Content/Cell0/Txt_PeopleNum | 1/20",
+            "click " + F + "Btn_Close"));
+
+        TestHost.InOrder(trace, F + "Obj_FamilyList/GRoll_FamilyListScrollView/Viewport/Content/Cell0/Txt_Name | 星辰公会",
+            "Obj_FamilySelf/Txt_SelfFamilyName | 星辰公会", "Obj_FamilySelf/Txt_SelfFamilyPresident | 第二玩家",
+            Members + "Cell0/Txt_Name | 第二玩家", Members + "Cell0/Txt_Position | 会长", Members + "Cell1/Txt_Name | 测试角色",
+            "UIRoot/RedPacketPanel/Obj_NotOpen/Txt_Notice | 第二玩家发了手气红包，快来抢啊！",
+            "UIRoot/RedPacketPanel/Obj_Open/URollv_Member/Viewport/Content/Com_Member(Clone)/Txt_Name | 测试角色");
+        int share = int.Parse(trace.Last(l => l.Contains("Txt_SelfGetNum | ")).Split(" | ")[1]);
+        List<int> crystal = trace.Where(l => l.StartsWith("crystal=")).Select(l => int.Parse(l.Substring(8).Split('+')[0])).ToList();
+        Assert.InRange(share, 1, 100);
+        Assert.Equal(share, crystal[1] - crystal[0]);                                             // the share went to the crystal
+        Assert.Contains(trace, l => l.Contains("Txt_GetNum | 领取" + share + "鼠钻"));
+    }
+
+    [Fact]
+    public void PlayerCardsGmButtonActsOnTheOtherAndItsBlacklistKeepsTheOthersTalkAwayUntilRemoved()
+    {
+        const string Card = "UIRoot/PlayerInfoPanel/Obj_Main/";
+        const string Head = "UIRoot/NearbyPanel/Obj_All/GRoll_All/Viewport/Content/Cell0/Com_PlayerHead1";
+        const string Row = "UIRoot/FriendPanel/URollv_FriendList/Viewport/Content/Com_FriendBtn(Clone)";
+        List<string> trace = m_Game.Do(t => true, 15,
+            "click " + Mini + "Btn_Nearby",
+            "waitfor screen> UIRoot/NearbyPanel/Txt_Num | ",
+            "click " + Head,
+            "waitfor screen> " + Card + "Txt_Name | 第二玩家",
+            "click " + Card + "Btn_Switch",
+            "click " + Card + "Obj_Gm/Btn_GiveItem",
+            "waitfor screen> UIRoot/GMSmallPanel/Txt_Title | 给予物品",
+            "click UIRoot/GMSmallPanel/Btn_Submit",
+            "type UIRoot/GMSmallPanel/ITxt_Arg1 10002",
+            "type UIRoot/GMSmallPanel/ITxt_Arg2 2",
+            "click UIRoot/GMSmallPanel/Btn_Submit",
+            "waitfor game 13800000002-1 -> LSSPROTO_ITEM_FUNC",
+            "click " + Card + "Btn_Switch",
+            "click " + Card + "Obj_NomalPlayer/Btn_Blacklist",
+            "click UIRoot/MessageBoxPanel/Btn_Confirm",
+            "waitfor game 13800000001-1 -> LSSPROTO_FRIEND_FUNC");
+        PeerLater(() =>
+        {
+            PeerSays(server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_NEARBY, "拉黑以后听不到");
+            Peer.Send(server::LSSPROTO.LSSPROTO_ECHO_FUNC, new server::Proto_CS_Echo());
+        });
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor game 13800000002-1 -> LSSPROTO_ECHO_FUNC",
+            "click UIRoot/NearbyPanel/Btn_Close",
+            "wait 0.1",
+            "click " + Mini + "Btn_Friend",
+            "click UIRoot/FriendPanel/Tog_BlackList",
+            "waitfor screen> " + Row + "/Txt_Name | 第二玩家",
+            "click " + Row + "/Btn_Delect",
+            "waitfor game 13800000001-1 -> LSSPROTO_FRIEND_FUNC",
+            "waitfor screen> UIRoot/FriendPanel/Obj_ListEmpty/Txt_EmptyListText | 暂时没有记录",
+            "click UIRoot/FriendPanel/Btn_Close"));
+
+        Assert.DoesNotContain(trace, l => l.Contains("拉黑以后听不到"));
+        Assert.Contains(trace, l => l.EndsWith("[Tip] 请输入数字"));                                // an empty GM argument is not sent
+        Assert.Contains(Peer.WaitFor<server::Proto_SC_Item>(server::LSSPROTO.LSSPROTO_ITEM_FUNC).Items, i => i.Id == 10002 && i.Pile == 2);
+        TestHost.InOrder(trace, Card + "Obj_NomalPlayer/Btn_Blacklist/Text | 加黑名单", "UIRoot/GMSmallPanel/Txt_Title | 给予物品",
+            "game 13800000001-1 <- LSSPROTO_TALK_FUNC", "game 13800000001-1 <- LSSPROTO_FRIEND_FUNC", Row + "/Txt_Name | 第二玩家");
     }
 }
