@@ -1,5 +1,6 @@
-// Game server stand-in: the character's pets (part P06). A pet is the protocol's own record, Proto_PetInfo,
-// kept as the client receives it; its Index is its slot (0 to 4). Seeds write pets in protobuf's JSON form (the proto's field names: "Index", "Name", "PetSkills"...).
+// Game server stand-in: part P06's world — the character's pets, mercenaries, bond books, encyclopedia, breeding lab and
+// sacrifice formation. A pet is the protocol's own record, Proto_PetInfo, kept as the client receives it; its Index is its slot
+// (0 to 4). Seeds write pets in protobuf's JSON form (the proto's field names: "Index", "Name", "PetSkills"...).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +17,12 @@ namespace GameServer
         /// <summary>The bond books: by tribe (1-based, as PetSolderPanel names it), the pet kinds that may be submitted, each with the
         /// attribute bonuses (PetBondAttrConfig ids) and bond skills (PetBondPetConfig ids) it brings.</summary>
         public List<Proto_PetBond_Book> PetBondBooks = new List<Proto_PetBond_Book>();
+
+        /// <summary>The skills the pet keeper teaches, as its skill window lists them (Index: the skill's id, Gold: its price).</summary>
+        public List<Proto_SkillItem> PetSkillBook = new List<Proto_SkillItem>();
+
+        /// <summary>The monster-breeding lab: what its feed items give and the pets it hatches.</summary>
+        public MonsterBreed Breed = new MonsterBreed();
 
         private List<JsonNode> m_PetKinds;
 
@@ -104,6 +111,9 @@ namespace GameServer
         /// <summary>The pet-sacrifice formation of the character.</summary>
         public PetSacrifice Sacrifice = new PetSacrifice();
 
+        /// <summary>The breeding value fed into the lab so far.</summary>
+        public int BreedValue;
+
         /// <summary>The pet kinds (ETTEMPNO) unlocked in the encyclopedia.</summary>
         public List<int> PetBook = new List<int>();
 
@@ -136,6 +146,22 @@ namespace GameServer
         public const int Nodes = 18;
         public List<int> Petids = new List<int>();
         public List<bool> Status = new List<bool>();
+    }
+
+    /// <summary>The monster-breeding lab: a pet hatches when the value fed reaches Max; each feed item gives its value.</summary>
+    public class MonsterBreed
+    {
+        public int Max = 100;
+        public string Msg = "";
+        public List<BreedItem> Items = new List<BreedItem>();
+        /// <summary>The pet kinds (ETTEMPNO) a hatch may give.</summary>
+        public List<int> Kinds = new List<int>();
+    }
+
+    public class BreedItem
+    {
+        public int Id;
+        public int Value;
     }
 
     /// <summary>A mercenary companion: its portrait entry and its sheet (stats and skills, Proto_MercenaryPlayerInfo).</summary>
