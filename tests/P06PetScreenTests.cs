@@ -128,21 +128,36 @@ public class P06PetScreenTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void EquipmentIsTakenOffIntoTheBag()
+    public void EquipmentIsTakenOffIntoTheBagAndPutOnFromIt()
     {
-        List<string> trace = onPetScreen("screen> " + Info + "Com_GostEquip/Txt_Name | 未配置",
+        const string Pick = "UIRoot/ChoseItemPanel/Obj_Main/";
+        List<string> trace = onPetScreen(t => t.Count(l => l.EndsWith("<- LSSPROTO_PET_EQUIP_FUNC")) == 2
+                && t.Last(l => l.StartsWith("screen> " + Info + "Com_GostEquip/Txt_Name")).EndsWith("灵装护符"),
             "click " + Main + "Btn_Info",
-            "waitfor screen> " + Info + "Com_GostEquip/Txt_Name | 铜戒指",
+            "waitfor screen> " + Info + "Com_GostEquip/Txt_Name | 灵装护符",
             "click " + Info + "Com_GostEquip",
-            "waitfor screen> UIRoot/MessageBoxPanel/Txt_ContentClient | 是否要卸下铜戒指?",
+            "waitfor screen> UIRoot/MessageBoxPanel/Txt_ContentClient | 是否要卸下灵装护符?",
             "click UIRoot/MessageBoxPanel/Btn_Confirm",
             "waitfor game 13800000001-1 -> LSSPROTO_UPDATE_PET_FUNC",
+            "wait 0.3",                                                          // the push reaches the client
             "click " + Info + "Btn_Close",
             "click " + Main + "Btn_Info",
             "waitfor screen> " + Info + "Com_GostEquip/Txt_Name | 未配置",
-            "click " + Info + "Btn_Close");
+            "click " + Info + "Com_GostEquip",                                   // empty: the bag's spirit gear to pick
+            "waitfor screen> " + Pick + "URollv_ItemScroll/Viewport/Content/Com_ChoseItem(Clone)/Txt_Name | 灵装护符",
+            "click " + Pick + "URollv_ItemScroll/Viewport/Content/Com_ChoseItem(Clone)",
+            "click " + Pick + "Btn_Sure",
+            "waitfor game 13800000001-1 -> LSSPROTO_UPDATE_PET_FUNC",
+            "wait 0.3",                                                          // the push reaches the client
+            "click " + Info + "Btn_Close",
+            "click " + Main + "Btn_Info");
+        m_Game.Do(t => true, 5, "click " + Info + "Btn_Close");
 
-        TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_PET_EQUIP_FUNC", "game 13800000001-1 -> LSSPROTO_ITEM_FUNC");
+        TestHost.InOrder(trace,
+            "game 13800000001-1 <- LSSPROTO_PET_EQUIP_FUNC", "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",   // taken off into the bag
+            "screen> " + Info + "Com_GostEquip/Txt_Name | 未配置",
+            "game 13800000001-1 <- LSSPROTO_PET_EQUIP_FUNC", "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",   // put on from it
+            "screen> " + Info + "Com_GostEquip/Txt_Name | 灵装护符");
     }
 
     [Fact]
