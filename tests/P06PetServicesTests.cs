@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>
 /// Part P06, pets and mercenaries (issue 15), played on one logged-in game against the game server stand-in: the
 /// mercenaries from the toolbar; pet bond, pet sacrifice and the breeding lab from the map sidebar; the pet keeper's
-/// skill window, release with its code, up-star and mutation, each opened by the window the stand-in sends.
+/// skill window, release with its code and mutation, each opened by the window the stand-in sends.
 /// </summary>
 [Collection(nameof(LauncherCollection))]
 public class P06PetServicesTests : IClassFixture<TestHost.Game>
@@ -39,7 +39,7 @@ public class P06PetServicesTests : IClassFixture<TestHost.Game>
         m_Game.Do(t => t.Any(l => l.StartsWith("screen> UIRoot/ToolbarPanel/")), 5, "click " + button);
     }
 
-    /// <summary>The pet keeper's window, then its service of that button (1 learn, 2 forget, 3 release, 4 up-star, 5 mutation).</summary>
+    /// <summary>The pet keeper's window, then its service of that button (1 learn, 2 forget, 3 release, 4 mutation).</summary>
     private static string[] atKeeper(int service)
     {
         // an NPC takes one tap in ten frames
@@ -204,24 +204,22 @@ public class P06PetServicesTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void UpStarTakesACardAndMutationRollsTheAdvancedStats()
+    public void MutationRollsThePetsAdvancedStatsOnce()
     {
-        List<string> trace = play("game 13800000001-1 -> LSSPROTO_PET_Mutation_FUNC", atKeeper(4).Concat(new[] {
+        List<string> trace = play("game 13800000001-1 -> LSSPROTO_TOOLTIP_FUNC", atKeeper(4).Concat(new[] {
             "waitfor screen> " + Select + "URollv_Pet/Com_PetListTog1/Txt_Name | 乌力",
             "click " + Select + "Btn_Submit",
-            "waitfor game 13800000001-1 -> LSSPROTO_PET_TECH_FUNC" }).Concat(atKeeper(5)).Concat(new[] {
-            "waitfor screen> " + Select + "URollv_Pet/Com_PetListTog1/Txt_Name | 乌力",
-            "click " + Select + "Btn_Submit",
-            "waitfor game 13800000001-1 -> LSSPROTO_UPDATE_PET_FUNC" }).ToArray());
+            "waitfor game 13800000001-1 -> LSSPROTO_UPDATE_PET_FUNC" }).Concat(atKeeper(4)).Concat(new[] {
+            "waitfor screen> " + Select + "URollv_Pet/Com_PetListTog2/Txt_Name",
+            "click " + Select + "Btn_Submit" }).ToArray());                      // the first slot stays chosen though not offered
 
         TestHost.InOrder(trace,
-            "game 13800000001-1 -> LSSPROTO_PET_UPSTAR_FUNC",          // the pets to raise
-            "game 13800000001-1 <- LSSPROTO_PET_UPSTAR_FUNC",
-            "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",                // an up-star card taken
-            "game 13800000001-1 -> LSSPROTO_UPDATE_PET_FUNC",
             "game 13800000001-1 -> LSSPROTO_PET_Mutation_FUNC",        // the pets to mutate
             "game 13800000001-1 <- LSSPROTO_PET_Mutation_FUNC",
             "game 13800000001-1 -> LSSPROTO_UPDATE_PET_FUNC",
-            "game 13800000001-1 -> LSSPROTO_PET_Mutation_FUNC");       // the new advanced stats
+            "game 13800000001-1 -> LSSPROTO_PET_Mutation_FUNC",        // the new advanced stats
+            "game 13800000001-1 -> LSSPROTO_PET_Mutation_FUNC",        // the list again: the mutated one is left out
+            "game 13800000001-1 -> LSSPROTO_TOOLTIP_FUNC");            // so taking it anyway is refused
+        Assert.Contains("screen> " + Select + "URollv_Pet/Com_PetListTog1/Txt_Name | 乌力", trace);
     }
 }

@@ -1,5 +1,5 @@
 // Game server stand-in: part P06's handlers — the character's pets (pushes, screen actions, refinement, equipment, bond,
-// encyclopedia), the pet keeper NPC (skills, release, up-star, mutation), mercenaries, the breeding lab and the pet sacrifice.
+// encyclopedia), the pet keeper NPC (skills, release, mutation), mercenaries, the breeding lab and the pet sacrifice.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,7 +37,6 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_PET_EQUIP_FUNC] = OnPetEquip;
             m_Handlers[LSSPROTO.LSSPROTO_SELECT_PET_WINDOWS_FUNC] = OnSelectPetWindows;
             m_Handlers[LSSPROTO.LSSPROTO_CODE_PET_WINDOWS_FUNC] = OnCodePetWindows;
-            m_Handlers[LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC] = OnPetUpStar;
             m_Handlers[LSSPROTO.LSSPROTO_PET_Mutation_FUNC] = OnPetMutation;
             NpcFuns["pet"] = OnPetKeeper;
             NpcReplies["pet"] = OnPetKeeperReply;
@@ -699,13 +698,13 @@ namespace GameServer
             SendWindow(npc, 0, new NpcWindow
             {
                 Type = 0, Text = "我是宠物管理员，需要什么帮助？",
-                Buttons = "65|学习宠物技能|66|遗忘宠物技能|67|宠物回收|68|宠物升星|69|宠物变异|2|取 消",
+                Buttons = "65|学习宠物技能|66|遗忘宠物技能|67|宠物回收|68|宠物变异|2|取 消",
             });
         }
 
         /// <summary>
         /// The service picked in the pet keeper's window: the skill window to learn or forget (SKILL), or the list of pets
-        /// to release (SELECT_PET_WINDOWS), to raise a star (PET_UPSTAR) or to mutate (PET_Mutation).
+        /// to release (SELECT_PET_WINDOWS) or to mutate (PET_Mutation).
         /// </summary>
         private void OnPetKeeperReply(Npc npc, Proto_CS_Windows msg)
         {
@@ -733,11 +732,6 @@ namespace GameServer
                     Send(LSSPROTO.LSSPROTO_SELECT_PET_WINDOWS_FUNC, release);
                     break;
                 case 4:
-                    var star = new Proto_SC_PetUpStar { KUid = uid };
-                    star.List.Add(c.Pets.Select(p => p.Index).OrderBy(i => i));
-                    Send(LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC, star);
-                    break;
-                case 5:
                     var mutation = new Proto_SC_PetMutation { Type = "变异列表", KUid = uid };
                     mutation.List.Add(c.Pets.Where(p => !p.Mutation).Select(p => p.Index).OrderBy(i => i));
                     Send(LSSPROTO.LSSPROTO_PET_Mutation_FUNC, mutation);
@@ -829,38 +823,6 @@ namespace GameServer
         private static int RecycleGold(Proto_PetInfo pet)
         {
             return 50 * pet.Level;
-        }
-
-        /// <summary>The item that raising a pet's star takes (宠物升星卡).</summary>
-        private const int UpStarCard = 661377;
-
-        /// <summary>"宠物升星": for one up-star card, one more star on each of the pet's five stats, five at most above its first stars.</summary>
-        private void OnPetUpStar(byte[] data)
-        {
-            var msg = Proto_CS_PetUpStar.Parser.ParseFrom(data);
-            Proto_PetInfo pet = m_Role?.Character?.Pet(msg.Index);
-            if (msg.Type != "宠物升星" || pet == null)
-            {
-                return;
-            }
-            if (pet.NowVitalStar - pet.Initvitalstar >= 5)
-            {
-                SendNotice("该宠物已达最高星级");
-                return;
-            }
-            List<int> card = m_Role.Character.TakeItem(UpStarCard, 1);
-            if (card == null)
-            {
-                SendNotice("宠物升星卡不足");
-                return;
-            }
-            SendItems(card);
-            pet.NowVitalStar++;
-            pet.NowStrStar++;
-            pet.NowTghStar++;
-            pet.NowQuickStar++;
-            pet.NowMagicStar++;
-            SendPet(pet.Index);
         }
 
         /// <summary>"宠物变异": the pet mutates once, its critical, counter, hit and avoid rolled anew and shown on the pet screen.</summary>
