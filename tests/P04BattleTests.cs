@@ -115,9 +115,9 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Slime + "hpSlider | 90",                     // half as hard again: 60
             "waitfor screen> " + Shown,
             "click " + Player + "Btn_Item",
-            "waitfor screen> " + Bag + "Com_Back/Com_Item1/Txt_Num | 5",
-            "click " + Bag + "Com_Back/Com_Item1",
-            "click " + Bag + "Btn_Confirm",
+            "waitfor screen> " + Bag + "Obj_Main/Com_Back/Com_Item1/Txt_Num | 5",
+            "click " + Bag + "Obj_Main/Com_Back/Com_Item1",
+            "click " + Bag + "Obj_Main/Btn_Confirm",
             "waitfor screen> " + Op + "Com_UseSkill/Txt_SkillName | 小瓶回复药",
             "click BattleField/测试角色" }).Concat(PetWaits).Concat(new[] {
             "waitfor -> LSSPROTO_ITEM_FUNC",                                  // one potion less in the bag

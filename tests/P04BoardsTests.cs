@@ -61,9 +61,9 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
             "waitfor screen> UIRoot/MessageBoxPanel/Btn_Confirm/Text",
             "click UIRoot/MessageBoxPanel/Btn_Confirm",
             "click " + Task + ":2/Btn_Submit",
-            "waitfor screen> UIRoot/ItemSelectPanel/Com_Back/Com_Item4/Txt_Num | 20",
-            "click UIRoot/ItemSelectPanel/Com_Back/Com_Item4",                  // 20 copper ores, 5 asked
-            "click UIRoot/ItemSelectPanel/Btn_Confirm",
+            "waitfor screen> UIRoot/ItemSelectPanel/Obj_Main/Com_Back/Com_Item4/Txt_Num | 20",
+            "click UIRoot/ItemSelectPanel/Obj_Main/Com_Back/Com_Item4",                  // 20 copper ores, 5 asked
+            "click UIRoot/ItemSelectPanel/Obj_Main/Btn_Confirm",
             "waitfor screen> " + Bounty + "Txt_ScheduleNum | 1/3",
             "click " + Task + ":2/Btn_Submit");                                  // now 领取奖励
         TestHost.InOrder(trace, "<- LSSPROTO_TRUST_FUNC", "-> LSSPROTO_MESSAGEBOX_FUNC", "星级不足，无法领取",
