@@ -38,6 +38,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_SELECT_PET_WINDOWS_FUNC] = OnSelectPetWindows;
             m_Handlers[LSSPROTO.LSSPROTO_CODE_PET_WINDOWS_FUNC] = OnCodePetWindows;
             m_Handlers[LSSPROTO.LSSPROTO_PET_Mutation_FUNC] = OnPetMutation;
+            Chain(LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC, OnPetUpStar);
             NpcFuns["pet"] = OnPetKeeper;
             NpcReplies["pet"] = OnPetKeeperReply;
         }
@@ -823,6 +824,40 @@ namespace GameServer
         private static int RecycleGold(Proto_PetInfo pet)
         {
             return 50 * pet.Level;
+        }
+
+        /// <summary>"宠物升星" (PetManager's answer to the pets offered for an up-star card): one more star on each of the pet's five stats, five at most above its first stars, for one card.</summary>
+        private bool OnPetUpStar(byte[] data)
+        {
+            var msg = Proto_CS_PetUpStar.Parser.ParseFrom(data);
+            Proto_PetInfo pet = m_Role?.Character?.Pet(msg.Index);
+            if (msg.Type != "宠物升星")
+            {
+                return false;
+            }
+            if (pet == null)
+            {
+                return true;
+            }
+            if (pet.NowVitalStar - pet.Initvitalstar >= 5)
+            {
+                SendNotice("该宠物已达最高星级");
+                return true;
+            }
+            List<int> card = m_Role.Character.TakeItem(m_World.UpStarCard, 1);
+            if (card == null)
+            {
+                SendNotice("宠物升星卡不足");
+                return true;
+            }
+            SendItems(card);
+            pet.NowVitalStar++;
+            pet.NowStrStar++;
+            pet.NowTghStar++;
+            pet.NowQuickStar++;
+            pet.NowMagicStar++;
+            SendPet(pet.Index);
+            return true;
         }
 
         /// <summary>"宠物变异": the pet mutates once, its critical, counter, hit and avoid rolled anew and shown on the pet screen.</summary>
