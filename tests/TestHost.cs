@@ -109,7 +109,7 @@ public sealed class TestHost : IDisposable
     {
         var trace = new List<string>();
         TextWriter stdout = Console.Out, stderr = Console.Error;
-        var log = new LineWriter();
+        var log = new LineWriter(trace);
         Console.SetOut(log);
         Console.SetError(log);
         try
@@ -251,7 +251,6 @@ public sealed class TestHost : IDisposable
         DateTime at = DateTime.MinValue;
         return trace =>
         {
-            bool ran = false;
             while (next < commands.Length && DateTime.UtcNow >= at)
             {
                 string command = commands[next];
@@ -264,7 +263,6 @@ public sealed class TestHost : IDisposable
                 else
                 {
                     from = trace.Count;
-                    ran = true;
                     if (command == "stopgame") stopGame();
                     else if (command.StartsWith("call "))
                     {
@@ -281,8 +279,7 @@ public sealed class TestHost : IDisposable
                 }
                 next++;
             }
-            // What a command just wrote reaches the trace with the next frame: until sees it then.
-            return next == commands.Length && !ran && until(trace);
+            return next == commands.Length && until(trace);
         };
     }
 
@@ -391,29 +388,38 @@ public sealed class TestHost : IDisposable
     }
 
     /// <summary>
-    /// Console lines (the engine's log, the game's Log, the server's) for the trace, which takes them each frame
-    /// (MoveTo): the lines wait under their own lock, so a thread that writes while the frame holds the trace does
-    /// not wait on a writer that waits on the trace.
+    /// Console lines (the engine's log, the game's Log, the server's) into the trace. A line written while another
+    /// thread holds the trace (the frame's check) waits and joins it with the next frame (MoveTo), so a writer never
+    /// waits on the trace while holding the console's lock.
     /// </summary>
     private sealed class LineWriter : TextWriter
     {
-        private readonly List<string> m_Lines = new List<string>();
+        private readonly List<string> m_Lines;
+        private readonly List<string> m_Waiting = new List<string>();
         private readonly StringBuilder m_Line = new StringBuilder();
+        public LineWriter(List<string> lines) { m_Lines = lines; }
         public override Encoding Encoding => Encoding.UTF8;
         public override void Write(char c)
         {
-            lock (m_Lines)
+            lock (m_Line)
             {
-                if (c == '\n') { m_Lines.Add(m_Line.ToString()); m_Line.Clear(); }
-                else if (c != '\r') m_Line.Append(c);
+                if (c == '\r') return;
+                if (c != '\n') { m_Line.Append(c); return; }
+                lock (m_Waiting) m_Waiting.Add(m_Line.ToString());
+                m_Line.Clear();
+            }
+            if (Monitor.TryEnter(m_Lines))
+            {
+                try { MoveTo(m_Lines); }
+                finally { Monitor.Exit(m_Lines); }
             }
         }
         public void MoveTo(List<string> trace)
         {
-            lock (m_Lines)
+            lock (m_Waiting)
             {
-                trace.AddRange(m_Lines);
-                m_Lines.Clear();
+                trace.AddRange(m_Waiting);
+                m_Waiting.Clear();
             }
         }
     }
