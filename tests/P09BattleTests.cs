@@ -6,15 +6,22 @@ using Xunit;
 /// Part P09 (issue 18): the nearby list's duel and spectate tabs, each on a game of its own (a battle holds the player
 /// to the end), against the second player (P09Peer) on the same server.
 /// </summary>
-[Collection(nameof(LauncherCollection))]
-public class P09DuelTests : IClassFixture<TestHost.Game>
+public abstract class P09BattleTests
 {
-    private readonly TestHost.Game m_Game;
+    protected readonly TestHost.Game m_Game;
 
-    public P09DuelTests(TestHost.Game game)
+    protected P09BattleTests(TestHost.Game game)
     {
         m_Game = game;
         game.LogIn();
+    }
+}
+
+[Collection(nameof(LauncherCollection))]
+public class P09DuelTests : P09BattleTests, IClassFixture<TestHost.Game>
+{
+    public P09DuelTests(TestHost.Game game) : base(game)
+    {
     }
 
     [Fact]
@@ -35,14 +42,10 @@ public class P09DuelTests : IClassFixture<TestHost.Game>
 }
 
 [Collection(nameof(LauncherCollection))]
-public class P09SpectateTests : IClassFixture<TestHost.Game>
+public class P09SpectateTests : P09BattleTests, IClassFixture<TestHost.Game>
 {
-    private readonly TestHost.Game m_Game;
-
-    public P09SpectateTests(TestHost.Game game)
+    public P09SpectateTests(TestHost.Game game) : base(game)
     {
-        m_Game = game;
-        game.LogIn();
     }
 
     [Fact]
