@@ -215,12 +215,6 @@ namespace GameServer
             return true;
         }
 
-        /// <summary>The money of this session's character, for the other parts' costs: PayP08 for it.</summary>
-        private bool Pay(PROTO_CURRENCY currency, int amount)
-        {
-            return PayP08(m_Role, currency, amount);
-        }
-
         /// <summary>Gives amount of the currency to this session's character and pushes it (a paid top-up).</summary>
         public void CreditP08(PROTO_CURRENCY currency, int amount)
         {
@@ -301,12 +295,6 @@ namespace GameServer
             }
             c.TakeItem(id, count);
             return true;
-        }
-
-        /// <summary>A refusal or notice, shown in the chat's system line.</summary>
-        private void Tip(string text)
-        {
-            Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip { Message = text, KUid = m_Role?.Cdkey ?? "" });
         }
     }
 }
