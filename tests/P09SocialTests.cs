@@ -144,8 +144,11 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Row + "/Txt_Status | <color=#53880D>在线</color>",
             "click " + Row,
             "type " + Panel + "Obj_Input/ITxt_Message 今天一起打怪吗",
+            "wait 1",                                                                            // the emoji sheet loads a second after the panel opens
+            "click " + Panel + "Obj_Input/Btn_Emoji",
+            "click " + Panel + "Com_ChatBottom/Obj_Emoji/GRoll_Emoji/Viewport/Content/Cell3",
             "click " + Panel + "Obj_Input/Btn_Send",
-            "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_RightChatMessage(Clone)/Txt_Msg | 今天一起打怪吗");
+            "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_RightChatMessage(Clone)/Txt_Msg | 今天一起打怪吗<sprite=3>");
         server::Proto_SC_TalkEx heard = Peer.WaitFor<server::Proto_SC_TalkEx>(server::LSSPROTO.LSSPROTO_TALK_FUNC, m => m.Channel == server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND);
         PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TALK_FUNC, new server::Proto_CS_Talk
         {
@@ -156,7 +159,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_LeftChatMessage(Clone)/Txt_Msg | 好啊，老地方见",
             "click " + Panel + "Btn_Close"));
 
-        Assert.Equal(("今天一起打怪吗", "测试角色"), (heard.Msg, heard.Player.Name));       // the friend heard it from the player
+        Assert.Equal(("今天一起打怪吗<sprite=3>", "测试角色"), (heard.Msg, heard.Player.Name));   // the friend heard it, emoji and all, from the player
         TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_FRIEND_FUNC", "[Tip] 已添加好友", Row + "/Txt_Name | 第二玩家",
             "Com_NameTitle/Txt_Name | 第二玩家", "Com_RightChatMessage(Clone)/Txt_Name | 测试角色", "Com_LeftChatMessage(Clone)/Txt_Name | 第二玩家");
     }
