@@ -99,6 +99,36 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void TransformComesFirstInTheRoundWithoutTakingTheTurnAndOffersTheWayBack()
+    {
+        Encounter();
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Player + "Txt_VariantTitle | 还原")), 20, new[] {
+            "waitfor screen> " + Player + "Txt_VariantTitle | 变身",           // the test character has a form to take
+            "click " + Player + "Btn_Variant",
+            "click " + Player + "Btn_Variant",                                // greyed: sent once
+            "click " + Player + "Btn_Guard" }.Concat(PetWaits).ToArray());
+        TestHost.InOrder(trace, "<- LSSPROTO_BATTLE_FUNC", "<- LSSPROTO_BATTLE_FUNC", "<- LSSPROTO_BATTLE_FUNC",
+            Me + "skillNameText | 变身", Me + "skillNameText | 防御", Player + "Txt_VariantTitle | 还原");
+        Assert.Equal(3, trace.Count(l => l.Contains("<- LSSPROTO_BATTLE_FUNC")));   // the transform, the guard, the pet's wait
+        Escape();
+    }
+
+    [Fact]
+    public void PetCommandBarOpensItsSkillsAgainAndTheQuickMenu()
+    {
+        Encounter();
+        const string Pet = Op + "Com_PetOperation/";
+        m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/CommonlyPanel/Btn_Encounter/Text | 原地遇敌")), 15,
+            "click " + Player + "Btn_Guard",
+            "waitfor screen> " + PetSkills + "Com_None/Txt_Name",             // the pet's list opens by itself
+            "click " + Pet + "Btn_More");                                     // the quick menu over it
+        List<string> trace = m_Game.Do(t => true, 5, "tap 5 5", "wait 1");  // a tap beside them closes both
+        Assert.DoesNotContain(trace.Skip(trace.FindLastIndex(l => l.Contains("UTxt_Time"))), l => l.Contains("UIRoot/BattleSkillPanel/") || l.Contains("UIRoot/CommonlyPanel/"));
+        m_Game.Do(t => t.Any(l => l.Contains(PetSkills + "Com_None/Txt_Name")), 5, "click " + Pet + "Btn_Skill");   // open again from the bar
+        Escape();   // the pet's wait first: the round plays, then the escape
+    }
+
+    [Fact]
     public void SkillItemAndPetSwapAreTurnCommandsToo()
     {
         Encounter();

@@ -309,6 +309,11 @@ public class BattleManager : Manager<BattleManager>
             {
                 PlayerActionMagics[battleChar.Uid] = battleChar.MagicLock;
             }
+            if (!battleChar.IsPet && battleChar.Uid == PlayerDataHolder.MainPlayerUid)
+            {
+                BattleDataHolder.CanVariant = battleChar.Variant;
+                BattleDataHolder.m_HasSendVariantCmd = false;
+            }
             if (LevelOnePetStop && battleChar.Side != m_PlayerSide && battleChar.Level == 1)
             {
                 stopAuto = true;

@@ -190,6 +190,10 @@ public class BattlePanel : UIPanel, IUIGeneral
             case BATTLE_TYPE_EVENT.PLAYER_PET_BACK_OPERATION:
                 SendCommand("T|-1");
                 break;
+            case BATTLE_TYPE_EVENT.PLAYER_VARIANT_OPERATION:
+                // Transforming (or reverting) comes first in the round and takes no turn: the bar stays up.
+                Manager<BattleManager>.Instance.SendBattleCommond("V");
+                break;
             case BATTLE_TYPE_EVENT.END_SELECT:
             case BATTLE_TYPE_EVENT.AUTO_OPERATION:
                 m_TargetCmd = null;

@@ -112,6 +112,7 @@ namespace GameServer
                 Hp = Math.Max(1, c.Hp), MaxHp = c.MaxHp, Mp = c.Mp, MaxMp = c.MaxMp,
                 Attack = Derived(c, 0.1, 2, 0.2, 0.2, 0.1, 20), Defense = Derived(c, 0.1, 0.2, 2, 0.2, 0.1, 20), Agility = Derived(c, 0.1, 0.2, 0.2, 2, 0.1, 20),
                 Fire = c.Fire, Earth = c.Earth, Water = c.Water, Wind = c.Wind, Character = c,
+                Variant = c.VariantImgno > 0 ? 1 : 0, VariantImgno = c.VariantImgno,
             };
         }
 
@@ -179,7 +180,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// "命令" gives the next command of the character ("U" leaves the battles it watches), "自动" gives both
+        /// "命令" gives the next command of the character ("U" leaves the battles it watches, "V" transforms), "自动" gives both
         /// from its auto configs; the round plays once every character has given two.
         /// </summary>
         private void OnBattle(byte[] data)
@@ -195,6 +196,13 @@ namespace GameServer
             {
                 case "命令" when msg.Cmd == "U":
                     LeaveWatch();
+                    return;
+                case "命令" when msg.Cmd == "V":
+                    // Transforming takes no turn: it comes first when the round plays.
+                    if (battle != null && self.Variant > 0)
+                    {
+                        self.VariantAsked = true;
+                    }
                     return;
                 case "命令":
                     if (battle == null || battle.Index != msg.BattleIndex || self.Commands.Count >= 2)
@@ -272,6 +280,13 @@ namespace GameServer
             foreach (Fighter f in battle.Fighters)
             {
                 f.Guard = Command(battle, f, 0) == "G";
+            }
+            foreach (Fighter f in battle.Fighters.Where(f => f.VariantAsked && f.Alive))
+            {
+                f.VariantAsked = false;
+                actions.Add(new Proto_BattleAction { Attacker = f.Index, Defender = f.Index, Hp = f.Hp, Name = f.Variant == 1 ? "变身" : "还原", Success = true });
+                (f.AnimationId, f.VariantImgno) = (f.VariantImgno, f.AnimationId);
+                f.Variant = 3 - f.Variant;
             }
             foreach (Fighter f in battle.Fighters.OrderByDescending(f => f.Agility).ThenBy(f => f.Index).ToList())
             {
@@ -664,7 +679,7 @@ namespace GameServer
                 {
                     Index = f.Index, Uid = f.Uid, IsPet = f.IsPet, Side = f.Side, Level = f.Level, Name = f.Name,
                     Hp = f.Hp, MaxHp = f.MaxHp, Mp = f.Mp, MaxMp = f.MaxMp, AnimationId = f.AnimationId,
-                    Fire = f.Fire, Earth = f.Earth, Water = f.Water, Wind = f.Wind,
+                    Fire = f.Fire, Earth = f.Earth, Water = f.Water, Wind = f.Wind, Variant = f.Variant,
                 };
                 Fighter owner = f.IsPet ? battle.Fighters.FirstOrDefault(o => o.Uid == f.Uid && !o.IsPet) : f;
                 foreach (string command in f.IsPet ? owner?.LastCommands.Skip(1) ?? Enumerable.Empty<string>() : f.LastCommands)

@@ -73,6 +73,8 @@ namespace GameServer
         public Dictionary<int, int> LadderBought = new Dictionary<int, int>();
         /// <summary>The auto-battle actions of the character: type (1 attack, 2 guard, 3 skill, 4 idle), skill and tech index.</summary>
         public List<int[]> AutoConfig = new List<int[]>();
+        /// <summary>The form the character may take in battle (its animation), 0 when it cannot transform.</summary>
+        public uint VariantImgno;
     }
 
     /// <summary>A buff of the idle farming: its id, icon, name, percent, and when it runs out (Unix seconds, -1 never).</summary>
@@ -218,6 +220,10 @@ namespace GameServer
         /// <summary>The character of the fighter, or the owner of the pet; a pet's slot among its owner's pets.</summary>
         public Character Character;
         public int PetIndex;
+        /// <summary>Transform: 0 none, 1 offered, 2 transformed; the other form (swapped with AnimationId); asked this round.</summary>
+        public int Variant;
+        public uint VariantImgno;
+        public bool VariantAsked;
 
         public bool Alive
         {
