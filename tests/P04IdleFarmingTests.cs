@@ -60,4 +60,38 @@ public class P04IdleFarmingTests : IClassFixture<TestHost.Game>
             "click UIRoot/MessageBoxPanel/Btn_Confirm");
         TestHost.InOrder(trace, "<- LSSPROTO_AUTOBATTLE_FUNC", "Btn_Pause/Text | 继续挂机", "<- LSSPROTO_AUTOBATTLE_FUNC");
     }
+
+    [Fact]
+    public void AutoBarSetsTheCharactersAutoSkillAndOpensBagSettingsGatheringCraftingAndPool()
+    {
+        const string Bar = "UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/";
+        const string Up = "waitfor screen> " + Auto + "Btn_Auto/Text";                // the auto bar is up (between battles it is not)
+        var commands = new List<string> {
+            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly",
+            "waitfor screen> UIRoot/CommonlyPanel/Btn_Encounter/Text",
+            "click UIRoot/CommonlyPanel/Btn_Encounter",
+            "waitfor screen> " + Bar + "Txt_VariantTitle",
+            "click " + Bar + "Btn_AutoFight",
+            Up, "click " + Auto + "Com_Skill1",
+            "waitfor screen> UIRoot/BattleSkillPanel/Com_BattleSkill/Com_Defense",
+            "click UIRoot/BattleSkillPanel/Com_BattleSkill/Com_Defense",          // the character guards on auto
+            "waitfor -> LSSPROTO_BATTLE_CONFIG_FUNC" };
+        foreach (string[] shortcut in new[] { new[] { "Btn_Item", "BackPackPanel" }, new[] { "Btn_Setup", "SystemSettingPanel" },
+            new[] { "Btn_Collection", "CollectionPanel" }, new[] { "Btn_Manufacture", "makePanel" }, new[] { "Btn_MagicPond", "hpMpPoolPanel" } })
+        {
+            commands.AddRange(new[] { Up, "click " + Auto + shortcut[0], "waitfor screen> UIRoot/" + shortcut[1] + "/Txt_Title", "click UIRoot/" + shortcut[1] + "/Btn_Close" });
+        }
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("UIRoot/hpMpPoolPanel/Txt_Title")) && t.Any(l => l.Contains("BattleField/测试角色/worldUI/skillNameText | 防御")), 40, commands.ToArray());
+        TestHost.InOrder(trace, "<- LSSPROTO_BATTLE_CONFIG_FUNC", "-> LSSPROTO_BATTLE_CONFIG_FUNC", "screen> UIRoot/BackPackPanel/", "screen> UIRoot/SystemSettingPanel/",
+            "screen> UIRoot/CollectionPanel/", "screen> UIRoot/makePanel/", "screen> UIRoot/hpMpPoolPanel/");
+
+        // Auto off (manual from the next round), the farming stopped, and the battle left.
+        const string PetSkills = "UIRoot/BattleSkillPanel/Com_BattleSkill/";
+        trace = m_Game.Do(t => t.SkipWhile(l => !l.Contains("skillNameText | 逃跑")).Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 30,
+            Up + " | 取消", "click " + Auto + "Btn_Auto", "waitfor screen> " + Bar + "Txt_VariantTitle",
+            "click " + Window + "Btn_Stop", "waitfor screen> UIRoot/MessageBoxPanel/Btn_Confirm/Text", "click UIRoot/MessageBoxPanel/Btn_Confirm",
+            "click " + Bar + "Btn_Escape",
+            "waitfor screen> " + PetSkills + "Com_None/Txt_Name", "click " + PetSkills + "Com_None");
+        TestHost.InOrder(trace, "Btn_Auto/Text | 自动", "<- LSSPROTO_AUTOBATTLE_FUNC", "skillNameText | 逃跑");
+    }
 }
