@@ -128,6 +128,42 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
         Escape();   // the pet's wait first: the round plays, then the escape
     }
 
+    /// <summary>The replay is paused: its fighters stand still and the bar offers to play on.</summary>
+    public static void Paused(List<string> trace)
+    {
+        Assert.Equal(0f, BattleRoleContainer.GlobalTimeScale);
+        Assert.True(UIManager.GetUIPanel<BattlePanel>().m_Com_BattleReplay.m_Btn_Play.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void GmReplayStepsTheLastBattleMessageByMessagePausesAndEnds()
+    {
+        Encounter();
+        const string Replay = "UIRoot/BattlePanel/Com_BattleReplay/";
+        m_Game.Do(t => t.Any(l => l.Contains("screen> " + Slime + "hpSlider | 110")), 15, new[] {
+            "click " + Player + "Btn_Attack", "click BattleField/史莱姆" }.Concat(PetWaits).ToArray());
+        Escape();                                                             // recorded: start, round, actions, round, actions, end
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Slime + "hpSlider | 110")), 20,
+            "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm",
+            "waitfor screen> UIRoot/GMToolsPanel/Txt_Title",
+            "click UIRoot/GMToolsPanel/Btn_Play",
+            "waitfor screen> " + Replay + "Com_BattleCountDown/UTxt_Time",
+            "click " + Replay + "Btn_Forward",                                // within the step's second: refused
+            "click " + Replay + "Btn_Pause",
+            "call P04BattleTests.Paused",
+            "click " + Replay + "Btn_Play",
+            "wait 1.2",
+            "click " + Replay + "Btn_Forward",                                // the round
+            "waitfor screen> " + Replay + "Com_BattleCountDown/UTxt_Time",
+            "wait 1.2",
+            "click " + Replay + "Btn_Forward");                               // its actions: the attack again
+        TestHost.InOrder(trace, "screen> " + Slime + "hpSlider | 150", "[Tip] 请等倒计时结束再进行下一步操作", "screen> " + Slime + "hpSlider | 110");
+        Assert.DoesNotContain(trace, l => l.Contains("<- LSSPROTO_BATTLE_FUNC") || l.Contains(Player));   // played from the record, no commands
+        trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 10,
+            "click " + Replay + "Btn_End", "click UIRoot/GMToolsPanel/Btn_Close");
+        Assert.DoesNotContain(trace.SkipWhile(l => !l.Contains("MapSidebarPanel")), l => l.Contains("UIRoot/BattlePanel/"));
+    }
+
     [Fact]
     public void SkillItemAndPetSwapAreTurnCommandsToo()
     {
