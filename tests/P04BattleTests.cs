@@ -165,6 +165,29 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void SideMenuOpensActivityStallFamilyValidationStoreWatchNewbieAndServiceOverTheBattle()
+    {
+        Encounter();
+        const string Menu = "UIRoot/BattlePanel/Com_BattleMenu/";
+        var entries = new[] {
+            new[] { "Btn_Activity", "ActivityPanel", "Txt_Title" }, new[] { "Btn_Stall", "StallPanel", "Txt_Title | 摊位管理" },
+            new[] { "Btn_Family", "familyPanel", "Txt_Title" }, new[] { "Btn_Validation", "OtherPhoneCode", "Txt_Phone" },
+            new[] { "Btn_Store", "StoreMainPanel", "Txt_Title | 商 店" }, new[] { "Btn_Watch", "SpectateMainPanel", "Txt_Title | 观 战" },
+            new[] { "Btn_NewHand", "BeginnerStagePanel", "Txt_NowLevel" }, new[] { "Btn_Custom", "GMChatPanel", "URollv_PlayerList" } };
+        var commands = new List<string> { "click " + Menu + "Btn_Menu" };
+        foreach (string[] e in entries)
+        {
+            commands.AddRange(new[] { "click " + Menu + e[0], "waitfor screen> UIRoot/" + e[1] + "/" + e[2], "wait 0.3", "click UIRoot/" + e[1] + "/Btn_Close" });
+        }
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/GMChatPanel/URollv_PlayerList")), 25, commands.ToArray());
+        TestHost.InOrder(trace, entries.Select(e => "screen> UIRoot/" + e[1] + "/" + e[2]).ToArray());
+        Assert.Contains(trace.SkipWhile(l => !l.Contains("UIRoot/GMChatPanel/")), l => l.Contains("screen> " + Shown));   // the battle goes on beneath
+        Assert.DoesNotContain(trace, l => l.Contains(Menu + "Btn_LayerBox") || l.Contains(Menu + "Btn_EasterEgg"));     // shown only while their activity runs
+        m_Game.Do(t => true, 3, "click UIRoot/GMChatPanel/Btn_Close");
+        Escape();
+    }
+
+    [Fact]
     public void SkillItemAndPetSwapAreTurnCommandsToo()
     {
         Encounter();
