@@ -152,16 +152,16 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
             "click " + Replay + "Btn_Pause",
             "call P04BattleTests.Paused",
             "click " + Replay + "Btn_Play",
-            "wait 1.2",
-            "click " + Replay + "Btn_Forward",                                // the round
-            "waitfor screen> " + Replay + "Com_BattleCountDown/UTxt_Time",
-            "wait 1.2",
+            "wait 2",
+            "click " + Replay + "Btn_Forward",                                // the round: its countdown runs
+            "waitfor screen> " + Replay + "Com_BattleCountDown/UTxt_Time | 28",
             "click " + Replay + "Btn_Forward");                               // its actions: the attack again
+        // Ended whatever was shown, so that no replay stays on for the next battle.
+        List<string> end = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 10,
+            "click " + Replay + "Btn_End", "click UIRoot/GMToolsPanel/Btn_Close");
         TestHost.InOrder(trace, "screen> " + Slime + "hpSlider | 150", "[Tip] 请等倒计时结束再进行下一步操作", "screen> " + Slime + "hpSlider | 110");
         Assert.DoesNotContain(trace, l => l.Contains("<- LSSPROTO_BATTLE_FUNC") || l.Contains(Player));   // played from the record, no commands
-        trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 10,
-            "click " + Replay + "Btn_End", "click UIRoot/GMToolsPanel/Btn_Close");
-        Assert.DoesNotContain(trace.SkipWhile(l => !l.Contains("MapSidebarPanel")), l => l.Contains("UIRoot/BattlePanel/"));
+        Assert.DoesNotContain(end.SkipWhile(l => !l.Contains("MapSidebarPanel")), l => l.Contains("UIRoot/BattlePanel/"));
     }
 
     [Fact]
@@ -184,6 +184,30 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
         Assert.Contains(trace.SkipWhile(l => !l.Contains("UIRoot/GMChatPanel/")), l => l.Contains("screen> " + Shown));   // the battle goes on beneath
         Assert.DoesNotContain(trace, l => l.Contains(Menu + "Btn_LayerBox") || l.Contains(Menu + "Btn_EasterEgg"));     // shown only while their activity runs
         m_Game.Do(t => true, 3, "click UIRoot/GMChatPanel/Btn_Close");
+        Escape();
+    }
+
+    /// <summary>The wolf's strike played the steal move (its tech's TechConfig action), which counts the actor's moves.</summary>
+    public static void WolfStole(List<string> trace)
+    {
+        Assert.Contains(BattleRoleContainer.BattleRoleDic.Values, r => r.RoleData.Char.Name == "野狼" && r.ActionSequence > 0);
+    }
+
+    [Fact]
+    public void TheWolfStrikesWithItsStealMove()
+    {
+        // The encounters take their groups in turn: the wolf's comes within two.
+        if (!Encounter().Any(l => l.Contains("screen> BattleField/野狼/worldUI/nameLabel")))
+        {
+            Escape();
+            Encounter();
+        }
+        List<int> before = Values(m_Game.Do(t => t.Any(l => l.Contains(Me + "playerHp")), 5), Me + "playerHp");
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Shown)) && t.Any(l => l.Contains("BattleField/野狼/worldUI/skillNameText | 偷窃")), 20,
+            new[] { "click " + Player + "Btn_Guard" }.Concat(PetWaits).ToArray());
+        List<int> hp = Values(trace, Me + "playerHp");
+        Assert.True(hp.Last() < before.Last());                                // struck through the guard
+        m_Game.Do(t => true, 2, "call P04BattleTests.WolfStole");
         Escape();
     }
 

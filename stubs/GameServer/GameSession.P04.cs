@@ -97,6 +97,7 @@ namespace GameServer
                     Index = index++, Side = 1, Name = m.Name, AnimationId = m.AnimationId, Level = m.Level,
                     Hp = m.Hp, MaxHp = m.Hp, Mp = m.Mp, MaxMp = m.Mp, Attack = m.Attack, Defense = m.Defense, Agility = m.Agility,
                     Fire = m.Fire, Earth = m.Earth, Water = m.Water, Wind = m.Wind, Exp = m.Exp, Gold = m.Gold, Stones = m.Stones,
+                    TechId = m.TechId, TechName = m.TechName,
                 });
             }
             StartBattle(battle, this);
@@ -351,7 +352,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// One command: H|target attacks, G guards, E escapes (when as quick as the quickest of the other side),
+        /// One command: H|target attacks (a monster with a tech strikes with it), G guards, E escapes (when as quick as the quickest of the other side),
         /// P changes row, S|skill|tech|target uses a tech of the character's skill (its MP; a tech that heals heals an
         /// own fighter, another strikes half as hard again), I|bag slot|target uses an item on an own fighter (its HP
         /// and MP columns), T|pet slot calls that pet out in place of the fighting one (-1 calls it back), W|skill|target
@@ -369,7 +370,8 @@ namespace GameServer
                     {
                         return;
                     }
-                    action.Name = "攻击";
+                    action.Name = f.TechId > 0 ? f.TechName : "攻击";
+                    action.TechId = f.TechId;
                     action.Success = true;
                     Hit(battle, f, target, 2, action);
                     break;

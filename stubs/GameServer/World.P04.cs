@@ -175,6 +175,9 @@ namespace GameServer
         public int Exp, Gold;
         /// <summary>Magic stones it leaves when defeated.</summary>
         public int Stones;
+        /// <summary>The tech it strikes with instead of the plain attack (skill × 100 + level; its TechConfig move), 0 none.</summary>
+        public int TechId;
+        public string TechName = "";
     }
 
     /// <summary>A battle: its fighters by battle index, the sessions of its players and of its watchers, the round.</summary>
@@ -224,6 +227,9 @@ namespace GameServer
         public int Variant;
         public uint VariantImgno;
         public bool VariantAsked;
+        /// <summary>A monster's tech, struck instead of the plain attack.</summary>
+        public int TechId;
+        public string TechName = "";
 
         public bool Alive
         {
