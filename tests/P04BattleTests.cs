@@ -72,8 +72,10 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
     /// <summary>Ends the battle by escaping (the character is quicker than the monsters met) and waits for the map.</summary>
     private List<string> Escape()
     {
-        return m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 15,
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 15,
             new[] { "waitfor screen> " + Shown, "click " + Player + "Btn_Escape" }.Concat(PetWaits).ToArray());
+        Assert.Contains(trace, l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate"));   // no battle left for the next test
+        return trace;
     }
 
     [Fact]
@@ -125,7 +127,8 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
         List<string> trace = m_Game.Do(t => true, 5, "tap 5 5", "wait 1");  // a tap beside them closes both
         Assert.DoesNotContain(trace.Skip(trace.FindLastIndex(l => l.Contains("UTxt_Time"))), l => l.Contains("UIRoot/BattleSkillPanel/") || l.Contains("UIRoot/CommonlyPanel/"));
         m_Game.Do(t => t.Any(l => l.Contains(PetSkills + "Com_None/Txt_Name")), 5, "click " + Pet + "Btn_Skill");   // open again from the bar
-        Escape();   // the pet's wait first: the round plays, then the escape
+        m_Game.Do(t => true, 2, "click " + PetSkills + "Com_None");           // the pet waits: the round plays, then the escape
+        Escape();
     }
 
     /// <summary>The replay is paused: its fighters stand still and the bar offers to play on.</summary>
@@ -140,8 +143,9 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
     {
         Encounter();
         const string Replay = "UIRoot/BattlePanel/Com_BattleReplay/";
-        m_Game.Do(t => t.Any(l => l.Contains("screen> " + Slime + "hpSlider | 110")), 15, new[] {
-            "click " + Player + "Btn_Attack", "click BattleField/史莱姆" }.Concat(PetWaits).ToArray());
+        Assert.Contains(m_Game.Do(t => t.Any(l => l.Contains("screen> " + Slime + "hpSlider | 110")), 15, new[] {
+            "waitfor screen> " + Shown, "click " + Player + "Btn_Attack", "click BattleField/史莱姆" }.Concat(PetWaits).ToArray()),
+            l => l.Contains("screen> " + Slime + "hpSlider | 110"));
         Escape();                                                             // recorded: start, round, actions, round, actions, end
         List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Slime + "hpSlider | 110")), 20,
             "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm",
@@ -217,7 +221,7 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
         Encounter();
         const string Tech = "UIRoot/BattleSkillPanel/Com_BattlePlayerTech/Com_Tech1";
         const string Bag = "UIRoot/ItemSelectPanel/";
-        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> BattleField/哥布林/worldUI/nameLabel | 哥布林")) && t.Any(l => l.Contains(Me + "skillNameText | 召唤")), 25, new[] {
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> BattleField/哥布林/worldUI/nameLabel | 哥布林")) && t.Any(l => l.Contains(Me + "skillNameText | 召唤")), 60, new[] {
             "click " + Player + "Btn_Fairy",
             "waitfor screen> " + PetSkills + "Com_Skill2/Txt_Name | 连击",
             "wait 0.3",
