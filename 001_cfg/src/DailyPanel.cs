@@ -127,7 +127,7 @@ public class DailyPanel : UIPanel, IUIGeneral
     /// The argument must be a Proto_SC_DailyExpand; the cast throws on anything else, and OnShow
     /// later reads the stored value.
     /// </summary>
-    public void Open(object _obj){m_dailyExpand = (Proto_SC_DailyExpand)_obj;}
+    public void Open(object _obj){m_dailyExpand = (Proto_SC_DailyExpand)_obj; Open();}
     #endregion
 
     #region 
@@ -138,6 +138,10 @@ public class DailyPanel : UIPanel, IUIGeneral
     {
         // The handle is kept so OnDestroy can remove this listener from the manager.
         m_EventHandle = Manager<ActivityManager>.Instance.OnEvent.Add(OnEvent);
+        // The week tabs are the seven page toggles, the list the view's staggered grid.
+        leftToggleArr = new UnityEngine.UI.Toggle[] { m_1.Toggle, m_2.Toggle, m_3.Toggle, m_4.Toggle, m_5.Toggle, m_6.Toggle, m_7.Toggle };
+        mLoopListView = collector.GetComponentInChildren<LoopStaggeredGridView>(true);
+        m_Btn_Close.onClick.AddListener(Close);
         GridViewLayoutParam data = new GridViewLayoutParam();
         data.mPadding1 = 2.0f;
         data.mPadding2 = 2.0f;

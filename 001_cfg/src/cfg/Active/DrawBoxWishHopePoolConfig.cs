@@ -9,6 +9,7 @@ public sealed class DrawBoxWishHopePoolConfig :  Bright.Config.BeanBase
     public DrawBoxWishHopePoolConfig(Bright.Serialization.ByteBuf _buf) 
     {
         Id = _buf.ReadInt();
+        Award = Award_s.DeserializeAward_s(_buf);
     }
 
     public static DrawBoxWishHopePoolConfig DeserializeDrawBoxWishHopePoolConfig(Bright.Serialization.ByteBuf _buf)
@@ -17,6 +18,8 @@ public sealed class DrawBoxWishHopePoolConfig :  Bright.Config.BeanBase
     }
 
     public int Id { get; private set; }
+    /// <summary>The prize of the row (the game server's draw reads it).</summary>
+    public Award_s Award { get; private set; }
 
     public const int __ID__ = 1275949834;
     public override int GetTypeId() => __ID__;
@@ -33,6 +36,7 @@ public sealed class DrawBoxWishHopePoolConfig :  Bright.Config.BeanBase
     {
         return "{ "
         + "Id:" + Id + ","
+        + "Award:" + Award + ","
         + "}";
     }
 }

@@ -9,6 +9,7 @@ public sealed class DrawBoxWishTinyPoolConfig :  Bright.Config.BeanBase
     public DrawBoxWishTinyPoolConfig(Bright.Serialization.ByteBuf _buf) 
     {
         Id = _buf.ReadInt();
+        Award = Award_s.DeserializeAward_s(_buf);
     }
 
     public static DrawBoxWishTinyPoolConfig DeserializeDrawBoxWishTinyPoolConfig(Bright.Serialization.ByteBuf _buf)
@@ -17,6 +18,8 @@ public sealed class DrawBoxWishTinyPoolConfig :  Bright.Config.BeanBase
     }
 
     public int Id { get; private set; }
+    /// <summary>The prize of the row (the game server's draw reads it).</summary>
+    public Award_s Award { get; private set; }
 
     public const int __ID__ = -572822578;
     public override int GetTypeId() => __ID__;
@@ -33,6 +36,7 @@ public sealed class DrawBoxWishTinyPoolConfig :  Bright.Config.BeanBase
     {
         return "{ "
         + "Id:" + Id + ","
+        + "Award:" + Award + ","
         + "}";
     }
 }

@@ -1,0 +1,410 @@
+// Game server stand-in, part P10: the treasure hunt (draws from the config's pools for lucky keys or gold, the wish,
+// the key exchange), the bright and crystal chests (draws into the card warehouse for keys or money, the prize pool,
+// taking cards out) and the daily activity calendar. The activity panel's tabs come through LSSPROTO_ACTIVITY_FUNC:
+// what names no activity of these goes on to the handler before.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public partial class GameSession
+    {
+        /// <summary>Cards a chest's warehouse holds: 12 pages of 25.</summary>
+        private const int WarehouseSizeP10 = 300;
+
+        partial void RegisterP10Chests()
+        {
+            Chain(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, OnChestsP10);
+            m_Handlers[LSSPROTO.LSSPROTO_DAILY_EXPAND_FUNC] = OnDailyP10;
+        }
+
+        /// <summary>A request of the treasure hunt or of a chest (by the activity it names); others go on.</summary>
+        private bool OnChestsP10(byte[] data)
+        {
+            var msg = Proto_CS_Activity.Parser.ParseFrom(data);
+            Role role = RoleOf(msg.KUid);
+            Promotion promo = m_World.Promotions.Find(p => p.Id == (msg.Type == "活动信息" ? msg.Id : msg.ActivityId));
+            if (role?.Character == null || promo == null)
+            {
+                return false;
+            }
+            if (promo.Kind == "夺宝行动")
+            {
+                return OnTreasureHuntP10(msg, role, promo);
+            }
+            LotteryChest chest = m_World.ChestsP10.Find(c => c.Id == promo.Id);
+            if (chest == null)
+            {
+                return false;
+            }
+            Dictionary<int, Item> store = WarehouseP10(role.Character, chest.Id);
+            switch (msg.Type)
+            {
+                case "活动信息":
+                    Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, ChestPageP10(role, chest, promo.Kind));
+                    break;
+                case "宝箱抽奖":
+                    DrawChestP10(role, chest, promo.Kind.Replace("信息", "抽奖"), msg.Id == 2 ? 10 : 1);
+                    break;
+                case "奖池信息":
+                    var pool = new Proto_SC_Activity { Type = msg.Type, ActivityId = chest.Id, KUid = role.Cdkey };
+                    pool.PoolInfo.Add(chest.Pool.Select(p => new Proto_LotteryPool { Level = p.Level, Item = m_World.NewItem(p.Id, p.Count)?.ToProto(m_World) }));
+                    Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, pool);
+                    break;
+                case "批量取出":
+                    var taken = new Proto_SC_Activity { Type = msg.Type, ActivityId = chest.Id, KUid = role.Cdkey };
+                    taken.BagInfo.Add(TakeOutP10(role, store, msg.BoxIndexs).Select(i => new Proto_LotteryBag { Index = i }));
+                    Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, taken);
+                    break;
+                case "全部取出":
+                case "整理卡仓":
+                    if (msg.Type == "全部取出")
+                    {
+                        TakeOutP10(role, store, store.Keys.OrderBy(i => i).ToList());
+                    }
+                    else
+                    {
+                        var sorted = store.Values.OrderBy(i => i.Id).ToList();
+                        store.Clear();
+                        for (int i = 0; i < sorted.Count; i++)
+                        {
+                            store[i + 1] = sorted[i];
+                        }
+                    }
+                    Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, WarehouseReplyP10(role, chest.Id, store));
+                    break;
+                case "卡仓信息":
+                    Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, WarehouseReplyP10(role, chest.Id, store));
+                    break;
+                default:
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>A chest's page: its key and prices, the first eight prizes of its pool, its tips, the warehouse's count.</summary>
+        private Proto_SC_Activity ChestPageP10(Role role, LotteryChest chest, string type)
+        {
+            var page = new Proto_SC_Activity
+            {
+                Type = type, ActivityId = chest.Id, KUid = role.Cdkey, Msg = chest.Tips,
+                Message = WarehouseLineP10(role.Character, chest.Id),
+                BoxInfo = new Proto_LotteryBox { KeyId = chest.KeyId, MoneyType = chest.MoneyType, OneCount = chest.OneCount, TenNums = chest.TenNums, TenCount = chest.TenCount },
+            };
+            page.Item.Add(chest.Pool.Take(8).Select(p => m_World.NewItem(p.Id, p.Count)?.ToProto(m_World)));
+            return page;
+        }
+
+        private string WarehouseLineP10(Character c, int chestId)
+        {
+            return string.Format("卡仓：{0}/{1}", WarehouseP10(c, chestId).Count, WarehouseSizeP10);
+        }
+
+        /// <summary>
+        /// One or ten draws of a chest: keys first (one, or TenNums for ten), else the price; each draw puts a prize of
+        /// the pool, drawn at random, into the first free slot of the warehouse. A full warehouse takes nothing.
+        /// </summary>
+        private void DrawChestP10(Role role, LotteryChest chest, string type, int times)
+        {
+            Character c = role.Character;
+            Dictionary<int, Item> store = WarehouseP10(c, chest.Id);
+            if (store.Count + times > WarehouseSizeP10)
+            {
+                SendNotice(role, "卡仓已满，请先取出卡牌");
+                return;
+            }
+            int keys = times == 1 ? 1 : chest.TenNums;
+            if (c.CountItem(chest.KeyId) >= keys)
+            {
+                SendItems(c.TakeItem(chest.KeyId, keys));
+            }
+            else if (!PayP08(role, chest.MoneyType == 1 ? PROTO_CURRENCY.PROTO_CURRENCY_GOLD : PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, times == 1 ? chest.OneCount : chest.TenCount))
+            {
+                return;
+            }
+            var reply = new Proto_SC_Activity { Type = type, ActivityId = chest.Id, KUid = role.Cdkey };
+            for (int n = 0; n < times; n++)
+            {
+                ChestPrize prize = chest.Pool[Random.Shared.Next(chest.Pool.Count)];
+                int slot = Enumerable.Range(1, WarehouseSizeP10).First(i => !store.ContainsKey(i));
+                Item card = m_World.NewItem(prize.Id, prize.Count);
+                card.Index = 8;
+                store[slot] = card;
+                reply.BagInfo.Add(new Proto_LotteryBag { Index = slot, Level = prize.Level, Item = card.ToProto(m_World) });
+            }
+            reply.Message = WarehouseLineP10(c, chest.Id);
+            Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, reply);
+        }
+
+        /// <summary>Moves the cards of these slots into the bag while they fit; the slots emptied.</summary>
+        private List<int> TakeOutP10(Role role, Dictionary<int, Item> store, IEnumerable<int> slots)
+        {
+            var emptied = new List<int>();
+            foreach (int slot in slots)
+            {
+                if (!store.TryGetValue(slot, out Item card))
+                {
+                    continue;
+                }
+                List<int> changed = role.Character.AddItem(m_World, card.Id, card.Pile);
+                if (changed == null)
+                {
+                    SendNotice(role, "背包空间不足");
+                    break;
+                }
+                store.Remove(slot);
+                emptied.Add(slot);
+                SendItems(changed);
+            }
+            return emptied;
+        }
+
+        /// <summary>The whole warehouse (Status 1: it replaces what the client holds).</summary>
+        private Proto_SC_Activity WarehouseReplyP10(Role role, int chestId, Dictionary<int, Item> store)
+        {
+            var reply = new Proto_SC_Activity { Type = "卡仓信息", ActivityId = chestId, KUid = role.Cdkey, Status = 1 };
+            reply.BagInfo.Add(store.OrderBy(s => s.Key).Select(s => new Proto_LotteryBag { Index = s.Key, Item = s.Value.ToProto(m_World) }));
+            return reply;
+        }
+
+        private static Dictionary<int, Item> WarehouseP10(Character c, int chestId)
+        {
+            if (!c.ChestWarehouseP10.TryGetValue(chestId, out Dictionary<int, Item> store))
+            {
+                c.ChestWarehouseP10[chestId] = store = new Dictionary<int, Item>();
+            }
+            return store;
+        }
+
+        /// <summary>
+        /// The treasure hunt: its page; "更换心愿" picks the wish (1-based in the wish list, not yet won); the draws for
+        /// keys ("钥匙一次", "钥匙十次") or gold ("魔币一次", a few a day); the key exchange ("兑换信息", "夺宝兑换").
+        /// </summary>
+        private bool OnTreasureHuntP10(Proto_CS_Activity msg, Role role, Promotion promo)
+        {
+            TreasureHunt t = role.Character.TreasureP10;
+            List<JsonNode> hope = m_World.ConfigRows("active_tbdrawboxwishhopepoolconfig");
+            string type = "夺宝行动";
+            var drawn = new List<Proto_AwardData>();
+            switch (msg.Type)
+            {
+                case "活动信息":
+                    break;
+                case "更换心愿":
+                    if (msg.Id >= 1 && msg.Id <= hope.Count && !t.WishesWon.Contains((int)hope[msg.Id - 1]["Id"]))
+                    {
+                        t.Wish = (int)hope[msg.Id - 1]["Id"];
+                    }
+                    break;
+                case "钥匙一次":
+                case "钥匙十次":
+                case "魔币一次":
+                    if (!DrawTreasureP10(role, msg.Type, drawn))
+                    {
+                        return true;
+                    }
+                    type = "夺宝行动抽中奖励";
+                    break;
+                case "兑换信息":
+                    var shop = new Proto_SC_Activity { Type = "夺宝行动兑换信息", ActivityId = promo.Id, KUid = role.Cdkey };
+                    foreach (JsonNode row in m_World.ConfigRows("active_tbdrawboxwishredeemmartconfig"))
+                    {
+                        shop.Shop[(int)row["Id"]] = ((int?)row["Limit"] ?? 0) - ExchangedP10(t, row);
+                    }
+                    shop.MaxPetKey = (int?)TreasureBaseP10()["PetMaxGetKey"] ?? 0;
+                    Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, shop);
+                    return true;
+                case "夺宝兑换":
+                    ExchangeTreasureP10(role, m_World.ConfigRow("active_tbdrawboxwishredeemmartconfig", "Id", msg.Id));
+                    break;
+                default:
+                    return false;
+            }
+            Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, TreasurePageP10(role, promo, type, drawn));
+            return true;
+        }
+
+        private JsonNode TreasureBaseP10()
+        {
+            return m_World.ConfigRows("active_tbdrawboxwishbaseconfig").First();
+        }
+
+        /// <summary>
+        /// One or ten draws: each takes one prize of the board at random, or the wish, which brings the whole board with
+        /// it (the board fills again and the wish is spent). Keys (OneCost a draw) or gold (OneGold, GoldDayCount a day).
+        /// </summary>
+        private bool DrawTreasureP10(Role role, string type, List<Proto_AwardData> drawn)
+        {
+            TreasureHunt t = role.Character.TreasureP10;
+            JsonNode config = TreasureBaseP10();
+            int oneCost = (int)config["OneCost"], times = type == "钥匙十次" ? 10 : 1;
+            GoldDayP10(t);
+            if (t.Wish == 0)
+            {
+                SendNotice(role, "请先选择有效心愿奖励");
+                return false;
+            }
+            if (type == "魔币一次")
+            {
+                if (t.GoldDraws >= (int)config["GoldDayCount"])
+                {
+                    SendNotice(role, "次数不足");
+                    return false;
+                }
+                if (!PayP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, (int)config["OneGold"]))
+                {
+                    return false;
+                }
+                t.GoldDraws++;
+            }
+            else if (t.Keys < oneCost * times)
+            {
+                SendNotice(role, "幸运钥匙不足");
+                return false;
+            }
+            List<JsonNode> tiny = m_World.ConfigRows("active_tbdrawboxwishtinypoolconfig");
+            var awards = new List<JsonNode>();
+            for (int n = 0; n < times && t.Wish != 0; n++)
+            {
+                t.Board ??= tiny.Select(r => (int)r["Id"]).ToList();
+                int pick = Random.Shared.Next(t.Board.Count + 1);
+                if (pick == t.Board.Count)
+                {
+                    awards.Add(m_World.ConfigRow("active_tbdrawboxwishhopepoolconfig", "Id", t.Wish)["Award"]);
+                    awards.AddRange(t.Board.Select(id => tiny.First(r => (int)r["Id"] == id)["Award"]));
+                    t.WishesWon.Add(t.Wish);
+                    t.Wish = 0;
+                    t.Board = null;
+                }
+                else
+                {
+                    awards.Add(tiny.First(r => (int)r["Id"] == t.Board[pick])["Award"]);
+                    t.Board.RemoveAt(pick);
+                }
+                if (type != "魔币一次")
+                {
+                    t.Keys -= oneCost;
+                }
+            }
+            GiveP08(role, AwardsP08(new JsonArray(awards.Select(a => a.DeepClone()).ToArray())));
+            drawn.AddRange(awards.Select(a => AwardP10(a, (int)a["Count"])));
+            return true;
+        }
+
+        /// <summary>The gold draws count from nought each day.</summary>
+        private static void GoldDayP10(TreasureHunt t)
+        {
+            if (t.GoldDay != Now() / DaySeconds)
+            {
+                t.GoldDay = Now() / DaySeconds;
+                t.GoldDraws = 0;
+            }
+        }
+
+        /// <summary>A row of the key exchange: within its limit, its price (item or currency) taken, its keys (Goods) given.</summary>
+        private void ExchangeTreasureP10(Role role, JsonNode row)
+        {
+            TreasureHunt t = role.Character.TreasureP10;
+            if (row == null || (int)row["Type"] == 2)
+            {
+                return;
+            }
+            int limit = (int?)row["Limit"] ?? 0;
+            if (limit != 0 && ExchangedP10(t, row) >= limit)
+            {
+                SendNotice(role, "限购次数已用完");
+                return;
+            }
+            var price = AwardsP08(row["Price"]).FirstOrDefault();
+            if (price.Type == 1)
+            {
+                List<int> slots = role.Character.TakeItem(price.Id, price.Count);
+                if (slots == null)
+                {
+                    SendNotice(role, "道具不足");
+                    return;
+                }
+                SendItems(slots);
+            }
+            else if (price.Type == 3 && !PayP08(role, (PROTO_CURRENCY)price.Id, price.Count))
+            {
+                return;
+            }
+            string key = ExchangeKeyP10(row);
+            t.Exchanged[key] = t.Exchanged.GetValueOrDefault(key) + 1;
+            t.Keys += (int)row["Goods"];
+        }
+
+        /// <summary>How often the row was exchanged in its period (day, week, or the whole event).</summary>
+        private static int ExchangedP10(TreasureHunt t, JsonNode row)
+        {
+            return t.Exchanged.GetValueOrDefault(ExchangeKeyP10(row));
+        }
+
+        private static string ExchangeKeyP10(JsonNode row)
+        {
+            int day = Now() / DaySeconds;
+            string reset = (string)row["Reset"];
+            return row["Id"] + ":" + (reset == "day" ? day : reset == "week" ? (day + 3) / 7 : 0);
+        }
+
+        /// <summary>
+        /// The treasure hunt's page: keys, gold draws left today, the board's prizes and last the wish (Count 0: none
+        /// chosen), the wish list (Count 0: won), the end; a draw's reply also carries what it gave.
+        /// </summary>
+        private Proto_SC_Activity TreasurePageP10(Role role, Promotion promo, string type, List<Proto_AwardData> drawn)
+        {
+            TreasureHunt t = role.Character.TreasureP10;
+            GoldDayP10(t);
+            List<JsonNode> tiny = m_World.ConfigRows("active_tbdrawboxwishtinypoolconfig");
+            var page = new Proto_SC_Activity
+            {
+                Type = type, ActivityId = promo.Id, KUid = role.Cdkey, Time = promo.End.ToString(), DrawScore = t.Keys,
+                LeftCount = (int)TreasureBaseP10()["GoldDayCount"] - t.GoldDraws,
+            };
+            page.LeftPools.Add(tiny.Where(r => t.Board == null || t.Board.Contains((int)r["Id"])).Select(r => AwardP10(r["Award"], (int)r["Award"]["Count"])));
+            JsonNode wish = t.Wish == 0 ? null : m_World.ConfigRow("active_tbdrawboxwishhopepoolconfig", "Id", t.Wish);
+            page.LeftPools.Add(wish == null ? new Proto_AwardData() : AwardP10(wish["Award"], (int)wish["Award"]["Count"]));
+            page.WishLists.Add(m_World.ConfigRows("active_tbdrawboxwishhopepoolconfig").Select(r =>
+                AwardP10(r["Award"], t.WishesWon.Contains((int)r["Id"]) ? 0 : (int)r["Award"]["Count"])));
+            page.DrawInfos.Add(drawn);
+            return page;
+        }
+
+        /// <summary>A config award (award_s) as the client shows it, an item with its data.</summary>
+        private Proto_AwardData AwardP10(JsonNode award, int count)
+        {
+            int type = (int)award["Type"], id = (int)award["Id"];
+            return new Proto_AwardData { Tp = type, Id = id, Count = count, Item = type == 1 ? m_World.NewItem(id, Math.Max(count, 1))?.ToProto(m_World) : null };
+        }
+
+        /// <summary>
+        /// The daily activity calendar: "列表信息" the week's days with today recommended, "活动列表" the activities of
+        /// the day Id.
+        /// </summary>
+        private void OnDailyP10(byte[] data)
+        {
+            var msg = Proto_CS_DailyExpand.Parser.ParseFrom(data);
+            var reply = new Proto_SC_DailyExpand { Type = msg.Type };
+            if (msg.Type == "列表信息")
+            {
+                reply.Weeks.Add(Enumerable.Range(1, 7).Select(d => new Proto_WeekData { Id = d }));
+                reply.RecommendId = ((int)DateTime.Now.DayOfWeek + 6) % 7 + 1;
+            }
+            else if (msg.Type == "活动列表")
+            {
+                reply.Dailys.Add(m_World.DailyP10.Where(d => d.Day == msg.Id).Select(d => new Proto_DailyData
+                {
+                    Grano = d.Grano, Name = d.Name, Condition = d.Condition, Memo = d.Memo, FoundFlag = d.FoundFlag, Mapid = d.MapId, X = d.X, Y = d.Y,
+                }));
+            }
+            else
+            {
+                return;
+            }
+            Send(LSSPROTO.LSSPROTO_DAILY_EXPAND_FUNC, reply);
+        }
+    }
+}
