@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Part P10, chests and draws (issue 19), played on one logged-in game against the game server stand-in: the bright and
+/// crystal chests of the activity panel (a draw for a key or for money, the result cards, the card warehouse, the prize
+/// pool), the treasure hunt (wish, draw, key exchange) and the daily activity calendar, which nothing in the client opens.
+/// </summary>
+[Collection(nameof(LauncherCollection))]
+public class P10ChestsTests : IClassFixture<TestHost.Game>
+{
+    private const string Act = "UIRoot/ActivityPanel/";
+    private const string Tabs = Act + "URollv_Page/Viewport/Content/Com_Page(Clone)";
+    private const string Hunt = Act + "Com_TreasureHunt/";
+
+    private static TestHost.Game s_LoggedIn;
+    private readonly TestHost.Game m_Game;
+
+    public P10ChestsTests(TestHost.Game game)
+    {
+        m_Game = game;
+        if (s_LoggedIn != game)
+        {
+            game.LogIn();
+            s_LoggedIn = game;
+        }
+    }
+
+    [Fact]
+    public void BrightChestDrawForAKeyPutsACardIntoTheWarehouseThatTakesItOut()
+    {
+        List<string> trace = m_Game.Do(t => true, 20,
+            "click UIRoot/MapSidebarPanel/Btn_Activity",
+            "waitfor screen> " + Act + "Txt_Title | 首充奖励",
+            "click " + Tabs + ":7",
+            "waitfor screen> " + Act + "Com_BrightChest/Txt_Num | 卡仓：0/300",
+            "click " + Act + "Com_BrightChest/Btn_OpenOne",
+            "waitfor screen> UIRoot/ChestShowAwardPanel/Btn_Again/Text | 开启一次",
+            "wait 2",                                                                      // the cards turn, then it closes
+            "click UIRoot/ChestShowAwardPanel/Btn_Close",
+            "click " + Act + "Com_BrightChest/Btn_Warehouse",
+            "waitfor screen> UIRoot/LotteryWarehousePanel/UTog_page1 | on",
+            "click UIRoot/LotteryWarehousePanel/Btn_ItemMore",
+            "click UIRoot/LotteryWarehousePanel/Btn_TakeOutAll",
+            "waitfor -> LSSPROTO_ACTIVITY_FUNC",
+            "click UIRoot/LotteryWarehousePanel/Btn_Close",
+            "click " + Act + "Btn_Close");
+
+        Assert.Contains("screen> " + Act + "Com_BrightChest/Com_Item/Txt_Num | <color=#04ed1a>10/1</color>", trace);
+        TestHost.InOrder(trace,
+            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 宝箱抽奖
+            "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",                                  // one key taken
+            "game 13800000001-1 -> LSSPROTO_ACTIVITY_FUNC",                              // 璀璨宝箱抽奖: one card
+            "screen> " + Act + "Com_BrightChest/Txt_Num | 卡仓：1/300",
+            "screen> " + Act + "Com_BrightChest/Com_Item/Txt_Num | <color=#04ed1a>9/1</color>",
+            "screen> UIRoot/ChestShowAwardPanel/Com_ChestAward1/Txt_Name",
+            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 全部取出
+            "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",                                  // the card into the bag
+            "game 13800000001-1 -> LSSPROTO_ACTIVITY_FUNC");                             // 卡仓信息: empty
+    }
+
+    [Fact]
+    public void CrystalChestShowsItsPrizePoolAndRefusesTenDrawsWithoutTheMoney()
+    {
+        const string Pool = "UIRoot/ActivityJackpotPanel/Rollv_JackpotScrollView/Viewport/Content/Com_JackpotTemplate(Clone)/Rollv_ItemScrollView/Viewport/Content/Com_JackpotItemGroup(Clone)/Com_Item(Clone)/Txt_Name";
+        List<string> trace = m_Game.Do(t => true, 20,
+            "click UIRoot/MapSidebarPanel/Btn_Activity",
+            "waitfor screen> " + Act + "Txt_Title | 首充奖励",
+            "click " + Tabs + ":6",
+            "waitfor screen> " + Act + "Txt_Title | 水晶宝箱",
+            "click " + Act + "Com_CrystalChest/Btn_Jackpot",
+            "waitfor screen> " + Pool + " | 高级水晶经验石",
+            "click UIRoot/ActivityJackpotPanel/Btn_Close",
+            "click " + Act + "Com_CrystalChest/Btn_OpenTen",                               // 900 crystal, more than the character has
+            "waitfor -> LSSPROTO_TOOLTIP_FUNC",
+            "wait 1",
+            "click " + Act + "Btn_Close");
+
+        Assert.Contains("screen> " + Pool + " | 木材", trace);                           // the plain prizes below the best
+        Assert.Contains(trace, l => l.StartsWith("screen> " + Act + "Com_CrystalChest/Com_MoneyTen/Txt_Money | ") && l.Contains(">900<"));
+        Assert.DoesNotContain(trace, l => l.Contains("ChestShowAwardPanel"));           // nothing drawn
+    }
+
+    [Fact]
+    public void TreasureHuntWantsAWishThenDrawsForAKeyAndExchangesOresForKeys()
+    {
+        List<string> trace = m_Game.Do(t => true, 20,
+            "click UIRoot/MapSidebarPanel/Btn_Activity",
+            "waitfor screen> " + Act + "Txt_Title | 首充奖励",
+            "click " + Tabs + ":8",
+            "waitfor screen> " + Hunt + "Txt_KeyNum | 12",
+            "click " + Hunt + "Btn_GetOne",                                                // no wish chosen yet
+            "waitfor [Tip] 请先选择有效心愿奖励",
+            "click " + Hunt + "Btn_WishList",
+            "click " + Hunt + "Btn_WishSubmit",
+            "waitfor screen> " + Hunt + "Com_TreasureItem/Txt_Num | 1",
+            "click " + Hunt + "Btn_GetOne",
+            "waitfor screen> " + Hunt + "Txt_KeyNum | 11",
+            "click " + Hunt + "Btn_DrawListClose",
+            "click " + Hunt + "Btn_AddKey",
+            "waitfor screen> " + Hunt + "GRoll_ExchangeItemScrollView/Viewport/Content/Cell1/Txt_Description | 铜矿换钥匙",
+            "click " + Hunt + "GRoll_ExchangeItemScrollView/Viewport/Content/Cell1/Btn_Go",
+            "waitfor screen> " + Hunt + "Txt_KeyNum | 12",
+            "click " + Act + "Btn_Close");
+
+        TestHost.InOrder(trace,
+            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 更换心愿
+            "game 13800000001-1 -> LSSPROTO_ACTIVITY_FUNC",
+            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 钥匙一次
+            "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",                                  // the prize
+            "game 13800000001-1 -> LSSPROTO_ACTIVITY_FUNC",                              // 夺宝行动抽中奖励
+            "screen> " + Hunt + "Txt_KeyNum | 11",
+            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 夺宝兑换
+            "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",                                  // five copper ores taken
+            "screen> " + Hunt + "Txt_KeyNum | 12");
+        Assert.Contains("screen> " + Hunt + "Txt_GetOne | ×1", trace);                   // the config row's costs
+        Assert.Contains("screen> " + Hunt + "Txt_GetByIcon | ×5000", trace);
+    }
+
+    [Fact]
+    public void DailyCalendarOpensOnTodayAndListsItsActivities()
+    {
+        List<string> trace = m_Game.Do(t => true, 10,
+            "call P10ChestsTests.OpenDaily",
+            "waitfor -> LSSPROTO_DAILY_EXPAND_FUNC",
+            "waitfor -> LSSPROTO_DAILY_EXPAND_FUNC",
+            "wait 1",
+            "call P10ChestsTests.PrintDaily",
+            "click UIRoot/DailyPanel/Btn_Close");
+
+        TestHost.InOrder(trace,
+            "game 13800000001-1 <- LSSPROTO_DAILY_EXPAND_FUNC",                          // 列表信息
+            "game 13800000001-1 -> LSSPROTO_DAILY_EXPAND_FUNC",
+            "game 13800000001-1 <- LSSPROTO_DAILY_EXPAND_FUNC",                          // 活动列表 of today's tab
+            "game 13800000001-1 -> LSSPROTO_DAILY_EXPAND_FUNC",
+            "[daily] ");
+        Assert.Contains(trace, l => l.StartsWith("[daily] ") && l.Contains("等级≥"));
+    }
+
+    private static void OpenDaily(List<string> trace) => Manager<ActivityManager>.Instance.OpenDaily();
+
+    /// <summary>The calendar's rows as the list shows them: name, condition, memo.</summary>
+    private static void PrintDaily(List<string> trace)
+    {
+        Transform content = GameObject.Find("UIRoot/DailyPanel/Rollv_Daily/Viewport/Content").transform;
+        for (int i = 0; i < content.childCount; i++)
+        {
+            Transform row = content.GetChild(i);
+            if (row.gameObject.activeSelf)
+            {
+                Console.WriteLine("[daily] " + string.Join(" ", new[] { "name", "need", "memo" }.Select(n => row.Find(n).GetComponent<UnityEngine.UI.Text>().text)));
+            }
+        }
+    }
+}
