@@ -42,7 +42,7 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
             "wait 2",                                                                      // the cards turn, then it closes
             "click UIRoot/ChestShowAwardPanel/Btn_Close",
             "click " + Act + "Com_BrightChest/Btn_Warehouse",
-            "waitfor screen> UIRoot/LotteryWarehousePanel/UTog_page1 | on",
+            "waitfor screen> UIRoot/LotteryWarehousePanel/UTog_page1/Label",
             "click UIRoot/LotteryWarehousePanel/Btn_ItemMore",
             "click UIRoot/LotteryWarehousePanel/Btn_TakeOutAll",
             "waitfor -> LSSPROTO_ACTIVITY_FUNC",
