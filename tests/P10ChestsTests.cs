@@ -85,7 +85,7 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void TreasureHuntWantsAWishThenDrawsForAKeyAndExchangesOresForKeys()
+    public void TreasureHuntWantsAWishThenDrawsForAKeyAndExchangesOresAndAPetForKeys()
     {
         List<string> trace = m_Game.Do(t => true, 20,
             "click UIRoot/MapSidebarPanel/Btn_Activity",
@@ -104,6 +104,13 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Hunt + "GRoll_ExchangeItemScrollView/Viewport/Content/Cell1/Txt_Description | 铜矿换钥匙",
             "click " + Hunt + "GRoll_ExchangeItemScrollView/Viewport/Content/Cell1/Btn_Go",
             "waitfor screen> " + Hunt + "Txt_KeyNum | 12",
+            "click " + Hunt + "Btn_ExchangePet",
+            "waitfor screen> " + Hunt + "Txt_ExchangeDetail | 可兑换钥匙：<color=#ec630e>0/10</color>",
+            "click " + Hunt + "GRoll_ExchangePetScrollView/Viewport/Content/Cell0/Btn_NeedItemDetial",
+            "waitfor screen> UIRoot/TreasurePetTipsPanel/Txt_Name | 哥布林",
+            "click UIRoot/TreasurePetTipsPanel/Btn_Bg",
+            "click " + Hunt + "GRoll_ExchangePetScrollView/Viewport/Content/Cell0/Btn_Go",  // the goblin for two keys
+            "waitfor screen> " + Hunt + "Txt_KeyNum | 14",
             "click " + Act + "Btn_Close");
 
         TestHost.InOrder(trace,
@@ -115,7 +122,11 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
             "screen> " + Hunt + "Txt_KeyNum | 11",
             "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 夺宝兑换
             "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",                                  // five copper ores taken
-            "screen> " + Hunt + "Txt_KeyNum | 12");
+            "screen> " + Hunt + "Txt_KeyNum | 12",
+            "screen> UIRoot/TreasurePetTipsPanel/Txt_Name | 哥布林",
+            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 夺宝兑换 of the pet row
+            "game 13800000001-1 -> LSSPROTO_UPDATE_PET_FUNC",                            // its slot emptied
+            "screen> " + Hunt + "Txt_KeyNum | 14");
         Assert.Contains("screen> " + Hunt + "Txt_GetOne | ×1", trace);                   // the config row's costs
         Assert.Contains("screen> " + Hunt + "Txt_GetByIcon | ×5000", trace);
     }

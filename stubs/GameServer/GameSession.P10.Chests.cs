@@ -214,6 +214,7 @@ namespace GameServer
                         shop.Shop[(int)row["Id"]] = ((int?)row["Limit"] ?? 0) - ExchangedP10(t, row);
                     }
                     shop.MaxPetKey = (int?)TreasureBaseP10()["PetMaxGetKey"] ?? 0;
+                    shop.GetPetKey = t.PetKeys;
                     Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, shop);
                     return true;
                 case "夺宝兑换":
@@ -303,7 +304,10 @@ namespace GameServer
             }
         }
 
-        /// <summary>A row of the key exchange: within its limit, its price (item or currency) taken, its keys (Goods) given.</summary>
+        /// <summary>
+        /// A row of the key exchange: within its limit, its price taken (an item, a pet of the kind while the keys got for
+        /// pets stay within PetMaxGetKey, or a currency), its keys (Goods) given.
+        /// </summary>
         private void ExchangeTreasureP10(Role role, JsonNode row)
         {
             TreasureHunt t = role.Character.TreasureP10;
@@ -327,6 +331,18 @@ namespace GameServer
                     return;
                 }
                 SendItems(slots);
+            }
+            else if (price.Type == 2)
+            {
+                Proto_PetInfo pet = role.Character.Pets.Find(p => p.Id == price.Id);
+                if (pet == null || t.PetKeys + (int)row["Goods"] > ((int?)TreasureBaseP10()["PetMaxGetKey"] ?? 0))
+                {
+                    SendNotice(role, "没有可交出的宠物");
+                    return;
+                }
+                role.Character.Pets.Remove(pet);
+                SendPet(pet.Index);
+                t.PetKeys += (int)row["Goods"];
             }
             else if (price.Type == 3 && !PayP08(role, (PROTO_CURRENCY)price.Id, price.Count))
             {

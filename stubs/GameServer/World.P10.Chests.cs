@@ -47,7 +47,7 @@ namespace GameServer
     /// <summary>
     /// A character's treasure hunt: lucky keys; the board's prizes still there (tiny pool ids, null: the full board); the
     /// chosen wish (hope pool id, 0 none) and the wishes won; the gold draws made on GoldDay; the exchanges made, by
-    /// "row:period".
+    /// "row:period", and the keys got for pets.
     /// </summary>
     public class TreasureHunt
     {
@@ -57,6 +57,7 @@ namespace GameServer
         public List<int> WishesWon = new List<int>();
         public int GoldDay, GoldDraws;
         public Dictionary<string, int> Exchanged = new Dictionary<string, int>();
+        public int PetKeys;
     }
 
     /// <summary>One row of the daily calendar: picture, name, who may join, what it is, and where (FoundFlag: a go button).</summary>
