@@ -12,8 +12,11 @@ namespace GameServer
     {
         private const int DaySeconds = 86400, CardDays = 30;
 
+        /// <summary>The pages of the paid promotions; the other promotions' pages are answered by the activities' handlers.</summary>
+        private static readonly string[] KindsP08 = { "首充奖励", "累充活动", "至尊特权", "特权月卡", "萌子理财" };
+
         /// <summary>
-        /// "活动列表": the promotions' titles; "活动信息" one promotion's page; the claims and settings of a
+        /// "活动列表": the promotions' titles and the ladders'; "活动信息" one paid promotion's page; the claims and settings of a
         /// promotion, each answered with its page again. Other activity requests go on to the activities' handler.
         /// </summary>
         private bool OnPromotionP08(Proto_CS_Activity msg, Role role)
@@ -23,10 +26,11 @@ namespace GameServer
             {
                 var list = new Proto_SC_Activity { Type = msg.Type, KUid = role.Cdkey };
                 list.Titles.Add(m_World.Promotions.Select(p => new Proto_ActivityTitleData { Id = p.Id, Name = p.Name }));
+                list.Titles.Add(m_World.Ladders.Select(l => new Proto_ActivityTitleData { Id = l.ActivityId, Name = l.Type }));
                 Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, list);
                 return true;
             }
-            if (promo == null)
+            if (promo == null || !KindsP08.Contains(promo.Kind))
             {
                 return false;
             }
