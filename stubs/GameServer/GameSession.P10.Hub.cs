@@ -21,7 +21,7 @@ namespace GameServer
         /// ACTIVITY requests of the hub's own tabs: "活动信息" shows a tab's page; "每日签到" signs today in (the weekly one:
         /// the day Id, 1 Monday .. 7 Sunday), "每日补签" an earlier day of the week for magic crystal, "新春签到" the
         /// new-year calendar's day, "累计在线奖励领取" and "练级达人奖励领取" claim the row Id, "CDKey兑换" redeems the
-        /// Code. Each is answered with the page again; a refusal comes as a message box. Other requests go on.
+        /// Code. Each is answered with the page again; a refusal comes as a message box (one button). Other requests go on.
         /// </summary>
         private bool OnActivityHubP10(byte[] data)
         {
@@ -109,7 +109,7 @@ namespace GameServer
                     {
                         s.KeysUsed.Add(key.Code);
                         GiveP08(role, key.Awards.Select(a => (a.Type, a.Id, a.Count)));
-                        Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox { Title = promo.Name, Msg = "兑换成功", KUid = role.Cdkey });
+                        AskMessageBoxP01(new Proto_SC_MessageBox { Type = promo.Kind, Btntype = 1, Title = promo.Name, Msg = "兑换成功" }, (o, i) => { });
                     }
                     break;
                 default:
@@ -117,7 +117,7 @@ namespace GameServer
             }
             if (refusal != null)
             {
-                Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox { Title = promo.Name, Msg = refusal, KUid = role.Cdkey });
+                AskMessageBoxP01(new Proto_SC_MessageBox { Type = promo.Kind, Btntype = 1, Title = promo.Name, Msg = refusal }, (o, i) => { });
             }
             Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, HubPageP10(role, promo));
             return true;

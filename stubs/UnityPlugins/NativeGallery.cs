@@ -1,5 +1,5 @@
-// Engine stand-in (not Unity): NativeGallery plug-in; headless the gallery is the run folder's gallery/ (saves fail, a pick
-// takes its first file, or is cancelled when it holds none).
+// Engine stand-in (not Unity): NativeGallery plug-in; headless the gallery is the run folder's gallery/ (a save writes the
+// image's PNG into gallery/<album>/, a pick takes the gallery's first file, or is cancelled when it holds none).
 using System.IO;
 using UnityEngine;
 
@@ -12,8 +12,11 @@ public static class NativeGallery
 
     public static Permission SaveImageToGallery(Texture2D image, string album, string filename, MediaSaveCallback callback = null)
     {
-        if (callback != null) callback(false, null);
-        return Permission.Denied;
+        string path = Path.GetFullPath(Path.Combine(Application.persistentDataPath, "..", "gallery", album, filename));
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllBytes(path, image.EncodeToPNG());
+        if (callback != null) callback(true, path);
+        return Permission.Granted;
     }
 
     public static Permission GetImageFromGallery(MediaPickCallback callback, string title = "", string mime = "image/*")
