@@ -35,7 +35,7 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
         List<string> trace = m_Game.Do(t => true, 20,
             "click UIRoot/MapSidebarPanel/Btn_Activity",
             "waitfor screen> " + Act + "Txt_Title | 首充奖励",
-            "click " + Tabs + ":7",
+            "call P10ChestsTests.BrightTab",
             "waitfor screen> " + Act + "Com_BrightChest/Txt_Num | 卡仓：0/300",
             "click " + Act + "Com_BrightChest/Btn_OpenOne",
             "waitfor screen> UIRoot/ChestShowAwardPanel/Btn_Again/Text | 开启一次",
@@ -69,7 +69,7 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
         List<string> trace = m_Game.Do(t => true, 20,
             "click UIRoot/MapSidebarPanel/Btn_Activity",
             "waitfor screen> " + Act + "Txt_Title | 首充奖励",
-            "click " + Tabs + ":6",
+            "call P10ChestsTests.CrystalTab",
             "waitfor screen> " + Act + "Txt_Title | 水晶宝箱",
             "click " + Act + "Com_CrystalChest/Btn_Jackpot",
             "waitfor screen> " + Pool + " | 高级水晶经验石",
@@ -90,7 +90,7 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
         List<string> trace = m_Game.Do(t => true, 20,
             "click UIRoot/MapSidebarPanel/Btn_Activity",
             "waitfor screen> " + Act + "Txt_Title | 首充奖励",
-            "click " + Tabs + ":8",
+            "call P10ChestsTests.TreasureTab",
             "waitfor screen> " + Hunt + "Txt_KeyNum | 12",
             "click " + Hunt + "Btn_GetOne",                                                // no wish chosen yet
             "waitfor [Tip] 请先选择有效心愿奖励",
@@ -149,6 +149,21 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
             "game 13800000001-1 -> LSSPROTO_DAILY_EXPAND_FUNC",
             "[daily] ");
         Assert.Contains(trace, l => l.StartsWith("[daily] ") && l.Contains("等级≥"));
+    }
+
+    private static void BrightTab(List<string> trace) => ClickTab("璀璨宝箱");
+
+    private static void CrystalTab(List<string> trace) => ClickTab("水晶宝箱");
+
+    private static void TreasureTab(List<string> trace) => ClickTab("夺宝行动");
+
+    /// <summary>Clicks the activity list's tab of this title (the list holds every part's activities).</summary>
+    private static void ClickTab(string title)
+    {
+        Transform content = GameObject.Find(Tabs.Substring(0, Tabs.LastIndexOf('/'))).transform;
+        var tabs = Enumerable.Range(0, content.childCount).Select(i => content.GetChild(i)).Where(t => t.name == "Com_Page(Clone)").ToList();
+        int n = tabs.FindIndex(t => t.Find("Name").GetComponent<TMPro.TextMeshProUGUI>().text == title) + 1;
+        TestHost.Command("click " + Tabs + ":" + n);
     }
 
     private static void OpenDaily(List<string> trace) => Manager<ActivityManager>.Instance.OpenDaily();
