@@ -22,7 +22,7 @@ namespace GameServer
             switch (moneyType)
             {
                 case 1: return ref c.Gold;
-                case 5: return ref c.VigorP01;
+                case 5: return ref c.Vigor;
             }
             throw new ArgumentOutOfRangeException(nameof(moneyType), moneyType, "no such balance");
         }
@@ -76,10 +76,7 @@ namespace GameServer
                     return;
                 }
                 balance -= cost.Need;
-                var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
-                update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = c.Gold });
-                update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, Vigor = c.VigorP01 });
-                Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
+                SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR);
                 LeaveMap();
                 c.MapId = m_World.Start.MapId;
                 c.Floor = m_World.Start.Floor;

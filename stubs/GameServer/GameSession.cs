@@ -271,8 +271,8 @@ namespace GameServer
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FIRE, p => p.Fire = c.Fire);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WIND, p => p.Wind = c.Wind);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, p => p.Vigor = c.VigorP01);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR, p => p.DayVigor = c.DayVigorP01);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, p => p.Vigor = c.Vigor);
+            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR, p => p.DayVigor = c.DayVigor);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM, p => p.Stoneitem = c.StoneItemP01);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OBJINDEX, p => p.Objindex = objIndex);
             Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPID, p => p.MapId = c.MapId);

@@ -1,5 +1,5 @@
-// Game server stand-in: P01's part of the world model — the header's balances that no other part keeps yet (vigor with its
-// daily cap, the pet-reset stones), and what the return to town costs.
+// Game server stand-in: P01's part of the world model — the header's balance that no other part keeps yet (the pet-reset
+// stones; vigor and its daily cap are P07's Character.Vigor, DayVigor), and what the return to town costs.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -12,7 +12,7 @@ namespace GameServer
 
     public partial class Character
     {
-        public int VigorP01, DayVigorP01, StoneItemP01;
+        public int StoneItemP01;
     }
 
     /// <summary>An amount of one currency (PROTO_CURRENCY).</summary>
