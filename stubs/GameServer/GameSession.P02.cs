@@ -60,10 +60,10 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
         }
 
-        /// <summary>A line of the system channel (the client's chat shows server notices there).</summary>
+        /// <summary>A line of the system channel (the client's chat shows server notices there); refusals and notices.</summary>
         private void SendNotice(Role role, string message)
         {
-            Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip { Message = message, KUid = role.Cdkey });
+            Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip { Message = message, KUid = role?.Cdkey ?? "" });
         }
 
         /// <summary>The settings switches: stored and sent back as the character's flag word.</summary>
@@ -93,7 +93,7 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, new Proto_SC_AutoBattle { Type = msg.Type, StartTime = role.Character.OnHookStart, KUid = role.Cdkey });
         }
 
-        /// <summary>Clock-in menu (func 2): card time runs while clocked in; the whole team is the account's logged-in characters.</summary>
+        /// <summary>Clock-in menu (func 2): card time runs while clocked in, pushed with the buffs (P07's SendBuffs); the whole team is the account's logged-in characters.</summary>
         private bool OnClockIn(byte[] data)
         {
             var msg = Proto_CS_Menu.Parser.ParseFrom(data);
@@ -118,7 +118,7 @@ namespace GameServer
                 {
                     c.CardStatus = 1;
                 }
-                Send(LSSPROTO.LSSPROTO_PLAYERBUFF_FUNC, new Proto_SC_PlayerBuff { Fervertype = c.CardStatus, Fervertime = c.CardTime, KUid = role.Cdkey });
+                SendBuffs(role);
             }
             return true;
         }

@@ -361,8 +361,8 @@ namespace GameServer
             {
                 c.Hp = c.MaxHp;
                 c.Mp = c.MaxMp;
-                SendPlayer(p => p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, p => p.Hp = c.Hp);
-                SendPlayer(p => p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP, p => p.Mp = c.Mp);
+                SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, p => p.Hp = c.Hp);
+                SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP, p => p.Mp = c.Mp);
             }
             foreach (Proto_PetInfo pet in healed)
             {
@@ -371,19 +371,8 @@ namespace GameServer
                 pet.Injury = 0;
                 SendPet(pet.Index);
             }
-            SendPlayer(p => p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
+            SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
             SendWindow(npc, -1, new NpcWindow { Text = "治疗完毕，花费" + price + "魔币。", Buttons = "1|确 定" });
-        }
-
-        /// <summary>One field of the character (UPDATE_PLAYER).</summary>
-        private void SendPlayer(params Action<Proto_SC_UpdatePlayer_Players>[] set)
-        {
-            var entry = new Proto_SC_UpdatePlayer_Players();
-            foreach (Action<Proto_SC_UpdatePlayer_Players> s in set)
-            {
-                s(entry);
-            }
-            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey, Players = { entry } });
         }
 
         /// <summary>Words typed to an NPC: its answer to the first of its keywords the text holds, else its answer to "".</summary>
@@ -412,7 +401,7 @@ namespace GameServer
                 return;
             }
             Me.WalkSpeed = run ? RunSpeed : 100;
-            SendPlayer(p => p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WALKSPEED, p => p.WalkSpeed = Me.WalkSpeed);
+            SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WALKSPEED, p => p.WalkSpeed = Me.WalkSpeed);
         }
 
         /// <summary>Picks up gold or an item from the ground of this map; the others on the map stop seeing it.</summary>
@@ -438,7 +427,7 @@ namespace GameServer
             if (g.Type == 3)
             {
                 c.Gold += g.Gold;
-                SendPlayer(p => p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
+                SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
                 return true;
             }
             if (g.Type == 1)

@@ -44,15 +44,8 @@ namespace GameServer
         public void SendBag()
         {
             Character c = m_Role.Character;
-            SendGridNumP05(c);
+            SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ITEMGRIDNUM, p => p.ItemGridNum = c.ItemGridNum);
             SendItems(Enumerable.Range(0, c.ItemGridNum));
-        }
-
-        private void SendGridNumP05(Character c)
-        {
-            var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
-            update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ITEMGRIDNUM, ItemGridNum = c.ItemGridNum });
-            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
         }
 
         /// <summary>A server message box asking to confirm (P01's AskMessageBox); confirm runs when the player confirms.</summary>
@@ -325,7 +318,7 @@ namespace GameServer
                 if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, cost))
                 {
                     c.ItemGridNum += cells;
-                    SendGridNumP05(c);
+                    SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ITEMGRIDNUM, p => p.ItemGridNum = c.ItemGridNum);
                 }
             });
         }

@@ -16,16 +16,17 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_VIGOR_FUNC] = OnVigor;
         }
 
-        /// <summary>The buffs (PLAYERBUFF "玩家BUFF数据") with the card time; those run out are dropped.</summary>
-        private void SendBuffs(Character c)
+        /// <summary>A character's buffs (PLAYERBUFF "玩家BUFF数据") with the card time; those run out are dropped.</summary>
+        private void SendBuffs(Role role)
         {
+            Character c = role.Character;
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             foreach (Buff b in c.Buffs.Where(b => b.Seconds > 0 && b.Until == 0))
             {
                 b.Until = now + b.Seconds;
             }
             c.Buffs.RemoveAll(b => b.Until > 0 && b.Until <= now);
-            var reply = new Proto_SC_PlayerBuff { Type = "玩家BUFF数据", Gold = c.Gold, Fervertype = c.CardStatus, Fervertime = c.CardTime, KUid = m_Role.Cdkey };
+            var reply = new Proto_SC_PlayerBuff { Type = "玩家BUFF数据", Gold = c.Gold, Fervertype = c.CardStatus, Fervertime = c.CardTime, KUid = role.Cdkey };
             foreach (Buff b in c.Buffs)
             {
                 reply.Info.Add(new Proto_BuffInfo
@@ -42,7 +43,7 @@ namespace GameServer
             var msg = Proto_CS_PlayerBuff.Parser.ParseFrom(data);
             if (m_Role?.Character != null && msg.Type == "玩家BUFF数据")
             {
-                SendBuffs(m_Role.Character);
+                SendBuffs(m_Role);
             }
         }
 

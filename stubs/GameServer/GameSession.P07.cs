@@ -41,7 +41,7 @@ namespace GameServer
                 PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_AVATARID,
             }).Concat(s_WornTypes).ToArray());
             SendSkills(c);
-            SendBuffs(c);
+            SendBuffs(m_Role);
         }
 
         /// <summary>The attributes that BP points change.</summary>
@@ -136,10 +136,10 @@ namespace GameServer
             c.Mp = Math.Min(c.Mp, c.MaxMp);
         }
 
-        /// <summary>A system message in the chat (TOOLTIP): refusals and notices.</summary>
+        /// <summary>A system message in the chat (TOOLTIP) to this session's character (P02's SendNotice).</summary>
         private void SendNotice(string message)
         {
-            Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip { Message = message, KUid = m_Role?.Cdkey ?? "" });
+            SendNotice(m_Role, message);
         }
 
         /// <summary>Id 1: the main character's data (the currency bar asks it when shown).</summary>
