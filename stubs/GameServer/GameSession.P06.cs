@@ -148,9 +148,7 @@ namespace GameServer
                             return;
                         }
                         c.StoneItemP01 -= reset.StoneItem;
-                        var stones = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
-                        stones.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM, Stoneitem = c.StoneItemP01 });
-                        Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, stones);
+                        SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM);
                     }
                     else if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, reset.Crystal))
                     {

@@ -60,13 +60,23 @@ namespace GameServer
         /// <summary>An UPDATE_PLAYER push of the character's fields of those types.</summary>
         private void SendCharacter(Character c, params PROTO_PLAYER_TYPE[] types)
         {
-            var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
+            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, PlayerFields(m_Role.Cdkey, c, m_ObjIndex, types));
+        }
+
+        /// <summary>An UPDATE_PLAYER of the character's fields of those types, for the character of uid (the login's UpdatePlayer, SendCharacter).</summary>
+        private Proto_SC_UpdatePlayer PlayerFields(string uid, Character c, int objIndex, IEnumerable<PROTO_PLAYER_TYPE> types)
+        {
+            var update = new Proto_SC_UpdatePlayer { KUid = uid };
             foreach (PROTO_PLAYER_TYPE type in types)
             {
                 var p = new Proto_SC_UpdatePlayer_Players { Type = type };
                 switch (type)
                 {
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CDKEY: p.Cdkey = uid; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_NAME: p.Name = c.Name; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LEVEL: p.Level = c.Level; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_EXP: p.Exp = c.Exp; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPEXP: p.MaxExp = c.MaxExp; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_JOB: p.Job = c.Job; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_JOBNAME: p.JobName = c.JobName; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP: p.Hp = c.Hp; break;
@@ -102,6 +112,15 @@ namespace GameServer
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR: p.Vigor = c.Vigor; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR: p.DayVigor = c.DayVigor; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT: p.VigorCount = c.VigorCount; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM: p.Stoneitem = c.StoneItemP01; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OBJINDEX: p.Objindex = objIndex; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPID: p.MapId = c.MapId; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FLOOR: p.Floor = c.Floor; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GMMODE: p.GmMode = c.GmMode; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKFLAG: p.LockFlag = c.LockSet ? 1 : 0; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ENCOUNTERSTATUS: p.EncounterStatus = c.EncounterStatus; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DOWNLOAD: p.Download = c.Download; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OFFLINETIME: p.OffLineTime = c.OfflineTime; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HEADID: p.HeadID = Worn(c, "头像框"); break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CHATID: p.ChatID = Worn(c, "聊天框"); break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLEID: p.TitleID = Worn(c, "称号框"); break;
@@ -112,7 +131,7 @@ namespace GameServer
                 }
                 update.Players.Add(p);
             }
-            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
+            return update;
         }
 
         /// <summary>A stat from the attributes (hundredths), as the client's BP window works it out.</summary>

@@ -238,52 +238,27 @@ namespace GameServer
             EnterMap();
         }
 
-        /// <summary>A character's data as the client keeps it (UPDATE_PLAYER with every field).</summary>
-        private static Proto_SC_UpdatePlayer UpdatePlayer(Role role, int objIndex)
+        /// <summary>A character's data as the client keeps it (UPDATE_PLAYER with every field, through P07's PlayerFields).</summary>
+        private Proto_SC_UpdatePlayer UpdatePlayer(Role role, int objIndex)
         {
-            string uid = role.Cdkey;
-            Character c = role.Character;
-            var update = new Proto_SC_UpdatePlayer { KUid = uid };
-            void Add(PROTO_PLAYER_TYPE type, Action<Proto_SC_UpdatePlayer_Players> set)
-            {
-                var entry = new Proto_SC_UpdatePlayer_Players { Type = type };
-                set(entry);
-                update.Players.Add(entry);
-            }
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CDKEY, p => p.Cdkey = uid);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_NAME, p => p.Name = c.Name);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BASEIMAGE, p => p.BaseImage = c.Imgno);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LEVEL, p => p.Level = c.Level);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_JOB, p => p.Job = c.Job);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAXHP, p => p.Maxhp = c.MaxHp);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, p => p.Hp = c.Hp);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAXMP, p => p.MaxMp = c.MaxMp);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP, p => p.Mp = c.Mp);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_EXP, p => p.Exp = c.Exp);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPEXP, p => p.MaxExp = c.MaxExp);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VITAL, p => p.Vital = c.Vital);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STR, p => p.Str = c.Str);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TGH, p => p.Tgh = c.Tgh);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DEX, p => p.Dex = c.Quick);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAGIC, p => p.Magic = c.Magic);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_EARTH, p => p.Earth = c.Earth);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WATER, p => p.Water = c.Water);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FIRE, p => p.Fire = c.Fire);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WIND, p => p.Wind = c.Wind);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, p => p.Gold = c.Gold);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, p => p.Vigor = c.Vigor);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR, p => p.DayVigor = c.DayVigor);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM, p => p.Stoneitem = c.StoneItemP01);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OBJINDEX, p => p.Objindex = objIndex);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPID, p => p.MapId = c.MapId);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FLOOR, p => p.Floor = c.Floor);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GMMODE, p => p.GmMode = c.GmMode);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKFLAG, p => p.LockFlag = c.LockSet ? 1 : 0);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ENCOUNTERSTATUS, p => p.EncounterStatus = c.EncounterStatus);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DOWNLOAD, p => p.Download = c.Download);
-            Add(PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OFFLINETIME, p => p.OffLineTime = c.OfflineTime);
-            return update;
+            return PlayerFields(role.Cdkey, role.Character, objIndex, s_LoginFields);
         }
+
+        /// <summary>The fields of UpdatePlayer, in the order they are sent.</summary>
+        private static readonly PROTO_PLAYER_TYPE[] s_LoginFields =
+        {
+            PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CDKEY, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_NAME, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BASEIMAGE,
+            PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LEVEL, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_JOB, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAXHP,
+            PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HP, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAXMP, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP,
+            PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_EXP, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPEXP, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VITAL,
+            PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STR, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TGH, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DEX,
+            PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAGIC, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_EARTH, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WATER,
+            PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FIRE, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_WIND, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD,
+            PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM,
+            PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OBJINDEX, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPID, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FLOOR,
+            PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GMMODE, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKFLAG, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ENCOUNTERSTATUS,
+            PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DOWNLOAD, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OFFLINETIME,
+        };
 
         private void OnEcho(byte[] data)
         {
