@@ -104,6 +104,10 @@ namespace GameServer
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAILYFAME: p.DailyFame = c.DailyFame; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT: p.HaveSkillLimit = c.SkillLimit; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD: p.Gold = c.Gold; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CRYSTAL: p.Crystal = c.Crystal; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKCRYSTAL: p.LockCrystal = c.LockCrystal; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAGICCORE: p.MagicCore = c.MagicCore; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_SHAREPOINT: p.SharePoint = c.SharePoint; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_TITLENAME: p.TitleName = TitleName(c); break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BASEIMAGE: p.BaseImage = c.Imgno; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_AVATARID: p.AvatarID = c.Imgno; break;

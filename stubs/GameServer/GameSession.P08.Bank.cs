@@ -18,7 +18,7 @@ namespace GameServer
             {
                 return;
             }
-            Bank bank = account ? AccountOfP08(role).Bank : c.Bank;
+            Bank bank = account ? m_World.AccountOf(role).Bank : c.Bank;
             LSSPROTO id = account ? LSSPROTO.LSSPROTO_ACCOUNT_BANK_FUNC : LSSPROTO.LSSPROTO_BANK_FUNC;
             switch (msg.Type)
             {
@@ -169,11 +169,6 @@ namespace GameServer
             }
         }
 
-        private Account AccountOfP08(Role role)
-        {
-            return m_World.Accounts.First(a => a.Roles.Contains(role));
-        }
-
         /// <summary>The bank's cells are its items in order.</summary>
         private static void RenumberP08(Bank bank)
         {
@@ -189,7 +184,7 @@ namespace GameServer
         /// </summary>
         private void SendBankState(Role role, bool account)
         {
-            Bank bank = account ? AccountOfP08(role).Bank : role.Character.Bank;
+            Bank bank = account ? m_World.AccountOf(role).Bank : role.Character.Bank;
             LSSPROTO id = account ? LSSPROTO.LSSPROTO_ACCOUNT_BANK_FUNC : LSSPROTO.LSSPROTO_BANK_FUNC;
             Send(id, BankGold(role, bank));
             Send(id, BankItems(role, bank));

@@ -255,33 +255,26 @@ namespace GameServer
             }
         }
 
-        /// <summary>Pushes the character's amounts of these currencies (the crystals: crystal and bound crystal).</summary>
+        /// <summary>Pushes the character's amounts of these currencies (the crystals: crystal and bound crystal), through P07's PlayerFields.</summary>
         private void SendMoneyP08(Role role, params PROTO_CURRENCY[] currencies)
         {
-            Character c = role.Character;
-            var update = new Proto_SC_UpdatePlayer { KUid = role.Cdkey };
-            foreach (PROTO_CURRENCY currency in currencies)
+            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, PlayerFields(role.Cdkey, role.Character, 0, currencies.SelectMany(MoneyFieldsP08)));
+        }
+
+        /// <summary>The character's fields that hold the currency.</summary>
+        private static PROTO_PLAYER_TYPE[] MoneyFieldsP08(PROTO_CURRENCY currency)
+        {
+            switch (currency)
             {
-                switch (currency)
-                {
-                    case PROTO_CURRENCY.PROTO_CURRENCY_GOLD:
-                        update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = c.Gold });
-                        break;
-                    case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL:
-                    case PROTO_CURRENCY.PROTO_CURRENCY_BIND_CRYSTAL:
-                    case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL:
-                        update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CRYSTAL, Crystal = c.Crystal });
-                        update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKCRYSTAL, LockCrystal = c.LockCrystal });
-                        break;
-                    case PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE:
-                        update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAGICCORE, MagicCore = c.MagicCore });
-                        break;
-                    case PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT:
-                        update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_SHAREPOINT, SharePoint = c.SharePoint });
-                        break;
-                }
+                case PROTO_CURRENCY.PROTO_CURRENCY_GOLD: return new[] { PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD };
+                case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL:
+                case PROTO_CURRENCY.PROTO_CURRENCY_BIND_CRYSTAL:
+                case PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL:
+                    return new[] { PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_CRYSTAL, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LOCKCRYSTAL };
+                case PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE: return new[] { PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAGICCORE };
+                case PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT: return new[] { PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_SHAREPOINT };
+                default: return new PROTO_PLAYER_TYPE[0];
             }
-            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
         }
 
         /// <summary>Whether count of the item fits into the bag; a notice says so when it doesn't.</summary>
