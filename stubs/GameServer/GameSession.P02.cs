@@ -123,25 +123,13 @@ namespace GameServer
             return true;
         }
 
-        /// <summary>Back to the login point: the start of the world.</summary>
+        /// <summary>Back to the login point: the start of the world (P01's ToStartP01).</summary>
         private void OnLoginGate(byte[] data)
         {
-            Character c = m_Role?.Character;
-            if (c == null)
+            if (m_Role?.Character != null)
             {
-                return;
+                ToStartP01();
             }
-            StartPoint start = m_World.Start;
-            c.MapId = start.MapId;
-            c.Floor = start.Floor;
-            c.X = start.X;
-            c.Y = start.Y;
-            Send(LSSPROTO.LSSPROTO_DUNGEON_FUNC, new Proto_SC_Dungeon
-            {
-                KUid = m_Role.Cdkey, Mapid = c.MapId, Floor = c.Floor, X = c.X, Y = c.Y,
-                Maxx = start.MaxX, Maxy = start.MaxY, Bgm = start.Bgm,
-            });
-            Send(LSSPROTO.LSSPROTO_MAP_NAME_FUNC, new Proto_SC_MapName { Mapname = start.MapName });
         }
 
         /// <summary>
