@@ -60,10 +60,10 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
         }
 
-        /// <summary>A line of the system channel (the client's chat shows server notices there).</summary>
+        /// <summary>A line of the system channel (the client's chat shows server notices there); refusals and notices.</summary>
         private void SendNotice(Role role, string message)
         {
-            Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip { Message = message, KUid = role.Cdkey });
+            Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip { Message = message, KUid = role?.Cdkey ?? "" });
         }
 
         /// <summary>The settings switches: stored and sent back as the character's flag word.</summary>
@@ -93,7 +93,7 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, new Proto_SC_AutoBattle { Type = msg.Type, StartTime = role.Character.OnHookStart, KUid = role.Cdkey });
         }
 
-        /// <summary>Clock-in menu (func 2): card time runs while clocked in; the whole team is the account's logged-in characters.</summary>
+        /// <summary>Clock-in menu (func 2): card time runs while clocked in, pushed with the buffs (P07's SendBuffs); the whole team is the account's logged-in characters.</summary>
         private bool OnClockIn(byte[] data)
         {
             var msg = Proto_CS_Menu.Parser.ParseFrom(data);
@@ -118,30 +118,18 @@ namespace GameServer
                 {
                     c.CardStatus = 1;
                 }
-                Send(LSSPROTO.LSSPROTO_PLAYERBUFF_FUNC, new Proto_SC_PlayerBuff { Fervertype = c.CardStatus, Fervertime = c.CardTime, KUid = role.Cdkey });
+                SendBuffs(role);
             }
             return true;
         }
 
-        /// <summary>Back to the login point: the start of the world.</summary>
+        /// <summary>Back to the login point: the start of the world (P01's ToStartP01).</summary>
         private void OnLoginGate(byte[] data)
         {
-            Character c = m_Role?.Character;
-            if (c == null)
+            if (m_Role?.Character != null)
             {
-                return;
+                ToStartP01();
             }
-            StartPoint start = m_World.Start;
-            c.MapId = start.MapId;
-            c.Floor = start.Floor;
-            c.X = start.X;
-            c.Y = start.Y;
-            Send(LSSPROTO.LSSPROTO_DUNGEON_FUNC, new Proto_SC_Dungeon
-            {
-                KUid = m_Role.Cdkey, Mapid = c.MapId, Floor = c.Floor, X = c.X, Y = c.Y,
-                Maxx = start.MaxX, Maxy = start.MaxY, Bgm = start.Bgm,
-            });
-            Send(LSSPROTO.LSSPROTO_MAP_NAME_FUNC, new Proto_SC_MapName { Mapname = start.MapName });
         }
 
         /// <summary>
