@@ -166,13 +166,14 @@ namespace GameServer
             Character c = m_Role.Character;
             if (m_World.EggEndP08 > Now())
             {
-                var egg = new Proto_SC_EasterEgg { Type = "玩家上线", EndTime = m_World.EggEndP08, KUid = m_Role.Cdkey };
+                var egg = new Proto_SC_EasterEgg { Type = "玩家上线", EndTime = m_World.EggEndP08, KUid = m_Role.Cdkey,
+                    Layer = c.EggLayerP10, Draw = c.EggDrawP10, Init = c.EggInitP10, RetLayer = c.EggRetLayerP10 };
                 egg.Shop.Add(ExchangedP08(c, "egg"));
                 Send(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, egg);
             }
             if (m_World.FruityEndP08 > Now())
             {
-                var box = new Proto_SC_FruityBox { Type = "获取数据", Score = c.FruityScoreP08, EndTime = m_World.FruityEndP08, KUid = m_Role.Cdkey };
+                var box = new Proto_SC_FruityBox { Type = "获取数据", Score = c.FruityScoreP08, Coin = c.FruityCoinP10, EndTime = m_World.FruityEndP08, KUid = m_Role.Cdkey };
                 box.Shop.Add(ExchangedP08(c, "fruity"));
                 Send(LSSPROTO.LSSPROTO_BOX_FRUITY, box);
             }

@@ -1,0 +1,354 @@
+// Game server stand-in, part P10: the new player's seven-day tasks and score chests, the capsule egg (draws, its
+// coins), the fruit machine (coins, bets) and the layer box (opens with keys). Pools, costs and awards are the config
+// rows of assets/config-src/tables; each draw draws with the server's own random and takes its cost first.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+    public partial class GameSession
+    {
+        partial void RegisterP10Games()
+        {
+            m_Handlers[LSSPROTO.LSSPROTO_NEWCOMER_7DAY] = OnSevenDayP10;
+            m_Handlers[LSSPROTO.LSSPROTO_LAYERBOX_FUNC] = OnLayerBoxP10;
+            Chain(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, OnEasterEggP10);
+            Chain(LSSPROTO.LSSPROTO_BOX_FRUITY, OnFruityBoxP10);
+            Chain(LSSPROTO.LSSPROTO_MULTI_FUNC, data =>
+            {
+                // The map's sidebar listens once "获取多控" comes: the seven days' and the layer box's states for its buttons.
+                if (Proto_CS_Multi.Parser.ParseFrom(data).Type == "获取多控" && m_Role?.Character != null)
+                {
+                    SendSevenDayP10(m_Role);
+                    if (m_World.LayerBoxEndP10 > Now())
+                    {
+                        SendLayerBoxP10(m_Role, "玩家上线", null);
+                    }
+                }
+                return false;
+            });
+            m_OnCharLogin.Add(() =>
+            {
+                if (m_Role.Character.SevenDayStartP10 == 0)
+                {
+                    m_Role.Character.SevenDayStartP10 = Now();
+                }
+                SendKeysP10(m_Role);
+            });
+        }
+
+        /// <summary>
+        /// NEWCOMER_7DAY: "活动信息" the seven days' tasks, score and chests; "七日活动奖励领取" claims the score of the
+        /// done task Id; "七日活动宝箱奖励领取" the awards of the score chest Id once the score reaches it.
+        /// </summary>
+        private void OnSevenDayP10(byte[] data)
+        {
+            var msg = Proto_CS_Activity.Parser.ParseFrom(data);
+            Role role = RoleOf(msg.KUid);
+            if (role?.Character == null)
+            {
+                return;
+            }
+            Character c = role.Character;
+            if (msg.Type == "七日活动奖励领取")
+            {
+                JsonNode task = m_World.ConfigRow("active_tbnew7daydaytaskinfoconfig", "Id", msg.Id);
+                if (task == null || !c.SevenDayDoneP10.Contains(msg.Id) || c.SevenDayClaimedP10.Contains(msg.Id) || msg.Id / 100 > SevenDayP10(c))
+                {
+                    SendNotice(role, "任务未完成");
+                    return;
+                }
+                c.SevenDayClaimedP10.Add(msg.Id);
+                c.SevenDayScoreP10 += (int)task["Score"];
+            }
+            else if (msg.Type == "七日活动宝箱奖励领取")
+            {
+                JsonNode box = m_World.ConfigRow("active_tbnew7dayscoreawardconfig", "Id", msg.Id);
+                if (box == null || c.SevenDayBoxesP10.Contains(msg.Id) || c.SevenDayScoreP10 < (int)box["NeedScore"])
+                {
+                    SendNotice(role, "积分不足");
+                    return;
+                }
+                var awards = AwardsP10(box["GoAward"], 1);
+                if (awards.Any(a => a.Type == 1 && !FitsP08(role, a.Id, a.Count)))
+                {
+                    return;
+                }
+                c.SevenDayBoxesP10.Add(msg.Id);
+                GiveP08(role, awards);
+            }
+            else if (msg.Type != "活动信息")
+            {
+                return;
+            }
+            SendSevenDayP10(role);
+        }
+
+        /// <summary>The day of the seven (1 to 7) the character is on, 0 once they are over.</summary>
+        private static int SevenDayP10(Character c)
+        {
+            int day = (Now() - c.SevenDayStartP10) / 86400 + 1;
+            return c.SevenDayStartP10 == 0 || day > 7 ? 0 : day;
+        }
+
+        /// <summary>"新手7日活动" (the end time, the score, the chests claimed, each day so far with its tasks: 0 to do, 1 done, 2 claimed), or "活动已结束".</summary>
+        private void SendSevenDayP10(Role role)
+        {
+            Character c = role.Character;
+            int day = SevenDayP10(c);
+            var reply = new Proto_SC_Activity { Type = day == 0 ? "活动已结束" : "新手7日活动", KUid = role.Cdkey };
+            if (day > 0)
+            {
+                reply.Time = (c.SevenDayStartP10 + 7 * 86400).ToString();
+                reply.SevenDaysIntegral = c.SevenDayScoreP10;
+                reply.SevenDaysBox.Add(Enumerable.Range(1, 7).Select(id => c.SevenDayBoxesP10.Contains(id) ? id : 0));
+                List<JsonNode> tasks = m_World.ConfigRows("active_tbnew7daydaytaskinfoconfig");
+                for (int d = 1; d <= day; d++)
+                {
+                    var info = new Proto_SC_Activity_SevenDaysInfo();
+                    info.ListInfo.Add(tasks.Select(t => (int)t["Id"]).Where(id => id / 100 == d).Select(id => new Proto_ActivityData
+                    {
+                        Id = id, Status = c.SevenDayClaimedP10.Contains(id) ? 2 : c.SevenDayDoneP10.Contains(id) ? 1 : 0,
+                    }));
+                    reply.SevenDaysInfo.Add(info);
+                }
+            }
+            Send(LSSPROTO.LSSPROTO_NEWCOMER_7DAY, reply);
+        }
+
+        /// <summary>
+        /// LAYERBOX "开启宝匣": Single 1 opens once for the single cost, 2 ten times for the ten cost; each open draws
+        /// one award of the current layer's row, and climbs a layer by chance (from the top it starts again at the bottom).
+        /// </summary>
+        private void OnLayerBoxP10(byte[] data)
+        {
+            var msg = Proto_CS_LayerBox.Parser.ParseFrom(data);
+            Role role = RoleOf(msg.KUid);
+            JsonNode costs = m_World.ConfigRows("active_tblayerboxbaseconfig").FirstOrDefault();
+            if (msg.Type != "开启宝匣" || role?.Character == null || costs == null || m_World.LayerBoxEndP10 <= Now()
+                || !PayP10(role, costs[msg.Single == 2 ? "TenCost" : "SingleCost"], 1))
+            {
+                return;
+            }
+            Character c = role.Character;
+            var bags = new List<Proto_LotteryBag>();
+            for (int i = 0; i < (msg.Single == 2 ? 10 : 1); i++)
+            {
+                JsonNode pool = m_World.ConfigRow("active_tblayerboxlayerconfig", "Id", c.LayerBoxLayerP10)?["Reward"];
+                var award = AwardsP10(pool, 1)[Random.Shared.Next(pool.AsArray().Count)];
+                GiveP08(role, new[] { award });
+                bags.Add(new Proto_LotteryBag { Item = m_World.NewItem(award.Id, award.Count)?.ToProto(m_World), Index = i, Level = 5 - c.LayerBoxLayerP10 });
+                c.LayerBoxLayerP10 = c.LayerBoxLayerP10 == 1 ? 4 : Random.Shared.Next(100) < m_World.LayerBoxClimbP10 ? c.LayerBoxLayerP10 - 1 : c.LayerBoxLayerP10;
+            }
+            SendLayerBoxP10(role, msg.Type, bags);
+        }
+
+        /// <summary>The layer box's state (its layer and end), with what was drawn.</summary>
+        private void SendLayerBoxP10(Role role, string type, List<Proto_LotteryBag> bags)
+        {
+            var reply = new Proto_SC_LayerBox { Type = type, Layer = role.Character.LayerBoxLayerP10, EndTime = m_World.LayerBoxEndP10, KUid = role.Cdkey };
+            reply.List.Add(bags ?? new List<Proto_LotteryBag>());
+            Send(LSSPROTO.LSSPROTO_LAYERBOX_FUNC, reply);
+        }
+
+        /// <summary>The character's layer-box keys.</summary>
+        private void SendKeysP10(Role role)
+        {
+            SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_KEY_MCZS, p => p.Keymczx = role.Character.KeyMczsP10);
+        }
+
+        /// <summary>
+        /// EASTEREGG: "购买扭蛋币" buys Nums egg coins, "开启彩蛋" starts a round (the first draw always climbs), "免费抽取"
+        /// draws on (a fall ends the round where it lands), "保护抽取" draws on for the layer's cost without falling (the
+        /// third failure on a layer climbs), "领取奖励" takes award Index of the layer reached and ends the round. The
+        /// exchange ("兑换奖励") goes on to the exchange shop.
+        /// </summary>
+        private bool OnEasterEggP10(byte[] data)
+        {
+            var msg = Proto_CS_EasterEgg.Parser.ParseFrom(data);
+            Role role = RoleOf(msg.KUid);
+            JsonNode config = m_World.ConfigRows("active_tbeastereggbaseconfig").FirstOrDefault();
+            if (msg.Type == "兑换奖励" || role?.Character == null || config == null)
+            {
+                return false;
+            }
+            Character c = role.Character;
+            List<JsonNode> layers = m_World.ConfigRows("active_tbeasteregglayerconfig");
+            int top = layers.Max(l => (int)l["Id"]);
+            int move = 0;
+            switch (msg.Type)
+            {
+                case "购买扭蛋币":
+                    var coins = AwardsP10(config["EggReward"], msg.Nums);
+                    if (msg.Nums > 0 && FitsP08(role, coins[0].Id, coins[0].Count) && PayP10(role, config["EggCost"], msg.Nums))
+                    {
+                        GiveP08(role, coins);
+                        Send(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, new Proto_SC_EasterEgg { Type = "刷新扭蛋币", KUid = role.Cdkey });
+                    }
+                    return true;
+                case "开启彩蛋":
+                    if (c.EggInitP10 || !PayP10(role, config["OpenCost"], 1))
+                    {
+                        return true;
+                    }
+                    c.EggInitP10 = c.EggDrawP10 = true;
+                    move = DrawP10(config["FirstDraw"]);
+                    break;
+                case "免费抽取":
+                    if (!c.EggInitP10 || !c.EggDrawP10)
+                    {
+                        return true;
+                    }
+                    move = Math.Max(DrawP10(config["FreeDraw"]), -c.EggLayerP10);
+                    c.EggDrawP10 = move > 0;
+                    break;
+                case "保护抽取":
+                    if (!c.EggInitP10 || !c.EggDrawP10 || !PayP10(role, layers.Find(l => (int)l["Id"] == c.EggLayerP10)["ProtectCost"], 1))
+                    {
+                        return true;
+                    }
+                    move = DrawP10(config["ProtectDraw"]);
+                    c.EggProtectsP10 = move > 0 ? 0 : c.EggProtectsP10 + 1;
+                    move = c.EggProtectsP10 >= ((int?)config["ProtectArgs"]?[0] ?? 3) ? 1 : move;
+                    break;
+                case "领取奖励":
+                    JsonNode award = layers.Find(l => (int)l["Id"] == c.EggLayerP10)?["Reward"]?[msg.Index - 1];
+                    if (!c.EggInitP10 || award == null || !FitsP08(role, (int)award["Id"], (int)award["Count"]))
+                    {
+                        return true;
+                    }
+                    GiveP08(role, new[] { ((int)award["Type"], (int)award["Id"], (int)award["Count"]) });
+                    c.EggInitP10 = c.EggDrawP10 = false;
+                    move = -c.EggLayerP10;
+                    break;
+                default:
+                    return true;
+            }
+            if (move != 0)
+            {
+                c.EggProtectsP10 = 0;
+            }
+            c.EggLayerP10 = Math.Min(top, c.EggLayerP10 + move);
+            c.EggRetLayerP10 = msg.Type == "领取奖励" ? 0 : move;
+            c.EggDrawP10 &= c.EggLayerP10 < top;
+            c.EggInitP10 &= c.EggLayerP10 > 0;
+            Send(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, new Proto_SC_EasterEgg
+            {
+                Type = "数据同步", Layer = c.EggLayerP10, Draw = c.EggDrawP10, Init = c.EggInitP10, RetLayer = c.EggRetLayerP10, KUid = role.Cdkey,
+            });
+            return true;
+        }
+
+        /// <summary>
+        /// BOX_FRUITY: "魔币兑分" buys Coin coins, "确定押注" bets coins on fruits (Bets) and runs the machine: it stops on
+        /// a cell of the layout rows (its lucky cell runs it on), and each cell's fruit pays its bet times its rate in
+        /// score. The exchange ("兑换商品") goes on to the exchange shop.
+        /// </summary>
+        private bool OnFruityBoxP10(byte[] data)
+        {
+            var msg = Proto_CS_FruityBox.Parser.ParseFrom(data);
+            Role role = RoleOf(msg.KUid);
+            JsonNode config = m_World.ConfigRows("active_tbfruityboxbaseconfig").FirstOrDefault();
+            if (msg.Type == "兑换商品" || role?.Character == null || config == null)
+            {
+                return false;
+            }
+            Character c = role.Character;
+            if (msg.Type == "魔币兑分")
+            {
+                if (msg.Coin > 0 && PayP08(role, (PROTO_CURRENCY)(int)config["CoinCostId"], (int)config["CoinCost"] * msg.Coin))
+                {
+                    c.FruityCoinP10 += msg.Coin;
+                    Send(LSSPROTO.LSSPROTO_BOX_FRUITY, new Proto_SC_FruityBox { Type = msg.Type, Coin = c.FruityCoinP10, KUid = role.Cdkey });
+                }
+                return true;
+            }
+            int bet = msg.Bets.Values.Sum();
+            if (msg.Type != "确定押注" || bet <= 0 || msg.Bets.Values.Any(b => b < 0))
+            {
+                return true;
+            }
+            if (c.FruityCoinP10 < bet)
+            {
+                SendNotice(role, "幸运币不足");
+                return true;
+            }
+            c.FruityCoinP10 -= bet;
+            List<JsonNode> cells = m_World.ConfigRows("active_tbfruityboxlayoutconfig");
+            string lucky = (string)config["Lucky"];
+            var reply = new Proto_SC_FruityBox { Type = "游戏结果", KUid = role.Cdkey };
+            JsonNode cell = cells[Random.Shared.Next(cells.Count)];
+            reply.Icons.Add((int)cell["Id"]);
+            if ((string)cell["Key"] == lucky)
+            {
+                List<JsonNode> others = cells.Where(x => (string)x["Key"] != lucky).ToList();
+                reply.Icons.Add(Enumerable.Range(0, m_World.FruityLuckyRunsP10).Select(i => (int)others[Random.Shared.Next(others.Count)]["Id"]));
+            }
+            foreach (string key in reply.Icons.Select(id => (string)cells.Find(x => (int)x["Id"] == id)["Key"]))
+            {
+                msg.Bets.TryGetValue(key, out int on);
+                m_World.FruityRatesP10.TryGetValue(key, out int rate);
+                reply.WinScore += on * rate;
+            }
+            c.FruityScoreP08 += reply.WinScore;
+            reply.Score = c.FruityScoreP08;
+            reply.Coin = c.FruityCoinP10;
+            Send(LSSPROTO.LSSPROTO_BOX_FRUITY, reply);
+            return true;
+        }
+
+        /// <summary>Award rows (Type, Id, Count) times count.</summary>
+        private static List<(int Type, int Id, int Count)> AwardsP10(JsonNode awards, int count)
+        {
+            return awards.AsArray().Select(a => ((int)a["Type"], (int)a["Id"], (int)a["Count"] * count)).ToList();
+        }
+
+        /// <summary>A key of a weight map ({"move": weight}), drawn by its weight.</summary>
+        private static int DrawP10(JsonNode weights)
+        {
+            var pairs = weights.AsObject().Select(p => (Key: int.Parse(p.Key), Weight: (int)p.Value)).ToList();
+            int roll = Random.Shared.Next(pairs.Sum(p => p.Weight));
+            foreach (var p in pairs)
+            {
+                roll -= p.Weight;
+                if (roll < 0)
+                {
+                    return p.Key;
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>Takes the first cost row times count: an item from the bag (Type 1) or a currency (the keys, or another currency); too little gets a notice.</summary>
+        private bool PayP10(Role role, JsonNode costs, int count)
+        {
+            var cost = AwardsP10(costs, count)[0];
+            Character c = role.Character;
+            if (cost.Type == 1)
+            {
+                List<int> taken = c.TakeItem(cost.Id, cost.Count);
+                if (taken == null)
+                {
+                    SendNotice(role, "道具不足");
+                    return false;
+                }
+                SendItems(taken);
+                return true;
+            }
+            if ((PROTO_CURRENCY)cost.Id != PROTO_CURRENCY.PROTO_CURRENCY_DRAW_MCZS)
+            {
+                return PayP08(role, (PROTO_CURRENCY)cost.Id, cost.Count);
+            }
+            if (c.KeyMczsP10 < cost.Count)
+            {
+                SendNotice(role, "钥匙不足");
+                return false;
+            }
+            c.KeyMczsP10 -= cost.Count;
+            SendKeysP10(role);
+            return true;
+        }
+    }
+}
