@@ -49,6 +49,7 @@ public class Com_BuyActivityCoin: IUIGeneral
         }, 9999, 0.02f);
         
         m_Btn_BuyEggNum.onClick.AddListener(OnClickBuyEggNumCallback);
+        m_ITxt_BuyEggNum.onValueChanged.AddListener(OnBuyEggNumValueChangeCallback);
         // The input field stays hidden, and quantity entry goes through the tap-to-open keypad
         // instead.
         m_Btn_BuyEggNum.gameObject.SetActive(true);

@@ -127,21 +127,28 @@ namespace GameServer
             var msg = Proto_CS_LayerBox.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
             JsonNode costs = m_World.ConfigRows("active_tblayerboxbaseconfig").FirstOrDefault();
-            if (msg.Type != "开启宝匣" || role?.Character == null || costs == null || m_World.LayerBoxEndP10 <= Now()
-                || !PayP10(role, costs[msg.Single == 2 ? "TenCost" : "SingleCost"], 1))
+            if (msg.Type != "开启宝匣" || role?.Character == null || costs == null || m_World.LayerBoxEndP10 <= Now())
             {
                 return;
             }
             Character c = role.Character;
+            int layer = c.LayerBoxLayerP10;
             var bags = new List<Proto_LotteryBag>();
+            var awards = new List<(int Type, int Id, int Count)>();
             for (int i = 0; i < (msg.Single == 2 ? 10 : 1); i++)
             {
-                JsonNode pool = m_World.ConfigRow("active_tblayerboxlayerconfig", "Id", c.LayerBoxLayerP10)?["Reward"];
-                var award = AwardsP10(pool, 1)[Random.Shared.Next(pool.AsArray().Count)];
-                GiveP08(role, new[] { award });
-                bags.Add(new Proto_LotteryBag { Item = m_World.NewItem(award.Id, award.Count)?.ToProto(m_World), Index = i, Level = 5 - c.LayerBoxLayerP10 });
-                c.LayerBoxLayerP10 = c.LayerBoxLayerP10 == 1 ? 4 : Random.Shared.Next(100) < m_World.LayerBoxClimbP10 ? c.LayerBoxLayerP10 - 1 : c.LayerBoxLayerP10;
+                var pool = AwardsP10(m_World.ConfigRow("active_tblayerboxlayerconfig", "Id", layer)["Reward"], 1);
+                var award = pool[Random.Shared.Next(pool.Count)];
+                awards.Add(award);
+                bags.Add(new Proto_LotteryBag { Item = m_World.NewItem(award.Id, award.Count)?.ToProto(m_World), Index = i, Level = 5 - layer });
+                layer = layer == 1 ? 4 : Random.Shared.Next(100) < m_World.LayerBoxClimbP10 ? layer - 1 : layer;
             }
+            if (!FitAllP10(role, awards) || !PayP10(role, costs[msg.Single == 2 ? "TenCost" : "SingleCost"], 1))
+            {
+                return;
+            }
+            c.LayerBoxLayerP10 = layer;
+            GiveP08(role, awards);
             SendLayerBoxP10(role, msg.Type, bags);
         }
 
@@ -296,6 +303,28 @@ namespace GameServer
             reply.Score = c.FruityScoreP08;
             reply.Coin = c.FruityCoinP10;
             Send(LSSPROTO.LSSPROTO_BOX_FRUITY, reply);
+            return true;
+        }
+
+        /// <summary>Whether all the item awards fit into the bag together; a notice says so when they don't.</summary>
+        private bool FitAllP10(Role role, List<(int Type, int Id, int Count)> awards)
+        {
+            Character c = role.Character;
+            var added = new List<(int Type, int Id, int Count)>();
+            foreach (var a in awards.Where(a => a.Type == 1))
+            {
+                if (c.AddItem(m_World, a.Id, a.Count) == null)
+                {
+                    break;
+                }
+                added.Add(a);
+            }
+            added.ForEach(a => c.TakeItem(a.Id, a.Count));
+            if (added.Count < awards.Count(a => a.Type == 1))
+            {
+                SendNotice(role, "背包空间不足");
+                return false;
+            }
             return true;
         }
 
