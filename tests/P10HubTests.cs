@@ -77,6 +77,7 @@ public class P10HubTests : IClassFixture<TestHost.Game>
         {
             Assert.Contains("screen> " + Tabs + "/Name | " + name, trace);
         }
+        Assert.Contains("[Tip] 该活动尚未开启", trace.Last(l => l.Contains("[Tip]")));
         TestHost.InOrder(trace,
             "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                             // 活动列表
             "game 13800000001-1 -> LSSPROTO_ACTIVITY_FUNC",
@@ -91,7 +92,11 @@ public class P10HubTests : IClassFixture<TestHost.Game>
     {
         const string Week = Act + "Tran_Right/SingInChildPanel/Tran_SingInRoot/Com_SingInTemplate(Clone)";
         int today = ((int)DateTime.Now.DayOfWeek + 6) % 7 + 1;                          // the weekly row of today, Monday 1
-        List<string> trace = onTab(6, "每日签到",
+        List<string> trace = m_Game.Do(t => true, 20,
+            "click UIRoot/MapSidebarPanel/Btn_Activity",
+            "waitfor screen> " + Act + "Txt_Title | 首充奖励",
+            "click " + Tabs + ":6",
+            "waitfor screen> " + Act + "Txt_Title | 每日签到",
             "click " + Act + "Com_SignIn/Btn_Submit",
             "waitfor screen> " + Act + "Com_SignIn/Obj_Item/Com_Item(Clone)/status | 已签到",
             "click " + Act + "Com_SignIn/Btn_Submit",                                  // again the same day
@@ -101,14 +106,23 @@ public class P10HubTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Act + "Txt_Title | 签到",
             "click " + Week + ":" + today + "/Btn_Get",
             "waitfor screen> " + Week + "/Com_Item/Obj_GouXuan | 已领取",
+            "click " + Week + "/Btn_GetAdd",                                           // an earlier day, for magic crystal (none on a Monday)
+            "wait 1",
             "click " + Tabs + ":8",
             "waitfor screen> " + Act + "Txt_Title | 五一签到",
             "click " + Act + "Com_NewyearSignIn/Btn_Submit",
-            "waitfor screen> " + Act + "Com_NewyearSignIn/Obj_Item/Com_Item(Clone)/status | 已签到");
+            "waitfor screen> " + Act + "Com_NewyearSignIn/Obj_Item/Com_Item(Clone)/status | 已签到",
+            "click " + Tabs + ":7",
+            "waitfor screen> " + Act + "Txt_Title | 签到",
+            "click " + Act + "Tran_Right/SingInChildPanel/Btn_BuyAdvanced",            // the advanced rewards: a top-up that stays unpaid
+            "waitfor screen> UIRoot/RechargeTipPanel/Txt_Commodity | 高级签到",
+            "click UIRoot/RechargeTipPanel/Btn_SubClose");                              // the top-up took the activity panel's place
 
-        Assert.Equal(3, trace.Count(l => l.Contains("-> LSSPROTO_ITEM_FUNC")));          // one reward a sign-in, none for the second try
+        int makeUps = today > 1 ? 1 : 0;
+        Assert.Equal(3 + makeUps, trace.Count(l => l.Contains("-> LSSPROTO_ITEM_FUNC")));  // one reward a sign-in, none for the second try
         Assert.Contains("screen> " + Act + "Com_SignIn/Obj_Item/Com_Item(Clone)/Txt_Num | 5", trace);   // day 1: 5 potions
-        Assert.Single(trace, l => l.StartsWith("screen> " + Week) && l.EndsWith("/Btn_Get/Text | 领 取"));
+        Assert.Contains("screen> " + Week + "/Btn_Get/Text | 领 取", trace);
+        Assert.Contains("screen> UIRoot/RechargeTipPanel/Txt_Money | 30", trace);
     }
 
     [Fact]
@@ -131,6 +145,7 @@ public class P10HubTests : IClassFixture<TestHost.Game>
         Assert.Contains("screen> " + Online + "/Btn_Submit/Text | 未达成", trace);
         Assert.Contains("screen> " + Level + "/Txt_Msg | 等级达到10级", trace);
         Assert.Contains("screen> " + Act + "Com_LevelingUp/Txt_Level | 1", trace);
+        Assert.Contains("screen> " + Level + "/Img_Receive/Text | 已领取", trace);
         Assert.Equal(2, trace.Count(l => l.Contains("-> LSSPROTO_ITEM_FUNC")));
     }
 
@@ -152,6 +167,7 @@ public class P10HubTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Box + "Txt_ContentClient | 兑换码不存在",
             "click " + Box + "Btn_Confirm");
 
+        Assert.Contains("screen> " + Box + "Txt_ContentClient | 兑换码不存在", trace);
         Assert.Equal(6, trace.Count(l => l.Contains("<- LSSPROTO_ACTIVITY_FUNC")));     // list, first page, the tab, three keys: the empty one unsent
         TestHost.InOrder(trace,
             "-> LSSPROTO_ITEM_FUNC",                                                       // the key's potions

@@ -210,7 +210,7 @@ namespace GameServer
 
         /// <summary>
         /// A paid order of a card row (a test's own call pays it: World.MarkPaid): row 8 the supreme card for good, 9 for
-        /// thirty days, 27 the enjoy card, 28 the play card.
+        /// thirty days, 27 the enjoy card, 28 the play card, 29 the weekly sign-in's advanced rewards.
         /// </summary>
         public void GrantCardP08(int rechargeId)
         {
@@ -222,6 +222,10 @@ namespace GameServer
             else if (rechargeId == 8 || rechargeId == 9 && s.SupremeUntil != -1)
             {
                 s.SupremeUntil = rechargeId == 8 ? -1 : Math.Max(Now(), s.SupremeUntil) + CardDays * DaySeconds;
+            }
+            else if (rechargeId == 29)
+            {
+                m_Role.Character.HubP10.AdvVip = true;
             }
         }
     }
