@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 
 /// <summary>
@@ -91,6 +92,8 @@ public class P10HubTests : IClassFixture<TestHost.Game>
     public void SignInsGiveTheDaysRewardOnce()
     {
         const string Week = Act + "Tran_Right/SingInChildPanel/Tran_SingInRoot/Com_SingInTemplate(Clone)";
+        const string Buy = Act + "Tran_Right/SingInChildPanel/Obj_Advanced/Btn_BuyAdvanced";
+        const string Tip = "UIRoot/RechargeTipPanel/";
         int today = ((int)DateTime.Now.DayOfWeek + 6) % 7 + 1;                          // the weekly row of today, Monday 1
         List<string> trace = m_Game.Do(t => true, 20,
             "click UIRoot/MapSidebarPanel/Btn_Activity",
@@ -114,15 +117,29 @@ public class P10HubTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Act + "Com_NewyearSignIn/Obj_Item/Com_Item(Clone)/status | 已签到",
             "click " + Tabs + ":7",
             "waitfor screen> " + Act + "Txt_Title | 签到",
-            "click " + Act + "Tran_Right/SingInChildPanel/Btn_BuyAdvanced",            // the advanced rewards: a top-up that stays unpaid
-            "waitfor screen> UIRoot/RechargeTipPanel/Txt_Commodity | 高级签到",
-            "click UIRoot/RechargeTipPanel/Btn_SubClose");                              // the top-up took the activity panel's place
+            "click " + Buy,                                                              // the advanced rewards: a top-up order
+            "waitfor screen> " + Tip + "Txt_Commodity | 高级签到",
+            "click " + Tip + "Btn_Confirm",
+            "waitfor screen> " + Tip + "Txt_PayMessage | 订单未支付，支付完成后到账");
+        string order = trace.Last(l => l.StartsWith("screen> " + Tip + "Txt_CommodityCode | ")).Split(" | ")[1];
+        var world = (GameServer.World)typeof(TestHost).GetField("s_World", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.True(world.MarkPaid(order));                                               // the test's own call: billing never pays
+        List<string> paid = m_Game.Do(t => true, 10,
+            "click " + Tip + "Btn_SubClose",                                              // the top-up took the activity panel's place
+            "click UIRoot/MapSidebarPanel/Btn_Activity",
+            "waitfor screen> " + Act + "Txt_Title | 首充奖励",
+            "click " + Tabs + ":7",
+            "waitfor screen> " + Act + "Txt_Title | 签到",
+            "click " + Act + "Btn_Close");
 
         int makeUps = today > 1 ? 1 : 0;
         Assert.Equal(3 + makeUps, trace.Count(l => l.Contains("-> LSSPROTO_ITEM_FUNC")));  // one reward a sign-in, none for the second try
         Assert.Contains("screen> " + Act + "Com_SignIn/Obj_Item/Com_Item(Clone)/Txt_Num | 5", trace);   // day 1: 5 potions
         Assert.Contains("screen> " + Week + "/Btn_Get/Text | 领 取", trace);
-        Assert.Contains("screen> UIRoot/RechargeTipPanel/Txt_Money | 30", trace);
+        Assert.Contains("screen> " + Tip + "Txt_Money | 30", trace);
+        Assert.Contains("screen> " + Buy + "/Text | 开通高级签到", trace);
+        Assert.Contains("screen> " + Act + "Txt_Title | 签到", paid);
+        Assert.DoesNotContain(paid, l => l.StartsWith("screen> " + Buy));                 // paid: the advanced rewards are on
     }
 
     [Fact]
