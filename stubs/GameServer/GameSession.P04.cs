@@ -97,6 +97,7 @@ namespace GameServer
                     Index = index++, Side = 1, Name = m.Name, AnimationId = m.AnimationId, Level = m.Level,
                     Hp = m.Hp, MaxHp = m.Hp, Mp = m.Mp, MaxMp = m.Mp, Attack = m.Attack, Defense = m.Defense, Agility = m.Agility,
                     Fire = m.Fire, Earth = m.Earth, Water = m.Water, Wind = m.Wind, Exp = m.Exp, Gold = m.Gold, Stones = m.Stones,
+                    TechId = m.TechId, TechName = m.TechName,
                 });
             }
             StartBattle(battle, this);
@@ -112,6 +113,7 @@ namespace GameServer
                 Hp = Math.Max(1, c.Hp), MaxHp = c.MaxHp, Mp = c.Mp, MaxMp = c.MaxMp,
                 Attack = Derived(c, 0.1, 2, 0.2, 0.2, 0.1, 20), Defense = Derived(c, 0.1, 0.2, 2, 0.2, 0.1, 20), Agility = Derived(c, 0.1, 0.2, 0.2, 2, 0.1, 20),
                 Fire = c.Fire, Earth = c.Earth, Water = c.Water, Wind = c.Wind, Character = c,
+                Variant = c.VariantImgno > 0 ? 1 : 0, VariantImgno = c.VariantImgno,
             };
         }
 
@@ -179,7 +181,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// "命令" gives the next command of the character ("U" leaves the battles it watches), "自动" gives both
+        /// "命令" gives the next command of the character ("U" leaves the battles it watches, "V" transforms), "自动" gives both
         /// from its auto configs; the round plays once every character has given two.
         /// </summary>
         private void OnBattle(byte[] data)
@@ -195,6 +197,13 @@ namespace GameServer
             {
                 case "命令" when msg.Cmd == "U":
                     LeaveWatch();
+                    return;
+                case "命令" when msg.Cmd == "V":
+                    // Transforming takes no turn: it comes first when the round plays.
+                    if (battle != null && self.Variant > 0)
+                    {
+                        self.VariantAsked = true;
+                    }
                     return;
                 case "命令":
                     if (battle == null || battle.Index != msg.BattleIndex || self.Commands.Count >= 2)
@@ -273,6 +282,13 @@ namespace GameServer
             {
                 f.Guard = Command(battle, f, 0) == "G";
             }
+            foreach (Fighter f in battle.Fighters.Where(f => f.VariantAsked && f.Alive))
+            {
+                f.VariantAsked = false;
+                actions.Add(new Proto_BattleAction { Attacker = f.Index, Defender = f.Index, Hp = f.Hp, Name = f.Variant == 1 ? "变身" : "还原", Success = true });
+                (f.AnimationId, f.VariantImgno) = (f.VariantImgno, f.AnimationId);
+                f.Variant = 3 - f.Variant;
+            }
             foreach (Fighter f in battle.Fighters.OrderByDescending(f => f.Agility).ThenBy(f => f.Index).ToList())
             {
                 if (!f.Alive || Winner(battle) >= 0)
@@ -336,7 +352,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// One command: H|target attacks, G guards, E escapes (when as quick as the quickest of the other side),
+        /// One command: H|target attacks (a monster with a tech strikes with it), G guards, E escapes (when as quick as the quickest of the other side),
         /// P changes row, S|skill|tech|target uses a tech of the character's skill (its MP; a tech that heals heals an
         /// own fighter, another strikes half as hard again), I|bag slot|target uses an item on an own fighter (its HP
         /// and MP columns), T|pet slot calls that pet out in place of the fighting one (-1 calls it back), W|skill|target
@@ -354,7 +370,8 @@ namespace GameServer
                     {
                         return;
                     }
-                    action.Name = "攻击";
+                    action.Name = f.TechId > 0 ? f.TechName : "攻击";
+                    action.TechId = f.TechId;
                     action.Success = true;
                     Hit(battle, f, target, 2, action);
                     break;
@@ -664,7 +681,7 @@ namespace GameServer
                 {
                     Index = f.Index, Uid = f.Uid, IsPet = f.IsPet, Side = f.Side, Level = f.Level, Name = f.Name,
                     Hp = f.Hp, MaxHp = f.MaxHp, Mp = f.Mp, MaxMp = f.MaxMp, AnimationId = f.AnimationId,
-                    Fire = f.Fire, Earth = f.Earth, Water = f.Water, Wind = f.Wind,
+                    Fire = f.Fire, Earth = f.Earth, Water = f.Water, Wind = f.Wind, Variant = f.Variant,
                 };
                 Fighter owner = f.IsPet ? battle.Fighters.FirstOrDefault(o => o.Uid == f.Uid && !o.IsPet) : f;
                 foreach (string command in f.IsPet ? owner?.LastCommands.Skip(1) ?? Enumerable.Empty<string>() : f.LastCommands)
