@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Xunit;
 
 /// <summary>
-/// Part P09 (issue 18): the nearby list's duel and spectate tabs, each on a game of its own (a battle holds the player
+/// Part P09 (issue 18): the nearby list's duel and spectate tabs and a new family's PK, each on a game of its own (a battle holds the player
 /// to the end), against the second player (P09Peer) on the same server.
 /// </summary>
 public abstract class P09BattleTests
@@ -64,4 +64,62 @@ public class P09SpectateTests : P09BattleTests, IClassFixture<TestHost.Game>
         Assert.Contains("game 13800000001-1 <- LSSPROTO_BATTLE_FUNC", trace);
         Assert.DoesNotContain(trace, l => l.StartsWith("screen> BattleField/测试角色/"));              // a watcher, not a fighter
     }
+}
+
+[Collection(nameof(LauncherCollection))]
+public class P09FamilyTests : P09BattleTests, IClassFixture<TestHost.Game>
+{
+    public P09FamilyTests(TestHost.Game game) : base(game)
+    {
+    }
+
+    [Fact]
+    public void FamilyIsCreatedRecruitsExpandsMeetsItsTrialBossAndFightsAnotherFamilysPlayer()
+    {
+        const string F = "UIRoot/familyPanel/";
+        const string Self = F + "Obj_CurrFamily/Obj_FamilySelf/";
+        using var peer = new P09Peer();
+        List<string> trace = m_Game.Do(t => true, 20,
+            "click UIRoot/MapSidebarPanel/Btn_Family",
+            "waitfor screen> " + F + "Obj_FamilyList/GRoll_FamilyListScrollView/Viewport/Content/Cell0/Txt_State | 招募中",
+            "click " + F + "Obj_FamilyList/Btn_CreateFamily",
+            "click " + F + "Obj_CreateWin/Btn_CreateFamilyConfirm",                          // no name: not sent
+            "type " + F + "Obj_CreateWin/ITxt_CreateNameInPut 星辰公会",
+            "type " + F + "Obj_CreateWin/ITxt_CreateFamilyMemo 新公会",
+            "click " + F + "Obj_CreateWin/Btn_CreateFamilyConfirm",                          // a name taken: refused
+            "waitfor game 13800000001-1 -> LSSPROTO_TOOLTIP_FUNC",
+            "click " + F + "Obj_FamilyList/Btn_CreateFamily",
+            "type " + F + "Obj_CreateWin/ITxt_CreateNameInPut 晨曦公会",
+            "type " + F + "Obj_CreateWin/ITxt_CreateFamilyMemo 新人友好",
+            "click " + F + "Obj_CreateWin/Btn_CreateFamilyConfirm",
+            "waitfor game 13800000001-1 -> LSSPROTO_UPDATE_PLAYER_FUNC",
+            "wait 0.2",
+            "click " + F + "Obj_CurrFamily/Tran_LeftTogGroup/Com_LeftPageToggle(Clone):2",
+            "waitfor screen> " + Self + "Txt_SelfFamilyPeopleNum | 1/20",
+            "click " + Self + "Btn_SelfFamilyRecruit",
+            "click " + Self + "Btn_Extend",
+            "waitfor screen> " + Self + "Txt_SelfFamilyPeopleNum | 1/30",
+            "screen",
+            "call P09FamilyTests.AskTrialBoss",
+            "waitfor screen> " + F + "Obj_Confire/Btn_BossSubmit/Text | ",
+            "click " + F + "Obj_Confire/Btn_ConfirmClose",
+            "click " + F + "Btn_Close",
+            "wait 0.2",
+            "click UIRoot/ChatPanel/Com_ChatMini/Btn_Nearby",
+            "waitfor screen> UIRoot/NearbyPanel/Txt_Num | ",
+            "click UIRoot/NearbyPanel/Obj_All/GRoll_All/Viewport/Content/Cell0/Com_PlayerHead1",
+            "waitfor screen> UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Pk/Text | 家族PK",
+            "click UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Pk",
+            "waitfor screen> BattleField/第二玩家/worldUI/");
+
+        Assert.Contains(trace, l => l.EndsWith("[Tip] 您未输入公会名"));
+        Assert.Contains(trace, l => l.Contains("Com_SystemChatMessage(Clone)/Com_Message/Txt_None | ") && l.EndsWith("公会名已存在"));   // the refusal, a system notice in the chat strip
+        TestHost.InOrder(trace, Self + "Txt_SelfFamilyName | 晨曦公会", Self + "Txt_SelfFamilyJob | 会长", Self + "Btn_SelfFamilyStopRecruit",
+            F + "Obj_Confire/Txt_BossName | 哥布林王", F + "Obj_Confire/Btn_BossSubmit/Text | 挑战（0/3）", "game 13800000001-1 <- LSSPROTO_FAMILY_BRAWL");
+        var start = peer.WaitFor<server::Proto_SC_Battle>(server::LSSPROTO.LSSPROTO_BATTLE_FUNC, m => m.Type == "开始");
+        Assert.Equal((2, 1), (start.Mode, start.Side));                                           // the other family's player, on the far side
+    }
+
+    /// <summary>The trial's tab (LeftPageType.Activity) is not among the family panel's built tabs: its button's request, as the tab sends it.</summary>
+    private static void AskTrialBoss(List<string> trace) => Manager<FamilyManager>.Instance.SendFamilyTrial("获取数据");
 }

@@ -539,7 +539,7 @@ namespace GameServer
 
         #region card, nearby, emotes, duels
 
-        /// <summary>The card of the player asked for (QUERCHARACTER answers with the bare Proto_PlayerInfo).</summary>
+        /// <summary>The card of the player asked for (QUERCHARACTER answers with the bare Proto_PlayerInfo); Btflg 1 when the two are of different families.</summary>
         private void OnQueryP09(byte[] data)
         {
             var msg = Proto_CS_QuerCharacter.Parser.ParseFrom(data);
@@ -548,7 +548,10 @@ namespace GameServer
                 SendNotice("玩家不存在");
                 return;
             }
-            Send(LSSPROTO.LSSPROTO_QUERCHARACTER_FUNC, PlayerP09(msg.Uid));
+            Proto_PlayerInfo card = PlayerP09(msg.Uid);
+            Family mine = m_World.FamilyOf(Me), theirs = m_World.FamilyOf(m_World.FindRole(msg.Uid).Character);
+            card.Btflg = mine != null && theirs != null && mine != theirs ? 1 : 0;     // players of two families fight a family PK
+            Send(LSSPROTO.LSSPROTO_QUERCHARACTER_FUNC, card);
         }
 
         /// <summary>
