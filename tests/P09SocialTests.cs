@@ -263,6 +263,55 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void TeamLeaderInvitesFromTheCardCallsTheTeamKicksAMemberAndHandsTheLeadOver()
+    {
+        const string Team = "UIRoot/MissionSidebarPanel/Com_Team/";
+        string[] invite =
+        {
+            "click " + Mini + "Btn_Nearby",
+            "waitfor screen> UIRoot/NearbyPanel/Txt_Num | ",
+            "click UIRoot/NearbyPanel/Obj_All/GRoll_All/Viewport/Content/Cell0/Com_PlayerHead1",
+            "waitfor screen> UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Team/Text | 邀请组队",
+            "click UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Team",
+            "waitfor game 13800000002-1 -> LSSPROTO_TEAM_FUNC",
+            "click UIRoot/NearbyPanel/Btn_Close",
+            "call P09SocialTests.PeerActs",                                                  // the invited one joins
+            "waitfor screen> " + Team + "Com_TeamItem2/Txt_Name | 第二玩家",
+        };
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "加入队伍", Id = "13800000001-1" }));
+        List<string> trace = m_Game.Do(t => true, 15, new[]
+        {
+            "click UIRoot/MissionSidebarPanel/Tog_Team",
+            "click UIRoot/MissionSidebarPanel/Com_CreateTeam/Btn_CreateTeam",
+            "waitfor game 13800000001-1 -> LSSPROTO_TEAM_FUNC",
+        }.Concat(invite).Concat(new[]
+        {
+            "click " + Team + "Com_TeamItem1",
+            "click " + Team + "Obj_TeamTip/Btn_Recruitment",
+            "waitfor game 13800000002-1 -> LSSPROTO_TOOLTIP_FUNC",
+            "click " + Team + "Com_TeamItem2",
+            "click " + Team + "Obj_TeamTip/Btn_TeamKick",
+            "waitfor game 13800000002-1 -> LSSPROTO_OPERATION_TEAM_FUNC",
+            "wait 0.2",
+            "screen",
+        }).Concat(invite).Concat(new[]
+        {
+            "click " + Team + "Com_TeamItem2",
+            "click " + Team + "Obj_TeamTip/Btn_TeamLeader",
+            "waitfor screen> " + Team + "Com_TeamItem1/Txt_Name | 第二玩家",
+        }).ToArray());
+        string called = Peer.WaitFor<server::Proto_SC_ToolTip>(server::LSSPROTO.LSSPROTO_TOOLTIP_FUNC, m => m.Message.Contains("召集")).Message;
+        Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "解散队伍" });
+        trace.AddRange(m_Game.Do(t => true, 15, "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC", "click UIRoot/MissionSidebarPanel/Tog_Task"));
+
+        Assert.Equal("队长召集队员", called);
+        List<string> kicked = trace.Skip(trace.IndexOf("== screen ==")).TakeWhile(l => l != "== end ==").ToList();   // the member is out, the leader stays
+        Assert.Contains(Team + "Com_TeamItem1/Txt_Name | 测试角色", kicked);
+        Assert.DoesNotContain(kicked, l => l.StartsWith(Team + "Com_TeamItem2/Txt_Name"));
+        Assert.Contains(trace, l => l.StartsWith("screen> " + Team + "Com_TeamItem2/Txt_Name | 测试角色"));        // the lead handed over
+    }
+
+    [Fact]
     public void TradeAskedByTheOtherPlayerExchangesGoldForItsItemWhenBothLockAndConfirm()
     {
         const string T = "UIRoot/PlayerTradePanel/";

@@ -112,13 +112,16 @@ namespace GameServer
                     }
                     foreach (GameSession s in team.Skip(1).Select(SessionP09).Where(s => s != null && s.Me != null))
                     {
-                        bool away = s.Me.MapId != Me.MapId || s.Me.Floor != Me.Floor;
-                        s.LeaveMap();
+                        bool again = s.Me.MapId != Me.MapId || s.Me.Floor != Me.Floor || msg.Type == "重叠站位";
+                        if (again)
+                        {
+                            s.LeaveMap();
+                        }
                         s.Me.MapId = Me.MapId;
                         s.Me.Floor = Me.Floor;
                         s.Me.X = Me.X;
                         s.Me.Y = Me.Y;
-                        if (away || msg.Type == "重叠站位")
+                        if (again)
                         {
                             s.EnterMap();
                         }
