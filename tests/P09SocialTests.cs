@@ -165,6 +165,34 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void RecentChatsListWhoWroteWithADotOnTheFriendButtonAndTheirHistoryIsCleared()
+    {
+        const string Panel = "UIRoot/FriendPanel/";
+        const string Row = Panel + "URollv_FriendList/Viewport/Content/Com_FriendBtn(Clone)";
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TALK_FUNC, new server::Proto_CS_Talk
+        {
+            Type = "聊天", Channel = server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND, Touid = "13800000001-1", Msg = "在吗？一起做任务", KUid = P09Peer.Uid,
+        }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor game 13800000001-1 -> LSSPROTO_TALK_FUNC",
+            "wait 0.1",
+            "screen",
+            "click " + Mini + "Btn_Friend",
+            "waitfor screen> " + Row + "/Txt_Msg | 在吗？一起做任务",                                  // the recent chats, the panel's first page
+            "click " + Row,
+            "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_LeftChatMessage(Clone)/Txt_Msg | 在吗？一起做任务",
+            "click " + Panel + "Btn_Delete",
+            "click UIRoot/MessageBoxPanel/Btn_Confirm",
+            "waitfor screen> " + Panel + "Obj_ListEmpty/Txt_EmptyListText | 您没有聊天记录",
+            "click " + Panel + "Btn_Close");
+
+        Assert.Contains(Mini + "Btn_Friend/dot", trace.Skip(trace.IndexOf("== screen ==")).TakeWhile(l => l != "== end =="));
+        TestHost.InOrder(trace, Row + "/Txt_Name | 第二玩家", Panel + "Com_NameTitle/Txt_Name | 第二玩家", "Com_LeftChatMessage(Clone)/Txt_Name | 第二玩家",
+            Panel + "Obj_ListEmpty/Txt_EmptyListText | 您没有聊天记录");                                   // cleared after the confirmation
+    }
+
+    [Fact]
     public void MailIsReadAndItsAttachmentsGoToTheBagAndPurse()
     {
         const string Panel = "UIRoot/MailPanel/";

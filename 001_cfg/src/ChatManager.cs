@@ -338,6 +338,15 @@ public class ChatManager : Manager<ChatManager>
             friend = new FriendInfo();
             friend.player = mine ? KnownPlayer(msg.KUid, other) : msg.Player;
             chats[other] = friend;
+            if (string.IsNullOrEmpty(friend.player.Name))
+            {
+                // A stranger written to from the card: its card, asked for once, names the chat.
+                PlayerDataHolder.initQueryCharacterInfo(other, null, player =>
+                {
+                    friend.player = player;
+                    OnEvent.Dispatch(CHAT_TYPE_EVENT.REFRESH_FIREND_LIST, msg.KUid);
+                });
+            }
         }
         friend.FriendMessage.Add(info);
         Manager<ChatDBServiceManager>.Instance.SaveChatFriendByUid(msg.KUid);
