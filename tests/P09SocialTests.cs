@@ -72,6 +72,26 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void ChatStripsPetLinkShowsTheOtherPlayersPet()
+    {
+        PeerLater(() => PeerSays(server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_NEARBY, "我的宠物[乌力]",
+            new server::Proto_AttachServerInfo { Type = server::PROTO_CHAT_ATTACH_TYPE.PROTO_CHAT_ATTACH_TYPE_PET, Pet = 0 }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor 我的宠物",
+            "click " + Line + "/[乌力]",
+            "waitfor screen> UIRoot/PetInfoWindowPanel/",
+            "screen",
+            "click UIRoot/PetInfoWindowPanel/Btn_Close",
+            "wait 0.1",
+            "screen");
+
+        Assert.Contains(trace, l => l.StartsWith("screen> " + Line + " | ") && l.Contains("第二玩家") && l.Contains("<link=0><color=#02d3d2>[乌力]</color></link>"));
+        Assert.DoesNotContain(trace.Skip(trace.LastIndexOf("== screen ==")), l => l.StartsWith("UIRoot/PetInfoWindowPanel/"));
+        Assert.Contains(trace.Skip(trace.IndexOf("== screen ==")), l => l.StartsWith("UIRoot/PetInfoWindowPanel/") && l.EndsWith(" | 乌力"));
+    }
+
+    [Fact]
     public void WorldBroadcastIsPaidInCrystalAndScrollsForEveryoneWhileTooLittleCrystalIsRefused()
     {
         List<string> trace = m_Game.Do(t => true, 15,
