@@ -406,6 +406,44 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             m => m.Players.Any(p => p.Type == server::PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD)).Players, p => p.Gold == 1100);
     }
 
+    [Fact]
+    public void PetIsTradedToTheOtherPlayerWhileAPetWearingGearIsKeptBack()
+    {
+        const string T = "UIRoot/PlayerTradePanel/";
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "请求交易", Id = "13800000001-1", KUid = P09Peer.Uid }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor screen> " + Mini + "Com_ApplyConfirm/Txt_Status | 请求与你交易",
+            "click " + Mini + "Com_ApplyConfirm/Btn_Submit",
+            "waitfor screen> " + T + "Txt_OtherName | 第二玩家",
+            "click " + T + "Obj_TabList/Tog_Tab_2",
+            "waitfor screen> " + T + "Obj_Pet/Com_Pet2/Txt_Name | 哥布林",
+            "click " + T + "Obj_Pet/Com_Pet1",
+            "click UIRoot/PetInfoWindowPanel/Btn_PutIn",                                       // 乌力 wears gear
+            "click " + T + "Obj_Pet/Com_Pet2",
+            "click UIRoot/PetInfoWindowPanel/Btn_PutIn",
+            "click " + T + "Obj_tradeTip/Btn_PutOnSure",
+            "waitfor screen> " + T + "Txt_SelfQuantity | 1");
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "锁定交易", KUid = P09Peer.Uid }));
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor game 13800000002-1 <- LSSPROTO_TRADE_FUNC",
+            "click " + T + "Btn_Lock",
+            "waitfor game 13800000001-1 <- LSSPROTO_TRADE_FUNC",
+            "wait 0.2",
+            "click " + T + "Btn_TradeSure",
+            "waitfor game 13800000001-1 <- LSSPROTO_TRADE_FUNC"));
+        Peer.Skip();
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "确认交易", KUid = P09Peer.Uid }));
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor 交易成功"));
+
+        Assert.Contains(trace, l => l.EndsWith("[Tip] 装备灵装的宠物不能交易"));
+        Assert.Contains(trace, l => l.Contains("Com_Message/Txt_None | ") && l.EndsWith("交易成功"));
+        Assert.Contains(Peer.WaitFor<server::Proto_SC_UpdatePet>(server::LSSPROTO.LSSPROTO_UPDATE_PET_FUNC, m => m.Pets.Any(p => p.Pet?.Name == "哥布林")).Pets, p => p.Pet?.Name == "哥布林");
+    }
+
     private static void LogPotions(List<string> trace) => Console.WriteLine("potions from 13800000002-1: " + string.Join(",",
         PlayerDataHolder.GetItemDatasFromUid(PlayerDataHolder.MainPlayerUid).Where(i => i != null && i.useFlag == 1 && i.data.Id == 10001 && i.data.Pile == 3).Select(i => i.data.Pile)));
 
