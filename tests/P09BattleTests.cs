@@ -1,9 +1,10 @@
 extern alias server;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P09 (issue 18): the nearby list's duel and spectate tabs and a new family's PK, each on a game of its own (a battle holds the player
+/// Part P09 (issue 18): the nearby list's duel and spectate tabs, a new family's PK and a trade between own characters, each on a game of its own (a battle holds the player
 /// to the end), against the second player (P09Peer) on the same server.
 /// </summary>
 public abstract class P09BattleTests
@@ -122,4 +123,47 @@ public class P09FamilyTests : P09BattleTests, IClassFixture<TestHost.Game>
 
     /// <summary>The trial's tab (LeftPageType.Activity) is not among the family panel's built tabs: its button's request, as the tab sends it.</summary>
     private static void AskTrialBoss(List<string> trace) => Manager<FamilyManager>.Instance.SendFamilyTrial("获取数据");
+}
+
+[Collection(nameof(LauncherCollection))]
+public class P09OwnTradeTests : P09BattleTests, IClassFixture<TestHost.Game>
+{
+    public P09OwnTradeTests(TestHost.Game game) : base(game)
+    {
+    }
+
+    [Fact]
+    public void GoldGoesToAnotherOwnCharacterInATradeThatStartsAtOnceAndOffersCrystal()
+    {
+        const string T = "UIRoot/PlayerTradePanel/";
+        List<string> trace = m_Game.Do(t => true, 20,
+            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Mulit",
+            "waitfor screen> UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2/Txt_PlayerName | 副手",
+            "click UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2",
+            "waitfor game 13800000001-1 -> LSSPROTO_MULTI_FUNC",
+            "tap 1 1",
+            "call P09OwnTradeTests.TradeWithTheSecond",
+            "waitfor screen> " + T + "Txt_OtherName | 副手",
+            "screen",
+            "click " + T + "Obj_TabList/Tog_Tab_3",
+            "click " + T + "Obj_Gold/Obj_GoldKey/5",
+            "click " + T + "Obj_Gold/Obj_GoldKey/0",
+            "click " + T + "Obj_Gold/Btn_SureGold",
+            "click " + T + "Obj_tradeTip/Btn_PutOnSure",
+            "waitfor screen> " + T + "Txt_SelfQuantity | 1",
+            "click " + T + "Btn_Lock",
+            "waitfor game 13800000001-1 -> LSSPROTO_TRADE_FUNC",
+            "wait 0.2",
+            "click " + T + "Btn_TradeSure",
+            "waitfor 交易成功",
+            "call P09OwnTradeTests.LogGold");
+
+        Assert.Contains(trace.Skip(trace.IndexOf("== screen ==")), l => l.StartsWith(T + "Obj_TabList/Tog_Tab_4 | "));    // crystal too, between one's own characters
+        Assert.Contains("gold 950 350", trace);                                                   // 50 of the main character's 1000 to the second's 300
+    }
+
+    /// <summary>The card's trade button (PlayerInfoPanel) on the account's second character, whose card nothing in this build shows.</summary>
+    private static void TradeWithTheSecond(List<string> trace) => Manager<TradeManager>.Instance.Open("13800000001-3");
+
+    private static void LogGold(List<string> trace) => System.Console.WriteLine("gold " + PlayerDataHolder.GetPlayerFromUid("13800000001-1").gold + " " + PlayerDataHolder.GetPlayerFromUid("13800000001-3").gold);
 }
