@@ -360,6 +360,23 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void RefusedInvitationLeavesTheRequestBarWithoutJoining()
+    {
+        const string Apply = Mini + "Com_ApplyConfirm/";
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "邀请组队", Id = "13800000001-1" }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor screen> " + Apply + "Txt_Status | 邀请你加入队伍",
+            "click " + Apply + "Btn_Cancel",
+            "wait 0.2",
+            "screen");
+        Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "解散队伍" });
+
+        Assert.DoesNotContain(trace.Skip(trace.IndexOf("== screen ==")), l => l.StartsWith(Apply));
+        Assert.DoesNotContain("game 13800000001-1 <- LSSPROTO_TEAM_FUNC", trace);
+    }
+
+    [Fact]
     public void TradeAskedByTheOtherPlayerExchangesGoldForItsItemWhenBothLockAndConfirm()
     {
         const string T = "UIRoot/PlayerTradePanel/";
