@@ -22,7 +22,7 @@ namespace GameServer
             switch (moneyType)
             {
                 case 1: return ref c.Gold;
-                case 5: return ref c.VigorP01;
+                case 5: return ref c.Vigor;
             }
             throw new ArgumentOutOfRangeException(nameof(moneyType), moneyType, "no such balance");
         }
@@ -76,18 +76,22 @@ namespace GameServer
                     return;
                 }
                 balance -= cost.Need;
-                var update = new Proto_SC_UpdatePlayer { KUid = m_Role.Cdkey };
-                update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, Gold = c.Gold });
-                update.Players.Add(new Proto_SC_UpdatePlayer_Players { Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR, Vigor = c.VigorP01 });
-                Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
-                LeaveMap();
-                c.MapId = m_World.Start.MapId;
-                c.Floor = m_World.Start.Floor;
-                c.X = m_World.Start.X;
-                c.Y = m_World.Start.Y;
-                EnterMap();
+                SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR);
+                ToStartP01();
             });
             return true;
+        }
+
+        /// <summary>Takes the character off its map to the world's start point, on the map there (the return to town, P02's back to the login point).</summary>
+        private void ToStartP01()
+        {
+            Character c = m_Role.Character;
+            LeaveMap();
+            c.MapId = m_World.Start.MapId;
+            c.Floor = m_World.Start.Floor;
+            c.X = m_World.Start.X;
+            c.Y = m_World.Start.Y;
+            EnterMap();
         }
     }
 }
