@@ -72,6 +72,26 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void ChatStripsPetLinkShowsTheOtherPlayersPet()
+    {
+        PeerLater(() => PeerSays(server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_NEARBY, "我的宠物[乌力]",
+            new server::Proto_AttachServerInfo { Type = server::PROTO_CHAT_ATTACH_TYPE.PROTO_CHAT_ATTACH_TYPE_PET, Pet = 0 }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor 我的宠物",
+            "click " + Line + "/[乌力]",
+            "waitfor screen> UIRoot/PetInfoWindowPanel/",
+            "screen",
+            "click UIRoot/PetInfoWindowPanel/Btn_Close",
+            "wait 0.1",
+            "screen");
+
+        Assert.Contains(trace, l => l.StartsWith("screen> " + Line + " | ") && l.Contains("第二玩家") && l.Contains("<link=0><color=#02d3d2>[乌力]</color></link>"));
+        Assert.DoesNotContain(trace.Skip(trace.LastIndexOf("== screen ==")), l => l.StartsWith("UIRoot/PetInfoWindowPanel/"));
+        Assert.Contains(trace.Skip(trace.IndexOf("== screen ==")), l => l.StartsWith("UIRoot/PetInfoWindowPanel/") && l.EndsWith(" | 乌力"));
+    }
+
+    [Fact]
     public void WorldBroadcastIsPaidInCrystalAndScrollsForEveryoneWhileTooLittleCrystalIsRefused()
     {
         List<string> trace = m_Game.Do(t => true, 15,
@@ -162,6 +182,34 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
         Assert.Equal(("今天一起打怪吗<sprite=3>", "测试角色"), (heard.Msg, heard.Player.Name));   // the friend heard it, emoji and all, from the player
         TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_FRIEND_FUNC", "[Tip] 已添加好友", Row + "/Txt_Name | 第二玩家",
             "Com_NameTitle/Txt_Name | 第二玩家", "Com_RightChatMessage(Clone)/Txt_Name | 测试角色", "Com_LeftChatMessage(Clone)/Txt_Name | 第二玩家");
+    }
+
+    [Fact]
+    public void RecentChatsListWhoWroteWithADotOnTheFriendButtonAndTheirHistoryIsCleared()
+    {
+        const string Panel = "UIRoot/FriendPanel/";
+        const string Row = Panel + "URollv_FriendList/Viewport/Content/Com_FriendBtn(Clone)";
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TALK_FUNC, new server::Proto_CS_Talk
+        {
+            Type = "聊天", Channel = server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND, Touid = "13800000001-1", Msg = "在吗？一起做任务", KUid = P09Peer.Uid,
+        }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor game 13800000001-1 -> LSSPROTO_TALK_FUNC",
+            "wait 0.1",
+            "screen",
+            "click " + Mini + "Btn_Friend",
+            "waitfor screen> " + Row + "/Txt_Msg | 在吗？一起做任务",                                  // the recent chats, the panel's first page
+            "click " + Row,
+            "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_LeftChatMessage(Clone)/Txt_Msg | 在吗？一起做任务",
+            "click " + Panel + "Btn_Delete",
+            "click UIRoot/MessageBoxPanel/Btn_Confirm",
+            "waitfor screen> " + Panel + "Obj_ListEmpty/Txt_EmptyListText | 您没有聊天记录",
+            "click " + Panel + "Btn_Close");
+
+        Assert.Contains(Mini + "Btn_Friend/dot", trace.Skip(trace.IndexOf("== screen ==")).TakeWhile(l => l != "== end =="));
+        TestHost.InOrder(trace, Row + "/Txt_Name | 第二玩家", Panel + "Com_NameTitle/Txt_Name | 第二玩家", "Com_LeftChatMessage(Clone)/Txt_Name | 第二玩家",
+            Panel + "Obj_ListEmpty/Txt_EmptyListText | 您没有聊天记录");                                   // cleared after the confirmation
     }
 
     [Fact]
@@ -263,6 +311,72 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void TeamLeaderInvitesFromTheCardCallsTheTeamKicksAMemberAndHandsTheLeadOver()
+    {
+        const string Team = "UIRoot/MissionSidebarPanel/Com_Team/";
+        string[] invite =
+        {
+            "click " + Mini + "Btn_Nearby",
+            "waitfor screen> UIRoot/NearbyPanel/Txt_Num | ",
+            "click UIRoot/NearbyPanel/Obj_All/GRoll_All/Viewport/Content/Cell0/Com_PlayerHead1",
+            "waitfor screen> UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Team/Text | 邀请组队",
+            "click UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Team",
+            "waitfor game 13800000002-1 -> LSSPROTO_TEAM_FUNC",
+            "click UIRoot/NearbyPanel/Btn_Close",
+            "call P09SocialTests.PeerActs",                                                  // the invited one joins
+            "waitfor screen> " + Team + "Com_TeamItem2/Txt_Name | 第二玩家",
+        };
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "加入队伍", Id = "13800000001-1" }));
+        List<string> trace = m_Game.Do(t => true, 15, new[]
+        {
+            "click UIRoot/MissionSidebarPanel/Tog_Team",
+            "click UIRoot/MissionSidebarPanel/Com_CreateTeam/Btn_CreateTeam",
+            "waitfor game 13800000001-1 -> LSSPROTO_TEAM_FUNC",
+        }.Concat(invite).Concat(new[]
+        {
+            "click " + Team + "Com_TeamItem1",
+            "click " + Team + "Obj_TeamTip/Btn_Recruitment",
+            "waitfor game 13800000002-1 -> LSSPROTO_TOOLTIP_FUNC",
+            "click " + Team + "Com_TeamItem2",
+            "click " + Team + "Obj_TeamTip/Btn_TeamKick",
+            "waitfor game 13800000002-1 -> LSSPROTO_OPERATION_TEAM_FUNC",
+            "wait 0.2",
+            "screen",
+        }).Concat(invite).Concat(new[]
+        {
+            "click " + Team + "Com_TeamItem2",
+            "click " + Team + "Obj_TeamTip/Btn_TeamLeader",
+            "waitfor screen> " + Team + "Com_TeamItem1/Txt_Name | 第二玩家",
+        }).ToArray());
+        string called = Peer.WaitFor<server::Proto_SC_ToolTip>(server::LSSPROTO.LSSPROTO_TOOLTIP_FUNC, m => m.Message.Contains("召集")).Message;
+        Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "解散队伍" });
+        trace.AddRange(m_Game.Do(t => true, 15, "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC", "click UIRoot/MissionSidebarPanel/Tog_Task"));
+
+        Assert.Equal("队长召集队员", called);
+        List<string> kicked = trace.Skip(trace.IndexOf("== screen ==")).TakeWhile(l => l != "== end ==").ToList();   // the member is out, the leader stays
+        Assert.Contains(Team + "Com_TeamItem1/Txt_Name | 测试角色", kicked);
+        Assert.DoesNotContain(kicked, l => l.StartsWith(Team + "Com_TeamItem2/Txt_Name"));
+        Assert.Contains(trace, l => l.StartsWith("screen> " + Team + "Com_TeamItem2/Txt_Name | 测试角色"));        // the lead handed over
+    }
+
+    [Fact]
+    public void RefusedInvitationLeavesTheRequestBarWithoutJoining()
+    {
+        const string Apply = Mini + "Com_ApplyConfirm/";
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "邀请组队", Id = "13800000001-1" }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor screen> " + Apply + "Txt_Status | 邀请你加入队伍",
+            "click " + Apply + "Btn_Cancel",
+            "wait 0.2",
+            "screen");
+        Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "解散队伍" });
+
+        Assert.DoesNotContain(trace.Skip(trace.IndexOf("== screen ==")), l => l.StartsWith(Apply));
+        Assert.DoesNotContain("game 13800000001-1 <- LSSPROTO_TEAM_FUNC", trace);
+    }
+
+    [Fact]
     public void TradeAskedByTheOtherPlayerExchangesGoldForItsItemWhenBothLockAndConfirm()
     {
         const string T = "UIRoot/PlayerTradePanel/";
@@ -307,6 +421,44 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
         Assert.Contains("potions from 13800000002-1: 3", trace);                                  // the peer's pile of three, in a slot of its own
         Assert.Contains(Peer.WaitFor<server::Proto_SC_UpdatePlayer>(server::LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC,
             m => m.Players.Any(p => p.Type == server::PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD)).Players, p => p.Gold == 1100);
+    }
+
+    [Fact]
+    public void PetIsTradedToTheOtherPlayerWhileAPetWearingGearIsKeptBack()
+    {
+        const string T = "UIRoot/PlayerTradePanel/";
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "请求交易", Id = "13800000001-1", KUid = P09Peer.Uid }));
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor screen> " + Mini + "Com_ApplyConfirm/Txt_Status | 请求与你交易",
+            "click " + Mini + "Com_ApplyConfirm/Btn_Submit",
+            "waitfor screen> " + T + "Txt_OtherName | 第二玩家",
+            "click " + T + "Obj_TabList/Tog_Tab_2",
+            "waitfor screen> " + T + "Obj_Pet/Com_Pet2/Txt_Name | 哥布林",
+            "click " + T + "Obj_Pet/Com_Pet1",
+            "click UIRoot/PetInfoWindowPanel/Btn_PutIn",                                       // 乌力 wears gear
+            "click " + T + "Obj_Pet/Com_Pet2",
+            "click UIRoot/PetInfoWindowPanel/Btn_PutIn",
+            "click " + T + "Obj_tradeTip/Btn_PutOnSure",
+            "waitfor screen> " + T + "Txt_SelfQuantity | 1");
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "锁定交易", KUid = P09Peer.Uid }));
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor game 13800000002-1 <- LSSPROTO_TRADE_FUNC",
+            "click " + T + "Btn_Lock",
+            "waitfor game 13800000001-1 <- LSSPROTO_TRADE_FUNC",
+            "wait 0.2",
+            "click " + T + "Btn_TradeSure",
+            "waitfor game 13800000001-1 <- LSSPROTO_TRADE_FUNC"));
+        Peer.Skip();
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "确认交易", KUid = P09Peer.Uid }));
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "call P09SocialTests.PeerActs",
+            "waitfor 交易成功"));
+
+        Assert.Contains(trace, l => l.EndsWith("[Tip] 装备灵装的宠物不能交易"));
+        Assert.Contains(trace, l => l.Contains("Com_Message/Txt_None | ") && l.EndsWith("交易成功"));
+        Assert.Contains(Peer.WaitFor<server::Proto_SC_UpdatePet>(server::LSSPROTO.LSSPROTO_UPDATE_PET_FUNC, m => m.Pets.Any(p => p.Pet?.Name == "哥布林")).Pets, p => p.Pet?.Name == "哥布林");
     }
 
     private static void LogPotions(List<string> trace) => Console.WriteLine("potions from 13800000002-1: " + string.Join(",",
