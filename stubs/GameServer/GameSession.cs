@@ -172,6 +172,7 @@ namespace GameServer
             {
                 m_Role = role;
                 role.Online = true;
+                reply.AdvancedVersion = role.AdvancedVersionP10;
             }
             Send(LSSPROTO.LSSPROTO_LOGIN_FUNC, reply);
         }

@@ -1,4 +1,5 @@
-// Config row written for the config runtime replacement from what its callers read.
+// Config row written for the config runtime replacement from what its callers read; the columns after Id are
+// what the game server stand-in draws from (part P10).
 using System;
 using System.Collections.Generic;
 
@@ -9,6 +10,7 @@ public sealed class FiveCharHopePoolConfig :  Bright.Config.BeanBase
     public FiveCharHopePoolConfig(Bright.Serialization.ByteBuf _buf) 
     {
         Id = _buf.ReadInt();
+        Prize = Award_s.DeserializeAward_s(_buf);
     }
 
     public static FiveCharHopePoolConfig DeserializeFiveCharHopePoolConfig(Bright.Serialization.ByteBuf _buf)
@@ -17,6 +19,7 @@ public sealed class FiveCharHopePoolConfig :  Bright.Config.BeanBase
     }
 
     public int Id { get; private set; }
+    public Award_s Prize { get; private set; }
 
     public const int __ID__ = -1869405184;
     public override int GetTypeId() => __ID__;
@@ -33,6 +36,7 @@ public sealed class FiveCharHopePoolConfig :  Bright.Config.BeanBase
     {
         return "{ "
         + "Id:" + Id + ","
+        + "Prize:" + Prize + ","
         + "}";
     }
 }

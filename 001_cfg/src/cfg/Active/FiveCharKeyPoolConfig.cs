@@ -1,4 +1,5 @@
-// Config row written for the config runtime replacement from what its callers read.
+// Config row written for the config runtime replacement from what its callers read; the columns after Id are
+// what the game server stand-in draws from (part P10).
 using System;
 using System.Collections.Generic;
 
@@ -9,6 +10,7 @@ public sealed class FiveCharKeyPoolConfig :  Bright.Config.BeanBase
     public FiveCharKeyPoolConfig(Bright.Serialization.ByteBuf _buf) 
     {
         Id = _buf.ReadInt();
+        Rate = _buf.ReadInt();
     }
 
     public static FiveCharKeyPoolConfig DeserializeFiveCharKeyPoolConfig(Bright.Serialization.ByteBuf _buf)
@@ -17,6 +19,7 @@ public sealed class FiveCharKeyPoolConfig :  Bright.Config.BeanBase
     }
 
     public int Id { get; private set; }
+    public int Rate { get; private set; }
 
     public const int __ID__ = -1782207913;
     public override int GetTypeId() => __ID__;
@@ -33,6 +36,7 @@ public sealed class FiveCharKeyPoolConfig :  Bright.Config.BeanBase
     {
         return "{ "
         + "Id:" + Id + ","
+        + "Rate:" + Rate + ","
         + "}";
     }
 }

@@ -1,4 +1,5 @@
-// Config row written for the config runtime replacement from what its callers read.
+// Config row written for the config runtime replacement from what its callers read; the columns after Id are
+// what the game server stand-in draws from (part P10).
 using System;
 using System.Collections.Generic;
 
@@ -9,6 +10,8 @@ public sealed class FiveCharTinyPoolConfig :  Bright.Config.BeanBase
     public FiveCharTinyPoolConfig(Bright.Serialization.ByteBuf _buf) 
     {
         Id = _buf.ReadInt();
+        Prize = Award_s.DeserializeAward_s(_buf);
+        Rate = _buf.ReadInt();
     }
 
     public static FiveCharTinyPoolConfig DeserializeFiveCharTinyPoolConfig(Bright.Serialization.ByteBuf _buf)
@@ -17,6 +20,8 @@ public sealed class FiveCharTinyPoolConfig :  Bright.Config.BeanBase
     }
 
     public int Id { get; private set; }
+    public Award_s Prize { get; private set; }
+    public int Rate { get; private set; }
 
     public const int __ID__ = 576789700;
     public override int GetTypeId() => __ID__;
@@ -33,6 +38,8 @@ public sealed class FiveCharTinyPoolConfig :  Bright.Config.BeanBase
     {
         return "{ "
         + "Id:" + Id + ","
+        + "Prize:" + Prize + ","
+        + "Rate:" + Rate + ","
         + "}";
     }
 }

@@ -1,4 +1,5 @@
-// Config row written for the config runtime replacement from what its callers read.
+// Config row written for the config runtime replacement from what its callers read; the columns after Id are
+// what the game server stand-in draws from (part P10).
 using System;
 using System.Collections.Generic;
 
@@ -9,6 +10,8 @@ public sealed class LegacyOfTheLostRandConfig :  Bright.Config.BeanBase
     public LegacyOfTheLostRandConfig(Bright.Serialization.ByteBuf _buf) 
     {
         Id = _buf.ReadInt();
+        Type = _buf.ReadString();
+        Rate = _buf.ReadInt();
     }
 
     public static LegacyOfTheLostRandConfig DeserializeLegacyOfTheLostRandConfig(Bright.Serialization.ByteBuf _buf)
@@ -17,6 +20,8 @@ public sealed class LegacyOfTheLostRandConfig :  Bright.Config.BeanBase
     }
 
     public int Id { get; private set; }
+    public string Type { get; private set; }
+    public int Rate { get; private set; }
 
     public const int __ID__ = -933093218;
     public override int GetTypeId() => __ID__;
@@ -33,6 +38,8 @@ public sealed class LegacyOfTheLostRandConfig :  Bright.Config.BeanBase
     {
         return "{ "
         + "Id:" + Id + ","
+        + "Type:" + Type + ","
+        + "Rate:" + Rate + ","
         + "}";
     }
 }

@@ -1,4 +1,5 @@
-// Config row written for the config runtime replacement from what its callers read.
+// Config row written for the config runtime replacement from what its callers read; OneCost (rockets a draw) is
+// what the game server stand-in takes (part P10).
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +12,7 @@ public sealed class LuckRocketsBaseConfig :  Bright.Config.BeanBase
         OnePrice = _buf.ReadInt();
         ItemId = _buf.ReadInt();
         DetialMsg = _buf.ReadString();
+        OneCost = _buf.ReadInt();
     }
 
     public static LuckRocketsBaseConfig DeserializeLuckRocketsBaseConfig(Bright.Serialization.ByteBuf _buf)
@@ -21,6 +23,7 @@ public sealed class LuckRocketsBaseConfig :  Bright.Config.BeanBase
     public int OnePrice { get; private set; }
     public int ItemId { get; private set; }
     public string DetialMsg { get; private set; }
+    public int OneCost { get; private set; }
 
     public const int __ID__ = 1696654243;
     public override int GetTypeId() => __ID__;
@@ -39,6 +42,7 @@ public sealed class LuckRocketsBaseConfig :  Bright.Config.BeanBase
         + "OnePrice:" + OnePrice + ","
         + "ItemId:" + ItemId + ","
         + "DetialMsg:" + DetialMsg + ","
+        + "OneCost:" + OneCost + ","
         + "}";
     }
 }
