@@ -326,11 +326,11 @@ public sealed class TestHost : IDisposable
             return done.Task.GetAwaiter().GetResult();
         }
 
-        /// <summary>Logs the README's test account in and waits for the main screen; a holiday notice that the login shows is closed, and the HUD it covered is back.</summary>
-        public List<string> LogIn()
+        /// <summary>Logs the README's test account (or another seed account) in and waits for the main screen; a holiday notice that the login shows is closed, and the HUD it covered is back.</summary>
+        public List<string> LogIn(string account = "13800000001")
         {
             const string at = "screen> UIRoot/MapSidebarPanel/Txt_Coordinate | ";
-            List<string> trace = Do(t => t.Any(l => l.StartsWith(at) && l.Length > at.Length), 30, LogInCommands);
+            List<string> trace = Do(t => t.Any(l => l.StartsWith(at) && l.Length > at.Length), 30, LogInCommands.Select(c => c.Replace("13800000001", account)).ToArray());
             Func<List<string>, string> notices = t => trace.Concat(t).LastOrDefault(l => l.StartsWith("web HolidayNotices ->"));
             trace.AddRange(Do(t => notices(t) != null, 10));
             if (!notices(trace).Contains("\"noticeVOList\":[]"))
