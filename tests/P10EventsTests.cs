@@ -60,7 +60,7 @@ public class P10RuinsTests : IClassFixture<TestHost.Game>
             "screen> " + Rank + "GRoll_RankList/Viewport/Content/Cell0/Txt_ThreeText | 1",     // one draw
             "screen> " + Rank + "GRoll_MyAward/Viewport/Content/Cell1/Txt_Num | 5万");    // rank 1's awards
         Assert.Contains(trace, l => l.Contains("Com_JackpotItemGroup(Clone)/Com_Item(Clone)/Txt_Name | 宠物升星卡"));
-        Assert.Contains("screen> " + Ruins + "Currency/Txt_Gold | 250000", trace);        // the free draw took nothing
+        Assert.Single(trace.Where(l => l.StartsWith("screen> " + Ruins + "Currency/Txt_Gold | ")).Distinct());   // the free draw took nothing
     }
 
     [Fact]
@@ -74,7 +74,7 @@ public class P10RuinsTests : IClassFixture<TestHost.Game>
 
         TestHost.InOrder(trace, "game 13800000003-1 <- LSSPROTO_LEGACYOFTHELOST", "game 13800000003-1 -> LSSPROTO_TOOLTIP_FUNC");
         Assert.DoesNotContain(trace, l => l.Contains("UIRoot/MagicalRuinsAwardPanel"));
-        Assert.DoesNotContain(trace, l => l.Contains("Currency/Txt_Gold | ") && !l.EndsWith("| 250000"));   // no gold taken
+        Assert.Single(trace.Where(l => l.StartsWith("screen> " + Ruins + "Currency/Txt_Gold | ")).Distinct());   // no gold taken
     }
 
     [Fact]
