@@ -90,7 +90,7 @@ namespace GameServer
                 var result = new Proto_SC_LegacyOfTheLost { Type = "抽奖结果", DrawCount = c.RuinsDrawsP10 };
                 foreach (JsonNode row in rows)
                 {
-                    Proto_AwardData award = AwardP10(row["Prize"]);
+                    Proto_AwardData award = PrizeP10(row["Prize"]);
                     award.Squality = "CBAS".IndexOf((string)row["Type"]) + 1;
                     result.Prize.Add(award);
                 }
@@ -123,7 +123,7 @@ namespace GameServer
             {
                 JsonNode row = rows.Find(r => (int)r["MinRank"] <= rank && rank <= (int)r["MaxRank"]);
                 var awards = new Proto_AwardList();
-                awards.List.AddRange((row?["Awards"]?.AsArray() ?? new JsonArray()).Select(AwardP10));
+                awards.List.AddRange((row?["Awards"]?.AsArray() ?? new JsonArray()).Select(PrizeP10));
                 reply.Alist.Add(awards);
             }
             Send(LSSPROTO.LSSPROTO_LEGACYOFTHELOST, reply);
@@ -204,7 +204,7 @@ namespace GameServer
                 c.RocketsWonP10.Add((int)won["Id"]);
                 reply.Type = "抽中奖励";
                 reply.Index = pool.IndexOf(won) + 1;
-                reply.Lucks = new Proto_SC_LuckyRockets_Lucks { Item = AwardP10(prize).Item ?? new Proto_ItemData() };
+                reply.Lucks = new Proto_SC_LuckyRockets_Lucks { Item = PrizeP10(prize).Item ?? new Proto_ItemData() };
             }
             else if (msg.Type != "活动信息")
             {
@@ -212,7 +212,7 @@ namespace GameServer
             }
             foreach (JsonNode row in pool.Take(10))
             {
-                Proto_AwardData award = AwardP10(row["Prize"]);
+                Proto_AwardData award = PrizeP10(row["Prize"]);
                 award.BFlag = c.RocketsWonP10.Contains((int)row["Id"]);
                 reply.Prize.Add(award);
             }
@@ -288,7 +288,7 @@ namespace GameServer
                 SendItems(c.TakeItem((int)config["DrawItem"], 1));
                 GiveP08(role, prizes.Select(p => ((int)p["Type"], (int)p["Id"], (int)p["Count"])));
                 reply.DrawIndex = big || drawn[0] == wish ? 9 : wheel.IndexOf(drawn[0]);
-                reply.DrawInfos.AddRange(prizes.Select(AwardP10));
+                reply.DrawInfos.AddRange(prizes.Select(PrizeP10));
                 c.FiveDrawsP10++;
                 c.FiveDrawnP10.AddRange(drawn.Where(r => r != wish).Select(r => (int)r["Id"]));
                 if (drawn.Contains(wish))
@@ -304,11 +304,11 @@ namespace GameServer
             reply.IsCode = account.FiveVerifiedP10;
             foreach (JsonNode row in wheel.Append(wish).Where(r => r != null))
             {
-                Proto_AwardData award = AwardP10(row["Prize"]);
+                Proto_AwardData award = PrizeP10(row["Prize"]);
                 award.BFlag = c.FiveDrawnP10.Contains((int)row["Id"]) && row != wish;
                 reply.LeftPools.Add(award);
             }
-            reply.WishLists.AddRange(wishes.Select(r => AwardP10(r["Prize"])));
+            reply.WishLists.AddRange(wishes.Select(r => PrizeP10(r["Prize"])));
             Send(LSSPROTO.LSSPROTO_FIVE_CHAR_DRAW_FUNC, reply);
         }
 
@@ -346,11 +346,10 @@ namespace GameServer
 
         #endregion
 
-        /// <summary>A config award (Type 1 item, 3 currency) as the client shows it.</summary>
-        private Proto_AwardData AwardP10(JsonNode award)
+        /// <summary>A config award (Type 1 item, 3 currency) with its own count, as the client shows it.</summary>
+        private Proto_AwardData PrizeP10(JsonNode award)
         {
-            int type = (int)award["Type"], id = (int)award["Id"], count = (int)award["Count"];
-            return new Proto_AwardData { Tp = type, Id = id, Count = count, Item = type == 1 ? m_World.NewItem(id, count)?.ToProto(m_World) : null };
+            return AwardP10(award, (int)award["Count"]);
         }
 
         /// <summary>Pays a config cost list (Type 1 items from the bag, 3 a currency) when all of it is there; else tells what is short.</summary>
