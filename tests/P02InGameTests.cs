@@ -191,7 +191,7 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
         List<string> t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_ITEM_FUNC"), 15,
             "call P02InGameTests.Before", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm", "click " + Tools + "Btn_GmStore",
             "waitfor screen> UIRoot/GMStorePanel/GRoll_Items/Viewport/Content/Cell0/Txt_Name | 铁剑",
-            "type UIRoot/GMStorePanel/ITxt_buyNum 3", "click UIRoot/GMStorePanel/Btn_Buy");
+            "type UIRoot/GMStorePanel/ITxt_buyNum 2", "click UIRoot/GMStorePanel/Btn_Buy");
         Assert.Contains(t, l => l.EndsWith("-> LSSPROTO_ITEM_FUNC"));
         m_Game.Do(x => true, 5, "call P02InGameTests.ItemGiven");
         m_Game.Do(x => P02.Has(x, "-> LSSPROTO_UPDATE_PET_FUNC"), 15,
@@ -212,8 +212,8 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
 
     private static void Before(List<string> trace) => AppDomain.CurrentDomain.SetData("P02.before", new[] { Swords(), Pets() });
 
-    /// <summary>Three more iron swords (20001, one a slot) in the bag, the one worn not counted.</summary>
-    private static void ItemGiven(List<string> trace) => Assert.Equal(((int[])AppDomain.CurrentDomain.GetData("P02.before"))[0] + 3, Swords());
+    /// <summary>Two more iron swords (20001, one a slot) in the bag, the one worn not counted.</summary>
+    private static void ItemGiven(List<string> trace) => Assert.Equal(((int[])AppDomain.CurrentDomain.GetData("P02.before"))[0] + 2, Swords());
 
     /// <summary>One more pet.</summary>
     private static void PetGiven(List<string> trace) => Assert.Equal(((int[])AppDomain.CurrentDomain.GetData("P02.before"))[1] + 1, Pets());

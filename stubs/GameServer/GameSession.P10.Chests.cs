@@ -254,11 +254,6 @@ namespace GameServer
                     SendNotice(role, "次数不足");
                     return false;
                 }
-                if (!PayP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, (int)config["OneGold"]))
-                {
-                    return false;
-                }
-                t.GoldDraws++;
             }
             else if (t.Keys < oneCost * times)
             {
@@ -267,6 +262,8 @@ namespace GameServer
             }
             List<JsonNode> tiny = m_World.ConfigRows("active_tbdrawboxwishtinypoolconfig");
             var awards = new List<JsonNode>();
+            // the draws are undone when their prizes don't fit into the bag or the gold isn't there
+            (List<int> board, int wish, int keys, int won) = (t.Board?.ToList(), t.Wish, t.Keys, t.WishesWon.Count);
             for (int n = 0; n < times && t.Wish != 0; n++)
             {
                 t.Board ??= tiny.Select(r => (int)r["Id"]).ToList();
@@ -289,7 +286,15 @@ namespace GameServer
                     t.Keys -= oneCost;
                 }
             }
-            GiveP08(role, AwardsP08(new JsonArray(awards.Select(a => a.DeepClone()).ToArray())));
+            var given = AwardsP08(new JsonArray(awards.Select(a => a.DeepClone()).ToArray())).ToList();
+            if (!FitAllP10(role, given) || type == "魔币一次" && !PayP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, (int)config["OneGold"]))
+            {
+                (t.Board, t.Wish, t.Keys) = (board, wish, keys);
+                t.WishesWon.RemoveRange(won, t.WishesWon.Count - won);
+                return false;
+            }
+            t.GoldDraws += type == "魔币一次" ? 1 : 0;
+            GiveP08(role, given);
             drawn.AddRange(awards.Select(a => AwardP10(a, (int)a["Count"])));
             return true;
         }
