@@ -8,7 +8,7 @@ using Xunit;
 
 /// <summary>
 /// Part P04, the lists and entries beside the battle (issue 13), on one logged-in game: leaderboards built from the
-/// world's characters, the bounty board (an item handed in, its reward; a tier reward refused), the dungeon entries
+/// world's characters, families and the pets put on the pet board, the bounty board (an item handed in, its reward; a tier reward refused), the dungeon entries
 /// (an attempt bought, the team check, the boss battle whose boss is too quick to flee), and watching the second
 /// player's battle with a barrage comment.
 /// </summary>
@@ -36,18 +36,52 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void LeaderboardsListTheCharactersBestFirstByBoard()
+    public void LeaderboardsListTheCharactersAndFamiliesBestFirstByBoardAndOpenAnEntrysPlayer()
     {
-        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("Obj_KillWin/GRoll_KillScrollView/Viewport/Content/Cell0/Txt_FourText")), 10,
-            "click UIRoot/MapSidebarPanel/Btn_Top",
-            "waitfor screen> " + Board + "Obj_LevelWin/GRoll_LevelScrollView/Viewport/Content/Cell0/Txt_TwoText",
-            "click " + Board + "URollv_LeftScrollView/Viewport/Content/Com_PageButtonPrefab(Clone):4");   // 杀敌排行
+        const string Page = Board + "URollv_LeftScrollView/Viewport/Content/Com_PageButtonPrefab(Clone)";
         const string Level = Board + "Obj_LevelWin/GRoll_LevelScrollView/Viewport/Content/";
         const string Kill = Board + "Obj_KillWin/GRoll_KillScrollView/Viewport/Content/";
-        TestHost.InOrder(trace, "Com_PageButtonPrefab(Clone)/Name | 等级排行", "Com_PageButtonPrefab(Clone)/Name | 杀敌排行",
-            Level + "Cell0/Txt_TwoText | 第二玩家", Level + "Cell0/Txt_ThreeText | 3",
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("Obj_KillWin/GRoll_KillScrollView/Viewport/Content/Cell0/Txt_FourText")), 10,
+            "click UIRoot/MapSidebarPanel/Btn_Top",
+            "waitfor screen> " + Level + "Cell0/Txt_TwoText",
+            "click " + Level + "Cell0",
+            "waitfor screen> UIRoot/PlayerInfoPanel/Obj_Main/Txt_Name",
+            "tap 1 1",
+            "click " + Page + ":3",                                        // 家族排行
+            "waitfor screen> " + Board + "Obj_FamilyWIn/URollv_FamilyScrollView/Viewport/Content/Com_FameRankListPrefab(Clone)",
+            "click " + Page + ":4");                                       // 杀敌排行
+        TestHost.InOrder(trace, Page + "/Name | 等级排行", Page + "/Name | 杀敌排行",
+            Level + "Cell0/Txt_TwoText | 第二玩家", Level + "Cell0/Txt_ThreeText | 3", Level + "Cell0/Txt_FourText | 星辰公会",
+            "<- LSSPROTO_QUERCHARACTER_FUNC", "UIRoot/PlayerInfoPanel/Obj_Main/Txt_Name | 第二玩家", "Obj_FamilyWIn/URollv_FamilyScrollView",
             Kill + "Cell0/Txt_TwoText | 第二玩家", Kill + "Cell0/Txt_FourText | 12");
         Assert.Contains(trace, l => l.StartsWith("screen> " + Level) && l.EndsWith("/Txt_TwoText | 测试角色"));   // every character, the test's too
+        Assert.Single(trace, l => l.StartsWith("screen> ") && l.EndsWith("Obj_FamilyWIn/URollv_FamilyScrollView/Viewport/Content/Com_FameRankListPrefab(Clone)"));   // the one family
+        m_Game.Do(t => true, 2, "click " + Board + "Btn_Close");
+    }
+
+    [Fact]
+    public void PetBoardListsAKindsOwnersShowsTheirPetAndTakesTheOwnPetOnce()
+    {
+        const string Pets = Board + "Obj_PetWin/";
+        const string Row = Pets + "URollv_PetRankingScrollView/Viewport/Content/Com_PetRankingTemplate(Clone)";
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("-> LSSPROTO_TOOLTIP_FUNC")), 15,
+            "click UIRoot/MapSidebarPanel/Btn_Top",
+            "waitfor screen> " + Board + "Obj_LevelWin/GRoll_LevelScrollView/Viewport/Content/Cell0/Txt_TwoText",
+            "click " + Board + "URollv_LeftScrollView/Viewport/Content/Com_PageButtonPrefab(Clone):7",   // 宠物排行
+            "waitfor screen> " + Row + "/Txt_Name | 第二玩家",
+            "click " + Row,
+            "waitfor screen> UIRoot/PetInfoWindowPanel/Txt_PetName | 乌力",
+            "click UIRoot/PetInfoWindowPanel/Btn_Close",
+            "click " + Pets + "Btn_SubmitPet",
+            "waitfor screen> UIRoot/PetSelectPanel/Btn_Submit",
+            "click UIRoot/PetSelectPanel/Btn_Submit",                       // the own 乌力 (level 5) of slot 0
+            "waitfor screen> " + Row + "/Txt_Name | 测试角色",
+            "click " + Pets + "Btn_SubmitPet",
+            "waitfor screen> UIRoot/PetSelectPanel/Btn_Submit",
+            "click UIRoot/PetSelectPanel/Btn_Submit");                      // the same pet again: refused
+        TestHost.InOrder(trace, "Com_PageSecondBtn(Clone)/Txt_Name | 稀有度1", Row + "/Txt_Name | 第二玩家",
+            "UIRoot/PetInfoWindowPanel/Com_PetAttribute/Txt_Level | 2级", "<- LSSPROTO_RANKLIST_FUNC", Row + "/Txt_Name | 测试角色", Row + "/Txt_Name | 第二玩家",
+            "<- LSSPROTO_RANKLIST_FUNC", "-> LSSPROTO_TOOLTIP_FUNC");
         m_Game.Do(t => true, 2, "click " + Board + "Btn_Close");
     }
 

@@ -660,7 +660,7 @@ namespace GameServer
 
         /// <summary>
         /// A battle message as this session sees it: its side, watching mode for a watcher, and the fighters
-        /// with their remembered commands.
+        /// with their remembered commands; a fighter gets the battle menu's states after the start.
         /// </summary>
         private void SendBattle(Battle battle, string type, Proto_SC_Battle msg = null)
         {
@@ -691,6 +691,24 @@ namespace GameServer
                 msg.Chars.Add(c);
             }
             Send(LSSPROTO.LSSPROTO_BATTLE_FUNC, msg);
+            if (type == "开始" && self != null)
+            {
+                SendBattleMenuStatesP04();
+            }
+        }
+
+        /// <summary>
+        /// The events' states sent after login (the easter egg, the layer box, the ruins' time) once more as a battle
+        /// starts: the battle menu of the new battle panel shows their entries by these pushes only.
+        /// </summary>
+        private void SendBattleMenuStatesP04()
+        {
+            SendExchangeStatesP08();
+            if (m_World.LayerBoxEndP10 > Now())
+            {
+                SendLayerBoxP10(m_Role, "玩家上线", null);
+            }
+            SendEventStatesP10();
         }
 
         /// <summary>A remembered command as the client reads it: 1 attack, 2 guard, 3 skill (S|skill|tech|target, a pet's W|skill|target), 4 none (a pet's W|-1 too).</summary>

@@ -69,6 +69,8 @@ namespace GameServer
         /// <summary>Dungeon attempts used and bought, by dungeon id.</summary>
         public Dictionary<int, int> DungeonUsed = new Dictionary<int, int>();
         public Dictionary<int, int> DungeonBought = new Dictionary<int, int>();
+        /// <summary>The slots of the character's pets it put on the pet board.</summary>
+        public List<int> RankedPetsP04 = new List<int>();
         /// <summary>What the character bought of each ladder shop row.</summary>
         public Dictionary<int, int> LadderBought = new Dictionary<int, int>();
         /// <summary>The auto-battle actions of the character: type (1 attack, 2 guard, 3 skill, 4 idle), skill and tech index.</summary>
