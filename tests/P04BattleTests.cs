@@ -169,7 +169,7 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void SideMenuOpensActivityStallFamilyValidationStoreWatchNewbieAndServiceOverTheBattle()
+    public void SideMenuOpensActivityStallFamilyValidationStoreWatchNewbieServiceLayerBoxAndEggOverTheBattle()
     {
         Encounter();
         const string Menu = "UIRoot/BattlePanel/Com_BattleMenu/";
@@ -177,8 +177,9 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
             new[] { "Btn_Activity", "ActivityPanel", "Txt_Title" }, new[] { "Btn_Stall", "StallPanel", "Txt_Title | 摊位管理" },
             new[] { "Btn_Family", "familyPanel", "Txt_Title" }, new[] { "Btn_Validation", "OtherPhoneCode", "Txt_Phone" },
             new[] { "Btn_Store", "StoreMainPanel", "Txt_Title | 商 店" }, new[] { "Btn_Watch", "SpectateMainPanel", "Txt_Title | 观 战" },
-            new[] { "Btn_NewHand", "BeginnerStagePanel", "Txt_NowLevel" }, new[] { "Btn_Custom", "GMChatPanel", "URollv_PlayerList" } };
-        var commands = new List<string> { "click " + Menu + "Btn_Menu" };
+            new[] { "Btn_NewHand", "BeginnerStagePanel", "Txt_NowLevel" }, new[] { "Btn_LayerBox", "LayerBoxPanel", "Txt_Title | 密藏之匣" },
+            new[] { "Btn_EasterEgg", "EasterEggPanel", "Txt_Title | 扭蛋机" }, new[] { "Btn_Custom", "GMChatPanel", "URollv_PlayerList" } };
+        var commands = new List<string> { "click " + Menu + "Btn_Menu", "click " + Menu + "Btn_MagicalRuins" };
         foreach (string[] e in entries)
         {
             commands.AddRange(new[] { "click " + Menu + e[0], "waitfor screen> UIRoot/" + e[1] + "/" + e[2], "wait 0.3", "click UIRoot/" + e[1] + "/Btn_Close" });
@@ -186,7 +187,7 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
         List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/GMChatPanel/URollv_PlayerList")), 25, commands.ToArray());
         TestHost.InOrder(trace, entries.Select(e => "screen> UIRoot/" + e[1] + "/" + e[2]).ToArray());
         Assert.Contains(trace.SkipWhile(l => !l.Contains("UIRoot/GMChatPanel/")), l => l.Contains("screen> " + Shown));   // the battle goes on beneath
-        Assert.DoesNotContain(trace, l => l.Contains(Menu + "Btn_LayerBox") || l.Contains(Menu + "Btn_EasterEgg"));     // shown only while their activity runs
+        Assert.Contains("error: no active object at " + Menu + "Btn_MagicalRuins", trace);     // the advanced edition's only
         m_Game.Do(t => true, 3, "click UIRoot/GMChatPanel/Btn_Close");
         Escape();
     }
@@ -271,5 +272,41 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
             "-> LSSPROTO_RANKLIST_FUNC", "screen> UIRoot/LeaderboardPanel/Txt_Title | 排行榜");
         Assert.DoesNotContain(trace, l => l.Contains("<- LSSPROTO_TRUST_FUNC"));
         Escape();
+    }
+}
+
+/// <summary>
+/// Part P04 as the advanced edition's account (13800000003, the seed's ruins player): its battle, met in the first
+/// dungeon (its encounter in place walks instead, without the privilege card), shows the ruins' entry of the side menu.
+/// </summary>
+[Collection(nameof(LauncherCollection))]
+public class P04AdvancedMenuTests : IClassFixture<TestHost.Game>
+{
+    private readonly TestHost.Game m_Game;
+
+    public P04AdvancedMenuTests(TestHost.Game game)
+    {
+        m_Game = game;
+    }
+
+    [Fact]
+    public void BattleOfTheAdvancedEditionOpensTheRuinsFromItsSideMenu()
+    {
+        const string Menu = "UIRoot/BattlePanel/Com_BattleMenu/";
+        m_Game.LogIn("13800000003");
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MagicalRuinsPanel/Txt_One")), 20,
+            "click UIRoot/MapSidebarPanel/Btn_Dungeon",
+            "waitfor screen> UIRoot/DungeonEnterPanel/Txt_BossNum",
+            "click UIRoot/DungeonEnterPanel/Btn_Enter",
+            "waitfor screen> UIRoot/MessageBoxPanel/Btn_Confirm/Text",
+            "click UIRoot/MessageBoxPanel/Btn_Confirm",
+            "waitfor -> LSSPROTO_LEGACYOFTHELOST",
+            "click UIRoot/DungeonEnterPanel/Btn_Close",
+            "wait 0.3",
+            "click " + Menu + "Btn_Menu",
+            "click " + Menu + "Btn_MagicalRuins");
+        TestHost.InOrder(trace, "-> LSSPROTO_BATTLE_FUNC", "-> LSSPROTO_LEGACYOFTHELOST", "<- LSSPROTO_LEGACYOFTHELOST",
+            "screen> UIRoot/MagicalRuinsPanel/Txt_One | 免费抽取");
+        Assert.DoesNotContain(trace, l => l.StartsWith("error: no active object"));
     }
 }

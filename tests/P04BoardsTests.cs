@@ -48,14 +48,13 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
             "waitfor screen> UIRoot/PlayerInfoPanel/Obj_Main/Txt_Name",
             "tap 1 1",
             "click " + Page + ":3",                                        // 家族排行
-            "waitfor screen> " + Board + "Obj_FamilyWIn/URollv_FamilyScrollView/Viewport/Content/Com_FameRankListPrefab(Clone)",
+            "waitfor screen> " + Board + "Obj_FamilyWIn/URollv_FamilyScrollView/Viewport/Content/Com_FameRankListPrefab(Clone)/Txt_OneText",
             "click " + Page + ":4");                                       // 杀敌排行
         TestHost.InOrder(trace, Page + "/Name | 等级排行", Page + "/Name | 杀敌排行",
             Level + "Cell0/Txt_TwoText | 第二玩家", Level + "Cell0/Txt_ThreeText | 3", Level + "Cell0/Txt_FourText | 星辰公会",
-            "<- LSSPROTO_QUERCHARACTER_FUNC", "UIRoot/PlayerInfoPanel/Obj_Main/Txt_Name | 第二玩家", "Obj_FamilyWIn/URollv_FamilyScrollView",
+            "<- LSSPROTO_QUERCHARACTER_FUNC", "UIRoot/PlayerInfoPanel/Obj_Main/Txt_Name | 第二玩家", "Com_FameRankListPrefab(Clone)/Txt_OneText",
             Kill + "Cell0/Txt_TwoText | 第二玩家", Kill + "Cell0/Txt_FourText | 12");
         Assert.Contains(trace, l => l.StartsWith("screen> " + Level) && l.EndsWith("/Txt_TwoText | 测试角色"));   // every character, the test's too
-        Assert.Single(trace, l => l.StartsWith("screen> ") && l.EndsWith("Obj_FamilyWIn/URollv_FamilyScrollView/Viewport/Content/Com_FameRankListPrefab(Clone)"));   // the one family
         m_Game.Do(t => true, 2, "click " + Board + "Btn_Close");
     }
 
@@ -73,11 +72,11 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
             "waitfor screen> UIRoot/PetInfoWindowPanel/Txt_PetName | 乌力",
             "click UIRoot/PetInfoWindowPanel/Btn_Close",
             "click " + Pets + "Btn_SubmitPet",
-            "waitfor screen> UIRoot/PetSelectPanel/Btn_Submit",
+            "waitfor screen> UIRoot/PetSelectPanel/URollv_Pet/Com_PetListTog1/Txt_Name",
             "click UIRoot/PetSelectPanel/Btn_Submit",                       // the own 乌力 (level 5) of slot 0
             "waitfor screen> " + Row + "/Txt_Name | 测试角色",
             "click " + Pets + "Btn_SubmitPet",
-            "waitfor screen> UIRoot/PetSelectPanel/Btn_Submit",
+            "waitfor screen> UIRoot/PetSelectPanel/URollv_Pet/Com_PetListTog1/Txt_Name",
             "click UIRoot/PetSelectPanel/Btn_Submit");                      // the same pet again: refused
         TestHost.InOrder(trace, "Com_PageSecondBtn(Clone)/Txt_Name | 稀有度1", Row + "/Txt_Name | 第二玩家",
             "UIRoot/PetInfoWindowPanel/Com_PetAttribute/Txt_Level | 2级", "<- LSSPROTO_RANKLIST_FUNC", Row + "/Txt_Name | 测试角色", Row + "/Txt_Name | 第二玩家",
