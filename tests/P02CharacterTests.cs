@@ -66,7 +66,7 @@ public class P02CharacterTests : IClassFixture<TestHost.Game>
               "waitfor screen> UIRoot/SecurityCodePanel/Txt_Message | 设置二级安全密码" }
             .Concat(P02InGameTests.Keys("123456")).Concat(new[] { "click UIRoot/SecurityCodePanel/Btn_Submit" }).ToArray());
         Assert.Contains(t, l => l.EndsWith("<- LSSPROTO_LOCK_FUNC"));
-        m_Game.Do(x => true, 5, "call P02CharacterTests.Locked", "click UIRoot/SystemSettingPanel/Btn_Close", "wait 1");
+        m_Game.Do(x => true, 5, "until P02CharacterTests.Locked", "click UIRoot/SystemSettingPanel/Btn_Close", "wait 1");
     }
 
     private static void Locked(List<string> trace) => Assert.Equal(1, PlayerDataHolder.playerData.lockFlag);
@@ -88,7 +88,7 @@ public class P02CharacterTests : IClassFixture<TestHost.Game>
             "wait 1", "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Mulit", "call P02CharacterTests.Second", "click " + role + "2", "click " + Mulit + "Obj_Btn/Btn_Call");
         Assert.Contains(t, l => l.EndsWith("<- LSSPROTO_MULTI_FUNC"));
         m_Game.Do(x => P02.Has(x, "-> LSSPROTO_MULTI_FUNC"), 10, "call P02CharacterTests.Second", "click " + role + "2", "click " + Mulit + "Obj_Btn/Btn_Esc");
-        m_Game.Do(x => true, 5, "call P02CharacterTests.OneOnline");
+        m_Game.Do(x => true, 5, "until P02CharacterTests.OneOnline");
     }
 
     /// <summary>A second of game time passes (a character button takes one click a second; the test's frames are slower than the player's).</summary>

@@ -100,7 +100,7 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
             "type " + s + "URollv_SystemSetting/USld_SpecialLeft 20");
         Assert.Contains(t, l => l == "screen> " + s + "URollv_SystemSetting/USld_Duel | " + (duel ? 0 : 1));
         Assert.Contains(t, l => l == "screen> " + s + "URollv_SystemSetting/Txt_ScreenLeft | 20");
-        m_Game.Do(x => true, 5, "call P02InGameTests.Duel" + (duel ? "Off" : "On"));
+        m_Game.Do(x => true, 5, "until P02InGameTests.Duel" + (duel ? "Off" : "On"));
         t = m_Game.Do(x => P02.Has(x, "screen> " + s + "Obj_HpMp/USld_Hp50 | 1"), 15,
             "click " + s + "UTog_HpMp",
             "waitfor -> LSSPROTO_HPFP_FUNC",
@@ -121,7 +121,7 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
         bool was = P02.Screen(m_Game).Contains("UIRoot/SwitchSetPanel/Tog_Team | on");
         m_Game.Do(x => P02.Has(x, "-> LSSPROTO_CONFIG_FUNC"), 15, "click UIRoot/SwitchSetPanel/Tog_Team");
         Assert.Contains("UIRoot/SwitchSetPanel/Tog_Team | " + (was ? "off" : "on"), P02.Screen(m_Game));
-        m_Game.Do(x => true, 5, "call P02InGameTests.Party" + (was ? "Off" : "On"));
+        m_Game.Do(x => true, 5, "until P02InGameTests.Party" + (was ? "Off" : "On"));
     }
 
     private static void PartyOn(List<string> trace) => Assert.NotEqual(0, (int)PlayerDataHolder.playerData.etcFlag & 64); // PROTO_CHAR_FS_PARTY
@@ -148,7 +148,7 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
             "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly", "click UIRoot/CommonlyPanel/Btn_Clockin");
         Assert.Contains(t, l => l.StartsWith("screen> UIRoot/FastPunchPanel/Txt_Content | 当前卡时剩余"));
         m_Game.Do(x => P02.Has(x, "-> LSSPROTO_PLAYERBUFF_FUNC"), 10, "click UIRoot/FastPunchPanel/Btn_Confirm");
-        m_Game.Do(x => true, 5, "call P02InGameTests.ClockedIn", "click UIRoot/CommonlyPanel/Btn_Record", "click UIRoot/MessageBoxPanel/Btn_Cancel");
+        m_Game.Do(x => true, 5, "until P02InGameTests.ClockedIn", "click UIRoot/CommonlyPanel/Btn_Record", "click UIRoot/MessageBoxPanel/Btn_Cancel");
     }
 
     private static void ClockedIn(List<string> trace) => Assert.Equal(1, PlayerDataHolder.playerData.cardStatus);
@@ -193,13 +193,13 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
             "waitfor screen> UIRoot/GMStorePanel/GRoll_Items/Viewport/Content/Cell0/Txt_Name | 铁剑",
             "type UIRoot/GMStorePanel/ITxt_buyNum 3", "click UIRoot/GMStorePanel/Btn_Buy");
         Assert.Contains(t, l => l.EndsWith("-> LSSPROTO_ITEM_FUNC"));
-        m_Game.Do(x => true, 5, "call P02InGameTests.ItemGiven");
+        m_Game.Do(x => true, 5, "until P02InGameTests.ItemGiven");
         m_Game.Do(x => P02.Has(x, "-> LSSPROTO_UPDATE_PET_FUNC"), 15,
             "click UIRoot/GMStorePanel/Btn_Close", "wait 1", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm", "click " + Tools + "Btn_PetStore",
             "click UIRoot/GMPetStorePanel/GRoll_Menus/Viewport/Content/Cell1",
             "waitfor screen> UIRoot/GMPetStorePanel/GRoll_Items/Viewport/Content/Cell0/Txt_Name",
             "click UIRoot/GMPetStorePanel/Btn_Buy");
-        m_Game.Do(x => true, 5, "call P02InGameTests.PetGiven");
+        m_Game.Do(x => true, 5, "until P02InGameTests.PetGiven");
         t = m_Game.Do(x => P02.Has(x, "screen> UIRoot/GMPetEffectPanel/GRoll_Menus/Viewport/Content/Cell1/Txt_Text | gold"), 15,
             "click UIRoot/GMPetStorePanel/Btn_Close", "wait 1", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm", "click " + Tools + "Btn_PetEffect");
         Assert.Contains(t, l => l.EndsWith("Cell0/Txt_Text | outline"));

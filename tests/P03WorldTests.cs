@@ -122,11 +122,12 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
             "click Entities/小瓶回复药", "waitfor screen> " + Pick + "Cell1/Txt_Name | 迷路的乌力", "wait 0.3", "click " + Pick + "Cell0",
             "waitfor -> LSSPROTO_CLEAR_OBJ_FUNC", "click Entities/迷路的乌力", "waitfor screen> UIRoot/EntityInteractionPanel/Com_PetHead",
             "click UIRoot/EntityInteractionPanel/Com_PetHead");
-        List<string> after = m_Game.Do(t => t.Any(l => l.StartsWith("gold=")), 5, "wait 0.5", "call P03WorldTests.LogGoldAndPets");
-        TestHost.InOrder(trace, "-> LSSPROTO_CLEAR_OBJ_FUNC", "-> LSSPROTO_ITEM_FUNC", "-> LSSPROTO_CLEAR_OBJ_FUNC", "-> LSSPROTO_UPDATE_PET_FUNC");
         string before = trace.First(l => l.StartsWith("gold="));
         int gold = int.Parse(before.Substring(5, before.IndexOf(' ') - 5));
         string want = "gold=" + (gold + 500) + " pets=" + (int.Parse(before.Substring(before.IndexOf("pets=") + 5)) + 1);
+        AppDomain.CurrentDomain.SetData("P03.want", want);
+        List<string> after = m_Game.Do(t => t.Any(l => l.StartsWith("gold=")), 5, "wait 0.5", "until P03WorldTests.GoldAndPetsAsWanted", "call P03WorldTests.LogGoldAndPets");
+        TestHost.InOrder(trace, "-> LSSPROTO_CLEAR_OBJ_FUNC", "-> LSSPROTO_ITEM_FUNC", "-> LSSPROTO_CLEAR_OBJ_FUNC", "-> LSSPROTO_UPDATE_PET_FUNC");
         Assert.True(after.Contains(want), want + "\n" + string.Join("\n", trace.Concat(after).Where(l => !l.StartsWith("screen>"))));
         Assert.DoesNotContain(m_Game.Do(t => t.Contains("== end =="), 5, "screen"), l => l.StartsWith("Entities/500 魔币") || l.StartsWith("Entities/迷路的乌力"));
     }
@@ -221,8 +222,12 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
         }
     }
 
-    private static void LogGoldAndPets(List<string> trace) =>
-        Console.WriteLine("gold=" + PlayerDataHolder.playerData.gold + " pets=" + PlayerDataHolder.petDatas.Count(p => p != null && p.useFlag != 0));
+    private static void LogGoldAndPets(List<string> trace) => Console.WriteLine(goldAndPets());
+
+    /// <summary>The gold and the pets are as the test wants them ("P03.want"): their replies are in.</summary>
+    private static void GoldAndPetsAsWanted(List<string> trace) => Assert.Equal((string)AppDomain.CurrentDomain.GetData("P03.want"), goldAndPets());
+
+    private static string goldAndPets() => "gold=" + PlayerDataHolder.playerData.gold + " pets=" + PlayerDataHolder.petDatas.Count(p => p != null && p.useFlag != 0);
 
     /// <summary>The second player's connection, in the game's context.</summary>
     private static P03SecondPlayer s_Second;

@@ -54,7 +54,7 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
     [Fact]
     public void BountyBoardTakesAnItemPaysItsTaskAndRefusesATierWithoutStars()
     {
-        List<string> trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_TRUST_FUNC")) == 4, 15,   // each request shows the board again
+        List<string> trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_TRUST_FUNC")) == 4 && t.Any(l => l.Contains(Bounty + "Txt_StarNum | 1/30")), 15,   // each request shows the board again
             "click UIRoot/MapSidebarPanel/Btn_BountyOffered",
             "waitfor Btn_Submit/Text | 提交道具",
             "click " + Bounty + "Btn_SettlemmentReward",                      // no stars yet: the board refuses the tier

@@ -187,7 +187,9 @@ public sealed class TestHost : IDisposable
     /// Starts the launcher in a fresh load context and plays the commands in order: the Player's commands
     /// (stubs/Player/Commands.cs), and `waitfor TEXT` (until a trace line since the last command holds
     /// TEXT), `call Type.Method` (a static method of this assembly taking the trace, run in the fresh
-    /// context), `stopgame` (StopGameSocket). Runs until until holds after the last command, or the timeout.
+    /// context), `until Type.Method` (as call, again each frame until it passes: a check of the game's state
+    /// that a reply sets; at the timeout its last failure comes out), `stopgame` (StopGameSocket). Runs until
+    /// until holds after the last command, or the timeout.
     /// </summary>
     public List<string> Play(Func<List<string>, bool> until, double seconds, params string[] commands)
     {
@@ -200,7 +202,10 @@ public sealed class TestHost : IDisposable
     /// <summary>Runs in the fresh context: the commands are played from the frame loop's check.</summary>
     private static List<string> playInside(string root, Func<List<string>, bool> until, double seconds, string[] commands, Action stopGame)
     {
-        return runInside(root, script(commands, until, stopGame, 0), seconds);
+        var failed = new Exception[1];
+        List<string> trace = runInside(root, script(commands, until, stopGame, 0, failed), seconds);
+        if (failed[0] != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failed[0]).Throw();
+        return trace;
     }
 
     /// <summary>
@@ -213,6 +218,7 @@ public sealed class TestHost : IDisposable
         Func<List<string>, bool> step = null;
         int start = 0;
         DateTime end = DateTime.MaxValue;
+        var failed = new Exception[1];
         runInside(root, trace =>
         {
             if (batch == null)
@@ -221,7 +227,8 @@ public sealed class TestHost : IDisposable
                 if (!batches.TryTake(out batch)) return false;
                 start = trace.Count;
                 end = DateTime.UtcNow.AddSeconds(batch.Item3);
-                step = script(batch.Item1, t => batch.Item2(t.GetRange(start, t.Count - start)), stopGame, start);
+                failed[0] = null;
+                step = script(batch.Item1, t => batch.Item2(t.GetRange(start, t.Count - start)), stopGame, start, failed);
             }
             try
             {
@@ -232,6 +239,7 @@ public sealed class TestHost : IDisposable
                     step = null;
                     return false;
                 }
+                if (failed[0] != null) throw failed[0];
                 batch.Item4.SetResult(trace.GetRange(start, trace.Count - start));
             }
             catch (Exception e)
@@ -243,8 +251,11 @@ public sealed class TestHost : IDisposable
         }, 1e7);
     }
 
-    /// <summary>The frame loop's check that plays the commands in order (waitfor looks from trace line from on), then holds until until holds.</summary>
-    private static Func<List<string>, bool> script(string[] commands, Func<List<string>, bool> until, Action stopGame, int from)
+    /// <summary>
+    /// The frame loop's check that plays the commands in order (waitfor looks from trace line from on), then holds until until
+    /// holds; failed holds the last failure of an until command that has not passed yet.
+    /// </summary>
+    private static Func<List<string>, bool> script(string[] commands, Func<List<string>, bool> until, Action stopGame, int from, Exception[] failed)
     {
         MethodInfo run = playerCommands();
         int next = 0;
@@ -264,12 +275,22 @@ public sealed class TestHost : IDisposable
                 {
                     from = trace.Count;
                     if (command == "stopgame") stopGame();
-                    else if (command.StartsWith("call "))
+                    else if (command.StartsWith("call ") || command.StartsWith("until "))
                     {
-                        string name = command.Substring(5);
-                        typeof(TestHost).Assembly.GetType(name.Substring(0, name.LastIndexOf('.')))
-                            .GetMethod(name.Substring(name.LastIndexOf('.') + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)
-                            .Invoke(null, new object[] { trace });
+                        string name = command.Substring(command.IndexOf(' ') + 1);
+                        MethodInfo method = typeof(TestHost).Assembly.GetType(name.Substring(0, name.LastIndexOf('.')))
+                            .GetMethod(name.Substring(name.LastIndexOf('.') + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+                        if (command.StartsWith("call ")) method.Invoke(null, new object[] { trace });
+                        else
+                        {
+                            try { method.Invoke(null, new object[] { trace }); }
+                            catch (TargetInvocationException e)
+                            {
+                                failed[0] = e.InnerException;
+                                return false;
+                            }
+                            failed[0] = null;
+                        }
                     }
                     else
                     {

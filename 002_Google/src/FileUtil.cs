@@ -266,16 +266,17 @@ public static class FileUtil
 
     /// <summary>
     /// GET, or POST of the form or of upData (JSON) when given. The callback gets (true, body) on a
-    /// 2xx reply, else (false, null); it runs on the main thread.
+    /// 2xx reply, else (false, null); it runs on the main thread, a frame after the request at the earliest.
     /// </summary>
     public static IEnumerator WebRequestBytesEx(string url, WWWForm wwwParam, byte[] upData, Action<bool, byte[]> completeCallBack,
         Action<ulong, float> progressCallBack = null, Dictionary<string, string> headers = null)
     {
         Task<byte[]> task = sendRequest(url, wwwParam, upData, headers);
-        while (!task.IsCompleted)
+        // As the engine's web requests: the reply is handled on a later frame, never within the call that sends it.
+        do
         {
             yield return null;
-        }
+        } while (!task.IsCompleted);
         if (task.Status != TaskStatus.RanToCompletion)
         {
             Exception e = task.Exception?.GetBaseException();
