@@ -75,7 +75,7 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
 
         trace = m_Game.Do(t => true, 10, "click UIRoot/UI_WIDEMESSAGE/Btn_Submit", "click Entities/村长",
             "waitfor screen> " + Window + "Btn_Close/Text | 取 消", "click " + Window + "Btn_Close",
-            "waitfor game 13800000001-1 -> LSSPROTO_WINDOWS_FUNC", "wait 0.3", "screen");
+            "waitfor game 13800000001-1 -> LSSPROTO_WINDOWS_FUNC", "until P03WorldTests.NoWindow", "screen");
         Assert.DoesNotContain(trace.SkipWhile(l => l != "== screen =="), l => l.StartsWith(Window));   // the server's Close window
     }
 
@@ -135,8 +135,8 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
     [Fact]
     public void WalkingByTapByJoystickAndSprintingReportsTheSteps()
     {
-        List<string> trace = m_Game.Do(t => t.Count(l => l.StartsWith("at ")) == 2, 10, "call P03WorldTests.LogPlace", "tap 767 375", "wait 1.5",
-            "call P03WorldTests.LogPlace");
+        List<string> trace = m_Game.Do(t => t.Count(l => l.StartsWith("at ")) == 2, 10, "call P03WorldTests.LogPlace", "tap 767 375",
+            "until P03WorldTests.Moved", "call P03WorldTests.LogPlace");
         List<string> walk = m_Game.Do(t => t.Count(l => l.StartsWith("at ")) == 2, 10, "call P03WorldTests.LogPlace",
             "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "waitfor -> LSSPROTO_UPDATE_PLAYER_FUNC", "wait 0.1", "screen",
             "swipe 667 375 667 275 1", "wait 0.3", "call P03WorldTests.LogPlace");
@@ -189,11 +189,11 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
         TestHost.InOrder(trace, "game 13800000002-1 <- LSSPROTO_CHARLOGIN_FUNC", "game 13800000001-1 -> LSSPROTO_UPDATE_OBJ_FUNC",
             "screen> Entities/第二玩家/worldUI/nameLabel | 第二玩家");
 
-        trace = m_Game.Do(t => t.Any(l => l == "第二玩家 at 53,49"), 10, "call P03WorldTests.SecondWalks", "wait 1", "call P03WorldTests.LogSecond");
+        trace = m_Game.Do(t => t.Any(l => l == "第二玩家 at 53,49"), 10, "call P03WorldTests.SecondWalks", "until P03WorldTests.SecondArrived", "call P03WorldTests.LogSecond");
         TestHost.InOrder(trace, "game 13800000001-1 -> LSSPROTO_OBJ_ADDITIONAL_FUNC", "第二玩家 at 53,49");   // walked where the server said
 
         trace = m_Game.Do(t => t.Count(l => l.StartsWith("第二玩家 at ")) == 2, 10, "call P03WorldTests.Party", "call P03WorldTests.LogSecond",
-            "tap 567 375", "wait 2", "call P03WorldTests.LogSecond");
+            "tap 567 375", "until P03WorldTests.SecondMoved", "call P03WorldTests.LogSecond");
         m_Game.Do(t => true, 5, "call P03WorldTests.NoParty", "call P03WorldTests.SecondLeaves");
         List<string> places = trace.Where(l => l.StartsWith("第二玩家 at ")).ToList();
         Assert.NotEqual(places[0], places[1]);                                   // the member followed its leader
@@ -240,9 +240,27 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
 
     private static void LogSecond(List<string> trace)
     {
-        EntityBase second = EntityContainer.entities.Values.First(e => e.name == "第二玩家");
-        Console.WriteLine("第二玩家 at " + second.location.x + "," + second.location.y);
+        s_SecondAt = secondAt();
+        Console.WriteLine("第二玩家 at " + s_SecondAt);
     }
+
+    /// <summary>Where LogSecond saw the second player last.</summary>
+    private static string s_SecondAt;
+
+    private static string secondAt()
+    {
+        EntityBase second = EntityContainer.entities.Values.First(e => e.name == "第二玩家");
+        return second.location.x + "," + second.location.y;
+    }
+
+    /// <summary>The second player has walked where SecondWalks sent it.</summary>
+    private static void SecondArrived(List<string> trace) => Assert.Equal("53,49", secondAt());
+
+    /// <summary>The second player has left where LogSecond saw it.</summary>
+    private static void SecondMoved(List<string> trace) => Assert.NotEqual(s_SecondAt, secondAt());
+
+    /// <summary>The server's window is closed.</summary>
+    private static void NoWindow(List<string> trace) => Assert.Null(UnityEngine.PlayerLoopStandIn.FindActiveByPath(Window.TrimEnd('/')));
 
     /// <summary>In the game's context: the party the team replies give, the player leading and the second player in it.</summary>
     private static void Party(List<string> trace)
@@ -274,7 +292,15 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
         PlayerDataHolder.RefreshData(DataRefreshType.PartyInfo, PlayerDataHolder.MainPlayerUid);
     }
 
-    private static void LogPlace(List<string> trace) => Console.WriteLine("at " + PlayerDataHolder.location.x + "," + PlayerDataHolder.location.y);
+    private static void LogPlace(List<string> trace) => Console.WriteLine("at " + (s_At = place()));
+
+    /// <summary>Where LogPlace saw the player last.</summary>
+    private static string s_At;
+
+    private static string place() => PlayerDataHolder.location.x + "," + PlayerDataHolder.location.y;
+
+    /// <summary>The player has left where LogPlace saw it.</summary>
+    private static void Moved(List<string> trace) => Assert.NotEqual(s_At, place());
 }
 
 /// <summary>

@@ -34,7 +34,7 @@ public class ProtocolTests
         host.StartServer();
         host.StartGameSocket();
         List<string> trace = host.Play(t => has(t, "server time="), 20,
-            LoginToGame.Concat(new[] { "waitfor game 13800000001-1 -> LSSPROTO_ECHO_FUNC", "wait 0.5", "call ProtocolTests.LogServerTime" }).ToArray());
+            LoginToGame.Concat(new[] { "waitfor game 13800000001-1 -> LSSPROTO_ECHO_FUNC", "until ProtocolTests.ServerTimeNow", "call ProtocolTests.LogServerTime" }).ToArray());
 
         inOrder(trace,
             "web login -> {\"state\":\"1\"",                                       // the web login with the typed account
@@ -88,6 +88,10 @@ public class ProtocolTests
     private static void ShortKeepAlive(List<string> trace) => NetManager.Instance.keepAliveInterval = 1;
 
     private static void LogServerTime(List<string> trace) => Console.WriteLine("server time=" + TimeManager.GetServerTime());
+
+    /// <summary>The echo's reply has set the server time: now, as the server's clock is the machine's.</summary>
+    private static void ServerTimeNow(List<string> trace) =>
+        Assert.InRange((long)TimeManager.GetServerTime(), DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 10, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 1);
 
     private static bool has(List<string> trace, string text) => trace.Any(l => l.Contains(text));
 
