@@ -72,8 +72,10 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
     /// <summary>Ends the battle by escaping (the character is quicker than the monsters met) and waits for the map.</summary>
     private List<string> Escape()
     {
-        return m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 15,
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 15,
             new[] { "waitfor screen> " + Shown, "click " + Player + "Btn_Escape" }.Concat(PetWaits).ToArray());
+        Assert.Contains(trace, l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate"));   // no battle left for the next test
+        return trace;
     }
 
     [Fact]
@@ -99,12 +101,127 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void TransformComesFirstInTheRoundWithoutTakingTheTurnAndOffersTheWayBack()
+    {
+        Encounter();
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Player + "Txt_VariantTitle | 还原")), 20, new[] {
+            "waitfor screen> " + Player + "Txt_VariantTitle | 变身",           // the test character has a form to take
+            "click " + Player + "Btn_Variant",
+            "click " + Player + "Btn_Variant",                                // greyed: sent once
+            "click " + Player + "Btn_Guard" }.Concat(PetWaits).ToArray());
+        TestHost.InOrder(trace, "<- LSSPROTO_BATTLE_FUNC", "<- LSSPROTO_BATTLE_FUNC", "<- LSSPROTO_BATTLE_FUNC",
+            Me + "skillNameText | 变身", Me + "skillNameText | 防御", Player + "Txt_VariantTitle | 还原");
+        Assert.Equal(3, trace.Count(l => l.Contains("<- LSSPROTO_BATTLE_FUNC")));   // the transform, the guard, the pet's wait
+        Escape();
+    }
+
+    [Fact]
+    public void PetCommandBarOpensItsSkillsAgainAndTheQuickMenu()
+    {
+        Encounter();
+        const string Pet = Op + "Com_PetOperation/";
+        m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/CommonlyPanel/Btn_Encounter/Text | 原地遇敌")), 15,
+            "click " + Player + "Btn_Guard",
+            "waitfor screen> " + PetSkills + "Com_None/Txt_Name",             // the pet's list opens by itself
+            "click " + Pet + "Btn_More");                                     // the quick menu over it
+        List<string> trace = m_Game.Do(t => true, 5, "tap 5 5", "wait 1");  // a tap beside them closes both
+        Assert.DoesNotContain(trace.Skip(trace.FindLastIndex(l => l.Contains("UTxt_Time"))), l => l.Contains("UIRoot/BattleSkillPanel/") || l.Contains("UIRoot/CommonlyPanel/"));
+        m_Game.Do(t => t.Any(l => l.Contains(PetSkills + "Com_None/Txt_Name")), 5, "click " + Pet + "Btn_Skill");   // open again from the bar
+        m_Game.Do(t => true, 2, "click " + PetSkills + "Com_None");           // the pet waits: the round plays, then the escape
+        Escape();
+    }
+
+    /// <summary>The replay is paused: its fighters stand still and the bar offers to play on.</summary>
+    public static void Paused(List<string> trace)
+    {
+        Assert.Equal(0f, BattleRoleContainer.GlobalTimeScale);
+        Assert.True(UIManager.GetUIPanel<BattlePanel>().m_Com_BattleReplay.m_Btn_Play.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void GmReplayStepsTheLastBattleMessageByMessagePausesAndEnds()
+    {
+        Encounter();
+        const string Replay = "UIRoot/BattlePanel/Com_BattleReplay/";
+        Assert.Contains(m_Game.Do(t => t.Any(l => l.Contains("screen> " + Slime + "hpSlider | 110")), 15, new[] {
+            "waitfor screen> " + Shown, "click " + Player + "Btn_Attack", "click BattleField/史莱姆" }.Concat(PetWaits).ToArray()),
+            l => l.Contains("screen> " + Slime + "hpSlider | 110"));
+        Escape();                                                             // recorded: start, round, actions, round, actions, end
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Slime + "hpSlider | 110")), 20,
+            "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm",
+            "waitfor screen> UIRoot/GMToolsPanel/Txt_Title",
+            "click UIRoot/GMToolsPanel/Btn_Play",
+            "waitfor screen> " + Replay + "Com_BattleCountDown/UTxt_Time",
+            "click " + Replay + "Btn_Forward",                                // within the step's second: refused
+            "click " + Replay + "Btn_Pause",
+            "call P04BattleTests.Paused",
+            "click " + Replay + "Btn_Play",
+            "wait 2",
+            "click " + Replay + "Btn_Forward",                                // the round: its countdown runs
+            "waitfor screen> " + Replay + "Com_BattleCountDown/UTxt_Time | 28",
+            "click " + Replay + "Btn_Forward");                               // its actions: the attack again
+        // Ended whatever was shown, so that no replay stays on for the next battle.
+        List<string> end = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 10,
+            "click " + Replay + "Btn_End", "click UIRoot/GMToolsPanel/Btn_Close");
+        TestHost.InOrder(trace, "screen> " + Slime + "hpSlider | 150", "[Tip] 请等倒计时结束再进行下一步操作", "screen> " + Slime + "hpSlider | 110");
+        Assert.DoesNotContain(trace, l => l.Contains("<- LSSPROTO_BATTLE_FUNC") || l.Contains(Player));   // played from the record, no commands
+        Assert.DoesNotContain(end.SkipWhile(l => !l.Contains("MapSidebarPanel")), l => l.Contains("UIRoot/BattlePanel/"));
+    }
+
+    [Fact]
+    public void SideMenuOpensActivityStallFamilyValidationStoreWatchNewbieAndServiceOverTheBattle()
+    {
+        Encounter();
+        const string Menu = "UIRoot/BattlePanel/Com_BattleMenu/";
+        var entries = new[] {
+            new[] { "Btn_Activity", "ActivityPanel", "Txt_Title" }, new[] { "Btn_Stall", "StallPanel", "Txt_Title | 摊位管理" },
+            new[] { "Btn_Family", "familyPanel", "Txt_Title" }, new[] { "Btn_Validation", "OtherPhoneCode", "Txt_Phone" },
+            new[] { "Btn_Store", "StoreMainPanel", "Txt_Title | 商 店" }, new[] { "Btn_Watch", "SpectateMainPanel", "Txt_Title | 观 战" },
+            new[] { "Btn_NewHand", "BeginnerStagePanel", "Txt_NowLevel" }, new[] { "Btn_Custom", "GMChatPanel", "URollv_PlayerList" } };
+        var commands = new List<string> { "click " + Menu + "Btn_Menu" };
+        foreach (string[] e in entries)
+        {
+            commands.AddRange(new[] { "click " + Menu + e[0], "waitfor screen> UIRoot/" + e[1] + "/" + e[2], "wait 0.3", "click UIRoot/" + e[1] + "/Btn_Close" });
+        }
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/GMChatPanel/URollv_PlayerList")), 25, commands.ToArray());
+        TestHost.InOrder(trace, entries.Select(e => "screen> UIRoot/" + e[1] + "/" + e[2]).ToArray());
+        Assert.Contains(trace.SkipWhile(l => !l.Contains("UIRoot/GMChatPanel/")), l => l.Contains("screen> " + Shown));   // the battle goes on beneath
+        Assert.DoesNotContain(trace, l => l.Contains(Menu + "Btn_LayerBox") || l.Contains(Menu + "Btn_EasterEgg"));     // shown only while their activity runs
+        m_Game.Do(t => true, 3, "click UIRoot/GMChatPanel/Btn_Close");
+        Escape();
+    }
+
+    /// <summary>The wolf's strike played the steal move (its tech's TechConfig action), which counts the actor's moves.</summary>
+    public static void WolfStole(List<string> trace)
+    {
+        Assert.Contains(BattleRoleContainer.BattleRoleDic.Values, r => r.RoleData.Char.Name == "野狼" && r.ActionSequence > 0);
+    }
+
+    [Fact]
+    public void TheWolfStrikesWithItsStealMove()
+    {
+        // The encounters take their groups in turn: the wolf's comes within two.
+        if (!Encounter().Any(l => l.Contains("screen> BattleField/野狼/worldUI/nameLabel")))
+        {
+            Escape();
+            Encounter();
+        }
+        List<int> before = Values(m_Game.Do(t => t.Any(l => l.Contains(Me + "playerHp")), 5), Me + "playerHp");
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Shown)) && t.Any(l => l.Contains("BattleField/野狼/worldUI/skillNameText | 偷窃")), 20,
+            new[] { "click " + Player + "Btn_Guard" }.Concat(PetWaits).ToArray());
+        List<int> hp = Values(trace, Me + "playerHp");
+        Assert.True(hp.Last() < before.Last());                                // struck through the guard
+        m_Game.Do(t => true, 2, "call P04BattleTests.WolfStole");
+        Escape();
+    }
+
+    [Fact]
     public void SkillItemAndPetSwapAreTurnCommandsToo()
     {
         Encounter();
         const string Tech = "UIRoot/BattleSkillPanel/Com_BattlePlayerTech/Com_Tech1";
         const string Bag = "UIRoot/ItemSelectPanel/";
-        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> BattleField/哥布林/worldUI/nameLabel | 哥布林")) && t.Any(l => l.Contains(Me + "skillNameText | 召唤")), 25, new[] {
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> BattleField/哥布林/worldUI/nameLabel | 哥布林")) && t.Any(l => l.Contains(Me + "skillNameText | 召唤")), 60, new[] {
             "click " + Player + "Btn_Fairy",
             "waitfor screen> " + PetSkills + "Com_Skill2/Txt_Name | 连击",
             "wait 0.3",

@@ -1,9 +1,10 @@
 extern alias server;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P09 (issue 18): the nearby list's duel and spectate tabs, each on a game of its own (a battle holds the player
+/// Part P09 (issue 18): the nearby list's duel and spectate tabs, a new family's PK and a trade between own characters, each on a game of its own (a battle holds the player
 /// to the end), against the second player (P09Peer) on the same server.
 /// </summary>
 public abstract class P09BattleTests
@@ -64,4 +65,105 @@ public class P09SpectateTests : P09BattleTests, IClassFixture<TestHost.Game>
         Assert.Contains("game 13800000001-1 <- LSSPROTO_BATTLE_FUNC", trace);
         Assert.DoesNotContain(trace, l => l.StartsWith("screen> BattleField/测试角色/"));              // a watcher, not a fighter
     }
+}
+
+[Collection(nameof(LauncherCollection))]
+public class P09FamilyTests : P09BattleTests, IClassFixture<TestHost.Game>
+{
+    public P09FamilyTests(TestHost.Game game) : base(game)
+    {
+    }
+
+    [Fact]
+    public void FamilyIsCreatedRecruitsExpandsMeetsItsTrialBossAndFightsAnotherFamilysPlayer()
+    {
+        const string F = "UIRoot/familyPanel/";
+        const string Self = F + "Obj_CurrFamily/Obj_FamilySelf/";
+        using var peer = new P09Peer();
+        List<string> trace = m_Game.Do(t => true, 20,
+            "click UIRoot/MapSidebarPanel/Btn_Family",
+            "waitfor screen> " + F + "Obj_FamilyList/GRoll_FamilyListScrollView/Viewport/Content/Cell0/Txt_State | 招募中",
+            "click " + F + "Obj_FamilyList/Btn_CreateFamily",
+            "click " + F + "Obj_CreateWin/Btn_CreateFamilyConfirm",                          // no name: not sent
+            "type " + F + "Obj_CreateWin/ITxt_CreateNameInPut 星辰公会",
+            "type " + F + "Obj_CreateWin/ITxt_CreateFamilyMemo 新公会",
+            "click " + F + "Obj_CreateWin/Btn_CreateFamilyConfirm",                          // a name taken: refused
+            "waitfor game 13800000001-1 -> LSSPROTO_TOOLTIP_FUNC",
+            "click " + F + "Obj_FamilyList/Btn_CreateFamily",
+            "type " + F + "Obj_CreateWin/ITxt_CreateNameInPut 晨曦公会",
+            "type " + F + "Obj_CreateWin/ITxt_CreateFamilyMemo 新人友好",
+            "click " + F + "Obj_CreateWin/Btn_CreateFamilyConfirm",
+            "waitfor game 13800000001-1 -> LSSPROTO_UPDATE_PLAYER_FUNC",
+            "wait 0.2",
+            "click " + F + "Obj_CurrFamily/Tran_LeftTogGroup/Com_LeftPageToggle(Clone):2",
+            "waitfor screen> " + Self + "Txt_SelfFamilyPeopleNum | 1/20",
+            "click " + Self + "Btn_SelfFamilyRecruit",
+            "click " + Self + "Btn_Extend",
+            "waitfor screen> " + Self + "Txt_SelfFamilyPeopleNum | 1/30",
+            "screen",
+            "call P09FamilyTests.AskTrialBoss",
+            "waitfor screen> " + F + "Obj_Confire/Btn_BossSubmit/Text | ",
+            "click " + F + "Obj_Confire/Btn_ConfirmClose",
+            "click " + F + "Btn_Close",
+            "wait 0.2",
+            "click UIRoot/ChatPanel/Com_ChatMini/Btn_Nearby",
+            "waitfor screen> UIRoot/NearbyPanel/Txt_Num | ",
+            "click UIRoot/NearbyPanel/Obj_All/GRoll_All/Viewport/Content/Cell0/Com_PlayerHead1",
+            "waitfor screen> UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Pk/Text | 家族PK",
+            "click UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Pk",
+            "waitfor screen> BattleField/第二玩家/worldUI/");
+
+        Assert.Contains(trace, l => l.EndsWith("[Tip] 您未输入公会名"));
+        Assert.Contains(trace, l => l.Contains("Com_SystemChatMessage(Clone)/Com_Message/Txt_None | ") && l.EndsWith("公会名已存在"));   // the refusal, a system notice in the chat strip
+        TestHost.InOrder(trace, Self + "Txt_SelfFamilyName | 晨曦公会", Self + "Txt_SelfFamilyJob | 会长", Self + "Btn_SelfFamilyStopRecruit",
+            F + "Obj_Confire/Txt_BossName | 哥布林王", F + "Obj_Confire/Btn_BossSubmit/Text | 挑战（0/3）", "game 13800000001-1 <- LSSPROTO_FAMILY_BRAWL");
+        var start = peer.WaitFor<server::Proto_SC_Battle>(server::LSSPROTO.LSSPROTO_BATTLE_FUNC, m => m.Type == "开始");
+        Assert.Equal((2, 1), (start.Mode, start.Side));                                           // the other family's player, on the far side
+    }
+
+    /// <summary>The trial's tab (LeftPageType.Activity) is not among the family panel's built tabs: its button's request, as the tab sends it.</summary>
+    private static void AskTrialBoss(List<string> trace) => Manager<FamilyManager>.Instance.SendFamilyTrial("获取数据");
+}
+
+[Collection(nameof(LauncherCollection))]
+public class P09OwnTradeTests : P09BattleTests, IClassFixture<TestHost.Game>
+{
+    public P09OwnTradeTests(TestHost.Game game) : base(game)
+    {
+    }
+
+    [Fact]
+    public void GoldGoesToAnotherOwnCharacterInATradeThatStartsAtOnceAndOffersCrystal()
+    {
+        const string T = "UIRoot/PlayerTradePanel/";
+        List<string> trace = m_Game.Do(t => true, 20,
+            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Mulit",
+            "waitfor screen> UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2/Txt_PlayerName | 副手",
+            "click UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2",
+            "waitfor game 13800000001-1 -> LSSPROTO_MULTI_FUNC",
+            "tap 1 1",
+            "call P09OwnTradeTests.TradeWithTheSecond",
+            "waitfor screen> " + T + "Txt_OtherName | 副手",
+            "screen",
+            "click " + T + "Obj_TabList/Tog_Tab_3",
+            "click " + T + "Obj_Gold/Obj_GoldKey/5",
+            "click " + T + "Obj_Gold/Obj_GoldKey/0",
+            "click " + T + "Obj_Gold/Btn_SureGold",
+            "click " + T + "Obj_tradeTip/Btn_PutOnSure",
+            "waitfor screen> " + T + "Txt_SelfQuantity | 1",
+            "click " + T + "Btn_Lock",
+            "waitfor game 13800000001-1 -> LSSPROTO_TRADE_FUNC",
+            "wait 0.2",
+            "click " + T + "Btn_TradeSure",
+            "waitfor 交易成功",
+            "call P09OwnTradeTests.LogGold");
+
+        Assert.Contains(trace.Skip(trace.IndexOf("== screen ==")), l => l.StartsWith(T + "Obj_TabList/Tog_Tab_4 | "));    // crystal too, between one's own characters
+        Assert.Contains("gold 950 350", trace);                                                   // 50 of the main character's 1000 to the second's 300
+    }
+
+    /// <summary>The card's trade button (PlayerInfoPanel) on the account's second character, whose card nothing in this build shows.</summary>
+    private static void TradeWithTheSecond(List<string> trace) => Manager<TradeManager>.Instance.Open("13800000001-3");
+
+    private static void LogGold(List<string> trace) => System.Console.WriteLine("gold " + PlayerDataHolder.GetPlayerFromUid("13800000001-1").gold + " " + PlayerDataHolder.GetPlayerFromUid("13800000001-3").gold);
 }

@@ -73,6 +73,8 @@ namespace GameServer
         public Dictionary<int, int> LadderBought = new Dictionary<int, int>();
         /// <summary>The auto-battle actions of the character: type (1 attack, 2 guard, 3 skill, 4 idle), skill and tech index.</summary>
         public List<int[]> AutoConfig = new List<int[]>();
+        /// <summary>The form the character may take in battle (its animation), 0 when it cannot transform.</summary>
+        public uint VariantImgno;
     }
 
     /// <summary>A buff of the idle farming: its id, icon, name, percent, and when it runs out (Unix seconds, -1 never).</summary>
@@ -173,6 +175,9 @@ namespace GameServer
         public int Exp, Gold;
         /// <summary>Magic stones it leaves when defeated.</summary>
         public int Stones;
+        /// <summary>The tech it strikes with instead of the plain attack (skill × 100 + level; its TechConfig move), 0 none.</summary>
+        public int TechId;
+        public string TechName = "";
     }
 
     /// <summary>A battle: its fighters by battle index, the sessions of its players and of its watchers, the round.</summary>
@@ -218,6 +223,13 @@ namespace GameServer
         /// <summary>The character of the fighter, or the owner of the pet; a pet's slot among its owner's pets.</summary>
         public Character Character;
         public int PetIndex;
+        /// <summary>Transform: 0 none, 1 offered, 2 transformed; the other form (swapped with AnimationId); asked this round.</summary>
+        public int Variant;
+        public uint VariantImgno;
+        public bool VariantAsked;
+        /// <summary>A monster's tech, struck instead of the plain attack.</summary>
+        public int TechId;
+        public string TechName = "";
 
         public bool Alive
         {
