@@ -490,6 +490,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "click " + F + "Btn_Close",
             "call P09SocialTests.LogCrystal",
             "click UIRoot/MiddleBtnsPanel/Btn_RedPacket",
+            "waitfor screen> UIRoot/RedPacketPanel/Obj_NotOpen/Txt_Notice",
             "click UIRoot/RedPacketPanel/Obj_NotOpen/Btn_Open",
             "waitfor screen> UIRoot/RedPacketPanel/Obj_Open/Obj_Get/Txt_SelfGetNum | ",
             "call P09SocialTests.LogCrystal",
