@@ -260,9 +260,12 @@ public sealed class TestHost : IDisposable
         MethodInfo run = playerCommands();
         int next = 0;
         DateTime at = DateTime.MinValue;
+        float atGame = 0;
         return trace =>
         {
-            while (next < commands.Length && DateTime.UtcNow >= at)
+            // A wait (or a touch's hold) lasts its seconds on the clock and in the frames' time, which the game's timers count (a tick a frame):
+            // a slow machine runs fewer frames a second.
+            while (next < commands.Length && DateTime.UtcNow >= at && Time.realtimeSinceStartup >= atGame)
             {
                 string command = commands[next];
                 if (command.StartsWith("waitfor "))
@@ -295,7 +298,9 @@ public sealed class TestHost : IDisposable
                     else
                     {
                         var args = new object[] { command, false };
-                        at = DateTime.UtcNow.AddSeconds((double)run.Invoke(null, args));
+                        double wait = (double)run.Invoke(null, args);
+                        at = DateTime.UtcNow.AddSeconds(wait);
+                        atGame = Time.realtimeSinceStartup + (float)wait;
                     }
                 }
                 next++;
