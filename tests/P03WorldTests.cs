@@ -75,7 +75,7 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
 
         trace = m_Game.Do(t => true, 10, "click UIRoot/UI_WIDEMESSAGE/Btn_Submit", "click Entities/村长",
             "waitfor screen> " + Window + "Btn_Close/Text | 取 消", "click " + Window + "Btn_Close",
-            "waitfor game 13800000001-1 -> LSSPROTO_WINDOWS_FUNC", "wait 0.3", "screen");
+            "waitfor game 13800000001-1 -> LSSPROTO_WINDOWS_FUNC", "until P03WorldTests.NoWindow", "screen");
         Assert.DoesNotContain(trace.SkipWhile(l => l != "== screen =="), l => l.StartsWith(Window));   // the server's Close window
     }
 
@@ -122,11 +122,12 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
             "click Entities/小瓶回复药", "waitfor screen> " + Pick + "Cell1/Txt_Name | 迷路的乌力", "wait 0.3", "click " + Pick + "Cell0",
             "waitfor -> LSSPROTO_CLEAR_OBJ_FUNC", "click Entities/迷路的乌力", "waitfor screen> UIRoot/EntityInteractionPanel/Com_PetHead",
             "click UIRoot/EntityInteractionPanel/Com_PetHead");
-        List<string> after = m_Game.Do(t => t.Any(l => l.StartsWith("gold=")), 5, "wait 0.5", "call P03WorldTests.LogGoldAndPets");
-        TestHost.InOrder(trace, "-> LSSPROTO_CLEAR_OBJ_FUNC", "-> LSSPROTO_ITEM_FUNC", "-> LSSPROTO_CLEAR_OBJ_FUNC", "-> LSSPROTO_UPDATE_PET_FUNC");
         string before = trace.First(l => l.StartsWith("gold="));
         int gold = int.Parse(before.Substring(5, before.IndexOf(' ') - 5));
         string want = "gold=" + (gold + 500) + " pets=" + (int.Parse(before.Substring(before.IndexOf("pets=") + 5)) + 1);
+        AppDomain.CurrentDomain.SetData("P03.want", want);
+        List<string> after = m_Game.Do(t => t.Any(l => l.StartsWith("gold=")), 5, "wait 0.5", "until P03WorldTests.GoldAndPetsAsWanted", "call P03WorldTests.LogGoldAndPets");
+        TestHost.InOrder(trace, "-> LSSPROTO_CLEAR_OBJ_FUNC", "-> LSSPROTO_ITEM_FUNC", "-> LSSPROTO_CLEAR_OBJ_FUNC", "-> LSSPROTO_UPDATE_PET_FUNC");
         Assert.True(after.Contains(want), want + "\n" + string.Join("\n", trace.Concat(after).Where(l => !l.StartsWith("screen>"))));
         Assert.DoesNotContain(m_Game.Do(t => t.Contains("== end =="), 5, "screen"), l => l.StartsWith("Entities/500 魔币") || l.StartsWith("Entities/迷路的乌力"));
     }
@@ -134,8 +135,8 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
     [Fact]
     public void WalkingByTapByJoystickAndSprintingReportsTheSteps()
     {
-        List<string> trace = m_Game.Do(t => t.Count(l => l.StartsWith("at ")) == 2, 10, "call P03WorldTests.LogPlace", "tap 767 375", "wait 1.5",
-            "call P03WorldTests.LogPlace");
+        List<string> trace = m_Game.Do(t => t.Count(l => l.StartsWith("at ")) == 2, 10, "call P03WorldTests.LogPlace", "tap 767 375",
+            "until P03WorldTests.Moved", "call P03WorldTests.LogPlace");
         List<string> walk = m_Game.Do(t => t.Count(l => l.StartsWith("at ")) == 2, 10, "call P03WorldTests.LogPlace",
             "click UIRoot/ChatPanel/Com_ChatMini/Btn_Sprint", "waitfor -> LSSPROTO_UPDATE_PLAYER_FUNC", "wait 0.1", "screen",
             "swipe 667 375 667 275 1", "wait 0.3", "call P03WorldTests.LogPlace");
@@ -188,11 +189,11 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
         TestHost.InOrder(trace, "game 13800000002-1 <- LSSPROTO_CHARLOGIN_FUNC", "game 13800000001-1 -> LSSPROTO_UPDATE_OBJ_FUNC",
             "screen> Entities/第二玩家/worldUI/nameLabel | 第二玩家");
 
-        trace = m_Game.Do(t => t.Any(l => l == "第二玩家 at 53,49"), 10, "call P03WorldTests.SecondWalks", "wait 1", "call P03WorldTests.LogSecond");
+        trace = m_Game.Do(t => t.Any(l => l == "第二玩家 at 53,49"), 10, "call P03WorldTests.SecondWalks", "until P03WorldTests.SecondArrived", "call P03WorldTests.LogSecond");
         TestHost.InOrder(trace, "game 13800000001-1 -> LSSPROTO_OBJ_ADDITIONAL_FUNC", "第二玩家 at 53,49");   // walked where the server said
 
         trace = m_Game.Do(t => t.Count(l => l.StartsWith("第二玩家 at ")) == 2, 10, "call P03WorldTests.Party", "call P03WorldTests.LogSecond",
-            "tap 567 375", "wait 2", "call P03WorldTests.LogSecond");
+            "tap 567 375", "until P03WorldTests.SecondMoved", "call P03WorldTests.LogSecond");
         m_Game.Do(t => true, 5, "call P03WorldTests.NoParty", "call P03WorldTests.SecondLeaves");
         List<string> places = trace.Where(l => l.StartsWith("第二玩家 at ")).ToList();
         Assert.NotEqual(places[0], places[1]);                                   // the member followed its leader
@@ -221,8 +222,12 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
         }
     }
 
-    private static void LogGoldAndPets(List<string> trace) =>
-        Console.WriteLine("gold=" + PlayerDataHolder.playerData.gold + " pets=" + PlayerDataHolder.petDatas.Count(p => p != null && p.useFlag != 0));
+    private static void LogGoldAndPets(List<string> trace) => Console.WriteLine(goldAndPets());
+
+    /// <summary>The gold and the pets are as the test wants them ("P03.want"): their replies are in.</summary>
+    private static void GoldAndPetsAsWanted(List<string> trace) => Assert.Equal((string)AppDomain.CurrentDomain.GetData("P03.want"), goldAndPets());
+
+    private static string goldAndPets() => "gold=" + PlayerDataHolder.playerData.gold + " pets=" + PlayerDataHolder.petDatas.Count(p => p != null && p.useFlag != 0);
 
     /// <summary>The second player's connection, in the game's context.</summary>
     private static P03SecondPlayer s_Second;
@@ -235,9 +240,27 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
 
     private static void LogSecond(List<string> trace)
     {
-        EntityBase second = EntityContainer.entities.Values.First(e => e.name == "第二玩家");
-        Console.WriteLine("第二玩家 at " + second.location.x + "," + second.location.y);
+        s_SecondAt = secondAt();
+        Console.WriteLine("第二玩家 at " + s_SecondAt);
     }
+
+    /// <summary>Where LogSecond saw the second player last.</summary>
+    private static string s_SecondAt;
+
+    private static string secondAt()
+    {
+        EntityBase second = EntityContainer.entities.Values.First(e => e.name == "第二玩家");
+        return second.location.x + "," + second.location.y;
+    }
+
+    /// <summary>The second player has walked where SecondWalks sent it.</summary>
+    private static void SecondArrived(List<string> trace) => Assert.Equal("53,49", secondAt());
+
+    /// <summary>The second player has left where LogSecond saw it.</summary>
+    private static void SecondMoved(List<string> trace) => Assert.NotEqual(s_SecondAt, secondAt());
+
+    /// <summary>The server's window is closed.</summary>
+    private static void NoWindow(List<string> trace) => Assert.Null(UnityEngine.PlayerLoopStandIn.FindActiveByPath(Window.TrimEnd('/')));
 
     /// <summary>In the game's context: the party the team replies give, the player leading and the second player in it.</summary>
     private static void Party(List<string> trace)
@@ -269,7 +292,15 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
         PlayerDataHolder.RefreshData(DataRefreshType.PartyInfo, PlayerDataHolder.MainPlayerUid);
     }
 
-    private static void LogPlace(List<string> trace) => Console.WriteLine("at " + PlayerDataHolder.location.x + "," + PlayerDataHolder.location.y);
+    private static void LogPlace(List<string> trace) => Console.WriteLine("at " + (s_At = place()));
+
+    /// <summary>Where LogPlace saw the player last.</summary>
+    private static string s_At;
+
+    private static string place() => PlayerDataHolder.location.x + "," + PlayerDataHolder.location.y;
+
+    /// <summary>The player has left where LogPlace saw it.</summary>
+    private static void Moved(List<string> trace) => Assert.NotEqual(s_At, place());
 }
 
 /// <summary>
