@@ -6,7 +6,8 @@ using Xunit;
 /// Part P04, battle (issue 13), played on one logged-in game against the game server stand-in: a battle met by the
 /// encounter in place (the idle farming stopped at once, so that no other follows), the turn commands of the character
 /// and its pet with the targets tapped on the field and the bars over the fighters, skills, items and the pet swap,
-/// the round countdown, the race tips and the side menu. Every battle here meets a slime first (battle index 10).
+/// the round countdown, the race tips and the side menu. Every battle here meets a slime first (battle index 10), but the
+/// first dungeon's boss, who calls a slime (index 11) by its summon tech.
 /// </summary>
 [Collection(nameof(LauncherCollection))]
 public class P04BattleTests : IClassFixture<TestHost.Game>
@@ -213,6 +214,39 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
         List<int> hp = Values(trace, Me + "playerHp");
         Assert.True(hp.Last() < before.Last());                                // struck through the guard
         m_Game.Do(t => true, 2, "call P04BattleTests.WolfStole");
+        Escape();
+    }
+
+    /// <summary>The slime the boss called is a fighter of the battle, shown, at the next place of the monsters' side.</summary>
+    public static void SlimeCalled(List<string> trace)
+    {
+        Assert.Contains(BattleRoleContainer.BattleRoleDic.Values, r => r.RoleData.Char.Name == "史莱姆" && r.Index == 11 && r.Entity.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void DungeonBossSummonsASlimeAndTheRoundEnds()
+    {
+        const string Boss = "BattleField/哥布林王/worldUI/";
+        string[] strike = { "click " + Player + "Btn_Attack", "click BattleField/哥布林王",
+            "waitfor screen> " + PetSkills + "Com_Skill2/Txt_Name | 攻击", "click " + PetSkills + "Com_Skill2" };
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Shown)), 20,
+            "click UIRoot/MapSidebarPanel/Btn_Dungeon",
+            "waitfor screen> UIRoot/DungeonEnterPanel/Txt_BossNum",
+            "click UIRoot/DungeonEnterPanel/Btn_Enter",
+            "waitfor screen> UIRoot/MessageBoxPanel/Btn_Confirm/Text",
+            "click UIRoot/MessageBoxPanel/Btn_Confirm",
+            "waitfor -> LSSPROTO_BATTLE_FUNC",
+            "click UIRoot/DungeonEnterPanel/Btn_Close");
+        TestHost.InOrder(trace, "-> LSSPROTO_BATTLE_FUNC", "screen> " + Shown);
+        // The boss (alone on its side) calls a slime by its summon tech (TechConfig action 3); the round goes on to its end.
+        trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Shown)), 20, strike);
+        TestHost.InOrder(trace, "<- LSSPROTO_BATTLE_FUNC", Boss + "skillNameText | 召唤", "/史莱姆/worldUI/hpSlider | 150", "screen> " + Shown);
+        m_Game.Do(t => true, 2, "call P04BattleTests.SlimeCalled");
+        // The boss struck down, the slime is too slow to stop the escape.
+        for (int i = 0; i < 3 && Values(trace, Boss + "hpSlider").LastOrDefault() > 0; i++)
+        {
+            trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Shown)), 20, strike);
+        }
         Escape();
     }
 

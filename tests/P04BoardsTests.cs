@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>
 /// Part P04, the lists and entries beside the battle (issue 13), on one logged-in game: leaderboards built from the
 /// world's characters, families and the pets put on the pet board, the bounty board (an item handed in, its reward; a tier reward refused), the dungeon entries
-/// (an attempt bought, the team check, the boss battle whose boss is too quick to flee), and watching the second
+/// (an attempt bought, the team check, the boss battle whose boss is too quick to flee and calls a slime), and watching the second
 /// player's battle with a barrage comment.
 /// </summary>
 [Collection(nameof(LauncherCollection))]
@@ -128,7 +128,7 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
 
         // The boss (agility 30) is quicker than the character (27): the escape fails and the fight goes on.
         const string PetSkills = "UIRoot/BattleSkillPanel/Com_BattleSkill/";
-        trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_TOOLTIP_FUNC")) == 1, 20,
+        trace = m_Game.Do(t => t.Any(l => l.Contains("BattleField/哥布林王/worldUI/hpSlider | 0")), 20,
             "click " + Dungeon + "Btn_Close",
             "waitfor screen> " + Shown,
             "click UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/Btn_Escape",
@@ -140,7 +140,14 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
             "click BattleField/哥布林王",
             "waitfor screen> " + PetSkills + "Com_Skill2/Txt_Name | 攻击",
             "click " + PetSkills + "Com_Skill2");
-        TestHost.InOrder(trace, "BattleField/哥布林王/worldUI/hpSlider | 105", "-> LSSPROTO_TOOLTIP_FUNC");   // 95 by the pet
+        TestHost.InOrder(trace, "BattleField/哥布林王/worldUI/skillNameText | 召唤", "BattleField/哥布林王/worldUI/hpSlider | 105", "BattleField/哥布林王/worldUI/hpSlider | 0");   // 95 by the pet
+        // The slime it called is too slow to stop the escape.
+        trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 15,
+            "waitfor screen> " + Shown,
+            "click UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/Btn_Escape",
+            "waitfor screen> " + PetSkills + "Com_Skill2/Txt_Name | 攻击",
+            "click " + PetSkills + "Com_Skill2");
+        Assert.Contains(trace, l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate"));
     }
 
     /// <summary>Asks for the peak contest's detail (activity 15), as the activity panel's ladder tab does.</summary>

@@ -178,8 +178,8 @@ public class BattleProcesser : ProcesserBase
 
     /// <summary>
     /// Plays the actions of a round in turn: the actor shows the action's name, turns to its target
-    /// and strikes (a tech with a special move plays that move), the target takes the hit and its
-    /// bars show the HP left.
+    /// and strikes (a tech with a special move plays that move, a summon brings in its newcomers),
+    /// the target takes the hit and its bars show the HP left.
     /// </summary>
     private IEnumerator PlayActions(Proto_SC_Battle msg)
     {
@@ -195,12 +195,16 @@ public class BattleProcesser : ProcesserBase
             }
             BattleRoleContainer.BattleRoleDic.TryGetValue(action.Defender, out BattleRole defender);
             attacker.WorldUI?.ShowSkillName(action.Name);
-            BaseAction special = defender == null || defender == attacker ? null : SpecialAction(action.TechId);
+            BaseAction special = (defender == null || defender == attacker) && action.Summons.Count == 0 ? null : SpecialAction(action.TechId);
             if (special != null)
             {
                 CommandEntry entry = new CommandEntry { attacker = attacker, defender = defender, IsSuccess = action.Success };
                 special.topEntry = new CommandEntry { attacker = attacker, defender = defender, IsSuccess = action.Success };
                 special.topEntry.EntryList.Add(entry);
+                foreach (Proto_BattleChar c in action.Summons)
+                {
+                    special.topEntry.SummonList.Add(new EntryInfo { index = c.Index, name = c.Name, baseimageNo = c.AnimationId, lv = c.Level, hp = c.Hp, maxhp = c.MaxHp, mp = c.Mp, maxmp = c.MaxMp });
+                }
                 special.SetGlobalTimeScale(Manager<BattleManager>.Instance.BattleTimeScale);
                 yield return special.DoAction();
                 defender.RoleData.Char.Hp = action.Hp;

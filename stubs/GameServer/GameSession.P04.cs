@@ -92,15 +92,45 @@ namespace GameServer
             int index = 10;
             foreach (Monster m in m_World.Encounter(group))
             {
-                battle.Fighters.Add(new Fighter
-                {
-                    Index = index++, Side = 1, Name = m.Name, AnimationId = m.AnimationId, Level = m.Level,
-                    Hp = m.Hp, MaxHp = m.Hp, Mp = m.Mp, MaxMp = m.Mp, Attack = m.Attack, Defense = m.Defense, Agility = m.Agility,
-                    Fire = m.Fire, Earth = m.Earth, Water = m.Water, Wind = m.Wind, Exp = m.Exp, Gold = m.Gold, Stones = m.Stones,
-                    TechId = m.TechId, TechName = m.TechName,
-                });
+                battle.Fighters.Add(MonsterFighter(m, index++));
             }
             StartBattle(battle, this);
+        }
+
+        /// <summary>The fighter of a monster on the monsters' side.</summary>
+        private static Fighter MonsterFighter(Monster m, int index)
+        {
+            return new Fighter
+            {
+                Index = index, Side = 1, Name = m.Name, AnimationId = m.AnimationId, Level = m.Level,
+                Hp = m.Hp, MaxHp = m.Hp, Mp = m.Mp, MaxMp = m.Mp, Attack = m.Attack, Defense = m.Defense, Agility = m.Agility,
+                Fire = m.Fire, Earth = m.Earth, Water = m.Water, Wind = m.Wind, Exp = m.Exp, Gold = m.Gold, Stones = m.Stones,
+                TechId = m.TechId, TechName = m.TechName, Monster = m,
+            };
+        }
+
+        /// <summary>
+        /// A monster's summon tech: while none of the monster it calls stands on its side, it calls one onto the next
+        /// place of the side (the action carries the newcomer); false when it has nothing to call.
+        /// </summary>
+        private static bool Summon(Battle battle, Fighter f, List<Proto_BattleAction> actions)
+        {
+            Monster called = f.Monster == null || f.Monster.Summon == "" ? null : battle.Players[0].m_World.Monsters.FirstOrDefault(m => m.Name == f.Monster.Summon);
+            int index = battle.Fighters.Where(o => o.Side == f.Side).Max(o => o.Index) + 1;
+            if (called == null || index >= 10 * (f.Side + 1) || battle.Fighters.Any(o => o.Side == f.Side && o.Alive && o.Name == called.Name))
+            {
+                return false;
+            }
+            Fighter newcomer = MonsterFighter(called, index);
+            battle.Fighters.Add(newcomer);
+            var action = new Proto_BattleAction { Attacker = f.Index, Defender = f.Index, Hp = f.Hp, Name = "召唤", TechId = f.Monster.SummonTech, Success = true };
+            action.Summons.Add(new Proto_BattleChar
+            {
+                Index = newcomer.Index, Side = newcomer.Side, Name = newcomer.Name, Level = newcomer.Level, AnimationId = newcomer.AnimationId,
+                Hp = newcomer.Hp, MaxHp = newcomer.MaxHp, Mp = newcomer.Mp, MaxMp = newcomer.MaxMp,
+            });
+            actions.Add(action);
+            return true;
         }
 
         /// <summary>The fighter of a character: its bars, and attack, defence and agility as its attributes derive them.</summary>
@@ -297,8 +327,10 @@ namespace GameServer
                 }
                 if (f.Uid == "")
                 {
-                    Fighter target = FirstAlive(battle, 1 - f.Side);
-                    Act(battle, f, "H|" + target.Index, actions);
+                    if (!Summon(battle, f, actions))
+                    {
+                        Act(battle, f, "H|" + FirstAlive(battle, 1 - f.Side).Index, actions);
+                    }
                     continue;
                 }
                 Act(battle, f, Command(battle, f, 0), actions);

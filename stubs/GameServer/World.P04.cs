@@ -180,6 +180,9 @@ namespace GameServer
         /// <summary>The tech it strikes with instead of the plain attack (skill × 100 + level; its TechConfig move), 0 none.</summary>
         public int TechId;
         public string TechName = "";
+        /// <summary>The monster it calls by its summon tech (skill × 100 + level) while none of them stands on its side; "" none.</summary>
+        public string Summon = "";
+        public int SummonTech;
     }
 
     /// <summary>A battle: its fighters by battle index, the sessions of its players and of its watchers, the round.</summary>
@@ -232,6 +235,8 @@ namespace GameServer
         /// <summary>A monster's tech, struck instead of the plain attack.</summary>
         public int TechId;
         public string TechName = "";
+        /// <summary>The monster it was met as (its summon with it).</summary>
+        public Monster Monster;
 
         public bool Alive
         {
