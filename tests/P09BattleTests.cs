@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P09 (issue 18): the nearby list's duel and spectate tabs, a new family's PK and a trade between own characters, each on a game of its own (a battle holds the player
+/// Part P09 (issue 18): the nearby list's duel and spectate tabs, a new family's PK, a trade between own characters and the battle skill picker of a team of own characters, each on a game of its own (a battle holds the player
 /// to the end), against the second player (P09Peer) on the same server.
 /// </summary>
 public abstract class P09BattleTests
@@ -166,4 +166,54 @@ public class P09OwnTradeTests : P09BattleTests, IClassFixture<TestHost.Game>
     private static void TradeWithTheSecond(List<string> trace) => Manager<TradeManager>.Instance.Open("13800000001-3");
 
     private static void LogGold(List<string> trace) => System.Console.WriteLine("gold " + PlayerDataHolder.GetPlayerFromUid("13800000001-1").gold + " " + PlayerDataHolder.GetPlayerFromUid("13800000001-3").gold);
+}
+
+[Collection(nameof(LauncherCollection))]
+public class P09OwnTeamTests : P09BattleTests, IClassFixture<TestHost.Game>
+{
+    public P09OwnTeamTests(TestHost.Game game) : base(game)
+    {
+    }
+
+    [Fact]
+    public void SecondOwnCharacterJoinsTheTeamAndTheAutoSkillPickerChoosesItInABattle()
+    {
+        const string Bar = "UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/";
+        const string Auto = "UIRoot/BattlePanel/Com_BattleOperation/Com_BattleAutoFight/";
+        const string Mulit = "UIRoot/BattleSkillPanel/Com_BattleMulit/";
+        List<string> trace = m_Game.Do(t => true, 30,
+            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Mulit",
+            "waitfor screen> UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2/Txt_PlayerName | 副手",
+            "click UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2",
+            "waitfor game 13800000001-1 -> LSSPROTO_MULTI_FUNC",
+            "tap 1 1",
+            "call P09OwnTeamTests.InviteTheSecond",
+            "waitfor screen> UIRoot/ChatPanel/Com_ChatMini/Com_ApplyConfirm/Txt_Status | 邀请你加入队伍",
+            "click UIRoot/ChatPanel/Com_ChatMini/Com_ApplyConfirm/Btn_Submit",                 // 副手 accepts
+            "click UIRoot/MissionSidebarPanel/Tog_Team",
+            "waitfor screen> UIRoot/MissionSidebarPanel/Com_Team/Com_TeamItem2/Txt_Name | 副手",
+            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly",
+            "waitfor screen> UIRoot/CommonlyPanel/Btn_Encounter/Text",
+            "click UIRoot/CommonlyPanel/Btn_Encounter",
+            "waitfor screen> " + Bar + "Txt_VariantTitle",
+            "click " + Bar + "Btn_AutoFight",
+            "waitfor screen> " + Auto + "Btn_Auto/Text",
+            "click " + Auto + "Com_Skill1",
+            "waitfor screen> " + Mulit + "Com_PlayerMulit2/Com_PlayerHead/Txt_Level | 3",     // the two own characters of the team: 副手 is level 3
+            "click " + Mulit + "Com_PlayerMulit2/Com_PlayerHead",
+            "call P09OwnTeamTests.LogAutoUid",
+            "waitfor screen> UIRoot/BattleSkillPanel/Com_BattleSkill/Com_Defense",
+            "click UIRoot/BattleSkillPanel/Com_BattleSkill/Com_Defense",                       // 副手 guards on auto
+            "waitfor -> LSSPROTO_BATTLE_CONFIG_FUNC");
+
+        TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_TEAM_FUNC", Mulit + "Com_PlayerMulit1/Com_PlayerHead/Txt_Level | 1");
+        Assert.Contains("auto 13800000001-3", trace);                                              // the auto slot now sets 副手's skill
+        Assert.Contains(trace, l => l.EndsWith("Com_BattleSkill/Com_Skill1/Txt_Name | 急救"));      // the main character's skills first,
+        Assert.DoesNotContain(trace.SkipWhile(l => l != "auto 13800000001-3"), l => l.EndsWith("| 急救"));   // 副手's (none learnt) after the pick
+    }
+
+    /// <summary>The card's invite button (PlayerInfoPanel) on the account's second character, whose card nothing in this build shows.</summary>
+    private static void InviteTheSecond(List<string> trace) => Manager<TeamManager>.Instance.SendOperation("邀请组队", "13800000001-3");
+
+    private static void LogAutoUid(List<string> trace) => System.Console.WriteLine("auto " + Manager<BattleManager>.Instance.AutoUid);
 }

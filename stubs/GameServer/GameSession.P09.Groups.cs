@@ -131,10 +131,13 @@ namespace GameServer
             }
         }
 
-        /// <summary>Joins the team of the player uid: at its invitation (a team is formed with it as leader), or as its leader's settings let in.</summary>
+        /// <summary>
+        /// Joins the team of the player uid: at its invitation (a team is formed with it as leader), or as its leader's settings let in.
+        /// The one joining is the session's character that uid invited (a character of the account controlled beside the main one), else the main one.
+        /// </summary>
         private void JoinTeamP09(string uid)
         {
-            string me = m_Role.Cdkey;
+            string me = m_Multi.Select(r => r.Cdkey).FirstOrDefault(c => m_World.InvitesP09.Contains(uid + ">" + c)) ?? m_Role.Cdkey;
             List<string> team = m_World.TeamOf(uid);
             bool invited = m_World.InvitesP09.Remove(uid + ">" + me);
             if (m_World.TeamOf(me) != null)
@@ -202,7 +205,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// "队伍全部信息" to every member: the five slots (the leader first) with each member's card and object index;
+        /// "队伍全部信息" to every member: the five slots (the leader first) with each member's card and object index (a
+        /// character controlled beside a session's main one has none of its own);
         /// joined (when set) also gets party mode (OPERATION_TEAM 1/1).
         /// </summary>
         private void SendTeamP09(List<string> team, string joined, int request)
@@ -212,7 +216,7 @@ namespace GameServer
             {
                 GameSession s = i < team.Count ? SessionP09(team[i]) : null;
                 all.Add(i < team.Count
-                    ? new Proto_TeamInfo { UseFlag = 1, Index = i, Player = PlayerP09(team[i]), ObjIndex = s?.m_ObjIndex ?? 0 }
+                    ? new Proto_TeamInfo { UseFlag = 1, Index = i, Player = PlayerP09(team[i]), ObjIndex = s?.m_Role.Cdkey == team[i] ? s.m_ObjIndex : 0 }
                     : new Proto_TeamInfo { Index = i });
             }
             foreach (string uid in team)
