@@ -249,17 +249,18 @@ namespace GameServer
             }
         }
 
-        /// <summary>Keeps the auto configs the client sets (of the character; a pet's are kept by the pets' part).</summary>
+        /// <summary>Keeps the auto configs the client sets (of the character the request names; a pet's are kept by the pets' part).</summary>
         private void OnBattleConfig(byte[] data)
         {
             var msg = Proto_CS_BattleConfig.Parser.ParseFrom(data);
-            Character c = m_Role?.Character;
+            Role role = RoleOf(msg.KUid);
+            Character c = role?.Character;
             if (c == null || msg.Kind != 0)
             {
                 return;
             }
             c.AutoConfig = msg.Config.Select(b => new[] { b.Type, b.Skillindex, b.Techindex }).ToList();
-            var reply = new Proto_PlayerBattleConfig { Uid = m_Role.Cdkey };
+            var reply = new Proto_PlayerBattleConfig { Uid = role.Cdkey };
             reply.Config.AddRange(msg.Config);
             Send(LSSPROTO.LSSPROTO_BATTLE_CONFIG_FUNC, reply);
         }
