@@ -39,7 +39,7 @@ public class P10GamesTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Chest + "Btn_Receive/Text | 领 取",
             "click " + Chest + "Btn_Receive",                                            // 20 reached: five potions
             "waitfor -> LSSPROTO_ITEM_FUNC",
-            "waitfor screen> " + Panel + "Txt_CurrJiFen",
+            "waitfor screen> " + Chest + "Img_Receive",
             "click " + Panel + "Btn_Close");
 
         Assert.Contains("screen> " + Panel + "Txt_Time | 当前第<color=#FAD940>1</color>天", trace);
@@ -53,8 +53,8 @@ public class P10GamesTests : IClassFixture<TestHost.Game>
             "game 13800000001-1 <- LSSPROTO_NEWCOMER_7DAY",                              // 七日活动宝箱奖励领取
             "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",
             "game 13800000001-1 -> LSSPROTO_NEWCOMER_7DAY");
-        // Claimed: the chest's button gives way to its "received" mark.
-        int claimed = trace.FindLastIndex(l => l.Contains("-> LSSPROTO_NEWCOMER_7DAY"));
+        // Claimed: the chest's button gives way to its "received" mark (the last screen of the chest, once the reply is in).
+        int claimed = trace.FindLastIndex(l => l.Contains(Chest + "Txt_JIFen"));
         Assert.DoesNotContain(trace.Skip(claimed), l => l.Contains(Chest + "Btn_Receive/Text"));
         Assert.Contains(trace.Skip(claimed), l => l.Contains(Chest + "Txt_JIFen | 积分达到<color=#EC6E23>20</color>"));
     }
