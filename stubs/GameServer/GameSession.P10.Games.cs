@@ -331,7 +331,7 @@ namespace GameServer
         /// <summary>Award rows (Type, Id, Count) times count.</summary>
         private static List<(int Type, int Id, int Count)> AwardsP10(JsonNode awards, int count)
         {
-            return awards.AsArray().Select(a => ((int)a["Type"], (int)a["Id"], (int)a["Count"] * count)).ToList();
+            return AwardsP08(awards).Select(a => (a.Type, a.Id, a.Count * count)).ToList();
         }
 
         /// <summary>A key of a weight map ({"move": weight}), drawn by its weight.</summary>
