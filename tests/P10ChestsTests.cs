@@ -96,9 +96,14 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
             "waitfor [Tip] 请先选择有效心愿奖励",
             "click " + Hunt + "Btn_WishList",
             "click " + Hunt + "Btn_WishSubmit",
-            "waitfor screen> " + Hunt + "Com_TreasureItem/Txt_Num | 1",
-            "click " + Hunt + "Btn_GetOne",
-            "waitfor screen> " + Hunt + "Txt_KeyNum | 11",
+            "waitfor screen> " + Hunt + "Com_TreasureItem/Txt_Num | 1");
+        // A draw is at random: the wish brings the whole board, which the bag may not hold (refused, no key spent): draw again.
+        for (int i = 0; i < 8 && !trace.Contains("screen> " + Hunt + "Txt_KeyNum | 11"); i++)
+        {
+            trace.AddRange(m_Game.Do(t => t.Contains("screen> " + Hunt + "Txt_KeyNum | 11") || t.Any(l => l.Contains("-> LSSPROTO_TOOLTIP_FUNC")), 10,
+                "click " + Hunt + "Btn_GetOne"));
+        }
+        trace.AddRange(m_Game.Do(t => true, 20,
             "click " + Hunt + "Btn_DrawListClose",
             "click " + Hunt + "Btn_AddKey",
             "waitfor screen> " + Hunt + "GRoll_ExchangeItemScrollView/Viewport/Content/Cell1/Txt_Description | 铜矿换钥匙",
@@ -111,7 +116,7 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
             "click UIRoot/TreasurePetTipsPanel/Btn_Bg",
             "click " + Hunt + "GRoll_ExchangePetScrollView/Viewport/Content/Cell0/Btn_Go",  // the goblin for two keys
             "waitfor screen> " + Hunt + "Txt_KeyNum | 14",
-            "click " + Act + "Btn_Close");
+            "click " + Act + "Btn_Close"));
 
         TestHost.InOrder(trace,
             "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 更换心愿
