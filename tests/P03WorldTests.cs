@@ -82,12 +82,12 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
     [Fact]
     public void WordsTypedToAnNpcGetItsAnswerInTheChatStrip()
     {
-        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("村长</color>：你好啊，冒险者！")), 15,
+        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("村长</color></link>：你好啊，冒险者！")), 15,
             "click Entities/村长/worldUI/npcChatButton", "waitfor screen> UIRoot/NPCChatPanel/ITxt_Message",
             "type UIRoot/NPCChatPanel/ITxt_Message 村长你好", "click UIRoot/NPCChatPanel/Btn_Send");
 
         TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_TALK_FUNC", "game 13800000001-1 -> LSSPROTO_TALK_FUNC",
-            "screen> UIRoot/ChatPanel/Com_ChatMini/URollv_Mini/Viewport/Content/Com_SystemChatMessage(Clone)/Txt_Msg");
+            "screen> UIRoot/ChatPanel/Com_ChatMini/URollv_Mini/Viewport/Content/Com_SystemChatMessage(Clone)/Txt_Msg | <indent=6px><pos=80px><link=\"privateChat\"><color=#02d3d2>村长</color></link>：你好啊，冒险者！");
     }
 
     [Fact]

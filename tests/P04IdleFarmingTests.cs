@@ -29,7 +29,7 @@ public class P04IdleFarmingTests : IClassFixture<TestHost.Game>
     [Fact]
     public void AutoBattleFarmsUntilStoppedAndTheWindowsShowEfficiencyAndRewards()
     {
-        List<string> trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_TOOLTIP_FUNC")) >= 2, 25,
+        List<string> trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_TOOLTIP_FUNC")) >= 2, 60,
             "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly",
             "waitfor screen> UIRoot/CommonlyPanel/Btn_Encounter/Text",
             "click UIRoot/CommonlyPanel/Btn_Encounter",

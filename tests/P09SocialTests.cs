@@ -349,8 +349,8 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Team + "Com_TeamItem1/Txt_Name | 第二玩家",
         }).ToArray());
         string called = Peer.WaitFor<server::Proto_SC_ToolTip>(server::LSSPROTO.LSSPROTO_TOOLTIP_FUNC, m => m.Message.Contains("召集")).Message;
-        Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "解散队伍" });
-        trace.AddRange(m_Game.Do(t => true, 15, "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC", "click UIRoot/MissionSidebarPanel/Tog_Task"));
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "解散队伍" }));
+        trace.AddRange(m_Game.Do(t => true, 15, "call P09SocialTests.PeerActs", "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC", "click UIRoot/MissionSidebarPanel/Tog_Task"));
 
         Assert.Equal("队长召集队员", called);
         List<string> kicked = trace.Skip(trace.IndexOf("== screen ==")).TakeWhile(l => l != "== end ==").ToList();   // the member is out, the leader stays

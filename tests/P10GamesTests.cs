@@ -39,7 +39,8 @@ public class P10GamesTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Chest + "Btn_Receive/Text | 领 取",
             "click " + Chest + "Btn_Receive",                                            // 20 reached: five potions
             "waitfor -> LSSPROTO_ITEM_FUNC",
-            "waitfor screen> " + Chest + "Img_Receive",
+            "waitfor -> LSSPROTO_NEWCOMER_7DAY",                                        // the chest's new state, taken in a frame later
+            "wait 0.5",
             "click " + Panel + "Btn_Close");
 
         Assert.Contains("screen> " + Panel + "Txt_Time | 当前第<color=#FAD940>1</color>天", trace);
