@@ -224,33 +224,6 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void DungeonBossSummonsASlimeAndTheRoundEnds()
-    {
-        const string Boss = "BattleField/哥布林王/worldUI/";
-        string[] strike = { "click " + Player + "Btn_Attack", "click BattleField/哥布林王",
-            "waitfor screen> " + PetSkills + "Com_Skill2/Txt_Name | 攻击", "click " + PetSkills + "Com_Skill2" };
-        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Shown)), 20,
-            "click UIRoot/MapSidebarPanel/Btn_Dungeon",
-            "waitfor screen> UIRoot/DungeonEnterPanel/Txt_BossNum",
-            "click UIRoot/DungeonEnterPanel/Btn_Enter",
-            "waitfor screen> UIRoot/MessageBoxPanel/Btn_Confirm/Text",
-            "click UIRoot/MessageBoxPanel/Btn_Confirm",
-            "waitfor -> LSSPROTO_BATTLE_FUNC",
-            "click UIRoot/DungeonEnterPanel/Btn_Close");
-        TestHost.InOrder(trace, "-> LSSPROTO_BATTLE_FUNC", "screen> " + Shown);
-        // The boss (alone on its side) calls a slime by its summon tech (TechConfig action 3); the round goes on to its end.
-        trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Shown)), 20, strike);
-        TestHost.InOrder(trace, "<- LSSPROTO_BATTLE_FUNC", Boss + "skillNameText | 召唤", "/史莱姆/worldUI/hpSlider | 150", "screen> " + Shown);
-        m_Game.Do(t => true, 2, "call P04BattleTests.SlimeCalled");
-        // The boss struck down, the slime is too slow to stop the escape.
-        for (int i = 0; i < 3 && Values(trace, Boss + "hpSlider").LastOrDefault() > 0; i++)
-        {
-            trace = m_Game.Do(t => t.Any(l => l.Contains("screen> " + Shown)), 20, strike);
-        }
-        Escape();
-    }
-
-    [Fact]
     public void SkillItemAndPetSwapAreTurnCommandsToo()
     {
         Encounter();

@@ -141,8 +141,10 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + PetSkills + "Com_Skill2/Txt_Name | 攻击",
             "click " + PetSkills + "Com_Skill2");
         TestHost.InOrder(trace, "BattleField/哥布林王/worldUI/skillNameText | 召唤", "BattleField/哥布林王/worldUI/hpSlider | 105", "BattleField/哥布林王/worldUI/hpSlider | 0");   // 95 by the pet
-        // The slime it called is too slow to stop the escape.
+        // The boss (alone on its side) called a slime by its summon tech (TechConfig action 3), too slow to stop the escape.
+        TestHost.InOrder(trace, "BattleField/哥布林王/worldUI/skillNameText | 召唤", "/史莱姆/worldUI/hpSlider | 150");
         trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 15,
+            "call P04BattleTests.SlimeCalled",
             "waitfor screen> " + Shown,
             "click UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/Btn_Escape",
             "waitfor screen> " + PetSkills + "Com_Skill2/Txt_Name | 攻击",

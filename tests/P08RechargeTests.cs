@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Xunit;
 
 /// <summary>
@@ -42,7 +41,7 @@ public class P08RechargeTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Tip + "Txt_PayMessage | 订单未支付，支付完成后到账",
             "call P08RechargeTests.PrintCrystal");
         string order = trace.Last(l => l.StartsWith("screen> " + Tip + "Txt_CommodityCode | ")).Split(" | ")[1];
-        var world = (GameServer.World)typeof(TestHost).GetField("s_World", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        var world = TestHost.World;
         Assert.True(world.MarkPaid(order));                                               // the test's own call: billing never pays
         trace.AddRange(m_Game.Do(t => t.Any(l => l.StartsWith("crystal ")), 10,
             "wait 0.5",                                                                   // the pushed crystal, taken in
@@ -72,7 +71,7 @@ public class P08RechargeTests : IClassFixture<TestHost.Game>
     [Fact]
     public void PromotionTabsShowTheirOffersAndTheAccumulatedTopUp()
     {
-        var world = (GameServer.World)typeof(TestHost).GetField("s_World", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        var world = TestHost.World;
         int paid = world.FindRole("13800000001-1").Character.RechargeTotal;
         List<string> trace = m_Game.Do(t => true, 15,
             "click UIRoot/MapSidebarPanel/Btn_Activity",

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Xunit;
 
 /// <summary>
@@ -122,7 +121,7 @@ public class P10HubTests : IClassFixture<TestHost.Game>
             "click " + Tip + "Btn_Confirm",
             "waitfor screen> " + Tip + "Txt_PayMessage | 订单未支付，支付完成后到账");
         string order = trace.Last(l => l.StartsWith("screen> " + Tip + "Txt_CommodityCode | ")).Split(" | ")[1];
-        var world = (GameServer.World)typeof(TestHost).GetField("s_World", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        var world = TestHost.World;
         Assert.True(world.MarkPaid(order));                                               // the test's own call: billing never pays
         List<string> paid = m_Game.Do(t => true, 10,
             "click " + Tip + "Btn_SubClose",                                              // the top-up took the activity panel's place

@@ -163,6 +163,9 @@ public sealed class TestHost : IDisposable
     /// <summary>The world that the HTTP side and the game socket share.</summary>
     private static GameServer.World s_World;
 
+    /// <summary>The server stand-in's world, for a test's own call (billing never pays).</summary>
+    internal static GameServer.World World => s_World;
+
     /// <summary>Starts the game server's socket with a fresh world (the HTTP side serves it too), unless it runs.</summary>
     public void StartGameSocket()
     {

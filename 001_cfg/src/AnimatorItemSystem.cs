@@ -70,14 +70,10 @@ public class AnimatorItemSystem : ECSSystem
     }
 
     /// <summary>
-    /// Starts animInfo from its first frame; the layer that leads the timing loops as its animator plays.
+    /// Starts animInfo from its first frame.
     /// </summary>
     public void SetAnimationInfo(AnimationInfo animInfo)
     {
-        if (animatorBaseSys != null)
-        {
-            isLoop = animatorBaseSys.IsLoop;
-        }
         curAnimInfo = animInfo;
         frameIndex = 0;
         m_Elapsed = 0;

@@ -247,6 +247,7 @@ public class CharacterDisplaySystem : AnimatorBaseSystem
         }
         else
         {
+            animItemSys.isLoop = gIsLoop;
             animItemSys.SetAnimationInfo(animInfo);
             animItemSys.renderSys.SetFlipX(IsFlipX);
         }

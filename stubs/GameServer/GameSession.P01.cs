@@ -85,13 +85,7 @@ namespace GameServer
         /// <summary>Takes the character off its map to the world's start point, on the map there (the return to town, P02's back to the login point).</summary>
         private void ToStartP01()
         {
-            Character c = m_Role.Character;
-            LeaveMap();
-            c.MapId = m_World.Start.MapId;
-            c.Floor = m_World.Start.Floor;
-            c.X = m_World.Start.X;
-            c.Y = m_World.Start.Y;
-            EnterMap();
+            MoveTo(m_World.Start.MapId, m_World.Start.Floor, m_World.Start.X, m_World.Start.Y);
         }
     }
 }

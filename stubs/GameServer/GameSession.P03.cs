@@ -216,11 +216,17 @@ namespace GameServer
                 Send(LSSPROTO.LSSPROTO_MAP_EVENT_FUNC, new Proto_SC_MapEvent { Seqno = msg.Seqno, Result = 0 });
                 return;
             }
+            MoveTo(warp.ToMapId, warp.ToFloor, warp.ToX, warp.ToY);
+        }
+
+        /// <summary>Takes the character off its map to the cell, on the map there.</summary>
+        private void MoveTo(int mapId, int floor, int x, int y)
+        {
             LeaveMap();
-            Me.MapId = warp.ToMapId;
-            Me.Floor = warp.ToFloor;
-            Me.X = warp.ToX;
-            Me.Y = warp.ToY;
+            Me.MapId = mapId;
+            Me.Floor = floor;
+            Me.X = x;
+            Me.Y = y;
             EnterMap();
         }
 

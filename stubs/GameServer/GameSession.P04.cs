@@ -105,7 +105,7 @@ namespace GameServer
                 Index = index, Side = 1, Name = m.Name, AnimationId = m.AnimationId, Level = m.Level,
                 Hp = m.Hp, MaxHp = m.Hp, Mp = m.Mp, MaxMp = m.Mp, Attack = m.Attack, Defense = m.Defense, Agility = m.Agility,
                 Fire = m.Fire, Earth = m.Earth, Water = m.Water, Wind = m.Wind, Exp = m.Exp, Gold = m.Gold, Stones = m.Stones,
-                TechId = m.TechId, TechName = m.TechName, Monster = m,
+                Monster = m,
             };
         }
 
@@ -403,8 +403,8 @@ namespace GameServer
                     {
                         return;
                     }
-                    action.Name = f.TechId > 0 ? f.TechName : "攻击";
-                    action.TechId = f.TechId;
+                    action.Name = f.Monster?.TechId > 0 ? f.Monster.TechName : "攻击";
+                    action.TechId = f.Monster?.TechId ?? 0;
                     action.Success = true;
                     Hit(battle, f, target, 2, action);
                     break;

@@ -543,13 +543,14 @@ namespace GameServer
         private void OnQueryP09(byte[] data)
         {
             var msg = Proto_CS_QuerCharacter.Parser.ParseFrom(data);
-            if (m_World.FindRole(msg.Uid)?.Character == null)
+            Character them = m_World.FindRole(msg.Uid)?.Character;
+            if (them == null)
             {
                 SendNotice("玩家不存在");
                 return;
             }
             Proto_PlayerInfo card = PlayerP09(msg.Uid);
-            Family mine = m_World.FamilyOf(Me), theirs = m_World.FamilyOf(m_World.FindRole(msg.Uid).Character);
+            Family mine = m_World.FamilyOf(Me), theirs = m_World.FamilyOf(them);
             card.Btflg = mine != null && theirs != null && mine != theirs ? 1 : 0;     // players of two families fight a family PK
             Send(LSSPROTO.LSSPROTO_QUERCHARACTER_FUNC, card);
         }

@@ -327,17 +327,7 @@ namespace GameServer
                 return;
             }
             var price = AwardsP08(row["Price"]).FirstOrDefault();
-            if (price.Type == 1)
-            {
-                List<int> slots = role.Character.TakeItem(price.Id, price.Count);
-                if (slots == null)
-                {
-                    SendNotice(role, "道具不足");
-                    return;
-                }
-                SendItems(slots);
-            }
-            else if (price.Type == 2)
+            if (price.Type == 2)
             {
                 Proto_PetInfo pet = role.Character.Pets.Find(p => p.Id == price.Id);
                 if (pet == null || t.PetKeys + (int)row["Goods"] > ((int?)TreasureBaseP10()["PetMaxGetKey"] ?? 0))
@@ -349,7 +339,7 @@ namespace GameServer
                 SendPet(pet.Index);
                 t.PetKeys += (int)row["Goods"];
             }
-            else if (price.Type == 3 && !PayP08(role, (PROTO_CURRENCY)price.Id, price.Count))
+            else if (!PayP10(role, row["Price"], 1))
             {
                 return;
             }

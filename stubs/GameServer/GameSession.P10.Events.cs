@@ -73,7 +73,8 @@ namespace GameServer
             {
                 int times = msg.Type == "一次抽奖" ? 1 : 10;
                 bool free = times == 1 && RuinsFreeP10(c, config);
-                List<JsonNode> rows = Enumerable.Range(0, times).Select(i => RuinsPrizeP10()).ToList();
+                List<JsonNode> rates = m_World.ConfigRows("active_tblegacyofthelostrandconfig"), pools = m_World.ConfigRows("active_tblegacyofthelostpoolconfig");
+                List<JsonNode> rows = Enumerable.Range(0, times).Select(i => RuinsPrizeP10(rates, pools)).ToList();
                 List<JsonNode> prizes = rows.Select(r => r?["Prize"]).ToList();
                 if (prizes.Any(p => p == null) || prizes.Any(p => (int)p["Type"] == 1 && !FitsP08(role, (int)p["Id"], (int)p["Count"]))
                     || !free && !PayCostsP10(role, config[times == 1 ? "OneCost" : "TenCost"]))
@@ -145,10 +146,10 @@ namespace GameServer
         }
 
         /// <summary>One prize: a grade by the rate rows, then one of the grade's pool rows (C, B, A, S); null when the pools are empty.</summary>
-        private JsonNode RuinsPrizeP10()
+        private static JsonNode RuinsPrizeP10(List<JsonNode> rates, List<JsonNode> pools)
         {
-            JsonNode grade = PickP10(m_World.ConfigRows("active_tblegacyofthelostrandconfig"), r => (int)r["Rate"]);
-            List<JsonNode> pool = m_World.ConfigRows("active_tblegacyofthelostpoolconfig").Where(r => (string)r["Type"] == (string)grade?["Type"]).ToList();
+            JsonNode grade = PickP10(rates, r => (int)r["Rate"]);
+            List<JsonNode> pool = pools.Where(r => (string)r["Type"] == (string)grade?["Type"]).ToList();
             return pool.Count == 0 ? null : pool[Random.Shared.Next(pool.Count)];
         }
 

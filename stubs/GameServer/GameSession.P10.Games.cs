@@ -135,9 +135,10 @@ namespace GameServer
             int layer = c.LayerBoxLayerP10;
             var bags = new List<Proto_LotteryBag>();
             var awards = new List<(int Type, int Id, int Count)>();
+            List<JsonNode> layers = m_World.ConfigRows("active_tblayerboxlayerconfig");
             for (int i = 0; i < (msg.Single == 2 ? 10 : 1); i++)
             {
-                var pool = AwardsP10(m_World.ConfigRow("active_tblayerboxlayerconfig", "Id", layer)["Reward"], 1);
+                var pool = AwardsP10(layers.Find(r => (int?)r["Id"] == layer)["Reward"], 1);
                 var award = pool[Random.Shared.Next(pool.Count)];
                 awards.Add(award);
                 bags.Add(new Proto_LotteryBag { Item = m_World.NewItem(award.Id, award.Count)?.ToProto(m_World), Index = i, Level = 5 - layer });

@@ -232,10 +232,7 @@ namespace GameServer
         public int Variant;
         public uint VariantImgno;
         public bool VariantAsked;
-        /// <summary>A monster's tech, struck instead of the plain attack.</summary>
-        public int TechId;
-        public string TechName = "";
-        /// <summary>The monster it was met as (its summon with it).</summary>
+        /// <summary>The monster it was met as (its tech, struck instead of the plain attack, and its summon with it).</summary>
         public Monster Monster;
 
         public bool Alive
