@@ -71,7 +71,7 @@ namespace GameServer
                 return false;
             }
             var awards = goods.AsArray().Select(g => ((int)g["Type"], (int)g["Id"], (int)g["Count"] * count)).ToList();
-            if (awards.Any(a => a.Item1 == 1 && !FitsP08(role, a.Item2, a.Item3)))
+            if (!FitAllP10(role, awards))
             {
                 return false;
             }

@@ -76,8 +76,8 @@ namespace GameServer
                 List<JsonNode> rates = m_World.ConfigRows("active_tblegacyofthelostrandconfig"), pools = m_World.ConfigRows("active_tblegacyofthelostpoolconfig");
                 List<JsonNode> rows = Enumerable.Range(0, times).Select(i => RuinsPrizeP10(rates, pools)).ToList();
                 List<JsonNode> prizes = rows.Select(r => r?["Prize"]).ToList();
-                if (prizes.Any(p => p == null) || prizes.Any(p => (int)p["Type"] == 1 && !FitsP08(role, (int)p["Id"], (int)p["Count"]))
-                    || !free && !PayCostsP10(role, config[times == 1 ? "OneCost" : "TenCost"]))
+                var given = prizes.Any(p => p == null) ? null : prizes.Select(p => ((int)p["Type"], (int)p["Id"], (int)p["Count"])).ToList();
+                if (given == null || !FitAllP10(role, given) || !free && !PayCostsP10(role, config[times == 1 ? "OneCost" : "TenCost"]))
                 {
                     return;
                 }
@@ -87,7 +87,7 @@ namespace GameServer
                 }
                 c.RuinsDrawsP10 += times;
                 c.RuinsLastP10 = Now();
-                GiveP08(role, prizes.Select(p => ((int)p["Type"], (int)p["Id"], (int)p["Count"])));
+                GiveP08(role, given);
                 var result = new Proto_SC_LegacyOfTheLost { Type = "抽奖结果", DrawCount = c.RuinsDrawsP10 };
                 foreach (JsonNode row in rows)
                 {
@@ -276,8 +276,9 @@ namespace GameServer
                     drawn.Add(wish);
                 }
                 var prizes = drawn.Where(r => r != null).Select(r => r["Prize"]).ToList();
+                var given = prizes.Select(p => ((int)p["Type"], (int)p["Id"], (int)p["Count"])).ToList();
                 bool enough = c.CountItem((int)config["DrawItem"]) >= 1;
-                if (!enough || !account.FiveVerifiedP10 || prizes.Count == 0 || prizes.Any(p => (int)p["Type"] == 1 && !FitsP08(role, (int)p["Id"], (int)p["Count"])))
+                if (!enough || !account.FiveVerifiedP10 || prizes.Count == 0 || !FitAllP10(role, given))
                 {
                     if (!enough)
                     {
@@ -287,7 +288,7 @@ namespace GameServer
                     return;
                 }
                 SendItems(c.TakeItem((int)config["DrawItem"], 1));
-                GiveP08(role, prizes.Select(p => ((int)p["Type"], (int)p["Id"], (int)p["Count"])));
+                GiveP08(role, given);
                 reply.DrawIndex = big || drawn[0] == wish ? 9 : wheel.IndexOf(drawn[0]);
                 reply.DrawInfos.AddRange(prizes.Select(PrizeP10));
                 c.FiveDrawsP10++;

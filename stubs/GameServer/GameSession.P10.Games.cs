@@ -72,7 +72,7 @@ namespace GameServer
                     return;
                 }
                 var awards = AwardsP10(box["GoAward"], 1);
-                if (awards.Any(a => a.Type == 1 && !FitsP08(role, a.Id, a.Count)))
+                if (!FitAllP10(role, awards))
                 {
                     return;
                 }
