@@ -105,6 +105,7 @@ public class P08RechargeTests : IClassFixture<TestHost.Game>
     [Fact]
     public void RenewingTheMonthCardWithoutMagicCoresLeadsToTheMagicCoreTopUpThatChecksTheAmount()
     {
+        List<string> bought = BuyAndPay(4, "Tran_Right/VipCardChildPanel/Btn_BuyPlayCard", "68元", "畅玩卡");  // no card yet: buy it
         List<string> trace = m_Game.Do(t => true, 15,
             "click UIRoot/MapSidebarPanel/Btn_Activity",
             "waitfor screen> " + Act + "Txt_Title | 首充奖励",
@@ -125,12 +126,32 @@ public class P08RechargeTests : IClassFixture<TestHost.Game>
             "click " + Tip + "Btn_SubClose");
 
         Assert.Contains("screen> UIRoot/MagicCoreRechargePanel/URollv_ScrollView/Viewport/Content/Com_MagicCoreRecharge(Clone)/Txt_Money | 300魔核", trace);
+        Assert.Contains("screen> " + Act + "Tran_Right/VipCardChildPanel/Btn_BuyPlayCard/Text | 68元", bought);
+        Assert.DoesNotContain("screen> " + Act + "Tran_Right/VipCardChildPanel/Btn_BuyPlayCard/Text | 68元", trace);  // paid: the card runs
         TestHost.InOrder(trace,
             "game 13800000001-1 <- LSSPROTO_RECHARGE_FUNC",                               // 获取魔核平台
             "game 13800000001-1 <- LSSPROTO_RECHARGE_FUNC",                               // 魔核充值 of 0 yuan: refused
             "[Tip] 充值金额不正确",
             "game 13800000001-1 <- LSSPROTO_RECHARGE_FUNC",                               // of 50 yuan: an order
             "screen> " + Tip + "Txt_PayMoney | 50");
+    }
+
+    /// <summary>Buys a tab's offer of the activity panel with its button: an order, unpaid, that the test's own call then pays.</summary>
+    private List<string> BuyAndPay(int tab, string button, string shown, string commodity)
+    {
+        List<string> trace = m_Game.Do(t => true, 15,
+            "click UIRoot/MapSidebarPanel/Btn_Activity",
+            "waitfor screen> " + Act + "Txt_Title | 首充奖励",
+            "click " + Tabs + ":" + tab,
+            "waitfor screen> " + Act + button + "/Text | " + shown,
+            "click " + Act + button,
+            "waitfor screen> " + Tip + "Txt_Commodity | " + commodity,
+            "click " + Tip + "Btn_Confirm",
+            "waitfor screen> " + Tip + "Txt_PayMessage | 订单未支付，支付完成后到账",
+            "click " + Tip + "Btn_SubClose");
+        string order = trace.Last(l => l.StartsWith("screen> " + Tip + "Txt_CommodityCode | ")).Split(" | ")[1];
+        Assert.True(TestHost.World.MarkPaid(order));                                      // the test's own call: billing never pays
+        return trace;
     }
 
     /// <summary>The crystal that the client holds for the character, into the trace.</summary>
