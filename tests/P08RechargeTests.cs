@@ -54,7 +54,7 @@ public class P08RechargeTests : IClassFixture<TestHost.Game>
             "click " + Act + "Btn_Close"));
 
         TestHost.InOrder(trace,
-            "game 13800000001-1 <- LSSPROTO_RECHARGE_FUNC",                              // 获取平台 of pack 1
+            "game 13800000001-1 <- LSSPROTO_RECHARGE_FUNC",                              // 获取平台 of the 60-crystal pack
             "game 13800000001-1 -> LSSPROTO_RECHARGE_FUNC",
             "screen> " + Tip + "Txt_Money | 6",                                            // 6 yuan for 60
             "game 13800000001-1 <- LSSPROTO_RECHARGE_FUNC",                              // 充值 on the first platform
@@ -93,13 +93,29 @@ public class P08RechargeTests : IClassFixture<TestHost.Game>
             Act + "Com_AccumulatedRecharge/Txt_Accumulated | " + paid,                      // the yuan paid so far
             Act + "Com_SupremeCard/Txt_Right | 至尊卡特权",
             Act + "Tran_Right/VipCardChildPanel/Btn_BuyEnjoy/Text | 30元",                 // the month card's child panel
-            Act + "Com_FinancialProducts/Btn_Buy/Text | ￥88 购买",
         })
         {
             Assert.Contains("screen> " + line, trace);
         }
         Assert.Contains("screen> " + Act + "Com_AccumulatedRecharge/URollv_Infos/Viewport/Content/Com_AccumulatedRechargeList(Clone)/Txt_Money | 累计充值:<color=#EC630E>98</color>", trace);
         Assert.Contains("screen> " + Act + "Com_SupremeCard/Com_Everyday/Btn_Get/Text | 未达成", trace);       // no card bought
+    }
+
+    [Fact]
+    public void TheInvestmentPlanIsOrderedAndOncePaidByTheTestItIsBought()
+    {
+        List<string> trace = BuyAndPay(5, "Com_FinancialProducts/Btn_Buy", "￥88 购买", "萌子理财计划");
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "click UIRoot/MapSidebarPanel/Btn_Activity",
+            "waitfor screen> " + Act + "Txt_Title | 首充奖励",
+            "click " + Tabs + ":5",
+            "waitfor screen> " + Act + "Com_FinancialProducts/Btn_Buy/Text | 已购买",
+            "click " + Act + "Btn_Close"));
+
+        TestHost.InOrder(trace,
+            "screen> " + Act + "Com_FinancialProducts/Btn_Buy/Text | ￥88 购买",
+            "screen> " + Tip + "Txt_PayMoney | 88",                                        // the order of recharge row 1, the plan
+            "screen> " + Act + "Com_FinancialProducts/Btn_Buy/Text | 已购买");             // paid by the test: the plan, not crystal
     }
 
     [Fact]

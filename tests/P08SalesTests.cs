@@ -35,6 +35,16 @@ public class P08SalesTests : IClassFixture<TestHost.Game>
             "click UIRoot/RechargeTipPanel/Btn_Confirm",                                  // the order, and the goods taken
             "waitfor screen> " + Cell + "Btn_Buy/Text | 继续支付",
             "click UIRoot/SuperSellPanel/Btn_Close");
+        string order = TestHost.World.Orders.Last(o => o.Cdkey == "13800000001-1").Id;     // the list reopening the sale closes the tip before its code shows
+        Assert.DoesNotContain(trace, l => l.Contains("-> LSSPROTO_ITEM_FUNC"));          // unpaid: no goods
+        var me = TestHost.World.FindRole("13800000001-1").Character;
+        int rings = me.CountItem(20005);
+        Assert.True(TestHost.World.MarkPaid(order));                                      // the test's own call: billing never pays
+        Assert.Equal(rings + 1, me.CountItem(20005));                                    // the flash goods, not the row's crystal
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "click UIRoot/MapSidebarPanel/Btn_SuperSell",
+            "waitfor screen> " + Cell + "Btn_Buy/Text | 抢 购",
+            "click UIRoot/SuperSellPanel/Btn_Close"));
 
         TestHost.InOrder(trace,
             "game 13800000001-1 <- LSSPROTO_FLASHSALE_FUNC",                             // 商品列表
@@ -42,9 +52,10 @@ public class P08SalesTests : IClassFixture<TestHost.Game>
             "game 13800000001-1 <- LSSPROTO_RECHARGE_FUNC",                              // its recharge row's platforms
             "game 13800000001-1 <- LSSPROTO_RECHARGE_FUNC",                              // the order
             "game 13800000001-1 <- LSSPROTO_FLASHSALE_FUNC",                             // 购买商品: waiting for the payment
-            "screen> " + Cell + "Btn_Buy/Text | 继续支付");
+            "screen> " + Cell + "Btn_Buy/Text | 继续支付",
+            "screen> " + Cell + "Txt_LeftGoods | 4",                                       // paid by the test: one sold
+            "screen> " + Cell + "Btn_Buy/Text | 抢 购");
         Assert.Contains("screen> " + Cell + "Txt_Sell | 秒杀价：￥<color=#ec6e23>6</color>", trace);
-        Assert.DoesNotContain(trace, l => l.Contains("-> LSSPROTO_ITEM_FUNC"));          // unpaid: no goods
     }
 
     [Fact]

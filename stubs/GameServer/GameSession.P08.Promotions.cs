@@ -209,13 +209,25 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A paid order of a card row (a test's own call pays it: World.MarkPaid): row 8 the supreme card for good, 9 for
-        /// thirty days, 27 the enjoy card, 28 the play card, 29 the weekly sign-in's advanced rewards.
+        /// A paid order of a Type 2 row (a test's own call pays it: World.MarkPaid): row 1 the investment plan, 8 the
+        /// supreme card for good, 9 for thirty days, 27 the enjoy card, 28 the play card, 29 the weekly sign-in's advanced
+        /// rewards, a flash sale's row (its ChargeId) its goods.
         /// </summary>
-        public void GrantCardP08(int rechargeId)
+        public void GrantOrderP08(int rechargeId)
         {
             PromotionsP08 s = m_Role.Character.PromotionsP08;
-            if (rechargeId == 27 || rechargeId == 28)
+            FlashGoods flash = m_World.FlashSales.Find(g => g.ChargeId == rechargeId);
+            if (rechargeId == 1)
+            {
+                s.InvestBought = true;
+            }
+            else if (flash != null)
+            {
+                flash.Nums--;
+                m_Role.Character.FlashPayP08.Remove(flash.GoodsId);
+                GiveP08(m_Role, new[] { FlashAwardP08(flash) });
+            }
+            else if (rechargeId == 27 || rechargeId == 28)
             {
                 ExtendCardP08(m_Role, rechargeId == 28);
             }

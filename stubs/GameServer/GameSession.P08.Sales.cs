@@ -107,7 +107,7 @@ namespace GameServer
         /// <summary>
         /// A flash sale store (0 the flash sale, 1 the single-buy store): "商品列表" its goods, "购买商品" buys one of
         /// the goods GoodsId (its stock down by one); goods priced in yuan only take the order (PayTime: waiting for
-        /// the payment, which billing never makes).
+        /// the payment, which billing never makes: a test's own World.MarkPaid of their row's order gives them).
         /// </summary>
         private void OnFlashSale(byte[] data, int store)
         {
@@ -140,7 +140,7 @@ namespace GameServer
                         return;
                     }
                     g.Nums--;
-                    GiveP08(role, new[] { g.GoodsType == 3 ? (1, g.ItemId, g.Count) : (3, (int)PROTO_CURRENCY.PROTO_CURRENCY_GOLD, g.Money) });
+                    GiveP08(role, new[] { FlashAwardP08(g) });
                 }
             }
             var reply = new Proto_SC_FlashSale { Type = "商品列表", EndTime = goods.Count == 0 ? 0 : goods.Max(g => g.EndTime), KUid = role.Cdkey };
@@ -155,6 +155,12 @@ namespace GameServer
                 });
             }
             Send(id, reply);
+        }
+
+        /// <summary>What one of a flash sale's goods gives: its item, or its gold.</summary>
+        private static (int Type, int Id, int Count) FlashAwardP08(FlashGoods g)
+        {
+            return g.GoodsType == 3 ? (1, g.ItemId, g.Count) : (3, (int)PROTO_CURRENCY.PROTO_CURRENCY_GOLD, g.Money);
         }
 
         /// <summary>

@@ -87,7 +87,7 @@ namespace GameServer
                 role.Character.RechargeTotal += order.Rmb;
                 if (order.Currency == PROTO_CURRENCY.PROTO_CURRENCY_NONE)
                 {
-                    session.GrantCardP08(order.RechargeId);
+                    session.GrantOrderP08(order.RechargeId);
                 }
                 else
                 {
