@@ -80,7 +80,7 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void TurnCommandsAttackTheTappedTargetGuardChangeRowAndEscape()
+    public void TurnCommandsAttackTheTappedTargetGuardWithThePetChangeRowAndEscape()
     {
         Encounter();
         List<string> trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_BATTLE_FUNC")) == 6, 20, new[] {
@@ -90,12 +90,15 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
             .Concat(PetWaits).Concat(new[] {
             "waitfor screen> " + Slime + "hpSlider | 110",                    // 42 attack less half its 4 defence
             "waitfor screen> " + Shown,
-            "click " + Player + "Btn_Guard" }).Concat(PetWaits).Concat(new[] {
+            "click " + Player + "Btn_Guard",
+            "waitfor screen> " + PetSkills + "Com_Skill3/Txt_Name | 防御",
+            "click " + PetSkills + "Com_Skill3",                              // the pet's guard
             "waitfor -> LSSPROTO_BATTLE_FUNC",
             "waitfor screen> " + Shown,
             "click " + Player + "Btn_Position" }).Concat(PetWaits).ToArray());   // each round: the actions, then the next
         trace.AddRange(m_Game.Do(t => t.Any(l => l.Contains("screen> " + Shown)), 5));   // the last round shown
-        TestHost.InOrder(trace, "<- LSSPROTO_BATTLE_FUNC", "<- LSSPROTO_BATTLE_FUNC", Slime + "hpSlider | 110");
+        TestHost.InOrder(trace, "<- LSSPROTO_BATTLE_FUNC", "<- LSSPROTO_BATTLE_FUNC", Slime + "hpSlider | 110", "BattleField/乌力/worldUI/skillNameText | 防御");
+        Assert.Equal(new[] { 150, 110 }, Values(trace, Slime + "hpSlider"));     // the pet's guard strikes no one
         List<int> hp = Values(trace, Me + "playerHp");
         Assert.Equal(new[] { 7, 3, 3 }, hp.Zip(hp.Skip(1), (a, b) => a - b));       // the slime's 20 less half of 27; guarded, then in the back row: half
         Escape();

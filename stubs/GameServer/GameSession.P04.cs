@@ -311,7 +311,7 @@ namespace GameServer
             var actions = new List<Proto_BattleAction>();
             foreach (Fighter f in battle.Fighters)
             {
-                f.Guard = Command(battle, f, 0) == "G";
+                f.Guard = Command(battle, f, 0) == "G" || PetSkillKind(battle, f, Command(battle, f, 0), out _) == "guard";
             }
             foreach (Fighter f in battle.Fighters.Where(f => f.VariantAsked && f.Alive))
             {
@@ -389,7 +389,8 @@ namespace GameServer
         /// P changes row, S|skill|tech|target uses a tech of the character's skill (its MP; a tech that heals heals an
         /// own fighter, another strikes half as hard again), I|bag slot|target uses an item on an own fighter (its HP
         /// and MP columns), T|pet slot calls that pet out in place of the fighting one (-1 calls it back), W|skill|target
-        /// is the pet's skill, N does nothing; an attack on a fallen or own fighter goes to the first of the other side.
+        /// is the pet's skill (a strike hits the target, a guard guards as G does, another takes the turn), N does nothing;
+        /// an attack on a fallen or own fighter goes to the first of the other side.
         /// </summary>
         private static void Act(Battle battle, Fighter f, string command, List<Proto_BattleAction> actions)
         {
@@ -472,8 +473,7 @@ namespace GameServer
                     }
                     break;
                 case "W":
-                    Proto_PetInfo pet = f.IsPet ? f.Character.Pet(f.PetIndex) : null;
-                    Proto_TechData petTech = pet?.PetSkills.FirstOrDefault(k => k.Index == Arg(args, 1));
+                    string kind = PetSkillKind(battle, f, command, out Proto_TechData petTech);
                     if (petTech == null)
                     {
                         return;
@@ -481,12 +481,23 @@ namespace GameServer
                     action.Name = petTech.Name;
                     action.TechId = petTech.TechId;
                     action.Success = true;
-                    Hit(battle, f, Target(battle, f, args, 2), 2, action);
+                    if (kind == "strike")
+                    {
+                        Hit(battle, f, Target(battle, f, args, 2), 2, action);
+                    }
                     break;
                 default:
                     return;
             }
             actions.Add(action);
+        }
+
+        /// <summary>The pet's skill that a W command names, and its kind by skill id (the world's PetSkillKinds: strike, guard; "" for another).</summary>
+        private static string PetSkillKind(Battle battle, Fighter f, string command, out Proto_TechData tech)
+        {
+            string[] args = command.Split('|');
+            tech = f.IsPet && args[0] == "W" ? f.Character.Pet(f.PetIndex)?.PetSkills.FirstOrDefault(k => k.Index == Arg(args, 1)) : null;
+            return tech != null && battle.Players[0].m_World.PetSkillKinds.TryGetValue(tech.SkillId, out string kind) ? kind : "";
         }
 
         /// <summary>The number at args[at], or -1.</summary>

@@ -29,6 +29,9 @@ namespace GameServer
         /// <summary>The PvP ladders by their activity.</summary>
         public List<Ladder> Ladders = new List<Ladder>();
 
+        /// <summary>What a pet's skill does in battle, by its skill id: "strike" hits, "guard" guards; another takes the turn only.</summary>
+        public Dictionary<int, string> PetSkillKinds = new Dictionary<int, string>();
+
         /// <summary>The battles running now.</summary>
         public List<Battle> Battles = new List<Battle>();
 
