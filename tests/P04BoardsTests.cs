@@ -141,15 +141,22 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + PetSkills + "Com_Skill2/Txt_Name | 攻击",
             "click " + PetSkills + "Com_Skill2");
         TestHost.InOrder(trace, "BattleField/哥布林王/worldUI/skillNameText | 召唤", "BattleField/哥布林王/worldUI/hpSlider | 105", "BattleField/哥布林王/worldUI/hpSlider | 0");   // 95 by the pet
-        // The boss (alone on its side) called a slime by its summon tech (TechConfig action 3), too slow to stop the escape.
-        TestHost.InOrder(trace, "BattleField/哥布林王/worldUI/skillNameText | 召唤", "/史莱姆/worldUI/hpSlider | 150");
-        trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 15,
+        // The boss (alone on its side) called a slime by its summon tech (TechConfig action 3): it stands on the field, is
+        // tapped and struck like the others, and is too slow to stop the escape.
+        TestHost.InOrder(trace, "BattleField/哥布林王/worldUI/skillNameText | 召唤", "BattleField/史莱姆/worldUI/hpSlider | 150");
+        trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate")), 20,
             "call P04BattleTests.SlimeCalled",
+            "waitfor screen> " + Shown,
+            "click UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/Btn_Attack",
+            "click BattleField/史莱姆",
+            "waitfor screen> " + PetSkills + "Com_None/Txt_Name",
+            "click " + PetSkills + "Com_None",
+            "waitfor screen> BattleField/史莱姆/worldUI/hpSlider | 110",
             "waitfor screen> " + Shown,
             "click UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/Btn_Escape",
             "waitfor screen> " + PetSkills + "Com_Skill2/Txt_Name | 攻击",
             "click " + PetSkills + "Com_Skill2");
-        Assert.Contains(trace, l => l.Contains("screen> UIRoot/MapSidebarPanel/Txt_Coordinate"));
+        TestHost.InOrder(trace, "BattleField/史莱姆/worldUI/hpSlider | 110", "screen> UIRoot/MapSidebarPanel/Txt_Coordinate");
     }
 
     /// <summary>Asks for the peak contest's detail (activity 15), as the activity panel's ladder tab does.</summary>

@@ -105,9 +105,9 @@ public class BattleProcesser : ProcesserBase
             BattleRoleData data = new BattleRoleData();
             data.Char = battleChar;
             data.LevelOneFlag = string.IsNullOrEmpty(battleChar.Uid) && battleChar.Level == 1;
-            if (BattleRoleContainer.BattleRoleDic.TryGetValue(battleChar.Index, out BattleRole role) && role.RoleData.Char.Name != battleChar.Name)
+            if (BattleRoleContainer.BattleRoleDic.TryGetValue(battleChar.Index, out BattleRole role) && (role.RoleData.Char.Name != battleChar.Name || role.EntityTransform.parent != m_Field))
             {
-                // Another fighter took the place (a pet called out in place of the fighting one).
+                // Another fighter took the place (a pet called out in place of the fighting one), or one came in off the field (a summon's).
                 role.Dispose();
                 role = null;
             }
