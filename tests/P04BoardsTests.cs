@@ -201,7 +201,8 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
         Assert.Equal(3, trace.Count(l => l.Contains("-> LSSPROTO_MESSAGEBOX_FUNC")));
         trace = m_Game.Do(t => t.Any(l => l.StartsWith("screen> UIRoot/MessageBoxPanel/")), 5);
         Assert.Contains(trace, l => l.StartsWith("screen> UIRoot/MessageBoxPanel/") && (l.EndsWith("| 战队名字需2到6个字") || l.EndsWith("| 已经报名") || l.EndsWith("| 兑换所需的货币不足")));
-        m_Game.Do(t => true, 2, "click UIRoot/MessageBoxPanel/Btn_Confirm");
+        Assert.Contains(m_Game.Do(t => t.Any(l => l.Contains("<- LSSPROTO_MESSAGEBOX_FUNC")), 5, "click UIRoot/MessageBoxPanel/Btn_Confirm"),
+            l => l.Contains("<- LSSPROTO_MESSAGEBOX_FUNC"));                     // the box's answer: it closes
     }
 
     [Fact]

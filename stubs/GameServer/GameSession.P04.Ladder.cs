@@ -62,7 +62,7 @@ namespace GameServer
             }
             if (refusal != null)
             {
-                Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox { Title = ladder.Type, Msg = refusal });
+                RefuseP04(ladder.Type, refusal);
             }
             var reply = new Proto_SC_Activity
             {

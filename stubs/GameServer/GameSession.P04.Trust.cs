@@ -91,9 +91,15 @@ namespace GameServer
             }
             if (refusal != null)
             {
-                Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox { Title = "王宫悬赏", Msg = refusal });
+                RefuseP04("王宫悬赏", refusal);
             }
             SendTrust(c);
+        }
+
+        /// <summary>A refusal in a server message box of the title's type (a notice: its buttons close it, nothing to answer).</summary>
+        private void RefuseP04(string title, string refusal)
+        {
+            AskMessageBoxP01(new Proto_SC_MessageBox { Type = title, Btntype = 1, Title = title, Msg = refusal }, (operation, select) => { });
         }
 
         /// <summary>Hands in what the task asks for; the refusal, or null when the task is done.</summary>
@@ -217,7 +223,7 @@ namespace GameServer
             }
             if (refusal != null)
             {
-                Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox { Title = "勇者的试炼", Msg = refusal });
+                RefuseP04("勇者的试炼", refusal);
             }
             var reply = new Proto_SC_DungeonEnter();
             for (int id = 0; id <= m_World.Dungeons.Max(d => d.Id); id++)
