@@ -49,6 +49,7 @@ public class P04IdleFarmingTests : IClassFixture<TestHost.Game>
             "click UIRoot/OnHookAwardPanel/Btn_Cancel",
             "click " + Window + "Btn_Efficiency");
         Assert.Contains(trace, l => l.Contains("UIRoot/OnHookAwardPanel/GRoll_ItemScrollView/Viewport/Content/Cell0/Txt_Num | ") && int.Parse(l.Split("| ")[1]) >= 20);
+        Assert.Contains(trace, l => l.Contains("UIRoot/OnHookAwardPanel/GRoll_ItemScrollView/Viewport/Content/Cell1/Txt_Num | ") && int.Parse(l.Split("| ")[1]) >= 5);   // the gold
         Assert.Contains(trace, l => l.Contains("screen> UIRoot/OnHookEfficiencyPanel") && l.Contains("| 120%"));
 
         trace = m_Game.Do(t => t.Any(l => l.Contains("<- LSSPROTO_AUTOBATTLE_FUNC") && t.Count(x => x.Contains("<- LSSPROTO_AUTOBATTLE_FUNC")) == 2), 15,

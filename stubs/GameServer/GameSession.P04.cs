@@ -68,6 +68,11 @@ namespace GameServer
                     {
                         reply.List.Add(new Proto_AutoBattle_Reward { Type = 1, Exp = c.OnHookExp });
                     }
+                    if (c.OnHookGold > 0)
+                    {
+                        // The window reads exp (1) and items (2): the gold comes as a pile of the count.
+                        reply.List.Add(new Proto_AutoBattle_Reward { Type = 2, Item = new Proto_Bank_UpdateItem { Pile = c.OnHookGold } });
+                    }
                     Send(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, reply);
                     return;
                 default:
