@@ -42,6 +42,7 @@ public class P04IdleFarmingTests : IClassFixture<TestHost.Game>
         }
         TestHost.InOrder(trace, "<- LSSPROTO_BATTLE_FUNC", "-> LSSPROTO_TOOLTIP_FUNC",  // won on auto: exp and gold told
             "-> LSSPROTO_BATTLE_FUNC", "-> LSSPROTO_TOOLTIP_FUNC");                  // the next encounter, won on auto too
+        Assert.Contains(trace, l => l.Contains("Com_SystemChatMessage(Clone)/Com_Message/Txt_None | <indent=6px><pos=80px>战斗胜利，获得经验"));   // in the chat strip
 
         trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/OnHookEfficiencyPanel")) && t.Any(l => l.Contains("-> LSSPROTO_AUTOBATTLE_FUNC")), 15,
             "click " + Window + "Btn_Detail",

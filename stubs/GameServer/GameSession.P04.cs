@@ -679,10 +679,7 @@ namespace GameServer
                 p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPEXP; p.MaxExp = c.MaxExp; },
                 p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LEVEL; p.Level = c.Level; },
                 p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD; p.Gold = c.Gold; });
-            Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip
-            {
-                Type = PROTO_MESSAGETIP_TYPE.PROTO_MESSAGETIP_TYPE_EXP, Message = $"战斗胜利，获得经验{exp}，金币{gold}", KUid = m_Role.Cdkey,
-            });
+            SendNotice($"战斗胜利，获得经验{exp}，金币{gold}");
         }
 
         /// <summary>Sends UPDATE_PLAYER with one entry each.</summary>
