@@ -8,8 +8,9 @@ using Xunit;
 
 /// <summary>
 /// Part P04, the lists and entries beside the battle (issue 13), on one logged-in game: leaderboards built from the
-/// world's characters, families and the pets put on the pet board, the bounty board (an item handed in, its reward; a tier reward refused), the dungeon entries
-/// (an attempt bought, the team check, the boss battle whose boss is too quick to flee and calls a slime), and watching the second
+/// world's characters, families and the pets put on the pet board, the bounty board (stars added, an item and a pet handed in, a task's reward,
+/// the tiers refused without stars, then each taken), the dungeon entries (an attempt bought, the team check, the boss battle whose boss is
+/// too quick to flee and calls a slime that is struck), and watching the second
 /// player's battle with a barrage comment.
 /// </summary>
 [Collection(nameof(LauncherCollection))]
@@ -85,25 +86,41 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void BountyBoardTakesAnItemPaysItsTaskAndRefusesATierWithoutStars()
+    public void BountyBoardAddsStarsTakesAnItemAndAPetAndGivesEachTierOnce()
     {
-        List<string> trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_TRUST_FUNC")) == 4 && t.Any(l => l.Contains(Bounty + "Txt_StarNum | 1/30")), 15,   // each request shows the board again
+        List<string> trace = m_Game.Do(t => t.Count(l => l.Contains("-> LSSPROTO_ITEM_FUNC")) == 2, 15,   // the items handed in, the tier's
             "click UIRoot/MapSidebarPanel/Btn_BountyOffered",
             "waitfor Btn_Submit/Text | 提交道具",
             "click " + Bounty + "Btn_SettlemmentReward",                      // no stars yet: the board refuses the tier
             "waitfor screen> UIRoot/MessageBoxPanel/Btn_Confirm/Text",
             "click UIRoot/MessageBoxPanel/Btn_Confirm",
+            "click " + Task + ":2/Btn_Add",
+            "click " + Task + ":2/Btn_Add",                                   // 3 stars for 200 gold
             "click " + Task + ":2/Btn_Submit",
             "waitfor screen> UIRoot/ItemSelectPanel/Obj_Main/Com_Back/Com_Item4/Txt_Num | 20",
             "click UIRoot/ItemSelectPanel/Obj_Main/Com_Back/Com_Item4",                  // 20 copper ores, 5 asked
             "click UIRoot/ItemSelectPanel/Obj_Main/Btn_Confirm",
-            "waitfor screen> " + Bounty + "Txt_ScheduleNum | 1/3",
-            "click " + Task + ":2/Btn_Submit");                                  // now 领取奖励
-        TestHost.InOrder(trace, "<- LSSPROTO_TRUST_FUNC", "-> LSSPROTO_MESSAGEBOX_FUNC", "星级不足，无法领取",
-            "-> LSSPROTO_ITEM_FUNC", Bounty + "Txt_ScheduleNum | 1/3", "-> LSSPROTO_UPDATE_PLAYER_FUNC", Bounty + "Txt_StarNum | 1/30");
+            "waitfor screen> " + Bounty + "Txt_StarNum | 3/30",
+            "click " + Task + ":2/Btn_Submit",                                   // now 领取奖励
+            "waitfor -> LSSPROTO_UPDATE_PLAYER_FUNC",
+            "click " + Bounty + "Btn_SettlemmentReward");                     // the 3-star tier
+        TestHost.InOrder(trace, "<- LSSPROTO_TRUST_FUNC", "-> LSSPROTO_MESSAGEBOX_FUNC", "星级不足，无法领取", "<- LSSPROTO_MESSAGEBOX_FUNC",
+            "-> LSSPROTO_ITEM_FUNC", Bounty + "Txt_StarNum | 3/30", "-> LSSPROTO_UPDATE_PLAYER_FUNC", "-> LSSPROTO_ITEM_FUNC");
         trace.AddRange(m_Game.Do(t => false, 1, "wait 0.5"));
         List<int> gold = trace.Where(l => l.Contains(Bounty + "Currency/Txt_Gold | ")).Select(l => int.Parse(l.Split("| ")[1])).ToList();
-        Assert.Equal(300, gold.Last() - gold.First());                         // the task's gold at its one star
+        Assert.Equal(700, gold.Last() - gold.First());                         // the task's 300 gold at each of its three stars
+
+        trace = m_Game.Do(t => t.Any(l => l.Contains(Bounty + "Btn_SettlemmentReward/Text | 已领取")), 15,
+            "click " + Task + ":3/Btn_Add",
+            "click " + Task + ":3/Btn_Add",
+            "click " + Task + ":3/Btn_Submit",
+            "waitfor screen> UIRoot/PetSelectPanel/URollv_Pet/Com_PetListTog2/Txt_Name | 哥布林",
+            "click UIRoot/PetSelectPanel/URollv_Pet/Com_PetListTog2",
+            "click UIRoot/PetSelectPanel/Btn_Submit",
+            "waitfor screen> " + Bounty + "Txt_StarNum | 6/30",
+            "click " + Bounty + "Btn_RightClick",
+            "click " + Bounty + "Btn_SettlemmentReward");                     // the 6-star tier too: both taken
+        TestHost.InOrder(trace, "-> LSSPROTO_UPDATE_PET_FUNC", Bounty + "Txt_StarNum | 6/30", "-> LSSPROTO_ITEM_FUNC", "Btn_SettlemmentReward/Text | 已领取");
         m_Game.Do(t => true, 2, "click " + Bounty + "Btn_Close");
     }
 

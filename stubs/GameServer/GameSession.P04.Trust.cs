@@ -10,7 +10,8 @@ namespace GameServer
         /// <summary>
         /// "获取信息" shows the board (the day's tasks from the world's, at one star); "任务刷星" adds a star for gold;
         /// "提交任务" hands in the item (bag slot) or pet (slot) a task asks for; "任务奖励" pays a finished task
-        /// (gold, exp and fame by its stars); "领取奖励" gives the items of a reward tier once the stars reach it.
+        /// (gold, exp and fame by its stars); "领取奖励" gives the items of a reward tier once the stars reach it, once a tier
+        /// (the board shows them taken when every tier is).
         /// Refusals come as a message box; every change shows the board again.
         /// </summary>
         private void OnTrust(byte[] data)
@@ -73,13 +74,16 @@ namespace GameServer
                     break;
                 case "领取奖励":
                     TrustReward tier = m_World.TrustRewards.ElementAtOrDefault(msg.RewardIdx - 1);
-                    if (tier == null || c.TrustRewardGot || TrustStars(c) < tier.StarNeed)
+                    if (tier == null || TrustStars(c) < tier.StarNeed)
                     {
                         refusal = "星级不足，无法领取";
                     }
+                    else if (!c.TrustRewardsGot.Add(msg.RewardIdx))
+                    {
+                        refusal = "该奖励已领取";
+                    }
                     else
                     {
-                        c.TrustRewardGot = true;
                         foreach (TrustItem item in tier.Items)
                         {
                             SendItems(c.AddItem(m_World, item.Id, item.Count));
@@ -143,7 +147,7 @@ namespace GameServer
             var reply = new Proto_SC_Trust
             {
                 Type = "显示信息", RefreshNeedGold = m_World.TrustRefreshGold, RefreshCount = c.TrustRefreshes,
-                RefreshMax = m_World.TrustRefreshMax, Maxcnt = TrustStars(c), GotState = c.TrustRewardGot,
+                RefreshMax = m_World.TrustRefreshMax, Maxcnt = TrustStars(c), GotState = c.TrustRewardsGot.Count == m_World.TrustRewards.Count,
             };
             foreach (TrustTask task in c.Trust)
             {

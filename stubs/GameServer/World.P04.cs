@@ -65,10 +65,10 @@ namespace GameServer
         public List<IdleBuff> IdleBuffs = new List<IdleBuff>();
         /// <summary>Monsters this character has defeated, pets it has sealed, magic stones the monsters left.</summary>
         public int Kills, Seals, MagicStones;
-        /// <summary>The character's bounty tasks of the day, the stars it added, whether it took the tier reward.</summary>
+        /// <summary>The character's bounty tasks of the day, the stars it added, the reward tiers it took (by number, from 1).</summary>
         public List<TrustTask> Trust = new List<TrustTask>();
         public int TrustRefreshes;
-        public bool TrustRewardGot;
+        public HashSet<int> TrustRewardsGot = new HashSet<int>();
         /// <summary>Dungeon attempts used and bought, by dungeon id.</summary>
         public Dictionary<int, int> DungeonUsed = new Dictionary<int, int>();
         public Dictionary<int, int> DungeonBought = new Dictionary<int, int>();
