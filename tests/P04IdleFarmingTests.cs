@@ -42,6 +42,7 @@ public class P04IdleFarmingTests : IClassFixture<TestHost.Game>
         }
         TestHost.InOrder(trace, "<- LSSPROTO_BATTLE_FUNC", "-> LSSPROTO_TOOLTIP_FUNC",  // won on auto: exp and gold told
             "-> LSSPROTO_BATTLE_FUNC", "-> LSSPROTO_TOOLTIP_FUNC");                  // the next encounter, won on auto too
+        Assert.Contains(trace, l => l.Contains("Com_SystemChatMessage(Clone)/Com_Message/Txt_None | <indent=6px><pos=80px>战斗胜利，获得经验"));   // in the chat strip
 
         trace = m_Game.Do(t => t.Any(l => l.Contains("screen> UIRoot/OnHookEfficiencyPanel")) && t.Any(l => l.Contains("-> LSSPROTO_AUTOBATTLE_FUNC")), 15,
             "click " + Window + "Btn_Detail",
@@ -49,6 +50,7 @@ public class P04IdleFarmingTests : IClassFixture<TestHost.Game>
             "click UIRoot/OnHookAwardPanel/Btn_Cancel",
             "click " + Window + "Btn_Efficiency");
         Assert.Contains(trace, l => l.Contains("UIRoot/OnHookAwardPanel/GRoll_ItemScrollView/Viewport/Content/Cell0/Txt_Num | ") && int.Parse(l.Split("| ")[1]) >= 20);
+        Assert.Contains(trace, l => l.Contains("UIRoot/OnHookAwardPanel/GRoll_ItemScrollView/Viewport/Content/Cell1/Txt_Num | ") && int.Parse(l.Split("| ")[1]) >= 5);   // the gold
         Assert.Contains(trace, l => l.Contains("screen> UIRoot/OnHookEfficiencyPanel") && l.Contains("| 120%"));
 
         trace = m_Game.Do(t => t.Any(l => l.Contains("<- LSSPROTO_AUTOBATTLE_FUNC") && t.Count(x => x.Contains("<- LSSPROTO_AUTOBATTLE_FUNC")) == 2), 15,

@@ -10,7 +10,8 @@ namespace GameServer
         /// <summary>
         /// "获取信息" shows the board (the day's tasks from the world's, at one star); "任务刷星" adds a star for gold;
         /// "提交任务" hands in the item (bag slot) or pet (slot) a task asks for; "任务奖励" pays a finished task
-        /// (gold, exp and fame by its stars); "领取奖励" gives the items of a reward tier once the stars reach it.
+        /// (gold, exp and fame by its stars); "领取奖励" gives the items of a reward tier once the stars reach it, once a tier
+        /// (the board shows them taken when every tier is).
         /// Refusals come as a message box; every change shows the board again.
         /// </summary>
         private void OnTrust(byte[] data)
@@ -73,13 +74,16 @@ namespace GameServer
                     break;
                 case "领取奖励":
                     TrustReward tier = m_World.TrustRewards.ElementAtOrDefault(msg.RewardIdx - 1);
-                    if (tier == null || c.TrustRewardGot || TrustStars(c) < tier.StarNeed)
+                    if (tier == null || TrustStars(c) < tier.StarNeed)
                     {
                         refusal = "星级不足，无法领取";
                     }
+                    else if (!c.TrustRewardsGot.Add(msg.RewardIdx))
+                    {
+                        refusal = "该奖励已领取";
+                    }
                     else
                     {
-                        c.TrustRewardGot = true;
                         foreach (TrustItem item in tier.Items)
                         {
                             SendItems(c.AddItem(m_World, item.Id, item.Count));
@@ -91,9 +95,15 @@ namespace GameServer
             }
             if (refusal != null)
             {
-                Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox { Title = "王宫悬赏", Msg = refusal });
+                RefuseP04("王宫悬赏", refusal);
             }
             SendTrust(c);
+        }
+
+        /// <summary>A refusal in a server message box of the title's type (a notice: its buttons close it, nothing to answer).</summary>
+        private void RefuseP04(string title, string refusal)
+        {
+            AskMessageBoxP01(new Proto_SC_MessageBox { Type = title, Btntype = 1, Title = title, Msg = refusal }, (operation, select) => { });
         }
 
         /// <summary>Hands in what the task asks for; the refusal, or null when the task is done.</summary>
@@ -137,7 +147,7 @@ namespace GameServer
             var reply = new Proto_SC_Trust
             {
                 Type = "显示信息", RefreshNeedGold = m_World.TrustRefreshGold, RefreshCount = c.TrustRefreshes,
-                RefreshMax = m_World.TrustRefreshMax, Maxcnt = TrustStars(c), GotState = c.TrustRewardGot,
+                RefreshMax = m_World.TrustRefreshMax, Maxcnt = TrustStars(c), GotState = c.TrustRewardsGot.Count == m_World.TrustRewards.Count,
             };
             foreach (TrustTask task in c.Trust)
             {
@@ -217,7 +227,7 @@ namespace GameServer
             }
             if (refusal != null)
             {
-                Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, new Proto_SC_MessageBox { Title = "勇者的试炼", Msg = refusal });
+                RefuseP04("勇者的试炼", refusal);
             }
             var reply = new Proto_SC_DungeonEnter();
             for (int id = 0; id <= m_World.Dungeons.Max(d => d.Id); id++)

@@ -68,6 +68,11 @@ namespace GameServer
                     {
                         reply.List.Add(new Proto_AutoBattle_Reward { Type = 1, Exp = c.OnHookExp });
                     }
+                    if (c.OnHookGold > 0)
+                    {
+                        // The window reads exp (1) and items (2): the gold comes as a pile of the count.
+                        reply.List.Add(new Proto_AutoBattle_Reward { Type = 2, Item = new Proto_Bank_UpdateItem { Pile = c.OnHookGold } });
+                    }
                     Send(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, reply);
                     return;
                 default:
@@ -311,7 +316,7 @@ namespace GameServer
             var actions = new List<Proto_BattleAction>();
             foreach (Fighter f in battle.Fighters)
             {
-                f.Guard = Command(battle, f, 0) == "G";
+                f.Guard = Command(battle, f, 0) == "G" || PetSkillKind(battle, f, Command(battle, f, 0), out _) == "guard";
             }
             foreach (Fighter f in battle.Fighters.Where(f => f.VariantAsked && f.Alive))
             {
@@ -389,7 +394,8 @@ namespace GameServer
         /// P changes row, S|skill|tech|target uses a tech of the character's skill (its MP; a tech that heals heals an
         /// own fighter, another strikes half as hard again), I|bag slot|target uses an item on an own fighter (its HP
         /// and MP columns), T|pet slot calls that pet out in place of the fighting one (-1 calls it back), W|skill|target
-        /// is the pet's skill, N does nothing; an attack on a fallen or own fighter goes to the first of the other side.
+        /// is the pet's skill (a strike hits the target, a guard guards as G does, another takes the turn), N does nothing;
+        /// an attack on a fallen or own fighter goes to the first of the other side.
         /// </summary>
         private static void Act(Battle battle, Fighter f, string command, List<Proto_BattleAction> actions)
         {
@@ -472,8 +478,7 @@ namespace GameServer
                     }
                     break;
                 case "W":
-                    Proto_PetInfo pet = f.IsPet ? f.Character.Pet(f.PetIndex) : null;
-                    Proto_TechData petTech = pet?.PetSkills.FirstOrDefault(k => k.Index == Arg(args, 1));
+                    string kind = PetSkillKind(battle, f, command, out Proto_TechData petTech);
                     if (petTech == null)
                     {
                         return;
@@ -481,12 +486,23 @@ namespace GameServer
                     action.Name = petTech.Name;
                     action.TechId = petTech.TechId;
                     action.Success = true;
-                    Hit(battle, f, Target(battle, f, args, 2), 2, action);
+                    if (kind == "strike")
+                    {
+                        Hit(battle, f, Target(battle, f, args, 2), 2, action);
+                    }
                     break;
                 default:
                     return;
             }
             actions.Add(action);
+        }
+
+        /// <summary>The pet's skill that a W command names, and its kind by skill id (the world's PetSkillKinds: strike, guard; "" for another).</summary>
+        private static string PetSkillKind(Battle battle, Fighter f, string command, out Proto_TechData tech)
+        {
+            string[] args = command.Split('|');
+            tech = f.IsPet && args[0] == "W" ? f.Character.Pet(f.PetIndex)?.PetSkills.FirstOrDefault(k => k.Index == Arg(args, 1)) : null;
+            return tech != null && battle.Players[0].m_World.PetSkillKinds.TryGetValue(tech.SkillId, out string kind) ? kind : "";
         }
 
         /// <summary>The number at args[at], or -1.</summary>
@@ -663,10 +679,7 @@ namespace GameServer
                 p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPEXP; p.MaxExp = c.MaxExp; },
                 p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_LEVEL; p.Level = c.Level; },
                 p => { p.Type = PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD; p.Gold = c.Gold; });
-            Send(LSSPROTO.LSSPROTO_TOOLTIP_FUNC, new Proto_SC_ToolTip
-            {
-                Type = PROTO_MESSAGETIP_TYPE.PROTO_MESSAGETIP_TYPE_EXP, Message = $"战斗胜利，获得经验{exp}，金币{gold}", KUid = m_Role.Cdkey,
-            });
+            SendNotice($"战斗胜利，获得经验{exp}，金币{gold}");
         }
 
         /// <summary>Sends UPDATE_PLAYER with one entry each.</summary>

@@ -29,6 +29,9 @@ namespace GameServer
         /// <summary>The PvP ladders by their activity.</summary>
         public List<Ladder> Ladders = new List<Ladder>();
 
+        /// <summary>What a pet's skill does in battle, by its skill id: "strike" hits, "guard" guards; another takes the turn only.</summary>
+        public Dictionary<int, string> PetSkillKinds = new Dictionary<int, string>();
+
         /// <summary>The battles running now.</summary>
         public List<Battle> Battles = new List<Battle>();
 
@@ -62,10 +65,10 @@ namespace GameServer
         public List<IdleBuff> IdleBuffs = new List<IdleBuff>();
         /// <summary>Monsters this character has defeated, pets it has sealed, magic stones the monsters left.</summary>
         public int Kills, Seals, MagicStones;
-        /// <summary>The character's bounty tasks of the day, the stars it added, whether it took the tier reward.</summary>
+        /// <summary>The character's bounty tasks of the day, the stars it added, the reward tiers it took (by number, from 1).</summary>
         public List<TrustTask> Trust = new List<TrustTask>();
         public int TrustRefreshes;
-        public bool TrustRewardGot;
+        public HashSet<int> TrustRewardsGot = new HashSet<int>();
         /// <summary>Dungeon attempts used and bought, by dungeon id.</summary>
         public Dictionary<int, int> DungeonUsed = new Dictionary<int, int>();
         public Dictionary<int, int> DungeonBought = new Dictionary<int, int>();
