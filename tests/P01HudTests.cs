@@ -254,14 +254,17 @@ public class P01HudTests : IClassFixture<TestHost.Game>
     {
         List<string> trace = m_Game.Do(t => t.Count(l => l.StartsWith("[layers]")) == 2, 10,
             "call P01HudTests.Mount",
+            "waitfor -> LSSPROTO_UPDATE_OBJ_FUNC", "waitfor -> LSSPROTO_UPDATE_OBJ_FUNC", "waitfor -> LSSPROTO_UPDATE_OBJ_FUNC",
             "wait 0.3",
             "call P01HudTests.LogLayers",
             "call P01HudTests.Dismount",
+            "waitfor -> LSSPROTO_UPDATE_OBJ_FUNC",
+            "wait 0.3",
             "call P01HudTests.LogLayers");
 
         List<string> layers = trace.Where(l => l.StartsWith("[layers]")).ToList();
-        Assert.Equal("[layers] ride 110001 accessory 120001 halo 5 | Ride on 110001 | Accessory on 120001 | Halo on 5", layers[0]);
-        Assert.Equal("[layers] ride 0 accessory 120001 halo 5 | Ride off  | Accessory on 120001 | Halo on 5", layers[1]);
+        Assert.Equal("[layers] ride 70001 accessory 60001 halo 80001 | Ride on 70001 | Accessory on 60001 | Halo on 80001", layers[0]);
+        Assert.Equal("[layers] ride 0 accessory 60001 halo 80001 | Ride off  | Accessory on 60001 | Halo on 80001", layers[1]);
     }
 
     private static void WatchTransitions(List<string> trace)
@@ -269,16 +272,15 @@ public class P01HudTests : IClassFixture<TestHost.Game>
         EventCenter.Instance.ScreenTransiton.Add(type => Console.WriteLine("[transition] " + type));
     }
 
-    /// <summary>What the map's object reply hands the character's display (EntityManager): a ride, a head accessory, a halo.</summary>
+    /// <summary>The cosmetics panel's requests (Com_EffectsPanel): wearing 白马装, 草帽 and 微光, which the map's object reply draws.</summary>
     private static void Mount(List<string> trace)
     {
-        CharacterDisplaySystem display = Manager<PlayerManager>.Instance.playerEntity.DisplaySys;
-        display.SetAccessory(120001);
-        display.SetRide(110001);
-        display.SetHalo(5);
+        SkinManager.Instance.SendFrame("装备骑宠皮肤", PlayerDataHolder.MainPlayerUid, 701);
+        SkinManager.Instance.SendFrame("装备头饰", PlayerDataHolder.MainPlayerUid, 501);
+        SkinManager.Instance.SendFrame("装备角色光环", PlayerDataHolder.MainPlayerUid, 801);
     }
 
-    private static void Dismount(List<string> trace) => Manager<PlayerManager>.Instance.playerEntity.DisplaySys.SetRide(0);
+    private static void Dismount(List<string> trace) => SkinManager.Instance.SendFrame("卸下骑宠皮肤", PlayerDataHolder.MainPlayerUid, 0);
 
     /// <summary>The display's layers, then each layer object beside the body: shown or not, and its sprite.</summary>
     private static void LogLayers(List<string> trace)

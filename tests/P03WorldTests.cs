@@ -185,7 +185,17 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
     [Fact]
     public void AnotherPlayerEnteringIsSeenWalksAndFollowsThePlayerInAParty()
     {
-        List<string> trace = m_Game.Do(t => t.Any(l => l.StartsWith("screen> Entities/第二玩家/worldUI/nameLabel")), 10, "call P03WorldTests.SecondEnters");
+        Dictionary<string, int> worn = TestHost.World.FindRole("13800000002-1").Character.Worn;
+        lock (TestHost.World)
+        {
+            worn["光环"] = 801;                                                  // the second player wears 微光
+        }
+        List<string> trace = m_Game.Do(t => t.Any(l => l.StartsWith("screen> Entities/第二玩家/worldUI/nameLabel")), 10, "call P03WorldTests.SecondEnters",
+            "waitfor screen> Entities/第二玩家/worldUI/nameLabel", "call P03WorldTests.SecondWearsTheHalo");
+        lock (TestHost.World)
+        {
+            worn.Remove("光环");
+        }
         TestHost.InOrder(trace, "game 13800000002-1 <- LSSPROTO_CHARLOGIN_FUNC", "game 13800000001-1 -> LSSPROTO_UPDATE_OBJ_FUNC",
             "screen> Entities/第二玩家/worldUI/nameLabel | 第二玩家");
 
@@ -252,6 +262,9 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
         EntityBase second = EntityContainer.entities.Values.First(e => e.name == "第二玩家");
         return second.location.x + "," + second.location.y;
     }
+
+    /// <summary>The second player is drawn with the halo it wears.</summary>
+    private static void SecondWearsTheHalo(List<string> trace) => Assert.Equal(80001, ((CharacterEntity)EntityContainer.entities.Values.First(e => e.name == "第二玩家")).DisplaySys.GetCurHaloId());
 
     /// <summary>The second player has walked where SecondWalks sent it.</summary>
     private static void SecondArrived(List<string> trace) => Assert.Equal("53,49", secondAt());

@@ -107,7 +107,7 @@ namespace GameServer
             objs.Objs.Add(map.Npcs.Select(NpcObj));
             objs.Objs.Add(map.Ground.Select(GroundObj));
             Send(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, objs);
-            ToOthers(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, s => new Proto_SC_UpdateObj { KUid = s.m_Role.Cdkey, Objs = { CharObj() } });
+            SendCharObj(false);
             SendMissions();
         }
 
@@ -144,9 +144,23 @@ namespace GameServer
                 Char = new Proto_Obj_Char
                 {
                     Type = 1, Index = m_ObjIndex, Id = m_Role.Cdkey, Name = c.Name, Grano = c.Imgno, Level = c.Level,
-                    X = c.X, Y = c.Y, Npcindex = -1,
+                    X = c.X, Y = c.Y, Npcindex = -1, Accsoryno = WornImage(c, "头饰"), Rideskin = Worn(c, "骑宠皮肤"), Rolehalo = WornImage(c, "光环"),
                 },
             };
+        }
+
+        /// <summary>The character's object to the others on its map, and to itself when toMe (what it wears has changed).</summary>
+        private void SendCharObj(bool toMe)
+        {
+            if (!m_World.MapSessions.Contains(this))
+            {
+                return;
+            }
+            if (toMe)
+            {
+                Send(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, new Proto_SC_UpdateObj { KUid = m_Role.Cdkey, Objs = { CharObj() } });
+            }
+            ToOthers(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, s => new Proto_SC_UpdateObj { KUid = s.m_Role.Cdkey, Objs = { CharObj() } });
         }
 
         private static Proto_ObjData NpcObj(Npc npc)

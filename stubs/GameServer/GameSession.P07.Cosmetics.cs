@@ -170,6 +170,10 @@ namespace GameServer
                 {
                     SendCharacter(c, field);
                 }
+                if (use.Kind == "头饰" || use.Kind == "骑宠皮肤" || use.Kind == "光环")
+                {
+                    SendCharObj(true);
+                }
                 Send(LSSPROTO.LSSPROTO_FRAME_FUNC, CosmeticList(c, use.Kind, s_CosmeticLists.Values.First(l => l.Kind == use.Kind).Reply));
             }
             else if (s_CosmeticLists.TryGetValue(msg.Type, out (string Kind, string Reply) list))
