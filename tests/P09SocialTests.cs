@@ -250,17 +250,26 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "click UIRoot/NearbyPanel/Obj_Other/Com_NearbyOther1/Btn_Team",
             "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC",
             "click UIRoot/MissionSidebarPanel/Tog_Team",
-            "waitfor screen> " + Team + "Com_TeamItem2/Txt_Name | 测试角色",
+            "waitfor screen> " + Team + "Com_TeamItem2/Txt_Name | 测试角色");
+        var leader = TestHost.World.FindRole(P09Peer.Uid).Character;
+        int x = leader.X, y = leader.Y;
+        for (int step = 1; step <= 2; step++)
+        {
+            Peer.Send(server::LSSPROTO.LSSPROTO_WALK_FUNC, new server::Proto_CS_Walk { X = x + step, Y = y, Direction = "c" });   // the leader walks two cells
+        }
+        trace.AddRange(m_Game.Do(t => true, 15,
+            "waitfor screen> UIRoot/MapSidebarPanel/Txt_Coordinate | " + (x + 1) + "," + y,                                     // the member one cell behind
             "click " + Team + "Com_TeamItem2",
             "click " + Team + "Obj_TeamTip/Btn_TeamLeave",
             "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC",
             "wait 0.2",
             "screen",
-            "click UIRoot/MissionSidebarPanel/Tog_Task");
+            "click UIRoot/MissionSidebarPanel/Tog_Task"));
         Peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "解散队伍" });
 
         TestHost.InOrder(trace, "UIRoot/NearbyPanel/Obj_Other/Com_NearbyOther1/Txt_Name | 第二玩家",
-            Team + "Com_TeamItem1/Txt_Name | 第二玩家", Team + "Com_TeamItem2/Txt_Name | 测试角色", "game 13800000001-1 <- LSSPROTO_TEAM_FUNC");
+            Team + "Com_TeamItem1/Txt_Name | 第二玩家", Team + "Com_TeamItem2/Txt_Name | 测试角色",
+            "UIRoot/MapSidebarPanel/Txt_Coordinate | " + (x + 1) + "," + y, "game 13800000001-1 <- LSSPROTO_TEAM_FUNC");
         List<string> left = trace.Skip(trace.LastIndexOf("== screen ==")).ToList();           // out of the team: the create button again
         Assert.Contains("UIRoot/MissionSidebarPanel/Com_CreateTeam/Btn_CreateTeam", left);
         Assert.DoesNotContain(left, l => l.StartsWith(Team + "Com_TeamItem2"));

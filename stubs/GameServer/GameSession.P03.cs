@@ -40,8 +40,9 @@ namespace GameServer
             Action<byte[]> walk = m_Handlers[LSSPROTO.LSSPROTO_WALK_FUNC];
             m_Handlers[LSSPROTO.LSSPROTO_WALK_FUNC] = data =>
             {
+                int fromX = Me?.X ?? 0, fromY = Me?.Y ?? 0;
                 walk(data);
-                OnWalkSeen(Proto_CS_Walk.Parser.ParseFrom(data));
+                OnWalkSeen(Proto_CS_Walk.Parser.ParseFrom(data), fromX, fromY);
             };
             m_Handlers.TryGetValue(LSSPROTO.LSSPROTO_TALK_FUNC, out Action<byte[]> talk);
             m_Handlers[LSSPROTO.LSSPROTO_TALK_FUNC] = data =>
@@ -244,8 +245,11 @@ namespace GameServer
             EnterMap();
         }
 
-        /// <summary>The others on the map see the character walk (act 1) or run (act 33) to its new cell.</summary>
-        private void OnWalkSeen(Proto_CS_Walk msg)
+        /// <summary>
+        /// The others on the map see the character walk (act 1) or run (act 33) from its cell to its new one. A leader's
+        /// members on the map step with it, each onto the cell the one before it left, and each is told its new cell.
+        /// </summary>
+        private void OnWalkSeen(Proto_CS_Walk msg, int fromX, int fromY)
         {
             if (Me == null || !m_World.MapSessions.Contains(this))
             {
@@ -256,6 +260,26 @@ namespace GameServer
             {
                 Objs = { new Proto_SC_ObjAdditional_Objs { Index = m_ObjIndex, X = msg.X, Y = msg.Y, Act = act } },
             });
+            List<string> team = m_World.TeamOf(m_Role.Cdkey);
+            if (team == null || team[0] != m_Role.Cdkey || (fromX == msg.X && fromY == msg.Y))
+            {
+                return;
+            }
+            int dir = msg.Direction.Length > 0 ? char.ToLower(msg.Direction[0]) - 'a' : 0;
+            foreach (GameSession member in Others().Where(s => team.Contains(s.m_Role.Cdkey)).OrderBy(s => team.IndexOf(s.m_Role.Cdkey)))
+            {
+                int x = member.Me.X, y = member.Me.Y;
+                if (x == fromX && y == fromY)
+                {
+                    break;
+                }
+                member.Me.X = fromX;
+                member.Me.Y = fromY;
+                member.Send(LSSPROTO.LSSPROTO_WALK_FUNC, new Proto_SC_Walk { X = fromX, Y = fromY, Direction = dir });
+                member.OnWalkSeen(new Proto_CS_Walk { X = fromX, Y = fromY }, x, y);
+                fromX = x;
+                fromY = y;
+            }
         }
 
         /// <summary>One object of the map again, as the client asks for an index it does not know.</summary>
