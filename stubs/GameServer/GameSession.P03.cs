@@ -40,8 +40,9 @@ namespace GameServer
             Action<byte[]> walk = m_Handlers[LSSPROTO.LSSPROTO_WALK_FUNC];
             m_Handlers[LSSPROTO.LSSPROTO_WALK_FUNC] = data =>
             {
+                int fromX = Me?.X ?? 0, fromY = Me?.Y ?? 0;
                 walk(data);
-                OnWalkSeen(Proto_CS_Walk.Parser.ParseFrom(data));
+                OnWalkSeen(Proto_CS_Walk.Parser.ParseFrom(data), fromX, fromY);
             };
             m_Handlers.TryGetValue(LSSPROTO.LSSPROTO_TALK_FUNC, out Action<byte[]> talk);
             m_Handlers[LSSPROTO.LSSPROTO_TALK_FUNC] = data =>
@@ -107,7 +108,7 @@ namespace GameServer
             objs.Objs.Add(map.Npcs.Select(NpcObj));
             objs.Objs.Add(map.Ground.Select(GroundObj));
             Send(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, objs);
-            ToOthers(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, s => new Proto_SC_UpdateObj { KUid = s.m_Role.Cdkey, Objs = { CharObj() } });
+            SendCharObj(false);
             SendMissions();
         }
 
@@ -144,9 +145,23 @@ namespace GameServer
                 Char = new Proto_Obj_Char
                 {
                     Type = 1, Index = m_ObjIndex, Id = m_Role.Cdkey, Name = c.Name, Grano = c.Imgno, Level = c.Level,
-                    X = c.X, Y = c.Y, Npcindex = -1,
+                    X = c.X, Y = c.Y, Npcindex = -1, Accsoryno = WornImage(c, "头饰"), Rideskin = Worn(c, "骑宠皮肤"), Rolehalo = WornImage(c, "光环"),
                 },
             };
+        }
+
+        /// <summary>The character's object to the others on its map, and to itself when toMe (what it wears has changed).</summary>
+        private void SendCharObj(bool toMe)
+        {
+            if (!m_World.MapSessions.Contains(this))
+            {
+                return;
+            }
+            if (toMe)
+            {
+                Send(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, new Proto_SC_UpdateObj { KUid = m_Role.Cdkey, Objs = { CharObj() } });
+            }
+            ToOthers(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, s => new Proto_SC_UpdateObj { KUid = s.m_Role.Cdkey, Objs = { CharObj() } });
         }
 
         private static Proto_ObjData NpcObj(Npc npc)
@@ -230,8 +245,11 @@ namespace GameServer
             EnterMap();
         }
 
-        /// <summary>The others on the map see the character walk (act 1) or run (act 33) to its new cell.</summary>
-        private void OnWalkSeen(Proto_CS_Walk msg)
+        /// <summary>
+        /// The others on the map see the character walk (act 1) or run (act 33) from its cell to its new one. A leader's
+        /// members on the map step with it, each onto the cell the one before it left, and each is told its new cell.
+        /// </summary>
+        private void OnWalkSeen(Proto_CS_Walk msg, int fromX, int fromY)
         {
             if (Me == null || !m_World.MapSessions.Contains(this))
             {
@@ -242,6 +260,26 @@ namespace GameServer
             {
                 Objs = { new Proto_SC_ObjAdditional_Objs { Index = m_ObjIndex, X = msg.X, Y = msg.Y, Act = act } },
             });
+            List<string> team = m_World.TeamOf(m_Role.Cdkey);
+            if (team == null || team[0] != m_Role.Cdkey || (fromX == msg.X && fromY == msg.Y))
+            {
+                return;
+            }
+            int dir = msg.Direction.Length > 0 ? char.ToLower(msg.Direction[0]) - 'a' : 0;
+            foreach (GameSession member in Others().Where(s => team.Contains(s.m_Role.Cdkey)).OrderBy(s => team.IndexOf(s.m_Role.Cdkey)))
+            {
+                int x = member.Me.X, y = member.Me.Y;
+                if (x == fromX && y == fromY)
+                {
+                    break;
+                }
+                member.Me.X = fromX;
+                member.Me.Y = fromY;
+                member.Send(LSSPROTO.LSSPROTO_WALK_FUNC, new Proto_SC_Walk { X = fromX, Y = fromY, Direction = dir });
+                member.OnWalkSeen(new Proto_CS_Walk { X = fromX, Y = fromY }, x, y);
+                fromX = x;
+                fromY = y;
+            }
         }
 
         /// <summary>One object of the map again, as the client asks for an index it does not know.</summary>
