@@ -233,6 +233,7 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
         t = m_Game.Do(x => P02.Has(x, "screen> " + msgs + "Com_RightChatMessage(Clone)/Txt_Msg | 我的账号登录不了"), 15,
             "type " + right + "ITxt_Input 我的账号登录不了", "click " + right + "Btn_Send");
         Assert.Contains(t, l => l == "support -> send_message");
+        Assert.Contains(right + "ITxt_Input | ", P02.Screen(m_Game));                          // the send empties the input
         t = m_Game.Do(x => P02.Has(x, "support -> send_message"), 15, "click " + right + "Btn_Image");
         Assert.Contains(t, l => l.StartsWith("support upload -> {\"code\":1"));
         m_Game.Do(x => true, 3, "wait 1");
