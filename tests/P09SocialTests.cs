@@ -92,6 +92,31 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void MainChatSendsWorldTalkWithAnItemAndAPetAndRefusesAnEmptyText()
+    {
+        const string Main = "UIRoot/ChatPanel/Com_ChatMain/Obj_Main/";
+        m_Game.Do(t => true, 15,
+            "click " + Mini + "Btn_Message",
+            "click " + Main + "Obj_Channels/Tog_Channel2",                                         // world (a link clicked in the strip picks the system tab)
+            "type " + Main + "ITxt_Input 看看我的",
+            "click " + Main + "Btn_Emoji",
+            "click " + Main + "Com_ChatBottom/Tog_Menu2",
+            "waitfor screen> " + Main + "Com_ChatBottom/Obj_Item/GRoll_Items/Viewport/Content/Cell0",
+            "click " + Main + "Com_ChatBottom/Obj_Item/GRoll_Items/Viewport/Content/Cell0",
+            "click " + Main + "Com_ChatBottom/Tog_Menu3",
+            "waitfor screen> " + Main + "Com_ChatBottom/Obj_Pet/Com_PetHeadBtn1/Txt_Name",
+            "click " + Main + "Com_ChatBottom/Obj_Pet/Com_PetHeadBtn1",
+            "click " + Main + "Btn_Send",
+            "waitfor game 13800000001-1 -> LSSPROTO_TALK_FUNC",
+            "click " + Main + "Btn_Send",
+            "waitfor 发送内容不能为空",                                                            // an empty text is not sent
+            "click " + Main + "Btn_Close");
+        server::Proto_SC_TalkEx heard = Peer.WaitFor<server::Proto_SC_TalkEx>(server::LSSPROTO.LSSPROTO_TALK_FUNC, m => m.Msg.StartsWith("看看我的"));
+
+        Assert.Equal((server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_WORLD, "看看我的[" + heard.Attach[0].Item.Name + "][" + heard.Attach[1].Pet.Name + "]"), (heard.Channel, heard.Msg));
+    }
+
+    [Fact]
     public void WorldBroadcastIsPaidInCrystalAndScrollsForEveryoneWhileTooLittleCrystalIsRefused()
     {
         List<string> trace = m_Game.Do(t => true, 15,
@@ -167,8 +192,11 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "wait 1",                                                                            // the emoji sheet loads a second after the panel opens
             "click " + Panel + "Obj_Input/Btn_Emoji",
             "click " + Panel + "Com_ChatBottom/Obj_Emoji/GRoll_Emoji/Viewport/Content/Cell3",
+            "click " + Panel + "Com_ChatBottom/Tog_Menu2",
+            "waitfor screen> " + Panel + "Com_ChatBottom/Obj_Item/GRoll_Items/Viewport/Content/Cell0",
+            "click " + Panel + "Com_ChatBottom/Obj_Item/GRoll_Items/Viewport/Content/Cell0",  // an item from the bag, as a link
             "click " + Panel + "Obj_Input/Btn_Send",
-            "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_RightChatMessage(Clone)/Txt_Msg | 今天一起打怪吗<sprite=3>");
+            "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_RightChatMessage(Clone)/Txt_Msg | 今天一起打怪吗<sprite=3><link=0>");
         server::Proto_SC_TalkEx heard = Peer.WaitFor<server::Proto_SC_TalkEx>(server::LSSPROTO.LSSPROTO_TALK_FUNC, m => m.Channel == server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND);
         PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TALK_FUNC, new server::Proto_CS_Talk
         {
@@ -179,7 +207,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_LeftChatMessage(Clone)/Txt_Msg | 好啊，老地方见",
             "click " + Panel + "Btn_Close"));
 
-        Assert.Equal(("今天一起打怪吗<sprite=3>", "测试角色"), (heard.Msg, heard.Player.Name));   // the friend heard it, emoji and all, from the player
+        Assert.Equal(("今天一起打怪吗<sprite=3>[" + heard.Attach[0].Item.Name + "]", "测试角色"), (heard.Msg, heard.Player.Name));   // the friend heard it, emoji and item, from the player
         TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_FRIEND_FUNC", "[Tip] 已添加好友", Row + "/Txt_Name | 第二玩家",
             "Com_NameTitle/Txt_Name | 第二玩家", "Com_RightChatMessage(Clone)/Txt_Name | 测试角色", "Com_LeftChatMessage(Clone)/Txt_Name | 第二玩家");
     }

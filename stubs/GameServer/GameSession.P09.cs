@@ -105,8 +105,8 @@ namespace GameServer
         /// <summary>
         /// "聊天": a private message goes to the friend named and back to the sender; a channel message to those the
         /// channel reaches (world: everyone, family, team, nearby: the same map), each as its filter lets it, and
-        /// always back to the sender. GM commands that act on another player are taken here, other GM commands
-        /// and other talk are handed on.
+        /// always back to the sender; the system channel is the server's own. GM commands that act on another player
+        /// are taken here, other GM commands and other talk are handed on.
         /// </summary>
         private bool OnTalkP09(byte[] data)
         {
@@ -123,6 +123,11 @@ namespace GameServer
             if (role.Character.ShutUpUntil > Now())
             {
                 SendNotice("你已被禁言");
+                return true;
+            }
+            if (msg.Channel == PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_SYSTEM)
+            {
+                SendNotice("系统频道不能发言");
                 return true;
             }
             var talk = new Proto_SC_TalkEx { Msg = msg.Msg, Channel = msg.Channel, Player = PlayerP09(role.Cdkey), Time = Now(), Id = role.Cdkey };
