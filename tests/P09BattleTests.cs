@@ -16,6 +16,21 @@ public abstract class P09BattleTests
         m_Game = game;
         game.LogIn();
     }
+
+    /// <summary>The account's second character logged in beside the first (MulitPanel), and its card opened from its entity on the map.</summary>
+    protected static readonly string[] SecondsCard =
+    {
+        "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Mulit",
+        "waitfor screen> UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2/Txt_PlayerName | 副手",
+        "click UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2",
+        "waitfor game 13800000001-1 -> LSSPROTO_MULTI_FUNC",
+        "tap 1 1",
+        "waitfor screen> Entities/副手/worldUI/nameLabel | 副手",
+        "click Entities/副手",
+        "waitfor screen> UIRoot/EntityInteractionPanel/Com_PlayerHead/Txt_Level | 3",
+        "click UIRoot/EntityInteractionPanel/Com_PlayerHead",
+        "waitfor screen> UIRoot/PlayerInfoPanel/Obj_Main/Txt_Name | 副手",
+    };
 }
 
 [Collection(nameof(LauncherCollection))]
@@ -136,13 +151,9 @@ public class P09OwnTradeTests : P09BattleTests, IClassFixture<TestHost.Game>
     public void GoldGoesToAnotherOwnCharacterInATradeThatStartsAtOnceAndOffersCrystal()
     {
         const string T = "UIRoot/PlayerTradePanel/";
-        List<string> trace = m_Game.Do(t => true, 20,
-            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Mulit",
-            "waitfor screen> UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2/Txt_PlayerName | 副手",
-            "click UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2",
-            "waitfor game 13800000001-1 -> LSSPROTO_MULTI_FUNC",
-            "tap 1 1",
-            "call P09OwnTradeTests.TradeWithTheSecond",
+        List<string> trace = m_Game.Do(t => true, 20, SecondsCard.Concat(new[]
+        {
+            "click UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Transaction",
             "waitfor screen> " + T + "Txt_OtherName | 副手",
             "screen",
             "click " + T + "Obj_TabList/Tog_Tab_3",
@@ -156,14 +167,12 @@ public class P09OwnTradeTests : P09BattleTests, IClassFixture<TestHost.Game>
             "wait 0.2",
             "click " + T + "Btn_TradeSure",
             "waitfor 交易成功",
-            "call P09OwnTradeTests.LogGold");
+            "call P09OwnTradeTests.LogGold",
+        }).ToArray());
 
         Assert.Contains(trace.Skip(trace.IndexOf("== screen ==")), l => l.StartsWith(T + "Obj_TabList/Tog_Tab_4 | "));    // crystal too, between one's own characters
         Assert.Contains("gold 950 350", trace);                                                   // 50 of the main character's 1000 to the second's 300
     }
-
-    /// <summary>The card's trade button (PlayerInfoPanel) on the account's second character, whose card nothing in this build shows.</summary>
-    private static void TradeWithTheSecond(List<string> trace) => Manager<TradeManager>.Instance.Open("13800000001-3");
 
     private static void LogGold(List<string> trace) => System.Console.WriteLine("gold " + PlayerDataHolder.GetPlayerFromUid("13800000001-1").gold + " " + PlayerDataHolder.GetPlayerFromUid("13800000001-3").gold);
 }
@@ -181,13 +190,9 @@ public class P09OwnTeamTests : P09BattleTests, IClassFixture<TestHost.Game>
         const string Bar = "UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/";
         const string Auto = "UIRoot/BattlePanel/Com_BattleOperation/Com_BattleAutoFight/";
         const string Mulit = "UIRoot/BattleSkillPanel/Com_BattleMulit/";
-        List<string> trace = m_Game.Do(t => true, 30,
-            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Mulit",
-            "waitfor screen> UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2/Txt_PlayerName | 副手",
-            "click UIRoot/MulitPanel/Obj_Role/Com_BtnMulit2",
-            "waitfor game 13800000001-1 -> LSSPROTO_MULTI_FUNC",
-            "tap 1 1",
-            "call P09OwnTeamTests.InviteTheSecond",
+        List<string> trace = m_Game.Do(t => true, 30, SecondsCard.Concat(new[]
+        {
+            "click UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Team",
             "waitfor screen> UIRoot/ChatPanel/Com_ChatMini/Com_ApplyConfirm/Txt_Status | 邀请你加入队伍",
             "click UIRoot/ChatPanel/Com_ChatMini/Com_ApplyConfirm/Btn_Submit",                 // 副手 accepts
             "click UIRoot/MissionSidebarPanel/Tog_Team",
@@ -204,16 +209,14 @@ public class P09OwnTeamTests : P09BattleTests, IClassFixture<TestHost.Game>
             "call P09OwnTeamTests.LogAutoUid",
             "waitfor screen> UIRoot/BattleSkillPanel/Com_BattleSkill/Com_Defense",
             "click UIRoot/BattleSkillPanel/Com_BattleSkill/Com_Defense",                       // 副手 guards on auto
-            "waitfor -> LSSPROTO_BATTLE_CONFIG_FUNC");
+            "waitfor -> LSSPROTO_BATTLE_CONFIG_FUNC",
+        }).ToArray());
 
         TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_TEAM_FUNC", Mulit + "Com_PlayerMulit1/Com_PlayerHead/Txt_Level | 1");
         Assert.Contains("auto 13800000001-3", trace);                                              // the auto slot now sets 副手's skill
         Assert.Contains(trace, l => l.EndsWith("Com_BattleSkill/Com_Skill1/Txt_Name | 急救"));      // the main character's skills first,
         Assert.DoesNotContain(trace.SkipWhile(l => l != "auto 13800000001-3"), l => l.EndsWith("| 急救"));   // 副手's (none learnt) after the pick
     }
-
-    /// <summary>The card's invite button (PlayerInfoPanel) on the account's second character, whose card nothing in this build shows.</summary>
-    private static void InviteTheSecond(List<string> trace) => Manager<TeamManager>.Instance.SendOperation("邀请组队", "13800000001-3");
 
     private static void LogAutoUid(List<string> trace) => System.Console.WriteLine("auto " + Manager<BattleManager>.Instance.AutoUid);
 }

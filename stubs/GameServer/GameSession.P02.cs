@@ -11,6 +11,9 @@ namespace GameServer
         /// <summary>The account's other characters logged in beside m_Role (multi-character control).</summary>
         private readonly List<Role> m_Multi = new List<Role>();
 
+        /// <summary>The object index of each of those characters on the map, given on first use.</summary>
+        private readonly Dictionary<string, int> m_MultiObjIndexes = new Dictionary<string, int>();
+
         partial void RegisterP02()
         {
             m_Handlers[LSSPROTO.LSSPROTO_CONFIG_FUNC] = OnConfig;
@@ -273,14 +276,16 @@ namespace GameServer
                         }
                         target.Online = true;
                         m_Multi.Add(target);
-                        Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, UpdatePlayer(target, 0));
+                        Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, UpdatePlayer(target, MultiObjIndex(target)));
                         Send(LSSPROTO.LSSPROTO_CONFIG_FUNC, new Proto_SC_Config { Flg = target.Character.Flags, KUid = target.Cdkey });
+                        Send(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, new Proto_SC_UpdateObj { KUid = m_Role.Cdkey, Objs = { MultiObjs() } });
                     }
                     break;
                 case "登出角色":
                     if (target != null && m_Multi.Remove(target))
                     {
                         target.Online = false;
+                        Send(LSSPROTO.LSSPROTO_CLEAR_OBJ_FUNC, new Proto_SC_ClearObj { Indexs = { MultiObjIndex(target) } });
                     }
                     break;
                 case "切换角色":
@@ -302,6 +307,7 @@ namespace GameServer
                         role.Character.Y = m_Role.Character.Y;
                         SendNotice(role, role.Character.Name + "已召唤到" + m_Role.Character.Name + "身边");
                     }
+                    Send(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, new Proto_SC_UpdateObj { KUid = m_Role.Cdkey, Objs = { MultiObjs() } });
                     break;
             }
             var reply = new Proto_SC_Multi();
@@ -315,6 +321,24 @@ namespace GameServer
                 });
             }
             Send(LSSPROTO.LSSPROTO_MULTI_FUNC, reply);
+        }
+
+        /// <summary>
+        /// The other logged-in characters on the main one's floor, as objects there: their entities on the map, the nearby
+        /// list and the player cards these open reach them (a trade or a team between one's own characters).
+        /// </summary>
+        private IEnumerable<Proto_ObjData> MultiObjs()
+        {
+            return m_Multi.Where(r => r.Character.MapId == Me.MapId && r.Character.Floor == Me.Floor).Select(r => CharObj(r, MultiObjIndex(r)));
+        }
+
+        private int MultiObjIndex(Role role)
+        {
+            if (!m_MultiObjIndexes.TryGetValue(role.Cdkey, out int index))
+            {
+                index = m_MultiObjIndexes[role.Cdkey] = m_World.NextObjIndex();
+            }
+            return index;
         }
 
         /// <summary>GM commands (the GM channel of the chat), for characters with a GM level.</summary>

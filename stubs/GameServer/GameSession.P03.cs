@@ -104,6 +104,7 @@ namespace GameServer
             var objs = new Proto_SC_UpdateObj { KUid = m_Role.Cdkey };
             objs.Objs.Add(Others().Select(s => s.CharObj()));
             objs.Objs.Add(CharObj());
+            objs.Objs.Add(MultiObjs());
             objs.Objs.Add(map.Npcs.Select(NpcObj));
             objs.Objs.Add(map.Ground.Select(GroundObj));
             Send(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, objs);
@@ -137,13 +138,19 @@ namespace GameServer
 
         private Proto_ObjData CharObj()
         {
-            Character c = Me;
+            return CharObj(m_Role, m_ObjIndex);
+        }
+
+        /// <summary>A character as an object on its floor: the session's own, or another own character beside it (P02).</summary>
+        private Proto_ObjData CharObj(Role role, int index)
+        {
+            Character c = role.Character;
             return new Proto_ObjData
             {
                 Type = PROTO_CHAR_OBJTYPE.PROTO_CHAR_OBJTYPE_CHAR,
                 Char = new Proto_Obj_Char
                 {
-                    Type = 1, Index = m_ObjIndex, Id = m_Role.Cdkey, Name = c.Name, Grano = c.Imgno, Level = c.Level,
+                    Type = 1, Index = index, Id = role.Cdkey, Name = c.Name, Grano = c.Imgno, Level = c.Level,
                     X = c.X, Y = c.Y, Npcindex = -1,
                 },
             };
