@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -145,6 +146,11 @@ public class BattlePanel : UIPanel, IUIGeneral
                 m_TargetCmd = null;
                 BattleDataHolder.LastUnit?.SelectRole(false);
                 BattleDataHolder.LastUnit = null;
+                if (BattleDataHolder.CurrentAccount != PlayerDataHolder.MainPlayerUid && m_Com_BattleOperation.collector.gameObject.activeSelf)
+                {
+                    // The commands of a round start again with the main character's.
+                    m_Com_BattleOperation.SetData(PlayerDataHolder.MainPlayerUid);
+                }
                 break;
             case BATTLE_TYPE_EVENT.COUNTDOWN:
                 m_Countdown = (int)obj;
@@ -248,7 +254,8 @@ public class BattlePanel : UIPanel, IUIGeneral
 
     /// <summary>
     /// Sends the command, then asks for the next one of the round: the pet's, or the character's
-    /// second when no pet fights; after both the bar closes until the round plays.
+    /// second when no pet fights, then those of the account's next character in the battle; after
+    /// the last the bar closes until the round plays.
     /// </summary>
     private void SendCommand(string cmd)
     {
@@ -268,10 +275,37 @@ public class BattlePanel : UIPanel, IUIGeneral
                 battle.OnEvent.Dispatch(BATTLE_TYPE_EVENT.SHOW_PLAYER_UI, true);
             }
         }
+        else if (NextCommandUid() is string next)
+        {
+            // The account's next character in the battle gives its commands in turn.
+            BattleDataHolder.CurrentAccount = next;
+            battle.FightProcessFlag = FightProcessFlag.None;
+            m_Com_BattleOperation.SetData(next);
+            battle.OnEvent.Dispatch(BATTLE_TYPE_EVENT.SHOW_PLAYER_UI, true);
+        }
         else
         {
             battle.FightProcessFlag = FightProcessFlag.AllEnd;
             battle.OnEvent.Dispatch(BATTLE_TYPE_EVENT.SHOW_PLAYER_UI, false);
         }
+    }
+
+    /// <summary>
+    /// The own character (controlled beside the main one) whose commands follow those of the one entered: the main
+    /// character's come first, then the others' by battle index; null after the last.
+    /// </summary>
+    private static string NextCommandUid()
+    {
+        Dictionary<string, int> own = BattleRoleContainer.AccountIndexDic;
+        int current = CommandUid == PlayerDataHolder.MainPlayerUid ? -1 : own[CommandUid];
+        string next = null;
+        foreach (KeyValuePair<string, int> pair in own)
+        {
+            if (pair.Key != PlayerDataHolder.MainPlayerUid && pair.Value > current && (next == null || pair.Value < own[next]))
+            {
+                next = pair.Key;
+            }
+        }
+        return next;
     }
 }

@@ -79,22 +79,43 @@ namespace GameServer
             }
         }
 
-        /// <summary>The character meets the next group of monsters, or the named ones (a boss).</summary>
+        /// <summary>
+        /// The character meets the next group of monsters, or the named ones (a boss), with its team: in the team's order
+        /// each member that stands on its map and fights no other battle, with its fighting pet, played by its session (a
+        /// character controlled beside a main one fights when that one fights too).
+        /// </summary>
         private void StartEncounter(List<string> group = null, bool boss = false)
         {
             var battle = new Battle { Index = m_World.NextBattleIndex(), MapId = m_Role.Character.MapId, MapName = m_World.Start.MapName, Boss = boss };
-            battle.Fighters.Add(CharacterFighter(m_Role, 0, 0));
-            Proto_PetInfo pet = m_Role.Character.Pets.FirstOrDefault(p => p.DepartureBattleStatus == 2);
-            if (pet != null)
+            var players = new List<GameSession>();
+            List<string> team = m_World.TeamOf(m_Role.Cdkey) ?? new List<string> { m_Role.Cdkey };
+            Func<Role, bool> stands = r => r.Character.MapId == Me.MapId && r.Character.Floor == Me.Floor && m_World.FindBattle(r.Cdkey) == null;
+            foreach (string uid in team)
             {
-                battle.Fighters.Add(PetFighter(m_Role, pet, 5, 0));
+                GameSession session = RoleOf(uid) != null ? this : SessionP09(uid);
+                Role role = session?.RoleOf(uid);
+                if (role == null || !team.Contains(session.m_Role.Cdkey) || !stands(role) || !stands(session.m_Role))
+                {
+                    continue;
+                }
+                int at = battle.Fighters.Count(f => !f.IsPet);
+                battle.Fighters.Add(CharacterFighter(role, at, 0));
+                Proto_PetInfo pet = role.Character.Pets.FirstOrDefault(p => p.DepartureBattleStatus == 2);
+                if (pet != null)
+                {
+                    battle.Fighters.Add(PetFighter(role, pet, at + 5, 0));
+                }
+                if (!players.Contains(session))
+                {
+                    players.Add(session);
+                }
             }
             int index = 10;
             foreach (Monster m in m_World.Encounter(group))
             {
                 battle.Fighters.Add(MonsterFighter(m, index++));
             }
-            StartBattle(battle, this);
+            StartBattle(battle, players.ToArray());
         }
 
         /// <summary>The fighter of a monster on the monsters' side.</summary>
@@ -211,8 +232,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// "命令" gives the next command of the character ("U" leaves the battles it watches, "V" transforms), "自动" gives both
-        /// from its auto configs; the round plays once every character has given two.
+        /// "命令" gives the next command of the character the request names ("U" leaves the battles it watches, "V" transforms),
+        /// "自动" gives both of each of the session's characters in the battle from their auto configs; the round plays once
+        /// every character of the battle has given two.
         /// </summary>
         private void OnBattle(byte[] data)
         {
@@ -221,8 +243,9 @@ namespace GameServer
             {
                 return;
             }
-            Battle battle = m_World.FindBattle(m_Role.Cdkey);
-            Fighter self = battle?.Fighters.First(f => f.Uid == m_Role.Cdkey && !f.IsPet);
+            Role role = RoleOf(msg.KUid);
+            Battle battle = role == null ? null : m_World.FindBattle(role.Cdkey);
+            Fighter self = battle?.Fighters.First(f => f.Uid == role.Cdkey && !f.IsPet);
             switch (msg.Type)
             {
                 case "命令" when msg.Cmd == "U":
@@ -243,13 +266,16 @@ namespace GameServer
                     self.Commands.Add(msg.Cmd);
                     break;
                 case "自动":
-                    if (battle == null || self.Commands.Count >= 2)
+                    if (battle == null)
                     {
                         return;
                     }
-                    while (self.Commands.Count < 2)
+                    foreach (Fighter own in battle.Fighters.Where(f => f.Uid != "" && !f.IsPet && RoleOf(f.Uid) != null))
                     {
-                        self.Commands.Add(AutoCommand(battle, self, self.Commands.Count));
+                        while (own.Commands.Count < 2)
+                        {
+                            own.Commands.Add(AutoCommand(battle, own, own.Commands.Count));
+                        }
                     }
                     break;
                 default:
@@ -350,6 +376,13 @@ namespace GameServer
             int winner = Winner(battle);
             if (winner < 0)
             {
+                // Players whose characters have all escaped leave the battle that their team fights on.
+                List<GameSession> gone = battle.Players.Where(p => !battle.Fighters.Any(o => !o.Gone && o.Uid != "" && p.RoleOf(o.Uid) != null)).ToList();
+                if (gone.Count < battle.Players.Count)
+                {
+                    gone.ForEach(p => p.SendBattle(battle, "结束"));
+                    battle.Players.RemoveAll(gone.Contains);
+                }
                 StartRound(battle);
             }
             else
@@ -418,7 +451,9 @@ namespace GameServer
                     action.Success = f.Agility >= quickest;
                     if (action.Success)
                     {
-                        foreach (Fighter o in battle.Fighters.Where(o => o.Uid == f.Uid && o.Side == f.Side))
+                        // A player's characters (and their pets) leave together.
+                        GameSession runner = OwnerOf(battle, f);
+                        foreach (Fighter o in battle.Fighters.Where(o => o.Side == f.Side && (o.Uid == f.Uid || o.Uid != "" && runner?.RoleOf(o.Uid) != null)))
                         {
                             o.Gone = true;
                         }
@@ -452,7 +487,7 @@ namespace GameServer
                     }
                     break;
                 case "I":
-                    GameSession owner = battle.Players.FirstOrDefault(p => p.m_Role.Cdkey == f.Uid);
+                    GameSession owner = OwnerOf(battle, f);
                     Item item = f.IsPet ? null : f.Character.ItemAt(Arg(args, 1));
                     ItemType type = item == null ? null : owner.TypeOfP05(item);
                     if (type == null || type.Ableusebattle == 0 || type.HpMax + type.FpMax <= 0)
@@ -463,7 +498,7 @@ namespace GameServer
                     action.Success = true;
                     Heal(Friend(battle, f, args, 2), type.HpMax, type.FpMax, action);
                     f.Character.TakeFrom(item, 1);
-                    owner.SendItems(item.Index);
+                    owner.SendSlotsP09(owner.RoleOf(f.Uid), new[] { item.Index });
                     break;
                 case "T":
                     if (f.IsPet || !SwapPet(battle, f, Arg(args, 1), action))
@@ -537,7 +572,8 @@ namespace GameServer
         /// </summary>
         private static bool SwapPet(Battle battle, Fighter f, int slot, Proto_BattleAction action)
         {
-            GameSession owner = battle.Players.FirstOrDefault(p => p.m_Role.Cdkey == f.Uid);
+            GameSession owner = OwnerOf(battle, f);
+            Role role = owner.RoleOf(f.Uid);
             Proto_PetInfo pet = slot < 0 ? null : f.Character.Pet(slot);
             Fighter fighting = battle.Fighters.FirstOrDefault(o => o.IsPet && o.Uid == f.Uid);
             if (slot >= 0 && (pet == null || pet.Hp <= 0 || fighting?.PetIndex == slot) || slot < 0 && fighting == null)
@@ -548,7 +584,7 @@ namespace GameServer
             {
                 battle.Fighters.Remove(fighting);
                 f.Character.Pet(fighting.PetIndex).DepartureBattleStatus = 1;
-                owner.SendPet(fighting.PetIndex);
+                owner.SendPetP09(role, fighting.PetIndex);
             }
             action.Name = pet == null ? "收回" : "召唤";
             action.Defender = f.Index + 5;
@@ -556,11 +592,17 @@ namespace GameServer
             if (pet != null)
             {
                 pet.DepartureBattleStatus = 2;
-                owner.SendPet(slot);
-                battle.Fighters.Add(PetFighter(owner.m_Role, pet, f.Index + 5, f.Side));
+                owner.SendPetP09(role, slot);
+                battle.Fighters.Add(PetFighter(role, pet, f.Index + 5, f.Side));
                 action.Hp = pet.Hp;
             }
             return true;
+        }
+
+        /// <summary>The session that plays the fighter's character: its main one or one controlled beside it.</summary>
+        private static GameSession OwnerOf(Battle battle, Fighter f)
+        {
+            return battle.Players.FirstOrDefault(p => p.RoleOf(f.Uid) != null);
         }
 
         /// <summary>The fighter named at args[at], or the first of the other side when it has fallen, left or is on the actor's side.</summary>
