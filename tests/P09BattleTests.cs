@@ -1,11 +1,12 @@
 extern alias server;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
 /// <summary>
 /// Part P09 (issue 18): the nearby list's duel and spectate tabs, a new family's PK, a trade between own characters and the battle skill picker of a team of own characters, each on a game of its own (a battle holds the player
-/// to the end), against the second player (P09Peer) on the same server.
+/// to the end), against the second player (P09Peer) on the same server; the battles of a team (issue 27): both own characters and both players on the field, each giving its commands.
 /// </summary>
 public abstract class P09BattleTests
 {
@@ -196,6 +197,19 @@ public class P09OwnTeamTests : P09BattleTests, IClassFixture<TestHost.Game>
             "waitfor screen> UIRoot/CommonlyPanel/Btn_Encounter/Text",
             "click UIRoot/CommonlyPanel/Btn_Encounter",
             "waitfor screen> " + Bar + "Txt_VariantTitle",
+            "click " + Bar + "Btn_Fairy",                                                     // the main character's first aid,
+            "waitfor screen> UIRoot/BattleSkillPanel/Com_BattleSkill/Com_Skill1/Txt_Name | 急救",
+            "click UIRoot/BattleSkillPanel/Com_BattleSkill/Com_Skill1",
+            "waitfor screen> UIRoot/BattleSkillPanel/Com_BattlePlayerTech/Com_Tech1/Txt_Mp",
+            "click UIRoot/BattleSkillPanel/Com_BattlePlayerTech/Com_Tech1",
+            "waitfor screen> UIRoot/BattleSkillPanel/Com_BattleSkill/Com_None/Txt_Name",
+            "click UIRoot/BattleSkillPanel/Com_BattleSkill/Com_None",                           // its pet waits,
+            "click " + Bar + "Btn_Attack",                                                    // then 副手 (no pet) attacks twice
+            "click BattleField/史莱姆",
+            "click " + Bar + "Btn_Attack",
+            "click BattleField/史莱姆",
+            "waitfor screen> BattleField/副手/worldUI/skillNameText | 攻击",
+            "waitfor screen> " + Bar + "Txt_VariantTitle",
             "click " + Bar + "Btn_AutoFight",
             "waitfor screen> " + Auto + "Btn_Auto/Text",
             "click " + Auto + "Com_Skill1",
@@ -204,16 +218,68 @@ public class P09OwnTeamTests : P09BattleTests, IClassFixture<TestHost.Game>
             "call P09OwnTeamTests.LogAutoUid",
             "waitfor screen> UIRoot/BattleSkillPanel/Com_BattleSkill/Com_Defense",
             "click UIRoot/BattleSkillPanel/Com_BattleSkill/Com_Defense",                       // 副手 guards on auto
-            "waitfor -> LSSPROTO_BATTLE_CONFIG_FUNC");
+            "waitfor -> LSSPROTO_BATTLE_CONFIG_FUNC",
+            "waitfor screen> BattleField/副手/worldUI/skillNameText | 防御");                  // and uses it
 
-        TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_TEAM_FUNC", Mulit + "Com_PlayerMulit1/Com_PlayerHead/Txt_Level | 1");
-        Assert.Contains("auto 13800000001-3", trace);                                              // the auto slot now sets 副手's skill
-        Assert.Contains(trace, l => l.EndsWith("Com_BattleSkill/Com_Skill1/Txt_Name | 急救"));      // the main character's skills first,
-        Assert.DoesNotContain(trace.SkipWhile(l => l != "auto 13800000001-3"), l => l.EndsWith("| 急救"));   // 副手's (none learnt) after the pick
+        TestHost.InOrder(trace, "game 13800000001-1 <- LSSPROTO_TEAM_FUNC", "BattleField/测试角色/worldUI/skillNameText | 急救",
+            "BattleField/史莱姆/worldUI/hpSlider | 114",                                           // 副手's two strikes of 18, in the same round
+            "Com_BattleSkill/Com_Skill1/Txt_Name | 急救", Mulit + "Com_PlayerMulit1/Com_PlayerHead/Txt_Level | 1");   // the auto slot: the main character's skills first,
+        Assert.Contains("auto 13800000001-3", trace);                                              // then it sets 副手's skill
+        Assert.DoesNotContain(trace.SkipWhile(l => l != "auto 13800000001-3"), l => l.EndsWith("Txt_Name | 急救"));   // 副手's (none learnt) after the pick
     }
 
     /// <summary>The card's invite button (PlayerInfoPanel) on the account's second character, whose card nothing in this build shows.</summary>
     private static void InviteTheSecond(List<string> trace) => Manager<TeamManager>.Instance.SendOperation("邀请组队", "13800000001-3");
 
     private static void LogAutoUid(List<string> trace) => System.Console.WriteLine("auto " + Manager<BattleManager>.Instance.AutoUid);
+}
+
+[Collection(nameof(LauncherCollection))]
+public class P09TeamBattleTests : P09BattleTests, IClassFixture<TestHost.Game>
+{
+    public P09TeamBattleTests(TestHost.Game game) : base(game)
+    {
+    }
+
+    [Fact]
+    public void BothPlayersOfATeamFightItsEncounterEachAttacksAndAPotionOfOneHealsTheOther()
+    {
+        const string Bar = "UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/";
+        const string Me = "BattleField/测试角色/worldUI/";
+        string[] petWaits = { "waitfor screen> UIRoot/BattleSkillPanel/Com_BattleSkill/Com_None/Txt_Name", "click UIRoot/BattleSkillPanel/Com_BattleSkill/Com_None" };
+        using var peer = new P09Peer();
+        m_Game.Do(t => true, 15,
+            "click UIRoot/ChatPanel/Com_ChatMini/Btn_Nearby",
+            "waitfor screen> UIRoot/NearbyPanel/Txt_Num | ",
+            "click UIRoot/NearbyPanel/Obj_All/GRoll_All/Viewport/Content/Cell0/Com_PlayerHead1",
+            "waitfor screen> UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Team/Text | 邀请组队",
+            "click UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Team");
+        peer.WaitFor<server::Proto_SC_Team>(server::LSSPROTO.LSSPROTO_TEAM_FUNC, m => m.Type == "邀请组队");
+        peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "加入队伍", Id = "13800000001-1" });
+        peer.WaitFor<server::Proto_SC_Team>(server::LSSPROTO.LSSPROTO_TEAM_FUNC, m => m.AllInfo.Any(i => i.Player?.Uid == P09Peer.Uid));
+        List<string> trace = m_Game.Do(t => true, 15, "tap 1 1", "click UIRoot/NearbyPanel/Btn_Close", "wait 0.3",
+            "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly",
+            "waitfor screen> UIRoot/CommonlyPanel/Btn_Encounter/Text",
+            "click UIRoot/CommonlyPanel/Btn_Encounter",
+            "waitfor screen> " + Bar + "Txt_VariantTitle");
+        var start = peer.WaitFor<server::Proto_SC_Battle>(server::LSSPROTO.LSSPROTO_BATTLE_FUNC, m => m.Type == "开始");
+        int mine = start.Chars.First(c => c.Name == "测试角色").Index, slime = start.Chars.First(c => c.Name == "史莱姆").Index;
+        Action<string> command = cmd => peer.Send(server::LSSPROTO.LSSPROTO_BATTLE_FUNC, new server::Proto_CS_Battle { Type = "命令", Cmd = cmd, BattleIndex = start.BattleIndex, KUid = P09Peer.Uid });
+        command("H|" + slime);                                                                // the other player attacks (no pet: two commands)
+        command("G");
+        P09SocialTests.PeerLater(() => { command("I|8|" + mine); command("G"); });             // next round its potion on the test character
+        trace.AddRange(m_Game.Do(t => true, 20, new[] { "click " + Bar + "Btn_Attack", "click BattleField/史莱姆" }.Concat(petWaits).Concat(new[] {
+            "waitfor screen> BattleField/第二玩家/worldUI/skillNameText | 攻击",
+            "waitfor screen> " + Bar + "Txt_VariantTitle",
+            "call P09SocialTests.PeerActs",
+            "click " + Bar + "Btn_Guard" }).Concat(petWaits).Concat(new[] {
+            "waitfor screen> BattleField/第二玩家/worldUI/skillNameText | 小瓶回复药" }).ToArray()));
+
+        Assert.Equal(new[] { "测试角色", "第二玩家" }, start.Chars.Where(c => !c.IsPet && c.Uid != "").Select(c => c.Name));   // one side on both screens
+        Assert.Contains(trace, l => l.StartsWith("screen> BattleField/第二玩家/worldUI/"));
+        Assert.Contains(trace, l => l.StartsWith("screen> " + Me + "skillNameText | 攻击"));
+        List<int> hp = P04BattleTests.Values(trace, Me + "playerHp");
+        Assert.True(hp.Last() > hp.Min(), string.Join(" ", hp));                                 // struck by the slime, then healed
+        peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "离开队伍" });
+    }
 }

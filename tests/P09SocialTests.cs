@@ -36,7 +36,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
     private static P09Peer Peer => s_Peer;
 
     /// <summary>What the second player does at the "call P09SocialTests.PeerActs" of the next batch (in the game's frame, so the trace that follows sees the answers).</summary>
-    private static void PeerLater(Action act) => AppDomain.CurrentDomain.SetData("P09.PeerActs", act);
+    internal static void PeerLater(Action act) => AppDomain.CurrentDomain.SetData("P09.PeerActs", act);
 
     private static void PeerActs(List<string> trace) => ((Action)AppDomain.CurrentDomain.GetData("P09.PeerActs"))();
 
