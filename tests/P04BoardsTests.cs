@@ -202,14 +202,17 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
     {
         const string Ladder = "UIRoot/ActivityPanel/Com_PVPSkyLadder/";
         const string Shop = "UIRoot/PVPSkyStoreExchangePanel/";
-        List<string> trace = m_Game.Do(t => t.Any(l => l.Contains(Shop + "GRoll_itemList/Viewport/Content/Cell1/Txt_Name")), 10,
+        const string Bread = Shop + "Com_ItemInfoInStore/URollv_itemInfo/Viewport/Content/Txt_discribtion(Clone) | 刚出炉的松软面包";
+        List<string> trace = m_Game.Do(t => t.Any(l => l.EndsWith(Bread)), 10,
             "click UIRoot/MapSidebarPanel/Btn_PVPSky",
             "waitfor screen> " + Ladder + "Txt_Season | 当前赛季：S3",
             "click " + Ladder + "Btn_SignUp",                                  // no team: refused before asking a name
-            "click " + Ladder + "Btn_ExchangeStory");
+            "click " + Ladder + "Btn_ExchangeStory",
+            "waitfor screen> " + Shop + "GRoll_itemList/Viewport/Content/Cell1/Txt_Name",
+            "click " + Shop + "GRoll_itemList/Viewport/Content/Cell1");         // the bread: its name and description
         Assert.Contains(trace, l => l.Contains(Ladder + "GRoll_RankList/Viewport/Content/Cell0/Txt_TwoText | 疾风"));   // the teams by score
         TestHost.InOrder(trace, Ladder + "Txt_Champion | 赛季冠军名字：疾风", "[Tip] 需要组队才能报名",
-            Shop + "GRoll_itemList/Viewport/Content/Cell0/Com_PetAndItem/Com_Item/Txt_Num | 0/5");      // none bought of 5
+            Shop + "GRoll_itemList/Viewport/Content/Cell0/Com_PetAndItem/Com_Item/Txt_Num | 0/5", Bread);   // none bought of 5
         m_Game.Do(t => true, 3, "click " + Shop + "Btn_Close", "click UIRoot/ActivityPanel/Btn_Close");
     }
 

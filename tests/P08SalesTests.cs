@@ -63,6 +63,7 @@ public class P08SalesTests : IClassFixture<TestHost.Game>
             "click UIRoot/EasterEggPanel/Btn_Close");
 
         Assert.Contains("screen> " + Shop + "Txt_Price | 铜矿×5", trace);                  // five copper ores a time
+        Assert.Contains("screen> " + Shop + "Com_ItemInfoInStore/URollv_itemInfo/Viewport/Content/Txt_discribtion(Clone) | 冒险者随身带的小瓶药水", trace);
         TestHost.InOrder(trace,
             "game 13800000001-1 <- LSSPROTO_EASTEREGG_FUNC",                             // 兑换奖励
             "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",                                  // the ores taken, the potions given
@@ -86,6 +87,7 @@ public class P08SalesTests : IClassFixture<TestHost.Game>
             "click UIRoot/FruityBoxPanel/Btn_Close");
 
         Assert.Contains("screen> " + Shop + "Txt_Price | 幸运积分×20", trace);
+        Assert.Contains("screen> " + Shop + "Com_ItemInfoInStore/URollv_itemInfo/Viewport/Content/Txt_discribtion(Clone) | 刚出炉的松软面包", trace);
         TestHost.InOrder(trace,
             "game 13800000001-1 <- LSSPROTO_BOX_FRUITY",                                 // 兑换商品: 20 of the box's score
             "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",
