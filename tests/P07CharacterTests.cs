@@ -291,6 +291,41 @@ public class P07CharacterTests : IClassFixture<TestHost.Game>
         Assert.Equal("攻击: +5", shown(trace, 0, Effects + "Obj_Skin/Rollv_SkinAttr/Viewport/Content/Txt_SkinAttr(Clone)"));
     }
 
+    [Fact]
+    public void FrameTabsListTheWorldsFramesAndTheRideSkinWornSitsTheCharacterOnIt()
+    {
+        const string Tab = Effects + "URollv_LeftTypeScrollView/Viewport/Content/Com_LeftPageToggle(Clone):";
+        const string Frames = Effects + "Obj_Effect/URollv_EffectRightScrollView/Viewport/Content/Com_EffectsMagPrefabs(Clone)/Txt_NameText | ";
+        List<string> trace = m_Game.Do(t => t.Contains("== end =="), 20,
+            "click UIRoot/PlayerSidebarPanel/Com_PlayerHead",
+            "waitfor screen> " + Role + "Txt_Name",
+            "click " + Info + "Tog_Tab_3",
+            "click " + Tab + "2",
+            "waitfor screen> " + Frames + "金色头像框",
+            "click " + Tab + "3",
+            "waitfor screen> " + Frames + "花朵气泡",
+            "click " + Tab + "4",
+            "waitfor screen> " + Frames + "黄金称号框",
+            "click " + Tab + "8",
+            "waitfor screen> " + Effects + "Obj_Ride/Btn_RideSubmit/Text | 装 备",
+            "click " + Effects + "Obj_Ride/Btn_RideSubmit",
+            "waitfor screen> UIRoot/MessageBoxPanel/Btn_Confirm",
+            "click UIRoot/MessageBoxPanel/Btn_Confirm",
+            "waitfor screen> " + Effects + "Obj_Ride/Btn_RideSubmit/Text | 卸 下",
+            "call P07CharacterTests.CharacterSitsOnTheWhiteHorse",
+            "screen",
+            "click " + Info + "Btn_Close");
+
+        Assert.Equal("新手礼包获得\\n增加疾跑倍数：10%", shown(trace, 0, Effects + "Obj_Ride/Txt_RideValue"));   // the table's run speed
+        Assert.Equal("状态:<color=#665A51> 已装备</color>", shown(trace, 0, Effects + "Obj_Ride/URollv_RideRightScrollView/Viewport/Content/Com_RidePrefabs(Clone)/Txt_State"));
+    }
+
+    /// <summary>The character on the map sits on the worn ride skin's animation (its ride skin row).</summary>
+    private static void CharacterSitsOnTheWhiteHorse(List<string> trace)
+    {
+        Assert.Equal(70001, EntityDataHolder.characterDatas[PlayerDataHolder.playerData.objindex].RideSkinGrano);
+    }
+
     /// <summary>The title over the character (TITLENAME) after wearing the second one.</summary>
     private static void TitleShownIsTheBrave(List<string> trace)
     {

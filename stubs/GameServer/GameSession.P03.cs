@@ -144,7 +144,7 @@ namespace GameServer
                 Char = new Proto_Obj_Char
                 {
                     Type = 1, Index = m_ObjIndex, Id = m_Role.Cdkey, Name = c.Name, Grano = c.Imgno, Level = c.Level,
-                    X = c.X, Y = c.Y, Npcindex = -1,
+                    X = c.X, Y = c.Y, Npcindex = -1, Rideskin = Worn(c, "骑宠皮肤"),
                 },
             };
         }

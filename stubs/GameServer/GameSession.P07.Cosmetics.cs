@@ -170,6 +170,12 @@ namespace GameServer
                 {
                     SendCharacter(c, field);
                 }
+                if (use.Kind == "骑宠皮肤")
+                {
+                    // The character on the map sits on the ride it wears: its object again, to itself and the others there.
+                    Send(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, new Proto_SC_UpdateObj { KUid = m_Role.Cdkey, Objs = { CharObj() } });
+                    ToOthers(LSSPROTO.LSSPROTO_UPDATE_OBJ_FUNC, s => new Proto_SC_UpdateObj { KUid = s.m_Role.Cdkey, Objs = { CharObj() } });
+                }
                 Send(LSSPROTO.LSSPROTO_FRAME_FUNC, CosmeticList(c, use.Kind, s_CosmeticLists.Values.First(l => l.Kind == use.Kind).Reply));
             }
             else if (s_CosmeticLists.TryGetValue(msg.Type, out (string Kind, string Reply) list))
