@@ -38,6 +38,7 @@ public class P08StallTests : IClassFixture<TestHost.Game>
             "click " + Stall + "Com_Back/Com_Item2",                                      // the bread of bag slot 9, chosen
             "click " + Stall + "Com_Back/Com_Item2",                                      // and put on the shelf
             "type " + Stall + "UITxt_totalPrice 30",
+            "click " + Stall + "Tog_crystal",                                             // crystal chosen, then gold
             "click " + Stall + "Tog_gold",
             "click " + Stall + "Btn_submit",
             "type " + Stall + "UITxt_nameInput 小店",
@@ -58,6 +59,7 @@ public class P08StallTests : IClassFixture<TestHost.Game>
             "screen> 摊位到期时间：");                                                    // open until the stall hours are up
         Assert.Contains(Stall + "URollv_scrollview_ShelfItem/Viewport/Content/Com_ShelfItemObj(Clone)/Com_Item/Txt_Num | 3", trace);  // on the shelf
         Assert.Contains(trace, l => l.StartsWith(Stall + "Tog_7 | "));                   // an open stall's buttons
+        Assert.Equal(0, TestHost.World.FindRole("13800000001-1").Character.Stall.Goods.Single().PricType);   // paid in gold
     }
 
     [Fact]
