@@ -28,9 +28,10 @@ public class P08StallTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void OwnStallListsABagItemAtItsPriceAndOpensUnderItsName()
+    public void OwnStallListsABagItemAtItsPriceOpensUnderItsNameAndBuysALook()
     {
-        List<string> trace = m_Game.Do(t => t.Contains("== end =="), 15,
+        const string Looks = Stall + "URollv_scrollview_Skin/Viewport/Content/Com_skinlist(Clone)";
+        List<string> trace = m_Game.Do(t => t.Count(l => l.StartsWith("gold ")) == 2, 20,
             "click UIRoot/MapSidebarPanel/Btn_Stall",
             "waitfor screen> " + Stall + "Txt_Title | 摊位管理",
             "click " + Stall + "Tog_1",                                                   // nothing listed: the goods
@@ -49,6 +50,13 @@ public class P08StallTests : IClassFixture<TestHost.Game>
             "click " + Stall + "Tog_1",                                                   // listed: set up the stall
             "waitfor screen> 摊位到期时间：",
             "screen",
+            "click " + Stall + "Tog_5",                                                   // the looks: free, and one for 200 gold
+            "waitfor screen> " + Looks + "/Com_Money/Txt_Money | <color=#008000>200</color>",
+            "call P08StallTests.PrintGold",
+            "click " + Looks + ":2",
+            "waitfor -> LSSPROTO_UPDATE_PLAYER_FUNC",
+            "wait 0.2",
+            "call P08StallTests.PrintGold",
             "click " + Stall + "Btn_Close");
 
         TestHost.InOrder(trace,
@@ -60,6 +68,8 @@ public class P08StallTests : IClassFixture<TestHost.Game>
         Assert.Contains(Stall + "URollv_scrollview_ShelfItem/Viewport/Content/Com_ShelfItemObj(Clone)/Com_Item/Txt_Num | 3", trace);  // on the shelf
         Assert.Contains(trace, l => l.StartsWith(Stall + "Tog_7 | "));                   // an open stall's buttons
         Assert.Equal(0, TestHost.World.FindRole("13800000001-1").Character.Stall.Goods.Single().PricType);   // paid in gold
+        List<int> gold = trace.Where(l => l.StartsWith("gold ")).Select(l => int.Parse(l.Substring(5))).ToList();
+        Assert.Equal(200, gold[0] - gold[1]);                                             // the look's price
     }
 
     [Fact]
