@@ -30,8 +30,9 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void BrightChestDrawForAKeyPutsACardIntoTheWarehouseThatTakesItOut()
+    public void BrightChestDrawForAKeyPutsACardIntoTheWarehouseThatTakesTwoPickedOutTogether()
     {
+        const string Cards = "UIRoot/LotteryWarehousePanel/URollv_Warehouse/Viewport/Content/Com_CardWarehousePage(Clone)/";
         List<string> trace = m_Game.Do(t => true, 20,
             "click UIRoot/MapSidebarPanel/Btn_Activity",
             "waitfor screen> " + Act + "Txt_Title | 首充奖励",
@@ -40,14 +41,25 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
             "click " + Act + "Com_BrightChest/Btn_OpenOne",
             "waitfor screen> UIRoot/ChestShowAwardPanel/Btn_Again/Text | 开启一次",
             "wait 2",                                                                      // the cards turn, then it closes
+            "click UIRoot/ChestShowAwardPanel/Btn_Again",                                  // a second card (the bag has room for two)
+            "waitfor screen> " + Act + "Com_BrightChest/Txt_Num | 卡仓：2/300",
+            "wait 2",
             "click UIRoot/ChestShowAwardPanel/Btn_Close",
             "click " + Act + "Com_BrightChest/Btn_Warehouse",
             "waitfor screen> UIRoot/LotteryWarehousePanel/UTog_page1/Label",
             "click UIRoot/LotteryWarehousePanel/Btn_ItemMore",
+            "click UIRoot/LotteryWarehousePanel/Btn_TakeOut",                           // multi-select: both cards picked
+            "click " + Cards + "Com_Item0",
+            "click " + Cards + "Com_Item1",
+            "click UIRoot/LotteryWarehousePanel/Btn_Sure",
+            "waitfor -> LSSPROTO_ACTIVITY_FUNC");
+        Assert.Empty(TestHost.World.FindRole("13800000001-1").Character.ChestWarehouseP10.Values.SelectMany(c => c.Values));
+        trace.AddRange(m_Game.Do(t => true, 10,
+            "click UIRoot/LotteryWarehousePanel/Btn_ItemMore",
             "click UIRoot/LotteryWarehousePanel/Btn_TakeOutAll",
             "waitfor -> LSSPROTO_ACTIVITY_FUNC",
             "click UIRoot/LotteryWarehousePanel/Btn_Close",
-            "click " + Act + "Btn_Close");
+            "click " + Act + "Btn_Close"));
 
         Assert.Contains("screen> " + Act + "Com_BrightChest/Com_Item/Txt_Num | <color=#04ed1a>10/1</color>", trace);
         TestHost.InOrder(trace,
@@ -57,8 +69,10 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
             "screen> " + Act + "Com_BrightChest/Txt_Num | 卡仓：1/300",
             "screen> " + Act + "Com_BrightChest/Com_Item/Txt_Num | <color=#04ed1a>9/1</color>",
             "screen> UIRoot/ChestShowAwardPanel/Com_ChestAward1/Txt_Name",
-            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 全部取出
-            "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",                                  // the card into the bag
+            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 批量取出
+            "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",                                  // the cards into the bag
+            "game 13800000001-1 -> LSSPROTO_ACTIVITY_FUNC",
+            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 全部取出: nothing left
             "game 13800000001-1 -> LSSPROTO_ACTIVITY_FUNC");                             // 卡仓信息: empty
     }
 
