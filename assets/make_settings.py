@@ -1,7 +1,8 @@
 #!/usr/bin/env python3
 """Writes the update's file lists (StreamingAssets/filestructure.bin, cdn/filehead.bin) from the
-files they list, and the CDN's 7z file cdn/update/readme.txt (needs the 7zz tool, Debian package
-7zip). The other settings under StreamingAssets/ and cdn/ are plain text, edited by hand."""
+files they list (cdn/update/resources.txt is left for the in-game download: load type 1), and the
+CDN's 7z file cdn/update/readme.txt (needs the 7zz tool, Debian package 7zip). The other settings
+under StreamingAssets/ and cdn/ are plain text, edited by hand."""
 import hashlib
 import os
 import subprocess
@@ -13,9 +14,9 @@ CDN = os.path.join(ROOT, "cdn")
 README = b"readme v2: delivered as a 7z archive\n"
 
 
-def entry(rel, content, web_size, web_state, structure=None):
+def entry(rel, content, web_size, web_state, structure=None, load_type="0"):
     """One line: relative path, md5 of the content, size on the web in MB, load type, web state, structure."""
-    cols = [rel, hashlib.md5(content).hexdigest(), repr(web_size / 1048576.0), "0", web_state]
+    cols = [rel, hashlib.md5(content).hexdigest(), repr(web_size / 1048576.0), load_type, web_state]
     return "\t".join(cols + ([structure] if structure else [])) + "\n"
 
 
@@ -43,6 +44,8 @@ def main():
         f.write("1\n")
         f.write(entry("update/notice.txt", notice_v2, len(notice_v2), "Normal"))
         f.write(entry("update/readme.txt", README, os.path.getsize(archive), "CompressWith7Z"))
+        resources = read(CDN, "update", "resources.txt")
+        f.write(entry("update/resources.txt", resources, len(resources), "Normal", load_type="1"))
 
 
 if __name__ == "__main__":

@@ -106,8 +106,8 @@ public class P02CharacterTests : IClassFixture<TestHost.Game>
 }
 
 /// <summary>
-/// Part P02 (issue 11): the resources left for the game to download (a file of load type 1 on the
-/// CDN) come down in the background; the download panel then gives its reward once.
+/// Part P02 (issue 11): the resources left for the game to download (the CDN's file of load type 1)
+/// come down in the background; the download panel then gives its reward once.
 /// </summary>
 [Collection(nameof(LauncherCollection))]
 public class P02DownloadTests
@@ -116,10 +116,6 @@ public class P02DownloadTests
     public void TheRemainingResourcesDownloadAndTheRewardIsClaimedOnce()
     {
         using var host = new TestHost();
-        const string extra = "extra resources for the in-game download\n";
-        File.WriteAllText(host.Cdn("update/extra.txt"), extra);
-        string md5 = string.Concat(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(extra)).Select(b => b.ToString("x2")));
-        File.AppendAllText(host.Cdn("filehead.bin"), $"update/extra.txt\t{md5}\t{extra.Length / 1048576.0}\t1\tNormal\n");
         host.StartServer();
         host.StartGameSocket();
         const string d = "UIRoot/DownloadResPanel/";
@@ -137,7 +133,7 @@ public class P02DownloadTests
         }).ToArray());
         TestHost.InOrder(t, "The inner CdnUrl:", "screen> " + d + "Txt_Msg | 更新完成！", "screen> " + d + "URollv_Rewards/Viewport/Content/Com_Item(Clone)/Txt_Name | 魔币",
             "game 13800000001-1 -> LSSPROTO_UPDATE_PLAYER_FUNC", "P02 screen " + d + "Btn_CanNotClick");
-        Assert.True(File.Exists(host.Updated("update/extra.txt")));
+        Assert.Equal(File.ReadAllText(host.Cdn("update/resources.txt")), File.ReadAllText(host.Updated("update/resources.txt")));
         Assert.DoesNotContain(t, l => l.StartsWith("P02 screen " + d + "Btn_Start"));
     }
 }
