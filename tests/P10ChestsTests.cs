@@ -87,6 +87,7 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
     [Fact]
     public void TreasureHuntWantsAWishThenDrawsForAKeyAndExchangesOresAndAPetForKeys()
     {
+        const string Ore = Hunt + "GRoll_ExchangeItemScrollView/Viewport/Content/Cell1/Txt_Num | ";
         List<string> trace = m_Game.Do(t => true, 20,
             "click UIRoot/MapSidebarPanel/Btn_Activity",
             "waitfor screen> " + Act + "Txt_Title | 首充奖励",
@@ -109,6 +110,7 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
             "waitfor screen> " + Hunt + "GRoll_ExchangeItemScrollView/Viewport/Content/Cell1/Txt_Description | 铜矿换钥匙",
             "click " + Hunt + "GRoll_ExchangeItemScrollView/Viewport/Content/Cell1/Btn_Go",
             "waitfor screen> " + Hunt + "Txt_KeyNum | 12",
+            "waitfor screen> " + Ore + "活动限购：<color=#665A4E>1/3</color>",
             "click " + Hunt + "Btn_ExchangePet",
             "waitfor screen> " + Hunt + "Txt_ExchangeDetail | 可兑换钥匙：<color=#ec630e>0/10</color>",
             "click " + Hunt + "GRoll_ExchangePetScrollView/Viewport/Content/Cell0/Btn_NeedItemDetial",
@@ -128,6 +130,7 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
             "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 夺宝兑换
             "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",                                  // five copper ores taken
             "screen> " + Hunt + "Txt_KeyNum | 12",
+            "screen> " + Ore + "活动限购：<color=#665A4E>1/3</color>",                      // the counts come back with it
             "screen> UIRoot/TreasurePetTipsPanel/Txt_Name | 哥布林",
             "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 夺宝兑换 of the pet row
             "game 13800000001-1 -> LSSPROTO_UPDATE_PET_FUNC",                            // its slot emptied

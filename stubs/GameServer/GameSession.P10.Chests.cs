@@ -180,7 +180,8 @@ namespace GameServer
 
         /// <summary>
         /// The treasure hunt: its page; "更换心愿" picks the wish (1-based in the wish list, not yet won); the draws for
-        /// keys ("钥匙一次", "钥匙十次") or gold ("魔币一次", a few a day); the key exchange ("兑换信息", "夺宝兑换").
+        /// keys ("钥匙一次", "钥匙十次") or gold ("魔币一次", a few a day); the key exchange ("兑换信息" its counts left,
+        /// "夺宝兑换" one exchange, answered with the page and the counts).
         /// </summary>
         private bool OnTreasureHuntP10(Proto_CS_Activity msg, Role role, Promotion promo)
         {
@@ -219,7 +220,8 @@ namespace GameServer
                     return true;
                 case "夺宝兑换":
                     ExchangeTreasureP10(role, m_World.ConfigRow("active_tbdrawboxwishredeemmartconfig", "Id", msg.Id));
-                    break;
+                    Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, TreasurePageP10(role, promo, type, drawn));
+                    goto case "兑换信息";
                 default:
                     return false;
             }
