@@ -105,6 +105,21 @@ public class P06PetScreenTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void ASkillDraggedOntoAnotherChangesPlacesWithIt()
+    {
+        const string Skills = Main + "Com_PetSkill/";
+        List<string> trace = onPetScreen("screen> " + Skills + "Com_Skill3/Txt_Name | 攻击",
+            "click " + Main + "Tog_Skill",
+            "waitfor screen> " + Skills + "Com_Skill3/Txt_Name | 防御",
+            "drag " + Skills + "Com_Skill2 -120 -120");                                 // 攻击 onto the next slot, 防御
+
+        TestHost.InOrder(trace,
+            "game 13800000001-1 <- LSSPROTO_PET_POINT_FUNC",                             // 宠物技能换位
+            "game 13800000001-1 -> LSSPROTO_PET_TECH_FUNC",
+            "screen> " + Skills + "Com_Skill2/Txt_Name | 防御");
+    }
+
+    [Fact]
     public void InfoWindowShowsAttributesSkillsEquipmentAndTheRaceChart()
     {
         List<string> trace = onPetScreen("screen> UIRoot/RacePanel/Btn_Restrain1/Text | 不死系",

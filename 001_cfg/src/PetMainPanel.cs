@@ -152,6 +152,7 @@ public class PetMainPanel : UIPanel, IUIGeneral
         }
         m_Event = Manager<PetManager>.Instance.OnEvent.Add(OnPetEvent);
         PlayerDataHolder.OnPetDataChanged += OnPetDataChanged;
+        PlayerDataHolder.OnPetSkillChanged += OnPetDataChanged;
         m_Com_PetSelect.OnChangeSelect = OnChangeSelect;
         m_Com_PetBook.collector.gameObject.SetActive(false);
         m_Com_PetSelect.InitPanel(m_Uid);
@@ -163,6 +164,7 @@ public class PetMainPanel : UIPanel, IUIGeneral
     {
         NeedUpdate = false;
         PlayerDataHolder.OnPetDataChanged -= OnPetDataChanged;
+        PlayerDataHolder.OnPetSkillChanged -= OnPetDataChanged;
         Manager<PetManager>.Instance.OnEvent.Remove(m_Event);
         m_Event = null;
         m_Com_PetSelect.OnChangeSelect = null;
@@ -231,7 +233,8 @@ public class PetMainPanel : UIPanel, IUIGeneral
     }
 
     /// <summary>
-    /// The bar clears its selection when pet data changes, so the shown slot is chosen again.
+    /// The bar clears its selection when pet data changes, so the shown slot is chosen again; a pet's
+    /// skills (PET_TECH) show the same way.
     /// </summary>
     private void OnPetDataChanged(string uid)
     {

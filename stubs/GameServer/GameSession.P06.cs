@@ -78,8 +78,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// "加点" spends free points (Pointvalue) on the five stats, "重置BP" gives all spent ones back; "宠物换位" and "宠物技能换位"
-        /// swap two pet slots or two skills of a pet. Stats are kept a hundred times the points.
+        /// "加点" spends free points (Pointvalue) on the five stats, "重置BP" gives all spent ones back; "宠物技能换位" swaps
+        /// the skill slots Fromindex and Toindex of a pet. Stats are kept a hundred times the points.
         /// </summary>
         private void OnPetPoint(byte[] data)
         {
@@ -109,6 +109,17 @@ namespace GameServer
                     }
                     AddPoints(pet, -pet.BpVital, -pet.BpAtk, -pet.BpDef, -pet.BpQuick, -pet.BpMagic);
                     pet.BpVital = pet.BpAtk = pet.BpDef = pet.BpQuick = pet.BpMagic = 0;
+                    break;
+                case "宠物技能换位":
+                    int slots = pet == null ? 0 : Math.Max(pet.Slot, pet.PetSkills.Count);
+                    if (msg.Fromindex < 0 || msg.Toindex < 0 || msg.Fromindex >= slots || msg.Toindex >= slots)
+                    {
+                        return;
+                    }
+                    foreach (Proto_TechData skill in pet.PetSkills)
+                    {
+                        skill.Index = skill.Index == msg.Fromindex ? msg.Toindex : skill.Index == msg.Toindex ? msg.Fromindex : skill.Index;
+                    }
                     break;
                 default:
                     return;

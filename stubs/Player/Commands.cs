@@ -136,7 +136,10 @@ namespace Player
             Input.Feed(new Touch { position = to, phase = TouchPhase.Ended });
         }
 
-        /// <summary>`drag PATH DX DY`: a drag of the object by DX DY: begin, one move and end on the object's drag handlers (the first object up the hierarchy that has them).</summary>
+        /// <summary>
+        /// `drag PATH DX DY`: a drag of the object by DX DY: begin, one move and end on the object's drag handlers (the first object up the
+        /// hierarchy that has them); before the end the pointer enters the object it is dropped on, which the end's raycast gives.
+        /// </summary>
         private static void Drag(string rest)
         {
             string[] args = rest.Split(' ');
@@ -145,10 +148,31 @@ namespace Player
             float dx = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 0;
             float dy = args.Length > 2 ? float.Parse(args[2], CultureInfo.InvariantCulture) : 0;
             PointerEventData data = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, delta = new Vector2(dx, dy) };
+            data.position = RectTransformUtility.WorldToScreenPoint(null, go.transform.position) + data.delta;
             GameObject begin = Execute<IBeginDragHandler>(go, h => h.OnBeginDrag(data));
             GameObject drag = Execute<IDragHandler>(go, h => h.OnDrag(data));
+            GameObject over = DropTarget(data.position, go.transform);
+            if (over != null)
+            {
+                data.pointerCurrentRaycast = new RaycastResult { gameObject = over, screenPosition = data.position };
+                Execute<IPointerEnterHandler>(over, h => h.OnPointerEnter(data));
+            }
             GameObject end = Execute<IEndDragHandler>(go, h => h.OnEndDrag(data));
             if (begin == null && drag == null && end == null) Console.WriteLine("error: nothing to drag at " + args[0]);
+        }
+
+        /// <summary>The object under the point that takes pointer events (the last made of them), outside the dragged one; null when none.</summary>
+        private static GameObject DropTarget(Vector2 point, Transform dragged)
+        {
+            GameObject over = null;
+            foreach (GameObject o in PlayerLoopStandIn.AllGameObjects())
+            {
+                Transform t = o.transform;
+                while (t != null && t != dragged) t = t.parent;
+                if (t == null && o.activeInHierarchy && o.transform is RectTransform rect && RectTransformUtility.RectangleContainsScreenPoint(rect, point)
+                    && Array.Exists(o.GetComponents<Component>(), c => c is IEventSystemHandler)) over = o;
+            }
+            return over;
         }
 
         /// <summary>Calls the handlers of the first object from go upwards that has an active one; returns that object.</summary>
