@@ -276,3 +276,50 @@ public class P05BagTests : IClassFixture<TestHost.Game>
         lock (trace) trace.Add($"stars> {pet.NowVitalStar} {pet.NowStrStar} {pet.NowTghStar} {pet.NowQuickStar} {pet.NowMagicStar}");
     }
 }
+
+/// <summary>
+/// Part P05 as the advanced edition's account (13800000003, magic stones on its bag): the bag's remote sale of the
+/// stones, which only the play card shows; the test buys the card and pays the order itself (World.MarkPaid).
+/// </summary>
+[Collection(nameof(LauncherCollection))]
+public class P05RemoteSaleTests : IClassFixture<TestHost.Game>
+{
+    private readonly TestHost.Game m_Game;
+
+    public P05RemoteSaleTests(TestHost.Game game)
+    {
+        m_Game = game;
+    }
+
+    [Fact]
+    public void ThePaidPlayCardSellsTheMagicStonesOfTheBag()
+    {
+        const string Bag = "UIRoot/BackPackPanel/", Tip = "UIRoot/RechargeTipPanel/";
+        m_Game.LogIn("13800000003");
+        List<string> trace = m_Game.Do(t => true, 20,
+            "click UIRoot/MapSidebarPanel/Btn_Activity",
+            "waitfor screen> UIRoot/ActivityPanel/Txt_Title | 首充奖励",
+            "click UIRoot/ActivityPanel/URollv_Page/Viewport/Content/Com_Page(Clone):4",
+            "waitfor screen> UIRoot/ActivityPanel/Txt_Title | 月卡",
+            "click UIRoot/ActivityPanel/Tran_Right/VipCardChildPanel/Btn_BuyPlayCard",     // recharge row 28
+            "waitfor screen> " + Tip + "Txt_Commodity | 畅玩卡",
+            "click " + Tip + "Btn_Confirm",
+            "waitfor screen> " + Tip + "Txt_PayMessage | 订单未支付，支付完成后到账");
+        string order = trace.Last(l => l.StartsWith("screen> " + Tip + "Txt_CommodityCode | ")).Split(" | ")[1];
+        Assert.True(TestHost.World.MarkPaid(order));                                          // the test's own call: billing never pays
+        trace.AddRange(m_Game.Do(t => t.Contains("screen> " + Bag + "Currency/Txt_Gold | 250100"), 20,
+            "wait 0.5",                                                                        // the card's time, taken in
+            "click " + Tip + "Btn_SubClose",                                                   // the top-up took the activity panel's place
+            "wait 0.5",
+            "click UIRoot/ToolbarPanel/Obj_Vertical/Btn_Item",
+            "waitfor screen> " + Bag + "Txt_Title",
+            "click " + Bag + "Btn_More",
+            "click " + Bag + "Btn_SellStone"));
+
+        TestHost.InOrder(trace,
+            "screen> " + Bag + "Com_Back/Com_Item1/Txt_Num | 5",                                // five magic stones
+            "game 13800000003-1 <- LSSPROTO_ACTIVITY_FUNC",                                    // 远程出售魔石
+            "game 13800000003-1 -> LSSPROTO_ITEM_FUNC",
+            "screen> " + Bag + "Currency/Txt_Gold | 250100");                                 // sold at half their cost of 40
+    }
+}

@@ -1,5 +1,6 @@
 // Game server stand-in: the NPC shops (part P08): talking to an NPC whose function is "shop" offers to buy or
-// sell; the shop window carries the goods (Proto_SC_Windows.Extensions = Proto_Shop), its replies buy or sell.
+// sell; the shop window carries the goods (Proto_SC_Windows.Extensions = Proto_Shop), its replies buy or sell. The play
+// card's remote sale sells the bag's magic stones at the shop's price.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -78,6 +79,24 @@ namespace GameServer
                 }
             }
             SendShopWindow(npc, shop, msg.Seqno == NpcShopSell ? NpcShopSell : NpcShopBuy);
+        }
+
+        /// <summary>The play card's remote sale: every magic stone (item kind 魔石) on the bag sold for what the shop pays.</summary>
+        private void SellStonesP08(Role role)
+        {
+            Character c = role.Character;
+            List<Item> stones = c.Items.Where(i => i.Index >= 8 && i.Locked == 0 && m_World.ItemTypes.TryGetValue(i.Id, out ItemType t) && t.TypeName == "魔石").ToList();
+            if (c.PromotionsP08.ZzkTime <= Now() || stones.Count == 0)
+            {
+                SendNotice(role, c.PromotionsP08.ZzkTime <= Now() ? "畅玩卡未开通" : "背包中没有魔石");
+                return;
+            }
+            int gold = stones.Sum(i => SellPrice(i) * i.Pile);
+            c.Gold += gold;
+            SendNotice(role, "出售魔石" + stones.Sum(i => i.Pile) + "个，获得" + gold + "魔币");
+            stones.ForEach(i => c.TakeFrom(i, i.Pile));
+            SendItems(stones.Select(i => i.Index));
+            SendMoneyP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD);
         }
 
         /// <summary>What the shop pays for one piece: half the type's cost; nothing for types that can't be sold.</summary>

@@ -45,7 +45,7 @@ namespace GameServer
             });
         }
 
-        /// <summary>ACTIVITY requests of this part: the remote bank and the promotions; the others go on to the activities' handler.</summary>
+        /// <summary>ACTIVITY requests of this part: the remote bank and sale and the promotions; the others go on to the activities' handler.</summary>
         private bool OnActivityP08(byte[] data)
         {
             var msg = Proto_CS_Activity.Parser.ParseFrom(data);
@@ -57,6 +57,11 @@ namespace GameServer
             if (msg.Type == "远程个人仓库")
             {
                 OpenBank(role);
+                return true;
+            }
+            if (msg.Type == "远程出售魔石")
+            {
+                SellStonesP08(role);
                 return true;
             }
             return OnPromotionP08(msg, role);
