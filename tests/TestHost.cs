@@ -57,14 +57,21 @@ public sealed class TestHost : IDisposable
         return Play(until, seconds);
     }
 
-    /// <summary>Runs a static method of this class, loaded in a fresh load context; its failures come out as they are.</summary>
+    /// <summary>
+    /// Runs a static method of this class, loaded in a fresh load context; its failures come out as they are. The test's
+    /// synchronization context is off meanwhile: the game's async void methods (the in-game download's checks) wait for
+    /// its frames, and one that a quit leaves waiting would keep the test from ending.
+    /// </summary>
     private object inFresh(string method, params object[] args)
     {
         var context = new FreshContext(Path.GetDirectoryName(typeof(TestHost).Assembly.Location));
         MethodInfo run = context.LoadFromAssemblyName(typeof(TestHost).Assembly.GetName())
             .GetType(nameof(TestHost)).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static);
+        SynchronizationContext test = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(null);
         try { return run.Invoke(null, args); }
         catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+        finally { SynchronizationContext.SetSynchronizationContext(test); }
     }
 
     public void Dispose()
