@@ -92,7 +92,8 @@ namespace GameServer
                 case "续费畅享卡":
                     JsonNode adv = m_World.ConfigRows("active_tbadvvipcardconfig").First();
                     bool play = msg.Type == "续费畅玩卡";
-                    if (PayP08(role, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, (int)adv[play ? "SupermeCost" : "PricilegeCost"]))
+                    // A renewal extends a running card: one that was never bought is bought with money (its recharge row).
+                    if ((play ? s.ZzkTime : s.TqkTime) > now && PayP08(role, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, (int)adv[play ? "SupermeCost" : "PricilegeCost"]))
                     {
                         ExtendCardP08(role, play);
                     }

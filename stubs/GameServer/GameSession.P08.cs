@@ -56,7 +56,15 @@ namespace GameServer
             }
             if (msg.Type == "远程个人仓库")
             {
-                OpenBank(role);
+                // The remote bank, as the remote sale, comes with the play card.
+                if (role.Character.PromotionsP08.ZzkTime > Now())
+                {
+                    OpenBank(role);
+                }
+                else
+                {
+                    SendNotice(role, "畅玩卡未开通");
+                }
                 return true;
             }
             if (msg.Type == "远程出售魔石")
