@@ -195,6 +195,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "click " + Panel + "Com_ChatBottom/Tog_Menu2",
             "waitfor screen> " + Panel + "Com_ChatBottom/Obj_Item/GRoll_Items/Viewport/Content/Cell0",
             "click " + Panel + "Com_ChatBottom/Obj_Item/GRoll_Items/Viewport/Content/Cell0",  // an item from the bag, as a link
+            "click " + Panel + "Com_ChatBottom/Obj_Item/GRoll_Items/Viewport/Content/Cell0",  // once: the friend chat's input holds it already
             "click " + Panel + "Obj_Input/Btn_Send",
             "waitfor screen> " + Panel + "Obj_ChatNotEmpty/URollv_MsgList/Viewport/Content/Com_RightChatMessage(Clone)/Txt_Msg | 今天一起打怪吗<sprite=3><link=0>");
         server::Proto_SC_TalkEx heard = Peer.WaitFor<server::Proto_SC_TalkEx>(server::LSSPROTO.LSSPROTO_TALK_FUNC, m => m.Channel == server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND);

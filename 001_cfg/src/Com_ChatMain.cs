@@ -118,6 +118,7 @@ public class Com_ChatMain : IUIGeneral
         {
             case CHAT_TYPE_EVENT.OPEN_MESSAGE:
                 m_Obj_Main.SetActive(true);
+                Manager<ChatManager>.Instance.InputField = m_ITxt_Input;
                 m_Com_ChatBottom.Uid = PlayerDataHolder.MainPlayerUid;
                 m_Com_ChatBottom.RefreshEmoji();
                 break;

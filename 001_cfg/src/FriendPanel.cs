@@ -213,6 +213,7 @@ public class FriendPanel : UIPanel, IUIGeneral
         m_LeftMessagePool = new Dictionary<int, Com_LeftChatMessage>();
 
         m_Event = Manager<ChatManager>.Instance.OnEvent.Add(OnFriendEvent);
+        Manager<ChatManager>.Instance.InputField = m_ITxt_Message;
         m_RedPointEvent = Manager<RedDotManager>.Instance.ChatRedPointEvent.Add(OnRedPointEvent);
         pageTog = new Toggle[4] {
             m_Tog_NewMsg, m_Tog_Contacts, m_Tog_NewFriends, m_Tog_BlackList
