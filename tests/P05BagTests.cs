@@ -294,23 +294,11 @@ public class P05RemoteSaleTests : IClassFixture<TestHost.Game>
     [Fact]
     public void ThePaidPlayCardSellsTheMagicStonesOfTheBag()
     {
-        const string Bag = "UIRoot/BackPackPanel/", Tip = "UIRoot/RechargeTipPanel/";
+        const string Bag = "UIRoot/BackPackPanel/";
         m_Game.LogIn("13800000003");
-        List<string> trace = m_Game.Do(t => true, 20,
-            "click UIRoot/MapSidebarPanel/Btn_Activity",
-            "waitfor screen> UIRoot/ActivityPanel/Txt_Title | 首充奖励",
-            "click UIRoot/ActivityPanel/URollv_Page/Viewport/Content/Com_Page(Clone):4",
-            "waitfor screen> UIRoot/ActivityPanel/Txt_Title | 月卡",
-            "click UIRoot/ActivityPanel/Tran_Right/VipCardChildPanel/Btn_BuyPlayCard",     // recharge row 28
-            "waitfor screen> " + Tip + "Txt_Commodity | 畅玩卡",
-            "click " + Tip + "Btn_Confirm",
-            "waitfor screen> " + Tip + "Txt_PayMessage | 订单未支付，支付完成后到账");
-        string order = trace.Last(l => l.StartsWith("screen> " + Tip + "Txt_CommodityCode | ")).Split(" | ")[1];
-        Assert.True(TestHost.World.MarkPaid(order));                                          // the test's own call: billing never pays
+        List<string> trace = P08RechargeTests.BuyAndPay(m_Game, 4, "Tran_Right/VipCardChildPanel/Btn_BuyPlayCard", "68元", "畅玩卡");   // recharge row 28, paid by the test
         trace.AddRange(m_Game.Do(t => t.Contains("screen> " + Bag + "Currency/Txt_Gold | 250100"), 20,
             "wait 0.5",                                                                        // the card's time, taken in
-            "click " + Tip + "Btn_SubClose",                                                   // the top-up took the activity panel's place
-            "wait 0.5",
             "click UIRoot/ToolbarPanel/Obj_Vertical/Btn_Item",
             "waitfor screen> " + Bag + "Txt_Title",
             "click " + Bag + "Btn_More",

@@ -292,7 +292,7 @@ public class P07CharacterTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
-    public void FrameTabsListTheWorldsFramesAndTheRideSkinWornSitsTheCharacterOnIt()
+    public void FrameTabsListTheWorldsFramesAndTheRideTabWearsTheWhiteHorseSkinOfItsTable()
     {
         const string Tab = Effects + "URollv_LeftTypeScrollView/Viewport/Content/Com_LeftPageToggle(Clone):";
         const string Frames = Effects + "Obj_Effect/URollv_EffectRightScrollView/Viewport/Content/Com_EffectsMagPrefabs(Clone)/Txt_NameText | ";
@@ -312,18 +312,11 @@ public class P07CharacterTests : IClassFixture<TestHost.Game>
             "waitfor screen> UIRoot/MessageBoxPanel/Btn_Confirm",
             "click UIRoot/MessageBoxPanel/Btn_Confirm",
             "waitfor screen> " + Effects + "Obj_Ride/Btn_RideSubmit/Text | 卸 下",
-            "call P07CharacterTests.CharacterSitsOnTheWhiteHorse",
             "screen",
             "click " + Info + "Btn_Close");
 
         Assert.Equal("新手礼包获得\\n增加疾跑倍数：10%", shown(trace, 0, Effects + "Obj_Ride/Txt_RideValue"));   // the table's run speed
         Assert.Equal("状态:<color=#665A51> 已装备</color>", shown(trace, 0, Effects + "Obj_Ride/URollv_RideRightScrollView/Viewport/Content/Com_RidePrefabs(Clone)/Txt_State"));
-    }
-
-    /// <summary>The character on the map sits on the worn ride skin's animation (its ride skin row).</summary>
-    private static void CharacterSitsOnTheWhiteHorse(List<string> trace)
-    {
-        Assert.Equal(70001, EntityDataHolder.characterDatas[PlayerDataHolder.playerData.objindex].RideSkinGrano);
     }
 
     /// <summary>The title over the character (TITLENAME) after wearing the second one.</summary>

@@ -104,7 +104,7 @@ public class P08RechargeTests : IClassFixture<TestHost.Game>
     [Fact]
     public void TheInvestmentPlanIsOrderedAndOncePaidByTheTestItIsBought()
     {
-        List<string> trace = BuyAndPay(5, "Com_FinancialProducts/Btn_Buy", "￥88 购买", "萌子理财计划");
+        List<string> trace = BuyAndPay(m_Game, 5, "Com_FinancialProducts/Btn_Buy", "￥88 购买", "萌子理财计划");
         trace.AddRange(m_Game.Do(t => true, 15,
             "click UIRoot/MapSidebarPanel/Btn_Activity",
             "waitfor screen> " + Act + "Txt_Title | 首充奖励",
@@ -121,7 +121,7 @@ public class P08RechargeTests : IClassFixture<TestHost.Game>
     [Fact]
     public void RenewingTheMonthCardWithoutMagicCoresLeadsToTheMagicCoreTopUpThatChecksTheAmount()
     {
-        List<string> bought = BuyAndPay(4, "Tran_Right/VipCardChildPanel/Btn_BuyPlayCard", "68元", "畅玩卡");  // no card yet: buy it
+        List<string> bought = BuyAndPay(m_Game, 4, "Tran_Right/VipCardChildPanel/Btn_BuyPlayCard", "68元", "畅玩卡");  // no card yet: buy it
         List<string> trace = m_Game.Do(t => true, 15,
             "click UIRoot/MapSidebarPanel/Btn_Activity",
             "waitfor screen> " + Act + "Txt_Title | 首充奖励",
@@ -153,9 +153,9 @@ public class P08RechargeTests : IClassFixture<TestHost.Game>
     }
 
     /// <summary>Buys a tab's offer of the activity panel with its button: an order, unpaid, that the test's own call then pays.</summary>
-    private List<string> BuyAndPay(int tab, string button, string shown, string commodity)
+    internal static List<string> BuyAndPay(TestHost.Game game, int tab, string button, string shown, string commodity)
     {
-        List<string> trace = m_Game.Do(t => true, 15,
+        List<string> trace = game.Do(t => true, 15,
             "click UIRoot/MapSidebarPanel/Btn_Activity",
             "waitfor screen> " + Act + "Txt_Title | 首充奖励",
             "click " + Tabs + ":" + tab,

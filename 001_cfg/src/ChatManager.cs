@@ -44,7 +44,7 @@ public class ChatManager : Manager<ChatManager>
     public string[] ChatBgImg = { "img_channel0", "img_channel1", "img_channel2", "img_channel3", "img_channel4", "img_channel5", "img_channel6", "img_channel7", "img_channel8" };
 
     /// <summary>
-    /// The chat strip, and the input of the chat opened last (the main chat's or the friend chat's), set by their panels.
+    /// The chat strip, and the input that the open bottom bar attaches to (the main chat's or the friend chat's), set by their panels.
     /// </summary>
     public RectTransform MiniChatPanel;
     public TMP_InputField InputField;

@@ -6,8 +6,8 @@ using UnityEngine;
 /// <summary>
 /// The main chat view beside the mini chat in ChatPanel; slides out with it when ChatPanel is
 /// pushed aside and back when it returns. The mini chat's message button opens it: talk typed in
-/// its input (ChatManager.InputField), with emoji, items and pets from its bottom bar, is sent on
-/// the channel of the chosen tab.
+/// its input, with emoji, items and pets from its bottom bar, is sent on the channel of the chosen
+/// tab.
 /// </summary>
 public class Com_ChatMain : IUIGeneral
 {
@@ -82,7 +82,6 @@ public class Com_ChatMain : IUIGeneral
     {
         Manager<ChatManager>.Instance.OnEvent.Remove(m_Mevent);
         m_Mevent = null;
-        Manager<ChatManager>.Instance.InputField = null;
         PanelTween?.Kill();
         PanelTween = null;
         m_Com_ChatBottom.ClearGeneralObjects();
@@ -93,7 +92,6 @@ public class Com_ChatMain : IUIGeneral
 
     private void OnInit()
     {
-        Manager<ChatManager>.Instance.InputField = m_ITxt_Input;
         m_Mevent = Manager<ChatManager>.Instance.OnEvent.Add(OnEvent);
         m_Com_ChatBottom.Init(Vector2.zero, CHAT_PANEL_TYPE.NORMAL);
         for (int i = 0; i < m_Tog_Channels.Length; i++)
@@ -108,7 +106,7 @@ public class Com_ChatMain : IUIGeneral
             });
         }
         m_Btn_Close.onClick.AddListener(OnClickClose);
-        m_Btn_Emoji.onClick.AddListener(m_Com_ChatBottom.ShowBottom);
+        m_Btn_Emoji.onClick.AddListener(OnClickEmoji);
         m_Btn_Send.onClick.AddListener(OnClickSend);
     }
 
@@ -118,7 +116,6 @@ public class Com_ChatMain : IUIGeneral
         {
             case CHAT_TYPE_EVENT.OPEN_MESSAGE:
                 m_Obj_Main.SetActive(true);
-                Manager<ChatManager>.Instance.InputField = m_ITxt_Input;
                 m_Com_ChatBottom.Uid = PlayerDataHolder.MainPlayerUid;
                 m_Com_ChatBottom.RefreshEmoji();
                 break;
@@ -129,6 +126,16 @@ public class Com_ChatMain : IUIGeneral
                 m_ITxt_Input.text += (string)obj;
                 break;
         }
+    }
+
+    /// <summary>
+    /// The bottom bar's items and pets are checked against this input (ChatManager.InputField), the
+    /// friend chat's own while that is open.
+    /// </summary>
+    private void OnClickEmoji()
+    {
+        Manager<ChatManager>.Instance.InputField = m_ITxt_Input;
+        m_Com_ChatBottom.ShowBottom();
     }
 
     private void OnClickClose()

@@ -295,6 +295,7 @@ namespace GameServer
             var msg = Proto_CS_UpdateObj.Parser.ParseFrom(data);
             GameMap map = MyMap;
             Proto_ObjData obj = Others().FirstOrDefault(s => s.m_ObjIndex == msg.Objindex)?.CharObj()
+                ?? MultiObjs().FirstOrDefault(o => o.Char.Index == msg.Objindex)
                 ?? map?.Npcs.Where(n => n.ObjIndex == msg.Objindex).Select(NpcObj).FirstOrDefault()
                 ?? map?.Ground.Where(g => g.ObjIndex == msg.Objindex).Select(GroundObj).FirstOrDefault();
             if (obj != null)

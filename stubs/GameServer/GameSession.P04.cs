@@ -97,7 +97,7 @@ namespace GameServer
             Func<Role, bool> stands = r => r.Character.MapId == Me.MapId && r.Character.Floor == Me.Floor && m_World.FindBattle(r.Cdkey) == null;
             foreach (string uid in team)
             {
-                GameSession session = RoleOf(uid) != null ? this : SessionP09(uid);
+                GameSession session = SessionP09(uid);
                 Role role = session?.RoleOf(uid);
                 if (role == null || !team.Contains(session.m_Role.Cdkey) || !stands(role) || !stands(session.m_Role))
                 {
@@ -275,7 +275,7 @@ namespace GameServer
                     {
                         return;
                     }
-                    foreach (Fighter own in battle.Fighters.Where(f => f.Uid != "" && !f.IsPet && RoleOf(f.Uid) != null))
+                    foreach (Fighter own in battle.Fighters.Where(f => !f.IsPet && Plays(f)))
                     {
                         while (own.Commands.Count < 2)
                         {
@@ -342,7 +342,8 @@ namespace GameServer
             var actions = new List<Proto_BattleAction>();
             foreach (Fighter f in battle.Fighters)
             {
-                f.Guard = Command(battle, f, 0) == "G" || PetSkillKind(battle, f, Command(battle, f, 0), out _) == "guard";
+                string first = Command(battle, f, 0);
+                f.Guard = first == "G" || PetSkillKind(battle, f, first, out _) == "guard";
             }
             foreach (Fighter f in battle.Fighters.Where(f => f.VariantAsked && f.Alive))
             {
@@ -382,7 +383,7 @@ namespace GameServer
             if (winner < 0)
             {
                 // Players whose characters have all escaped leave the battle that their team fights on.
-                List<GameSession> gone = battle.Players.Where(p => !battle.Fighters.Any(o => !o.Gone && o.Uid != "" && p.RoleOf(o.Uid) != null)).ToList();
+                List<GameSession> gone = battle.Players.Where(p => !battle.Fighters.Any(o => !o.Gone && p.Plays(o))).ToList();
                 if (gone.Count < battle.Players.Count)
                 {
                     gone.ForEach(p => p.SendBattle(battle, "结束"));
@@ -459,7 +460,7 @@ namespace GameServer
                     {
                         // A player's characters (and their pets) leave together.
                         GameSession runner = OwnerOf(battle, f);
-                        foreach (Fighter o in battle.Fighters.Where(o => o.Side == f.Side && (o.Uid == f.Uid || o.Uid != "" && runner?.RoleOf(o.Uid) != null)))
+                        foreach (Fighter o in battle.Fighters.Where(o => o.Side == f.Side && (o.Uid == f.Uid || runner?.Plays(o) == true)))
                         {
                             o.Gone = true;
                         }
@@ -618,7 +619,13 @@ namespace GameServer
         /// <summary>The session that plays the fighter's character: its main one or one controlled beside it.</summary>
         private static GameSession OwnerOf(Battle battle, Fighter f)
         {
-            return battle.Players.FirstOrDefault(p => p.RoleOf(f.Uid) != null);
+            return battle.Players.FirstOrDefault(p => p.Plays(f));
+        }
+
+        /// <summary>Whether this session plays the fighter's character, its main one or one controlled beside it (a monster's Uid is "").</summary>
+        private bool Plays(Fighter f)
+        {
+            return f.Uid != "" && RoleOf(f.Uid) != null;
         }
 
         /// <summary>The fighter named at args[at], or the first of the other side when it has fallen, left or is on the actor's side.</summary>

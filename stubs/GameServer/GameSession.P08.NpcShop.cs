@@ -86,16 +86,16 @@ namespace GameServer
         {
             Character c = role.Character;
             List<Item> stones = c.Items.Where(i => i.Index >= 8 && i.Locked == 0 && m_World.ItemTypes.TryGetValue(i.Id, out ItemType t) && t.TypeName == "魔石").ToList();
-            if (c.PromotionsP08.ZzkTime <= Now() || stones.Count == 0)
+            if (stones.Count == 0)
             {
-                SendNotice(role, c.PromotionsP08.ZzkTime <= Now() ? "畅玩卡未开通" : "背包中没有魔石");
+                SendNotice(role, "背包中没有魔石");
                 return;
             }
             int gold = stones.Sum(i => SellPrice(i) * i.Pile);
             c.Gold += gold;
             SendNotice(role, "出售魔石" + stones.Sum(i => i.Pile) + "个，获得" + gold + "魔币");
             stones.ForEach(i => c.TakeFrom(i, i.Pile));
-            SendItems(stones.Select(i => i.Index));
+            SendSlotsP09(role, stones.Select(i => i.Index));
             SendMoneyP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD);
         }
 

@@ -54,22 +54,21 @@ namespace GameServer
             {
                 return false;
             }
-            if (msg.Type == "远程个人仓库")
+            if (msg.Type == "远程个人仓库" || msg.Type == "远程出售魔石")
             {
-                // The remote bank, as the remote sale, comes with the play card.
-                if (role.Character.PromotionsP08.ZzkTime > Now())
+                // The remote bank and sale come with the play card.
+                if (role.Character.PromotionsP08.ZzkTime <= Now())
+                {
+                    SendNotice(role, "畅玩卡未开通");
+                }
+                else if (msg.Type == "远程个人仓库")
                 {
                     OpenBank(role);
                 }
                 else
                 {
-                    SendNotice(role, "畅玩卡未开通");
+                    SellStonesP08(role);
                 }
-                return true;
-            }
-            if (msg.Type == "远程出售魔石")
-            {
-                SellStonesP08(role);
                 return true;
             }
             return OnPromotionP08(msg, role);
