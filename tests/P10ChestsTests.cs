@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Part P10, chests and draws (issue 19), played on one logged-in game against the game server stand-in: the bright and
-/// crystal chests of the activity panel (a draw for a key or for money, the result cards, the card warehouse, the prize
-/// pool), the treasure hunt (wish, draw, key exchange) and the daily activity calendar, which nothing in the client opens.
+/// Part P10, chests and draws (issue 19), played on one logged-in game against the game server stand-in: the crystal
+/// chest of the activity panel (a draw for money, the prize pool; the bright chest is in P10BrightChestTests), the
+/// treasure hunt (wish, draw, key exchange) and the daily activity calendar, which nothing in the client opens.
 /// </summary>
 [Collection(nameof(LauncherCollection))]
 public class P10ChestsTests : IClassFixture<TestHost.Game>
@@ -27,53 +27,6 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
             game.LogIn();
             s_LoggedIn = game;
         }
-    }
-
-    [Fact]
-    public void BrightChestDrawForAKeyPutsACardIntoTheWarehouseThatTakesTwoPickedOutTogether()
-    {
-        const string Cards = "UIRoot/LotteryWarehousePanel/URollv_Warehouse/Viewport/Content/Com_CardWarehousePage(Clone)/";
-        List<string> trace = m_Game.Do(t => true, 20,
-            "click UIRoot/MapSidebarPanel/Btn_Activity",
-            "waitfor screen> " + Act + "Txt_Title | 首充奖励",
-            "call P10ChestsTests.BrightTab",
-            "waitfor screen> " + Act + "Com_BrightChest/Txt_Num | 卡仓：0/300",
-            "click " + Act + "Com_BrightChest/Btn_OpenOne",
-            "waitfor screen> UIRoot/ChestShowAwardPanel/Btn_Again/Text | 开启一次",
-            "wait 2",                                                                      // the cards turn, then it closes
-            "click UIRoot/ChestShowAwardPanel/Btn_Again",                                  // a second card (the bag has room for two)
-            "waitfor screen> " + Act + "Com_BrightChest/Txt_Num | 卡仓：2/300",
-            "wait 2",
-            "click UIRoot/ChestShowAwardPanel/Btn_Close",
-            "click " + Act + "Com_BrightChest/Btn_Warehouse",
-            "waitfor screen> UIRoot/LotteryWarehousePanel/UTog_page1/Label",
-            "click UIRoot/LotteryWarehousePanel/Btn_ItemMore",
-            "click UIRoot/LotteryWarehousePanel/Btn_TakeOut",                           // multi-select: both cards picked
-            "click " + Cards + "Com_Item0",
-            "click " + Cards + "Com_Item1",
-            "click UIRoot/LotteryWarehousePanel/Btn_Sure",
-            "waitfor -> LSSPROTO_ACTIVITY_FUNC");
-        Assert.Empty(TestHost.World.FindRole("13800000001-1").Character.ChestWarehouseP10.Values.SelectMany(c => c.Values));
-        trace.AddRange(m_Game.Do(t => true, 10,
-            "click UIRoot/LotteryWarehousePanel/Btn_ItemMore",
-            "click UIRoot/LotteryWarehousePanel/Btn_TakeOutAll",
-            "waitfor -> LSSPROTO_ACTIVITY_FUNC",
-            "click UIRoot/LotteryWarehousePanel/Btn_Close",
-            "click " + Act + "Btn_Close"));
-
-        Assert.Contains("screen> " + Act + "Com_BrightChest/Com_Item/Txt_Num | <color=#04ed1a>10/1</color>", trace);
-        TestHost.InOrder(trace,
-            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 宝箱抽奖
-            "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",                                  // one key taken
-            "game 13800000001-1 -> LSSPROTO_ACTIVITY_FUNC",                              // 璀璨宝箱抽奖: one card
-            "screen> " + Act + "Com_BrightChest/Txt_Num | 卡仓：1/300",
-            "screen> " + Act + "Com_BrightChest/Com_Item/Txt_Num | <color=#04ed1a>9/1</color>",
-            "screen> UIRoot/ChestShowAwardPanel/Com_ChestAward1/Txt_Name",
-            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 批量取出
-            "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",                                  // the cards into the bag
-            "game 13800000001-1 -> LSSPROTO_ACTIVITY_FUNC",
-            "game 13800000001-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 全部取出: nothing left
-            "game 13800000001-1 -> LSSPROTO_ACTIVITY_FUNC");                             // 卡仓信息: empty
     }
 
     [Fact]
@@ -202,5 +155,70 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
                 Console.WriteLine("[daily] " + string.Join(" ", new[] { "name", "need", "memo" }.Select(n => row.Find(n).GetComponent<UnityEngine.UI.Text>().text)));
             }
         }
+    }
+}
+
+/// <summary>
+/// Part P10, the bright chest as the seed's lucky player (13800000004, ten chest keys and a bag with room): a draw for a
+/// key puts a card into the card warehouse, and cards picked there are taken out into the bag together.
+/// </summary>
+[Collection(nameof(LauncherCollection))]
+public class P10BrightChestTests : IClassFixture<TestHost.Game>
+{
+    private const string Act = "UIRoot/ActivityPanel/";
+
+    private readonly TestHost.Game m_Game;
+
+    public P10BrightChestTests(TestHost.Game game)
+    {
+        m_Game = game;
+    }
+
+    [Fact]
+    public void BrightChestDrawForAKeyPutsACardIntoTheWarehouseThatTakesTwoPickedOutTogether()
+    {
+        const string Cards = "UIRoot/LotteryWarehousePanel/URollv_Warehouse/Viewport/Content/Com_CardWarehousePage(Clone)/";
+        m_Game.LogIn("13800000004");
+        List<string> trace = m_Game.Do(t => true, 20,
+            "click UIRoot/MapSidebarPanel/Btn_Activity",
+            "waitfor screen> " + Act + "Txt_Title | 首充奖励",
+            "call P10ChestsTests.BrightTab",
+            "waitfor screen> " + Act + "Com_BrightChest/Txt_Num | 卡仓：0/300",
+            "click " + Act + "Com_BrightChest/Btn_OpenOne",
+            "waitfor screen> UIRoot/ChestShowAwardPanel/Btn_Again/Text | 开启一次",
+            "wait 2",                                                                      // the cards turn, then it closes
+            "click UIRoot/ChestShowAwardPanel/Btn_Again",                                  // a second card (the bag has room for both)
+            "waitfor screen> " + Act + "Com_BrightChest/Txt_Num | 卡仓：2/300",
+            "wait 2",
+            "click UIRoot/ChestShowAwardPanel/Btn_Close",
+            "click " + Act + "Com_BrightChest/Btn_Warehouse",
+            "waitfor screen> UIRoot/LotteryWarehousePanel/UTog_page1/Label",
+            "click UIRoot/LotteryWarehousePanel/Btn_ItemMore",
+            "click UIRoot/LotteryWarehousePanel/Btn_TakeOut",                           // multi-select: both cards picked
+            "click " + Cards + "Com_Item0",
+            "click " + Cards + "Com_Item1",
+            "click UIRoot/LotteryWarehousePanel/Btn_Sure",
+            "waitfor -> LSSPROTO_ACTIVITY_FUNC");
+        Assert.Empty(TestHost.World.FindRole("13800000004-1").Character.ChestWarehouseP10.Values.SelectMany(c => c.Values));
+        trace.AddRange(m_Game.Do(t => true, 10,
+            "click UIRoot/LotteryWarehousePanel/Btn_ItemMore",
+            "click UIRoot/LotteryWarehousePanel/Btn_TakeOutAll",
+            "waitfor -> LSSPROTO_ACTIVITY_FUNC",
+            "click UIRoot/LotteryWarehousePanel/Btn_Close",
+            "click " + Act + "Btn_Close"));
+
+        Assert.Contains("screen> " + Act + "Com_BrightChest/Com_Item/Txt_Num | <color=#04ed1a>10/1</color>", trace);
+        TestHost.InOrder(trace,
+            "game 13800000004-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 宝箱抽奖
+            "game 13800000004-1 -> LSSPROTO_ITEM_FUNC",                                  // one key taken
+            "game 13800000004-1 -> LSSPROTO_ACTIVITY_FUNC",                              // 璀璨宝箱抽奖: one card
+            "screen> " + Act + "Com_BrightChest/Txt_Num | 卡仓：1/300",
+            "screen> " + Act + "Com_BrightChest/Com_Item/Txt_Num | <color=#04ed1a>9/1</color>",
+            "screen> UIRoot/ChestShowAwardPanel/Com_ChestAward1/Txt_Name",
+            "game 13800000004-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 批量取出
+            "game 13800000004-1 -> LSSPROTO_ITEM_FUNC",                                  // the cards into the bag
+            "game 13800000004-1 -> LSSPROTO_ACTIVITY_FUNC",
+            "game 13800000004-1 <- LSSPROTO_ACTIVITY_FUNC",                              // 全部取出: nothing left
+            "game 13800000004-1 -> LSSPROTO_ACTIVITY_FUNC");                             // 卡仓信息: empty
     }
 }
