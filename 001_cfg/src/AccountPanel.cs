@@ -142,6 +142,10 @@ public class AccountPanel : UIPanel, IUIGeneral
             return;
         }
 
+        m_ITxt_Phone.interactable = false;
+        m_Btn_VerificationCode.interactable = false;
+        m_Txt_Name.gameObject.SetActive(false);
+        m_Txt_Countdown.gameObject.SetActive(true);
         m_Txt_Countdown.text = string.Format("重新获取({0})", time);
     }
 
