@@ -307,12 +307,10 @@ public class ActivityManager : Manager<ActivityManager>
 
 		if (m_dayTaskInfo != null)
 		{
-			m_dayTaskInfo.Clear();
 			m_dayTaskInfo = null;
 		}
 		if (m_scoreAwardInfo != null)
 		{
-			m_scoreAwardInfo.Clear();
 			m_scoreAwardInfo = null;
 		}
 		activeListInfo = null;
@@ -320,7 +318,6 @@ public class ActivityManager : Manager<ActivityManager>
 		m_sevendayData = null;
 		if (m_layerBoxInfo != null)
 		{
-			m_layerBoxInfo.Clear();
 			m_layerBoxInfo = null;
 		}
 		m_LayerBoxState.Clear();
@@ -332,7 +329,6 @@ public class ActivityManager : Manager<ActivityManager>
 		}
 		if (m_fruityBoxLayoutInfo != null)
 		{
-			m_fruityBoxLayoutInfo.Clear();
 			m_fruityBoxLayoutInfo = null;
 		}
 		if (m_fruityBoxInfo != null)
@@ -342,7 +338,6 @@ public class ActivityManager : Manager<ActivityManager>
 		}
 		if (m_fruityBoxFruityInfo != null)
 		{
-			m_fruityBoxFruityInfo.Clear();
 			m_fruityBoxFruityInfo = null;
 		}
 		if (m_PVPSkyShopBuyInfo != null)
