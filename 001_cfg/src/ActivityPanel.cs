@@ -449,11 +449,13 @@ public class ActivityPanel : UIPanel, IUIGeneral
 				RefreshNewyearSignInInfo();
 				break;
 			// The month card and weekly sign-in are child panels placed under m_Tran_Right, so
-			// m_BackObj is not changed for them.
+			// m_BackObj is cleared for them and no page is shown beside them.
 			case "特权月卡":
+				m_BackObj = null;
 				RefreshVipCard();
 				break;
 			case "每周签到":
+				m_BackObj = null;
 				RefreshSingInWeek();
 				break;
 			default:
