@@ -861,7 +861,8 @@ public class BankPanel : UIPanel, IUIGeneral
         {
             m_ItemInfo = info;
             // The list is rebuilt from every reply, so saved bank indices such as selectedSaveItem
-            // and multipleSaveList stay tied to positions in the latest list.
+            // and multipleSaveList are cleared, as their positions may not match the new list.
+            CleanSaveSelect();
             storeItemInfo = info.UpdateItem.ToList();
             m_Txt_ItemGridNum.text = info.UpdateItem.Count.ToString() + "/" + info.GridNum.ToString();
             for (int i = 0; i < saveItemBtnList.Count; i++)
