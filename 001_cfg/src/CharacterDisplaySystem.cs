@@ -270,9 +270,9 @@ public class CharacterDisplaySystem : AnimatorBaseSystem
         base.onUpdate(deltaTime, displayChange);
         if (bShowRide)
         {
-            // Once a change is seen, later layer updates are skipped for this frame; offsets are
-            // still recomputed from the current frames.
-            displayChange = displayChange || rideAnimItemSys.Update(deltaTime);
+            // Every layer is updated each frame; offsets are recomputed from the current frames
+            // once any change is seen.
+            displayChange = rideAnimItemSys.Update(deltaTime) || displayChange;
             if (displayChange)
             {
                 updateCharacterOffset();
@@ -281,7 +281,7 @@ public class CharacterDisplaySystem : AnimatorBaseSystem
         }
         if (bShowAccessory)
         {
-            displayChange = displayChange || accessoryAnimItemSys.Update(deltaTime);
+            displayChange = accessoryAnimItemSys.Update(deltaTime) || displayChange;
             if (displayChange)
             {
                 updateAccesstoryOffset();
@@ -578,6 +578,7 @@ public class CharacterDisplaySystem : AnimatorBaseSystem
         }
         // Visibility follows whether the ride anim id loads; a failed load leaves the ride hidden
         // and the body in control.
+        bool wasShowRide = bShowRide;
         bShowRide = rideAnimItemSys.SetAnimId(animId, !syncLoadAtlas);
         if (bShowRide)
         {
@@ -590,6 +591,18 @@ public class CharacterDisplaySystem : AnimatorBaseSystem
             rideAnimItemSys.animatorBaseSys = this;
             animItemSys.animatorBaseSys = null;
             // Restarts the current action so the ride takes over playback from its first frame.
+            Play(curAnimType, curAnimDirection, IsLoop, true);
+            updateCharacterOffset();
+            refreshHeight();
+            updateHaloOffset();
+            OnRideChange?.Invoke();
+        }
+        else if (wasShowRide)
+        {
+            rideAnimItemSys.ResetData();
+            rideAnimItemSys.animatorBaseSys = null;
+            rideEntity.renderSys.CloseOcclusionShowEffect();
+            animItemSys.animatorBaseSys = this;
             Play(curAnimType, curAnimDirection, IsLoop, true);
             updateCharacterOffset();
             refreshHeight();
