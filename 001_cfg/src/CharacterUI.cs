@@ -158,7 +158,7 @@ public class CharacterUI : EntityUIBase
         }
         if (positionChangeHandle == null)
         {
-            owner.AddPositionListener(onPositionChange);
+            positionChangeHandle = owner.AddPositionListener(onPositionChange);
         }
     }
 

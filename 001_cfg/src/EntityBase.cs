@@ -145,7 +145,7 @@ public abstract class EntityBase : MonoBehaviour, IECSEntity, IDescriptor
         return m_OnLocationChange.Add(listener);
     }
 
-    public MEventHandle AddPositionListener(Action<Vector2> listener)
+    public Hotfix.Core.MEventHandle AddPositionListener(Action<Vector2> listener)
     {
         return m_OnPositionChange.Add(listener);
     }
