@@ -124,6 +124,7 @@ public class ChoseItemPanel : UIPanel, IUIGeneral
     {
         // Each entry in the merged list keeps its slot Index from the first stack of that id, so
         // an action sent for the row names that first stack.
+        var selectedId = nowSelectIndex != -1 ? m_ItemList[nowSelectIndex].Id : 0;
         FormatItemData(m_Info);
         foreach (var item in m_ComDict)
         {
@@ -156,8 +157,17 @@ public class ChoseItemPanel : UIPanel, IUIGeneral
             m_ComDict[index].collector.gameObject.SetActive(true);
         }
         // If the selected stack has dropped to zero after an update, the highlight is cleared so
-        // that confirm cannot resend it. This assumes the list is still at least as long as the
-        // old index.
+        // that confirm cannot resend it. The selection follows the item id across re-sorts.
+        if (nowSelectIndex != -1)
+        {
+            nowSelectCom.m_Img_Selected.gameObject.SetActive(false);
+            nowSelectIndex = m_ItemList.FindIndex(x => x.Id == selectedId);
+            if (nowSelectIndex != -1)
+            {
+                nowSelectCom = m_ComDict[nowSelectIndex];
+                nowSelectCom.m_Img_Selected.gameObject.SetActive(true);
+            }
+        }
         if (nowSelectIndex != -1 && m_ItemList[nowSelectIndex].Pile < 1)
         {
             nowSelectCom.m_Img_Selected.gameObject.SetActive(false);
