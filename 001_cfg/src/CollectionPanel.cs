@@ -812,10 +812,10 @@ public class CollectionPanel : UIPanel, IUIGeneral
             // before the dialog opens, so toggling while the dialog is up does not change it.
             var keyName = (Manager<CollectionManager>.Instance.IsPutInBag) ? "取出物品" : "取出物品到账号仓库";
             // The maximum and the default amount are the stack size of the selected slot. The
-            // request uses the globally selected player uid together with the 1-based slot.
+            // request uses the displayed character uid together with the 1-based slot.
             Manager<NotifyManager>.Instance.ShowSelectNum("请选择要取出的数量", "取出物品", "取出数量", m_BackPacks[m_SelectItemIndex].ItemInfo.Pile, (num) =>
             {
-                Manager<CollectionManager>.Instance.SendArea(keyName, PlayerDataHolder.SelectPlayerUid, m_SelectItemIndex + 1, num);
+                Manager<CollectionManager>.Instance.SendArea(keyName, m_Uid, m_SelectItemIndex + 1, num);
             }, "",
                 "", m_BackPacks[m_SelectItemIndex].ItemInfo.Pile.ToString());
         }
