@@ -87,9 +87,9 @@ public class Com_AttributeBar2 : IUIGeneral
                 // 进行线性插值运算
                 float interpolatedValue = Mathf.Lerp(0, targetValue, timePercent);
                 m_Slider.value = interpolatedValue;
-                // Text counts up to min, not to the slider fraction, e.g. halfway with 4/8 shows
+                // Text counts up to min as the slider fraction of max, e.g. halfway with 4/8 shows
                 // 2/8.
-                m_Com_GreenBatAttribute.m_Txt_Value.text = (int)((interpolatedValue * m_Min)) + "/" + m_Max;
+                m_Com_GreenBatAttribute.m_Txt_Value.text = (int)((interpolatedValue * m_Max)) + "/" + m_Max;
             }
             else
             {
