@@ -96,6 +96,8 @@ public class Com_BuffListTemplate : IUIGeneral
         m_Sld_TimeSwitch.gameObject.SetActive(false);
         m_Btn_ReplenishBtn.gameObject.SetActive(false);
         m_USld_Bar.gameObject.SetActive(false);
+        m_LimitedAttrTime?.Destroy();
+        m_LimitedAttrTime = null;
         if (data.Id == 1)
         {
             m_Sld_TimeSwitch.gameObject.SetActive(true);
@@ -176,8 +178,8 @@ public class Com_BuffListTemplate : IUIGeneral
                 }
                 else
                 {
-                    // A timer kept from an earlier SetData is reset to the new duration rather
-                    // than created again.
+                    // A timer still held here is reset to the new duration rather than created
+                    // again.
                     m_LimitedAttrTime.SetLoop(duration);
                 }
 
