@@ -139,6 +139,7 @@ public class P10GamesTests : IClassFixture<TestHost.Game>
             "click UIRoot/MapSidebarPanel/Btn_EasterEgg",
             "waitfor screen> " + Buy + "Com_EggItem/Txt_Num",
             "click " + Buy + "Btn_BuyEggNum",
+            "click UIRoot/SmallKeybordPanel/Btn_Del",                                    // the shown count starts at 1
             "click UIRoot/SmallKeybordPanel/Btn_5",
             "click UIRoot/SmallKeybordPanel/Btn_0",
             "click UIRoot/SmallKeybordPanel/Btn_Confirm",

@@ -130,8 +130,8 @@ public class Com_BuyActivityCoin: IUIGeneral
     private int m_maxNum = 999;
 
     /// <summary>
-    /// Only the field text changes here. m_eggCount updates only if a value-changed handler is
-    /// wired to this field, and no such wiring appears here.
+    /// Only the field text changes here. m_eggCount updates through the value-changed handler
+    /// wired to this field in OnInit.
     /// </summary>
     private void OnClickEggSub()
     {
@@ -226,6 +226,7 @@ public class Com_BuyActivityCoin: IUIGeneral
             num = 1;
             m_ITxt_BuyEggNum.text = "1";
         }
+        m_Txt_buyNum.text = num.ToString();
         RefreshCurr(num);
 
     }
