@@ -62,7 +62,7 @@ public class Com_ChatBottom : IUIGeneral
         m_RoleMevent               = Manager<RoleManager>.Instance.OnEvent.Add(OnMainPlayerChange);
         // The tween moves the bar to a y position of -3 over 0.2 seconds. It is created paused and
         // then played backwards so the bar starts out in its closed state.
-        BottomPanelTweener         = collector.GetComponent<RectTransform>().DOAnchorPosY(-3, 0.2f).SetAutoKill(true).SetUpdate(false).SetEase(Ease.Linear).Pause();
+        BottomPanelTweener         = collector.GetComponent<RectTransform>().DOAnchorPosY(-3, 0.2f).SetAutoKill(false).SetUpdate(false).SetEase(Ease.Linear).Pause();
         BottomPanelTweener.PlayBackwards();
         m_Btn_Open.onClick.AddListener(ShowBottom);
         m_Tog_Menus = new Toggle[4];
@@ -294,10 +294,9 @@ public class Com_ChatBottom : IUIGeneral
                     m_Items.Add(i);
                 }
             }
-            // When the item list is null, the grid is not reloaded, so it keeps its previous count
-            // while m_Items is empty.
-            m_GRoll_Items.Load(m_Items.Count);
         }
+        // When the item list is null, the grid is reloaded with the empty m_Items.
+        m_GRoll_Items.Load(m_Items.Count);
     }
     private void OnClickPet(int index)
     {
@@ -365,12 +364,11 @@ public class Com_ChatBottom : IUIGeneral
         var train = PlayerDataHolder.GetPetDatasFromUid(m_Uid);
         if (train != null)
         {
-            // Pets are applied in order to the five head buttons, so the pet list must hold no
-            // more than five entries. When the list is shorter, the remaining buttons keep their
-            // earlier data.
-            for (int i = 0; i < train.Count; i++)
+            // Pets are applied in order to the five head buttons. Entries beyond five are not
+            // shown. When the list is shorter, the remaining buttons are reset to empty.
+            for (int i = 0; i < m_Pets.Length; i++)
             {
-                m_Pets[i].SetData(train[i]);
+                m_Pets[i].SetData(i < train.Count ? train[i] : null);
             }
         }
         else
