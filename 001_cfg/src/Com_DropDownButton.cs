@@ -30,6 +30,8 @@ public class Com_DropDownButton : IUIGeneral
     }
     private void OnClear()
     {
+        if (button != null)
+            button.onClick.RemoveListener(Click);
         action = null;
     }
     public string GetResPath()
