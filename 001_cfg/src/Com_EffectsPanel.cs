@@ -1135,7 +1135,7 @@ public class Com_EffectsPanel : IUIGeneral
                                 }
                             }
 
-                            if (message.Mirror)
+                            if (message != null && message.Mirror)
                                 temp.m_Img_Messagebox.GetComponent<RectTransform>().localEulerAngles = new Vector3(0, 180, 0);
                             else
                                 temp.m_Img_Messagebox.GetComponent<RectTransform>().localEulerAngles = new Vector3(0, 0, 0);
@@ -1168,7 +1168,7 @@ public class Com_EffectsPanel : IUIGeneral
                                 }
                             }
 
-                            if (message2.Mirror)
+                            if (message2 != null && message2.Mirror)
                                 m_Img_MessageMask.GetComponent<RectTransform>().localEulerAngles = new Vector3(0, 180, 0);
                             else
                                 m_Img_MessageMask.GetComponent<RectTransform>().localEulerAngles = new Vector3(0, 0, 0);
@@ -1199,7 +1199,7 @@ public class Com_EffectsPanel : IUIGeneral
                                 }
                             }
 
-                            if (message1.Mirror)
+                            if (message1 != null && message1.Mirror)
                                 m_Img_MessageMask.gameObject.GetComponent<RectTransform>().localEulerAngles = new Vector3(0, 180, 0);
                             else
                                 m_Img_MessageMask.gameObject.GetComponent<RectTransform>().localEulerAngles = new Vector3(0, 0, 0);
@@ -1385,6 +1385,7 @@ public class Com_EffectsPanel : IUIGeneral
                 }
             }
             var button = temp.collector.GetComponent<Button>();
+            button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() =>
             {
                 if (index == 0)
@@ -1482,6 +1483,7 @@ public class Com_EffectsPanel : IUIGeneral
                 headGear.m_Txt_State.text = head.Status == 0 ? "状态:<color=#665A51> 未拥有</color>" : "状态:<color=#665A51> 已拥有</color>";
             }
             var button = headGear.collector.GetComponent<CustomButton>();
+            button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() =>
             {
                 if (headSelectObj != null)
@@ -1574,6 +1576,7 @@ public class Com_EffectsPanel : IUIGeneral
                     skinPrefab.m_Txt_State.text = info.Skin[i].Flg ? "状态:<color=#665A51> 已拥有</color>" : "状态:<color=#665A51> 未拥有</color>";
                 }
                 var button = skinPrefab.customButton;
+                button.onClick.RemoveAllListeners();
 
                 button.onClick.AddListener(() =>
                 {
@@ -1810,6 +1813,7 @@ public class Com_EffectsPanel : IUIGeneral
                 }
             }
             var button = ride.customButton;
+            button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() =>
             {
                 if (rideSelectObj != null)
@@ -2562,6 +2566,7 @@ public class Com_EffectsPanel : IUIGeneral
                 hole.m_Txt_State.text = data.Status == 0 ? "状态:<color=#665A51> 未拥有</color>" : "状态:<color=#665A51> 已拥有</color>";
             }
             var button = hole.collector.GetComponent<CustomButton>();
+            button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() =>
             {
                 if (m_holeSelectObj != null)
