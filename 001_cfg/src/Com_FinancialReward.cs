@@ -116,7 +116,9 @@ public Image m_Img_ReceivedAlready;
             }
             else
             {
-                // A claimed row keeps the button enabled and any earlier claim listener in place.
+                // A claimed row drops any earlier claim listener and disables the button.
+                m_Btn_Received.onClick.RemoveAllListeners();
+                m_Btn_Received.enabled = false;
                 m_Img_ReceivedAlready.gameObject.SetActive(true);
 
             }
