@@ -617,7 +617,11 @@ public class Com_Item : IUIGeneral
 
     void OnClear()
     {
-        // Only the references are dropped; the click listener stays on the button.
+        // The click listener is removed from the button and the references are dropped.
+        if (m_Button != null)
+        {
+            m_Button.onClick.RemoveListener(onClickCallback);
+        }
         Button = null;
         collector = null;
     }
