@@ -272,6 +272,7 @@ public class Com_ItemAttributes : IUIGeneral
                 // sign, because negative numbers already format with their own minus.
                 var count = value - 100;
                 tmp.text = count > 0 ? string.Format("+{0}%", count) : string.Format("{0}%", count);
+                _obj.SetActive(true);
             }
         }
         else
