@@ -49,6 +49,8 @@ public class Com_JackpotTemplate : IUIGeneral
 
     private System.Collections.Generic.List<UnityEngine.GameObject> m_dotBoders;
 
+    private System.Collections.Generic.Dictionary<Com_Item, UnityEngine.Events.UnityAction> m_slotClickActions = new System.Collections.Generic.Dictionary<Com_Item, UnityEngine.Events.UnityAction>();
+
     /// <summary>
     /// 数据初始化
     /// </summary>
@@ -241,7 +243,7 @@ public class Com_JackpotTemplate : IUIGeneral
                 {
                     coinPusherCityBonusItem.SetData(itemData, true, true, true, false);
                     coinPusherCityBonusItem.collector.gameObject.SetActive(true);
-                    coinPusherCityBonusItem.m_Button.onClick.AddListener(() =>
+                    SetSlotClick(coinPusherCityBonusItem, () =>
                     {
                         if (m_SelectItem != null)
                             m_SelectItem.SetActive(false);
@@ -271,7 +273,7 @@ public class Com_JackpotTemplate : IUIGeneral
                     // Looks the name up in ItemDic by id, so every award id must exist there.
                     coinPusherCityBonusItem.m_Txt_Name.text = Manager<ItemManager>.Instance.ItemDic[itemData.Id].Secretname;
                     coinPusherCityBonusItem.collector.gameObject.SetActive(true);
-                    coinPusherCityBonusItem.m_Button.onClick.AddListener(() =>
+                    SetSlotClick(coinPusherCityBonusItem, () =>
                     {
                         if (m_SelectItem != null)
                             m_SelectItem.SetActive(false);
@@ -293,6 +295,15 @@ public class Com_JackpotTemplate : IUIGeneral
         }
 
         return item;
+    }
+
+    private void SetSlotClick(Com_Item slot, UnityEngine.Events.UnityAction action)
+    {
+        UnityEngine.Events.UnityAction prev;
+        if (m_slotClickActions.TryGetValue(slot, out prev))
+            slot.m_Button.onClick.RemoveListener(prev);
+        slot.m_Button.onClick.AddListener(action);
+        m_slotClickActions[slot] = action;
     }
 
     private void OnShowItemHideCallback()
@@ -466,6 +477,7 @@ public class Com_JackpotTemplate : IUIGeneral
     {
         // The template dot stays hidden; only clones are shown.
         m_Img_DotBoder.gameObject.SetActive(false);
+        RemoveDots(m_dotBoders.Count);
         CreateDots(mPageCount);
     }
 
