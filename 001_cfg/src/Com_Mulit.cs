@@ -115,6 +115,7 @@ public class Com_Mulit : IUIGeneral
             // Expanded list height; InitByPlayerTrade uses 213 for its two-row layout.
             size.y = 488;
             m_Tran_MulitPlayers.sizeDelta = size;
+            m_Tran_MulitPlayers.GetComponent<CanvasGroup>().alpha = 1;
             // Each tween goes from the open state to the folded one (icon rotated -540, list alpha
             // 0, height 0) and is paused; PlayBackwards right after keeps the list open at its
             // start values.
@@ -283,6 +284,7 @@ public class Com_Mulit : IUIGeneral
         var size = m_Tran_MulitPlayers.sizeDelta;
         size.y = 213;
         m_Tran_MulitPlayers.sizeDelta = size;
+        m_Tran_MulitPlayers.GetComponent<CanvasGroup>().alpha = 1;
         this.m_TweenAdd = this.m_Img_Add.GetComponent<RectTransform>().DORotate(new Vector3(0, 0, -540), 0.292f).SetEase(Ease.Linear).SetAutoKill(false).Pause();
         this.m_TweenPlayerAlpha = this.m_Tran_MulitPlayers.GetComponent<CanvasGroup>().DOFade(0 , 0.292f).SetEase(Ease.OutQuad).SetAutoKill(false).Pause();
         this.m_TweenPlayerSize = m_Tran_MulitPlayers.DOSizeDelta(new Vector2(m_Tran_MulitPlayers.sizeDelta.x, 0), 0.333f).SetEase(Ease.OutQuad).SetAutoKill(false).Pause();
