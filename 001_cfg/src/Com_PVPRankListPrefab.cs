@@ -94,8 +94,8 @@ public class Com_PVPRankListPrefab : IUIGeneral
     public void SetData(Proto_RankInfo info, int rIndex)
     {
         // Null info means the player has no place: the head, name and job are hidden, and "暂无排名"
-        // and a score of 0 are shown instead. Nothing in the later path turns them visible again,
-        // so a reused row stays this way.
+        // and a score of 0 are shown instead. A ranked entry turns them visible again when the row
+        // is reused.
         if (info != null)
         {
             button.onClick.RemoveAllListeners();
@@ -116,6 +116,9 @@ public class Com_PVPRankListPrefab : IUIGeneral
             {
                 m_Txt_OneText.text = rIndex.ToString();
             }
+            m_Com_PlayerHead.collector.gameObject.SetActive(true);
+            m_Txt_Name.gameObject.SetActive(true);
+            m_Txt_Job.gameObject.SetActive(true);
             m_Com_PlayerHead.SetHead(info.GraNo - 2);
             m_Com_PlayerHead.m_Txt_Level.text = info.Level.ToString();
             m_Txt_Name.text = info.Name;
