@@ -213,7 +213,7 @@ public class Com_PVPSkyLadder : IUIGeneral
         var currentDayOfWeek = now.DayOfWeek;
         int dataOfWeek = 0;
         // Uses >= so today counts. Example: today Tuesday (2), weekdays 1,3,5 gives 3 - 2 = 1 day
-        // ahead. If all three are earlier than today the offset stays 0.
+        // ahead. If all three are earlier than today the first weekday of next week is used.
         if (sigWday1 >= (int)currentDayOfWeek)
         {
             dataOfWeek = sigWday1 - (int)currentDayOfWeek;
@@ -225,6 +225,10 @@ public class Com_PVPSkyLadder : IUIGeneral
         else if (sigWday3 >= (int)currentDayOfWeek)
         {
             dataOfWeek = sigWday3 - (int)currentDayOfWeek;
+        }
+        else
+        {
+            dataOfWeek = sigWday1 + 7 - (int)currentDayOfWeek;
         }
 
         // Reads the clock again, so this instant can differ slightly from the one used for the
@@ -264,7 +268,7 @@ public class Com_PVPSkyLadder : IUIGeneral
         m_isCanSignUp = false;
 
         // Window already over: same search with a strict >, skipping today. If every weekday is
-        // today or earlier, weeksNum stays 0 and the target is today's start, already past.
+        // today or earlier, the first weekday of next week is used.
         int weeksNum = 0;
         if (sigWday1 > (int)currentDayOfWeek)
         {
@@ -277,6 +281,10 @@ public class Com_PVPSkyLadder : IUIGeneral
         else if (sigWday3 > (int)currentDayOfWeek)
         {
             weeksNum = sigWday3 - (int)currentDayOfWeek;
+        }
+        else
+        {
+            weeksNum = sigWday1 + 7 - (int)currentDayOfWeek;
         }
 
         var date = currentDateTime.Date
