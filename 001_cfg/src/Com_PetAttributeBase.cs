@@ -176,8 +176,8 @@ public class Com_PetAttributeBase : IUIGeneral
 
     /// <summary>
     /// Uses the same formulas as GetValue with 100 per allocated point added to each stat, and
-    /// returns the difference. The order of truncation differs, since GetValue truncates before
-    /// adding the constant, so equal inputs can still differ by one.
+    /// returns the difference. Cases 5 and 6 truncate before adding the constant, as GetValue
+    /// does, since their weighted sums can be negative.
     /// </summary>
     private int GetAdd()
     {
@@ -207,10 +207,10 @@ public class Com_PetAttributeBase : IUIGeneral
             case 5:
                 // Negative weights mean adding points to atk, def or magic can lower this value,
                 // so the difference may be negative even though points were only added.
-                value = (int) ((vital * 0.8 + atk * -0.1 + def * -0.1 + quick * 0.2 + magic * -0.3) * 0.01 + 100.0);
+                value = (int) ((vital * 0.8 + atk * -0.1 + def * -0.1 + quick * 0.2 + magic * -0.3) * 0.01) + 100;
                 break;
             case 6:
-                value = (int) ((vital * -0.3 + atk * -0.1 + def * 0.2 + quick * -0.1 + magic * 0.8) * 0.01 + 100.0);
+                value = (int) ((vital * -0.3 + atk * -0.1 + def * 0.2 + quick * -0.1 + magic * 0.8) * 0.01) + 100;
                 break;
         }
         value -= GetValue();
