@@ -26,6 +26,7 @@ public class Com_PetHead : IUIGeneral
     public Image m_Img_Empty;
     
     private Proto_PetInfo m_Info;
+    private static GameObject s_PointerHeadObj;
     PointerClickListener pointerClick;
     private Image m_DragImage;
 
@@ -239,8 +240,13 @@ public class Com_PetHead : IUIGeneral
         }
 
         // PointerPetData is the last head the pointer entered (see OnEnter). A swap is sent only
-        // when that pet differs from the dragged one.
+        // when the drop lands on that head and its pet differs from the dragged one.
         var fromInfo = Manager<PetManager>.Instance.PointerPetData;
+        if (s_PointerHeadObj == null ||
+            !eventData.pointerCurrentRaycast.gameObject.transform.IsChildOf(s_PointerHeadObj.transform))
+        {
+            fromInfo = null;
+        }
         var toInfo = m_Info;
         if (fromInfo != null && toInfo != null && toInfo.Index != fromInfo.Index)
         {
@@ -261,6 +267,7 @@ public class Com_PetHead : IUIGeneral
 
         // Entering a head records its pet so a drag ending elsewhere knows the target.
         Manager<PetManager>.Instance.PointerPetData = m_Info;
+        s_PointerHeadObj = collector.gameObject;
     }
 
     private void SetMutation()

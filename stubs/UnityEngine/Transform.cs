@@ -100,6 +100,12 @@ namespace UnityEngine
             return m_Children[index];
         }
 
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t.m_Parent) if (t == parent) return true;
+            return false;
+        }
+
         public int GetSiblingIndex() { return m_Parent == null ? RootList().IndexOf(this) : m_Parent.m_Children.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
