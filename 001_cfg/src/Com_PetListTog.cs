@@ -152,8 +152,8 @@ public class Com_PetListTog : IUIGeneral
     
     private void OnInit()
     {
-        // Binds the listener only once; OnClear nulls Toggle, so a later rebind adds it again on
-        // the same component.
+        // Binds the listener only once; OnClear removes it and nulls Toggle, so a later rebind adds
+        // it again on the same component.
         if (Toggle == null)
         {
             Toggle = collector.GetComponent<CustomToggle>();
@@ -168,6 +168,10 @@ public class Com_PetListTog : IUIGeneral
     {
         m_Callback = null;
         Info = null;
+        if (Toggle != null)
+        {
+            Toggle.onValueChanged.RemoveListener(OnChangeTog);
+        }
         Toggle = null;
     }
 
