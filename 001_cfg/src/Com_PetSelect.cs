@@ -60,11 +60,12 @@ public class Com_PetSelect : IUIGeneral
     }
 
     /// <summary>
-    /// m_FirstFlag is never reset here, so running InitGeneralObjects again after a clear does not
-    /// rebuild m_PetTogs or subscribe again.
+    /// m_FirstFlag is reset here, so running InitGeneralObjects again after a clear rebuilds
+    /// m_PetTogs and subscribes again.
     /// </summary>
     private void OnClear()
     {
+        m_FirstFlag = false;
         m_PetTogs = null;
         //事件监测
         PlayerDataHolder.OnPetDataChanged -= RefreshSelf;
