@@ -134,6 +134,14 @@ public class Com_PetSkill : IUIGeneral
                 Manager<SkillManager>.Instance.ShowSkill((Proto_TechData)_param, Vector2.zero);
             }, info.Index, m_Img_Drag, isShow, false, true);
         }
+        // Slots beyond the list are reset to an empty entry and shown as hidden.
+        for (int i = tempList.Count; i < m_Com_Skills.Length; i++)
+        {
+            m_Com_Skills[i].SetData(new Proto_TechData(), (_param) =>
+            {
+                Manager<SkillManager>.Instance.ShowSkill((Proto_TechData)_param, Vector2.zero);
+            }, info.Index, m_Img_Drag, false, false, true);
+        }
 
         // The count covers only the pet's own skills marked Use, so extra skills placed into slots
         // do not raise it.
