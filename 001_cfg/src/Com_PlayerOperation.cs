@@ -214,8 +214,10 @@ public class Com_PlayerOperation : IUIGeneral
                 if (chars.Battleconfig.Count <= 0)
                     break;
                 // Battleconfig is read at index 1 once the player action phase has ended, so that
-                // list needs two entries then. A list with only one entry would throw here.
+                // list needs two entries then. With only one entry, nothing is resumed.
                 var battleConfigIndex = Manager<BattleManager>.Instance.FightProcessFlag.HasFlag(FightProcessFlag.PlayerActionEnd) ? 1 : 0;
+                if (chars.Battleconfig.Count <= battleConfigIndex)
+                    break;
                 var battleConfig = chars.Battleconfig[ battleConfigIndex];
                 switch (battleConfig.Type)
                 {
