@@ -226,6 +226,7 @@ public class Com_RoleList : IUIGeneral
         }
         else
         {
+            m_Time?.Stop();
             m_Txt_Profession.text = "";
             m_Txt_Name.text = "";
             m_Txt_Level.text = "";
