@@ -109,12 +109,12 @@ public class P07CharacterTests : IClassFixture<TestHost.Game>
             "type " + Role + "Obj_DownWin/USld_Fire 3",                                            // earth's opposite: refused
             "type " + Role + "Obj_DownWin/USld_Water 6",
             "click " + Role + "Obj_DownWin/Btn_DownConfirm",
-            "waitfor screen> " + Role + "Sld_AttributeWater | 0.06",
+            "waitfor screen> " + Role + "Sld_AttributeWater | 0.6",
             "screen",
             "click " + Info + "Btn_Close");
 
         Assert.Contains("game 13800000001-1 <- LSSPROTO_PLAYER_POING_FUNC", trace);
-        Assert.Equal("0.04", shown(trace, 0, Role + "Sld_AttributeEarth"));                     // water took 6 of earth's 10
+        Assert.Equal("0.4", shown(trace, 0, Role + "Sld_AttributeEarth"));                      // water took 6 of earth's 10
         Assert.Equal("0", shown(trace, 0, Role + "Sld_AttributeFire"));
         Assert.Null(shown(trace, 0, Role + "Obj_DownWin/Txt_Element"));                        // the window closed
     }

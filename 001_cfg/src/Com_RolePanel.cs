@@ -962,27 +962,27 @@ public class Com_RolePanel : IUIGeneral
         if (m_playerData.earth > 0)
         {
             m_Txt_AttributeEarth.gameObject.SetActive(true);
-            // Element values are out of 100 in player data, but the panel sliders use a 0-1 range.
+            // Element values are out of 10 in player data, but the panel sliders use a 0-1 range.
             // Zero elements stay hidden and keep their previous slider value.
-            m_Sld_AttributeEarth.value = m_playerData.earth / 100f;
+            m_Sld_AttributeEarth.value = m_playerData.earth / 10f;
         }
 
         if (m_playerData.water > 0)
         {
             m_Txt_AttributeWater.gameObject.SetActive(true);
-            m_Sld_AttributeWater.value = m_playerData.water / 100f;
+            m_Sld_AttributeWater.value = m_playerData.water / 10f;
         }
 
         if (m_playerData.fire > 0)
         {
             m_Txt_AttributeFire.gameObject.SetActive(true);
-            m_Sld_AttributeFire.value = m_playerData.fire / 100f;
+            m_Sld_AttributeFire.value = m_playerData.fire / 10f;
         }
 
         if (m_playerData.wind > 0)
         {
             m_Txt_AttributeWind.gameObject.SetActive(true);
-            m_Sld_AttributeWind.value = m_playerData.wind / 100f;
+            m_Sld_AttributeWind.value = m_playerData.wind / 10f;
         }
     }
 
