@@ -120,6 +120,24 @@ public class P06PetScreenTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void ASkillDroppedBesideTheSlotsChangesNothing()
+    {
+        const string Skills = Main + "Com_PetSkill/";
+        List<string> trace = onPetScreen("== end ==",
+            "click " + Main + "Tog_Skill",
+            "waitfor screen> " + Skills + "Com_Skill3/Txt_Name",
+            "drag " + Skills + "Com_Skill2 -120 -120",                                   // two swaps: the order as it was
+            "waitfor game 13800000001-1 -> LSSPROTO_PET_TECH_FUNC",
+            "drag " + Skills + "Com_Skill2 -120 -120",
+            "waitfor game 13800000001-1 -> LSSPROTO_PET_TECH_FUNC",
+            "drag " + Skills + "Com_Skill1 60 -240",                                     // onto the panel's buttons
+            "wait 1",
+            "screen");
+
+        Assert.Equal(2, trace.Count(l => l == "game 13800000001-1 <- LSSPROTO_PET_POINT_FUNC"));
+    }
+
+    [Fact]
     public void InfoWindowShowsAttributesSkillsEquipmentAndTheRaceChart()
     {
         List<string> trace = onPetScreen("screen> UIRoot/RacePanel/Btn_Restrain1/Text | 不死系",

@@ -174,6 +174,7 @@ public class Com_Skill : IUIGeneral
     //人物主界面
     public void SetData(MagicData info, Image dragimg, Action<object> _callback, bool isdrag = false, string uid = null)
     {
+        m_isPetSkillPoint = false;
         m_IsDrag = isdrag;
         m_Info = info;
         m_DragImage = dragimg;
@@ -324,6 +325,11 @@ public class Com_Skill : IUIGeneral
         GameObject pointGO = eventData.pointerCurrentRaycast.gameObject;
         // Swapping positions is blocked during battle and when dropped outside any UI object.
         if (pointGO == null || BattleDataHolder.IsInBattle)
+        {
+            return;
+        }
+        PointerClickListener targetListener = pointGO.GetComponentInParent<PointerClickListener>();
+        if (targetListener == null || !(targetListener.onEnter?.Target is Com_Skill))
         {
             return;
         }
