@@ -253,6 +253,7 @@ public class Com_SkillPanel : IUIGeneral {
                     m_SkillButtons[i].collector.gameObject.SetActive(false);
                 }
                 int count = 0;
+                Com_Skill firstCom = null;
                 // Indices 0 to 14 of magics are read directly. The dictionary must contain all 15
                 // keys, or the indexer throws KeyNotFoundException.
                 for (int i = 0; i < 15; i++) {
@@ -274,6 +275,7 @@ public class Com_SkillPanel : IUIGeneral {
                             m_NowSelect.SetActive(true);
                             ShowCurrSkillInfo(magic);
                         });
+                        if (firstCom == null) firstCom = com;
                         count++;
                     }
 
@@ -281,9 +283,8 @@ public class Com_SkillPanel : IUIGeneral {
                 if (count <= 0) {
                     HideCurrSkillInfo();
                 } else {
-                    // Clicking slot 0 assumes the skill at index 0 is in use. It selects that slot
-                    // and fills the info area.
-                    m_SkillButtons[0].OnClickSkill();
+                    // Clicking the first skill in use selects that slot and fills the info area.
+                    firstCom.OnClickSkill();
                 }
                 //新增技能按钮设置
                 if (playerData.HaveSkillLimit > count && !BattleDataHolder.IsInBattle) {
