@@ -82,6 +82,7 @@ public class Com_SolderPetTemplate : IUIGeneral
 
     void OnClear()
     {
+        m_Btn_Click.onClick.RemoveListener(this.OnClickCallback);
         mCharacterEntity.Destroy();
         mCharacterEntity = null;
     }
