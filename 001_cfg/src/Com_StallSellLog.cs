@@ -17,6 +17,7 @@ public class Com_StallSellLog : IUIGeneral
 	{
 		// The handler reads logInfo at click time, so SetData must run before the button is
 		// pressed.
+		m_Btn_Get.onClick.RemoveAllListeners();
 		m_Btn_Get.onClick.AddListener(() =>
 		{
 			Proto_CS_Street ss = new Proto_CS_Street();
