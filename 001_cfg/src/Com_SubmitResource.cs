@@ -274,13 +274,18 @@ public class Com_SubmitResource : IUIGeneral
 		}
 
 		// 任务奖励
+		m_Btn_Gold.gameObject.SetActive(false);
+		m_Btn_Exp.gameObject.SetActive(false);
+		m_Btn_Fame.gameObject.SetActive(false);
+		m_Btn_Crystal.gameObject.SetActive(false);
 		for(int i = 0 ; i < templateData.Awards.Count ; i++)
 		{
 			Proto_AwardData tempProtoAwardData = templateData.Awards[i];
 			// Each reward slot is overwritten only when a matching award is present. A slot with
-			// no matching award keeps the text and listener from the last task shown on this card.
+			// no matching award stays hidden.
 			if(tempProtoAwardData.Tp == (int)ERewardType.Gold && tempProtoAwardData.Id == 0)// 奖励魔币
 			{
+				m_Btn_Gold.gameObject.SetActive(true);
 				m_Txt_GoldNum.text = $"×{tempProtoAwardData.Count}";
 				m_Btn_Gold.onClick.RemoveAllListeners();
 				m_Btn_Gold.onClick.AddListener(()=>
@@ -291,6 +296,7 @@ public class Com_SubmitResource : IUIGeneral
 			if(tempProtoAwardData.Tp == (int)ERewardType.Gold && tempProtoAwardData.Id == (int)EMoneyType.Exp)// 经验
 			{
 				// Count is read in hundredths of a percent: a Count of 250 displays as 2.5%.
+				m_Btn_Exp.gameObject.SetActive(true);
 				m_Txt_ExpNum.text = $"{tempProtoAwardData.Count/100.0f}%";
 				m_Btn_Exp.onClick.RemoveAllListeners();
 				m_Btn_Exp.onClick.AddListener(()=>
