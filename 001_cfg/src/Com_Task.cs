@@ -122,11 +122,16 @@ public class Com_Task : IUIGeneral
 
     void OnTimeCallback()
     {
-        // The id is cleared and the full-rebuild flag is reset once the refresh is done. Requests
-        // made during the refresh then schedule a fresh timer.
+        // The id is cleared and the full-rebuild flag is reset once the refresh is done; in battle
+        // the flag is kept for the next refresh. Requests made during the refresh then schedule a
+        // fresh timer.
         this.m_TimeId = 0;
+        bool inBattle = BattleDataHolder.IsInBattle;
         RefreshTaskUI(this.m_RefreshTaskFlag);
-        this.m_RefreshTaskFlag = false;
+        if (!inBattle)
+        {
+            this.m_RefreshTaskFlag = false;
+        }
     }
 
     void OnPlayerDataChanged(string uid)
@@ -287,7 +292,7 @@ public class Com_Task : IUIGeneral
     }
     public void RefreshTaskUI(bool flg)
     {
-        // In battle nothing changes, and a pending full-rebuild request is still cleared by
+        // In battle nothing changes, and a pending full-rebuild request is kept by
         // OnTimeCallback.
         if (BattleDataHolder.IsInBattle)
         {
