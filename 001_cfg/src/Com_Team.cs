@@ -77,6 +77,14 @@ public class Com_Team : IUIGeneral
         m_Mevent = null;
         m_Com_TeamItems = null;
         PlayerDataHolder.OnPartyInfoChanged -= OnPartyInfoChanged;
+        m_Btn_Recruitment.onClick.RemoveListener(OnClickRecruitment);
+        m_Btn_TeamSetup.onClick.RemoveListener(OnClickSetup);
+        m_Btn_TeamDismiss.onClick.RemoveListener(OnClickDismiss);
+        m_Btn_TeamKick.onClick.RemoveListener(OnClickKick);
+        m_Btn_TeamLeader.onClick.RemoveListener(OnClickLeader);
+        m_Btn_TeamLeave.onClick.RemoveListener(OnClickLeave);
+        m_Btn_TeamInfo.onClick.RemoveListener(OnClickInfo);
+        m_Btn_Overlap.onClick.RemoveListener(OnClickOverlap);
         m_Tog_Team = null;
         m_Select = null;
     }
