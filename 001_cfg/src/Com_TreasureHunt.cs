@@ -412,7 +412,10 @@ public class Com_TreasureHunt : IUIGeneral
         {
             m_Com_TreasureItem.SetEmpty();
         }
-        m_Com_TreasureItem.SetData(info.Item, info.Count, false, true);
+        else
+        {
+            m_Com_TreasureItem.SetData(info.Item, info.Count, false, true);
+        }
     }
 
     private void RefreshWishList()
