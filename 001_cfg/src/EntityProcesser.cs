@@ -19,6 +19,8 @@ public class EntityProcesser : ProcesserBase
     /// </summary>
     MEventHandle m_Mevent;
 
+    CompositeDisposable m_Subscriptions = new CompositeDisposable();
+
     /// <summary>
     /// The panel gets this same list instance, so each click clears and refills it rather than
     /// making a new one.
@@ -29,8 +31,8 @@ public class EntityProcesser : ProcesserBase
     {
         base.OnInit();
 
-        MessageBroker.Default.Receive<EntityClickMessage>().Subscribe(OnReceivedEntityClickMessage);
-        MessageBroker.Default.Receive<SettingChangeMessage>().Subscribe(OnReceivedSettingChangedMessage);
+        m_Subscriptions.Add(MessageBroker.Default.Receive<EntityClickMessage>().Subscribe(OnReceivedEntityClickMessage));
+        m_Subscriptions.Add(MessageBroker.Default.Receive<SettingChangeMessage>().Subscribe(OnReceivedSettingChangedMessage));
 
         m_Mevent = Manager<ChatManager>.Instance.OnEvent.Add(OnEvent);
     }
@@ -136,5 +138,6 @@ public class EntityProcesser : ProcesserBase
 
         Manager<ChatManager>.Instance.OnEvent.Remove(m_Mevent);
         m_Mevent = null;
+        m_Subscriptions.Clear();
     }
 }
