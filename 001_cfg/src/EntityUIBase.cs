@@ -138,11 +138,10 @@ public abstract class EntityUIBase : MonoBehaviour
         if (offsetX > 2 || offsetY > 2)
         {
             MapPoint mapPoint = new MapPoint((ushort)MonoSingleton<MapManager>.instance.currentFloor, (ushort)targetLocation.x, (ushort)targetLocation.y);
-            Manager<PlayerManager>.Instance.walkSystem.MoveTo(mapPoint, onMoveResult);
 
             // A new click replaces the pending distance check for this NPC.
             data.clickdisposable?.Dispose();
-            data.clickdisposable = UniRx.Observable.Interval(TimeSpan.FromMilliseconds(200)).Subscribe(_ =>
+            IDisposable pending = data.clickdisposable = UniRx.Observable.Interval(TimeSpan.FromMilliseconds(200)).Subscribe(_ =>
             {
                 Vector2Int playerOffset = targetLocation - PlayerDataHolder.location;
 
@@ -160,6 +159,14 @@ public abstract class EntityUIBase : MonoBehaviour
                         MonoSingleton<MapManager>.instance.IsNpcLookFlag = false;
                         UIManager.GetUIPanel<NPCChatPanel>().Open(objIndex);
                     });
+                }
+            });
+            Manager<PlayerManager>.Instance.walkSystem.MoveTo(mapPoint, (isReach, errorCode) =>
+            {
+                onMoveResult(isReach, errorCode);
+                if (!isReach)
+                {
+                    pending.Dispose();
                 }
             });
 
