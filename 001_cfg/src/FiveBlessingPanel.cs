@@ -424,7 +424,7 @@ public class FiveBlessingPanel : UIPanel, IUIGeneral
             m_Tween.Pause();
         }
 
-        m_Tween = m_Obj_Rotation.transform.DOLocalRotate(new Vector3(0,0,value),2f).SetEase(Ease.InOutQuad).OnComplete(()=>
+        m_Tween = m_Obj_Rotation.transform.DOLocalRotate(new Vector3(0,0,value),2f,RotateMode.FastBeyond360).SetEase(Ease.InOutQuad).OnComplete(()=>
         {
             // After the tween the angle is snapped back to the plain landing value, so the next
             // spin starts from under 360 degrees instead of piling up more turns.
