@@ -164,6 +164,7 @@ public class FriendPanel : UIPanel, IUIGeneral
     // 数据变量
     private List<FriendInfo> FriendInfoList;
     private int selectFriendIndex = -1;                                             //选择的好友，默认-1
+    private bool m_RedrawingFriendRows;
     private Dictionary<int, Com_FriendBtn> m_FriendBtnPool;
     private Dictionary<int, Com_RightChatMessage> m_RightMessagePool;               //玩家消息栏池
     private Dictionary<int, Com_LeftChatMessage> m_LeftMessagePool;                 //好友消息栏池
@@ -489,7 +490,7 @@ public class FriendPanel : UIPanel, IUIGeneral
         // Rendering the selected row also reopens its chat. This is how the right pane follows the
         // selection after a rebuild, and it also re-runs red-dot clearing each time this row is
         // drawn.
-        if (index == selectFriendIndex)
+        if (index == selectFriendIndex && !m_RedrawingFriendRows)
         {
             OnClickFriend(index, true);
         }
@@ -518,6 +519,10 @@ public class FriendPanel : UIPanel, IUIGeneral
     private LoopStaggeredGridViewItem OnChatScrollCallback(LoopStaggeredGridView loopView, int index)
     {
         LoopStaggeredGridViewItem item = null;
+        if (selectFriendIndex < 0 || selectFriendIndex >= FriendInfoList.Count)
+        {
+            return null;
+        }
         var mCircularBuffer = FriendInfoList[selectFriendIndex].FriendMessage;
         if (index < 0 || index >= mCircularBuffer.Count)
         {
@@ -659,7 +664,15 @@ public class FriendPanel : UIPanel, IUIGeneral
                     m_MessageLoopView.SetListItemCount(info.FriendMessage.Count, resetScrollPos);
                     m_MessageLoopView.RefreshAllShownItem();
                     // The friend list is redrawn too, so that row's dot disappears.
-                    m_FriendLoopView.RefreshAllShownItem();
+                    m_RedrawingFriendRows = true;
+                    try
+                    {
+                        m_FriendLoopView.RefreshAllShownItem();
+                    }
+                    finally
+                    {
+                        m_RedrawingFriendRows = false;
+                    }
                 }
                 break;
 
