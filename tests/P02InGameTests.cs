@@ -194,11 +194,15 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
             "type UIRoot/GMStorePanel/ITxt_buyNum 2", "click UIRoot/GMStorePanel/Btn_Buy");
         Assert.Contains(t, l => l.EndsWith("-> LSSPROTO_ITEM_FUNC"));
         m_Game.Do(x => true, 5, "until P02InGameTests.ItemGiven");
-        m_Game.Do(x => P02.Has(x, "-> LSSPROTO_UPDATE_PET_FUNC"), 15,
+        t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_UPDATE_PET_FUNC"), 15,
             "click UIRoot/GMStorePanel/Btn_Close", "wait 1", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm", "click " + Tools + "Btn_PetStore",
-            "click UIRoot/GMPetStorePanel/GRoll_Menus/Viewport/Content/Cell1",
+            "wait 1", "click UIRoot/GMPetStorePanel/GRoll_Menus/Viewport/Content/Cell1",
             "waitfor screen> UIRoot/GMPetStorePanel/GRoll_Items/Viewport/Content/Cell0/Txt_Name",
+            "click UIRoot/GMPetStorePanel/Btn_Buy",
+            "waitfor [Tip] 请选择宠物",                                            // another kind: no pet chosen yet
+            "click UIRoot/GMPetStorePanel/GRoll_Items/Viewport/Content/Cell0",
             "click UIRoot/GMPetStorePanel/Btn_Buy");
+        Assert.Contains(t, l => l.Contains("[Tip] 请选择宠物"));
         m_Game.Do(x => true, 5, "until P02InGameTests.PetGiven");
         t = m_Game.Do(x => P02.Has(x, "screen> UIRoot/GMPetEffectPanel/GRoll_Menus/Viewport/Content/Cell1/Txt_Text | gold"), 15,
             "click UIRoot/GMPetStorePanel/Btn_Close", "wait 1", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm", "click " + Tools + "Btn_PetEffect");

@@ -282,6 +282,8 @@ public class GMPetStorePanel : UIPanel, IUIGeneral
 			if (Manager<GmManager>.Instance.GMPetStoreDatas.TryGetValue(rIndex, out List<GMPetStoryItem> items))
 			{
 				m_selectItemIndex = -1;
+				ItemID = -1;
+				m_GRoll_Items.GetComponent<ToggleGroup>().SetAllTogglesOff(false);
 				RefreshRightItemGrid(items);
 			}
 			cell.collector.gameObject.SetActive(true);
