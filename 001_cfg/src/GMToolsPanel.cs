@@ -754,6 +754,7 @@ public class GMToolsPanel : UIPanel, IUIGeneral {
                 // The selected date is passed by its index (nowSelectDate), not by the date string
                 // shown on the row.
                 Manager<BattleRelpayManager>.Instance.GetAllFileByPlayer(nowSelectDate, name);
+                nowSelectFile = -1;
                 List<string> list = Manager<BattleRelpayManager>.Instance.m_AllFile;
                 m_GRoll_BattleBugList.Load(list.Count);
             }
@@ -822,7 +823,7 @@ public class GMToolsPanel : UIPanel, IUIGeneral {
 
     // 点击完成了检查
     private void OnCheckComplete() {
-        // -1 means no file is selected. It is the initial value, and no code here resets it back.
+        // -1 means no file is selected. It is the initial value, and it is set again when a player is selected.
         if (nowSelectFile == -1) return;
         // The manager receives the index into m_AllFile, not the file name.
         Manager<BattleRelpayManager>.Instance.SaveCheckedFileName(nowSelectFile);
