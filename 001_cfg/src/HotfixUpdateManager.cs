@@ -177,6 +177,7 @@ public class HotfixUpdateManager : Manager<HotfixUpdateManager>
         { if (listDecompre7Z.Count > 0)
             {
                 ResourceManager.Instance.HaveAssetMissing = true;
+                beginDecompress();
             }
             else//没有要下载的文件，但是也没有要解压的，就完成了更新
             {
@@ -488,6 +489,7 @@ public class HotfixUpdateManager : Manager<HotfixUpdateManager>
                     load.fileSize = (long)(head.fileSize * 1048576.0);
                     load.maxTryLoadTimes = 5;
                     listMetaError.Add(load);
+                    dicWaitLoadFiles[item.releativeFilePath] = load;
                     totalSize += head.fileSize;
                     
                 } 
