@@ -190,7 +190,7 @@ public class HpMpAddPanel : UIPanel,IUIGeneral
                             selectIndex = index;
                             m_Txt_TipsText.gameObject.SetActive(false);
                             m_Obj_ChoseNum.gameObject.SetActive(true);
-                            // The slider starts at one bottle; zero is never offered as a choice.
+                            // The slider starts at one bottle; zero is offered only when no bottle fits.
                             m_USld_Chose.minValue = 1;
                             var role = PlayerDataHolder.GetPlayerFromUid(info.KUid);
                             var nowPond = poolType == 0 ? role.hpPond : role.mpPond;
@@ -198,14 +198,15 @@ public class HpMpAddPanel : UIPanel,IUIGeneral
                             // Slider cap, as a count of bottles: room left in this pool divided by
                             // what one bottle adds, rounded down. Example: Max 1000, pool at 700,
                             // Num 50 gives floor(300/50) = 6 bottles.
-                            var remainVolume = Math.Floor((float)(data.Max - nowPond) / data.Num);
+                            var remainVolume = Math.Max(0, Math.Floor((float)(data.Max - nowPond) / data.Num));
 
                             // The cap is the smaller of that room and the stack size (Pile), so
                             // the player can neither overfill the pool nor use more bottles than
                             // the stack holds.
                             m_USld_Chose.maxValue = data.Pile > remainVolume ? (float)remainVolume : data.Pile;
-                            m_USld_Chose.value = 1;
-                            m_UITxt_Num.text = "1";
+                            m_USld_Chose.minValue = Math.Min(1, m_USld_Chose.maxValue);
+                            m_USld_Chose.value = m_USld_Chose.minValue;
+                            m_UITxt_Num.text = m_USld_Chose.minValue.ToString();
                         }
                         else
                         {
@@ -267,11 +268,12 @@ public class HpMpAddPanel : UIPanel,IUIGeneral
                             var role = PlayerDataHolder.GetPlayerFromUid(info.KUid);
                             var nowPond = poolType == 0 ? role.hpPond : role.mpPond;
 
-                            var remainVolume = Math.Floor((float)(data.Max - nowPond) / data.Num);
+                            var remainVolume = Math.Max(0, Math.Floor((float)(data.Max - nowPond) / data.Num));
 
                             m_USld_Chose.maxValue = data.Pile > remainVolume ? (float)remainVolume : data.Pile;
-                            m_USld_Chose.value = 1;
-                            m_UITxt_Num.text = "1";
+                            m_USld_Chose.minValue = Math.Min(1, m_USld_Chose.maxValue);
+                            m_USld_Chose.value = m_USld_Chose.minValue;
+                            m_UITxt_Num.text = m_USld_Chose.minValue.ToString();
                         }
                         else
                         {
