@@ -259,10 +259,15 @@ public class IntensifyChildPanel:UIChild,IUIGeneral
 			return;
 		}
 		m_DataList = Manager<MakeManager>.Instance.GetIntensifyItems(m_Uid);
-		m_GRoll_ItemListScrollView.Refresh();
-		// The item is reselected by its old index after the list is reloaded, so if the list
-		// shrank this index can fall outside it.
-		OnClickItemCallBack(m_currData.data, m_selectLeftItemIndex);
+		if (m_DataList == null || m_DataList.Count == 0 || m_selectLeftItemIndex >= m_DataList.Count)
+		{
+			RefreshLeftItem();
+			return;
+		}
+		m_GRoll_ItemListScrollView.Load(m_DataList.Count, 0);
+		// The item is reselected by its old index after the list is reloaded, falling back to the
+		// first item when the list shrank past it.
+		OnClickItemCallBack(m_DataList[m_selectLeftItemIndex].data, m_selectLeftItemIndex);
 	}
 
 	private void OnClickIntensifyCallback()
