@@ -745,6 +745,7 @@ public class ItemInfoPanel : UIPanel,IUIGeneral
                 m_Img_Quality.LoadSpriteFromProject(_qualityPath);
             }
             m_Com_Item.SetData(info, false, false, false,false);
+            m_Com_RandomAttributes.collector.gameObject.SetActive(false);
             // Unappraised items hide type, durability, level, stats and status, and show a fixed
             // placeholder memo.
             if (!isAppraisal)
@@ -933,6 +934,9 @@ public class ItemInfoPanel : UIPanel,IUIGeneral
             }
             m_Img_Label.SetNativeSize();
 
+            // The timer is recreated paused for each item, so no earlier countdown keeps running.
+            m_Timer?.Destroy();
+            m_Timer = Timer.Create(OnTimeCountDown, 1f, 10000, false, 1f);
             // A relative expiry in seconds wins over an absolute date when both are set.
             if (info.ExpiredDate > 0 || info.ExpireSec > 0)
             {
@@ -1087,6 +1091,7 @@ public class ItemInfoPanel : UIPanel,IUIGeneral
         m_Txt_Name.text = _cfgItem.Secretname;
         m_Img_Quality.gameObject.SetActive(false);
         Manager<ItemManager>.Instance.LoadSprite(m_Com_Item.m_Img_Icon, (uint)_cfgItem.Imagenumber);
+        m_Com_RandomAttributes.collector.gameObject.SetActive(false);
         m_Com_Item.m_Txt_Num.text = "";
         int type = _cfgItem.Type;
         // Two-handed items are looked up in the type table at an offset of 59 from their base
