@@ -702,6 +702,7 @@ public partial class LeaderboardPanel : UIPanel
         HideWin();
         HideAllLeftSecondBtn();
         m_Obj_BattleTopWin.SetActive(true);
+        battleTopList.Clear();
         for (int i = 0; i < rInfo.List.Count; i++)
         {
             battleTopList.Add(rInfo.List[i]);
@@ -709,7 +710,7 @@ public partial class LeaderboardPanel : UIPanel
         if (battleTopLoopView == null)
         {
             battleTopLoopView = m_URollv_BattleTopScrollview.GetComponent<LoopStaggeredGridView>();
-            battleTopLoopView.InitListView(magicDropList.Count, param, OnBattleTopItemByIndex);
+            battleTopLoopView.InitListView(battleTopList.Count, param, OnBattleTopItemByIndex);
         }
         else
         {
@@ -720,7 +721,7 @@ public partial class LeaderboardPanel : UIPanel
 
     private LoopStaggeredGridViewItem OnBattleTopItemByIndex(LoopStaggeredGridView rView, int rIndex)
     {
-        if (rIndex < 0 || rIndex > levelList.Count)
+        if (rIndex < 0 || rIndex > battleTopList.Count)
         {
             return null;
         }
@@ -749,9 +750,9 @@ public partial class LeaderboardPanel : UIPanel
             img.LoadSpriteFromProject("assets/res/art/ui/atlastex/Moli_Family/bg_figure_02.png");
         }
         prefab.SetEffectByRanking(i);
-        prefab.Name = levelList[rIndex].Name;
-        prefab.CustonText1 = levelList[rIndex].Level.ToString();
-        prefab.CustonText2 = levelList[rIndex].Family;
+        prefab.Name = battleTopList[rIndex].Name;
+        prefab.CustonText1 = battleTopList[rIndex].Level.ToString();
+        prefab.CustonText2 = battleTopList[rIndex].Family;
         return item;
     }
 
@@ -1046,6 +1047,7 @@ public partial class LeaderboardPanel : UIPanel
     {
         HideWin();
         m_Obj_BairenWin.SetActive(true);
+        bairenList.Clear();
         for (int i = 0; i < rInfo.List.Count; i++)
         {
             bairenList.Add(rInfo.List[i]);
