@@ -64,8 +64,8 @@ public class LongPressedButtonTrigger : MonoBehaviour, IPointerDownHandler, IPoi
     //按下的回调
     public void OnPointerDown(PointerEventData eventData)
     {
-        // While the Selectable is not interactable, presses and releases are ignored, so a release
-        // at that time leaves the press active.
+        // While the Selectable is not interactable, presses are ignored, but a release at that
+        // time still ends an active press.
         if (m_Selectable != null && !m_Selectable.interactable)
         {
             return;
@@ -77,7 +77,7 @@ public class LongPressedButtonTrigger : MonoBehaviour, IPointerDownHandler, IPoi
     //松开的回调
     public void OnPointerUp(PointerEventData eventData)
     {
-        if (m_Selectable != null && !m_Selectable.interactable)
+        if (m_Selectable != null && !m_Selectable.interactable && !m_IsPressed)
         {
             return;
         }
