@@ -175,11 +175,11 @@ public class MagicalRuinsJackpotPanel : UIPanel, IUIGeneral
         }
         LoopListViewItem2 item = listView.NewListViewItem("Com_JackpotTemplate");
         
-        // Row index maps to tier by counting down, e.g. with four tiers row 0 reads level 4 and
-        // row 3 reads level 1, putting the highest JackpotLevel value first. This assumes the
-        // present tiers' values run 1 to Count with no gaps; a missing tier makes the lookup throw
-        // KeyNotFoundException.
-        var temp = m_info[(JackpotLevel)(m_info.Count - index)];
+        // Row index maps to tier by counting down through the present tiers, e.g. with four tiers
+        // row 0 reads the highest level and row 3 the lowest, putting the highest JackpotLevel
+        // value first.
+        var level = GetLevelByIndex(index);
+        var temp = m_info[level];
         
         Com_JackpotTemplate itemTemplate;
         // Pooled list items keep one wrapper each, keyed by the item's hash, so recycled rows are
@@ -195,9 +195,16 @@ public class MagicalRuinsJackpotPanel : UIPanel, IUIGeneral
             itemTemplate.InitGeneralObjects(item.gameObject);
             m_jackpotTempDics.Add(hashCode, itemTemplate);
         }
-        itemTemplate.SetData(SelectItem, temp, (JackpotLevel)(m_info.Count - index));
+        itemTemplate.SetData(SelectItem, temp, level);
 
         return item;
+    }
+    
+    private JackpotLevel GetLevelByIndex(int index)
+    {
+        var levels = new List<JackpotLevel>(m_info.Keys);
+        levels.Sort();
+        return levels[levels.Count - 1 - index];
     }
     
     private void ClosePanel()
