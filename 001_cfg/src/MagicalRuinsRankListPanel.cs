@@ -156,7 +156,7 @@ public class MagicalRuinsRankListPanel : UIPanel, IUIGeneral
         m_GRoll_RankList.Load(m_playerInfo.Count);
 
         // 刷新我的奖励
-        m_myAward = GetAwardInfo(m_myRanking - 1);
+        m_myAward = (m_myRanking > -1 && m_drawCount >= m_legacyOfTheLostBaseConfig.RankMin) ? GetAwardInfo(m_myRanking - 1) : null;
         if (m_myAward != null && m_myAward.List.Count > 0)
         {
             m_GRoll_MyAward.OnCellValid = MyRankingListCallback;
