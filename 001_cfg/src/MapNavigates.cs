@@ -86,10 +86,14 @@ public class MapNavigates
                 // appear later through UpdateNavigate when the view moves.
                 if (!BattleDataHolder.IsInBattle && mapMgr.curCameraRect.Contains(naviData.WorldPostion))
                 {
-                    Transform navigate = getNavigate();
+                    Transform navigate;
+                    if (!dicDisplay.TryGetValue(locId, out navigate))
+                    {
+                        navigate = getNavigate();
+                        dicDisplay.Add(locId, navigate);
+                    }
                     navigate.localPosition = naviData.WorldPostion;
                     navigate.rotation = naviData.rotation;
-                    dicDisplay.Add(locId, navigate);
                 }
             }
 
