@@ -66,6 +66,35 @@ public class P06PetServicesTests : IClassFixture<TestHost.Game>
     }
 
     [Fact]
+    public void MercenaryScreenOpensWithoutCompanions()
+    {
+        const string Merc = "UIRoot/mercenaryPanel/";
+        List<GameServer.Mercenary> mercenaries = TestHost.World.FindRole("13800000001-1").Character.Mercenaries;
+        List<GameServer.Mercenary> kept;
+        lock (TestHost.World)
+        {
+            kept = new List<GameServer.Mercenary>(mercenaries);
+            mercenaries.Clear();
+        }
+        List<string> trace;
+        try
+        {
+            trace = play("screen> " + Merc + "Txt_Title", "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Mercenary");
+        }
+        finally
+        {
+            lock (TestHost.World)
+            {
+                mercenaries.AddRange(kept);
+            }
+        }
+        close(Merc + "Btn_Close");
+
+        Assert.Contains("screen> " + Merc + "Txt_Title | 佣 兵", trace);
+        Assert.DoesNotContain(trace, l => l.StartsWith("[Exception]"));
+    }
+
+    [Fact]
     public void BondTakesAFullGradePetAndGivesItsBonuses()
     {
         const string Bond = "UIRoot/PetSolderPanel/";

@@ -36,12 +36,15 @@ public class MercenaryManager : Manager<MercenaryManager>
     {
         Proto_SC_Accompany info = NetManager.ReadMsg<Proto_SC_Accompany>(data);
         // The first portrait reply is cached and the first entry is requested. An empty
-        // HeadInfoList would throw here.
+        // HeadInfoList is passed straight to the panel.
         if (headData == null && info.Type == "头像数据")
         {
             headData = info;
-            SendMercenary("佣兵数据", info.HeadInfoList[0].Id);
-            return;
+            if (info.HeadInfoList.Count > 0)
+            {
+                SendMercenary("佣兵数据", info.HeadInfoList[0].Id);
+                return;
+            }
         }
         mercenaryPanel panel = UIManager.GetUIPanel<mercenaryPanel>();
         if (panel.eUIState != EUIState.Disable)
@@ -59,6 +62,7 @@ public class MercenaryManager : Manager<MercenaryManager>
     /// </summary>
     public void Open()
     {
+        headData = null;
         SendMercenary("头像数据");
     }
 
