@@ -400,6 +400,7 @@ public class MessageBoxPanel : UIPanel, IUIGeneral
                 // its Select value, so it stays highlighted if the new list still offers it.
                 if (m_currSelectInfo != null)
                 {
+                    m_selectId = -1;
                     SelectOne(m_currSelectInfo,0);
                 }
                 else if (itemList.Count > 0)
