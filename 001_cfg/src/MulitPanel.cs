@@ -184,6 +184,12 @@ public class MulitPanel : UIPanel, IUIGeneral
         if (type == TEAM_TYPE_EVENT.MULTI)
         {
             RefreshUi();
+            m_Obj_Btn.SetActive(false);
+            if (m_Select != null)
+            {
+                m_Select.SetSelectStatus(false);
+            }
+            m_Select = null;
         }
     }
 
