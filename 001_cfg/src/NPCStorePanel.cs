@@ -801,6 +801,7 @@ public class NPCStorePanel : UIPanel, IUIGeneral
                     {
                         maxNum = 1;
                     }
+                    RefreshCurr(1);
                     m_Com_ConvertItemInfo.SetData(buyItem, RefreshCurr, maxNum, false,1,false);
                     Proto_Bank_UpdateItem needItem = new Proto_Bank_UpdateItem();
                     needItem.GraNo = itemInfo.NeedGrano;
@@ -1000,6 +1001,7 @@ public class NPCStorePanel : UIPanel, IUIGeneral
         isNeedShowRight = true;
         if (selectInde != -1)
         {
+            selectedIndex = selectInde;
             ShowRight(selectInde);
         }
         int totalMoney = GetSellTotalMoney();
