@@ -675,7 +675,7 @@ public class NetManager : Manager<NetManager>
         from["data"].Add("channel_id", channelid);
 
         string copy = GUIUtility.systemCopyBuffer;
-        if (IsBase64String(copy))
+        if (string.IsNullOrEmpty(inviteCdkey) && IsBase64String(copy))
         {
             from["data"]["inviteCdkey"] = copy;
         }
