@@ -171,9 +171,8 @@ public class NoticePanel : UIPanel,IUIGeneral
             var data = m_Info.noticeVOList[i];
 
             int index = i;
-            // Toggles are created once per index and reused on later refreshes. The listener keeps
-            // the first `data` it saw for that index, so later refreshes change only the title and
-            // icons, not the banner or message.
+            // Toggles are created once per index and reused on later refreshes. The listener reads
+            // the current list entry for that index when it runs.
             if (!titleDict.ContainsKey(index))
             {
                 var go = GameObject.Instantiate(m_Com_TitleToggle.collector.gameObject, m_URollv_TitleList.content);
@@ -184,20 +183,21 @@ public class NoticePanel : UIPanel,IUIGeneral
                 {
                     if (ison)
                     {
-                        if(!string.IsNullOrEmpty(data.bannerName))
+                        var cur = m_Info.noticeVOList[index];
+                        if(!string.IsNullOrEmpty(cur.bannerName))
                         {
                             // With a banner the text area is 357 high. Without one it is 497, so
                             // the text fills the space the banner would use.
                             m_scrollRect.sizeDelta = new Vector2(m_scrollRect.sizeDelta.x, 357);
                             m_Img_Banner.gameObject.SetActive(true);
-                            m_Img_Banner.LoadSpriteFromProject($"assets/res/art/ui/atlastex/noticebanner/{data.bannerName}.png");
+                            m_Img_Banner.LoadSpriteFromProject($"assets/res/art/ui/atlastex/noticebanner/{cur.bannerName}.png");
                         }
                         else
                         {
                             m_scrollRect.sizeDelta = new Vector2(m_scrollRect.sizeDelta.x, 497);
                             m_Img_Banner.gameObject.SetActive(false);
                         }
-                        m_Txt_NoticeMsg.text = data.information;
+                        m_Txt_NoticeMsg.text = cur.information;
                     }
                     // Selected titles use the light text color and unselected ones the darker
                     // color.
