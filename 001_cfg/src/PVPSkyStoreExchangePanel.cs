@@ -215,6 +215,7 @@ public class PVPSkyStoreExchangePanel : UIPanel, IUIGeneral
         }
         // Reloading the grid clears the visible selection, so the detail pane returns to its empty
         // state.
+        selectedIndex = -1;
         m_Obj_rightEmpty.SetActive(true);
         m_Obj_right.SetActive(false);
     }
@@ -277,6 +278,7 @@ public class PVPSkyStoreExchangePanel : UIPanel, IUIGeneral
                 }
                 else
                 {
+                    selectedIndex = -1;
                     m_Obj_rightEmpty.SetActive(true);
                     m_Obj_right.SetActive(false);
                 }
@@ -307,6 +309,7 @@ public class PVPSkyStoreExchangePanel : UIPanel, IUIGeneral
                 }
                 else
                 {
+                    selectedIndex = -1;
                     m_Obj_rightEmpty.SetActive(true);
                     m_Obj_right.SetActive(false);
                 }
