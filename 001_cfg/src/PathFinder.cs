@@ -65,6 +65,10 @@ public class PathFinder
     private bool LoadGraph()
     {
         m_Graph = null;
+        m_NodeIndexDic.Clear();
+        m_SingleEdges.Clear();
+        m_DoubleEdges.Clear();
+        m_RecordPointIndexs.Clear();
 
         if (!System.IO.File.Exists(graphDataPath)) { return false; }
         m_Graph = new Dijkstra.NET.Graph.Graph<MapPoint, int>();
