@@ -134,7 +134,7 @@ public class PetManager : Manager<PetManager>
 
         // The bond skill magic table is built at init, before any bond message arrives, because
         // RefreshSolderMagicData reads SolderAllMagic by key.
-        PotentialConfigList = ConfigManager.Instance.GetTbPetPotentialAttrConfig().DataList;
+        PotentialConfigList = new List<PetPotentialAttrConfig>(ConfigManager.Instance.GetTbPetPotentialAttrConfig().DataList);
         InitPetBookData();
         SetAllSolerMagicData();
     }
@@ -179,8 +179,8 @@ public class PetManager : Manager<PetManager>
         SolderMagicDataDic.Clear();
         SolderMagicDataDic = null;
 
-        // PotentialConfigList is the config table's own list, so clearing it also empties it for
-        // anyone else who holds that list.
+        // PotentialConfigList is a copy of the config table's list, so clearing it leaves the
+        // table's own list untouched.
         PotentialConfigList.Clear();
         PotentialConfigList = null;
     }
@@ -220,9 +220,9 @@ public class PetManager : Manager<PetManager>
     public MagicData GetSolderMagicData(string kuid, int index)
     {
         // The index picks a position in this uid's bond skill list, and that skill value is then
-        // used as a position in the BondSkillData list, not as a key of the config map.
+        // used as a key of the config map.
         List<int> bondSkill = new List<int>(GetPetBondDataByUid(kuid).Skill);
-        int configId = BondSkillData[bondSkill[index]].Id;
+        int configId = ConfigManager.Instance.GetTbPetBondSkillConfig().DataMap[bondSkill[index]].Id;
         MagicData magicData;
         if (SolderAllMagic.TryGetValue(configId, out magicData))
         {
@@ -360,10 +360,12 @@ public class PetManager : Manager<PetManager>
         {
             SetPetBondData(msg, false);
         }
-        // The skill cache is rebuilt after every bond message type, so a uid needs a stored bond
-        // record first; an add or remove that arrives before the full data leaves
-        // GetPetBondDataByUid returning null.
-        RefreshSolderMagicData(msg.KUid);
+        // The skill cache is rebuilt after every bond message type for a uid that has a stored
+        // bond record; an add or remove that arrives before the full data skips the rebuild.
+        if (GetPetBondDataByUid(msg.KUid) != null)
+        {
+            RefreshSolderMagicData(msg.KUid);
+        }
         OnEvent.Dispatch(PET_TYPE_EVENT.PET_SOLDER, msg);
     }
 
