@@ -209,10 +209,10 @@ public class PetSolderPanel : UIPanel, IUIGeneral
         // skills all come from the same uid.
         m_Data = Manager<PetManager>.Instance.GetPetBondDataByUid(uid);
         m_Uid = uid;
-        RefreshUi();
-        m_Com_Currency.SetUid(m_Uid);
         //每次重新选择窝后刷新选择tog位置
         SelectType = 0;
+        RefreshUi();
+        m_Com_Currency.SetUid(m_Uid);
     }
 
     protected override void OnDestroy()
@@ -340,6 +340,7 @@ public class PetSolderPanel : UIPanel, IUIGeneral
                 // entry 0.
                 toggle.Txt_UnName.text = Manager<PetManager>.Instance.GetTribe(info.Tribe-1);
                 toggle.Txt_Name.text = Manager<PetManager>.Instance.GetTribe(info.Tribe - 1);
+                toggle.onValueChanged.RemoveAllListeners();
                 toggle.onValueChanged.AddListener((bool ison) =>
                 {
                     if (ison)
