@@ -152,7 +152,7 @@ public class PlayerBuffPanel : UIPanel, IUIGeneral
     {
         if (m_CardFlag)
         {
-            m_TimeCount--;
+            m_TimeCount++;
             // The count is reset to 0 on each buff refresh.
             if (PlayerDataHolder.playerData.cardTime - m_TimeCount <= 0)
             {
@@ -188,7 +188,7 @@ public class PlayerBuffPanel : UIPanel, IUIGeneral
             item.collector.gameObject.SetActive(false);
         }
 
-        for (int i = 0; i < m_Info.Count; i++)
+        for (int i = 0; m_Info != null && i < m_Info.Count; i++)
         {
             var info = m_Info[i];
             Com_BuffListTemplate buffTemp;
