@@ -724,7 +724,7 @@ namespace Proto {
       skill_.Add(other.skill_);
       // For keys present on both sides the incoming value replaces the existing one; other keys
       // are added.
-      attr_.Add(other.attr_);
+      attr_.MergeFrom(other.attr_);
       if (other.KUid.Length != 0) {
         KUid = other.KUid;
       }
