@@ -236,14 +236,14 @@ public partial class PvpLadderPanel : UIPanel
     {
         // GetOnerRankInfo gives a 1-based rank as a side effect. It is 0 whenever the player is
         // not on the board, and callers pass m_OnerIndex on as that rank. The player is matched by
-        // Cdkey against the local player's Uid, not against the account selected through m_Uid.
+        // Cdkey against the account selected through m_Uid.
         m_OnerIndex = 0;
         Proto_RankInfo rankInfo = null;
         foreach (var rl in m_Info.RankList.List)
 		{
 			// The counter goes up before the comparison, so the first entry counts as rank 1.
 			m_OnerIndex += 1;
-            if (rl.Cdkey == PlayerDataHolder.playerData.Uid)
+            if (rl.Cdkey == m_Uid)
             {
                 rankInfo = rl;
                 break;
