@@ -120,8 +120,8 @@ public class RechargePanel : UIPanel,IUIGeneral
         m_Btn_Background.onClick.AddListener(Close);
         m_Btn_Close.onClick.AddListener(Close);
         // Init is expected to call OnChangeUid, which is the only place the list gets built; the
-        // uid passed to Open is replaced by it.
-        m_Com_Mulit.Init(OnChangeUid, "", true);
+        // selector starts from the uid passed to Open.
+        m_Com_Mulit.Init(OnChangeUid, m_Uid, true);
     }
 
     private void OnChangeUid(string uid)
