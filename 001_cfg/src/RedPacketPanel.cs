@@ -146,7 +146,7 @@ public class RedPacketPanel : UIPanel, IUIGeneral
         {
             var info = obj as Proto_RedPacket_Info;
             // All packets share one FamilyManager event, so only a matching Id updates this panel.
-            if (info == null || info.Id != m_RedPacketInfo.Id)
+            if (info == null || m_RedPacketInfo == null || info.Id != m_RedPacketInfo.Id)
             {
                 return;
             }
@@ -155,18 +155,18 @@ public class RedPacketPanel : UIPanel, IUIGeneral
 
             ShowResult();
 
-            // The last two lines here show the Get view whatever My value ShowResult checked.
+            // The last two lines here follow the same My value that ShowResult checked.
             m_Obj_NotOpen.SetActive(false);
             m_Obj_Open.SetActive(true);
-            m_Obj_Get.SetActive(true);
-            m_Obj_NotGet.SetActive(false);
+            m_Obj_Get.SetActive(m_RedPacketInfo.My > 0);
+            m_Obj_NotGet.SetActive(m_RedPacketInfo.My <= 0);
         }
         else if (type == FamilyEventType.RedPacket_Over)
         {
             // Unlike Get, the Over event carries a bare int id, so the cast throws if another type
             // is passed.
             var redPacketId = (int)obj;
-            if (redPacketId != m_RedPacketInfo.Id)
+            if (m_RedPacketInfo == null || redPacketId != m_RedPacketInfo.Id)
             {
                 return;
             }
