@@ -342,9 +342,8 @@ public class RoleInfoPanel : UIPanel, IUIGeneral
     }
 
     /// <summary>
-    /// A new character invalidates every built tab. Setting a toggle on afterwards fires its
-    /// handler, which rebuilds with the new data. If that toggle is already on, no change event
-    /// fires and no rebuild happens.
+    /// A new character invalidates every built tab. Setting a toggle on afterwards through IsOn
+    /// fires its handler even when it is already on, which rebuilds with the new data.
     /// </summary>
     private void OnChangeUid(string uid)
     {
@@ -359,7 +358,7 @@ public class RoleInfoPanel : UIPanel, IUIGeneral
         m_playerData = PlayerDataHolder.GetPlayerFromUid(uid);
 
         if (m_OpenFromBullet) {
-            m_Tog_Tab_3.isOn = true;
+            m_Tog_Tab_3.IsOn = true;
         } else {
             m_Tog_Tab_1.IsOn = true;
         }
