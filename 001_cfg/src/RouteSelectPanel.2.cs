@@ -203,6 +203,8 @@ public partial class RouteSelectPanel
 
         // SignInt holds the real ListServer index, which differs from the toggle index when
         // unnamed groups are skipped.
+        if (m_Tog_Menus[index].SignInt != m_GroupIndex)
+            m_ServerIndex = -1;
         m_GroupIndex = m_Tog_Menus[index].SignInt;
         var group   = DataCenterHotfix.serverList.ListServer[m_GroupIndex];
         PlayerDataHolder.currentServerGroupInfo = group;
@@ -276,6 +278,7 @@ public partial class RouteSelectPanel
 
         // Counts shown toggles only; more than 7 named groups overrun m_Tog_Menus.
         int type = 0;
+        int selected = 0;
         for (int i = 0; i < DataCenterHotfix.serverList.ListServer.Count; i++)
         {
             var server = DataCenterHotfix.serverList.ListServer[i];
@@ -285,12 +288,14 @@ public partial class RouteSelectPanel
                 m_Tog_Menus[type].SignInt       = i;
                 m_Tog_Menus[type].Txt_Name.text = server.GroupName;
                 m_Tog_Menus[type].Txt_UnName.text = server.GroupName;
+                if (i == m_GroupIndex)
+                    selected = type;
                 type++;
             }
         }
-        // Indexed by the ListServer index, not the toggle position, so it selects the wrong toggle
-        // when an unnamed group precedes it.
-        m_Tog_Menus[m_GroupIndex].IsOn = true;
+        // Selects the toggle whose SignInt matches the chosen group, or the first toggle if that
+        // group is not shown.
+        m_Tog_Menus[selected].IsOn = true;
     }
 
     private void OnClickReturnCallback()
