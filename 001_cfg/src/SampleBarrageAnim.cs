@@ -33,9 +33,8 @@ public class SampleBarrageAnim : MonoBehaviour
     {
         if (m_Tweener != null)
         {
-            // Kills by a shared ID, which stops every barrage tween with that ID, not only this
-            // one.
-            DOTween.Kill("BarrageMove");
+            // Kills only this item's tween.
+            m_Tweener.Kill();
             m_Tweener = null;
         }
 
@@ -84,8 +83,8 @@ public class SampleBarrageAnim : MonoBehaviour
     public void StartMove(int Y, int roadId)
     {
         m_RoadIndex = roadId;
-        // The tween's end position is fixed at creation, so a later change in width keeps the old
-        // end point.
+        // The tween's end position is recomputed on each start, so a change in width moves the end
+        // point.
         Vector2 position = new Vector2(m_ContainerSize.x / 2f, Y);
         m_Rect.anchoredPosition = position;
 
@@ -94,6 +93,7 @@ public class SampleBarrageAnim : MonoBehaviour
         {
             // Sets CheckRoad again because it clears itself after unlocking the road once.
             m_Tweener.OnUpdate(CheckRoad).SetDelay(delay);
+            m_Tweener.ChangeEndValue(new Vector2(-m_ContainerSize.x * 0.5f - m_Rect.rect.width, 0f), true);
             m_Tweener.Restart();
         }
         else
