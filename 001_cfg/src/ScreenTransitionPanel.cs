@@ -251,11 +251,11 @@ public class ScreenTransitionPanel : UIPanel,IUIGeneral
     {
         var camSize = new Vector2Int(renderCamera.pixelWidth, renderCamera.pixelHeight);
 
-        // s_LastCameraSize is shared with the white texture, so after one resize only the first
-        // generator called sees the change.
+        // s_LastCameraSize is shared with the white texture, so each generator also compares its
+        // own texture size against the camera.
         if (s_LastCameraSize != Vector2Int.zero)
         {
-            if (s_LastCameraSize != camSize)
+            if (s_LastCameraSize != camSize || (captureTexture != null && (captureTexture.width != camSize.x || captureTexture.height != camSize.y)))
             {
                 if (captureTexture != null)
                 {
@@ -288,7 +288,7 @@ public class ScreenTransitionPanel : UIPanel,IUIGeneral
 
         if (s_LastCameraSize != Vector2Int.zero)
         {
-            if (s_LastCameraSize != camSize)
+            if (s_LastCameraSize != camSize || (captureTextureWhite != null && (captureTextureWhite.width != camSize.x || captureTextureWhite.height != camSize.y)))
             {
                 if (captureTextureWhite != null)
                 {
