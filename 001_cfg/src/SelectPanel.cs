@@ -369,6 +369,16 @@ public class SelectPanel : UIPanel, IUIGeneral
                 {
                     petBtnList[i + 1].SetData(datas[i]);
                 }
+                for (int i = datas.Count + 1; i < petBtnList.Length; i++)
+                {
+                    petBtnList[i].collector.gameObject.SetActive(false);
+                    petBtnList[i].toggle.isOn = false;
+                }
+                if (selectPetIndex > datas.Count)
+                {
+                    petBtnList[0].toggle.isOn = true;
+                    OnClickPet(0);
+                }
             }
             else if (openFrom == SELECTPANEL_OPEN_FROM.PLAYERINFO)
             {
@@ -377,6 +387,16 @@ public class SelectPanel : UIPanel, IUIGeneral
                 {
                     bool isSelf = i == 0 ? true : false;
                     petBtnList[i].SetData(datas[i], isSelf);
+                }
+                for (int i = datas.Count; i < petBtnList.Length; i++)
+                {
+                    petBtnList[i].collector.gameObject.SetActive(false);
+                    petBtnList[i].toggle.isOn = false;
+                }
+                if (selectPetIndex >= datas.Count)
+                {
+                    petBtnList[0].toggle.isOn = true;
+                    OnClickPet(0);
                 }
             }
         }
