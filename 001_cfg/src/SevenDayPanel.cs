@@ -370,7 +370,7 @@ public class SevenDayPanel : UIPanel, IUIGeneral
         // already set is replayed so the task list shows fresh data.
         if (count > 0)
         {
-            if (nowSelectDay == -1)
+            if (nowSelectDay == -1 || nowSelectDay >= count)
             {
                 dayBtnList[count - 1].button.onClick?.Invoke();
             }
@@ -384,9 +384,12 @@ public class SevenDayPanel : UIPanel, IUIGeneral
     /// <summary> 刷新列表项 </summary>
     private void RefreshItemList(List<Proto_ActivityData> rData)
     {
-        // Fills m_DataList in display order. If the day has no tasks, rows from an earlier day
-        // stay as they were.
+        // Fills m_DataList in display order. Rows beyond this day's task count are hidden.
         SortList(rData);
+        for (var i = m_DataList.Count; i < m_activityLists.Count; i++)
+        {
+            m_activityLists[i].collector.gameObject.SetActive(false);
+        }
         if (m_DataList.Count > 0)
         {
             var dayTask = Manager<ActivityManager>.Instance.DayTaskInfo;
@@ -395,7 +398,7 @@ public class SevenDayPanel : UIPanel, IUIGeneral
                 var data = m_DataList[i];
                 Com_ActivityListInfo item;
                 // Row objects are reused by index and new clones are added only when this day has
-                // more tasks than any earlier one. Extra old rows are not hidden.
+                // more tasks than any earlier one. Extra old rows are hidden above.
                 if (m_activityLists.Count > i)
                 {
                     item = m_activityLists[i];
