@@ -117,12 +117,6 @@ public class ShadowCloneAttack : BaseAction
         {
             m_ShadowRole = new List<BattleRole>();
         }
-        else
-        {
-            // Cleared per entry, so with several entries the list keeps only the newest copy;
-            // earlier copies are released through StopAttack.
-            m_ShadowRole.Clear();
-        }
         var attackerPos = attacker.CurrentPosition;
         var entity = EntityFactory.CreateBattleCharacterEntity(attacker.RoleData);
         var newRole = new BattleRole(entity);
