@@ -23,7 +23,8 @@ public class ShowAnimation : MonoBehaviour, IPointerDownHandler, IEventSystemHan
 	{
 		if (eventData.button == PointerEventData.InputButton.Left)
 		{
-			// This runs on press, in addition to any click the Button itself raises on release.
+			// This runs on press, in place of the click the Button itself would raise on release.
+			eventData.eligibleForClick = false;
 			btn.onClick.Invoke();
 			base.transform.DOScale(new Vector3(0.8f, 0.8f, 0.8f), 0.1f);
 			isClick = true;
