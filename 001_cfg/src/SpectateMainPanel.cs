@@ -366,7 +366,7 @@ public class SpectateMainPanel : UIPanel, IUIGeneral
         // Selecting the first tab loads its battles automatically. If it is already on, setting
         // isOn would not fire onValueChanged, so the handler is invoked directly to still send the
         // request.
-        if (mapDict.ContainsKey(0))
+        if (m_maps.Count > 0 && mapDict.ContainsKey(0))
         {
             if (mapDict[0].Toggle.isOn)
             {
