@@ -489,6 +489,6 @@ public class StallCheckPanel : UIPanel,IUIGeneral
     void OnClickGMCloseStallCallback()
     {
         //发送聊天栏请求： delstreet 角色ID
-        Manager<ChatManager>.Instance.SendChatMessage("delstreet " + m_Info.Info.Id, PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_GM, m_Uid);
+        Manager<ChatManager>.Instance.SendChatMessage("delstreet " + masterId, PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_GM, m_Uid);
     }
 }
