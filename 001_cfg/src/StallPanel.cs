@@ -223,9 +223,8 @@ public class StallPanel : UIPanel, IUIGeneral
     private int selectBackPackIndex = -1;
 
     /// <summary>
-    /// Number of shelf slots built up front. Slot i always shows checkInfo.List[i], so the list can
-    /// never hold more entries than this. The 20-item checks before listing keep it within that
-    /// bound.
+    /// Number of shelf slots built up front. Slot i always shows checkInfo.List[i]. Further slots
+    /// are added when the list, which may also hold Status 4 entries, grows past this.
     /// </summary>
     private int shelfCount = 20;
 
@@ -316,8 +315,8 @@ public class StallPanel : UIPanel, IUIGeneral
         backObj = winObjArr[1];
 
         RectTransform content = m_URollv_scrollview_ShelfItem.content;
-        // All 20 shelf cells are cloned from the template once. After that, refreshShelfConnect
-        // only hides and refills them.
+        // All 20 shelf cells are cloned from the template here. After that, refreshShelfConnect
+        // hides and refills them, adding a cell only when the list outgrows them.
         for (int i = 0; i < shelfCount; i++)
         {
             var obj = i;
@@ -488,7 +487,7 @@ public class StallPanel : UIPanel, IUIGeneral
                     }
                 }
             }
-            else
+            else if (selectBackPackIndex != -1 || selectPetIndex != -1)
             {
                 if (selectBackPackIndex != -1)
                 {
@@ -564,6 +563,7 @@ public class StallPanel : UIPanel, IUIGeneral
         m_Btn_cancel.onClick.AddListener(() =>
         {
             shelfTipCancelCall();
+            winObjArr[2].SetActive(false);
         });
 
         m_Btn_Confirm.onClick.AddListener(() => 
@@ -1079,6 +1079,12 @@ public class StallPanel : UIPanel, IUIGeneral
                 {
                     // The cell key equals the list index, so a hidden Status 4 entry leaves its
                     // cell empty and does not shift later entries.
+                    if (!shelfObjDict.ContainsKey(i))
+                    {
+                        var temCom = new Com_PetAndItem();
+                        temCom.InitGeneralObjects(GameObject.Instantiate(m_Com_ShelfItemObj.collector.gameObject, m_URollv_scrollview_ShelfItem.content));
+                        shelfObjDict.Add(i, temCom);
+                    }
                     var targetShelftem = shelfObjDict[i];
                     initBuyListPrefab(targetShelftem, i);
                 }
