@@ -143,6 +143,22 @@ public class P08StallTests : IClassFixture<TestHost.Game>
         Assert.Contains("screen> " + Market + "Com_StoreItem1/Txt_Name | 哥布林", trace);
     }
 
+    [Fact]
+    public void StallMarketShowsTheGoodsOfTheReplyThatOpensIt()
+    {
+        const string Market = "UIRoot/StallSuperMarketPanel/";
+        List<string> trace = m_Game.Do(t => true, 15,
+            "call P08StallTests.OpenMarket",
+            "waitfor screen> " + Market + "Txt_ShowPage",
+            "wait 1",
+            "screen",
+            "click " + Market + "Btn_Close");
+
+        Assert.Equal(1, trace.Count(l => l == "game 13800000001-1 -> LSSPROTO_AUCTIONHOUSE_FUNC"));
+        Assert.Contains("screen> " + Market + "Txt_ShowPage | 1/1", trace);                   // no refresh asked for
+        Assert.Contains("screen> " + Market + "Com_StoreItem0/Txt_Name | 面包", trace);
+    }
+
     /// <summary>The gold that the client holds for the character, into the trace.</summary>
     private static void PrintGold(List<string> trace)
     {

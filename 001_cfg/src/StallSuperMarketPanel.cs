@@ -485,6 +485,11 @@ public class StallSuperMarketPanel : UIPanel, IUIGeneral
 
         m_Btn_Close.onClick.AddListener(OnClickClose);
         m_Btn_Background.onClick.AddListener(OnClickClose);
+
+        if (m_Info != null)
+        {
+            RefreshUi();
+        }
     }
 
     protected override void OnDestroy()
