@@ -54,8 +54,11 @@ public class StealAction : BaseAction
             yield break;
         }
 
-        // This runs even when topEntry.attacker was null above, and would then throw.
-        topEntry.attacker.ActionSequence += 1;
+        // Only advanced when topEntry has an attacker, matching the check above.
+        if (topEntry.attacker != null)
+        {
+            topEntry.attacker.ActionSequence += 1;
+        }
 
         yield return new WaitUntil(() => m_IDisposables.Count == 0 && GetIDisposablesNum() == 0);
         Manager<BattleManager>.Instance.BattleLog("StealAction DoAction 完毕");
