@@ -20,6 +20,7 @@ public class SummonAction : BaseAction
 
     private Action stopAction;
     private BattleRole lastRole = null;
+    private List<BattleRole> m_ReplacedRoles = new List<BattleRole>();
 
     private Dictionary<int, EffectEntityBase> m_AnimationEffects = new Dictionary<int, EffectEntityBase>();
     private Dictionary<int, IDisposable> m_IDisposables = new Dictionary<int, IDisposable>();
@@ -151,8 +152,13 @@ public class SummonAction : BaseAction
         roleData.Char.MaxMp = entry.maxmp;
         roleData.status = entry.flg;
         // Any role already at this index is kept so it can be disposed once the new one is fully
-        // grown; lastRole is a single field, so with concurrent summons it holds only the latest.
-        BattleRoleContainer.BattleRoleDic.TryGetValue(entry.index, out lastRole);
+        // grown; each summon keeps its own replaced role, also tracked for disposal on destroy.
+        BattleRole replacedRole;
+        BattleRoleContainer.BattleRoleDic.TryGetValue(entry.index, out replacedRole);
+        if (replacedRole != null)
+        {
+            m_ReplacedRoles.Add(replacedRole);
+        }
         CharacterEntity entity = EntityFactory.CreateBattleCharacterEntity(roleData);
         BattleRole role = new BattleRole(entity);
         role.Index = entry.index;
@@ -220,10 +226,10 @@ public class SummonAction : BaseAction
         }
         role.SetAlpha(1f);
         role.returnCompleted = true;
-        if (lastRole != null)
+        if (replacedRole != null)
         {
-            lastRole.Dispose();
-            lastRole = null;
+            m_ReplacedRoles.Remove(replacedRole);
+            replacedRole.Dispose();
         }
         Manager<BattleManager>.Instance.BattleLog("Summon 完毕");
     }
@@ -256,7 +262,12 @@ public class SummonAction : BaseAction
             }
         }
         m_AnimationEffects.Clear();
-        // Disposes a replaced role left behind when the summon was cut off before finishing.
+        // Disposes replaced roles left behind when a summon was cut off before finishing.
+        foreach (var replaced in m_ReplacedRoles.ToList())
+        {
+            replaced.Dispose();
+        }
+        m_ReplacedRoles.Clear();
         if (lastRole != null)
         {
             lastRole.Dispose();
