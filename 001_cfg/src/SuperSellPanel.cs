@@ -229,6 +229,7 @@ public class SuperSellPanel : UIPanel, IUIGeneral
         }
         else
         {
+            m_PayTimeBackUp.Clear();
             for(int i = 0; i < m_Info.List.Count; i++)
             {
                 var item = m_Info.List[i];
