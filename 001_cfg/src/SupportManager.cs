@@ -26,6 +26,7 @@ public class SupportManager : Manager<SupportManager>
     public Dictionary<int, bool> m_RedDotDict;
     public bool IsSend { get { return CustomerServiceList != null && CustomerServiceList.Count > 0; } }
     public MEvent<GMCHAT_EVENT, object> OnEvent;
+    private MEventHandle m_MeventGame;
     private SQLiteConnection m_CustomConnection;
     private Dictionary<string, CircularBuffer<CustomChat>> m_ChatList;
     private Dictionary<string, CustomChat> m_SendPool;
@@ -78,7 +79,7 @@ public class SupportManager : Manager<SupportManager>
         {
             Directory.CreateDirectory(m_ImagePath);
         }
-        SingletonExt<EventCenter>.Instance.EnrerGame.Add(OnEventCallback);
+        m_MeventGame = SingletonExt<EventCenter>.Instance.EnrerGame.Add(OnEventCallback);
         SpriteCache = new Dictionary<string, Sprite>();
 
     }
@@ -90,6 +91,7 @@ public class SupportManager : Manager<SupportManager>
 
     protected override void OnDestroy()
     {
+        SingletonExt<EventCenter>.Instance.EnrerGame.Remove(m_MeventGame);
         m_JsonBack = "";
         m_InputStatus.Clear();
         m_InputStatus = null;
