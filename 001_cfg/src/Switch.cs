@@ -61,5 +61,6 @@ public class Switch : MonoBehaviour, IPointerClickHandler, IEventSystemHandler
 		// At Awake m_IsOn already equals the serialized value, so this assignment changes nothing:
 		// the slider is not moved, no sound plays and no event fires.
 		isOn = m_IsOn;
+		m_Slider.value = m_IsOn ? 1f : 0f;
 	}
 }
