@@ -944,6 +944,7 @@ public class SystemSettingPanel : UIPanel, IUIGeneral {
         if (uid != m_Uid) {
             return;
         }
+        playerfs = PlayerDataHolder.GetPlayerFromUid(uid).etcFlag;
       
         // A slider is only moved when it differs from the flag, so changeFlag is only raised when
         // a callback will actually fire and consume it. Setting it with no value change would
