@@ -321,9 +321,16 @@ public class TeamManager:Manager<TeamManager>
                             var character = entity as CharacterEntity;
                             character.SetParty();
                             character.OpenOcclusionShowEffect();
-                            // The single-slot path always clears an other member's away status,
-                            // unlike the main player branch, which follows IsAfk.
-                            character.ClearPlayerTempLeave();
+                            // The single-slot path sets or clears an other member's away status
+                            // from IsAfk, like the main player branch.
+                            if (info.Info.IsAfk)
+                            {
+                                character.SetTempLeave();
+                            }
+                            else
+                            {
+                                character.ClearPlayerTempLeave();
+                            }
                             if (info.Info.Index == 0)
                             {
                                 character.SetLeader();
