@@ -49,9 +49,7 @@ public class TextMove : MonoBehaviour
             showMsgTxtTran = linkImageText.transform;
         }
         moveOverCallBack = _moveOverCallBack;
-        // The repeat interval is taken from the current frame time once and never updated
-        // afterwards.
-        InvokeRepeating("StarMove", 0, Time.deltaTime);
+        // Movement is stepped once per frame from Update while isMove is set.
         localY = showMsgTxtTran.localPosition.y;
         localZ = showMsgTxtTran.localPosition.z;
         // Starts 20 pixels past the right edge of the mask so the text enters from off-screen.
@@ -61,6 +59,11 @@ public class TextMove : MonoBehaviour
     void StarMove()
     {
         TxtMove();
+    }
+
+    private void Update()
+    {
+        StarMove();
     }
 
     public void StopMove()
