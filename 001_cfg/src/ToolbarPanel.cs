@@ -331,8 +331,9 @@ public class ToolbarPanel : UIPanel, IUIGeneral
             if (MapManager.instance.currentFloor == floor)
             {
                 m_Btn_Dig.gameObject.SetActive(true);
-                // A listener is added on each MAP_BACK that lands on the dig floor, and listeners
-                // are removed only when leaving it.
+                // The listener is registered once per MAP_BACK that lands on the dig floor, and
+                // listeners are removed when leaving it.
+                m_Btn_Dig.onClick.RemoveListener(OnClickDig);
                 m_Btn_Dig.onClick.AddListener(OnClickDig);
             }
             else
