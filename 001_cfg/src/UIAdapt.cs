@@ -77,9 +77,9 @@ public class UIAdapt : MonoBehaviour
         adaptNotch();
         adaptBackground();
 
-        // Only notch and orientation changes are handled; the background is sized once in Awake.
+        // Notch and orientation changes are handled; the background is resized on orientation changes.
         AppManager.OnNotchAreaChanged += adaptNotch;
-        AppManager.OnOrientationChanged += adaptNotch;
+        AppManager.OnOrientationChanged += refreshAdapt;
     }
 
     /// <summary>
@@ -171,7 +171,7 @@ public class UIAdapt : MonoBehaviour
         fullScreenBackground = null;
         // Static events would otherwise keep this destroyed component alive and call it.
         AppManager.OnNotchAreaChanged -= adaptNotch;
-        AppManager.OnOrientationChanged -= adaptNotch;
+        AppManager.OnOrientationChanged -= refreshAdapt;
     }
 
 
