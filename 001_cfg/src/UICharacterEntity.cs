@@ -107,7 +107,7 @@ public class UICharacterEntity : ECSEntity
     public void SetPlayerInfoData(Proto_PlayerInfo info)
     {
         UIDisplaySys.SetCharacter((uint)info.Grano);
-        mCharacterUINodes.txtCharacterName.text = info.Name;
+        if (mCharacterUINodes.txtCharacterName != null) mCharacterUINodes.txtCharacterName.text = info.Name;
     }
 
     private void onDisplayChange()
