@@ -237,6 +237,8 @@ public class WorldMapPanel : UIPanel, IUIGeneral
     private Vector2 mapOffset;
     private List<Com_WorldMapIconBtn> m_WorldMapIconList;
     private List<Com_PageSecondBtn> m_TipsMapList;
+    private List<cfg.Map.WorldMapInfoConfig> tipsMapInfo;
+    private int tipsMapFloor;
     private CharacterEntity playerEntity;
     private List<NavigatePoint> navigatePoints;
     private RectTransform targetRectTrans;
@@ -661,8 +663,6 @@ public class WorldMapPanel : UIPanel, IUIGeneral
 
     private void LoadMap(int id,int typeid){
         m_Obj_WorldWin.SetActive(false);
-        // Rebuilds the place list from the player's current floor, not from the id being loaded.
-        RefreshTransPoint();
 
         if(Manager<MiniMapManager>.Instance.MapInfoDic.ContainsKey(id))
         {
@@ -758,6 +758,8 @@ public class WorldMapPanel : UIPanel, IUIGeneral
             m_Txt_Name.text = MonoSingleton<MapManager>.instance.currentFloorName;
 
         }
+        // Rebuilds the place list from the map being shown.
+        RefreshTransPoint();
         m_Obj_NavigateWin.SetActive(false);
         m_Obj_TipsMapList.SetActive(false);
 
@@ -1028,10 +1030,12 @@ public class WorldMapPanel : UIPanel, IUIGeneral
             item.collector.gameObject.SetActive(false);
         }
         var mapInfoDic = Manager<MiniMapManager>.Instance.MapInfoDic;
-        var currFloor = MonoSingleton<MapManager>.instance.currentFloor;
+        var currFloor = isMiniMap ? MonoSingleton<MapManager>.instance.currentFloor : nowMapId;
         if(mapInfoDic.ContainsKey(currFloor))
         {
             var list = mapInfoDic[currFloor];
+            tipsMapInfo = list;
+            tipsMapFloor = currFloor;
             for(int i= 0;i < list.Count;i++){
                 Com_PageSecondBtn temp;
                 int index = i;
@@ -1043,11 +1047,10 @@ public class WorldMapPanel : UIPanel, IUIGeneral
                     var prefab = GameObject.Instantiate(m_Com_MapListName.collector,m_URollv_TipsMapListScrollView.content);
                     temp.InitGeneralObjects(prefab);
                     m_TipsMapList.Add(temp);
-                    // The listener is only added when the entry is created; index, list and
-                    // currFloor are captured at that moment, so a reused entry keeps pointing at
-                    // the list from when it was first made.
+                    // The listener is only added when the entry is created; index is captured at
+                    // that moment, while the list and floor are read from the latest rebuild.
                     temp.m_button.onClick.AddListener(()=>{
-                        OnClickWarpPoint(index,list,currFloor);
+                        OnClickWarpPoint(index,tipsMapInfo,tipsMapFloor);
                     });
                 } 
                 temp.collector.gameObject.SetActive(true);
