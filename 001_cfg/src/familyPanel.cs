@@ -1166,6 +1166,7 @@ public class familyPanel : UIPanel, IUIGeneral
         tempTemplate.SetTempInfo( tempInfo,rIndex);
         Toggle item = tempTemplate.collector.GetComponent<Toggle>();
         item.group = m_GRoll_FamilyMemberScrollView.GetComponent<ToggleGroup>();
+        item.onValueChanged.RemoveAllListeners();
         item.onValueChanged.AddListener((bool ison) =>
         {
             if (ison)
