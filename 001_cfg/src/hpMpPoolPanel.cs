@@ -270,6 +270,8 @@ public class hpMpPoolPanel : UIPanel, IUIGeneral
                 changeAutoBattleFlag = true;
                 m_UTog_Open.isOn = info.Status == 1;
                 changeAutoBattleFlag = false;
+                m_Info = info;
+                SetData(m_Uid);
                 break;
             case "血魔池记录":
                 var log = new List<Proto_HpFpLog>();
