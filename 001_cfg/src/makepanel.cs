@@ -979,6 +979,7 @@ public class makePanel : UIPanel, IUIGeneral {
                 break;
             case MakeViewType.GemStone:
                 m_selectLeftItemIndex = 0;
+                InitGemStoneData();
                 if (rIndex != -1) {
                     for (int i = 0; i < m_GemStoneItems.Count; i++) {
                         if (m_GemStoneItems[i].Index == rIndex) {
@@ -1525,6 +1526,7 @@ public class makePanel : UIPanel, IUIGeneral {
             m_Drd_Quality.gameObject.SetActive(true);
                 // Equipment recipes restore the last chosen keep-quality.
                 m_Drd_Quality.value = m_currmakeQuality;
+                m_makeQuality = m_currmakeQuality;
         } else {
             m_Drd_Quality.gameObject.SetActive(false);
             // Non-equipment sends -1 as the keep-quality.
