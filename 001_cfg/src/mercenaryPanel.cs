@@ -425,9 +425,9 @@ public class mercenaryPanel : UIPanel, IUIGeneral
         {
             item.collector.gameObject.SetActive(false);
         }
-        // With no heads, nothing can be selected, and -1 makes the next non-empty list start again
+        // With no heads, or a selection past the end of the list, -1 makes the list start again
         // at its first head.
-        if (m_headInfoList.Count == 0)
+        if (m_selectHeadIndex >= m_headInfoList.Count)
         {
             m_selectHeadIndex = -1;
         }
@@ -467,8 +467,8 @@ public class mercenaryPanel : UIPanel, IUIGeneral
                 m_playerHeadTog[index].SetOnClickToggle(ison);
             });
             // The previous selection is kept across refreshes. With no selection, the first head
-            // is picked. If the list shrank below the old index, nothing is picked and
-            // m_selectHeadIndex keeps its stale value.
+            // is picked. If the list shrank below the old index, the selection was reset above, so
+            // the first head is picked.
             if ((i == 0 && m_selectHeadIndex == -1) || i == m_selectHeadIndex)
             {
                 needClick = head;
