@@ -869,14 +869,15 @@ public class taskPanel : UIPanel,IUIGeneral
     {
         if(uid == m_Uid)
         {
+            RefreshTaskData();
             RefreshData();
             ScrollTo(m_CurrentSelectTreeIndex, m_CurrentSelectChildIndex, m_CurrentSelectSecondChildIndex);
         }
     }
     /// <summary>
     /// Re-expands the remembered category and sub-category after new data arrives. It resizes and
-    /// redraws the list and shows the remembered quest again. This assumes the remembered child
-    /// index is still valid in the rebuilt tree.
+    /// redraws the list and shows the remembered quest again. If the remembered child index is no
+    /// longer valid in the rebuilt tree, only the category is expanded.
     /// </summary>
     private void RefreshData()
     {
@@ -896,15 +897,15 @@ public class taskPanel : UIPanel,IUIGeneral
         int childIndex = m_CurrentSelectChildIndex;
         for (int i = 0; i < m_TreeItemDataList.Count; i++)
         {
-            if (i == time_2_index)
+            if (i == time_2_index && childIndex >= 0 && childIndex < m_TreeItemDataList[time_2_index].mSecondTreeList.Count)
             {
                 m_TreeItemDataList[time_2_index].mSecondTreeList[childIndex].mIsExpand = true;
             }
         }
 
         MissionData thirdBtn =
-            GetItemDataByIndex(m_CurrentSelectTreeIndex).
-            GetChildItemDataByIndex(m_CurrentSelectChildIndex).
+            GetItemDataByIndex(m_CurrentSelectTreeIndex)?.
+            GetChildItemDataByIndex(m_CurrentSelectChildIndex)?.
             GetChildItemDataByIndex(m_CurrentSelectSecondChildIndex);
         LoopListView2 loopListView = m_Rollv_TaskNameScrollView.GetComponent<LoopListView2>();
         loopListView.SetListItemCount(GetTotalItemAndChildCount(), false);
