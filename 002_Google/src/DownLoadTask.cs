@@ -331,7 +331,10 @@ public class DownLoadTask
                 while (loadFile == null || loadFile.haveLoaded)
                 {
                     if (curLoadIndex >= files.Count)
+                    {
+                        loadFile = null;
                         break;
+                    }
 
                     loadFile = files[curLoadIndex];
                     curLoadIndex++;
