@@ -139,7 +139,7 @@ public class EncryptionManager
     {
         if (cnt == 0) 
         {
-            return ciphertext;
+            return new byte[0];
         }
 
         EncryptionAlgorithm algorithm = GetAlgorithm(0);
