@@ -62,6 +62,15 @@ public class RenderOcclusionShowEffect : MonoBehaviour
     /// </summary>
     public void SetRenderState(Camera camera, CameraEvent cameraEvent = CameraEvent.BeforeImageEffects, int passIndex = 1)
     {
+        if (cmdBuffer != null)
+        {
+            if (m_Camera != null)
+            {
+                m_Camera.RemoveCommandBuffer(this.cameraEvent, cmdBuffer);
+            }
+            cmdBuffer.Dispose();
+            cmdBuffer = null;
+        }
         m_Camera = camera;
         this.cameraEvent = cameraEvent;
         this.passIndex = passIndex;
