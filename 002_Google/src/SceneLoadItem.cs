@@ -66,6 +66,7 @@ public class SceneLoadItem
             curCoroutine = null;
         }
         scene = null;
+        rootGameObjects = null;
         guid = ++guidSpwan;
         loadModel = isSingleLoadModel ? LoadSceneMode.Single : LoadSceneMode.Additive;
         ScenePath = scenePath;
@@ -135,16 +136,18 @@ public class SceneLoadItem
         clearEvent();
         State = ESceneLoadState.Loaded;
         SceneManager.sceneUnloaded += sceneOnUnloaded;
-        if (mainSceneLoadedCallBack != null)
+        int loadedGuid = guid;
+        Action<int> mainBack = mainSceneLoadedCallBack;
+        Action<int> tempBack = completeCallBack;
+        mainSceneLoadedCallBack = null;
+        completeCallBack = null;
+        if (mainBack != null)
         {
-            mainSceneLoadedCallBack(guid);
-            mainSceneLoadedCallBack = null;
+            mainBack(loadedGuid);
         }
-        if (completeCallBack != null)
+        if (tempBack != null)
         {
-            Action<int> tempBack = completeCallBack;
-            completeCallBack = null;
-            tempBack(guid);
+            tempBack(loadedGuid);
         }
         Log.Debug("----Scene load complete le:" + scene.GetHashCode());
     }
