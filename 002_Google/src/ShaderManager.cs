@@ -37,8 +37,7 @@ public class ShaderManager
     }
 
     /// <summary>
-    /// Returns null and logs an error when the name is unknown. Callers that assign the result can
-    /// leave a material with no shader.
+    /// Returns null and logs an error when the name is unknown.
     /// </summary>
     public static Shader GetShader(string shaderName)
     {
@@ -67,13 +66,21 @@ public class ShaderManager
                 foreach (var mat in r.sharedMaterials)
                 {
                     if (mat != null && mat.shader != null)
-                        mat.shader = GetShader(mat.shader.name);
+                    {
+                        var shader = GetShader(mat.shader.name);
+                        if (shader != null)
+                            mat.shader = shader;
+                    }
                 }
                 //编辑器下打包的shader
                 foreach (var mat in r.materials)
                 {
                     if (mat != null && mat.shader != null)
-                        mat.shader = GetShader(mat.shader.name);
+                    {
+                        var shader = GetShader(mat.shader.name);
+                        if (shader != null)
+                            mat.shader = shader;
+                    }
                 }
             }
 
@@ -91,7 +98,8 @@ public class ShaderManager
                 if (text.fontMaterial.shader != null)
                 {
                     var shader = GetShader(text.fontMaterial.shader.name);
-                    text.fontMaterial.shader = shader;
+                    if (shader != null)
+                        text.fontMaterial.shader = shader;
                 }
             }
             else
@@ -99,7 +107,8 @@ public class ShaderManager
                 if (r.material.shader != null)
                 {
                     var shader = GetShader(r.material.shader.name);
-                    r.material.shader = shader;
+                    if (shader != null)
+                        r.material.shader = shader;
                 }
             }
         }
