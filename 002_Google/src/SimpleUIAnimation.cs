@@ -25,9 +25,9 @@ public class SimpleUIAnimation : MonoBehaviour
 		}
 		else if (animType == ESimpleUIAnimType.Move)
 		{
-			// The start value is local, while DOMove targets a world position.
+			// The start and end values are both in local space.
 			transform.localPosition = startVectorValue;
-			transform.DOMove (endVectorValue, durationTime).SetEase (easeType);
+			transform.DOLocalMove (endVectorValue, durationTime).SetEase (easeType);
 		}
 	}
 }
