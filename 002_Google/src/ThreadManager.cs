@@ -62,9 +62,16 @@ public class ThreadManager
 
         private void Run(object state)
         {
-            if (action != null)
+            try
             {
-                action();
+                if (action != null)
+                {
+                    action();
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
             action = null;
             lock (lockObject)
