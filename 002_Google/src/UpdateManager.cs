@@ -185,6 +185,7 @@ class UpdateManager
 			Log.Debug("On get master file structure from streaming~!");
 			ushort fv;
 			dicMasterFileSturecture = FileUtil.ReadFileStructure(bytes,out fv);
+			curMasterSturectureFV = fv;
 			if (dicMasterFileSturecture.Count > 0)
 			{
 				listLocalFileStructure = new List<FileHead>(dicMasterFileSturecture.Count);
