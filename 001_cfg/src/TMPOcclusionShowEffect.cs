@@ -30,6 +30,12 @@ public class TMPOcclusionShowEffect : MonoBehaviour
 
     public void SetRenderState(Camera camera, CameraEvent cameraEvent, int passIndex, bool useSharedMaterial)
     {
+        if (m_CmdBuffer != null)
+        {
+            m_Camera?.RemoveCommandBuffer(m_CameraEvent, m_CmdBuffer);
+            m_CmdBuffer.Dispose();
+            m_CmdBuffer = null;
+        }
         m_Camera = camera;
         m_CameraEvent = cameraEvent;
         m_PassIndex = passIndex;
