@@ -83,7 +83,6 @@ public class ItemManager : Manager<ItemManager>
         Manager<NetManager>.Instance.Unregister(LSSPROTO.LSSPROTO_ITEM_LIST_FUNC);
         OnEvent.Destroy();
         OnEvent = null;
-        ItemDic.Clear();
         ItemDic = null;
     }
     private void OnItemRecipeCallback(byte[] data)
