@@ -111,9 +111,9 @@ public class Com_AccumulatedRecharge : IUIGeneral
 	public void Show(string uid)
 	{
 		m_Uid = uid;
-		foreach (Com_AccumulatedRechargeList value2 in showList.Values)
+		foreach (Com_AccumulatedRechargeList row in showList.Values)
 		{
-			value2.collector.gameObject.SetActive(value: false);
+			row.collector.gameObject.SetActive(value: false);
 		}
 		for (int i = 0; i < m_Config.Count; i++)
 		{

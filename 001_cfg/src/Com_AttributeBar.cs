@@ -86,17 +86,17 @@ public class Com_AttributeBar : IUIGeneral
     {
         this.collector = collector;
 
-        var obj0 = collector.ReferenceMap;
+        var referenceMap = collector.ReferenceMap;
         // ReferenceMap indices must match the prefab's collected order; a wrong order leaves nulls
         // from the casts.
-        m_Obj_Stat = obj0[0] as GameObject;
-        m_UTog_Stat1 = obj0[1] as CustomToggle;
-        m_UTog_Stat2 = obj0[2] as CustomToggle;
-        m_UTog_Stat3 = obj0[3] as CustomToggle;
-        m_UTog_Stat4 = obj0[4] as CustomToggle;
-        m_UTog_Stat5 = obj0[5] as CustomToggle;
+        m_Obj_Stat = referenceMap[0] as GameObject;
+        m_UTog_Stat1 = referenceMap[1] as CustomToggle;
+        m_UTog_Stat2 = referenceMap[2] as CustomToggle;
+        m_UTog_Stat3 = referenceMap[3] as CustomToggle;
+        m_UTog_Stat4 = referenceMap[4] as CustomToggle;
+        m_UTog_Stat5 = referenceMap[5] as CustomToggle;
         m_Com_GreenBatAttribute = new Com_GreenBatAttribute();
-        m_Com_GreenBatAttribute.InitGeneralObjects((obj0[6] as ExportUI));
+        m_Com_GreenBatAttribute.InitGeneralObjects((referenceMap[6] as ExportUI));
         OnInit();
     }
     public void ClearGeneralObjects()

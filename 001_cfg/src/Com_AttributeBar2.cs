@@ -133,13 +133,13 @@ public class Com_AttributeBar2 : IUIGeneral
     {
         this.collector = collector;
 
-        var obj0 = collector.ReferenceMap;
+        var referenceMap = collector.ReferenceMap;
         m_Com_GreenBatAttribute = new Com_GreenBatAttribute();
-        m_Com_GreenBatAttribute.InitGeneralObjects((obj0[0] as ExportUI));
-        m_Btn_Lock = obj0[1] as Button;
-        m_Obj_Select = obj0[2] as GameObject;
-        m_Img_DownArrow = obj0[3] as Image;
-        m_Img_UpArrow = obj0[4] as Image;
+        m_Com_GreenBatAttribute.InitGeneralObjects((referenceMap[0] as ExportUI));
+        m_Btn_Lock = referenceMap[1] as Button;
+        m_Obj_Select = referenceMap[2] as GameObject;
+        m_Img_DownArrow = referenceMap[3] as Image;
+        m_Img_UpArrow = referenceMap[4] as Image;
         OnInit();
     }
     public void ClearGeneralObjects()

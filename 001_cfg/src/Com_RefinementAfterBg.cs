@@ -311,17 +311,17 @@ public class Com_RefinementAfterBg : IUIGeneral
 
         // Re-rolled base values plus the stars gained since the initial values, e.g. base 50 plus
         // 3 gained stars gives 53.
-        int num = info.ResetInfo.Vitalbase + info.ResetInfo.Strbase + info.ResetInfo.Tghbase +
+        int rolledTotal = info.ResetInfo.Vitalbase + info.ResetInfo.Strbase + info.ResetInfo.Tghbase +
             info.ResetInfo.Quickbase + info.ResetInfo.Magicbase +
             info.NowVitalStar + info.NowStrStar + info.NowTghStar + info.NowQuickStar + info.NowMagicStar -
             info.Initvitalstar - info.Initstrstar - info.Inittghstar - info.Initquickstar - info.Initmagicstar;
-        int num1 = Manager<PetManager>.Instance.GetPetTotalBaseValue(info);
+        int baseTotal = Manager<PetManager>.Instance.GetPetTotalBaseValue(info);
 
-        m_Txt_TotalGears.text = $"{num}/{num1}";
+        m_Txt_TotalGears.text = $"{rolledTotal}/{baseTotal}";
 
         // The difference from the total base value is passed on, so the result is negative when
         // the re-roll falls below it.
-        m_Com_PetAttrStatus.SetData(num - num1, info.Rare);
+        m_Com_PetAttrStatus.SetData(rolledTotal - baseTotal, info.Rare);
 
         // Third argument: 0 when the value is unchanged from the current one, 2 when it rose, 1
         // when it fell. The last argument is the stars gained.

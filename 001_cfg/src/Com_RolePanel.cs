@@ -218,18 +218,18 @@ public class Com_RolePanel : IUIGeneral
         m_btnPage.Add(m_Com_Scheme3);
         m_btnPage.Add(m_Com_Scheme4);
         m_btnPage.Add(m_Com_Scheme5);
-        // i2 is a per-iteration copy so each closure captures its own 1-based scheme number.
+        // schemeNo is a per-iteration copy so each closure captures its own 1-based scheme number.
         // Capturing i directly would give every button the final loop value.
         for (int i = 0; i < m_btnPage.Count; i++)
         {
-            int i2 = i + 1;
+            int schemeNo = i + 1;
             m_btnPage[i].Button.onClick.AddListener(() =>
             {
                 // Schemes up to bpNum are already unlocked and switch to that scheme. Any higher
                 // scheme sends an unlock request instead.
-                if (i2 <= m_playerData.bpNum)
+                if (schemeNo <= m_playerData.bpNum)
                 {
-                    selectPageThis = i2;
+                    selectPageThis = schemeNo;
                     Manager<RoleManager>.Instance.SendQieHuanBP("切换BP", selectPageThis, m_Uid);
                 }
                 else

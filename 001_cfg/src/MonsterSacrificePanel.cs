@@ -816,16 +816,16 @@ public class MonsterSacrificePanel : UIPanel, IUIGeneral
 	private void PlayLineOpenAnim(float value)
 	{
 		// Integer division picks the group: (int)(1.0 / 0.4) = 2.
-		int num = (int)(value / 0.4f);
-		if (num < this.openLine.Count)
+		int group = (int)(value / 0.4f);
+		if (group < this.openLine.Count)
 		{
 			// Fraction of the current 0.4 second step, from 0 up to just under 1. A group's last
 			// frame may therefore leave it slightly short of fully lit.
-			float num2 = value % 0.4f / 0.4f;
-			List<Com_MonsterLine> lineData = this.openLine[num].lineData;
+			float fill = value % 0.4f / 0.4f;
+			List<Com_MonsterLine> lineData = this.openLine[group].lineData;
 			for (int i = 0; i < lineData.Count; i++)
 			{
-				lineData[i].m_Img_LineBright.fillAmount = num2;
+				lineData[i].m_Img_LineBright.fillAmount = fill;
 			}
 		}
 	}

@@ -654,9 +654,9 @@ public class WorldMapPanel : UIPanel, IUIGeneral
         mapViewlockFlag = false;
         m_Txt_NavigateName.text = item[index].Name;
         m_Txt_NavigateXY.text = "(" + item[index].X.ToString() +","+ item[index].Y.ToString() + ")";
-        Vector2 temp1;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(m_Img_Map.rectTransform,RectTransformUtility.WorldToScreenPoint(UIManager.UICamera,temp.position),UIManager.UICamera,out temp1);
-        m_Obj_NavigateMain.GetComponent<RectTransform>().anchoredPosition =  temp1 +  new Vector2(temp.sizeDelta.x/4-21.881f,30) + m_URollv_MapScrollView.content.anchoredPosition;                        
+        Vector2 localPoint;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(m_Img_Map.rectTransform,RectTransformUtility.WorldToScreenPoint(UIManager.UICamera,temp.position),UIManager.UICamera,out localPoint);
+        m_Obj_NavigateMain.GetComponent<RectTransform>().anchoredPosition =  localPoint +  new Vector2(temp.sizeDelta.x/4-21.881f,30) + m_URollv_MapScrollView.content.anchoredPosition;                        
         nowMapX = item[index].X;
         nowMapY = item[index].Y;
     }
