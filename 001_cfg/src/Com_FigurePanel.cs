@@ -272,7 +272,7 @@ public class Com_FigurePanel : IUIGeneral
         }
         prefab.collector.gameObject.SetActive(true);
         prefab.SetEmpty();
-        prefab.SetHead((int)iconId);
+        prefab.SetHead(iconId);
         prefab.SetBox(0, 0);
         // Old listeners are removed first, because a reused cell would otherwise also fire the
         // handler for its previous index.

@@ -331,7 +331,7 @@ public class MagicalRuinsPanel : UIPanel, IUIGeneral
         }
         else
         {
-            m_Time.SetLoop((int)time);
+            m_Time.SetLoop(time);
         }
         m_Time.ReStart();
     }

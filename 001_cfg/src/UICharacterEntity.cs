@@ -70,7 +70,7 @@ public class UICharacterEntity : ECSEntity
         UIDisplaySys.SetAccessory((int)data.AccesoryNo);
         UIDisplaySys.SetRide((uint)data.RideSkinGrano);
         UIDisplaySys.SetOutline(hasMatConfig);
-        UIDisplaySys.SetHalo((int)data.roleHole);
+        UIDisplaySys.SetHalo(data.roleHole);
     }
 
     public void SetPetData(PetData data)
@@ -79,7 +79,7 @@ public class UICharacterEntity : ECSEntity
         bool hasMatConfig = EntityFactory.GetAniMatConfig(data, out matName);
         UIDisplaySys.SetCharacter((uint)data.data.AnimationDataID, 0, 0, matName);
         UIDisplaySys.SetOutline(hasMatConfig);
-        UIDisplaySys.SetHalo((int)data.data.Halo);
+        UIDisplaySys.SetHalo(data.data.Halo);
     }
 
     /// <summary>

@@ -129,13 +129,13 @@ public class WorldBOSSPanel : UIPanel, IUIGeneral
     protected override void OnShow()
     {
         this.m_Txt_Title.text = "世界BOSS奖励";
-        ((UnityEngine.UI.Button)this.m_Btn_Close).onClick.AddListener(new UnityEngine.Events.UnityAction(this.Close));
+        this.m_Btn_Close.onClick.AddListener(this.Close);
         // Registered through TrustEventHandle so the subscription is tied to this panel's
         // lifetime.
         this.TrustEventHandle(Manager<ActivityManager>.Instance.OnEvent.Add(OnEventCallback));
-        ((UnityEngine.UI.Button)this.m_Btn_One).onClick.AddListener(new UnityEngine.Events.UnityAction(this.OnClickOneCallback));
-        ((UnityEngine.UI.Button)this.m_Btn_Two).onClick.AddListener(new UnityEngine.Events.UnityAction(this.OnClickTwoCallback));
-        ((UnityEngine.UI.Button)this.m_Btn_Three).onClick.AddListener(new UnityEngine.Events.UnityAction(OnClickThreeCallback));
+        this.m_Btn_One.onClick.AddListener(this.OnClickOneCallback);
+        this.m_Btn_Two.onClick.AddListener(this.OnClickTwoCallback);
+        this.m_Btn_Three.onClick.AddListener(OnClickThreeCallback);
         // Buttons are re-enabled on every show because HideBtn turned them off after the previous
         // pick.
         this.m_Btn_One.gameObject.SetActive(true);
