@@ -3,7 +3,7 @@ public class CharacterAndRidePetsPortraitData
     //此角色头像最大容量
     public const int MAX_CHARACTER_COUNT = 28;
     //可以变换的头像id
-    public static uint[] MinCharacterImage = new uint[28]
+    public static uint[] MinCharacterImage = new uint[MAX_CHARACTER_COUNT]
     {
         100000,	    //透光之魂
         100025,	    //焚气之烬

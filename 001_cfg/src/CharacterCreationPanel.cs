@@ -83,7 +83,7 @@ public partial class CharacterCreationPanel : UIPanel
         m_Btn_Confirm.onClick.AddListener(OnClickSubmit);
         m_Btn_SelectedBtn2.onClick.AddListener(RefreFatOrThin);
 
-        m_PlayerHeads = new Com_PlayerHead[28];
+        m_PlayerHeads = new Com_PlayerHead[CharacterAndRidePetsPortraitData.MAX_CHARACTER_COUNT];
         m_PlayerHeads[0] = m_Com_PlayerHead1;
         m_PlayerHeads[1] = m_Com_PlayerHead2;
         m_PlayerHeads[2] = m_Com_PlayerHead3;
@@ -113,7 +113,7 @@ public partial class CharacterCreationPanel : UIPanel
         m_PlayerHeads[26] = m_Com_PlayerHead27;
         m_PlayerHeads[27] = m_Com_PlayerHead28;
 
-        for (int i = 0; i < 28; i++)
+        for (int i = 0; i < CharacterAndRidePetsPortraitData.MAX_CHARACTER_COUNT; i++)
         {
             // The loop variable is copied so that each click handler keeps its own portrait index.
             var index = i;

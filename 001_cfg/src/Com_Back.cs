@@ -214,9 +214,9 @@ public class Com_Back : IUIGeneral
                 var datas = PlayerDataHolder.GetItemDatasFromUid(m_Uid);
                 // Data indices 8..67 fill slots 0..59, so the stored data must hold at least 68
                 // entries.
-                for (int i = 8; i < 68; i++)
+                for (int i = CharacterDefine.PACK_ITEM_START_INDEX; i < CharacterDefine.MAX_ITEM_COUNT; i++)
                 {
-                    int index = i - 8;
+                    int index = i - CharacterDefine.PACK_ITEM_START_INDEX;
                     // useFlag 1 marks the slot as usable. The optional condition, given the data
                     // index, can override that per slot.
                     if (datas[i].useFlag == 1)

@@ -239,7 +239,7 @@ public class Com_FigurePanel : IUIGeneral
         m_isFirstInitHead = true;
         m_GRoll_LeftHeadScrollView.OnCellValid = OnItemByIndex;
         // Loads 28 cells starting at 0. This has to match the bound checked in OnItemByIndex.
-        m_GRoll_LeftHeadScrollView.Load(28, 0);
+        m_GRoll_LeftHeadScrollView.Load(CharacterAndRidePetsPortraitData.MAX_CHARACTER_COUNT, 0);
     }
 
     /// <summary>
@@ -249,7 +249,7 @@ public class Com_FigurePanel : IUIGeneral
     /// <param name="_obj"></param>
     private void OnItemByIndex(int index, GameObject _obj)
     {
-        if (CharacterAndRidePetsPortraitData.MinCharacterImage == null || index < 0 || index >= 28)
+        if (CharacterAndRidePetsPortraitData.MinCharacterImage == null || index < 0 || index >= CharacterAndRidePetsPortraitData.MAX_CHARACTER_COUNT)
         {
             return;
         }
