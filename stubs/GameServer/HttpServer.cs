@@ -1,5 +1,5 @@
 // Game server stand-in: HTTP on 127.0.0.1 — GET /cdn/<path> serves assets/cdn/<path>, /support/ the customer-service chat
-// (HttpServer.P02.cs), any other POST is the web API (NetManager.SendWeb).
+// (HttpServer.Support.cs), any other POST is the web API (NetManager.SendWeb).
 using System;
 using System.Collections.Generic;
 using System.IO;

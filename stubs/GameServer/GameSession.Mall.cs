@@ -1,5 +1,5 @@
 // Game server stand-in: shops and money (part P08): the mall and its timed sale, the character's currencies. The
-// NPC shops, stalls, banks and top-ups are in the GameSession.P08.*.cs files beside this one.
+// NPC shops, stalls, banks and top-ups are in GameSession.NpcShop/Stall/Bank/Recharge.cs beside this one.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,6 @@
 // Game server stand-in: the social handlers (part P09) — chat channels and private talk, the paid broadcast, the
 // channel filter, friends, mail, the player card, nearby players, emotes, and the relay of requests and answers
-// between two logged-in sessions. Teams, trades, families and red packets are in GameSession.P09.Groups.cs.
+// between two logged-in sessions. Teams, trades, families and red packets are in GameSession.Groups.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;

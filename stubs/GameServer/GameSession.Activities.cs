@@ -1,5 +1,5 @@
 // Game server stand-in, part P10: the activities. Each group of activities answers in its own file
-// (GameSession.P10.*.cs), registered here.
+// (GameSession.Hub/Chests/Games/Events.cs), registered here.
 namespace GameServer
 {
     public partial class GameSession

@@ -1,5 +1,5 @@
 // Game server stand-in: items (P05) — the bag pushes and the item, backpack, lock and up-star card requests; crafting, the
-// crystal and gathering are in GameSession.P05.Make/Crystal/Gather.cs.
+// crystal and gathering are in GameSession.Make/Crystal/Gather.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
