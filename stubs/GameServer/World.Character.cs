@@ -1,5 +1,5 @@
 // Game server stand-in: the character's attributes, BP schemes, saved jobs, skills, titles, frames and skins,
-// buffs, HP/MP pool and vigor (part P07), seeded from assets/server/world.p07.json.
+// buffs, HP/MP pool and vigor (part P07), seeded from assets/server/world.character.json.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,6 @@
 // Game server stand-in: part P10's chests and draws: the bright and crystal chests (their keys, costs and prize pools)
 // with each character's card warehouse, the treasure hunt's state of a character (its pools and costs are config rows:
-// active_tbdrawboxwish*), and the daily activity calendar; seeded from assets/server/world.p10b.json.
+// active_tbdrawboxwish*), and the daily activity calendar; seeded from assets/server/world.chests.json.
 using System.Collections.Generic;
 
 namespace GameServer

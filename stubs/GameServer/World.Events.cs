@@ -1,6 +1,6 @@
 // Game server stand-in, part P10 (events): what the world keeps of the magical ruins draw, the space-travel rockets,
 // the five-blessings wheel and the world boss chests. Their pools and costs are config rows (GameSession.Events);
-// how long they run and each character's part in them are the world's, seeded from assets/server/world.p10d.json.
+// how long they run and each character's part in them are the world's, seeded from assets/server/world.events.json.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 // Game server stand-in, part P10: the world of the seven-day tasks, the capsule egg, the fruit machine and the layer
-// box: when the events end, the machine's rates, each character's progress; seeded from assets/server/world.p10c.json.
+// box: when the events end, the machine's rates, each character's progress; seeded from assets/server/world.games.json.
 using System.Collections.Generic;
 
 namespace GameServer

@@ -1,6 +1,6 @@
 // Game server stand-in, part P10: the activity panel's own tabs (the daily, weekly and new-year sign-ins, the online-time
 // and level-up rewards, the CD keys, the share promotion): their rewards and keys, and what each character has of them;
-// seeded from assets/server/world.p10a.json (the tabs themselves are rows of "promotions").
+// seeded from assets/server/world.hub.json (the tabs themselves are rows of "promotions").
 using System.Collections.Generic;
 
 namespace GameServer

@@ -1,6 +1,6 @@
 // Game server stand-in: shops and money (part P08): the mall's tabs and goods, the NPC shops, the character's
 // currencies, stalls and their sales log, the banks, and the top-up orders (unpaid unless a test marks them paid);
-// seeded from assets/server/world.p08.json.
+// seeded from assets/server/world.shops.json.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 // Game server stand-in: the social model (part P09) — friends, mail, families with their red packets, teams, trades,
-// the chat's channel filter and the sessions online (the relay between two players). Seeded from assets/server/world.p09.json.
+// the chat's channel filter and the sessions online (the relay between two players). Seeded from assets/server/world.social.json.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Serialization;

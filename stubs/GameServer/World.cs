@@ -1,5 +1,5 @@
 // Game server stand-in: the in-memory world (accounts, role slots, characters, notices), seeded from assets/server/world.json
-// and each part's world.*.json merged over it.
+// and the seed files world.*.json merged over it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,11 +36,24 @@ namespace GameServer
             Converters = { new ProtoJsonConverter() },
         };
 
-        /// <summary>world.json, then each world.*.json beside it (in name order) merged over it.</summary>
+        /// <summary>
+        /// The seed files merged over world.json, in this order: a later file's values win and its array items come after
+        /// the earlier ones'. Any other world.*.json beside them follows, in name order.
+        /// </summary>
+        private static readonly string[] SeedOrder =
+        {
+            "world.town.json", "world.account.json", "world.maps.json", "world.battle.json", "world.items.json", "world.pets.json",
+            "world.character.json", "world.shops.json", "world.social.json", "world.hub.json", "world.chests.json", "world.games.json",
+            "world.events.json",
+        };
+
+        /// <summary>world.json, then each world.*.json beside it (in SeedOrder) merged over it.</summary>
         public static World Load(string path)
         {
             JsonNode root = JsonNode.Parse(File.ReadAllText(path));
-            foreach (string part in Directory.GetFiles(Path.GetDirectoryName(path), "world.*.json").OrderBy(f => f, StringComparer.Ordinal))
+            foreach (string part in Directory.GetFiles(Path.GetDirectoryName(path), "world.*.json")
+                .OrderBy(f => Array.IndexOf(SeedOrder, Path.GetFileName(f)) is int i && i >= 0 ? i : SeedOrder.Length)
+                .ThenBy(f => f, StringComparer.Ordinal))
             {
                 root = Merge(root, JsonNode.Parse(File.ReadAllText(part)));
             }
