@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The config tables (issue 5): ConfigManager reads them from the config bundle (assets/config, which
+/// The config tables: ConfigManager reads them from the config bundle (assets/config, which
 /// assets/config-src/build.py writes) through ResourceManager, set up as the launcher sets it up. Each
 /// case runs in a fresh load context against a temp copy of assets/.
 /// </summary>

@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The engine stand-in's behaviour that the program's flow rests on (issue 3): the player loop's
+/// The engine stand-in's behaviour that the program's flow rests on: the player loop's
 /// messages, coroutines, Instantiate, and a prefab view bound by a first-commit panel. Each test runs
 /// in a fresh load context (TestHost.RunFresh), so the engine's statics start clean.
 /// </summary>

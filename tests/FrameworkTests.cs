@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The hot-update framework (issue 6): managers, events, the panel life cycle and repel groups
+/// The hot-update framework: managers, events, the panel life cycle and repel groups
 /// through UIManager, and the message box that NotifyManager opens. Each test runs in a fresh load
 /// context (TestHost.RunFresh); resources are started the way the launcher starts them.
 /// </summary>

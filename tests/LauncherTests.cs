@@ -7,7 +7,7 @@ using System.Net.Sockets;
 using Xunit;
 
 /// <summary>
-/// The launcher's start chain and update check (issues 2 and 7), driven from the Launcher component
+/// The launcher's start chain and update check, driven from the Launcher component
 /// on the engine stand-in against the game server stand-in's CDN.
 /// </summary>
 [Collection(nameof(LauncherCollection))]

@@ -8,7 +8,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The mission script library on the Lua stand-in and the scene loader (issue 7), each in a fresh
+/// The mission script library on the Lua stand-in and the scene loader, each in a fresh
 /// load context on the engine stand-in.
 /// </summary>
 [Collection(nameof(LauncherCollection))]

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Entering the game (issue 6, the HUD): from the chosen character to the main screen, played as the
+/// Entering the game (the HUD): from the chosen character to the main screen, played as the
 /// player does against the game server stand-in: CHARLOGIN's pushes, the Main scene with its camera,
 /// the first map load, and the HUD group that MapProcesser shows when the map is in.
 /// </summary>

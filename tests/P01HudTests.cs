@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Part P01, the core and shared kit (issue 10), played on one logged-in game against the game server stand-in: the
+/// The core and shared kit, played on one logged-in game against the game server stand-in: the
 /// bottom HUD bar, the currency header and its tips, the message box with the server's cost options, the transition of a
 /// map change, the quantity picker with its keypad, the treasure cost tips and NetManager's web calls.
 /// </summary>

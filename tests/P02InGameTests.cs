@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P02 on the main screen (issue 11), logged in once as the README's test account (a GM):
+/// Settings, clock-in and GM tools on the main screen, logged in once as the README's test account (a GM):
 /// line switch, the risk-control phone check with its SMS code, the secondary password, the
 /// settings and the eight switches, the quick menu with clock-in and the screen lock, the GM tools
 /// and stores, and the customer-service chat. Each test starts and ends on the main screen.
@@ -25,13 +25,13 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
             m_Game.LogIn();
             s_LoggedIn = true;
         }
-        P02.HudBack(m_Game);
+        LoginSteps.HudBack(m_Game);
     }
 
     [Fact]
     public void SwitchingTheLineLogsInAgainOnTheChosenOne()
     {
-        List<string> t = m_Game.Do(x => P02.Has(x, "screen> " + Side + "Txt_Server | 本地二线"), 20,
+        List<string> t = m_Game.Do(x => LoginSteps.Has(x, "screen> " + Side + "Txt_Server | 本地二线"), 20,
             "click " + Side + "Btn_Server",
             "waitfor screen> UIRoot/LineSelectPanel/URollv_Line/Viewport/Content/Com_LineSelect(Clone)/Txt_LineNum | 本地二线",
             "click UIRoot/LineSelectPanel/URollv_Line/Viewport/Content/Com_LineSelect(Clone)/Img_bgDouble",
@@ -45,22 +45,22 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
     public void ThePhoneCheckPassesWithTheSmsCode()
     {
         const string m = "UIRoot/messageCodePanel/";
-        string code = P02.SmsCode(m_Game.Do(t => P02.Sent(t, "13800000001"), 15,
+        string code = LoginSteps.SmsCode(m_Game.Do(t => LoginSteps.Sent(t, "13800000001"), 15,
             "click " + Side + "Btn_Validation",
             "click UIRoot/OtherPhoneCode/Btn_Submit",
             "waitfor screen> " + m + "Txt_Message | 进行账号验证",
             "click " + m + "Btn_GetCode"), "13800000001");
-        m_Game.Do(t => P02.Has(t, "-> LSSPROTO_RISK_CONTROL"), 15,
-            "type " + m + "ITxt_CodeNumber " + P02.Wrong(code),
+        m_Game.Do(t => LoginSteps.Has(t, "-> LSSPROTO_RISK_CONTROL"), 15,
+            "type " + m + "ITxt_CodeNumber " + LoginSteps.Wrong(code),
             "click " + m + "Btn_Submit");
-        Assert.Contains(Side + "Btn_Validation", P02.Screen(m_Game));
-        m_Game.Do(t => P02.Has(t, "-> LSSPROTO_RISK_CONTROL"), 15,
+        Assert.Contains(Side + "Btn_Validation", LoginSteps.Screen(m_Game));
+        m_Game.Do(t => LoginSteps.Has(t, "-> LSSPROTO_RISK_CONTROL"), 15,
             "click UIRoot/OtherPhoneCode/Btn_Submit",
             "waitfor screen> " + m + "Txt_Message",
             "type " + m + "ITxt_CodeNumber " + code,
             "click " + m + "Btn_Submit");
         m_Game.Do(t => true, 5, "click UIRoot/OtherPhoneCode/Btn_Close");
-        Assert.DoesNotContain(Side + "Btn_Validation", P02.Screen(m_Game));
+        Assert.DoesNotContain(Side + "Btn_Validation", LoginSteps.Screen(m_Game));
     }
 
     /// <summary>The keys of the small keyboard that enter the digits and close it.</summary>
@@ -72,11 +72,11 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
     public void TheSecondaryPasswordIsChangedWithTheSmsCode()
     {
         const string s = "UIRoot/SecurityCodePanel/";
-        string code = P02.SmsCode(m_Game.Do(x => P02.Sent(x, "13800000001"), 15, new[]
+        string code = LoginSteps.SmsCode(m_Game.Do(x => LoginSteps.Sent(x, "13800000001"), 15, new[]
             { "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Setup", "click UIRoot/SystemSettingPanel/Btn_BackRegistration", "waitfor screen> " + s + "Txt_Message | 修改二级安全密码" }
             .Concat(Keys("654321")).Concat(new[] { "click " + s + "Btn_Submit", "click UIRoot/messageCodePanel/Btn_GetCode" }).ToArray()), "13800000001");
-        List<string> t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_TOOLTIP_FUNC"), 15,
-            "type UIRoot/messageCodePanel/ITxt_CodeNumber " + P02.Wrong(code),
+        List<string> t = m_Game.Do(x => LoginSteps.Has(x, "-> LSSPROTO_TOOLTIP_FUNC"), 15,
+            "type UIRoot/messageCodePanel/ITxt_CodeNumber " + LoginSteps.Wrong(code),
             "click UIRoot/messageCodePanel/Btn_Submit");
         Assert.DoesNotContain(t.SkipWhile(l => !l.EndsWith("<- LSSPROTO_LOCK_FUNC")), l => l.EndsWith("-> LSSPROTO_UPDATE_PLAYER_FUNC"));
         t = m_Game.Do(x => x.SkipWhile(l => !l.EndsWith("<- LSSPROTO_LOCK_FUNC")).Any(l => l.EndsWith("-> LSSPROTO_UPDATE_PLAYER_FUNC")), 15, new[]
@@ -94,19 +94,19 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
     {
         const string s = "UIRoot/SystemSettingPanel/";
         m_Game.Do(x => true, 5, "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Setup");
-        bool duel = P02.Screen(m_Game).Contains(s + "URollv_SystemSetting/USld_Duel | 1");
-        List<string> t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_CONFIG_FUNC") && P02.Has(x, "Txt_ScreenLeft | 20"), 15,
+        bool duel = LoginSteps.Screen(m_Game).Contains(s + "URollv_SystemSetting/USld_Duel | 1");
+        List<string> t = m_Game.Do(x => LoginSteps.Has(x, "-> LSSPROTO_CONFIG_FUNC") && LoginSteps.Has(x, "Txt_ScreenLeft | 20"), 15,
             "click " + s + "URollv_SystemSetting/Btn_Duel",
             "type " + s + "URollv_SystemSetting/USld_SpecialLeft 20");
         Assert.Contains(t, l => l == "screen> " + s + "URollv_SystemSetting/USld_Duel | " + (duel ? 0 : 1));
         Assert.Contains(t, l => l == "screen> " + s + "URollv_SystemSetting/Txt_ScreenLeft | 20");
         m_Game.Do(x => true, 5, "until P02InGameTests.Duel" + (duel ? "Off" : "On"));
-        t = m_Game.Do(x => P02.Has(x, "screen> " + s + "Obj_HpMp/USld_Hp50 | 1"), 15,
+        t = m_Game.Do(x => LoginSteps.Has(x, "screen> " + s + "Obj_HpMp/USld_Hp50 | 1"), 15,
             "click " + s + "UTog_HpMp",
             "waitfor -> LSSPROTO_HPFP_FUNC",
             "click " + s + "Obj_HpMp/Btn_Hp50");
         Assert.Contains(t, l => l == "screen> " + s + "Obj_HpMp/USld_Hp50 | 1");
-        m_Game.Do(x => P02.Has(x, "screen> UIRoot/NoticePanel/"), 10, "click " + s + "Btn_Notice");
+        m_Game.Do(x => LoginSteps.Has(x, "screen> UIRoot/NoticePanel/"), 10, "click " + s + "Btn_Notice");
         m_Game.Do(x => true, 5, "click UIRoot/NoticePanel/Btn_Close", "click " + s + "Btn_Close", "wait 1");
     }
 
@@ -118,9 +118,9 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
     public void TheTeamSwitchIsStoredByTheServer()
     {
         m_Game.Do(x => true, 5, "click UIRoot/ToolbarPanel/Obj_Vertical/Btn_Switch");
-        bool was = P02.Screen(m_Game).Contains("UIRoot/SwitchSetPanel/Tog_Team | on");
-        m_Game.Do(x => P02.Has(x, "-> LSSPROTO_CONFIG_FUNC"), 15, "click UIRoot/SwitchSetPanel/Tog_Team");
-        Assert.Contains("UIRoot/SwitchSetPanel/Tog_Team | " + (was ? "off" : "on"), P02.Screen(m_Game));
+        bool was = LoginSteps.Screen(m_Game).Contains("UIRoot/SwitchSetPanel/Tog_Team | on");
+        m_Game.Do(x => LoginSteps.Has(x, "-> LSSPROTO_CONFIG_FUNC"), 15, "click UIRoot/SwitchSetPanel/Tog_Team");
+        Assert.Contains("UIRoot/SwitchSetPanel/Tog_Team | " + (was ? "off" : "on"), LoginSteps.Screen(m_Game));
         m_Game.Do(x => true, 5, "until P02InGameTests.Party" + (was ? "Off" : "On"));
     }
 
@@ -133,21 +133,21 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
     public void TheQuickMenuSetsOfflineBattlesAndReturnsToTheLoginPoint()
     {
         const string c = "UIRoot/CommonlyPanel/";
-        List<string> t = m_Game.Do(x => P02.Has(x, "screen> UIRoot/battleOffLineSetup/Txt_Time"), 10,
+        List<string> t = m_Game.Do(x => LoginSteps.Has(x, "screen> UIRoot/battleOffLineSetup/Txt_Time"), 10,
             "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly", "click " + c + "Btn_OfflineAttact");
         Assert.Contains(t, l => l == "screen> UIRoot/battleOffLineSetup/Txt_Time | 剩余离线时间: 2小时30分钟");
-        m_Game.Do(x => P02.Has(x, "<- LSSPROTO_OFFLINECOMMAND_FUNC"), 10, "click UIRoot/battleOffLineSetup/Btn_Confirm");
-        t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_MAP_NAME_FUNC"), 15, "click " + c + "Btn_Record", "click UIRoot/MessageBoxPanel/Btn_Confirm");
+        m_Game.Do(x => LoginSteps.Has(x, "<- LSSPROTO_OFFLINECOMMAND_FUNC"), 10, "click UIRoot/battleOffLineSetup/Btn_Confirm");
+        t = m_Game.Do(x => LoginSteps.Has(x, "-> LSSPROTO_MAP_NAME_FUNC"), 15, "click " + c + "Btn_Record", "click UIRoot/MessageBoxPanel/Btn_Confirm");
         TestHost.InOrder(t, "<- LSSPROTO_LOGINGATE_FUNC", "-> LSSPROTO_DUNGEON_FUNC");
     }
 
     [Fact]
     public void ClockingInStartsTheCardTime()
     {
-        List<string> t = m_Game.Do(x => P02.Has(x, "screen> UIRoot/FastPunchPanel/Txt_Content"), 10,
+        List<string> t = m_Game.Do(x => LoginSteps.Has(x, "screen> UIRoot/FastPunchPanel/Txt_Content"), 10,
             "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly", "click UIRoot/CommonlyPanel/Btn_Clockin");
         Assert.Contains(t, l => l.StartsWith("screen> UIRoot/FastPunchPanel/Txt_Content | 当前卡时剩余"));
-        m_Game.Do(x => P02.Has(x, "-> LSSPROTO_PLAYERBUFF_FUNC"), 10, "click UIRoot/FastPunchPanel/Btn_Confirm");
+        m_Game.Do(x => LoginSteps.Has(x, "-> LSSPROTO_PLAYERBUFF_FUNC"), 10, "click UIRoot/FastPunchPanel/Btn_Confirm");
         m_Game.Do(x => true, 5, "until P02InGameTests.ClockedIn", "click UIRoot/CommonlyPanel/Btn_Record", "click UIRoot/MessageBoxPanel/Btn_Cancel");
     }
 
@@ -158,9 +158,9 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
     public void TheScreenLockOpensOnlyWithAFullSlide()
     {
         m_Game.Do(x => true, 5, "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly", "click UIRoot/CommonlyPanel/Btn_Lock", "drag UIRoot/ScreenLocker/Obj_LockHandle 120 0");
-        Assert.Contains("UIRoot/ScreenLocker/Obj_LockHandle", P02.Screen(m_Game));
+        Assert.Contains("UIRoot/ScreenLocker/Obj_LockHandle", LoginSteps.Screen(m_Game));
         m_Game.Do(x => true, 5, "drag UIRoot/ScreenLocker/Obj_LockHandle 320 0");
-        Assert.DoesNotContain("UIRoot/ScreenLocker/Obj_LockHandle", P02.Screen(m_Game));
+        Assert.DoesNotContain("UIRoot/ScreenLocker/Obj_LockHandle", LoginSteps.Screen(m_Game));
         m_Game.Do(x => true, 5, "click UIRoot/CommonlyPanel/Btn_Record", "click UIRoot/MessageBoxPanel/Btn_Cancel");
     }
 
@@ -168,18 +168,18 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
     [Fact]
     public void GmCommandsChangeTheCharacter()
     {
-        List<string> t = m_Game.Do(x => P02.Has(x, "screen> " + Tools + "Currency/Txt_Gold | 1250"), 15,
+        List<string> t = m_Game.Do(x => LoginSteps.Has(x, "screen> " + Tools + "Currency/Txt_Gold | 1250"), 15,
             "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm",
             "click " + Tools + "URollv_Menus/Viewport/Content/Com_Button2(Clone)",
             "click " + Tools + "URollv_Gms/Viewport/Content/Com_GmInstructions(Clone)",
             "type " + Tools + "ITxt_Gm addgold 250",
             "click " + Tools + "Btn_Send");
         Assert.Contains(t, l => l == "screen> " + Tools + "URollv_Commond/Viewport/Content/Btn_Commond(Clone)/Text | addgold 250");
-        t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_TOOLTIP_FUNC"), 10, "type " + Tools + "ITxt_Gm nosuchcommand", "click " + Tools + "Btn_Send");
+        t = m_Game.Do(x => LoginSteps.Has(x, "-> LSSPROTO_TOOLTIP_FUNC"), 10, "type " + Tools + "ITxt_Gm nosuchcommand", "click " + Tools + "Btn_Send");
         Assert.Contains(t, l => l.EndsWith("-> LSSPROTO_TOOLTIP_FUNC"));
-        m_Game.Do(x => P02.Has(x, "screen> " + Side + "Txt_Coordinate | 60,60"), 15,
+        m_Game.Do(x => LoginSteps.Has(x, "screen> " + Side + "Txt_Coordinate | 60,60"), 15,
             "type " + Tools + "ITxt_Map 1000 60 60", "click " + Tools + "Btn_Jump");
-        m_Game.Do(x => P02.Has(x, "screen> " + Side + "Txt_Coordinate | 50,50"), 15,
+        m_Game.Do(x => LoginSteps.Has(x, "screen> " + Side + "Txt_Coordinate | 50,50"), 15,
             "type " + Tools + "ITxt_Map 1000 50 50", "click " + Tools + "Btn_Jump");
         m_Game.Do(x => true, 5, "click " + Tools + "Btn_Close", "wait 1");
     }
@@ -188,13 +188,13 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
     [Fact]
     public void GmStoresGiveItemsAndPets()
     {
-        List<string> t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_ITEM_FUNC"), 15,
+        List<string> t = m_Game.Do(x => LoginSteps.Has(x, "-> LSSPROTO_ITEM_FUNC"), 15,
             "call P02InGameTests.Before", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm", "click " + Tools + "Btn_GmStore",
             "waitfor screen> UIRoot/GMStorePanel/GRoll_Items/Viewport/Content/Cell0/Txt_Name | 铁剑",
             "type UIRoot/GMStorePanel/ITxt_buyNum 2", "click UIRoot/GMStorePanel/Btn_Buy");
         Assert.Contains(t, l => l.EndsWith("-> LSSPROTO_ITEM_FUNC"));
         m_Game.Do(x => true, 5, "until P02InGameTests.ItemGiven");
-        t = m_Game.Do(x => P02.Has(x, "-> LSSPROTO_UPDATE_PET_FUNC"), 15,
+        t = m_Game.Do(x => LoginSteps.Has(x, "-> LSSPROTO_UPDATE_PET_FUNC"), 15,
             "click UIRoot/GMStorePanel/Btn_Close", "wait 1", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm", "click " + Tools + "Btn_PetStore",
             "wait 1", "click UIRoot/GMPetStorePanel/GRoll_Menus/Viewport/Content/Cell1",
             "waitfor screen> UIRoot/GMPetStorePanel/GRoll_Items/Viewport/Content/Cell0/Txt_Name",
@@ -204,7 +204,7 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
             "click UIRoot/GMPetStorePanel/Btn_Buy");
         Assert.Contains(t, l => l.Contains("[Tip] 请选择宠物"));
         m_Game.Do(x => true, 5, "until P02InGameTests.PetGiven");
-        t = m_Game.Do(x => P02.Has(x, "screen> UIRoot/GMPetEffectPanel/GRoll_Menus/Viewport/Content/Cell1/Txt_Text | gold"), 15,
+        t = m_Game.Do(x => LoginSteps.Has(x, "screen> UIRoot/GMPetEffectPanel/GRoll_Menus/Viewport/Content/Cell1/Txt_Text | gold"), 15,
             "click UIRoot/GMPetStorePanel/Btn_Close", "wait 1", "click UIRoot/ChatPanel/Com_ChatMini/Btn_Gm", "click " + Tools + "Btn_PetEffect");
         Assert.Contains(t, l => l.EndsWith("Cell0/Txt_Text | outline"));
         m_Game.Do(x => true, 5, "click UIRoot/GMPetEffectPanel/Btn_Close", "wait 1");
@@ -214,13 +214,13 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
 
     private static int Pets() => PlayerDataHolder.GetPetDatasFromUid(PlayerDataHolder.MainPlayerUid).Count(p => p.useFlag == 1);
 
-    private static void Before(List<string> trace) => AppDomain.CurrentDomain.SetData("P02.before", new[] { Swords(), Pets() });
+    private static void Before(List<string> trace) => AppDomain.CurrentDomain.SetData("InGame.before", new[] { Swords(), Pets() });
 
     /// <summary>Two more iron swords (20001, one a slot) in the bag, the one worn not counted.</summary>
-    private static void ItemGiven(List<string> trace) => Assert.Equal(((int[])AppDomain.CurrentDomain.GetData("P02.before"))[0] + 2, Swords());
+    private static void ItemGiven(List<string> trace) => Assert.Equal(((int[])AppDomain.CurrentDomain.GetData("InGame.before"))[0] + 2, Swords());
 
     /// <summary>One more pet.</summary>
-    private static void PetGiven(List<string> trace) => Assert.Equal(((int[])AppDomain.CurrentDomain.GetData("P02.before"))[1] + 1, Pets());
+    private static void PetGiven(List<string> trace) => Assert.Equal(((int[])AppDomain.CurrentDomain.GetData("InGame.before"))[1] + 1, Pets());
 
     /// <summary>The agents and the session's history come over the chat socket; a text and a picture from the gallery are sent.</summary>
     [Fact]
@@ -228,20 +228,20 @@ public class P02InGameTests : IClassFixture<TestHost.Game>
     {
         const string right = "UIRoot/GMChatPanel/Obj_Right/";
         const string msgs = right + "URollv_ChatScrollview/Viewport/Content/";
-        P02.Gallery(m_Game.Host);
-        List<string> t = m_Game.Do(x => P02.Has(x, "screen> " + msgs + "Com_LeftChatMessage(Clone)/Txt_Msg | 您好，请问有什么可以帮您？"), 15,
+        LoginSteps.Gallery(m_Game.Host);
+        List<string> t = m_Game.Do(x => LoginSteps.Has(x, "screen> " + msgs + "Com_LeftChatMessage(Clone)/Txt_Msg | 您好，请问有什么可以帮您？"), 15,
             "click " + Side + "Btn_Custom",
             "waitfor screen> UIRoot/GMChatPanel/URollv_PlayerList/Viewport/Content/Com_PlayerHeadToggle(Clone)/Txt_PlayerName | 客服小美",
             "click UIRoot/GMChatPanel/URollv_PlayerList/Viewport/Content/Com_PlayerHeadToggle(Clone)");
         TestHost.InOrder(t, "support <- Message/openSession", "support <- User/loadSession", "support -> load_session");
-        t = m_Game.Do(x => P02.Has(x, "screen> " + msgs + "Com_RightChatMessage(Clone)/Txt_Msg | 我的账号登录不了"), 15,
+        t = m_Game.Do(x => LoginSteps.Has(x, "screen> " + msgs + "Com_RightChatMessage(Clone)/Txt_Msg | 我的账号登录不了"), 15,
             "type " + right + "ITxt_Input 我的账号登录不了", "click " + right + "Btn_Send");
         Assert.Contains(t, l => l == "support -> send_message");
-        Assert.Contains(right + "ITxt_Input | ", P02.Screen(m_Game));                          // the send empties the input
-        t = m_Game.Do(x => P02.Has(x, "support -> send_message"), 15, "click " + right + "Btn_Image");
+        Assert.Contains(right + "ITxt_Input | ", LoginSteps.Screen(m_Game));                   // the send empties the input
+        t = m_Game.Do(x => LoginSteps.Has(x, "support -> send_message"), 15, "click " + right + "Btn_Image");
         Assert.Contains(t, l => l.StartsWith("support upload -> {\"code\":1"));
         m_Game.Do(x => true, 3, "wait 1");
-        Assert.Contains(msgs + "Com_RightChatMessage(Clone)/Img_ShowImage", P02.Screen(m_Game));
+        Assert.Contains(msgs + "Com_RightChatMessage(Clone)/Img_ShowImage", LoginSteps.Screen(m_Game));
         m_Game.Do(x => true, 5, "click UIRoot/GMChatPanel/Btn_Close", "wait 1");
     }
 }

@@ -5,7 +5,7 @@ using LuaInterface;
 using Xunit;
 
 /// <summary>
-/// Part P03, the world (issue 12): from the start map across maps against the game server stand-in: warping from map to
+/// The world: from the start map across maps against the game server stand-in: warping from map to
 /// map and into a dungeon by the chat bar's place list with the transition and the map name, back again, and digging for
 /// treasure there; one login a class, as each test leaves the character elsewhere.
 /// </summary>
@@ -54,7 +54,7 @@ public class P03TravelTests : IClassFixture<TestHost.Game>
 }
 
 /// <summary>
-/// Part P03, the world (issue 12): the quest's auto-walk to its NPC across maps, as the mission scripts drive it through
+/// The world: the quest's auto-walk to its NPC across maps, as the mission scripts drive it through
 /// the Lua stand-in (LuaMissionLib's SetMovePoint and SetTalkNpc), and digging for treasure once a map change shows the
 /// dig button; each test walks from wherever the other left the character.
 /// </summary>
@@ -129,7 +129,7 @@ public class P03QuestWalkTests : IClassFixture<TestHost.Game>
 }
 
 /// <summary>
-/// Part P03, the world (issue 12): the map sidebar hub that the first map load opens: its buttons reach the features
+/// The world: the map sidebar hub that the first map load opens: its buttons reach the features
 /// of the other parts (leaderboards, store, stalls, dungeons, the line choice); one login, as the panels stay open.
 /// </summary>
 [Collection(nameof(LauncherCollection))]

@@ -6,7 +6,7 @@ using System.Runtime.Loader;
 using Xunit;
 
 /// <summary>
-/// Part P03, the world (issue 12), on one logged-in game on the start map against the game server stand-in: what
+/// The world, on one logged-in game on the start map against the game server stand-in: what
 /// stands on the map, walking by tap and joystick, sprinting, talking to NPCs (their windows, typed words, the healer),
 /// picking one of several things on a cell, the world map and the chat bar's place list with the auto-walk mark, the
 /// quest log and digging for treasure.
@@ -125,7 +125,7 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
         string before = trace.First(l => l.StartsWith("gold="));
         int gold = int.Parse(before.Substring(5, before.IndexOf(' ') - 5));
         string want = "gold=" + (gold + 500) + " pets=" + (int.Parse(before.Substring(before.IndexOf("pets=") + 5)) + 1);
-        AppDomain.CurrentDomain.SetData("P03.want", want);
+        AppDomain.CurrentDomain.SetData("World.want", want);
         List<string> after = m_Game.Do(t => t.Any(l => l.StartsWith("gold=")), 5, "wait 0.5", "until P03WorldTests.GoldAndPetsAsWanted", "call P03WorldTests.LogGoldAndPets");
         TestHost.InOrder(trace, "-> LSSPROTO_CLEAR_OBJ_FUNC", "-> LSSPROTO_ITEM_FUNC", "-> LSSPROTO_CLEAR_OBJ_FUNC", "-> LSSPROTO_UPDATE_PET_FUNC");
         Assert.True(after.Contains(want), want + "\n" + string.Join("\n", trace.Concat(after).Where(l => !l.StartsWith("screen>"))));
@@ -234,15 +234,15 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
 
     private static void LogGoldAndPets(List<string> trace) => Console.WriteLine(goldAndPets());
 
-    /// <summary>The gold and the pets are as the test wants them ("P03.want"): their replies are in.</summary>
-    private static void GoldAndPetsAsWanted(List<string> trace) => Assert.Equal((string)AppDomain.CurrentDomain.GetData("P03.want"), goldAndPets());
+    /// <summary>The gold and the pets are as the test wants them ("World.want"): their replies are in.</summary>
+    private static void GoldAndPetsAsWanted(List<string> trace) => Assert.Equal((string)AppDomain.CurrentDomain.GetData("World.want"), goldAndPets());
 
     private static string goldAndPets() => "gold=" + PlayerDataHolder.playerData.gold + " pets=" + PlayerDataHolder.petDatas.Count(p => p != null && p.useFlag != 0);
 
     /// <summary>The second player's connection, in the game's context.</summary>
-    private static P03SecondPlayer s_Second;
+    private static SecondPlayerOnMap s_Second;
 
-    private static void SecondEnters(List<string> trace) => s_Second = new P03SecondPlayer();
+    private static void SecondEnters(List<string> trace) => s_Second = new SecondPlayerOnMap();
 
     private static void SecondWalks(List<string> trace) => s_Second.Walk(53, 49);
 
@@ -321,11 +321,11 @@ public class P03WorldTests : IClassFixture<TestHost.Game>
 /// header (body length, LSSPROTO id, Unix ms) and the protobuf body, written field by field. It logs in, enters the
 /// map and walks; what the server sends it is read and dropped.
 /// </summary>
-internal sealed class P03SecondPlayer : IDisposable
+internal sealed class SecondPlayerOnMap : IDisposable
 {
     private readonly System.Net.Sockets.TcpClient m_Client = new System.Net.Sockets.TcpClient("127.0.0.1", 18090);
 
-    public P03SecondPlayer()
+    public SecondPlayerOnMap()
     {
         var stream = m_Client.GetStream();
         new System.Threading.Thread(() => { try { while (stream.Read(new byte[4096], 0, 4096) > 0) { } } catch (Exception) { } }) { IsBackground = true }.Start();

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P04, battle (issue 13), played on one logged-in game against the game server stand-in: a battle met by the
+/// Battle, played on one logged-in game against the game server stand-in: a battle met by the
 /// encounter in place (the idle farming stopped at once, so that no other follows), the turn commands of the character
 /// and its pet with the targets tapped on the field and the bars over the fighters, skills, items and the pet swap,
 /// the round countdown, the race tips and the side menu. Every battle here meets a slime first (battle index 10), but the
@@ -286,7 +286,7 @@ public class P04BattleTests : IClassFixture<TestHost.Game>
 }
 
 /// <summary>
-/// Part P04 as the advanced edition's account (13800000003, the seed's ruins player): its battle, met in the first
+/// Battle as the advanced edition's account (13800000003, the seed's ruins player): its battle, met in the first
 /// dungeon (its encounter in place walks instead, without the privilege card), shows the ruins' entry of the side menu.
 /// </summary>
 [Collection(nameof(LauncherCollection))]

@@ -7,7 +7,7 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// Part P04, the lists and entries beside the battle (issue 13), on one logged-in game: leaderboards built from the
+/// The lists and entries beside the battle, on one logged-in game: leaderboards built from the
 /// world's characters, families and the pets put on the pet board, the bounty board (stars added, an item and a pet handed in, a task's reward,
 /// the tiers refused without stars, then each taken), the dungeon entries (an attempt bought, the team check, the boss battle whose boss is
 /// too quick to flee and calls a slime that is struck), and watching the second

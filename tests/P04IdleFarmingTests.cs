@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P04, idle farming and auto battle (issue 13), on one logged-in game: the encounter in place opens the idle
+/// Idle farming and auto battle, on one logged-in game: the encounter in place opens the idle
 /// window with its efficiency, auto battle plays the battles through with the auto bar's skills, the rewards gather
 /// in the award window, and the window pauses and stops the farming.
 /// </summary>

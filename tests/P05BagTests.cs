@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P05, items (issue 14): the backpack, the item tooltip with its lock and sources, the target picker and the pet
+/// Items: the backpack, the item tooltip with its lock and sources, the target picker and the pet
 /// up-star cards, played on one logged-in game against the game server stand-in and its seeded bag.
 /// </summary>
 [Collection(nameof(LauncherCollection))]
@@ -278,7 +278,7 @@ public class P05BagTests : IClassFixture<TestHost.Game>
 }
 
 /// <summary>
-/// Part P05 as the advanced edition's account (13800000003, magic stones on its bag): the bag's remote sale of the
+/// The bag as the advanced edition's account (13800000003, magic stones on its bag): the bag's remote sale of the
 /// stones, which only the play card shows; the test buys the card and pays the order itself (World.MarkPaid).
 /// </summary>
 [Collection(nameof(LauncherCollection))]

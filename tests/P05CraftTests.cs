@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P05, items (issue 14): making, repair, appraisal, gems and enhancement in the make panel, the crystal, and gathering
+/// Items: making, repair, appraisal, gems and enhancement in the make panel, the crystal, and gathering
 /// with its time, store, spots and tool picker, played on one logged-in game against the game server stand-in.
 /// </summary>
 [Collection(nameof(LauncherCollection))]

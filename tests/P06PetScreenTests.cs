@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P06, pets (issue 15), played on one logged-in game against the game server stand-in: the pet screen from the
+/// Pets, played on one logged-in game against the game server stand-in: the pet screen from the
 /// sidebar's pet head with its actions (rename, battle status, free points, refinement, encyclopedia), the pet's info
 /// window with its equipment and race chart.
 /// </summary>

@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P06, pets and mercenaries (issue 15), played on one logged-in game against the game server stand-in: the
+/// Pets and mercenaries, played on one logged-in game against the game server stand-in: the
 /// mercenaries from the toolbar; pet bond, pet sacrifice and the breeding lab from the map sidebar; the pet keeper's
 /// skill window, release with its code and mutation, each opened by the window the stand-in sends.
 /// </summary>

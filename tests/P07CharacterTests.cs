@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P07, the character (issue 16), played on one logged-in game against the game server stand-in: the character
+/// The character, played on one logged-in game against the game server stand-in: the character
 /// info window with its BP points, schemes, elements, job storage and renaming; skills and techs, where they are taught
 /// and learning or forgetting them at an NPC with the skill tooltip; titles and cosmetics, the change of look; the HUD's
 /// buffs and card time with the buff list; the HP/MP pool; vigor; the beginner stage. Each test reads the values it

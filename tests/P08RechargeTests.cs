@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P08, top-up and paid promotions (issue 17), played on one logged-in game against the game server stand-in: the
+/// Top-up and paid promotions, played on one logged-in game against the game server stand-in: the
 /// recharge packs of the currency header, the payment platforms, the order with its QR code that billing leaves unpaid
 /// until the test's own call pays it, the promotions' tabs of the activity panel, and the magic-core top-up.
 /// </summary>

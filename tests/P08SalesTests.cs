@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P08, sales (issue 17), played on one logged-in game against the game server stand-in: the flash sale whose
+/// Sales, played on one logged-in game against the game server stand-in: the flash sale whose
 /// goods priced in yuan wait for a payment that billing never makes, and the exchange shops of the easter egg and the
 /// fruity box.
 /// </summary>

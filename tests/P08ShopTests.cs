@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P08, shops (issue 17), played on one logged-in game against the game server stand-in: the spring sale shown
+/// Shops, played on one logged-in game against the game server stand-in: the spring sale shown
 /// on entering the game, the mall with its tabs and the purchase confirmed in BuyItemPanel, and an NPC's shop.
 /// </summary>
 [Collection(nameof(LauncherCollection))]

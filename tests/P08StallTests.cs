@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P08, stalls and banks (issue 17), played on one logged-in game against the game server stand-in: setting up
+/// Stalls and banks, played on one logged-in game against the game server stand-in: setting up
 /// the character's own stall, buying from the second player's stall on the map, the sales log and its earnings, the
 /// stall market, and the banks of the character and of the account.
 /// </summary>

@@ -5,14 +5,14 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P09 (issue 18): the nearby list's duel and spectate tabs, a new family's PK, a trade between own characters and the battle skill picker of a team of own characters, each on a game of its own (a battle holds the player
-/// to the end), against the second player (P09Peer) on the same server; the battles of a team (issue 27): both own characters and both players on the field, each giving its commands.
+/// The nearby list's duel and spectate tabs, a new family's PK, a trade between own characters and the battle skill picker of a team of own characters, each on a game of its own (a battle holds the player
+/// to the end), against the second player (PeerClient) on the same server; the battles of a team: both own characters and both players on the field, each giving its commands.
 /// </summary>
-public abstract class P09BattleTests
+public abstract class SocialBattleTests
 {
     protected readonly TestHost.Game m_Game;
 
-    protected P09BattleTests(TestHost.Game game)
+    protected SocialBattleTests(TestHost.Game game)
     {
         m_Game = game;
         game.LogIn();
@@ -35,7 +35,7 @@ public abstract class P09BattleTests
 }
 
 [Collection(nameof(LauncherCollection))]
-public class P09DuelTests : P09BattleTests, IClassFixture<TestHost.Game>
+public class P09DuelTests : SocialBattleTests, IClassFixture<TestHost.Game>
 {
     public P09DuelTests(TestHost.Game game) : base(game)
     {
@@ -44,7 +44,7 @@ public class P09DuelTests : P09BattleTests, IClassFixture<TestHost.Game>
     [Fact]
     public void NearbyDuelStartsABattleBetweenTheTwoPlayers()
     {
-        using var peer = new P09Peer();
+        using var peer = new PeerClient();
         List<string> trace = m_Game.Do(t => true, 15,
             "click UIRoot/ChatPanel/Com_ChatMini/Btn_Nearby",
             "click UIRoot/NearbyPanel/Tog_Tab4",
@@ -59,7 +59,7 @@ public class P09DuelTests : P09BattleTests, IClassFixture<TestHost.Game>
 }
 
 [Collection(nameof(LauncherCollection))]
-public class P09SpectateTests : P09BattleTests, IClassFixture<TestHost.Game>
+public class P09SpectateTests : SocialBattleTests, IClassFixture<TestHost.Game>
 {
     public P09SpectateTests(TestHost.Game game) : base(game)
     {
@@ -68,8 +68,8 @@ public class P09SpectateTests : P09BattleTests, IClassFixture<TestHost.Game>
     [Fact]
     public void NearbyWatchJoinsTheBattleTheOtherPlayerFights()
     {
-        using var peer = new P09Peer();
-        peer.Send(server::LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, new server::Proto_CS_AutoBattle { Type = "开始挂机", KUid = P09Peer.Uid });
+        using var peer = new PeerClient();
+        peer.Send(server::LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, new server::Proto_CS_AutoBattle { Type = "开始挂机", KUid = PeerClient.Uid });
         peer.WaitFor<server::Proto_SC_Battle>(server::LSSPROTO.LSSPROTO_BATTLE_FUNC, m => m.Type == "开始");
         List<string> trace = m_Game.Do(t => true, 15,
             "click UIRoot/ChatPanel/Com_ChatMini/Btn_Nearby",
@@ -84,7 +84,7 @@ public class P09SpectateTests : P09BattleTests, IClassFixture<TestHost.Game>
 }
 
 [Collection(nameof(LauncherCollection))]
-public class P09FamilyTests : P09BattleTests, IClassFixture<TestHost.Game>
+public class P09FamilyTests : SocialBattleTests, IClassFixture<TestHost.Game>
 {
     public P09FamilyTests(TestHost.Game game) : base(game)
     {
@@ -95,7 +95,7 @@ public class P09FamilyTests : P09BattleTests, IClassFixture<TestHost.Game>
     {
         const string F = "UIRoot/familyPanel/";
         const string Self = F + "Obj_CurrFamily/Obj_FamilySelf/";
-        using var peer = new P09Peer();
+        using var peer = new PeerClient();
         List<string> trace = m_Game.Do(t => true, 20,
             "click UIRoot/MapSidebarPanel/Btn_Family",
             "waitfor screen> " + F + "Obj_FamilyList/GRoll_FamilyListScrollView/Viewport/Content/Cell0/Txt_State | 招募中",
@@ -142,7 +142,7 @@ public class P09FamilyTests : P09BattleTests, IClassFixture<TestHost.Game>
 }
 
 [Collection(nameof(LauncherCollection))]
-public class P09OwnTradeTests : P09BattleTests, IClassFixture<TestHost.Game>
+public class P09OwnTradeTests : SocialBattleTests, IClassFixture<TestHost.Game>
 {
     public P09OwnTradeTests(TestHost.Game game) : base(game)
     {
@@ -179,7 +179,7 @@ public class P09OwnTradeTests : P09BattleTests, IClassFixture<TestHost.Game>
 }
 
 [Collection(nameof(LauncherCollection))]
-public class P09OwnTeamTests : P09BattleTests, IClassFixture<TestHost.Game>
+public class P09OwnTeamTests : SocialBattleTests, IClassFixture<TestHost.Game>
 {
     public P09OwnTeamTests(TestHost.Game game) : base(game)
     {
@@ -238,7 +238,7 @@ public class P09OwnTeamTests : P09BattleTests, IClassFixture<TestHost.Game>
 }
 
 [Collection(nameof(LauncherCollection))]
-public class P09TeamBattleTests : P09BattleTests, IClassFixture<TestHost.Game>
+public class P09TeamBattleTests : SocialBattleTests, IClassFixture<TestHost.Game>
 {
     public P09TeamBattleTests(TestHost.Game game) : base(game)
     {
@@ -250,7 +250,7 @@ public class P09TeamBattleTests : P09BattleTests, IClassFixture<TestHost.Game>
         const string Bar = "UIRoot/BattlePanel/Com_BattleOperation/Com_PlayerOperation/";
         const string Me = "BattleField/测试角色/worldUI/";
         string[] petWaits = { "waitfor screen> UIRoot/BattleSkillPanel/Com_BattleSkill/Com_None/Txt_Name", "click UIRoot/BattleSkillPanel/Com_BattleSkill/Com_None" };
-        using var peer = new P09Peer();
+        using var peer = new PeerClient();
         m_Game.Do(t => true, 15,
             "click UIRoot/ChatPanel/Com_ChatMini/Btn_Nearby",
             "waitfor screen> UIRoot/NearbyPanel/Txt_Num | ",
@@ -259,7 +259,7 @@ public class P09TeamBattleTests : P09BattleTests, IClassFixture<TestHost.Game>
             "click UIRoot/PlayerInfoPanel/Obj_Main/Obj_NomalPlayer/Btn_Team");
         peer.WaitFor<server::Proto_SC_Team>(server::LSSPROTO.LSSPROTO_TEAM_FUNC, m => m.Type == "邀请组队");
         peer.Send(server::LSSPROTO.LSSPROTO_TEAM_FUNC, new server::Proto_CS_Team { Type = "加入队伍", Id = "13800000001-1" });
-        peer.WaitFor<server::Proto_SC_Team>(server::LSSPROTO.LSSPROTO_TEAM_FUNC, m => m.AllInfo.Any(i => i.Player?.Uid == P09Peer.Uid));
+        peer.WaitFor<server::Proto_SC_Team>(server::LSSPROTO.LSSPROTO_TEAM_FUNC, m => m.AllInfo.Any(i => i.Player?.Uid == PeerClient.Uid));
         List<string> trace = m_Game.Do(t => true, 15, "tap 1 1", "click UIRoot/NearbyPanel/Btn_Close", "wait 0.3",
             "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly",
             "waitfor screen> UIRoot/CommonlyPanel/Btn_Encounter/Text",
@@ -267,7 +267,7 @@ public class P09TeamBattleTests : P09BattleTests, IClassFixture<TestHost.Game>
             "waitfor screen> " + Bar + "Txt_VariantTitle");
         var start = peer.WaitFor<server::Proto_SC_Battle>(server::LSSPROTO.LSSPROTO_BATTLE_FUNC, m => m.Type == "开始");
         int mine = start.Chars.First(c => c.Name == "测试角色").Index, slime = start.Chars.First(c => c.Name == "史莱姆").Index;
-        Action<string> command = cmd => peer.Send(server::LSSPROTO.LSSPROTO_BATTLE_FUNC, new server::Proto_CS_Battle { Type = "命令", Cmd = cmd, BattleIndex = start.BattleIndex, KUid = P09Peer.Uid });
+        Action<string> command = cmd => peer.Send(server::LSSPROTO.LSSPROTO_BATTLE_FUNC, new server::Proto_CS_Battle { Type = "命令", Cmd = cmd, BattleIndex = start.BattleIndex, KUid = PeerClient.Uid });
         command("H|" + slime);                                                                // the other player attacks (no pet: two commands)
         command("G");
         P09SocialTests.PeerLater(() => { command("I|8|" + mine); command("G"); });             // next round its potion on the test character

@@ -5,8 +5,8 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P09, social (issue 18), played on one logged-in game against the game server stand-in with a second player
-/// (P09Peer, the second seed account) on the same server: the chat strip, the world broadcast and its banner, the
+/// Social, played on one logged-in game against the game server stand-in with a second player
+/// (PeerClient, the second seed account) on the same server: the chat strip, the world broadcast and its banner, the
 /// channel filter, emotes, friends, mail, nearby players, the player card, requests to accept, teams, families, red
 /// packets and trades.
 /// </summary>
@@ -17,7 +17,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
     private const string Line = Mini + "URollv_Mini/Viewport/Content/Com_SystemChatMessage(Clone)/Txt_Msg";
 
     private static TestHost.Game s_LoggedIn;
-    private static P09Peer s_Peer;
+    private static PeerClient s_Peer;
     private readonly TestHost.Game m_Game;
 
     public P09SocialTests(TestHost.Game game)
@@ -28,22 +28,22 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             game.LogIn();
             s_LoggedIn = game;
             s_Peer?.Dispose();
-            s_Peer = new P09Peer();
+            s_Peer = new PeerClient();
         }
         game.Do(t => true, 2, "wait 0.2");   // the HUD that a panel of the test before pushed aside is back
     }
 
-    private static P09Peer Peer => s_Peer;
+    private static PeerClient Peer => s_Peer;
 
     /// <summary>What the second player does at the "call P09SocialTests.PeerActs" of the next batch (in the game's frame, so the trace that follows sees the answers).</summary>
-    internal static void PeerLater(Action act) => AppDomain.CurrentDomain.SetData("P09.PeerActs", act);
+    internal static void PeerLater(Action act) => AppDomain.CurrentDomain.SetData("Social.PeerActs", act);
 
-    private static void PeerActs(List<string> trace) => ((Action)AppDomain.CurrentDomain.GetData("P09.PeerActs"))();
+    private static void PeerActs(List<string> trace) => ((Action)AppDomain.CurrentDomain.GetData("Social.PeerActs"))();
 
     /// <summary>The second player says something on a channel as the chat's talk request does.</summary>
     private static void PeerSays(server::PROTO_CHANNEL_TYPE channel, string msg, params server::Proto_AttachServerInfo[] attach)
     {
-        var talk = new server::Proto_CS_Talk { Type = "聊天", Channel = channel, Msg = msg, KUid = P09Peer.Uid };
+        var talk = new server::Proto_CS_Talk { Type = "聊天", Channel = channel, Msg = msg, KUid = PeerClient.Uid };
         talk.Attach.AddRange(attach);
         Peer.Send(server::LSSPROTO.LSSPROTO_TALK_FUNC, talk);
     }
@@ -174,8 +174,8 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
         const string Row = Panel + "URollv_FriendList/Viewport/Content/Com_FriendBtn(Clone)";
         PeerLater(() =>
         {
-            Peer.Send(server::LSSPROTO.LSSPROTO_FRIEND_FUNC, new server::Proto_CS_Friend { Type = "删除好友", Id = "13800000001-1", KUid = P09Peer.Uid });
-            Peer.Send(server::LSSPROTO.LSSPROTO_FRIEND_FUNC, new server::Proto_CS_Friend { Type = "添加好友", Id = "13800000001-1", KUid = P09Peer.Uid });
+            Peer.Send(server::LSSPROTO.LSSPROTO_FRIEND_FUNC, new server::Proto_CS_Friend { Type = "删除好友", Id = "13800000001-1", KUid = PeerClient.Uid });
+            Peer.Send(server::LSSPROTO.LSSPROTO_FRIEND_FUNC, new server::Proto_CS_Friend { Type = "添加好友", Id = "13800000001-1", KUid = PeerClient.Uid });
         });
         List<string> trace = m_Game.Do(t => true, 15,
             "call P09SocialTests.PeerActs",
@@ -201,7 +201,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
         server::Proto_SC_TalkEx heard = Peer.WaitFor<server::Proto_SC_TalkEx>(server::LSSPROTO.LSSPROTO_TALK_FUNC, m => m.Channel == server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND);
         PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TALK_FUNC, new server::Proto_CS_Talk
         {
-            Type = "聊天", Channel = server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND, Touid = "13800000001-1", Msg = "好啊，老地方见", KUid = P09Peer.Uid,
+            Type = "聊天", Channel = server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND, Touid = "13800000001-1", Msg = "好啊，老地方见", KUid = PeerClient.Uid,
         }));
         trace.AddRange(m_Game.Do(t => true, 15,
             "call P09SocialTests.PeerActs",
@@ -220,7 +220,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
         const string Row = Panel + "URollv_FriendList/Viewport/Content/Com_FriendBtn(Clone)";
         PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TALK_FUNC, new server::Proto_CS_Talk
         {
-            Type = "聊天", Channel = server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND, Touid = "13800000001-1", Msg = "在吗？一起做任务", KUid = P09Peer.Uid,
+            Type = "聊天", Channel = server::PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND, Touid = "13800000001-1", Msg = "在吗？一起做任务", KUid = PeerClient.Uid,
         }));
         List<string> trace = m_Game.Do(t => true, 15,
             "call P09SocialTests.PeerActs",
@@ -280,7 +280,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "waitfor game 13800000001-1 -> LSSPROTO_OPERATION_TEAM_FUNC",
             "click UIRoot/MissionSidebarPanel/Tog_Team",
             "waitfor screen> " + Team + "Com_TeamItem2/Txt_Name | 测试角色");
-        var leader = TestHost.World.FindRole(P09Peer.Uid).Character;
+        var leader = TestHost.World.FindRole(PeerClient.Uid).Character;
         int x = leader.X, y = leader.Y;
         for (int step = 1; step <= 2; step++)
         {
@@ -419,7 +419,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
     {
         const string T = "UIRoot/PlayerTradePanel/";
         const string Apply = Mini + "Com_ApplyConfirm/";
-        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "请求交易", Id = "13800000001-1", KUid = P09Peer.Uid }));
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "请求交易", Id = "13800000001-1", KUid = PeerClient.Uid }));
         List<string> trace = m_Game.Do(t => true, 15,
             "call P09SocialTests.LogGold",
             "call P09SocialTests.PeerActs",
@@ -436,8 +436,8 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
         Peer.WaitFor<server::Proto_SC_Trade>(server::LSSPROTO.LSSPROTO_TRADE_FUNC, m => m.Type == "增加商品");
         PeerLater(() =>
         {
-            Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "增加商品", List = new server::Proto_TradeList { Type = 1, Index = { 8 } }, KUid = P09Peer.Uid });
-            Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "锁定交易", KUid = P09Peer.Uid });
+            Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "增加商品", List = new server::Proto_TradeList { Type = 1, Index = { 8 } }, KUid = PeerClient.Uid });
+            Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "锁定交易", KUid = PeerClient.Uid });
         });
         trace.AddRange(m_Game.Do(t => true, 15,
             "call P09SocialTests.PeerActs",
@@ -447,7 +447,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "wait 0.2",
             "click " + T + "Btn_TradeSure",
             "waitfor game 13800000001-1 <- LSSPROTO_TRADE_FUNC"));
-        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "确认交易", KUid = P09Peer.Uid }));
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "确认交易", KUid = PeerClient.Uid }));
         trace.AddRange(m_Game.Do(t => true, 15,
             "call P09SocialTests.PeerActs",
             "waitfor 交易成功",
@@ -465,7 +465,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
     public void PetIsTradedToTheOtherPlayerWhileAPetWearingGearIsKeptBack()
     {
         const string T = "UIRoot/PlayerTradePanel/";
-        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "请求交易", Id = "13800000001-1", KUid = P09Peer.Uid }));
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "请求交易", Id = "13800000001-1", KUid = PeerClient.Uid }));
         List<string> trace = m_Game.Do(t => true, 15,
             "call P09SocialTests.PeerActs",
             "waitfor screen> " + Mini + "Com_ApplyConfirm/Txt_Status | 请求与你交易",
@@ -479,7 +479,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "click UIRoot/PetInfoWindowPanel/Btn_PutIn",
             "click " + T + "Obj_tradeTip/Btn_PutOnSure",
             "waitfor screen> " + T + "Txt_SelfQuantity | 1");
-        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "锁定交易", KUid = P09Peer.Uid }));
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "锁定交易", KUid = PeerClient.Uid }));
         trace.AddRange(m_Game.Do(t => true, 15,
             "call P09SocialTests.PeerActs",
             "waitfor game 13800000002-1 <- LSSPROTO_TRADE_FUNC",
@@ -489,7 +489,7 @@ public class P09SocialTests : IClassFixture<TestHost.Game>
             "click " + T + "Btn_TradeSure",
             "waitfor game 13800000001-1 <- LSSPROTO_TRADE_FUNC"));
         Peer.Skip();
-        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "确认交易", KUid = P09Peer.Uid }));
+        PeerLater(() => Peer.Send(server::LSSPROTO.LSSPROTO_TRADE_FUNC, new server::Proto_CS_Trade { Type = "确认交易", KUid = PeerClient.Uid }));
         trace.AddRange(m_Game.Do(t => true, 15,
             "call P09SocialTests.PeerActs",
             "waitfor 交易成功"));

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Part P10, chests and draws (issue 19), played on one logged-in game against the game server stand-in: the crystal
+/// Chests and draws, played on one logged-in game against the game server stand-in: the crystal
 /// chest of the activity panel (a draw for money, the prize pool; the bright chest is in P10BrightChestTests), the
 /// treasure hunt (wish, draw, key exchange) and the daily activity calendar, which nothing in the client opens.
 /// </summary>
@@ -159,7 +159,7 @@ public class P10ChestsTests : IClassFixture<TestHost.Game>
 }
 
 /// <summary>
-/// Part P10, the bright chest as the seed's lucky player (13800000004, ten chest keys and a bag with room): a draw for a
+/// The bright chest as the seed's lucky player (13800000004, ten chest keys and a bag with room): a draw for a
 /// key puts a card into the card warehouse, and cards picked there are taken out into the bag together.
 /// </summary>
 [Collection(nameof(LauncherCollection))]
@@ -199,7 +199,7 @@ public class P10BrightChestTests : IClassFixture<TestHost.Game>
             "click " + Cards + "Com_Item1",
             "click UIRoot/LotteryWarehousePanel/Btn_Sure",
             "waitfor -> LSSPROTO_ACTIVITY_FUNC");
-        Assert.Empty(TestHost.World.FindRole("13800000004-1").Character.ChestWarehouseP10.Values.SelectMany(c => c.Values));
+        Assert.Empty(TestHost.World.FindRole("13800000004-1").Character.ChestWarehouse.Values.SelectMany(c => c.Values));
         trace.AddRange(m_Game.Do(t => true, 10,
             "click UIRoot/LotteryWarehousePanel/Btn_ItemMore",
             "click UIRoot/LotteryWarehousePanel/Btn_TakeOutAll",

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Part P10, events (issue 19), as the seed's ruins player (13800000003, whose login says the advanced edition): the
+/// Events, as the seed's ruins player (13800000003, whose login says the advanced edition): the
 /// magical ruins draw with its ranking and prize pool, reached from the map's sidebar once the server says the ruins
 /// run, and the world boss chest pick (WorldBOSSPanel: ActivityManager.OpenWorldBOSSPanel has no caller, the test calls
 /// it after the server told of a chest).
@@ -22,7 +22,7 @@ public class P10RuinsTests : IClassFixture<TestHost.Game>
         m_Game = game;
         if (s_LoggedIn != game)
         {
-            s_Login = P10Sidebar.LogIn(game, "13800000003");
+            s_Login = EventSidebar.LogIn(game, "13800000003");
             s_LoggedIn = game;
         }
     }
@@ -113,7 +113,7 @@ public class P10RuinsTests : IClassFixture<TestHost.Game>
 }
 
 /// <summary>
-/// Part P10, events (issue 19), as the seed's lucky player (13800000004: one rocket, one luck charm, 50 crystals): the
+/// Events, as the seed's lucky player (13800000004: one rocket, one luck charm, 50 crystals): the
 /// space-travel rocket lottery with its rocket purchase, and the five-blessings wheel behind its phone check, both
 /// from the map's sidebar once the server says they run.
 /// </summary>
@@ -131,7 +131,7 @@ public class P10BlessingsTests : IClassFixture<TestHost.Game>
         m_Game = game;
         if (s_LoggedIn != game)
         {
-            s_Login = P10Sidebar.LogIn(game, "13800000004");
+            s_Login = EventSidebar.LogIn(game, "13800000004");
             s_LoggedIn = game;
         }
     }
@@ -186,14 +186,14 @@ public class P10BlessingsTests : IClassFixture<TestHost.Game>
     public void FiveBlessingsAskThePhoneCodeThenTheWheelTakesALuckCharmADraw()
     {
         const string Code = "UIRoot/messageCodePanel/";
-        List<string> trace = m_Game.Do(t => P02.Sent(t, "13800000004"), 20,
+        List<string> trace = m_Game.Do(t => LoginSteps.Sent(t, "13800000004"), 20,
             "waitfor screen> UIRoot/MapSidebarPanel/Btn_FiveBlessing",
             "click UIRoot/MapSidebarPanel/Btn_FiveBlessing",
             "waitfor screen> " + Code + "Txt_Message | 参与此活动前，请先进行账号验证",
             "click " + Code + "Btn_GetCode");
-        string code = P02.SmsCode(trace, "13800000004");
+        string code = LoginSteps.SmsCode(trace, "13800000004");
         trace.AddRange(m_Game.Do(t => t.Any(l => l.Contains("-> LSSPROTO_TOOLTIP_FUNC")), 10,
-            "type " + Code + "ITxt_CodeNumber " + P02.Wrong(code),                          // a wrong code: refused
+            "type " + Code + "ITxt_CodeNumber " + LoginSteps.Wrong(code),                   // a wrong code: refused
             "click " + Code + "Btn_Submit"));
         trace.AddRange(m_Game.Do(t => true, 20,
             "click UIRoot/MapSidebarPanel/Btn_FiveBlessing",
@@ -225,13 +225,13 @@ public class P10BlessingsTests : IClassFixture<TestHost.Game>
 }
 
 /// <summary>The seed account's login, until the events' states reached the map's sidebar: its event buttons, shown or not.</summary>
-internal static class P10Sidebar
+internal static class EventSidebar
 {
     public static List<string> LogIn(TestHost.Game game, string account)
     {
         List<string> trace = game.LogIn(account);
         trace.AddRange(game.Do(t => trace.Concat(t).Any(l => l.EndsWith("-> LSSPROTO_FIVE_CHAR_DRAW_FUNC")), 10));
-        trace.AddRange(game.Do(t => true, 5, "wait 0.2", "call P10Sidebar.Log"));
+        trace.AddRange(game.Do(t => true, 5, "wait 0.2", "call EventSidebar.Log"));
         return trace;
     }
 

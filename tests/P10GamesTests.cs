@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P10, the new player's seven days and the event games (issue 19), played on one logged-in game against the
+/// The new player's seven days and the event games, played on one logged-in game against the
 /// game server stand-in: the seven-day tasks and score chests, the layer box, the capsule egg and the fruit machine,
 /// each reached from its button on the map's sidebar. The draws are the server's own, so the tests check what any
 /// draw shows: the cost taken, the panel that shows the draw.

@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Part P10, the activity hub (issue 19), played on one logged-in game against the game server stand-in: the activity
+/// The activity hub, played on one logged-in game against the game server stand-in: the activity
 /// panel's tab list (the promotions and the ladders), opened from the sidebar, by an activity's id and from an item's
 /// source; the daily, weekly and new-year sign-ins, the online and level rewards, the CD keys and the share page.
 /// </summary>

@@ -4,7 +4,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The login job and the game socket (issue 4), played as the player does against the game server
+/// The login job and the game socket, played as the player does against the game server
 /// stand-in (HTTP and socket): the web login, the server choice, the character list, the socket login
 /// through NetworkClient's framing, the keep-alive echo, and the drop when the server stops.
 /// </summary>

@@ -1,4 +1,4 @@
-// Game server stand-in: the handlers of part P02 — settings switches, HP/MP-pool thresholds, encounters, clock-in,
+// Game server stand-in: the account handlers — settings switches, HP/MP-pool thresholds, encounters, clock-in,
 // return to the login point, secondary password, risk-control check, line switch, multi-character control, GM commands.
 using System;
 using System.Collections.Generic;
@@ -14,7 +14,7 @@ namespace GameServer
         /// <summary>The object index of each of those characters on the map, given on first use.</summary>
         private readonly Dictionary<string, int> m_MultiObjIndexes = new Dictionary<string, int>();
 
-        partial void RegisterP02()
+        partial void RegisterAccount()
         {
             m_Handlers[LSSPROTO.LSSPROTO_CONFIG_FUNC] = OnConfig;
             m_Handlers[LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC] = OnAutoBattle;
@@ -23,7 +23,7 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_RISK_CONTROL] = OnRiskControl;
             m_Handlers[LSSPROTO.LSSPROTO_MULTI_FUNC] = OnMulti;
             m_Handlers[LSSPROTO.LSSPROTO_OFFLINECOMMAND_FUNC] = OnOfflineCommand;
-            // Ids that other parts answer too: P02 takes its own requests and hands the rest on.
+            // Ids that other parts answer too: these handlers take their own requests and hand the rest on.
             Chain(LSSPROTO.LSSPROTO_MENU_FUNC, OnClockIn);
             Chain(LSSPROTO.LSSPROTO_HPFP_FUNC, OnPoolSetting);
             Chain(LSSPROTO.LSSPROTO_PLAYER_POING_FUNC, OnDownloadAward);
@@ -96,7 +96,7 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, new Proto_SC_AutoBattle { Type = msg.Type, StartTime = role.Character.OnHookStart, KUid = role.Cdkey });
         }
 
-        /// <summary>Clock-in menu (func 2): card time runs while clocked in, pushed with the buffs (P07's SendBuffs); the whole team is the account's logged-in characters.</summary>
+        /// <summary>Clock-in menu (func 2): card time runs while clocked in, pushed with the buffs (SendBuffs); the whole team is the account's logged-in characters.</summary>
         private bool OnClockIn(byte[] data)
         {
             var msg = Proto_CS_Menu.Parser.ParseFrom(data);
@@ -126,12 +126,12 @@ namespace GameServer
             return true;
         }
 
-        /// <summary>Back to the login point: the start of the world (P01's ToStartP01).</summary>
+        /// <summary>Back to the login point: the start of the world (ToStart).</summary>
         private void OnLoginGate(byte[] data)
         {
             if (m_Role?.Character != null)
             {
-                ToStartP01();
+                ToStart();
             }
         }
 
@@ -386,7 +386,7 @@ namespace GameServer
                     SendPlayerField(role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MP, p => p.Mp = c.Mp);
                     break;
                 case "additem":
-                    // additem <count> <item id> [bag]: into the main character's bag (P05's)
+                    // additem <count> <item id> [bag]: into the main character's bag
                     List<int> slots = role == m_Role && Arg(1) > 0 ? c.AddItem(m_World, Arg(2), Arg(1)) : null;
                     if (slots == null)
                     {
@@ -401,7 +401,7 @@ namespace GameServer
                     SendItems(bag);
                     break;
                 case "makepet":
-                    // makepet <pet kind>: into the first free pet slot (P06's pets)
+                    // makepet <pet kind>: into the first free pet slot (pets)
                     int slot = c.FreePetSlot();
                     Proto_PetInfo pet = role == m_Role && slot >= 0 ? m_World.NewPet(Arg(1), slot) : null;
                     if (pet == null)

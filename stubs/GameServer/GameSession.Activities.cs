@@ -1,27 +1,27 @@
-// Game server stand-in, part P10: the activities. Each group of activities answers in its own file
+// Game server stand-in: the activities. Each group of activities answers in its own file
 // (GameSession.Hub/Chests/Games/Events.cs), registered here.
 namespace GameServer
 {
     public partial class GameSession
     {
-        partial void RegisterP10()
+        partial void RegisterActivities()
         {
-            RegisterP10Hub();
-            RegisterP10Chests();
-            RegisterP10Games();
-            RegisterP10Events();
+            RegisterHub();
+            RegisterChests();
+            RegisterGames();
+            RegisterEvents();
         }
 
         /// <summary>The activity panel and its tabs: sign-ins, level-up and online rewards, CD keys, sharing.</summary>
-        partial void RegisterP10Hub();
+        partial void RegisterHub();
 
         /// <summary>Treasure hunt, the bright and crystal chests, the prize pool, the card warehouse, the daily calendar.</summary>
-        partial void RegisterP10Chests();
+        partial void RegisterChests();
 
         /// <summary>Seven-day tasks, the capsule egg, the fruit machine, the layer box.</summary>
-        partial void RegisterP10Games();
+        partial void RegisterGames();
 
         /// <summary>Magical ruins, space travel, five blessings, the world boss chest.</summary>
-        partial void RegisterP10Events();
+        partial void RegisterEvents();
     }
 }

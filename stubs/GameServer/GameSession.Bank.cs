@@ -1,4 +1,4 @@
-// Game server stand-in: the banks (part P08): the character's own bank (BANK) and the account's shared one
+// Game server stand-in: the banks: the character's own bank (BANK) and the account's shared one
 // (ACCOUNT_BANK) keep gold, items and pets moved from and to the character.
 using System;
 using System.Collections.Generic;
@@ -32,7 +32,7 @@ namespace GameServer
                     }
                     c.Gold += save ? -msg.Num : msg.Num;
                     bank.Gold += save ? msg.Num : -msg.Num;
-                    SendMoneyP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD);
+                    SendMoney(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD);
                     Send(id, BankGold(role, bank));
                     return;
                 case "存道具":
@@ -53,7 +53,7 @@ namespace GameServer
                         bank.Items.Add(item);
                         saved.Add(slot);
                     }
-                    RenumberP08(bank);
+                    Renumber(bank);
                     SendItems(saved);
                     Send(id, BankItems(role, bank));
                     return;
@@ -81,7 +81,7 @@ namespace GameServer
                         c.Items.Add(moved);
                         taken.Add(slot);
                     }
-                    RenumberP08(bank);
+                    Renumber(bank);
                     SendItems(taken);
                     Send(id, BankItems(role, bank));
                     return;
@@ -121,7 +121,7 @@ namespace GameServer
                     return;
                 case "整理仓库":
                     bank.Items = bank.Items.OrderBy(i => i.Id).ThenByDescending(i => i.Pile).ToList();
-                    RenumberP08(bank);
+                    Renumber(bank);
                     Send(id, BankItems(role, bank));
                     return;
                 case "道具仓库扩展":
@@ -134,7 +134,7 @@ namespace GameServer
                         SendNotice(role, "仓库已扩展到最大");
                         return;
                     }
-                    if (!PayP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.BankCellPrice))
+                    if (!Pay(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.BankCellPrice))
                     {
                         return;
                     }
@@ -170,7 +170,7 @@ namespace GameServer
         }
 
         /// <summary>The bank's cells are its items in order.</summary>
-        private static void RenumberP08(Bank bank)
+        private static void Renumber(Bank bank)
         {
             for (int i = 0; i < bank.Items.Count; i++)
             {

@@ -1,4 +1,4 @@
-// Game server stand-in, part P04: battles (encounters, command rounds computed from the fighters' values,
+// Game server stand-in: battles (encounters, command rounds computed from the fighters' values,
 // results and rewards) and idle farming (encounter in place).
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,7 @@ namespace GameServer
         /// <summary>Seconds between the end of a battle and the next encounter of idle farming.</summary>
         private const int EncounterDelay = 3;
 
-        partial void RegisterP04()
+        partial void RegisterBattle()
         {
             m_Handlers.TryGetValue(LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC, out Action<byte[]> encounterSwitch);
             m_Handlers[LSSPROTO.LSSPROTO_AUTOBATTLE_FUNC] = data => OnIdleFarming(data, encounterSwitch);
@@ -30,7 +30,7 @@ namespace GameServer
 
         /// <summary>
         /// Idle farming (encounter in place): start (after the buffs that raise its efficiency) and stop also go to
-        /// the encounter switch (P02: status, push, reply), pause and go on set the status here; an encounter follows at once while it is on, and
+        /// the encounter switch (status, push, reply), pause and go on set the status here; an encounter follows at once while it is on, and
         /// "奖励查看" lists what it has brought since it started.
         /// </summary>
         private void OnIdleFarming(byte[] data, Action<byte[]> encounterSwitch)
@@ -97,7 +97,7 @@ namespace GameServer
             Func<Role, bool> stands = r => r.Character.MapId == Me.MapId && r.Character.Floor == Me.Floor && m_World.FindBattle(r.Cdkey) == null;
             foreach (string uid in team)
             {
-                GameSession session = SessionP09(uid);
+                GameSession session = Session(uid);
                 Role role = session?.RoleOf(uid);
                 if (role == null || !team.Contains(session.m_Role.Cdkey) || !stands(role) || !stands(session.m_Role))
                 {
@@ -496,7 +496,7 @@ namespace GameServer
                 case "I":
                     GameSession owner = OwnerOf(battle, f);
                     Item item = f.IsPet ? null : f.Character.ItemAt(Arg(args, 1));
-                    ItemType type = item == null ? null : owner.TypeOfP05(item);
+                    ItemType type = item == null ? null : owner.TypeOf(item);
                     if (type == null || type.Ableusebattle == 0 || type.HpMax + type.FpMax <= 0)
                     {
                         return;
@@ -505,7 +505,7 @@ namespace GameServer
                     action.Success = true;
                     Heal(Friend(battle, f, args, 2), type.HpMax, type.FpMax, action);
                     f.Character.TakeFrom(item, 1);
-                    owner.SendSlotsP09(owner.RoleOf(f.Uid), new[] { item.Index });
+                    owner.SendSlots(owner.RoleOf(f.Uid), new[] { item.Index });
                     break;
                 case "T":
                     if (f.IsPet || !SwapPet(battle, f, Arg(args, 1), action))
@@ -601,7 +601,7 @@ namespace GameServer
             {
                 battle.Fighters.Remove(fighting);
                 f.Character.Pet(fighting.PetIndex).DepartureBattleStatus = 1;
-                owner.SendPetP09(role, fighting.PetIndex);
+                owner.SendPetSlot(role, fighting.PetIndex);
             }
             action.Name = pet == null ? "收回" : "召唤";
             action.Defender = f.Index + 5;
@@ -609,7 +609,7 @@ namespace GameServer
             if (pet != null)
             {
                 pet.DepartureBattleStatus = 2;
-                owner.SendPetP09(role, slot);
+                owner.SendPetSlot(role, slot);
                 battle.Fighters.Add(PetFighter(role, pet, f.Index + 5, f.Side));
                 action.Hp = pet.Hp;
             }
@@ -788,7 +788,7 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_BATTLE_FUNC, msg);
             if (type == "开始" && self != null)
             {
-                SendBattleMenuStatesP04();
+                SendBattleMenuStates();
             }
         }
 
@@ -796,14 +796,14 @@ namespace GameServer
         /// The events' states sent after login (the easter egg, the layer box, the ruins' time) once more as a battle
         /// starts: the battle menu of the new battle panel shows their entries by these pushes only.
         /// </summary>
-        private void SendBattleMenuStatesP04()
+        private void SendBattleMenuStates()
         {
-            SendExchangeStatesP08();
-            if (m_World.LayerBoxEndP10 > Now())
+            SendExchangeStates();
+            if (m_World.LayerBoxEnd > Now())
             {
-                SendLayerBoxP10(m_Role, "玩家上线", null);
+                SendLayerBox(m_Role, "玩家上线", null);
             }
-            SendEventStatesP10();
+            SendEventStates();
         }
 
         /// <summary>A remembered command as the client reads it: 1 attack, 2 guard, 3 skill (S|skill|tech|target, a pet's W|skill|target), 4 none (a pet's W|-1 too).</summary>

@@ -1,4 +1,4 @@
-// Game server stand-in: the character (part P07) — attributes and BP points, BP schemes, renaming, battle row,
+// Game server stand-in: the character — attributes and BP points, BP schemes, renaming, battle row,
 // job storage, skills and techs; each reply computed from the request and the character in the world.
 using System;
 using System.Collections.Generic;
@@ -9,9 +9,9 @@ namespace GameServer
 {
     public partial class GameSession
     {
-        partial void RegisterP07()
+        partial void RegisterCharacter()
         {
-            m_OnCharLogin.Add(OnCharLoginP07);
+            m_OnCharLogin.Add(SendCharacterOnLogin);
             m_Handlers[LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC] = OnUpdatePlayer;
             Chain(LSSPROTO.LSSPROTO_PLAYER_POING_FUNC, OnPlayerPoint);
             m_Handlers[LSSPROTO.LSSPROTO_POS_FUNC] = OnPos;
@@ -20,14 +20,14 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_SKILL_EXCHANGE_FUNC] = OnSkillExchange;
             m_Handlers[LSSPROTO.LSSPROTO_USE_TECH_FUNC] = OnUseTech;
             m_Handlers[LSSPROTO.LSSPROTO_SKILL_FUNC] = OnSkill;
-            RegisterCosmeticsP07();
-            RegisterPoolP07();
+            RegisterCosmetics();
+            RegisterPool();
             NpcFuns["teacher"] = OnTeacher;
             m_Handlers[LSSPROTO.LSSPROTO_CHARACTER_CHANGE_FUNC] = OnCharacterChange;
         }
 
         /// <summary>The character's own data on entering the game that the login push leaves out: attributes, skills, buffs.</summary>
-        private void OnCharLoginP07()
+        private void SendCharacterOnLogin()
         {
             Character c = m_Role.Character;
             SendCharacter(c, s_Attributes.Concat(new[]
@@ -116,7 +116,7 @@ namespace GameServer
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR: p.Vigor = c.Vigor; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_DAYVIGOR: p.DayVigor = c.DayVigor; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGORCOUNT: p.VigorCount = c.VigorCount; break;
-                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM: p.Stoneitem = c.StoneItemP01; break;
+                    case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM: p.Stoneitem = c.StoneItem; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_OBJINDEX: p.Objindex = objIndex; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_MAPID: p.MapId = c.MapId; break;
                     case PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_FLOOR: p.Floor = c.Floor; break;
@@ -159,7 +159,7 @@ namespace GameServer
             c.Mp = Math.Min(c.Mp, c.MaxMp);
         }
 
-        /// <summary>A system message in the chat (TOOLTIP) to this session's character (P02's SendNotice).</summary>
+        /// <summary>A system message in the chat (TOOLTIP) to this session's character (SendNotice).</summary>
         private void SendNotice(string message)
         {
             SendNotice(m_Role, message);
@@ -204,7 +204,7 @@ namespace GameServer
                     {
                         SendNotice("方案已全部开通");
                     }
-                    else if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.BpSchemePrice))
+                    else if (Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.BpSchemePrice))
                     {
                         c.BpNum++;
                         SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_BPNUM);
@@ -313,11 +313,11 @@ namespace GameServer
                 return;
             }
             int price = (int)costs[gold ? "CostMB" : "CostMJ"][0]["Count"];
-            if (gold && !PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, price))
+            if (gold && !Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, price))
             {
                 return;
             }
-            if (!gold && !PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, price))
+            if (!gold && !Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, price))
             {
                 return;
             }
@@ -368,7 +368,7 @@ namespace GameServer
                         SendNotice("储存栏位已全部开通");
                         return;
                     }
-                    if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.JobSlotPrice))
+                    if (!Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.JobSlotPrice))
                     {
                         return;
                     }
@@ -440,7 +440,7 @@ namespace GameServer
             {
                 SendNotice("技能栏已全部开通");
             }
-            else if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.SkillSlotPrice))
+            else if (Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.SkillSlotPrice))
             {
                 c.SkillLimit++;
                 SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_HAVESKILLLIMIT);
@@ -561,7 +561,7 @@ namespace GameServer
                 SendNotice("已经学会该技能");
                 return;
             }
-            if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, taught.Price))
+            if (!Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, taught.Price))
             {
                 return;
             }

@@ -1,4 +1,4 @@
-// Game server stand-in: the character's titles and cosmetics (part P07) — frames, skins, headgear, barrage
+// Game server stand-in: the character's titles and cosmetics — frames, skins, headgear, barrage
 // frames, ride skins and halos, listed from the world's catalogue and worn from what the character owns.
 using System;
 using System.Collections.Generic;
@@ -54,7 +54,7 @@ namespace GameServer
         /// <summary>Id of the title whose text the character chooses.</summary>
         private const int CustomTitleId = 1000;
 
-        private void RegisterCosmeticsP07()
+        private void RegisterCosmetics()
         {
             m_Handlers[LSSPROTO.LSSPROTO_TITLEEX_FUNC] = OnTitleEx;
             m_Handlers[LSSPROTO.LSSPROTO_FRAME_FUNC] = OnFrame;

@@ -1,4 +1,4 @@
-// Game server stand-in: the crystal (P05) — the worn crystal's level, elements, fragments, attributes and durability (CRYSTAL).
+// Game server stand-in: the crystal — the worn crystal's level, elements, fragments, attributes and durability (CRYSTAL).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +12,7 @@ namespace GameServer
         /// fragments, set the elements for fragments, repair its durability and reroll its attributes for gold, feed it exp items.
         /// Each work is answered with the crystal's data as it is then; a crystal must be worn.
         /// </summary>
-        private void OnCrystalP05(byte[] data)
+        private void OnCrystal(byte[] data)
         {
             var msg = Proto_CS_Crystal.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -26,7 +26,7 @@ namespace GameServer
             CrystalRules rules = m_World.CrystalRules;
             if (x.Attrs.Count == 0)
             {
-                RollCrystalP05(x, rules);
+                RollCrystal(x, rules);
             }
             var reply = new Proto_SC_Crystal { Type = "水晶数据", KUid = m_Role.Cdkey };
             switch (msg.Type)
@@ -85,7 +85,7 @@ namespace GameServer
                     x.Elements = points.ToList();
                     break;
                 case "修复耐久":
-                    if (worn.Durable >= worn.MaxDurable || !PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, (worn.MaxDurable - worn.Durable) * rules.RepairGold))
+                    if (worn.Durable >= worn.MaxDurable || !Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, (worn.MaxDurable - worn.Durable) * rules.RepairGold))
                     {
                         return;
                     }
@@ -93,11 +93,11 @@ namespace GameServer
                     SendItems(worn.Index);
                     break;
                 case "重置属性":
-                    if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, rules.ResetGold))
+                    if (!Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, rules.ResetGold))
                     {
                         return;
                     }
-                    RollCrystalP05(x, rules);
+                    RollCrystal(x, rules);
                     break;
                 case "增加经验":
                 case "使用经验道具":
@@ -114,11 +114,11 @@ namespace GameServer
                     }
                     SendItems(c.TakeItem(rules.ExpItems[kind], 1));
                     x.Exp += rules.ExpValues[kind];
-                    while (x.Level < rules.Levels.Count && x.Exp >= CrystalNextExpP05(x.Level))
+                    while (x.Level < rules.Levels.Count && x.Exp >= CrystalNextExp(x.Level))
                     {
-                        x.Exp -= CrystalNextExpP05(x.Level);
+                        x.Exp -= CrystalNextExp(x.Level);
                         x.Level++;
-                        RollCrystalLevelP05(x, rules, x.Level);
+                        RollCrystalLevel(x, rules, x.Level);
                     }
                     break;
                 case "获取经验道具":
@@ -134,26 +134,26 @@ namespace GameServer
                 default:
                     return;
             }
-            FillCrystalP05(reply, c, worn);
+            FillCrystal(reply, c, worn);
             Send(LSSPROTO.LSSPROTO_CRYSTAL_FUNC, reply);
         }
 
-        private static long CrystalNextExpP05(int level)
+        private static long CrystalNextExp(int level)
         {
             return level * 100;
         }
 
         /// <summary>Rolls the crystal's attributes anew: one of each reached level's sets, each value in its range.</summary>
-        private static void RollCrystalP05(Crystal x, CrystalRules rules)
+        private static void RollCrystal(Crystal x, CrystalRules rules)
         {
             x.Attrs = new Dictionary<string, int>();
             for (int level = 1; level <= x.Level && level <= rules.Levels.Count; level++)
             {
-                RollCrystalLevelP05(x, rules, level);
+                RollCrystalLevel(x, rules, level);
             }
         }
 
-        private static void RollCrystalLevelP05(Crystal x, CrystalRules rules, int level)
+        private static void RollCrystalLevel(Crystal x, CrystalRules rules, int level)
         {
             List<List<CrystalAttr>> sets = rules.Levels[level - 1];
             if (sets.Count == 0)
@@ -168,7 +168,7 @@ namespace GameServer
         }
 
         /// <summary>The crystal's data as CrystalPanel shows it, with how many of each exp item the bag holds.</summary>
-        private void FillCrystalP05(Proto_SC_Crystal reply, Character c, Item worn)
+        private void FillCrystal(Proto_SC_Crystal reply, Character c, Item worn)
         {
             Crystal x = c.CrystalGrowth;
             CrystalRules rules = m_World.CrystalRules;
@@ -176,7 +176,7 @@ namespace GameServer
             reply.ExpItemNums.Add(rules.ExpItems.Select(id => c.CountItem(id)));
             reply.CrystalData = new Proto_SC_Crystal_CrystalData
             {
-                Neednum = rules.NeedNum, ResetPoint = rules.ResetGold, Level = x.Level, Exp = x.Exp, Nexpexp = CrystalNextExpP05(x.Level),
+                Neednum = rules.NeedNum, ResetPoint = rules.ResetGold, Level = x.Level, Exp = x.Exp, Nexpexp = CrystalNextExp(x.Level),
                 Du = worn.Durable, Dumax = worn.MaxDurable,
                 Earth = x.Elements[0], Water = x.Elements[1], Fire = x.Elements[2], Wind = x.Elements[3],
                 Earthnum = x.Fragments[0], Waternum = x.Fragments[1], Firenum = x.Fragments[2], Windnum = x.Fragments[3],

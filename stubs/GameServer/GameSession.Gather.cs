@@ -1,4 +1,4 @@
-// Game server stand-in: gathering (P05) — the gathering panel's requests (AREA) and the item lists that pickers show (ITEM_LIST).
+// Game server stand-in: gathering — the gathering panel's requests (AREA) and the item lists that pickers show (ITEM_LIST).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,15 +7,15 @@ namespace GameServer
 {
     public partial class GameSession
     {
-        /// <summary>Registered from RegisterP05.</summary>
-        private void RegisterGatherP05()
+        /// <summary>Registered from RegisterItems.</summary>
+        private void RegisterGather()
         {
-            m_Handlers[LSSPROTO.LSSPROTO_AREA_FUNC] = OnAreaP05;
-            m_Handlers[LSSPROTO.LSSPROTO_ITEM_LIST_FUNC] = OnItemListP05;
+            m_Handlers[LSSPROTO.LSSPROTO_AREA_FUNC] = OnArea;
+            m_Handlers[LSSPROTO.LSSPROTO_ITEM_LIST_FUNC] = OnItemList;
         }
 
         /// <summary>CollectionManager.SendArea: the gathering's requests by type; each is answered with the gathering as it is then.</summary>
-        private void OnAreaP05(byte[] data)
+        private void OnArea(byte[] data)
         {
             var msg = Proto_CS_Area.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -25,7 +25,7 @@ namespace GameServer
             }
             Gathering g = c.Gathering;
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            SettleGatheringP05(c, now);
+            SettleGathering(c, now);
             Item stored = msg.Id >= 1 && msg.Id <= g.Store.Count ? g.Store[msg.Id - 1] : null;
             switch (msg.Type)
             {
@@ -128,14 +128,14 @@ namespace GameServer
                     }
                     break;
             }
-            Send(LSSPROTO.LSSPROTO_AREA_FUNC, AreaReplyP05(c, msg.Type));
+            Send(LSSPROTO.LSSPROTO_AREA_FUNC, AreaReply(c, msg.Type));
         }
 
         /// <summary>
         /// Counts the work done since the last count: each GatherSeconds of work time yields one of the kind's products
         /// (two with a tool) into the store and skill exp; the work stops when the time runs out or the store is full.
         /// </summary>
-        private void SettleGatheringP05(Character c, long now)
+        private void SettleGathering(Character c, long now)
         {
             Gathering g = c.Gathering;
             int page = g.Flg - 1;
@@ -159,9 +159,9 @@ namespace GameServer
                 g.Since += m_World.GatherSeconds;
                 g.Time -= m_World.GatherSeconds;
                 g.Exp[page] += 10;
-                if (g.Exp[page] >= NextGatherExpP05(g.Level[page]))
+                if (g.Exp[page] >= NextGatherExp(g.Level[page]))
                 {
-                    g.Exp[page] -= NextGatherExpP05(g.Level[page]);
+                    g.Exp[page] -= NextGatherExp(g.Level[page]);
                     g.Level[page]++;
                 }
             }
@@ -171,19 +171,19 @@ namespace GameServer
             }
         }
 
-        private static int NextGatherExpP05(int level)
+        private static int NextGatherExp(int level)
         {
             return level * 100;
         }
 
         /// <summary>The gathering as the panel shows it: skills, the work under way, the tool, each kind's products and the store (slot i is Id i+1).</summary>
-        private Proto_SC_AREA AreaReplyP05(Character c, string type)
+        private Proto_SC_AREA AreaReply(Character c, string type)
         {
             Gathering g = c.Gathering;
             var reply = new Proto_SC_AREA { Type = type, Flg = g.Flg, Place = g.Place, Time = g.Time, KUid = m_Role.Cdkey };
             reply.Level.Add(g.Level);
             reply.Exp.Add(g.Exp);
-            reply.Nextexp.Add(g.Level.Select(l => (long)NextGatherExpP05(l)));
+            reply.Nextexp.Add(g.Level.Select(l => (long)NextGatherExp(l)));
             reply.Needitem = g.Tool?.ToProto(m_World) ?? new Proto_ItemData();
             var lists = new[] { reply.Item1, reply.Item2, reply.Item3 };
             for (int page = 0; page < 3 && page < m_World.GatherProducts.Count; page++)
@@ -200,7 +200,7 @@ namespace GameServer
         }
 
         /// <summary>ItemManager.OpenChoseItem: the bag items that fit the picker (ListType 2 gathering tools, 3 pet spirit gear).</summary>
-        private void OnItemListP05(byte[] data)
+        private void OnItemList(byte[] data)
         {
             var msg = Proto_CS_ItemList.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -210,13 +210,13 @@ namespace GameServer
             }
             var reply = new Proto_SC_ItemList { ListType = msg.ListType, PetIndex = msg.PetIndex, KUid = m_Role.Cdkey };
             Func<Item, bool> fits = msg.ListType == 2 ? i => m_World.GatherTools.Contains(i.Id)
-                : msg.ListType == 3 ? i => TypeOfP05(i).Type == SpiritGearTypeP05
+                : msg.ListType == 3 ? i => TypeOf(i).Type == SpiritGearType
                 : (Func<Item, bool>)(i => false);
             reply.List.Add(c.Items.Where(i => i.Index >= 8 && i.Appraised && fits(i)).OrderBy(i => i.Index).Select(i => i.ToProto(m_World)));
             Send(LSSPROTO.LSSPROTO_ITEM_LIST_FUNC, reply);
         }
 
         /// <summary>The item kind of pets' spirit gear (灵装), as ItemManager.CanUseInBattle names it.</summary>
-        private const int SpiritGearTypeP05 = 23;
+        private const int SpiritGearType = 23;
     }
 }

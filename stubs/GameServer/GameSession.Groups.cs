@@ -1,4 +1,4 @@
-// Game server stand-in, part P09: teams (join, invite, leader actions, settings), trades between two players or two
+// Game server stand-in: teams (join, invite, leader actions, settings), trades between two players or two
 // characters of one account, families (list, create, join, members and ranks, recruit, expand, trial, brawl) and the
 // family's red packets.
 using System;
@@ -9,15 +9,15 @@ namespace GameServer
 {
     public partial class GameSession
     {
-        partial void RegisterGroupsP09()
+        partial void RegisterGroups()
         {
-            m_Handlers[LSSPROTO.LSSPROTO_TEAM_FUNC] = OnTeamP09;
-            m_Handlers[LSSPROTO.LSSPROTO_TEAMCONFIG_FUNC] = OnTeamConfigP09;
-            m_Handlers[LSSPROTO.LSSPROTO_TRADE_FUNC] = OnTradeP09;
-            m_Handlers[LSSPROTO.LSSPROTO_FAMILY_FUNC] = OnFamilyP09;
-            m_Handlers[LSSPROTO.LSSPROTO_FAMILY_REDPACK] = OnRedPacketP09;
-            m_Handlers[LSSPROTO.LSSPROTO_FAMILY_TRIAL] = OnFamilyTrialP09;
-            m_Handlers[LSSPROTO.LSSPROTO_FAMILY_BRAWL] = OnFamilyBrawlP09;
+            m_Handlers[LSSPROTO.LSSPROTO_TEAM_FUNC] = OnTeam;
+            m_Handlers[LSSPROTO.LSSPROTO_TEAMCONFIG_FUNC] = OnTeamConfig;
+            m_Handlers[LSSPROTO.LSSPROTO_TRADE_FUNC] = OnTrade;
+            m_Handlers[LSSPROTO.LSSPROTO_FAMILY_FUNC] = OnFamily;
+            m_Handlers[LSSPROTO.LSSPROTO_FAMILY_REDPACK] = OnRedPacket;
+            m_Handlers[LSSPROTO.LSSPROTO_FAMILY_TRIAL] = OnFamilyTrial;
+            m_Handlers[LSSPROTO.LSSPROTO_FAMILY_BRAWL] = OnFamilyBrawl;
         }
 
         #region team
@@ -27,7 +27,7 @@ namespace GameServer
         /// invitation accepted, or a team whose leader's settings let the character in), leave, and the leader's
         /// kick, hand over, dismiss, call and stacking. Every member gets the team again.
         /// </summary>
-        private void OnTeamP09(byte[] data)
+        private void OnTeam(byte[] data)
         {
             var msg = Proto_CS_Team.Parser.ParseFrom(data);
             if (Me == null)
@@ -47,10 +47,10 @@ namespace GameServer
                     }
                     team = new List<string> { me };
                     m_World.Teams.Add(team);
-                    SendTeamP09(team, me, 1);
+                    SendTeam(team, me, 1);
                     return;
                 case "邀请组队":
-                    GameSession other = SessionP09(msg.Id);
+                    GameSession other = Session(msg.Id);
                     if (other == null || msg.Id == me)
                     {
                         SendNotice("对方不在线");
@@ -59,7 +59,7 @@ namespace GameServer
                     {
                         SendNotice("对方已有队伍");
                     }
-                    else if (!AllowsP09(m_World.FindRole(msg.Id).Character, PROTO_CHAR_FS.PROTO_CHAR_FS_PARTY))
+                    else if (!Allows(m_World.FindRole(msg.Id).Character, PROTO_CHAR_FS.PROTO_CHAR_FS_PARTY))
                     {
                         SendNotice("对方拒绝组队");
                     }
@@ -69,30 +69,30 @@ namespace GameServer
                     }
                     else
                     {
-                        m_World.InvitesP09.Add(me + ">" + msg.Id);
-                        other.Send(LSSPROTO.LSSPROTO_TEAM_FUNC, new Proto_SC_Team { Type = "邀请组队", Role = PlayerP09(me), Id = me, KUid = msg.Id });
+                        m_World.Invites.Add(me + ">" + msg.Id);
+                        other.Send(LSSPROTO.LSSPROTO_TEAM_FUNC, new Proto_SC_Team { Type = "邀请组队", Role = PlayerInfo(me), Id = me, KUid = msg.Id });
                         SendNotice("已发送组队邀请");
                     }
                     return;
                 case "加入队伍":
-                    JoinTeamP09(msg.Id);
+                    JoinTeam(msg.Id);
                     return;
                 case "离开队伍":
                     if (team != null)
                     {
-                        LeaveTeamP09(team, me);
+                        LeaveTeam(team, me);
                     }
                     return;
                 case "解散队伍":
                     if (leader)
                     {
-                        team.ToList().ForEach(m => LeaveTeamP09(team, m));
+                        team.ToList().ForEach(m => LeaveTeam(team, m));
                     }
                     return;
                 case "踢出队伍":
                     if (leader && msg.Id != me && team.Contains(msg.Id))
                     {
-                        LeaveTeamP09(team, msg.Id);
+                        LeaveTeam(team, msg.Id);
                     }
                     return;
                 case "转让队伍":
@@ -100,7 +100,7 @@ namespace GameServer
                     {
                         team.Remove(msg.Id);
                         team.Insert(0, msg.Id);
-                        SendTeamP09(team, null, 0);
+                        SendTeam(team, null, 0);
                     }
                     return;
                 case "队伍召集":
@@ -110,7 +110,7 @@ namespace GameServer
                         SendNotice("只有队长可以操作");
                         return;
                     }
-                    foreach (GameSession s in team.Skip(1).Select(SessionP09).Where(s => s != null && s.Me != null))
+                    foreach (GameSession s in team.Skip(1).Select(Session).Where(s => s != null && s.Me != null))
                     {
                         bool again = s.Me.MapId != Me.MapId || s.Me.Floor != Me.Floor || msg.Type == "重叠站位";
                         if (again)
@@ -135,11 +135,11 @@ namespace GameServer
         /// Joins the team of the player uid: at its invitation (a team is formed with it as leader), or as its leader's settings let in.
         /// The one joining is the session's character that uid invited (a character of the account controlled beside the main one), else the main one.
         /// </summary>
-        private void JoinTeamP09(string uid)
+        private void JoinTeam(string uid)
         {
-            string me = m_Multi.Select(r => r.Cdkey).FirstOrDefault(c => m_World.InvitesP09.Contains(uid + ">" + c)) ?? m_Role.Cdkey;
+            string me = m_Multi.Select(r => r.Cdkey).FirstOrDefault(c => m_World.Invites.Contains(uid + ">" + c)) ?? m_Role.Cdkey;
             List<string> team = m_World.TeamOf(uid);
-            bool invited = m_World.InvitesP09.Remove(uid + ">" + me);
+            bool invited = m_World.Invites.Remove(uid + ">" + me);
             if (m_World.TeamOf(me) != null)
             {
                 SendNotice("你已有队伍");
@@ -157,7 +157,7 @@ namespace GameServer
             }
             if (team == null)
             {
-                if (SessionP09(uid) == null)
+                if (Session(uid) == null)
                 {
                     SendNotice("对方不在线");
                     return;
@@ -165,18 +165,18 @@ namespace GameServer
                 team = new List<string> { uid };
                 m_World.Teams.Add(team);
             }
-            else if (!invited && !TeamLetsInP09(m_World.FindRole(team[0]).Character, team[0]))
+            else if (!invited && !TeamLetsIn(m_World.FindRole(team[0]).Character, team[0]))
             {
                 SendNotice("队长设置了入队条件");
                 return;
             }
             team.Add(me);
-            SendTeamP09(team, team.Count == 2 ? team[0] : null, 1);
-            SendTeamP09(team, me, 1);
+            SendTeam(team, team.Count == 2 ? team[0] : null, 1);
+            SendTeam(team, me, 1);
         }
 
         /// <summary>Whether a leader's team settings let this character in without an invitation.</summary>
-        private bool TeamLetsInP09(Character leader, string leaderUid)
+        private bool TeamLetsIn(Character leader, string leaderUid)
         {
             Proto_TeamConfig config = leader.TeamConfig;
             return config.Type == 0
@@ -186,7 +186,7 @@ namespace GameServer
         }
 
         /// <summary>A member leaves: it gets an empty team and leaves party mode; the others get the team without it (a team left empty ends).</summary>
-        private void LeaveTeamP09(List<string> team, string uid)
+        private void LeaveTeam(List<string> team, string uid)
         {
             team.Remove(uid);
             var empty = new Proto_SC_Team { Type = "队伍全部信息", KUid = uid };
@@ -194,14 +194,14 @@ namespace GameServer
             {
                 empty.AllInfo.Add(new Proto_TeamInfo { Index = i });
             }
-            ToP09(uid, LSSPROTO.LSSPROTO_TEAM_FUNC, empty);
-            ToP09(uid, LSSPROTO.LSSPROTO_OPERATION_TEAM_FUNC, new Proto_SC_OperationTeam { Request = 0, Result = 1, KUid = uid });
+            RelayTo(uid, LSSPROTO.LSSPROTO_TEAM_FUNC, empty);
+            RelayTo(uid, LSSPROTO.LSSPROTO_OPERATION_TEAM_FUNC, new Proto_SC_OperationTeam { Request = 0, Result = 1, KUid = uid });
             if (team.Count == 0)
             {
                 m_World.Teams.Remove(team);
                 return;
             }
-            SendTeamP09(team, null, 0);
+            SendTeam(team, null, 0);
         }
 
         /// <summary>
@@ -209,30 +209,30 @@ namespace GameServer
         /// character controlled beside a session's main one has none of its own);
         /// joined (when set) also gets party mode (OPERATION_TEAM 1/1).
         /// </summary>
-        private void SendTeamP09(List<string> team, string joined, int request)
+        private void SendTeam(List<string> team, string joined, int request)
         {
             var all = new List<Proto_TeamInfo>();
             for (int i = 0; i < 5; i++)
             {
-                GameSession s = i < team.Count ? SessionP09(team[i]) : null;
+                GameSession s = i < team.Count ? Session(team[i]) : null;
                 all.Add(i < team.Count
-                    ? new Proto_TeamInfo { UseFlag = 1, Index = i, Player = PlayerP09(team[i]), ObjIndex = s?.m_Role.Cdkey == team[i] ? s.m_ObjIndex : 0 }
+                    ? new Proto_TeamInfo { UseFlag = 1, Index = i, Player = PlayerInfo(team[i]), ObjIndex = s?.m_Role.Cdkey == team[i] ? s.m_ObjIndex : 0 }
                     : new Proto_TeamInfo { Index = i });
             }
             foreach (string uid in team)
             {
                 var msg = new Proto_SC_Team { Type = "队伍全部信息", KUid = uid };
                 msg.AllInfo.AddRange(all);
-                ToP09(uid, LSSPROTO.LSSPROTO_TEAM_FUNC, msg);
+                RelayTo(uid, LSSPROTO.LSSPROTO_TEAM_FUNC, msg);
             }
             if (joined != null)
             {
-                ToP09(joined, LSSPROTO.LSSPROTO_OPERATION_TEAM_FUNC, new Proto_SC_OperationTeam { Request = request, Result = 1, KUid = joined });
+                RelayTo(joined, LSSPROTO.LSSPROTO_OPERATION_TEAM_FUNC, new Proto_SC_OperationTeam { Request = request, Result = 1, KUid = joined });
             }
         }
 
         /// <summary>"请求组队设置" opens TeamSettingPanel with the character's settings; "组队设置" keeps what it sends.</summary>
-        private void OnTeamConfigP09(byte[] data)
+        private void OnTeamConfig(byte[] data)
         {
             var msg = Proto_CS_TeamConfig.Parser.ParseFrom(data);
             if (Me == null)
@@ -259,7 +259,7 @@ namespace GameServer
         /// get the trade; "增加商品"/"删除商品" put items (bag slots), pets (slots), gold and crystal (amounts) on the table
         /// or take them off; "锁定交易" locks a side; "确认交易" on both locked sides exchanges it all; "关闭交易" ends it.
         /// </summary>
-        private void OnTradeP09(byte[] data)
+        private void OnTrade(byte[] data)
         {
             var msg = Proto_CS_Trade.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
@@ -273,7 +273,7 @@ namespace GameServer
             {
                 case "请求交易":
                     Role other = m_World.FindRole(msg.Id);
-                    if (other?.Character == null || SessionP09(msg.Id) == null || msg.Id == me)
+                    if (other?.Character == null || Session(msg.Id) == null || msg.Id == me)
                     {
                         SendNotice("对方不在线");
                     }
@@ -281,27 +281,27 @@ namespace GameServer
                     {
                         SendNotice("对方正在交易中");
                     }
-                    else if (SessionP09(msg.Id) == this)
+                    else if (Session(msg.Id) == this)
                     {
-                        StartTradeP09(new Trade { A = me, B = msg.Id, SameAccount = true });
+                        StartTrade(new Trade { A = me, B = msg.Id, SameAccount = true });
                     }
-                    else if (!AllowsP09(other.Character, PROTO_CHAR_FS.PROTO_CHAR_FS_TRADEITEM))
+                    else if (!Allows(other.Character, PROTO_CHAR_FS.PROTO_CHAR_FS_TRADEITEM))
                     {
                         SendNotice("对方拒绝交易");
                     }
                     else
                     {
-                        m_World.InvitesP09.Add("trade:" + me + ">" + msg.Id);
-                        ToP09(msg.Id, LSSPROTO.LSSPROTO_TRADE_FUNC, new Proto_SC_Trade { Type = "请求交易", Role = PlayerP09(me), Cdkey = me, KUid = msg.Id });
+                        m_World.Invites.Add("trade:" + me + ">" + msg.Id);
+                        RelayTo(msg.Id, LSSPROTO.LSSPROTO_TRADE_FUNC, new Proto_SC_Trade { Type = "请求交易", Role = PlayerInfo(me), Cdkey = me, KUid = msg.Id });
                     }
                     return;
                 case "开始交易":
-                    if (!m_World.InvitesP09.Remove("trade:" + msg.Id + ">" + me) || trade != null || m_World.TradeOf(msg.Id) != null || SessionP09(msg.Id) == null)
+                    if (!m_World.Invites.Remove("trade:" + msg.Id + ">" + me) || trade != null || m_World.TradeOf(msg.Id) != null || Session(msg.Id) == null)
                     {
                         SendNotice("交易已失效");
                         return;
                     }
-                    StartTradeP09(new Trade { A = msg.Id, B = me });
+                    StartTrade(new Trade { A = msg.Id, B = me });
                     return;
             }
             if (trade == null)
@@ -317,17 +317,17 @@ namespace GameServer
                         SendNotice("交易已锁定");
                         return;
                     }
-                    List<Proto_TradeInfo> changed = msg.Type == "增加商品" ? OfferP09(trade, role, msg.List) : WithdrawP09(trade, me, msg.List);
+                    List<Proto_TradeInfo> changed = msg.Type == "增加商品" ? Offer(trade, role, msg.List) : Withdraw(trade, me, msg.List);
                     if (changed.Count > 0)
                     {
-                        TradeSendP09(trade, new Proto_SC_Trade { Type = msg.Type, Id = me, Objdata = { changed } });
+                        TradeSend(trade, new Proto_SC_Trade { Type = msg.Type, Id = me, Objdata = { changed } });
                     }
                     return;
                 case "锁定交易":
                     foreach (string uid in trade.SameAccount ? new[] { trade.A, trade.B } : new[] { me })
                     {
                         trade.Locked.Add(uid);
-                        TradeSendP09(trade, new Proto_SC_Trade { Type = msg.Type, Id = uid });
+                        TradeSend(trade, new Proto_SC_Trade { Type = msg.Type, Id = uid });
                     }
                     return;
                 case "确认交易":
@@ -337,37 +337,37 @@ namespace GameServer
                         return;
                     }
                     trade.Confirmed.Add(me);
-                    TradeSendP09(trade, new Proto_SC_Trade { Type = msg.Type, Id = me });
+                    TradeSend(trade, new Proto_SC_Trade { Type = msg.Type, Id = me });
                     if (trade.SameAccount || trade.Confirmed.Count == 2)
                     {
-                        ExchangeP09(trade);
+                        ExchangeTradeGoods(trade);
                     }
                     return;
                 case "关闭交易":
-                    EndTradeP09(trade, "交易已取消");
+                    EndTrade(trade, "交易已取消");
                     return;
             }
         }
 
-        private void StartTradeP09(Trade trade)
+        private void StartTrade(Trade trade)
         {
             m_World.Trades.Add(trade);
             trade.Offers[trade.A] = new List<Proto_TradeInfo>();
             trade.Offers[trade.B] = new List<Proto_TradeInfo>();
-            SessionP09(trade.A).Send(LSSPROTO.LSSPROTO_TRADE_FUNC, new Proto_SC_Trade
+            Session(trade.A).Send(LSSPROTO.LSSPROTO_TRADE_FUNC, new Proto_SC_Trade
             {
-                Type = "开始交易", Cdkey = trade.B, Id = m_World.FindRole(trade.B).Character.Name, SameAccount = trade.SameAccount, KUid = SessionP09(trade.A).m_Role.Cdkey,
+                Type = "开始交易", Cdkey = trade.B, Id = m_World.FindRole(trade.B).Character.Name, SameAccount = trade.SameAccount, KUid = Session(trade.A).m_Role.Cdkey,
             });
             if (!trade.SameAccount)
             {
-                SessionP09(trade.B).Send(LSSPROTO.LSSPROTO_TRADE_FUNC, new Proto_SC_Trade { Type = "开始交易", Cdkey = trade.A, Id = m_World.FindRole(trade.A).Character.Name, KUid = trade.B });
+                Session(trade.B).Send(LSSPROTO.LSSPROTO_TRADE_FUNC, new Proto_SC_Trade { Type = "开始交易", Cdkey = trade.A, Id = m_World.FindRole(trade.A).Character.Name, KUid = trade.B });
             }
         }
 
         /// <summary>A trade message to each session of the trade, as the main character of that session.</summary>
-        private void TradeSendP09(Trade trade, Proto_SC_Trade msg)
+        private void TradeSend(Trade trade, Proto_SC_Trade msg)
         {
-            foreach (GameSession s in new[] { SessionP09(trade.A), SessionP09(trade.B) }.Where(s => s != null).Distinct())
+            foreach (GameSession s in new[] { Session(trade.A), Session(trade.B) }.Where(s => s != null).Distinct())
             {
                 Proto_SC_Trade copy = msg.Clone();
                 copy.KUid = s.m_Role.Cdkey;
@@ -376,7 +376,7 @@ namespace GameServer
         }
 
         /// <summary>The offers a list puts on the table (type 1 bag slots, 2 pet slots, 3 gold, 4 crystal), each checked against what the character has.</summary>
-        private List<Proto_TradeInfo> OfferP09(Trade trade, Role role, Proto_TradeList list)
+        private List<Proto_TradeInfo> Offer(Trade trade, Role role, Proto_TradeList list)
         {
             Character c = role.Character;
             List<Proto_TradeInfo> offers = trade.Offers[role.Cdkey];
@@ -422,7 +422,7 @@ namespace GameServer
         }
 
         /// <summary>The offers taken off the table, by their ids.</summary>
-        private static List<Proto_TradeInfo> WithdrawP09(Trade trade, string uid, Proto_TradeList list)
+        private static List<Proto_TradeInfo> Withdraw(Trade trade, string uid, Proto_TradeList list)
         {
             List<Proto_TradeInfo> offers = trade.Offers[uid];
             List<Proto_TradeInfo> removed = offers.Where(o => list != null && list.Index.Contains(o.Id)).ToList();
@@ -431,41 +431,41 @@ namespace GameServer
         }
 
         /// <summary>Both sides give what they offered and take what the other offered, when it all fits; the trade ends either way.</summary>
-        private void ExchangeP09(Trade trade)
+        private void ExchangeTradeGoods(Trade trade)
         {
             Role a = m_World.FindRole(trade.A), b = m_World.FindRole(trade.B);
-            if (!FitsP09(a.Character, trade.Offers[trade.B]) || !FitsP09(b.Character, trade.Offers[trade.A]))
+            if (!TradeFits(a.Character, trade.Offers[trade.B]) || !TradeFits(b.Character, trade.Offers[trade.A]))
             {
-                EndTradeP09(trade, "背包或宠物栏空间不足，交易取消");
+                EndTrade(trade, "背包或宠物栏空间不足，交易取消");
                 return;
             }
             var given = new[] { (a, b, trade.Offers[trade.A]), (b, a, trade.Offers[trade.B]) }
-                .Select(t => (t.Item1, t.Item2, Take: TakeOffersP09(t.Item1.Character, t.Item3))).ToList();
+                .Select(t => (t.Item1, t.Item2, Take: TakeOffers(t.Item1.Character, t.Item3))).ToList();
             foreach ((Role from, Role to, List<object> things) in given)
             {
                 foreach (object thing in things)
                 {
-                    PutP09(to.Character, thing);
+                    Put(to.Character, thing);
                 }
             }
             foreach (Role role in new[] { a, b })
             {
-                GameSession s = SessionP09(role.Cdkey);
-                s?.SendSlotsP09(role, Enumerable.Range(8, role.Character.ItemGridNum - 8));
-                Enumerable.Range(0, Character.MaxPets).ToList().ForEach(i => s?.SendPetP09(role, i));
-                s?.SendMoneyP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL);
+                GameSession s = Session(role.Cdkey);
+                s?.SendSlots(role, Enumerable.Range(8, role.Character.ItemGridNum - 8));
+                Enumerable.Range(0, Character.MaxPets).ToList().ForEach(i => s?.SendPetSlot(role, i));
+                s?.SendMoney(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL);
             }
-            EndTradeP09(trade, "交易成功");
+            EndTrade(trade, "交易成功");
         }
 
-        private static bool FitsP09(Character c, List<Proto_TradeInfo> incoming)
+        private static bool TradeFits(Character c, List<Proto_TradeInfo> incoming)
         {
             return Enumerable.Range(8, c.ItemGridNum - 8).Count(i => c.ItemAt(i) == null) >= incoming.Count(o => o.Type == 1)
                 && Character.MaxPets - c.Pets.Count >= incoming.Count(o => o.Type == 2);
         }
 
         /// <summary>Takes the offered things from the giver: items and pets as they are, money as its amount (a boxed negative type for crystal).</summary>
-        private static List<object> TakeOffersP09(Character c, List<Proto_TradeInfo> offers)
+        private static List<object> TakeOffers(Character c, List<Proto_TradeInfo> offers)
         {
             var taken = new List<object>();
             foreach (Proto_TradeInfo o in offers)
@@ -497,7 +497,7 @@ namespace GameServer
             return taken;
         }
 
-        private static void PutP09(Character c, object thing)
+        private static void Put(Character c, object thing)
         {
             switch (thing)
             {
@@ -519,11 +519,11 @@ namespace GameServer
             }
         }
 
-        private void EndTradeP09(Trade trade, string note)
+        private void EndTrade(Trade trade, string note)
         {
             m_World.Trades.Remove(trade);
-            TradeSendP09(trade, new Proto_SC_Trade { Type = "关闭交易" });
-            foreach (GameSession s in new[] { SessionP09(trade.A), SessionP09(trade.B) }.Where(s => s != null).Distinct())
+            TradeSend(trade, new Proto_SC_Trade { Type = "关闭交易" });
+            foreach (GameSession s in new[] { Session(trade.A), Session(trade.B) }.Where(s => s != null).Distinct())
             {
                 s.SendNotice(note);
             }
@@ -540,7 +540,7 @@ namespace GameServer
         /// quit, dissolve, and the ranks: hand over the presidency, vice-president, backbone, member (also approves a
         /// waiting applicant), kick.
         /// </summary>
-        private void OnFamilyP09(byte[] data)
+        private void OnFamily(byte[] data)
         {
             var msg = Proto_CS_Family.Parser.ParseFrom(data);
             Character c = Me;
@@ -558,7 +558,7 @@ namespace GameServer
                     int pages = Math.Max(1, (m_World.Families.Count + PageSize - 1) / PageSize);
                     int page = Math.Clamp(msg.NowPage, 1, pages);
                     var list = new Proto_FamilyList { NowPage = page, TotalPage = pages };
-                    list.Info.AddRange(m_World.Families.Skip((page - 1) * PageSize).Take(PageSize).Select(FamilyInfoP09));
+                    list.Info.AddRange(m_World.Families.Skip((page - 1) * PageSize).Take(PageSize).Select(FamilyInfo));
                     Send(LSSPROTO.LSSPROTO_FAMILY_FUNC, new Proto_SC_Family { Type = msg.Type, FamilyList = list });
                     return;
                 case "查询家族信息":
@@ -568,7 +568,7 @@ namespace GameServer
                         SendNotice("公会不存在");
                         return;
                     }
-                    Send(LSSPROTO.LSSPROTO_FAMILY_FUNC, new Proto_SC_Family { Type = msg.Type, OnlyFamilyInfo = FamilyInfoP09(found) });
+                    Send(LSSPROTO.LSSPROTO_FAMILY_FUNC, new Proto_SC_Family { Type = msg.Type, OnlyFamilyInfo = FamilyInfo(found) });
                     return;
                 case "申请加入":
                 case "一键加入":
@@ -596,8 +596,8 @@ namespace GameServer
                         join.Members.Add(new FamilyMember { Uid = m_Role.Cdkey, Identity = join.Status == 1 ? 1 : 0 });
                         if (join.Status == 1)
                         {
-                            EnterFamilyP09(m_Role.Cdkey, join, 1);
-                            Send(LSSPROTO.LSSPROTO_FAMILY_FUNC, new Proto_SC_Family { Type = "家族信息", SelfInfo = SelfInfoP09(join, join.Members.Last()) });
+                            EnterFamily(m_Role.Cdkey, join, 1);
+                            Send(LSSPROTO.LSSPROTO_FAMILY_FUNC, new Proto_SC_Family { Type = "家族信息", SelfInfo = SelfInfo(join, join.Members.Last()) });
                         }
                         else
                         {
@@ -631,8 +631,8 @@ namespace GameServer
                         };
                         m_World.Families.Add(family);
                         family.Members.Add(new FamilyMember { Uid = m_Role.Cdkey, Identity = 4 });
-                        EnterFamilyP09(m_Role.Cdkey, family, 4);
-                        Send(LSSPROTO.LSSPROTO_FAMILY_FUNC, new Proto_SC_Family { Type = "家族信息", SelfInfo = SelfInfoP09(family, family.Members[0]) });
+                        EnterFamily(m_Role.Cdkey, family, 4);
+                        Send(LSSPROTO.LSSPROTO_FAMILY_FUNC, new Proto_SC_Family { Type = "家族信息", SelfInfo = SelfInfo(family, family.Members[0]) });
                     }
                     return;
             }
@@ -646,7 +646,7 @@ namespace GameServer
                 case "家族信息":
                     break;
                 case "成员列表":
-                    SendMembersP09(mine, msg.NowPage);
+                    SendMembers(mine, msg.NowPage);
                     return;
                 case "招募成员":
                 case "停止招募":
@@ -682,7 +682,7 @@ namespace GameServer
                         SendNotice("会长不能退出公会");
                         return;
                     }
-                    LeaveFamilyP09(mine, m_Role.Cdkey);
+                    LeaveFamily(mine, m_Role.Cdkey);
                     return;
                 case "解散工会":
                     if (self.Identity != 4)
@@ -690,12 +690,12 @@ namespace GameServer
                         SendNotice("权限不足");
                         return;
                     }
-                    if (!CodeRightP09(msg.Code))
+                    if (!CodeRight(msg.Code))
                     {
                         SendNotice("验证码错误");
                         return;
                     }
-                    mine.Members.ToList().ForEach(m => LeaveFamilyP09(mine, m.Uid));
+                    mine.Members.ToList().ForEach(m => LeaveFamily(mine, m.Uid));
                     m_World.Families.Remove(mine);
                     return;
                 case "转移会长":
@@ -709,14 +709,14 @@ namespace GameServer
                         SendNotice("权限不足");
                         return;
                     }
-                    if (rank == 4 && !CodeRightP09(msg.Code))
+                    if (rank == 4 && !CodeRight(msg.Code))
                     {
                         SendNotice("验证码错误");
                         return;
                     }
                     if (msg.Type == "踢出工会")
                     {
-                        LeaveFamilyP09(mine, target.Uid);
+                        LeaveFamily(mine, target.Uid);
                     }
                     else
                     {
@@ -725,18 +725,18 @@ namespace GameServer
                             SendNotice("公会人数已满");
                             return;
                         }
-                        EnterFamilyP09(target.Uid, mine, rank);
+                        EnterFamily(target.Uid, mine, rank);
                         if (rank == 4)
                         {
-                            EnterFamilyP09(m_Role.Cdkey, mine, 3);
+                            EnterFamily(m_Role.Cdkey, mine, 3);
                         }
                     }
-                    SendMembersP09(mine, 1);
+                    SendMembers(mine, 1);
                     return;
                 default:
                     return;
             }
-            Send(LSSPROTO.LSSPROTO_FAMILY_FUNC, new Proto_SC_Family { Type = "家族信息", SelfInfo = SelfInfoP09(mine, self) });
+            Send(LSSPROTO.LSSPROTO_FAMILY_FUNC, new Proto_SC_Family { Type = "家族信息", SelfInfo = SelfInfo(mine, self) });
         }
 
         private static int Joined(Family f)
@@ -745,14 +745,14 @@ namespace GameServer
         }
 
         /// <summary>The code of the verification box (messageCodePanel) against the one last sent to the account's phone.</summary>
-        private bool CodeRightP09(string code)
+        private bool CodeRight(string code)
         {
             string phone = m_World.AccountOf(m_Role)?.Phone ?? "";
             return !string.IsNullOrEmpty(code) && m_World.Codes.TryGetValue(phone, out string sent) && sent == code;
         }
 
         /// <summary>A character takes a rank in a family: its family fields follow, and a newcomer gets the family's red packets.</summary>
-        private void EnterFamilyP09(string uid, Family family, int identity)
+        private void EnterFamily(string uid, Family family, int identity)
         {
             Role role = m_World.FindRole(uid);
             bool newcomer = role.Character.FamilyId != family.Id;
@@ -760,15 +760,15 @@ namespace GameServer
             role.Character.FamilyId = family.Id;
             role.Character.FamilyJob = identity;
             family.Log += $"{role.Character.Name} {(newcomer ? "加入了公会" : "成为" + new[] { "", "成员", "骨干", "副会长", "会长" }[identity])}\n";
-            GameSession s = SessionP09(uid);
-            s?.SendFamilyFieldsP09(role);
+            GameSession s = Session(uid);
+            s?.SendFamilyFields(role);
             if (newcomer)
             {
-                s?.SendRedPacketsP09(role);
+                s?.SendRedPackets(role);
             }
         }
 
-        private void LeaveFamilyP09(Family family, string uid)
+        private void LeaveFamily(Family family, string uid)
         {
             Role role = m_World.FindRole(uid);
             family.Members.RemoveAll(m => m.Uid == uid);
@@ -778,11 +778,11 @@ namespace GameServer
                 role.Character.FamilyJob = 0;
                 family.Log += role.Character.Name + " 离开了公会\n";
             }
-            SessionP09(uid)?.SendFamilyFieldsP09(role);
+            Session(uid)?.SendFamilyFields(role);
         }
 
         /// <summary>The family name, rank and badge of a character (the client's familyName, familyJob, familyBadge).</summary>
-        private void SendFamilyFieldsP09(Role role)
+        private void SendFamilyFields(Role role)
         {
             Family family = m_World.FamilyOf(role.Character);
             var update = new Proto_SC_UpdatePlayer { KUid = role.Cdkey };
@@ -792,7 +792,7 @@ namespace GameServer
             Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, update);
         }
 
-        private Proto_FamilyListInfo FamilyInfoP09(Family f)
+        private Proto_FamilyListInfo FamilyInfo(Family f)
         {
             string president = f.Members.Where(m => m.Identity == 4).Select(m => m_World.FindRole(m.Uid)?.Character?.Name).FirstOrDefault() ?? "";
             return new Proto_FamilyListInfo
@@ -802,9 +802,9 @@ namespace GameServer
             };
         }
 
-        private Proto_FamilySelfInfo SelfInfoP09(Family f, FamilyMember self)
+        private Proto_FamilySelfInfo SelfInfo(Family f, FamilyMember self)
         {
-            Proto_FamilyListInfo info = FamilyInfoP09(f);
+            Proto_FamilyListInfo info = FamilyInfo(f);
             return new Proto_FamilySelfInfo
             {
                 Id = f.Id, FamilyName = f.Name, Level = f.Level, Num = info.Num, Maxnum = f.Maxnum, PresidentName = info.PresidentName,
@@ -814,7 +814,7 @@ namespace GameServer
         }
 
         /// <summary>"成员信息": a page of ten members (the waiting ones too), with the member count and the family's size.</summary>
-        private void SendMembersP09(Family f, int page)
+        private void SendMembers(Family f, int page)
         {
             const int PageSize = 10;
             int pages = Math.Max(1, (f.Members.Count + PageSize - 1) / PageSize);
@@ -825,15 +825,15 @@ namespace GameServer
                 Character c = m_World.FindRole(m.Uid)?.Character;
                 members.Info.Add(new Proto_FamilyMemberInfo
                 {
-                    Id = m.Uid, Name = c?.Name ?? "", Level = c?.Level ?? 0, Job = JobNameP09(m_World, c?.Job ?? 0),
-                    Active = m.Active, Online = SessionP09(m.Uid) != null ? 1 : 0, Identity = m.Identity,
+                    Id = m.Uid, Name = c?.Name ?? "", Level = c?.Level ?? 0, Job = JobName(m_World, c?.Job ?? 0),
+                    Active = m.Active, Online = Session(m.Uid) != null ? 1 : 0, Identity = m.Identity,
                 });
             }
             Send(LSSPROTO.LSSPROTO_FAMILY_FUNC, new Proto_SC_Family { Type = "成员信息", MemberInfo = members });
         }
 
         /// <summary>"获取数据": the family's trial boss and its challenges left today; "开始挑战" spends one and meets the boss.</summary>
-        private void OnFamilyTrialP09(byte[] data)
+        private void OnFamilyTrial(byte[] data)
         {
             var msg = Proto_CS_FamilyTrial.Parser.ParseFrom(data);
             Family family = m_World.FamilyOf(Me);
@@ -862,7 +862,7 @@ namespace GameServer
         /// The family brawl: with no one named, the brawl's state (challenges of the family trial's kind: left and the limit);
         /// naming a player of another family forces a battle with it.
         /// </summary>
-        private void OnFamilyBrawlP09(byte[] data)
+        private void OnFamilyBrawl(byte[] data)
         {
             var msg = Proto_CS_FamilyBrawl.Parser.ParseFrom(data);
             Family family = m_World.FamilyOf(Me);
@@ -877,7 +877,7 @@ namespace GameServer
                 Send(LSSPROTO.LSSPROTO_FAMILY_BRAWL, new Proto_SC_FamilyTrial { Left = family.TrialLeft, Limit = limit });
                 return;
             }
-            GameSession other = SessionP09(msg.Cdkey);
+            GameSession other = Session(msg.Cdkey);
             Family theirs = m_World.FamilyOf(m_World.FindRole(msg.Cdkey)?.Character);
             if (other == null || theirs == null || theirs == family || m_World.FindBattle(msg.Cdkey) != null || m_World.FindBattle(m_Role.Cdkey) != null)
             {
@@ -895,7 +895,7 @@ namespace GameServer
         #region red packets
 
         /// <summary>"新增红包": the red packets of the character's family that it has not opened and that have shares left.</summary>
-        private void SendRedPacketsP09(Role role)
+        private void SendRedPackets(Role role)
         {
             Family family = m_World.FamilyOf(role.Character);
             var msg = new Proto_SC_FamilyRedPacket { Type = "新增红包", KUid = role.Cdkey };
@@ -912,7 +912,7 @@ namespace GameServer
         /// "开启红包": a share of what is left (the last share takes the rest) goes to the character's crystal, and it gets who
         /// took what; a packet with no share left, or one it opened already, is "红包没了".
         /// </summary>
-        private void OnRedPacketP09(byte[] data)
+        private void OnRedPacket(byte[] data)
         {
             var msg = Proto_CS_FamilyRedPacket.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
@@ -929,8 +929,8 @@ namespace GameServer
                 int share = sharesLeft == 1 ? left : Random.Shared.Next(1, Math.Max(2, left * 2 / sharesLeft));
                 packet.Takers.Add(role.Cdkey);
                 packet.Shares.Add(share);
-                AddMoneyP08(role.Character, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL, share);
-                SendMoneyP08(role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL);
+                AddMoney(role.Character, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL, share);
+                SendMoney(role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL);
                 reply.Type = "开启红包";
                 info.My = share;
                 info.Name.AddRange(packet.Takers.Select(u => m_World.FindRole(u)?.Character?.Name ?? ""));

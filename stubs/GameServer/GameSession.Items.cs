@@ -1,4 +1,4 @@
-// Game server stand-in: items (P05) — the bag pushes and the item, backpack, lock and up-star card requests; crafting, the
+// Game server stand-in: items — the bag pushes and the item, backpack, lock and up-star card requests; crafting, the
 // crystal and gathering are in GameSession.Make/Crystal/Gather.cs.
 using System;
 using System.Collections.Generic;
@@ -9,16 +9,16 @@ namespace GameServer
 {
     public partial class GameSession
     {
-        partial void RegisterP05()
+        partial void RegisterItems()
         {
-            m_Handlers[LSSPROTO.LSSPROTO_USE_ITEM_FUNC] = OnUseItemP05;
-            m_Handlers[LSSPROTO.LSSPROTO_MOVE_ITEM_FUNC] = OnMoveItemP05;
-            m_Handlers[LSSPROTO.LSSPROTO_BACKPACK_FUNC] = OnBackpackP05;
-            Chain(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItemP05);
-            RegisterGatherP05();
-            RegisterMakeP05();
-            m_Handlers[LSSPROTO.LSSPROTO_CRYSTAL_FUNC] = OnCrystalP05;
-            Chain(LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC, OnPetUpStarP05);
+            m_Handlers[LSSPROTO.LSSPROTO_USE_ITEM_FUNC] = OnUseItem;
+            m_Handlers[LSSPROTO.LSSPROTO_MOVE_ITEM_FUNC] = OnMoveItem;
+            m_Handlers[LSSPROTO.LSSPROTO_BACKPACK_FUNC] = OnBackpack;
+            Chain(LSSPROTO.LSSPROTO_LOCK_FUNC, OnLockItem);
+            RegisterGather();
+            RegisterMake();
+            m_Handlers[LSSPROTO.LSSPROTO_CRYSTAL_FUNC] = OnCrystal;
+            Chain(LSSPROTO.LSSPROTO_PET_UPSTAR_FUNC, OnPetUpStarCard);
             m_OnCharLogin.Add(SendBag);
         }
 
@@ -48,11 +48,11 @@ namespace GameServer
             SendItems(Enumerable.Range(0, c.ItemGridNum));
         }
 
-        /// <summary>A server message box asking to confirm (P01's AskMessageBox); confirm runs when the player confirms.</summary>
-        private void ConfirmP05(string type, string text, Action confirm)
+        /// <summary>A server message box asking to confirm (AskMessageBox); confirm runs when the player confirms.</summary>
+        private void Confirm(string type, string text, Action confirm)
         {
             var box = new Proto_SC_MessageBox { Type = type, Title = type, Msg = text, ConfirmName = "确 定", CancelName = "取 消" };
-            AskMessageBoxP01(box, (operation, select) =>
+            AskMessageBox(box, (operation, select) =>
             {
                 if (operation == 0)
                 {
@@ -65,7 +65,7 @@ namespace GameServer
         /// The worn slot of an equipment kind (the kinds of ItemCategory): weapons 2, shield 3, head 0, body 1,
         /// feet 4, ring 5, other trinkets 6, crystal 7; -1 for what is not worn.
         /// </summary>
-        private static int WornSlotP05(int type)
+        private static int WornSlot(int type)
         {
             if (type <= 6) return 2;
             if (type == 7) return 3;
@@ -77,7 +77,7 @@ namespace GameServer
             return type == 22 ? 7 : -1;
         }
 
-        private ItemType TypeOfP05(Item item)
+        private ItemType TypeOf(Item item)
         {
             m_World.ItemTypes.TryGetValue(item.Id, out ItemType t);
             return t ?? new ItemType { Type = 99 };
@@ -87,7 +87,7 @@ namespace GameServer
         /// ItemManager.SendUseItem: equipment goes on (the worn piece comes off into its slot); the up-star card offers the pets;
         /// an item for a target asks for the target (选择对象数据); another item is used on the character at once.
         /// </summary>
-        private void OnUseItemP05(byte[] data)
+        private void OnUseItem(byte[] data)
         {
             var msg = Proto_CS_UseItem.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -96,8 +96,8 @@ namespace GameServer
             {
                 return;
             }
-            ItemType t = TypeOfP05(item);
-            int slot = WornSlotP05(t.Type);
+            ItemType t = TypeOf(item);
+            int slot = WornSlot(t.Type);
             if (slot >= 0)
             {
                 if (item.Index < 8)
@@ -115,7 +115,7 @@ namespace GameServer
             }
             else if (item.Id == m_World.UpStarCard)
             {
-                OnPetUpStarP05(new Proto_CS_PetUpStar { Type = "升星卡合成", Index = item.Index }.ToByteArray());
+                OnPetUpStarCard(new Proto_CS_PetUpStar { Type = "升星卡合成", Index = item.Index }.ToByteArray());
             }
             else if (t.Useaction == 0)
             {
@@ -123,16 +123,16 @@ namespace GameServer
             }
             else if (t.Target > 0)
             {
-                Send(LSSPROTO.LSSPROTO_BACKPACK_FUNC, TargetsP05(item.Index));
+                Send(LSSPROTO.LSSPROTO_BACKPACK_FUNC, Targets(item.Index));
             }
             else
             {
-                UseOnP05(item, 0);
+                UseOn(item, 0);
             }
         }
 
         /// <summary>The targets an item can be used on: the character (Id 0) with its pets (Id slot + 1).</summary>
-        private Proto_SC_Backpack TargetsP05(int index)
+        private Proto_SC_Backpack Targets(int index)
         {
             Character c = m_Role.Character;
             var reply = new Proto_SC_Backpack { Type = "选择对象数据", Haveitemindex = index, KUid = m_Role.Cdkey };
@@ -150,10 +150,10 @@ namespace GameServer
         }
 
         /// <summary>Uses one of the item on the target (0 the character, 1.. its pet in slot target - 1): its Hp and Fp columns restore HP and MP.</summary>
-        private void UseOnP05(Item item, int target)
+        private void UseOn(Item item, int target)
         {
             Character c = m_Role.Character;
-            ItemType t = TypeOfP05(item);
+            ItemType t = TypeOf(item);
             Proto_PetInfo pet = target > 0 ? c.Pet(target - 1) : null;
             if (target > 0 && pet == null)
             {
@@ -182,7 +182,7 @@ namespace GameServer
         }
 
         /// <summary>ItemManager.SendItemMove: the two slots swap (a worn slot takes only its kind); ITEM_MOVE tells the client.</summary>
-        private void OnMoveItemP05(byte[] data)
+        private void OnMoveItem(byte[] data)
         {
             var msg = Proto_CS_MoveItem.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -193,7 +193,7 @@ namespace GameServer
                 return;
             }
             Item other = c.ItemAt(to);
-            if ((to < 8 && WornSlotP05(TypeOfP05(item).Type) != to) || (other != null && item.Index < 8 && WornSlotP05(TypeOfP05(other).Type) != item.Index))
+            if ((to < 8 && WornSlot(TypeOf(item).Type) != to) || (other != null && item.Index < 8 && WornSlot(TypeOf(other).Type) != item.Index))
             {
                 return;
             }
@@ -206,7 +206,7 @@ namespace GameServer
         }
 
         /// <summary>ItemManager.SendBackPackMessage and its kin: the backpack's requests by type.</summary>
-        private void OnBackpackP05(byte[] data)
+        private void OnBackpack(byte[] data)
         {
             var msg = Proto_CS_Backpack.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -243,44 +243,44 @@ namespace GameServer
                     SendItems(item.Index, free);
                     break;
                 case "整理背包":
-                    SortBagP05(c);
+                    SortBag(c);
                     SendItems(Enumerable.Range(8, c.ItemGridNum - 8));
                     break;
                 case "增加道具栏":
-                    AddSlotsP05(c);
+                    AddSlots(c);
                     break;
                 case "修理单件":
-                    if (item != null && RepairCostP05(item) > 0 && PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RepairCostP05(item)))
+                    if (item != null && RepairCost(item) > 0 && Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RepairCost(item)))
                     {
-                        RepairP05(item, false);
+                        Repair(item, false);
                         SendItems(item.Index);
                     }
                     break;
                 case "获取一键修理价格":
-                    OneKeyP05(c.Items.Where(i => RepairCostP05(i) > 0).ToList(), RepairCostP05, "一键修理", "修理", "没有需要修理的装备", i => RepairP05(i, false));
+                    OneKey(c.Items.Where(i => RepairCost(i) > 0).ToList(), RepairCost, "一键修理", "修理", "没有需要修理的装备", i => Repair(i, false));
                     break;
                 case "获取一键鉴定价格":
-                    OneKeyP05(c.Items.Where(i => !i.Appraised).ToList(), AppraiseCostP05, "一键鉴定", "鉴定", "没有需要鉴定的道具", i => i.Appraised = true);
+                    OneKey(c.Items.Where(i => !i.Appraised).ToList(), AppraiseCost, "一键鉴定", "鉴定", "没有需要鉴定的道具", i => i.Appraised = true);
                     break;
                 case "使用道具到指定对象":
-                    if (item != null && TypeOfP05(item).Useaction != 0)
+                    if (item != null && TypeOf(item).Useaction != 0)
                     {
-                        UseOnP05(item, msg.Objindex);
+                        UseOn(item, msg.Objindex);
                         // the open target list shows the targets as they are now
-                        Send(LSSPROTO.LSSPROTO_BACKPACK_FUNC, TargetsP05(item.Index));
+                        Send(LSSPROTO.LSSPROTO_BACKPACK_FUNC, Targets(item.Index));
                     }
                     break;
             }
         }
 
         /// <summary>Merges the bag's piles of one type (up to the pile size) and lays the bag out by kind and id from slot 8.</summary>
-        private void SortBagP05(Character c)
+        private void SortBag(Character c)
         {
-            var bag = c.Items.Where(i => i.Index >= 8).OrderBy(i => TypeOfP05(i).Type).ThenBy(i => i.Id).ThenBy(i => i.Index).ToList();
+            var bag = c.Items.Where(i => i.Index >= 8).OrderBy(i => TypeOf(i).Type).ThenBy(i => i.Id).ThenBy(i => i.Index).ToList();
             var laid = new List<Item>();
             foreach (Item i in bag)
             {
-                int max = Math.Max(1, TypeOfP05(i).Maxremain);
+                int max = Math.Max(1, TypeOf(i).Maxremain);
                 Item pile = laid.LastOrDefault(p => p.Id == i.Id && p.Pile < max && p.Appraised == i.Appraised && p.Locked == i.Locked && max > 1);
                 if (pile != null)
                 {
@@ -304,18 +304,18 @@ namespace GameServer
         }
 
         /// <summary>The next cells of the bag for gold, after the player confirms their price.</summary>
-        private void AddSlotsP05(Character c)
+        private void AddSlots(Character c)
         {
-            if (c.ItemGridNum >= CharacterMaxSlotsP05)
+            if (c.ItemGridNum >= CharacterMaxSlots)
             {
                 SendNotice("道具栏已全部开启");
                 return;
             }
-            int cells = Math.Min(m_World.BagCells, CharacterMaxSlotsP05 - c.ItemGridNum);
+            int cells = Math.Min(m_World.BagCells, CharacterMaxSlots - c.ItemGridNum);
             int cost = m_World.BagCellPrice * (1 + (c.ItemGridNum - 28) / m_World.BagCells);
-            ConfirmP05("增加道具栏", $"是否花费{cost}魔币开启{cells}格道具栏？", () =>
+            Confirm("增加道具栏", $"是否花费{cost}魔币开启{cells}格道具栏？", () =>
             {
-                if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, cost))
+                if (Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, cost))
                 {
                     c.ItemGridNum += cells;
                     SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_ITEMGRIDNUM, p => p.ItemGridNum = c.ItemGridNum);
@@ -324,21 +324,21 @@ namespace GameServer
         }
 
         /// <summary>The client's slot count (CharacterDefine.MAX_ITEM_COUNT).</summary>
-        private const int CharacterMaxSlotsP05 = 68;
+        private const int CharacterMaxSlots = 68;
 
         /// <summary>Repair of worn durability: level × the durability missing (as makePanel shows it); 0 when nothing is to mend.</summary>
-        private int RepairCostP05(Item item)
+        private int RepairCost(Item item)
         {
-            return item.MaxDurable > 0 && item.Durable < item.MaxDurable && item.Appraised ? Math.Max(1, TypeOfP05(item).Level) * (item.MaxDurable - item.Durable) : 0;
+            return item.MaxDurable > 0 && item.Durable < item.MaxDurable && item.Appraised ? Math.Max(1, TypeOf(item).Level) * (item.MaxDurable - item.Durable) : 0;
         }
 
-        private int AppraiseCostP05(Item item)
+        private int AppraiseCost(Item item)
         {
-            return Math.Max(1, TypeOfP05(item).Level) * 100;
+            return Math.Max(1, TypeOf(item).Level) * 100;
         }
 
         /// <summary>Mends the durability; a plain repair costs a tenth of what it mends off the maximum, a perfect one nothing.</summary>
-        private static void RepairP05(Item item, bool perfect)
+        private static void Repair(Item item, bool perfect)
         {
             if (!perfect)
             {
@@ -348,7 +348,7 @@ namespace GameServer
         }
 
         /// <summary>A one-key service over the items given: their total price to confirm, then each done and pushed.</summary>
-        private void OneKeyP05(List<Item> items, Func<Item, int> cost, string type, string verb, string none, Action<Item> work)
+        private void OneKey(List<Item> items, Func<Item, int> cost, string type, string verb, string none, Action<Item> work)
         {
             if (items.Count == 0)
             {
@@ -356,9 +356,9 @@ namespace GameServer
                 return;
             }
             int total = items.Sum(cost);
-            ConfirmP05(type, $"{verb}{items.Count}件道具需要{total}魔币，是否{verb}？", () =>
+            Confirm(type, $"{verb}{items.Count}件道具需要{total}魔币，是否{verb}？", () =>
             {
-                if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, total))
+                if (Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, total))
                 {
                     items.ForEach(work);
                     SendItems(items.Select(i => i.Index));
@@ -367,7 +367,7 @@ namespace GameServer
         }
 
         /// <summary>Lock requests on items (上锁道具 / 解锁道具, the latter with the security code); others go on.</summary>
-        private bool OnLockItemP05(byte[] data)
+        private bool OnLockItem(byte[] data)
         {
             var msg = Proto_CS_Lock.Parser.ParseFrom(data);
             if (msg.Type != "上锁道具" && msg.Type != "解锁道具")
@@ -391,10 +391,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// ItemManager.SendPetUpStarMessage (升星卡合成, Index the card's slot): the pets that can take a star (P06's rule: five at
-        /// most above their first), to choose from; PetManager's answer (宠物升星) is P06's, which takes the card.
+        /// ItemManager.SendPetUpStarMessage (升星卡合成, Index the card's slot): the pets that can take a star (the pets' rule: five at
+        /// most above their first), to choose from; PetManager's answer (宠物升星) is the pets' handler's, which takes the card.
         /// </summary>
-        private bool OnPetUpStarP05(byte[] data)
+        private bool OnPetUpStarCard(byte[] data)
         {
             var msg = Proto_CS_PetUpStar.Parser.ParseFrom(data);
             Character c = m_Role?.Character;

@@ -1,4 +1,4 @@
-// Game server stand-in, part P04: the PvP ladders (the peak contest and the contest for all): season, teams by score,
+// Game server stand-in: the PvP ladders (the peak contest and the contest for all): season, teams by score,
 // sign-up with a team name, and the ladder shop paid in the ladder's coins.
 using System.Linq;
 
@@ -62,7 +62,7 @@ namespace GameServer
             }
             if (refusal != null)
             {
-                RefuseP04(ladder.Type, refusal);
+                Refuse(ladder.Type, refusal);
             }
             var reply = new Proto_SC_Activity
             {

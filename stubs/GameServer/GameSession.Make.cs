@@ -1,4 +1,4 @@
-// Game server stand-in: crafting (P05) — recipes and making (RECIPE), repair and appraisal (PRODUCTION), gems (GEM_FUNCTION)
+// Game server stand-in: crafting — recipes and making (RECIPE), repair and appraisal (PRODUCTION), gems (GEM_FUNCTION)
 // and equipment enhancement (EQUIP_FORCE), their costs from the world's recipes and the client's config rows.
 using System;
 using System.Collections.Generic;
@@ -9,17 +9,17 @@ namespace GameServer
 {
     public partial class GameSession
     {
-        /// <summary>Registered from RegisterP05.</summary>
-        private void RegisterMakeP05()
+        /// <summary>Registered from RegisterItems.</summary>
+        private void RegisterMake()
         {
-            m_Handlers[LSSPROTO.LSSPROTO_RECIPE_FUNC] = OnRecipeP05;
-            m_Handlers[LSSPROTO.LSSPROTO_PRODUCTION_FUNC] = OnProductionP05;
-            m_Handlers[LSSPROTO.LSSPROTO_GEM_FUNCTION] = OnGemP05;
-            m_Handlers[LSSPROTO.LSSPROTO_EQUIP_FORCE_FUNC] = OnEquipForceP05;
+            m_Handlers[LSSPROTO.LSSPROTO_RECIPE_FUNC] = OnRecipe;
+            m_Handlers[LSSPROTO.LSSPROTO_PRODUCTION_FUNC] = OnProduction;
+            m_Handlers[LSSPROTO.LSSPROTO_GEM_FUNCTION] = OnGem;
+            m_Handlers[LSSPROTO.LSSPROTO_EQUIP_FORCE_FUNC] = OnEquipForce;
         }
 
         /// <summary>MakeManager.SendRecipe: the recipe kinds (发送类型), one recipe (发送制造数据), or making it (制造道具).</summary>
-        private void OnRecipeP05(byte[] data)
+        private void OnRecipe(byte[] data)
         {
             var msg = Proto_CS_Recipe.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -37,7 +37,7 @@ namespace GameServer
                     foreach (RecipeKind kind in m_World.RecipeKinds)
                     {
                         var info = new Proto_RecipeTypeInfo { Name = kind.Name, Level = c.MakeLevel };
-                        info.Data.Add(kind.Recipes.Select(r => RecipeEntryP05(r)));
+                        info.Data.Add(kind.Recipes.Select(r => RecipeEntry(r)));
                         reply.Data1.List.Add(info);
                     }
                     break;
@@ -47,16 +47,16 @@ namespace GameServer
                         return;
                     }
                     reply.Type = "发送制造数据";
-                    reply.Data2 = RecipeOneP05(c, recipe);
+                    reply.Data2 = RecipeOne(c, recipe);
                     break;
                 case "制造道具":
-                    if (recipe == null || !MakeP05(c, recipe, msg, reply.Item))
+                    if (recipe == null || !Make(c, recipe, msg, reply.Item))
                     {
                         return;
                     }
                     reply.Type = "制造道具";
                     Send(LSSPROTO.LSSPROTO_RECIPE_FUNC, reply);
-                    reply = new Proto_SC_Recipe { Type = "发送制造数据", Data2 = RecipeOneP05(c, recipe), KUid = m_Role.Cdkey };
+                    reply = new Proto_SC_Recipe { Type = "发送制造数据", Data2 = RecipeOne(c, recipe), KUid = m_Role.Cdkey };
                     break;
                 default:
                     return;
@@ -65,7 +65,7 @@ namespace GameServer
         }
 
         /// <summary>A recipe in the kinds' list: its product, with the recipe's level and the product's id as Index (what MakeManager.Open looks for).</summary>
-        private Proto_ItemData RecipeEntryP05(Recipe r)
+        private Proto_ItemData RecipeEntry(Recipe r)
         {
             Proto_ItemData entry = m_World.NewItem(r.Item).ToProto(m_World);
             entry.Index = r.Item;
@@ -74,12 +74,12 @@ namespace GameServer
         }
 
         /// <summary>One recipe as the make view shows it: the product, what it needs against what the bag holds, how many can be made.</summary>
-        private Proto_RecipeOne RecipeOneP05(Character c, Recipe r)
+        private Proto_RecipeOne RecipeOne(Character c, Recipe r)
         {
             var one = new Proto_RecipeOne
             {
-                Id = r.Item, Gold = r.Gold, Level = c.MakeLevel, Exp = c.MakeExp, Nextexp = MakeNextExpP05(c.MakeLevel),
-                Item = RecipeEntryP05(r),
+                Id = r.Item, Gold = r.Gold, Level = c.MakeLevel, Exp = c.MakeExp, Nextexp = MakeNextExp(c.MakeLevel),
+                Item = RecipeEntry(r),
             };
             int max = r.Gold > 0 ? c.Gold / r.Gold : 99;
             foreach (List<int> need in r.Needs)
@@ -93,7 +93,7 @@ namespace GameServer
             return one;
         }
 
-        private static long MakeNextExpP05(int level)
+        private static long MakeNextExp(int level)
         {
             return level * 100;
         }
@@ -103,7 +103,7 @@ namespace GameServer
         /// item count one a piece), takes them and adds the products to the bag; equipment gets a quality (a quality stone
         /// raises the lowest), and pieces below the quality kept are sold at half their price. False, with a tip, when refused.
         /// </summary>
-        private bool MakeP05(Character c, Recipe r, Proto_CS_Recipe msg, ICollection<Proto_ItemData> made)
+        private bool Make(Character c, Recipe r, Proto_CS_Recipe msg, ICollection<Proto_ItemData> made)
         {
             int num = Math.Max(1, msg.Num);
             Item gem = msg.Haveitemindex >= 8 ? c.ItemAt(msg.Haveitemindex) : null;
@@ -124,7 +124,7 @@ namespace GameServer
                 SendNotice("魔币不足");
                 return false;
             }
-            bool equip = TypeOfP05(m_World.NewItem(r.Item)).Type < 23;
+            bool equip = TypeOf(m_World.NewItem(r.Item)).Type < 23;
             int free = Enumerable.Range(8, c.ItemGridNum - 8).Count(i => c.ItemAt(i) == null);
             if (free < (equip ? num : 1))
             {
@@ -154,7 +154,7 @@ namespace GameServer
                 piece.Quality = Math.Max(stone != null ? 3 : 1, Random.Shared.Next(1, 5));
                 if (perfect != null)
                 {
-                    ItemType t = TypeOfP05(piece);
+                    ItemType t = TypeOf(piece);
                     piece.Attack = t.AttackMax;
                     piece.Defence = t.DefenceMax;
                     piece.Agility = t.AgilityMax;
@@ -162,11 +162,11 @@ namespace GameServer
                 }
                 if (gem != null)
                 {
-                    piece.Jewelry = "镶嵌：" + TypeOfP05(gem).Name;
+                    piece.Jewelry = "镶嵌：" + TypeOf(gem).Name;
                 }
                 if (piece.Quality - 1 < msg.GetQuality)
                 {
-                    sold += TypeOfP05(piece).Cost / 2;
+                    sold += TypeOf(piece).Cost / 2;
                     continue;
                 }
                 piece.Index = c.FreeSlot();
@@ -180,9 +180,9 @@ namespace GameServer
             }
             c.Gold += sold;
             c.MakeExp += 10 * num;
-            while (c.MakeExp >= MakeNextExpP05(c.MakeLevel))
+            while (c.MakeExp >= MakeNextExp(c.MakeLevel))
             {
-                c.MakeExp -= (int)MakeNextExpP05(c.MakeLevel);
+                c.MakeExp -= (int)MakeNextExp(c.MakeLevel);
                 c.MakeLevel++;
             }
             SendItems(changed);
@@ -194,7 +194,7 @@ namespace GameServer
         /// MakeManager.SendProduction: repair (修理道具; with a same piece of no higher quality as sacrifice, Flg 1, a perfect
         /// repair at makePanel's price) or appraisal (鉴定道具) of a bag piece, paid in gold; the answer's Flg 0 is success.
         /// </summary>
-        private void OnProductionP05(byte[] data)
+        private void OnProduction(byte[] data)
         {
             var msg = Proto_CS_Production.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -209,14 +209,14 @@ namespace GameServer
                 reply.Type = "发送修理数据";
                 Item sacrifice = msg.Flg == 1 ? c.ItemAt(msg.Haveitemindex2) : null;
                 bool perfect = sacrifice != null && sacrifice.Id == item.Id && sacrifice != item && sacrifice.Quality <= item.Quality;
-                int cost = perfect ? PerfectRepairCostP05(item.Quality, sacrifice.Quality) : RepairCostP05(item);
+                int cost = perfect ? PerfectRepairCost(item.Quality, sacrifice.Quality) : RepairCost(item);
                 if (msg.Flg == 1 && !perfect)
                 {
                     SendNotice("当前物品不可放入");
                 }
-                else if (RepairCostP05(item) > 0 && PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, cost))
+                else if (RepairCost(item) > 0 && Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, cost))
                 {
-                    RepairP05(item, perfect);
+                    Repair(item, perfect);
                     if (perfect)
                     {
                         c.TakeFrom(sacrifice, 1);
@@ -229,7 +229,7 @@ namespace GameServer
             else if (msg.Type == "鉴定道具")
             {
                 reply.Type = "发送鉴定数据";
-                if (!item.Appraised && PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, AppraiseCostP05(item)))
+                if (!item.Appraised && Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, AppraiseCost(item)))
                 {
                     item.Appraised = true;
                     SendItems(item.Index);
@@ -244,7 +244,7 @@ namespace GameServer
         }
 
         /// <summary>makePanel's perfect-repair price: 2000 doubled per quality of the piece, doubled again per quality the sacrifice lacks.</summary>
-        private static int PerfectRepairCostP05(int quality, int sacrificeQuality)
+        private static int PerfectRepairCost(int quality, int sacrificeQuality)
         {
             int cost = 2000 << Math.Clamp(quality, 0, 4);
             return cost << Math.Max(0, quality - sacrificeQuality);
@@ -254,7 +254,7 @@ namespace GameServer
         /// MakeManager.SendGemMessage: three (the config's Bsxl/Bssj) same gems with the level's gold and items become one random
         /// gem of the same level (宝石洗练) or, at the level's success rate, of the next (宝石升阶; a failure costs the gold only).
         /// </summary>
-        private void OnGemP05(byte[] data)
+        private void OnGem(byte[] data)
         {
             var msg = Proto_CS_GemFunction.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -285,7 +285,7 @@ namespace GameServer
                 SendNotice("材料不足");
                 return;
             }
-            if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, (int)cost[wash ? "Xlmb" : "Sjmb"]))
+            if (!Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, (int)cost[wash ? "Xlmb" : "Sjmb"]))
             {
                 return;
             }
@@ -310,7 +310,7 @@ namespace GameServer
         /// cost of the next level's config row; each fourth level adds a random attribute), 装备精炼 rolls its random attributes
         /// anew for the refine cost (kept aside), 属性替换 puts the rolled ones on.
         /// </summary>
-        private void OnEquipForceP05(byte[] data)
+        private void OnEquipForce(byte[] data)
         {
             var msg = Proto_CS_EquipForce.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -331,7 +331,7 @@ namespace GameServer
                         return;
                     }
                     JsonNode price = cost["Cost"][0];
-                    if (!PayP08(m_Role, (PROTO_CURRENCY)(int)price["Id"], (int)price["Count"]))
+                    if (!Pay(m_Role, (PROTO_CURRENCY)(int)price["Id"], (int)price["Count"]))
                     {
                         return;
                     }
@@ -343,7 +343,7 @@ namespace GameServer
                     break;
                 case "装备精炼":
                     JsonNode refine = baseRow?["RefineCost"]?[0];
-                    if (refine == null || pool.Count == 0 || !PayP08(m_Role, (PROTO_CURRENCY)(int)refine["Id"], (int)refine["Count"]))
+                    if (refine == null || pool.Count == 0 || !Pay(m_Role, (PROTO_CURRENCY)(int)refine["Id"], (int)refine["Count"]))
                     {
                         return;
                     }

@@ -1,4 +1,4 @@
-// Game server stand-in: shops and money (part P08): the mall and its timed sale, the character's currencies. The
+// Game server stand-in: shops and money: the mall and its timed sale, the character's currencies. The
 // NPC shops, stalls, banks and top-ups are in GameSession.NpcShop/Stall/Bank/Recharge.cs beside this one.
 using System;
 using System.Collections.Generic;
@@ -8,7 +8,7 @@ namespace GameServer
 {
     public partial class GameSession
     {
-        partial void RegisterP08()
+        partial void RegisterShops()
         {
             m_Handlers[LSSPROTO.LSSPROTO_SHOP_FUNC] = OnShop;
             m_Handlers[LSSPROTO.LSSPROTO_STREET_FUNC] = OnStreet;
@@ -18,35 +18,35 @@ namespace GameServer
             m_Handlers[LSSPROTO.LSSPROTO_RECHARGE_FUNC] = OnRecharge;
             m_Handlers[LSSPROTO.LSSPROTO_FLASHSALE_FUNC] = data => OnFlashSale(data, 0);
             m_Handlers[LSSPROTO.LSSPROTO_FLASHLIMIT_FUNC] = data => OnFlashSale(data, 1);
-            Chain(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, OnActivityP08);
+            Chain(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, OnActivity);
             Chain(LSSPROTO.LSSPROTO_MULTI_FUNC, data =>
             {
                 // "获取多控" comes once the first map is in and the map's sidebar listens: the sales' states for its buttons.
                 if (Proto_CS_Multi.Parser.ParseFrom(data).Type == "获取多控" && m_Role?.Character != null)
                 {
                     SendFlashSaleState();
-                    SendExchangeStatesP08();
+                    SendExchangeStates();
                 }
                 return false;
             });
-            Chain(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, OnEggExchangeP08);
-            Chain(LSSPROTO.LSSPROTO_BOX_FRUITY, OnFruityExchangeP08);
+            Chain(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, OnEggExchange);
+            Chain(LSSPROTO.LSSPROTO_BOX_FRUITY, OnFruityExchange);
             NpcFuns["shop"] = OnNpcShop;
             NpcReplies["shop"] = OnNpcShopReply;
             NpcFuns["bank"] = npc => OpenBank(m_Role);
             m_OnCharLogin.Add(() =>
             {
-                SendMoneyP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
+                SendMoney(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, PROTO_CURRENCY.PROTO_CURRENCY_SHARE_POINT);
                 SendLimitSale();
                 SendBankState(m_Role, true);
                 SendStallVendors();
-                SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_SUPREME_TIME, p => p.SupremeTime = m_Role.Character.PromotionsP08.ZzkTime);
-                SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_PRIVILEGE_TIME, p => p.PrivilegeTime = m_Role.Character.PromotionsP08.TqkTime);
+                SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_SUPREME_TIME, p => p.SupremeTime = m_Role.Character.Promotions.ZzkTime);
+                SendPlayerField(m_Role, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_PRIVILEGE_TIME, p => p.PrivilegeTime = m_Role.Character.Promotions.TqkTime);
             });
         }
 
         /// <summary>ACTIVITY requests of this part: the remote bank and sale and the promotions; the others go on to the activities' handler.</summary>
-        private bool OnActivityP08(byte[] data)
+        private bool OnActivity(byte[] data)
         {
             var msg = Proto_CS_Activity.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
@@ -57,7 +57,7 @@ namespace GameServer
             if (msg.Type == "远程个人仓库" || msg.Type == "远程出售魔石")
             {
                 // The remote bank and sale come with the play card.
-                if (role.Character.PromotionsP08.ZzkTime <= Now())
+                if (role.Character.Promotions.ZzkTime <= Now())
                 {
                     SendNotice(role, "畅玩卡未开通");
                 }
@@ -67,11 +67,11 @@ namespace GameServer
                 }
                 else
                 {
-                    SellStonesP08(role);
+                    SellStones(role);
                 }
                 return true;
             }
-            return OnPromotionP08(msg, role);
+            return OnPromotion(msg, role);
         }
 
         /// <summary>The character's bank: its contents, then the window that opens it.</summary>
@@ -129,7 +129,7 @@ namespace GameServer
                     SendNotice(role, "已拥有该外观");
                     return;
                 }
-                if (goods.Tp == 1 && !skin && !FitsP08(role, goods.Id, goods.Count * num) || !PayP08(role, currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
+                if (goods.Tp == 1 && !skin && !Fits(role, goods.Id, goods.Count * num) || !Pay(role, currency, (goods.Special > 0 ? goods.Special : goods.Price) * num))
                 {
                     return;
                 }
@@ -140,8 +140,8 @@ namespace GameServer
                 }
                 else if (goods.Tp == 3)
                 {
-                    AddMoneyP08(c, (PROTO_CURRENCY)goods.Id, goods.Count * num);
-                    SendMoneyP08(role, (PROTO_CURRENCY)goods.Id);
+                    AddMoney(c, (PROTO_CURRENCY)goods.Id, goods.Count * num);
+                    SendMoney(role, (PROTO_CURRENCY)goods.Id);
                 }
                 else
                 {
@@ -189,13 +189,13 @@ namespace GameServer
             row.Item.Add(new Proto_AwardData
             {
                 Tp = g.Tp, Id = g.Id, Count = g.Count,
-                Item = g.Args.Count > 0 && g.Args[0] == 1 ? SkinGoodsP08(g.Id) : g.Tp == 1 ? m_World.NewItem(g.Id, g.Count)?.ToProto(m_World) : null,
+                Item = g.Args.Count > 0 && g.Args[0] == 1 ? SkinGoods(g.Id) : g.Tp == 1 ? m_World.NewItem(g.Id, g.Count)?.ToProto(m_World) : null,
             });
             return row;
         }
 
         /// <summary>A skin on sale, shown by its name and picture (the character cosmetics of that id).</summary>
-        private Proto_ItemData SkinGoodsP08(int id)
+        private Proto_ItemData SkinGoods(int id)
         {
             Cosmetic skin = m_World.Cosmetics.FirstOrDefault(x => x.Id == id);
             return new Proto_ItemData { Id = id, Name = skin?.Name ?? "", Grano = skin?.Image ?? 0, Pile = 1, UseFlag = true, Equip = new Proto_EquipData() };
@@ -214,28 +214,28 @@ namespace GameServer
         }
 
         /// <summary>Takes amount of the currency (bound crystal first for CRYSTAL_ALL) and pushes it; too little gets a notice and takes nothing.</summary>
-        private bool PayP08(Role role, PROTO_CURRENCY currency, int amount)
+        private bool Pay(Role role, PROTO_CURRENCY currency, int amount)
         {
             Character c = role.Character;
-            if (amount < 0 || MoneyP08(c, currency) < amount)
+            if (amount < 0 || AmountOf(c, currency) < amount)
             {
                 SendNotice(role, "货币不足");
                 return false;
             }
-            AddMoneyP08(c, currency, -amount);
-            SendMoneyP08(role, currency);
+            AddMoney(c, currency, -amount);
+            SendMoney(role, currency);
             return true;
         }
 
         /// <summary>Gives amount of the currency to this session's character and pushes it (a paid top-up).</summary>
-        public void CreditP08(PROTO_CURRENCY currency, int amount)
+        public void Credit(PROTO_CURRENCY currency, int amount)
         {
-            AddMoneyP08(m_Role.Character, currency, amount);
-            SendMoneyP08(m_Role, currency);
+            AddMoney(m_Role.Character, currency, amount);
+            SendMoney(m_Role, currency);
         }
 
         /// <summary>How much of the currency the character has; CRYSTAL_ALL counts crystal and bound crystal.</summary>
-        private static int MoneyP08(Character c, PROTO_CURRENCY currency)
+        private static int AmountOf(Character c, PROTO_CURRENCY currency)
         {
             switch (currency)
             {
@@ -250,7 +250,7 @@ namespace GameServer
         }
 
         /// <summary>Adds amount (taken when negative) of the currency; CRYSTAL_ALL takes bound crystal first.</summary>
-        public static void AddMoneyP08(Character c, PROTO_CURRENCY currency, int amount)
+        public static void AddMoney(Character c, PROTO_CURRENCY currency, int amount)
         {
             switch (currency)
             {
@@ -267,14 +267,14 @@ namespace GameServer
             }
         }
 
-        /// <summary>Pushes the character's amounts of these currencies (the crystals: crystal and bound crystal), through P07's PlayerFields.</summary>
-        private void SendMoneyP08(Role role, params PROTO_CURRENCY[] currencies)
+        /// <summary>Pushes the character's amounts of these currencies (the crystals: crystal and bound crystal), through PlayerFields.</summary>
+        private void SendMoney(Role role, params PROTO_CURRENCY[] currencies)
         {
-            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, PlayerFields(role.Cdkey, role.Character, 0, currencies.SelectMany(MoneyFieldsP08)));
+            Send(LSSPROTO.LSSPROTO_UPDATE_PLAYER_FUNC, PlayerFields(role.Cdkey, role.Character, 0, currencies.SelectMany(MoneyFields)));
         }
 
         /// <summary>The character's fields that hold the currency.</summary>
-        private static PROTO_PLAYER_TYPE[] MoneyFieldsP08(PROTO_CURRENCY currency)
+        private static PROTO_PLAYER_TYPE[] MoneyFields(PROTO_CURRENCY currency)
         {
             switch (currency)
             {
@@ -290,7 +290,7 @@ namespace GameServer
         }
 
         /// <summary>Whether count of the item fits into the bag; a notice says so when it doesn't.</summary>
-        private bool FitsP08(Role role, int id, int count)
+        private bool Fits(Role role, int id, int count)
         {
             Character c = role.Character;
             if (c.AddItem(m_World, id, count) == null)

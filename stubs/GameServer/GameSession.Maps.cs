@@ -1,4 +1,4 @@
-// Game server stand-in: part P03's handlers — entering a map and warping (the map's cells, its objects, the quest
+// Game server stand-in: the map handlers — entering a map and warping (the map's cells, its objects, the quest
 // events), walking seen by the others on the map, NPC talk (look, windows, typed words, the healer), picking up
 // from the ground, sprinting, digging for treasure and resetting a quest.
 using System;
@@ -17,7 +17,7 @@ namespace GameServer
         private const int RunSpeed = 150;
 
         /// <summary>
-        /// The NPC functions of other parts by Npc.Fun (P08's shop, P07's teacher): called on LOOK in place of the
+        /// The NPC functions of other parts by Npc.Fun (the shop, the teacher): called on LOOK in place of the
         /// NPC's first window. NpcReplies gets the WINDOWS replies to the windows such a function sent.
         /// </summary>
         public readonly Dictionary<string, Action<Npc>> NpcFuns = new Dictionary<string, Action<Npc>>();
@@ -27,7 +27,7 @@ namespace GameServer
         public Role Role => m_Role;
         public int ObjIndex => m_ObjIndex;
 
-        partial void RegisterP03()
+        partial void RegisterMaps()
         {
             m_Handlers[LSSPROTO.LSSPROTO_MAP_FUNC] = OnMapRegion;
             m_Handlers[LSSPROTO.LSSPROTO_MAP_EVENT_FUNC] = OnMapEvent;
@@ -142,7 +142,7 @@ namespace GameServer
             return CharObj(m_Role, m_ObjIndex);
         }
 
-        /// <summary>A character as an object on its floor: the session's own, or another own character beside it (P02).</summary>
+        /// <summary>A character as an object on its floor: the session's own, or another own character beside it.</summary>
         private Proto_ObjData CharObj(Role role, int index)
         {
             Character c = role.Character;

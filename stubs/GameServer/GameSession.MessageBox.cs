@@ -1,4 +1,4 @@
-// Game server stand-in: P01's handlers — the server's message box with its cost options and the player's answer (MESSAGEBOX),
+// Game server stand-in: the handlers of the return to town — the server's message box with its cost options and the player's answer (MESSAGEBOX),
 // and the return to town that asks it (MENU 3). The header's balances go with every character's data (UpdatePlayer).
 using System;
 using System.Collections.Generic;
@@ -8,16 +8,16 @@ namespace GameServer
     public partial class GameSession
     {
         /// <summary>Open server message boxes by their type: what the player's answer (operation, chosen Select) does.</summary>
-        private readonly Dictionary<string, Action<int, int>> m_BoxAnswersP01 = new Dictionary<string, Action<int, int>>();
+        private readonly Dictionary<string, Action<int, int>> m_BoxAnswers = new Dictionary<string, Action<int, int>>();
 
-        partial void RegisterP01()
+        partial void RegisterMessageBox()
         {
-            Chain(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, OnBoxAnswerP01);
-            Chain(LSSPROTO.LSSPROTO_MENU_FUNC, OnReturnToTownP01);
+            Chain(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, OnBoxAnswer);
+            Chain(LSSPROTO.LSSPROTO_MENU_FUNC, OnReturnToTown);
         }
 
         /// <summary>The character's balance in a currency that the return to town may cost (PROTO_CURRENCY gold or vigor).</summary>
-        private static ref int BalanceP01(Character c, int moneyType)
+        private static ref int Balance(Character c, int moneyType)
         {
             switch (moneyType)
             {
@@ -28,18 +28,18 @@ namespace GameServer
         }
 
         /// <summary>Opens a message box on the client; answer gets the player's operation (0 confirm, 1 cancel) and chosen Select.</summary>
-        private void AskMessageBoxP01(Proto_SC_MessageBox box, Action<int, int> answer)
+        private void AskMessageBox(Proto_SC_MessageBox box, Action<int, int> answer)
         {
             box.KUid = m_Role.Cdkey;
-            m_BoxAnswersP01[box.Type] = answer;
+            m_BoxAnswers[box.Type] = answer;
             Send(LSSPROTO.LSSPROTO_MESSAGEBOX_FUNC, box);
         }
 
         /// <summary>NotifyManager.SendMessageBox: the answer to an open box of this part's, by its type.</summary>
-        private bool OnBoxAnswerP01(byte[] data)
+        private bool OnBoxAnswer(byte[] data)
         {
             var msg = Proto_CS_MessageBox.Parser.ParseFrom(data);
-            if (!m_BoxAnswersP01.Remove(msg.Type, out Action<int, int> answer))
+            if (!m_BoxAnswers.Remove(msg.Type, out Action<int, int> answer))
             {
                 return false;
             }
@@ -48,7 +48,7 @@ namespace GameServer
         }
 
         /// <summary>RoleManager.SendMenu: function 3 returns to town (the world's start point), paid in one of the world's return costs that the player picks.</summary>
-        private bool OnReturnToTownP01(byte[] data)
+        private bool OnReturnToTown(byte[] data)
         {
             var msg = Proto_CS_Menu.Parser.ParseFrom(data);
             Character c = m_Role?.Character;
@@ -59,31 +59,31 @@ namespace GameServer
             var box = new Proto_SC_MessageBox { Type = "回城", SelectType = 1, Title = "回城", Msg = "请选择回城的花费" };
             for (int i = 0; i < m_World.ReturnCosts.Count; i++)
             {
-                CostP01 cost = m_World.ReturnCosts[i];
-                box.Info.Add(new Proto_MessageBox { ItemType = 1, MoneyType = cost.MoneyType, Need = cost.Need, Nums = BalanceP01(c, cost.MoneyType), Select = i + 1 });
+                CurrencyCost cost = m_World.ReturnCosts[i];
+                box.Info.Add(new Proto_MessageBox { ItemType = 1, MoneyType = cost.MoneyType, Need = cost.Need, Nums = Balance(c, cost.MoneyType), Select = i + 1 });
             }
-            AskMessageBoxP01(box, (operation, select) =>
+            AskMessageBox(box, (operation, select) =>
             {
                 if (operation != 0 || select < 1 || select > m_World.ReturnCosts.Count)
                 {
                     return;
                 }
-                CostP01 cost = m_World.ReturnCosts[select - 1];
-                ref int balance = ref BalanceP01(c, cost.MoneyType);
+                CurrencyCost cost = m_World.ReturnCosts[select - 1];
+                ref int balance = ref Balance(c, cost.MoneyType);
                 if (balance < cost.Need)
                 {
-                    AskMessageBoxP01(new Proto_SC_MessageBox { Type = "回城", Btntype = 1, Msg = cost.Name + "不足，无法回城" }, (o, s) => { });
+                    AskMessageBox(new Proto_SC_MessageBox { Type = "回城", Btntype = 1, Msg = cost.Name + "不足，无法回城" }, (o, s) => { });
                     return;
                 }
                 balance -= cost.Need;
                 SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_GOLD, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_VIGOR);
-                ToStartP01();
+                ToStart();
             });
             return true;
         }
 
-        /// <summary>Takes the character off its map to the world's start point, on the map there (the return to town, P02's back to the login point).</summary>
-        private void ToStartP01()
+        /// <summary>Takes the character off its map to the world's start point, on the map there (the return to town, the back to the login point).</summary>
+        private void ToStart()
         {
             MoveTo(m_World.Start.MapId, m_World.Start.Floor, m_World.Start.X, m_World.Start.Y);
         }

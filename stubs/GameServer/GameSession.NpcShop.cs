@@ -1,4 +1,4 @@
-// Game server stand-in: the NPC shops (part P08): talking to an NPC whose function is "shop" offers to buy or
+// Game server stand-in: the NPC shops: talking to an NPC whose function is "shop" offers to buy or
 // sell; the shop window carries the goods (Proto_SC_Windows.Extensions = Proto_Shop), its replies buy or sell. The play
 // card's remote sale sells the bag's magic stones at the shop's price.
 using System;
@@ -52,7 +52,7 @@ namespace GameServer
                 && index >= 0 && index < shop.Goods.Count && count > 0)
             {
                 NpcShopGoods goods = shop.Goods[index];
-                if (FitsP08(m_Role, goods.Id, count) && PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, goods.Price * count))
+                if (Fits(m_Role, goods.Id, count) && Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, goods.Price * count))
                 {
                     SendItems(c.AddItem(m_World, goods.Id, count));
                 }
@@ -75,14 +75,14 @@ namespace GameServer
                 {
                     c.Gold += gold;
                     SendItems(sold);
-                    SendMoneyP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD);
+                    SendMoney(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD);
                 }
             }
             SendShopWindow(npc, shop, msg.Seqno == NpcShopSell ? NpcShopSell : NpcShopBuy);
         }
 
         /// <summary>The play card's remote sale: every magic stone (item kind 魔石) on the bag sold for what the shop pays.</summary>
-        private void SellStonesP08(Role role)
+        private void SellStones(Role role)
         {
             Character c = role.Character;
             List<Item> stones = c.Items.Where(i => i.Index >= 8 && i.Locked == 0 && m_World.ItemTypes.TryGetValue(i.Id, out ItemType t) && t.TypeName == "魔石").ToList();
@@ -95,8 +95,8 @@ namespace GameServer
             c.Gold += gold;
             SendNotice(role, "出售魔石" + stones.Sum(i => i.Pile) + "个，获得" + gold + "魔币");
             stones.ForEach(i => c.TakeFrom(i, i.Pile));
-            SendSlotsP09(role, stones.Select(i => i.Index));
-            SendMoneyP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD);
+            SendSlots(role, stones.Select(i => i.Index));
+            SendMoney(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD);
         }
 
         /// <summary>What the shop pays for one piece: half the type's cost; nothing for types that can't be sold.</summary>

@@ -1,4 +1,4 @@
-// Game server stand-in: part P06's handlers — the character's pets (pushes, screen actions, refinement, equipment, bond,
+// Game server stand-in: the pets' handlers — the character's pets (pushes, screen actions, refinement, equipment, bond,
 // encyclopedia), the pet keeper NPC (skills, release, mutation), mercenaries, the breeding lab and the pet sacrifice.
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ namespace GameServer
         /// <summary>The pet slot that the open release window (CODE_PET_WINDOWS) is for; -1 when none is open.</summary>
         private int m_PetRecycle = -1;
 
-        partial void RegisterP06()
+        partial void RegisterPets()
         {
             Action<byte[]> charLogin = m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC];
             m_Handlers[LSSPROTO.LSSPROTO_CHARLOGIN_FUNC] = data =>
@@ -153,15 +153,15 @@ namespace GameServer
                     }
                     if (msg.CostType == "道具消耗")
                     {
-                        if (c.StoneItemP01 < reset.StoneItem)
+                        if (c.StoneItem < reset.StoneItem)
                         {
                             SendNotice("神秘晶石不足");
                             return;
                         }
-                        c.StoneItemP01 -= reset.StoneItem;
+                        c.StoneItem -= reset.StoneItem;
                         SendCharacter(c, PROTO_PLAYER_TYPE.PROTO_PLAYER_TYPE_STONEITEM);
                     }
-                    else if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, reset.Crystal))
+                    else if (!Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, reset.Crystal))
                     {
                         return;
                     }
@@ -513,7 +513,7 @@ namespace GameServer
                         SendNotice("该阵位无法刷新");
                         return;
                     }
-                    if (!PayP08(m_Role, (PROTO_CURRENCY)((int?)cost?["Id"] ?? 1), (int?)cost?["Count"] ?? 0))
+                    if (!Pay(m_Role, (PROTO_CURRENCY)((int?)cost?["Id"] ?? 1), (int?)cost?["Count"] ?? 0))
                     {
                         return;
                     }
@@ -750,7 +750,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// SKILL at the pet keeper (handed on by P07's OnSkill): "宠物学习技能" teaches a skill of its book (Buyindex) into a skill slot (Skillindex) of a pet
+        /// SKILL at the pet keeper (handed on by OnSkill): "宠物学习技能" teaches a skill of its book (Buyindex) into a skill slot (Skillindex) of a pet
         /// (Petindex) for its price in gold; "宠物技能遗忘" empties the slot.
         /// </summary>
         private void OnPetSkill(Proto_CS_Skill msg)
@@ -775,7 +775,7 @@ namespace GameServer
                     SendNotice("该宠物已学会此技能");
                     return;
                 }
-                if (!PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, taught.Gold))
+                if (!Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, taught.Gold))
                 {
                     return;
                 }
@@ -826,7 +826,7 @@ namespace GameServer
             }
             c.Pets.Remove(pet);
             SendPet(pet.Index);
-            CreditP08(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RecycleGold(pet));
+            Credit(PROTO_CURRENCY.PROTO_CURRENCY_GOLD, RecycleGold(pet));
         }
 
         /// <summary>What releasing a pet brings: 50 gold a level.</summary>

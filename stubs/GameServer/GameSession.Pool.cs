@@ -1,4 +1,4 @@
-// Game server stand-in: the character's HUD buffs, HP/MP pool and vigor (part P07) — the pool filled with the bag's
+// Game server stand-in: the character's HUD buffs, HP/MP pool and vigor — the pool filled with the bag's
 // potions, switched on or off and logged; vigor bought with crystal.
 using System;
 using System.Collections.Generic;
@@ -9,7 +9,7 @@ namespace GameServer
 {
     public partial class GameSession
     {
-        private void RegisterPoolP07()
+        private void RegisterPool()
         {
             Chain(LSSPROTO.LSSPROTO_HPFP_FUNC, OnHpFp);
             m_Handlers[LSSPROTO.LSSPROTO_PLAYERBUFF_FUNC] = OnPlayerBuff;
@@ -47,7 +47,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>The pool's own requests (the settings tab's are P02's): its state, on/off, log, the potions to fill it and filling it.</summary>
+        /// <summary>The pool's own requests (the settings tab's are the account handlers'): its state, on/off, log, the potions to fill it and filling it.</summary>
         private bool OnHpFp(byte[] data)
         {
             var msg = Proto_CS_HpFp.Parser.ParseFrom(data);
@@ -160,7 +160,7 @@ namespace GameServer
                 {
                     SendNotice("活力已达上限");
                 }
-                else if (PayP08(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, price))
+                else if (Pay(m_Role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, price))
                 {
                     c.Vigor += m_World.VigorAmount;
                     c.VigorCount++;

@@ -1,4 +1,4 @@
-// Game server stand-in: the paid promotions (part P08), tabs of the activity panel: first top-up, accumulated
+// Game server stand-in: the paid promotions, tabs of the activity panel: first top-up, accumulated
 // top-up, the supreme card, the month cards and the investment plan. What they sell is bought through top-up
 // orders, which stay unpaid until a test's own call pays them (World.MarkPaid); their rewards follow the config rows.
 using System;
@@ -13,13 +13,13 @@ namespace GameServer
         private const int DaySeconds = 86400, CardDays = 30;
 
         /// <summary>The pages of the paid promotions; the other promotions' pages are answered by the activities' handlers.</summary>
-        private static readonly string[] KindsP08 = { "首充奖励", "累充活动", "至尊特权", "特权月卡", "萌子理财" };
+        private static readonly string[] PromotionKinds = { "首充奖励", "累充活动", "至尊特权", "特权月卡", "萌子理财" };
 
         /// <summary>
         /// "活动列表": the promotions' titles and the ladders'; "活动信息" one paid promotion's page; the claims and settings of a
         /// promotion, each answered with its page again. Other activity requests go on to the activities' handler.
         /// </summary>
-        private bool OnPromotionP08(Proto_CS_Activity msg, Role role)
+        private bool OnPromotion(Proto_CS_Activity msg, Role role)
         {
             Promotion promo = m_World.Promotions.Find(p => p.Id == (msg.Type == "活动信息" ? msg.Id : msg.ActivityId));
             if (msg.Type == "活动列表")
@@ -30,12 +30,12 @@ namespace GameServer
                 Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, list);
                 return true;
             }
-            if (promo == null || !KindsP08.Contains(promo.Kind))
+            if (promo == null || !PromotionKinds.Contains(promo.Kind))
             {
                 return false;
             }
             Character c = role.Character;
-            PromotionsP08 s = c.PromotionsP08;
+            PaidPromotions s = c.Promotions;
             int now = Now();
             switch (msg.Type)
             {
@@ -45,7 +45,7 @@ namespace GameServer
                         JsonNode first = m_World.ConfigRows("active_tbfirstrechargeconfig").FirstOrDefault();
                         var special = first["SpecialItem"].AsArray().Select(n => (int)n).ToList();
                         s.FirstClaimed = true;
-                        GiveP08(role, AwardsP08(first["Awards"]).Append((1, special[0], special.Count > 1 ? special[1] : 1)));
+                        Give(role, PromotionAwards(first["Awards"]).Append((1, special[0], special.Count > 1 ? special[1] : 1)));
                     }
                     break;
                 case "累充奖励领取":
@@ -53,7 +53,7 @@ namespace GameServer
                     if (tier != null && c.RechargeTotal >= (int)tier["NeedScore"] && !s.TotalClaimed.Contains(msg.Id))
                     {
                         s.TotalClaimed.Add(msg.Id);
-                        GiveP08(role, AwardsP08(tier["GoAward"]));
+                        Give(role, PromotionAwards(tier["GoAward"]));
                     }
                     break;
                 case "修改设置":
@@ -71,13 +71,13 @@ namespace GameServer
                         if (s.TqkTime > now && s.TqkDay != now / DaySeconds)
                         {
                             s.TqkDay = now / DaySeconds;
-                            GiveP08(role, AwardsP08(m_World.ConfigRows("active_tbadvvipcardconfig").First()["DayGet"]));
+                            Give(role, PromotionAwards(m_World.ConfigRows("active_tbadvvipcardconfig").First()["DayGet"]));
                         }
                     }
-                    else if (SupremeStateP08(s, slot, now) == 2)
+                    else if (SupremeState(s, slot, now) == 2)
                     {
-                        s.SupremeClaimed[slot] = slot == 0 ? now / DaySeconds : slot == 1 ? MonthP08(now) : 1;
-                        GiveP08(role, AwardsP08(m_World.ConfigRows("active_tbvipcardconfig").First()[new[] { "DayGet", "MonthGet", "ForeverGet" }[slot]]));
+                        s.SupremeClaimed[slot] = slot == 0 ? now / DaySeconds : slot == 1 ? Month(now) : 1;
+                        Give(role, PromotionAwards(m_World.ConfigRows("active_tbvipcardconfig").First()[new[] { "DayGet", "MonthGet", "ForeverGet" }[slot]]));
                     }
                     break;
                 case "开启自动销毁卡片":
@@ -93,9 +93,9 @@ namespace GameServer
                     JsonNode adv = m_World.ConfigRows("active_tbadvvipcardconfig").First();
                     bool play = msg.Type == "续费畅玩卡";
                     // A renewal extends a running card: one that was never bought is bought with money (its recharge row).
-                    if ((play ? s.ZzkTime : s.TqkTime) > now && PayP08(role, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, (int)adv[play ? "SupermeCost" : "PricilegeCost"]))
+                    if ((play ? s.ZzkTime : s.TqkTime) > now && Pay(role, PROTO_CURRENCY.PROTO_CURRENCY_MAGIC_CORE, (int)adv[play ? "SupermeCost" : "PricilegeCost"]))
                     {
-                        ExtendCardP08(role, play);
+                        ExtendCard(role, play);
                     }
                     break;
                 case "领取奖励":
@@ -103,7 +103,7 @@ namespace GameServer
                     if (step != null && s.InvestBought && c.Level >= (int)step["NeedLevel"] && !s.InvestClaimed.Contains(msg.Id))
                     {
                         s.InvestClaimed.Add(msg.Id);
-                        GiveP08(role, AwardsP08(step["Reward"]));
+                        Give(role, PromotionAwards(step["Reward"]));
                     }
                     break;
                 case "活动信息":
@@ -111,15 +111,15 @@ namespace GameServer
                 default:
                     return false;
             }
-            Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, PromotionPageP08(role, promo));
+            Send(LSSPROTO.LSSPROTO_ACTIVITY_FUNC, PromotionPage(role, promo));
             return true;
         }
 
         /// <summary>A promotion's page: its Type names the tab that the activity panel shows.</summary>
-        private Proto_SC_Activity PromotionPageP08(Role role, Promotion promo)
+        private Proto_SC_Activity PromotionPage(Role role, Promotion promo)
         {
             Character c = role.Character;
-            PromotionsP08 s = c.PromotionsP08;
+            PaidPromotions s = c.Promotions;
             int now = Now();
             var page = new Proto_SC_Activity { Type = promo.Kind, ActivityId = promo.Id, KUid = role.Cdkey };
             switch (promo.Kind)
@@ -142,8 +142,8 @@ namespace GameServer
                     {
                         page.ListInfo.Add(new Proto_ActivityData
                         {
-                            Id = slot + 1, Status = SupremeStateP08(s, slot, now),
-                            Time = slot == 0 ? (now / DaySeconds + 1) * DaySeconds : slot == 1 ? NextMonthP08(now) : 0,
+                            Id = slot + 1, Status = SupremeState(s, slot, now),
+                            Time = slot == 0 ? (now / DaySeconds + 1) * DaySeconds : slot == 1 ? NextMonth(now) : 0,
                         });
                     }
                     break;
@@ -163,39 +163,39 @@ namespace GameServer
         }
 
         /// <summary>A supreme card reward (0 daily, 1 monthly, 2 forever): 1 not reached, 2 to claim, 3 claimed.</summary>
-        private static int SupremeStateP08(PromotionsP08 s, int slot, int now)
+        private static int SupremeState(PaidPromotions s, int slot, int now)
         {
             bool active = s.SupremeUntil == -1 || s.SupremeUntil > now;
             if (!active || slot == 2 && s.SupremeUntil != -1)
             {
                 return 1;
             }
-            int period = slot == 0 ? now / DaySeconds : slot == 1 ? MonthP08(now) : 1;
+            int period = slot == 0 ? now / DaySeconds : slot == 1 ? Month(now) : 1;
             return s.SupremeClaimed[slot] == period ? 3 : 2;
         }
 
-        private static int MonthP08(int now)
+        private static int Month(int now)
         {
             DateTime t = DateTimeOffset.FromUnixTimeSeconds(now).UtcDateTime;
             return t.Year * 12 + t.Month;
         }
 
-        private static int NextMonthP08(int now)
+        private static int NextMonth(int now)
         {
             DateTime t = DateTimeOffset.FromUnixTimeSeconds(now).UtcDateTime;
             return (int)new DateTimeOffset(new DateTime(t.Year, t.Month, 1, 0, 0, 0, DateTimeKind.Utc).AddMonths(1)).ToUnixTimeSeconds();
         }
 
         /// <summary>Config awards (award_s rows) as (type, id, count).</summary>
-        private static IEnumerable<(int Type, int Id, int Count)> AwardsP08(JsonNode awards)
+        private static IEnumerable<(int Type, int Id, int Count)> PromotionAwards(JsonNode awards)
         {
             return awards?.AsArray().Select(a => ((int)a["Type"], (int)a["Id"], (int)a["Count"])).ToList() ?? new List<(int, int, int)>();
         }
 
         /// <summary>Thirty more days of the play card (畅玩卡, the character's SUPREME_TIME) or the enjoy card (畅享卡).</summary>
-        private void ExtendCardP08(Role role, bool play)
+        private void ExtendCard(Role role, bool play)
         {
-            PromotionsP08 s = role.Character.PromotionsP08;
+            PaidPromotions s = role.Character.Promotions;
             int from = Math.Max(Now(), play ? s.ZzkTime : s.TqkTime) + CardDays * DaySeconds;
             if (play)
             {
@@ -214,9 +214,9 @@ namespace GameServer
         /// supreme card for good, 9 for thirty days, 27 the enjoy card, 28 the play card, 29 the weekly sign-in's advanced
         /// rewards, a flash sale's row (its ChargeId) its goods.
         /// </summary>
-        public void GrantOrderP08(int rechargeId)
+        public void GrantOrder(int rechargeId)
         {
-            PromotionsP08 s = m_Role.Character.PromotionsP08;
+            PaidPromotions s = m_Role.Character.Promotions;
             FlashGoods flash = m_World.FlashSales.Find(g => g.ChargeId == rechargeId);
             if (rechargeId == 1)
             {
@@ -225,12 +225,12 @@ namespace GameServer
             else if (flash != null)
             {
                 flash.Nums--;
-                m_Role.Character.FlashPayP08.Remove(flash.GoodsId);
-                GiveP08(m_Role, new[] { FlashAwardP08(flash) });
+                m_Role.Character.FlashPay.Remove(flash.GoodsId);
+                Give(m_Role, new[] { FlashAward(flash) });
             }
             else if (rechargeId == 27 || rechargeId == 28)
             {
-                ExtendCardP08(m_Role, rechargeId == 28);
+                ExtendCard(m_Role, rechargeId == 28);
             }
             else if (rechargeId == 8 || rechargeId == 9 && s.SupremeUntil != -1)
             {
@@ -238,7 +238,7 @@ namespace GameServer
             }
             else if (rechargeId == 29)
             {
-                m_Role.Character.HubP10.AdvVip = true;
+                m_Role.Character.Hub.AdvVip = true;
             }
         }
     }

@@ -1,4 +1,4 @@
-// Game server stand-in, part P04: the leaderboards, built from the world's characters, families and the pets put on the pet board.
+// Game server stand-in: the leaderboards, built from the world's characters, families and the pets put on the pet board.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,7 @@ namespace GameServer
         /// <summary>
         /// "排行列表" lists the boards; "排行信息" gives a board's entries, its reply typed by the board (the
         /// client shows each type in its own window); entries go best first. The pet board's steps (its types, a
-        /// type's pets, a pet's owners, one pet, a pet put on the board) are answered by OnPetRankP04.
+        /// type's pets, a pet's owners, one pet, a pet put on the board) are answered by OnPetRank.
         /// </summary>
         private void OnRankList(byte[] data)
         {
@@ -62,7 +62,7 @@ namespace GameServer
                     reply.List.AddRange(m_World.ConfigRows("pet_tbpetattributebounsconfig").Select(r => new Proto_RankInfo { Id = (int)r["Id"], Name = (string)r["Detail"] }));
                 }
             }
-            else if (!OnPetRankP04(msg, reply))
+            else if (!OnPetRank(msg, reply))
             {
                 return;
             }
@@ -75,12 +75,12 @@ namespace GameServer
         /// the pet at place Id of the kind Petid; "提交宠物" puts the character's pet in slot Index on the board and
         /// lists its kind (a pet already there, or no pet, is refused). False for a type it does not know.
         /// </summary>
-        private bool OnPetRankP04(Proto_CS_GetRank msg, Proto_SC_RankList reply)
+        private bool OnPetRank(Proto_CS_GetRank msg, Proto_SC_RankList reply)
         {
             if (msg.Type == "宠物排行头像列表")
             {
                 reply.Id = msg.Id;
-                var kinds = RankedPetsP04(null).Select(p => p.Pet.Id).Distinct().ToList();
+                var kinds = RankedPets(null).Select(p => p.Pet.Id).Distinct().ToList();
                 reply.List.AddRange(m_World.PetKinds.Where(k => (int)k["ETRARE"] == msg.Id && kinds.Contains((int)k["ETTEMPNO"])).Select(k => new Proto_RankInfo
                 {
                     Id = (int)k["ETTEMPNO"], Name = (string)k["ETNAME"], GraNo = (int)k["ETIMGNUMBER"], Level = msg.Id,
@@ -89,12 +89,12 @@ namespace GameServer
             }
             if (msg.Type == "宠物排行排名列表")
             {
-                PetRanksP04(reply, msg.Id);
+                PetRanks(reply, msg.Id);
                 return true;
             }
             if (msg.Type == "宠物排行宠物信息")
             {
-                reply.Pet = RankedPetsP04(msg.Petid).ElementAtOrDefault(msg.Id).Pet;
+                reply.Pet = RankedPets(msg.Petid).ElementAtOrDefault(msg.Id).Pet;
                 return reply.Pet != null;
             }
             if (msg.Type != "提交宠物" || m_Role?.Character == null)
@@ -103,32 +103,32 @@ namespace GameServer
             }
             Character c = m_Role.Character;
             Proto_PetInfo pet = c.Pet(msg.Index);
-            if (pet == null || c.RankedPetsP04.Contains(msg.Index))
+            if (pet == null || c.RankedPets.Contains(msg.Index))
             {
                 SendNotice(m_Role, pet == null ? "没有这只宠物" : "该宠物已在榜上");
                 return false;
             }
-            c.RankedPetsP04.Add(msg.Index);
+            c.RankedPets.Add(msg.Index);
             reply.Type = "宠物排行排名列表";
-            PetRanksP04(reply, pet.Id);
+            PetRanks(reply, pet.Id);
             return true;
         }
 
         /// <summary>The kind's places on the pet board: each its place, owner and the pet's level.</summary>
-        private void PetRanksP04(Proto_SC_RankList reply, int kind)
+        private void PetRanks(Proto_SC_RankList reply, int kind)
         {
             reply.Id = kind;
-            reply.List.AddRange(RankedPetsP04(kind).Select((p, i) => new Proto_RankInfo
+            reply.List.AddRange(RankedPets(kind).Select((p, i) => new Proto_RankInfo
             {
                 Id = i, Name = p.Owner.Character.Name, Cdkey = p.Owner.Cdkey, Level = p.Pet.Level,
             }));
         }
 
         /// <summary>The pets on the board (of the kind, or all), best first: those their owners carry still in the slots they put on it.</summary>
-        private List<(Role Owner, Proto_PetInfo Pet)> RankedPetsP04(int? kind)
+        private List<(Role Owner, Proto_PetInfo Pet)> RankedPets(int? kind)
         {
             return m_World.Accounts.SelectMany(a => a.Roles).Where(r => r.Character != null)
-                .SelectMany(r => r.Character.RankedPetsP04.Select(i => (Owner: r, Pet: r.Character.Pet(i))))
+                .SelectMany(r => r.Character.RankedPets.Select(i => (Owner: r, Pet: r.Character.Pet(i))))
                 .Where(p => p.Pet != null && (kind == null || p.Pet.Id == kind))
                 .OrderByDescending(p => p.Pet.Level).ThenByDescending(p => p.Pet.Exp).ToList();
         }

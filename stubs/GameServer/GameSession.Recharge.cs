@@ -1,4 +1,4 @@
-// Game server stand-in: top-up (part P08). Billing is not rebuilt: a top-up gets its platforms and then an order
+// Game server stand-in: top-up. Billing is not rebuilt: a top-up gets its platforms and then an order
 // with a pay link, and the order stays unpaid (no goods) until a test's own call marks it paid (World.MarkPaid):
 // crystal or magic-core packs give their currency, the Type 2 rows their card, the investment plan or flash goods.
 using System;

@@ -1,4 +1,4 @@
-// Game server stand-in: the event exchange shops and the flash sales (part P08). The exchange shops' goods are the
+// Game server stand-in: the event exchange shops and the flash sales. The exchange shops' goods are the
 // config rows of the easter-egg and fruity-box shops; the flash sales (store 0, and the single-buy store 1) are the
 // world's rows, announced on entering the game while they run.
 using System;
@@ -11,7 +11,7 @@ namespace GameServer
     public partial class GameSession
     {
         /// <summary>"兑换奖励": Nums of the easter-egg shop's row Index, paid with its price item from the bag.</summary>
-        private bool OnEggExchangeP08(byte[] data)
+        private bool OnEggExchange(byte[] data)
         {
             var msg = Proto_CS_EasterEgg.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
@@ -22,18 +22,18 @@ namespace GameServer
             Character c = role.Character;
             JsonNode row = m_World.ConfigRow("active_tbeastereggshopconfig", "Id", msg.Index);
             JsonNode price = row?["Price"]?[0];
-            if (price != null && ExchangeP08(role, "egg", row, row["Items"], msg.Nums,
+            if (price != null && ExchangeShopGoods(role, "egg", row, row["Items"], msg.Nums,
                 () => c.CountItem((int)price["Id"]) >= (int)price["Count"] * msg.Nums, () => SendItems(c.TakeItem((int)price["Id"], (int)price["Count"] * msg.Nums))))
             {
                 var reply = new Proto_SC_EasterEgg { Type = msg.Type, KUid = role.Cdkey };
-                reply.Shop.Add(ExchangedP08(c, "egg"));
+                reply.Shop.Add(ShopExchanged(c, "egg"));
                 Send(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, reply);
             }
             return true;
         }
 
         /// <summary>"兑换商品": Count of the fruity-box shop's row Id, paid with the box's score.</summary>
-        private bool OnFruityExchangeP08(byte[] data)
+        private bool OnFruityExchange(byte[] data)
         {
             var msg = Proto_CS_FruityBox.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
@@ -44,17 +44,17 @@ namespace GameServer
             Character c = role.Character;
             JsonNode row = m_World.ConfigRow("active_tbfruityboxshopconfig", "Id", msg.Id);
             int cost = ((int?)row?["Score"] ?? 0) * msg.Count;
-            if (row != null && ExchangeP08(role, "fruity", row, row["Goods"], msg.Count, () => c.FruityScoreP08 >= cost, () => c.FruityScoreP08 -= cost))
+            if (row != null && ExchangeShopGoods(role, "fruity", row, row["Goods"], msg.Count, () => c.FruityScore >= cost, () => c.FruityScore -= cost))
             {
-                var reply = new Proto_SC_FruityBox { Type = msg.Type, Score = c.FruityScoreP08, KUid = role.Cdkey };
-                reply.Shop.Add(ExchangedP08(c, "fruity"));
+                var reply = new Proto_SC_FruityBox { Type = msg.Type, Score = c.FruityScore, KUid = role.Cdkey };
+                reply.Shop.Add(ShopExchanged(c, "fruity"));
                 Send(LSSPROTO.LSSPROTO_BOX_FRUITY, reply);
             }
             return true;
         }
 
         /// <summary>An exchange of count times the row's goods: within its limit, when affordable and they fit; pay then runs.</summary>
-        private bool ExchangeP08(Role role, string shop, JsonNode row, JsonNode goods, int count, Func<bool> affordable, Action pay)
+        private bool ExchangeShopGoods(Role role, string shop, JsonNode row, JsonNode goods, int count, Func<bool> affordable, Action pay)
         {
             Character c = role.Character;
             string key = shop + ":" + (int)row["Id"];
@@ -71,18 +71,18 @@ namespace GameServer
                 return false;
             }
             var awards = goods.AsArray().Select(g => ((int)g["Type"], (int)g["Id"], (int)g["Count"] * count)).ToList();
-            if (!FitAllP10(role, awards))
+            if (!FitAll(role, awards))
             {
                 return false;
             }
             pay();
             c.ShopBought[key] = bought + count;
-            GiveP08(role, awards);
+            Give(role, awards);
             return true;
         }
 
         /// <summary>Awards (Type 1 an item, 3 a currency) to the character, pushed.</summary>
-        private void GiveP08(Role role, IEnumerable<(int Type, int Id, int Count)> awards)
+        private void Give(Role role, IEnumerable<(int Type, int Id, int Count)> awards)
         {
             foreach (var a in awards)
             {
@@ -92,14 +92,14 @@ namespace GameServer
                 }
                 else if (a.Type == 3)
                 {
-                    AddMoneyP08(role.Character, (PROTO_CURRENCY)a.Id, a.Count);
-                    SendMoneyP08(role, (PROTO_CURRENCY)a.Id);
+                    AddMoney(role.Character, (PROTO_CURRENCY)a.Id, a.Count);
+                    SendMoney(role, (PROTO_CURRENCY)a.Id);
                 }
             }
         }
 
         /// <summary>The exchanges made in a shop: row id, count.</summary>
-        private static Dictionary<int, int> ExchangedP08(Character c, string shop)
+        private static Dictionary<int, int> ShopExchanged(Character c, string shop)
         {
             return c.ShopBought.Where(b => b.Key.StartsWith(shop + ":")).ToDictionary(b => int.Parse(b.Key.Substring(shop.Length + 1)), b => b.Value);
         }
@@ -130,23 +130,23 @@ namespace GameServer
                 }
                 if (g.BuyType == 3)
                 {
-                    role.Character.FlashPayP08[g.GoodsId] = now + 600;
+                    role.Character.FlashPay[g.GoodsId] = now + 600;
                 }
                 else
                 {
-                    if (g.GoodsType == 3 && !FitsP08(role, g.ItemId, g.Count)
-                        || !PayP08(role, g.BuyType == 1 ? PROTO_CURRENCY.PROTO_CURRENCY_GOLD : PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL, g.NowPrice))
+                    if (g.GoodsType == 3 && !Fits(role, g.ItemId, g.Count)
+                        || !Pay(role, g.BuyType == 1 ? PROTO_CURRENCY.PROTO_CURRENCY_GOLD : PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL, g.NowPrice))
                     {
                         return;
                     }
                     g.Nums--;
-                    GiveP08(role, new[] { FlashAwardP08(g) });
+                    Give(role, new[] { FlashAward(g) });
                 }
             }
             var reply = new Proto_SC_FlashSale { Type = "商品列表", EndTime = goods.Count == 0 ? 0 : goods.Max(g => g.EndTime), KUid = role.Cdkey };
             foreach (FlashGoods g in goods)
             {
-                role.Character.FlashPayP08.TryGetValue(g.GoodsId, out int payTime);
+                role.Character.FlashPay.TryGetValue(g.GoodsId, out int payTime);
                 reply.List.Add(new Proto_FlashSale_Item
                 {
                     GoodsId = g.GoodsId, GoodsType = g.GoodsType, Money = g.Money, Item = g.GoodsType == 3 ? m_World.NewItem(g.ItemId, g.Count)?.ToProto(m_World) : null,
@@ -158,7 +158,7 @@ namespace GameServer
         }
 
         /// <summary>What one of a flash sale's goods gives: its item, or its gold.</summary>
-        private static (int Type, int Id, int Count) FlashAwardP08(FlashGoods g)
+        private static (int Type, int Id, int Count) FlashAward(FlashGoods g)
         {
             return g.GoodsType == 3 ? (1, g.ItemId, g.Count) : (3, (int)PROTO_CURRENCY.PROTO_CURRENCY_GOLD, g.Money);
         }
@@ -167,20 +167,20 @@ namespace GameServer
         /// The easter egg's and the fruity box's state that their exchange shops read (the shops' counts, the box's
         /// score), while the events run; the least that the exchange shops need until the activities part keeps the events.
         /// </summary>
-        private void SendExchangeStatesP08()
+        private void SendExchangeStates()
         {
             Character c = m_Role.Character;
-            if (m_World.EggEndP08 > Now())
+            if (m_World.EggEnd > Now())
             {
-                var egg = new Proto_SC_EasterEgg { Type = "玩家上线", EndTime = m_World.EggEndP08, KUid = m_Role.Cdkey,
-                    Layer = c.EggLayerP10, Draw = c.EggDrawP10, Init = c.EggInitP10, RetLayer = c.EggRetLayerP10 };
-                egg.Shop.Add(ExchangedP08(c, "egg"));
+                var egg = new Proto_SC_EasterEgg { Type = "玩家上线", EndTime = m_World.EggEnd, KUid = m_Role.Cdkey,
+                    Layer = c.EggLayer, Draw = c.EggDraw, Init = c.EggInit, RetLayer = c.EggRetLayer };
+                egg.Shop.Add(ShopExchanged(c, "egg"));
                 Send(LSSPROTO.LSSPROTO_EASTEREGG_FUNC, egg);
             }
-            if (m_World.FruityEndP08 > Now())
+            if (m_World.FruityEnd > Now())
             {
-                var box = new Proto_SC_FruityBox { Type = "获取数据", Score = c.FruityScoreP08, Coin = c.FruityCoinP10, EndTime = m_World.FruityEndP08, KUid = m_Role.Cdkey };
-                box.Shop.Add(ExchangedP08(c, "fruity"));
+                var box = new Proto_SC_FruityBox { Type = "获取数据", Score = c.FruityScore, Coin = c.FruityCoin, EndTime = m_World.FruityEnd, KUid = m_Role.Cdkey };
+                box.Shop.Add(ShopExchanged(c, "fruity"));
                 Send(LSSPROTO.LSSPROTO_BOX_FRUITY, box);
             }
         }

@@ -1,4 +1,4 @@
-// Game server stand-in: the social handlers (part P09) — chat channels and private talk, the paid broadcast, the
+// Game server stand-in: the social handlers — chat channels and private talk, the paid broadcast, the
 // channel filter, friends, mail, the player card, nearby players, emotes, and the relay of requests and answers
 // between two logged-in sessions. Teams, trades, families and red packets are in GameSession.Groups.cs.
 using System;
@@ -11,7 +11,7 @@ namespace GameServer
     public partial class GameSession
     {
         /// <summary>The MiniChannel bit that lets a character receive a channel (chat HUD's receive filters).</summary>
-        private static readonly Dictionary<PROTO_CHANNEL_TYPE, int> s_ChannelBitsP09 = new Dictionary<PROTO_CHANNEL_TYPE, int>
+        private static readonly Dictionary<PROTO_CHANNEL_TYPE, int> s_ChannelBits = new Dictionary<PROTO_CHANNEL_TYPE, int>
         {
             [PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_SYSTEM] = 1,
             [PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_WORLD] = 2,
@@ -20,37 +20,37 @@ namespace GameServer
             [PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_TEAM] = 16,
         };
 
-        partial void RegisterP09()
+        partial void RegisterSocial()
         {
-            Chain(LSSPROTO.LSSPROTO_TALK_FUNC, OnTalkP09);
-            Chain(LSSPROTO.LSSPROTO_BATTLE_FUNC, OnDuelP09);
-            Chain(LSSPROTO.LSSPROTO_LOGIN_FUNC, OnBannedP09);
-            m_Handlers[LSSPROTO.LSSPROTO_BROADCAST_FUNC] = OnBroadcastP09;
-            m_Handlers[LSSPROTO.LSSPROTO_PLAYER_CONFIG_FUNC] = OnChannelsP09;
-            m_Handlers[LSSPROTO.LSSPROTO_FRIEND_FUNC] = OnFriendP09;
-            m_Handlers[LSSPROTO.LSSPROTO_MAIL_FUNC] = OnMailP09;
-            m_Handlers[LSSPROTO.LSSPROTO_QUERCHARACTER_FUNC] = OnQueryP09;
-            m_Handlers[LSSPROTO.LSSPROTO_NEARBY_FUNC] = OnNearbyP09;
-            m_Handlers[LSSPROTO.LSSPROTO_ACTION_FUNC] = OnActionP09;
-            RegisterGroupsP09();
-            m_OnCharLogin.Add(OnEnterP09);
+            Chain(LSSPROTO.LSSPROTO_TALK_FUNC, OnTalk);
+            Chain(LSSPROTO.LSSPROTO_BATTLE_FUNC, OnDuel);
+            Chain(LSSPROTO.LSSPROTO_LOGIN_FUNC, OnBanned);
+            m_Handlers[LSSPROTO.LSSPROTO_BROADCAST_FUNC] = OnBroadcast;
+            m_Handlers[LSSPROTO.LSSPROTO_PLAYER_CONFIG_FUNC] = OnChannels;
+            m_Handlers[LSSPROTO.LSSPROTO_FRIEND_FUNC] = OnFriend;
+            m_Handlers[LSSPROTO.LSSPROTO_MAIL_FUNC] = OnMail;
+            m_Handlers[LSSPROTO.LSSPROTO_QUERCHARACTER_FUNC] = OnQuery;
+            m_Handlers[LSSPROTO.LSSPROTO_NEARBY_FUNC] = OnNearby;
+            m_Handlers[LSSPROTO.LSSPROTO_ACTION_FUNC] = OnAction;
+            RegisterGroups();
+            m_OnCharLogin.Add(OnEnterSocial);
         }
 
-        partial void RegisterGroupsP09();
+        partial void RegisterGroups();
 
         /// <summary>Entering the game: the session is reachable; the channel filter, friends, mail and family follow.</summary>
-        private void OnEnterP09()
+        private void OnEnterSocial()
         {
-            m_World.SessionsP09[m_Role.Cdkey] = this;
+            m_World.Sessions[m_Role.Cdkey] = this;
             Send(LSSPROTO.LSSPROTO_PLAYER_CONFIG_FUNC, new Proto_PlayerFlg { Channel = Me.ChatChannels, KUid = m_Role.Cdkey });
-            SendFriendsP09(m_Role, "");
-            SendMailsP09(m_Role);
-            SendFamilyFieldsP09(m_Role);
-            SendRedPacketsP09(m_Role);
+            SendFriends(m_Role, "");
+            SendMails(m_Role);
+            SendFamilyFields(m_Role);
+            SendRedPackets(m_Role);
         }
 
         /// <summary>A character banned by a GM gets the login refused.</summary>
-        private bool OnBannedP09(byte[] data)
+        private bool OnBanned(byte[] data)
         {
             var msg = Proto_CS_Login.Parser.ParseFrom(data);
             if (m_World.FindRole(msg.Cdkey)?.Character?.Disabled != true)
@@ -62,27 +62,27 @@ namespace GameServer
         }
 
         /// <summary>The session in which the character uid plays (its main character or one controlled beside it), or null.</summary>
-        private GameSession SessionP09(string uid)
+        private GameSession Session(string uid)
         {
-            return m_World.SessionsP09.Values.FirstOrDefault(s => s.m_Role != null && s.m_Role.Online && s.Me != null
+            return m_World.Sessions.Values.FirstOrDefault(s => s.m_Role != null && s.m_Role.Online && s.Me != null
                 && (s.m_Role.Cdkey == uid || s.m_Multi.Any(r => r.Cdkey == uid)));
         }
 
         /// <summary>Sends to whichever session plays uid; false when it is not in the game.</summary>
-        private bool ToP09(string uid, LSSPROTO id, IMessage msg)
+        private bool RelayTo(string uid, LSSPROTO id, IMessage msg)
         {
-            GameSession session = SessionP09(uid);
+            GameSession session = Session(uid);
             session?.Send(id, msg);
             return session != null;
         }
 
-        private static string JobNameP09(World world, int job)
+        private static string JobName(World world, int job)
         {
             return (string)world.ConfigRow("skill_tbjobsconfig", "JOBSID", job)?["JOBSNAME"] ?? "";
         }
 
         /// <summary>A player's card (PlayerInfoPanel, friend rows, request rows): who, where, team, family, battle.</summary>
-        private Proto_PlayerInfo PlayerP09(string uid)
+        private Proto_PlayerInfo PlayerInfo(string uid)
         {
             Role role = m_World.FindRole(uid);
             Character c = role?.Character;
@@ -93,8 +93,8 @@ namespace GameServer
             Family family = m_World.FamilyOf(c);
             return new Proto_PlayerInfo
             {
-                Uid = uid, Name = c.Name, Level = c.Level, Job = JobNameP09(m_World, c.Job), Head = c.Imgno, Grano = c.Imgno,
-                Online = SessionP09(uid) != null ? 1 : 0, Gmsvid = m_World.ServerNumber, CreateTime = c.CreateTime,
+                Uid = uid, Name = c.Name, Level = c.Level, Job = JobName(m_World, c.Job), Head = c.Imgno, Grano = c.Imgno,
+                Online = Session(uid) != null ? 1 : 0, Gmsvid = m_World.ServerNumber, CreateTime = c.CreateTime,
                 TeamNum = m_World.TeamOf(uid)?.Count ?? 0, BattleStatus = m_World.FindBattle(uid) != null ? 1 : 0,
                 Family = new Proto_PlayerInfo_Family { Index = family?.Id ?? 0, Name = family?.Name ?? "" },
             };
@@ -108,7 +108,7 @@ namespace GameServer
         /// always back to the sender; the system channel is the server's own. GM commands that act on another player
         /// are taken here, other GM commands and other talk are handed on.
         /// </summary>
-        private bool OnTalkP09(byte[] data)
+        private bool OnTalk(byte[] data)
         {
             var msg = Proto_CS_Talk.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
@@ -118,7 +118,7 @@ namespace GameServer
             }
             if (msg.Channel == PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_GM)
             {
-                return OnGmOnPlayerP09(role, msg.Msg);
+                return OnGmOnPlayer(role, msg.Msg);
             }
             if (role.Character.ShutUpUntil > Now())
             {
@@ -130,12 +130,12 @@ namespace GameServer
                 SendNotice("系统频道不能发言");
                 return true;
             }
-            var talk = new Proto_SC_TalkEx { Msg = msg.Msg, Channel = msg.Channel, Player = PlayerP09(role.Cdkey), Time = Now(), Id = role.Cdkey };
-            talk.Attach.AddRange(msg.Attach.Select(a => AttachP09(role, a)));
+            var talk = new Proto_SC_TalkEx { Msg = msg.Msg, Channel = msg.Channel, Player = PlayerInfo(role.Cdkey), Time = Now(), Id = role.Cdkey };
+            talk.Attach.AddRange(msg.Attach.Select(a => Attach(role, a)));
             if (msg.Channel == PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FRIEND)
             {
                 Character to = m_World.FindRole(msg.Touid)?.Character;
-                if (to == null || SessionP09(msg.Touid) == null)
+                if (to == null || Session(msg.Touid) == null)
                 {
                     SendNotice("对方不在线");
                     return true;
@@ -146,23 +146,23 @@ namespace GameServer
                     return true;
                 }
                 talk.Toplayer = new Proto_SC_TalkEx_Toplayer { Uid = msg.Touid };
-                ToP09(msg.Touid, LSSPROTO.LSSPROTO_TALK_FUNC, WithKUidP09(talk, msg.Touid));
-                Send(LSSPROTO.LSSPROTO_TALK_FUNC, WithKUidP09(talk, role.Cdkey));
+                RelayTo(msg.Touid, LSSPROTO.LSSPROTO_TALK_FUNC, WithKUid(talk, msg.Touid));
+                Send(LSSPROTO.LSSPROTO_TALK_FUNC, WithKUid(talk, role.Cdkey));
                 return true;
             }
-            s_ChannelBitsP09.TryGetValue(msg.Channel, out int bit);
-            foreach (string uid in ChannelAudienceP09(role, msg.Channel))
+            s_ChannelBits.TryGetValue(msg.Channel, out int bit);
+            foreach (string uid in ChannelAudience(role, msg.Channel))
             {
                 Character c = m_World.FindRole(uid).Character;
                 if (uid == role.Cdkey || ((c.ChatChannels & bit) != 0 && !c.Blacks.Contains(role.Cdkey)))
                 {
-                    ToP09(uid, LSSPROTO.LSSPROTO_TALK_FUNC, WithKUidP09(talk, uid));
+                    RelayTo(uid, LSSPROTO.LSSPROTO_TALK_FUNC, WithKUid(talk, uid));
                 }
             }
             return true;
         }
 
-        private static Proto_SC_TalkEx WithKUidP09(Proto_SC_TalkEx talk, string uid)
+        private static Proto_SC_TalkEx WithKUid(Proto_SC_TalkEx talk, string uid)
         {
             Proto_SC_TalkEx copy = talk.Clone();
             copy.KUid = uid;
@@ -170,10 +170,10 @@ namespace GameServer
         }
 
         /// <summary>The characters in the game that a channel reaches from the speaker (the speaker included).</summary>
-        private IEnumerable<string> ChannelAudienceP09(Role speaker, PROTO_CHANNEL_TYPE channel)
+        private IEnumerable<string> ChannelAudience(Role speaker, PROTO_CHANNEL_TYPE channel)
         {
             Character me = speaker.Character;
-            var online = m_World.SessionsP09.Values.Where(s => s.m_Role != null && s.m_Role.Online && s.Me != null).Select(s => s.m_Role.Cdkey).ToList();
+            var online = m_World.Sessions.Values.Where(s => s.m_Role != null && s.m_Role.Online && s.Me != null).Select(s => s.m_Role.Cdkey).ToList();
             switch (channel)
             {
                 case PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_FAMILY:
@@ -188,7 +188,7 @@ namespace GameServer
         }
 
         /// <summary>An item (by bag slot) or pet (by slot) that the speaker shows in the message, as the listeners' links open it.</summary>
-        private Proto_AttachInfo AttachP09(Role role, Proto_AttachServerInfo a)
+        private Proto_AttachInfo Attach(Role role, Proto_AttachServerInfo a)
         {
             var info = new Proto_AttachInfo { Type = a.Type };
             if (a.Type == PROTO_CHAT_ATTACH_TYPE.PROTO_CHAT_ATTACH_TYPE_ITEM)
@@ -206,7 +206,7 @@ namespace GameServer
         /// The world broadcast that ChatWorldPanel sends: its price in crystal is taken, then every character in the game gets
         /// the banner (BROADCAST back with the speaker and the text); too little crystal gets the refusal.
         /// </summary>
-        private void OnBroadcastP09(byte[] data)
+        private void OnBroadcast(byte[] data)
         {
             var msg = Proto_CS_Broadcast.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
@@ -215,18 +215,18 @@ namespace GameServer
             {
                 return;
             }
-            if (!PayP08(role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, m_World.BroadcastPrice))
+            if (!Pay(role, PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL_ALL, m_World.BroadcastPrice))
             {
                 return;
             }
-            foreach (string uid in ChannelAudienceP09(role, PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_WORLD))
+            foreach (string uid in ChannelAudience(role, PROTO_CHANNEL_TYPE.PROTO_CHANNEL_TYPE_WORLD))
             {
-                ToP09(uid, LSSPROTO.LSSPROTO_BROADCAST_FUNC, new Proto_SC_Broadcast { Talker = c.Name, Msg = msg.Msg, Count = 2, KUid = uid });
+                RelayTo(uid, LSSPROTO.LSSPROTO_BROADCAST_FUNC, new Proto_SC_Broadcast { Talker = c.Name, Msg = msg.Msg, Count = 2, KUid = uid });
             }
         }
 
         /// <summary>The channels a character receives (channelSetupPanel): kept, and the talk sent to it filtered by them.</summary>
-        private void OnChannelsP09(byte[] data)
+        private void OnChannels(byte[] data)
         {
             var msg = Proto_PlayerFlg.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
@@ -241,7 +241,7 @@ namespace GameServer
         /// refuseChat (seconds), kickPlayer, disableByCdkey, giveGold, giveItem (id, count), warpPlayer (floor).
         /// Other GM commands are handed on; a character without GM rights gets the refusal.
         /// </summary>
-        private bool OnGmOnPlayerP09(Role gm, string command)
+        private bool OnGmOnPlayer(Role gm, string command)
         {
             string[] args = (command ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries);
             var known = new[] { "lookPlayer", "refuseChat", "kickPlayer", "disableByCdkey", "giveGold", "giveItem", "warpPlayer" };
@@ -262,7 +262,7 @@ namespace GameServer
                 return true;
             }
             Character c = target.Character;
-            GameSession there = SessionP09(target.Cdkey);
+            GameSession there = Session(target.Cdkey);
             switch (args[0])
             {
                 case "lookPlayer":
@@ -289,7 +289,7 @@ namespace GameServer
                         SendNotice("物品不存在或对方背包已满");
                         return true;
                     }
-                    there?.SendSlotsP09(target, slots);
+                    there?.SendSlots(target, slots);
                     break;
                 case "warpPlayer":
                     c.Floor = Arg(2);
@@ -302,7 +302,7 @@ namespace GameServer
         }
 
         /// <summary>Bag slots of a character (the main one of its session or one controlled beside it) as they are now.</summary>
-        private void SendSlotsP09(Role role, IEnumerable<int> slots)
+        private void SendSlots(Role role, IEnumerable<int> slots)
         {
             var push = new Proto_SC_Item { KUid = role.Cdkey };
             push.Items.AddRange(slots.Select(i => role.Character.ItemAt(i)?.ToProto(m_World) ?? new Proto_ItemData { Index = i }));
@@ -318,7 +318,7 @@ namespace GameServer
         /// as the answer), "同意好友" makes both friends, "删除好友" takes the player off the friend, request and black
         /// lists, "拉黑好友" blacklists it (and ends the friendship). Both sides get their lists again.
         /// </summary>
-        private void OnFriendP09(byte[] data)
+        private void OnFriend(byte[] data)
         {
             var msg = Proto_CS_Friend.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
@@ -330,7 +330,7 @@ namespace GameServer
             Character me = role.Character, them = other?.Character;
             if (them == null || other == role)
             {
-                SendFriendsP09(role, "玩家不存在");
+                SendFriends(role, "玩家不存在");
                 return;
             }
             string note = "";
@@ -347,7 +347,7 @@ namespace GameServer
                     }
                     else if (me.FriendAdds.Contains(other.Cdkey))
                     {
-                        MakeFriendsP09(role, other);
+                        MakeFriends(role, other);
                         note = "已添加好友";
                     }
                     else
@@ -365,7 +365,7 @@ namespace GameServer
                         note = "申请已失效";
                         break;
                     }
-                    MakeFriendsP09(role, other);
+                    MakeFriends(role, other);
                     note = "已添加好友";
                     break;
                 case "删除好友":
@@ -386,11 +386,11 @@ namespace GameServer
                 default:
                     return;
             }
-            SendFriendsP09(role, note);
-            SessionP09(other.Cdkey)?.SendFriendsP09(other, "");
+            SendFriends(role, note);
+            Session(other.Cdkey)?.SendFriends(other, "");
         }
 
-        private static void MakeFriendsP09(Role a, Role b)
+        private static void MakeFriends(Role a, Role b)
         {
             a.Character.FriendAdds.Remove(b.Cdkey);
             b.Character.FriendAdds.Remove(a.Cdkey);
@@ -405,13 +405,13 @@ namespace GameServer
         }
 
         /// <summary>The friend, request and black lists of a character, each player with its card.</summary>
-        private void SendFriendsP09(Role role, string note)
+        private void SendFriends(Role role, string note)
         {
             Character c = role.Character;
             var msg = new Proto_SC_Friend { Type = "好友列表", Msg = note ?? "", KUid = role.Cdkey };
-            msg.Friends.AddRange(c.Friends.Select(PlayerP09));
-            msg.Adds.AddRange(c.FriendAdds.Select(PlayerP09));
-            msg.Blacks.AddRange(c.Blacks.Select(PlayerP09));
+            msg.Friends.AddRange(c.Friends.Select(PlayerInfo));
+            msg.Adds.AddRange(c.FriendAdds.Select(PlayerInfo));
+            msg.Blacks.AddRange(c.Blacks.Select(PlayerInfo));
             Send(LSSPROTO.LSSPROTO_FRIEND_FUNC, msg);
         }
 
@@ -423,7 +423,7 @@ namespace GameServer
         /// "读取邮件" sends the mail whole and marks it read; "领取邮件" gives its attachments (id "0": of every mail) and
         /// marks it taken; "删除邮件" deletes it (id "0": every mail whose attachments are taken or that has none).
         /// </summary>
-        private void OnMailP09(byte[] data)
+        private void OnMail(byte[] data)
         {
             var msg = Proto_CS_Mail.Parser.ParseFrom(data);
             Role role = RoleOf(msg.KUid);
@@ -447,7 +447,7 @@ namespace GameServer
                 case "领取邮件":
                     foreach (Mail m in mails.Where(m => m.Status != 2 && m.Attach.Count > 0 && (m.Dtime == 0 || m.Dtime > Now())))
                     {
-                        if (!GiveAttachP09(role, m.Attach))
+                        if (!GiveAttach(role, m.Attach))
                         {
                             break;
                         }
@@ -456,18 +456,18 @@ namespace GameServer
                     break;
                 case "删除邮件":
                     c.Mails.RemoveAll(m => mails.Contains(m) && (msg.Id != "0" || m.Attach.Count == 0 || m.Status == 2));
-                    reply.List.AddRange(c.Mails.Select(m => MailP09(m, false)));
+                    reply.List.AddRange(c.Mails.Select(m => MailInfo(m, false)));
                     Send(LSSPROTO.LSSPROTO_MAIL_FUNC, reply);
                     return;
                 default:
                     return;
             }
-            reply.List.AddRange(mails.Select(m => MailP09(m, true)));
+            reply.List.AddRange(mails.Select(m => MailInfo(m, true)));
             Send(LSSPROTO.LSSPROTO_MAIL_FUNC, reply);
         }
 
         /// <summary>Puts a mail's attachments on the character: items into free bag slots, pets into free pet slots, currencies added; false (nothing given) when they don't fit.</summary>
-        private bool GiveAttachP09(Role role, List<MailAttach> attach)
+        private bool GiveAttach(Role role, List<MailAttach> attach)
         {
             Character c = role.Character;
             int items = attach.Count(a => a.Tp == 1), pets = attach.Count(a => a.Tp == 2);
@@ -481,16 +481,16 @@ namespace GameServer
                 switch (a.Tp)
                 {
                     case 1:
-                        SendSlotsP09(role, c.AddItem(m_World, a.Id, a.Count) ?? new List<int>());
+                        SendSlots(role, c.AddItem(m_World, a.Id, a.Count) ?? new List<int>());
                         break;
                     case 2:
                         int slot = c.FreePetSlot();
                         c.Pets.Add(m_World.NewPet(a.Id, slot));
-                        SendPetP09(role, slot);
+                        SendPetSlot(role, slot);
                         break;
                     case 3:
-                        AddMoneyP08(c, (PROTO_CURRENCY)a.Id, a.Count);
-                        SendMoneyP08(role, (PROTO_CURRENCY)a.Id);
+                        AddMoney(c, (PROTO_CURRENCY)a.Id, a.Count);
+                        SendMoney(role, (PROTO_CURRENCY)a.Id);
                         break;
                 }
             }
@@ -498,7 +498,7 @@ namespace GameServer
         }
 
         /// <summary>A pet slot of the session's main character as it is now (other characters' pets show when they play).</summary>
-        private void SendPetP09(Role role, int slot)
+        private void SendPetSlot(Role role, int slot)
         {
             if (role == m_Role)
             {
@@ -507,15 +507,15 @@ namespace GameServer
         }
 
         /// <summary>The character's mail list ("邮件列表": heads only, the body comes with "读取邮件").</summary>
-        private void SendMailsP09(Role role)
+        private void SendMails(Role role)
         {
             var msg = new Proto_SC_Mail { Type = "邮件列表", KUid = role.Cdkey };
-            msg.List.AddRange(role.Character.Mails.Select(m => MailP09(m, false)));
+            msg.List.AddRange(role.Character.Mails.Select(m => MailInfo(m, false)));
             Send(LSSPROTO.LSSPROTO_MAIL_FUNC, msg);
         }
 
         /// <summary>A mail as the list shows it (its attachments, to tell what is left to take); whole adds its text.</summary>
-        private Proto_SC_MailInfo MailP09(Mail m, bool whole)
+        private Proto_SC_MailInfo MailInfo(Mail m, bool whole)
         {
             var info = new Proto_SC_MailInfo { Id = m.Id, Title = m.Title, Time = m.Time, Dtime = m.Dtime, Status = m.Status, Isred = m.Status == 0, Isdata = whole };
             info.Message = whole ? m.Message : "";
@@ -529,7 +529,7 @@ namespace GameServer
         }
 
         /// <summary>Puts a mail into a character's box (and its list, when it is in the game).</summary>
-        private void MailToP09(string uid, string title, string text, params MailAttach[] attach)
+        private void MailTo(string uid, string title, string text, params MailAttach[] attach)
         {
             Role role = m_World.FindRole(uid);
             if (role?.Character == null)
@@ -537,7 +537,7 @@ namespace GameServer
                 return;
             }
             role.Character.Mails.Add(new Mail { Id = "m" + m_World.NextMailId++, Title = title, Message = text, Time = Now(), Attach = attach.ToList() });
-            SessionP09(uid)?.SendMailsP09(role);
+            Session(uid)?.SendMails(role);
         }
 
         #endregion
@@ -545,7 +545,7 @@ namespace GameServer
         #region card, nearby, emotes, duels
 
         /// <summary>The card of the player asked for (QUERCHARACTER answers with the bare Proto_PlayerInfo); Btflg 1 when the two are of different families.</summary>
-        private void OnQueryP09(byte[] data)
+        private void OnQuery(byte[] data)
         {
             var msg = Proto_CS_QuerCharacter.Parser.ParseFrom(data);
             Character them = m_World.FindRole(msg.Uid)?.Character;
@@ -554,7 +554,7 @@ namespace GameServer
                 SendNotice("玩家不存在");
                 return;
             }
-            Proto_PlayerInfo card = PlayerP09(msg.Uid);
+            Proto_PlayerInfo card = PlayerInfo(msg.Uid);
             Family mine = m_World.FamilyOf(Me), theirs = m_World.FamilyOf(them);
             card.Btflg = mine != null && theirs != null && mine != theirs ? 1 : 0;     // players of two families fight a family PK
             Send(LSSPROTO.LSSPROTO_QUERCHARACTER_FUNC, card);
@@ -564,7 +564,7 @@ namespace GameServer
         /// "对象数据": for each object index asked for that is a character on this floor, its job and what it is open to:
         /// the size of its team (to join), trade and duel as its switches allow, and a battle to watch.
         /// </summary>
-        private void OnNearbyP09(byte[] data)
+        private void OnNearby(byte[] data)
         {
             var msg = Proto_CS_Nearby.Parser.ParseFrom(data);
             if (msg.Type != "对象数据" || Me == null)
@@ -579,9 +579,9 @@ namespace GameServer
                 bool fighting = m_World.FindBattle(uid) != null;
                 reply.Objs.Add(new Proto_SC_Nearby_Objs
                 {
-                    Objindex = s.m_ObjIndex, Job = JobNameP09(m_World, c.Job), Teamnum = m_World.TeamOf(uid)?.Count ?? 0,
-                    Trade = AllowsP09(c, PROTO_CHAR_FS.PROTO_CHAR_FS_TRADEITEM) && m_World.TradeOf(uid) == null ? 1 : 0,
-                    Battle = AllowsP09(c, PROTO_CHAR_FS.PROTO_CHAR_FS_DUEL) && !fighting ? 1 : 0,
+                    Objindex = s.m_ObjIndex, Job = JobName(m_World, c.Job), Teamnum = m_World.TeamOf(uid)?.Count ?? 0,
+                    Trade = Allows(c, PROTO_CHAR_FS.PROTO_CHAR_FS_TRADEITEM) && m_World.TradeOf(uid) == null ? 1 : 0,
+                    Battle = Allows(c, PROTO_CHAR_FS.PROTO_CHAR_FS_DUEL) && !fighting ? 1 : 0,
                     Watch = fighting ? 1 : 0,
                 });
             }
@@ -589,13 +589,13 @@ namespace GameServer
         }
 
         /// <summary>Whether a character's settings switch (SwitchSetPanel) lets others ask it for this.</summary>
-        private static bool AllowsP09(Character c, PROTO_CHAR_FS flag)
+        private static bool Allows(Character c, PROTO_CHAR_FS flag)
         {
             return (c.Flags & (int)flag) != 0;
         }
 
         /// <summary>An emote (ActionPanel): the others on the floor see the character play it (OBJ_ADDITIONAL with its act).</summary>
-        private void OnActionP09(byte[] data)
+        private void OnAction(byte[] data)
         {
             var msg = Proto_CS_Action.Parser.ParseFrom(data);
             if (Me == null)
@@ -613,14 +613,14 @@ namespace GameServer
         /// allows duels and neither fights; "观战" puts the character among the watchers of the battle the other fights.
         /// Other battle requests are handed on.
         /// </summary>
-        private bool OnDuelP09(byte[] data)
+        private bool OnDuel(byte[] data)
         {
             var msg = Proto_CS_Battle.Parser.ParseFrom(data);
             if ((msg.Type != "PK" && msg.Type != "观战") || Me == null)
             {
                 return false;
             }
-            GameSession other = SessionP09(msg.Uid);
+            GameSession other = Session(msg.Uid);
             Battle battle = m_World.FindBattle(msg.Uid);
             if (msg.Type == "观战")
             {
@@ -638,7 +638,7 @@ namespace GameServer
             {
                 SendNotice("对方不在线");
             }
-            else if (!AllowsP09(other.Me, PROTO_CHAR_FS.PROTO_CHAR_FS_DUEL))
+            else if (!Allows(other.Me, PROTO_CHAR_FS.PROTO_CHAR_FS_DUEL))
             {
                 SendNotice("对方拒绝切磋");
             }

@@ -1,4 +1,4 @@
-// Game server stand-in: players' stalls (part P08): listing bag items and pets with prices, opening the stall on
+// Game server stand-in: players' stalls: listing bag items and pets with prices, opening the stall on
 // the map (a vendor the others see), buying from another player's stall or from the stall market, and the sales
 // log whose earnings the seller claims.
 using System;
@@ -37,7 +37,7 @@ namespace GameServer
                     OpenStall(role);
                     return;
                 case "增加时间":
-                    if (stall.Open && PayP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.StallExtendPrice))
+                    if (stall.Open && Pay(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.StallExtendPrice))
                     {
                         stall.Until += m_World.StallHours * 3600;
                     }
@@ -85,7 +85,7 @@ namespace GameServer
                 case "摊位形象":
                 case "修改形象":
                     if (msg.Type == "修改形象" && int.TryParse(msg.Id, out int skin) && skin >= 1 && skin <= m_World.StallSkins.Count
-                        && PayP08(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.StallSkins[skin - 1].Pric))
+                        && Pay(role, PROTO_CURRENCY.PROTO_CURRENCY_GOLD, m_World.StallSkins[skin - 1].Pric))
                     {
                         stall.Skin = skin - 1;
                     }
@@ -354,7 +354,7 @@ namespace GameServer
             }
             PROTO_CURRENCY currency = goods.PricType == 0 ? PROTO_CURRENCY.PROTO_CURRENCY_GOLD : PROTO_CURRENCY.PROTO_CURRENCY_CRYSTAL;
             int total = goods.Pric * num;
-            if (!PayP08(buyer, currency, total))
+            if (!Pay(buyer, currency, total))
             {
                 return false;
             }
@@ -411,11 +411,11 @@ namespace GameServer
             foreach (StallLog log in claimed)
             {
                 log.Flg = 1;
-                AddMoneyP08(role.Character, (PROTO_CURRENCY)log.Currency, log.Pric - log.Pric * m_World.StallTaxPercent / 100);
+                AddMoney(role.Character, (PROTO_CURRENCY)log.Currency, log.Pric - log.Pric * m_World.StallTaxPercent / 100);
             }
             if (claimed.Count > 0)
             {
-                SendMoneyP08(role, claimed.Select(l => (PROTO_CURRENCY)l.Currency).Distinct().ToArray());
+                SendMoney(role, claimed.Select(l => (PROTO_CURRENCY)l.Currency).Distinct().ToArray());
             }
         }
 

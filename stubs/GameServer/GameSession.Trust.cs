@@ -1,4 +1,4 @@
-// Game server stand-in, part P04: the royal bounty board (trust tasks: hand in items or pets, walk to an NPC) and the
+// Game server stand-in: the royal bounty board (trust tasks: hand in items or pets, walk to an NPC) and the
 // dungeon entries (attempts a day or week, bought attempts, the boss battle inside).
 using System.Collections.Generic;
 using System.Linq;
@@ -95,15 +95,15 @@ namespace GameServer
             }
             if (refusal != null)
             {
-                RefuseP04("王宫悬赏", refusal);
+                Refuse("王宫悬赏", refusal);
             }
             SendTrust(c);
         }
 
         /// <summary>A refusal in a server message box of the title's type (a notice: its buttons close it, nothing to answer).</summary>
-        private void RefuseP04(string title, string refusal)
+        private void Refuse(string title, string refusal)
         {
-            AskMessageBoxP01(new Proto_SC_MessageBox { Type = title, Btntype = 1, Title = title, Msg = refusal }, (operation, select) => { });
+            AskMessageBox(new Proto_SC_MessageBox { Type = title, Btntype = 1, Title = title, Msg = refusal }, (operation, select) => { });
         }
 
         /// <summary>Hands in what the task asks for; the refusal, or null when the task is done.</summary>
@@ -227,7 +227,7 @@ namespace GameServer
             }
             if (refusal != null)
             {
-                RefuseP04("勇者的试炼", refusal);
+                Refuse("勇者的试炼", refusal);
             }
             var reply = new Proto_SC_DungeonEnter();
             for (int id = 0; id <= m_World.Dungeons.Max(d => d.Id); id++)

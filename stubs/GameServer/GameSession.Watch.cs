@@ -1,4 +1,4 @@
-// Game server stand-in, part P04: watching other players' battles and their barrage comments.
+// Game server stand-in: watching other players' battles and their barrage comments.
 using System.Collections.Generic;
 using System.Linq;
 

@@ -40,36 +40,35 @@ namespace GameServer
                 [LSSPROTO.LSSPROTO_CHARLOGOUT_FUNC] = OnCharLogout,
                 [LSSPROTO.LSSPROTO_LOGIN_SWITCH] = OnLoginSwitch,
             };
-            RegisterP01();
-            RegisterP02();
-            RegisterP03();
-            RegisterP04();
-            RegisterP05();
-            RegisterP06();
-            RegisterP07();
-            RegisterP08();
-            RegisterP09();
-            RegisterP10();
+            RegisterMessageBox();
+            RegisterAccount();
+            RegisterMaps();
+            RegisterBattle();
+            RegisterItems();
+            RegisterPets();
+            RegisterCharacter();
+            RegisterShops();
+            RegisterSocial();
+            RegisterActivities();
         }
 
-        /// <summary>Each part's pushes after the character's own data on entering the game (its bag, its pets...), added in the part's RegisterPnn.</summary>
+        /// <summary>Each area's pushes after the character's own data on entering the game (its bag, its pets...), added in the area's Register method (RegisterItems, RegisterPets...).</summary>
         private readonly List<Action> m_OnCharLogin = new List<Action>();
 
         /// <summary>
-        /// Each part's handlers, added to m_Handlers in the part's own file (GameSession.Pnn.cs). A message that
-        /// several parts answer is chained (each handler takes what it knows and hands on the rest); members that
-        /// another part could name alike carry their part's name (ChainP05).
+        /// Each area's handlers, added to m_Handlers in the area's own file (GameSession.Items.cs, GameSession.Pets.cs...). A
+        /// message that several areas answer is chained (each handler takes what it knows and hands on the rest).
         /// </summary>
-        partial void RegisterP01();
-        partial void RegisterP02();
-        partial void RegisterP03();
-        partial void RegisterP04();
-        partial void RegisterP05();
-        partial void RegisterP06();
-        partial void RegisterP07();
-        partial void RegisterP08();
-        partial void RegisterP09();
-        partial void RegisterP10();
+        partial void RegisterMessageBox();
+        partial void RegisterAccount();
+        partial void RegisterMaps();
+        partial void RegisterBattle();
+        partial void RegisterItems();
+        partial void RegisterPets();
+        partial void RegisterCharacter();
+        partial void RegisterShops();
+        partial void RegisterSocial();
+        partial void RegisterActivities();
 
         public void Run()
         {
@@ -172,7 +171,7 @@ namespace GameServer
             {
                 m_Role = role;
                 role.Online = true;
-                reply.AdvancedVersion = role.AdvancedVersionP10;
+                reply.AdvancedVersion = role.AdvancedVersion;
             }
             Send(LSSPROTO.LSSPROTO_LOGIN_FUNC, reply);
         }
@@ -239,7 +238,7 @@ namespace GameServer
             EnterMap();
         }
 
-        /// <summary>A character's data as the client keeps it (UPDATE_PLAYER with every field, through P07's PlayerFields).</summary>
+        /// <summary>A character's data as the client keeps it (UPDATE_PLAYER with every field, through PlayerFields).</summary>
         private Proto_SC_UpdatePlayer UpdatePlayer(Role role, int objIndex)
         {
             return PlayerFields(role.Cdkey, role.Character, objIndex, s_LoginFields);

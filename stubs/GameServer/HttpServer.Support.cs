@@ -1,4 +1,4 @@
-// Game server stand-in: the customer-service chat of part P02 (SupportManager) — its socket's events at /support/ws,
+// Game server stand-in: the customer-service chat (SupportManager) — its socket's events at /support/ws,
 // image upload at /support/addons/fastim/index/uploadimg and the uploaded images at /support/uploads/NAME.
 using System;
 using System.Collections.Concurrent;

@@ -19,18 +19,18 @@ namespace GameServer
         private readonly int m_GamePort;
         private readonly Random m_Random = new Random();
 
-        /// <summary>Web API methods of the parts, added in each part's own file (HttpServer.Pnn.cs).</summary>
+        /// <summary>Web API methods, added in the file of the area they serve (HttpServer.Support.cs).</summary>
         private readonly Dictionary<string, Func<Dictionary<string, string>, string>> m_Web = new Dictionary<string, Func<Dictionary<string, string>, string>>();
-        partial void RegisterWebP01();
-        partial void RegisterWebP02();
-        partial void RegisterWebP03();
-        partial void RegisterWebP04();
-        partial void RegisterWebP05();
-        partial void RegisterWebP06();
-        partial void RegisterWebP07();
-        partial void RegisterWebP08();
-        partial void RegisterWebP09();
-        partial void RegisterWebP10();
+        partial void RegisterWebMessageBox();
+        partial void RegisterWebAccount();
+        partial void RegisterWebMaps();
+        partial void RegisterWebBattle();
+        partial void RegisterWebItems();
+        partial void RegisterWebPets();
+        partial void RegisterWebCharacter();
+        partial void RegisterWebShops();
+        partial void RegisterWebSocial();
+        partial void RegisterWebActivities();
 
         public HttpServer(int port, int gamePort, string cdnRoot, World world)
         {
@@ -38,16 +38,16 @@ namespace GameServer
             m_World = world;
             m_GamePort = gamePort;
             m_Listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-            RegisterWebP01();
-            RegisterWebP02();
-            RegisterWebP03();
-            RegisterWebP04();
-            RegisterWebP05();
-            RegisterWebP06();
-            RegisterWebP07();
-            RegisterWebP08();
-            RegisterWebP09();
-            RegisterWebP10();
+            RegisterWebMessageBox();
+            RegisterWebAccount();
+            RegisterWebMaps();
+            RegisterWebBattle();
+            RegisterWebItems();
+            RegisterWebPets();
+            RegisterWebCharacter();
+            RegisterWebShops();
+            RegisterWebSocial();
+            RegisterWebActivities();
         }
 
         public void Start()

@@ -1,4 +1,4 @@
-// Game server stand-in: the world of part P02 (login and account, settings, multi-character, GM tools, customer service):
+// Game server stand-in: the account's world (login and account, settings, multi-character, GM tools, customer service):
 // the characters' settings, secondary password and GM level, the customer-service agents and their chat sessions.
 using System.Collections.Generic;
 using System.Linq;

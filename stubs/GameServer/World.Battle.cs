@@ -1,4 +1,4 @@
-// Game server stand-in, part P04: the battle model (the monsters met on encounters, the battles running and
+// Game server stand-in: the battle model (the monsters met on encounters, the battles running and
 // their fighters) and what the character gathers by fighting (idle farming, kills).
 using System.Collections.Generic;
 using System.Linq;
@@ -73,7 +73,7 @@ namespace GameServer
         public Dictionary<int, int> DungeonUsed = new Dictionary<int, int>();
         public Dictionary<int, int> DungeonBought = new Dictionary<int, int>();
         /// <summary>The slots of the character's pets it put on the pet board.</summary>
-        public List<int> RankedPetsP04 = new List<int>();
+        public List<int> RankedPets = new List<int>();
         /// <summary>What the character bought of each ladder shop row.</summary>
         public Dictionary<int, int> LadderBought = new Dictionary<int, int>();
         /// <summary>The auto-battle actions of the character: type (1 attack, 2 guard, 3 skill, 4 idle), skill and tech index.</summary>

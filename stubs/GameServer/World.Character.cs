@@ -1,5 +1,5 @@
 // Game server stand-in: the character's attributes, BP schemes, saved jobs, skills, titles, frames and skins,
-// buffs, HP/MP pool and vigor (part P07), seeded from assets/server/world.character.json.
+// buffs, HP/MP pool and vigor, seeded from assets/server/world.character.json.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -139,7 +139,7 @@ namespace GameServer
         public int Price;
     }
 
-    /// <summary>A skill teacher: the NPC (P03's Npc.NpcIndex, its Fun "teacher") who teaches the skills of these ids,
+    /// <summary>A skill teacher: the NPC (Npc.NpcIndex, its Fun "teacher") who teaches the skills of these ids,
     /// or (Forget) lets skills be forgotten.</summary>
     public class SkillTeacher
     {

@@ -1,4 +1,4 @@
-// Game server stand-in: part P10's chests and draws: the bright and crystal chests (their keys, costs and prize pools)
+// Game server stand-in: the chests and draws: the bright and crystal chests (their keys, costs and prize pools)
 // with each character's card warehouse, the treasure hunt's state of a character (its pools and costs are config rows:
 // active_tbdrawboxwish*), and the daily activity calendar; seeded from assets/server/world.chests.json.
 using System.Collections.Generic;
@@ -8,19 +8,19 @@ namespace GameServer
     public partial class World
     {
         /// <summary>The lottery chests by activity id (8 the crystal chest, 9 the bright one: the ids the client's card warehouse knows).</summary>
-        public List<LotteryChest> ChestsP10 = new List<LotteryChest>();
+        public List<LotteryChest> LotteryChests = new List<LotteryChest>();
 
         /// <summary>The daily activity calendar: the activities of each weekday (1 Monday .. 7 Sunday).</summary>
-        public List<DailyActivity> DailyP10 = new List<DailyActivity>();
+        public List<DailyActivity> DailyActivities = new List<DailyActivity>();
     }
 
     public partial class Character
     {
         /// <summary>The card warehouses of the chests, by activity id: slot (1-based) and the card it holds.</summary>
-        public Dictionary<int, Dictionary<int, Item>> ChestWarehouseP10 = new Dictionary<int, Dictionary<int, Item>>();
+        public Dictionary<int, Dictionary<int, Item>> ChestWarehouse = new Dictionary<int, Dictionary<int, Item>>();
 
         /// <summary>What the character has of the treasure hunt.</summary>
-        public TreasureHunt TreasureP10 = new TreasureHunt();
+        public TreasureHunt TreasureHunt = new TreasureHunt();
     }
 
     /// <summary>

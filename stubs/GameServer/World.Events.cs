@@ -1,4 +1,4 @@
-// Game server stand-in, part P10 (events): what the world keeps of the magical ruins draw, the space-travel rockets,
+// Game server stand-in: what the world keeps of the magical ruins draw, the space-travel rockets,
 // the five-blessings wheel and the world boss chests. Their pools and costs are config rows (GameSession.Events);
 // how long they run and each character's part in them are the world's, seeded from assets/server/world.events.json.
 using System;
@@ -10,52 +10,52 @@ namespace GameServer
     public partial class World
     {
         /// <summary>When the server started (Unix seconds): the events count their days from it.</summary>
-        public readonly int StartP10 = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        public readonly int StartedAt = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 
         /// <summary>Days the space travel and the five blessings run (the ruins run their config's RunDay).</summary>
-        public int SpaceDaysP10, FiveDaysP10;
+        public int SpaceDays, FiveDays;
 
         /// <summary>The world boss chests' grades (1 best .. 3) and the goods each grade gives.</summary>
-        public List<BossChestP10> BossChestsP10 = new List<BossChestP10>();
+        public List<BossChest> BossChests = new List<BossChest>();
 
         /// <summary>The characters that drew in the ruins, most draws first (the earlier of equal ones first).</summary>
-        public List<Role> RuinsRanksP10()
+        public List<Role> RuinsRanks()
         {
-            return Accounts.SelectMany(a => a.Roles).Where(r => r.Character?.RuinsDrawsP10 > 0)
-                .OrderByDescending(r => r.Character.RuinsDrawsP10).ThenBy(r => r.Character.RuinsLastP10).ToList();
+            return Accounts.SelectMany(a => a.Roles).Where(r => r.Character?.RuinsDraws > 0)
+                .OrderByDescending(r => r.Character.RuinsDraws).ThenBy(r => r.Character.RuinsLast).ToList();
         }
     }
 
     public partial class Account
     {
         /// <summary>The account passed the five blessings' phone check.</summary>
-        public bool FiveVerifiedP10;
+        public bool FiveVerified;
     }
 
     public partial class Role
     {
         /// <summary>The login reply's AdvancedVersion (the client's advanced edition: the ruins instead of the five blessings).</summary>
-        public int AdvancedVersionP10;
+        public int AdvancedVersion;
     }
 
     public partial class Character
     {
         /// <summary>Draws made in the ruins (the ranking's score), when the last was made, the day of the last free draw.</summary>
-        public int RuinsDrawsP10, RuinsLastP10, RuinsFreeDayP10 = -1;
+        public int RuinsDraws, RuinsLast, RuinsFreeDay = -1;
 
         /// <summary>The rocket pool's rows won in this round (all won: a new round).</summary>
-        public List<int> RocketsWonP10 = new List<int>();
+        public List<int> RocketsWon = new List<int>();
 
         /// <summary>The wheel's rows drawn in this round, the wish (row of the hope pool), the draws of this round.</summary>
-        public List<int> FiveDrawnP10 = new List<int>();
-        public int FiveWishP10, FiveDrawsP10;
+        public List<int> FiveDrawn = new List<int>();
+        public int FiveWish, FiveDraws;
 
         /// <summary>World boss chests won and not yet picked.</summary>
-        public int BossBoxesP10;
+        public int BossBoxes;
     }
 
     /// <summary>A grade of the world boss chests: its goods (Type 1 item, 3 currency).</summary>
-    public class BossChestP10
+    public class BossChest
     {
         public int Grade;
         public int Type = 1;

@@ -1,4 +1,4 @@
-// Game server stand-in, part P10: the activity panel's own tabs (the daily, weekly and new-year sign-ins, the online-time
+// Game server stand-in: the activity panel's own tabs (the daily, weekly and new-year sign-ins, the online-time
 // and level-up rewards, the CD keys, the share promotion): their rewards and keys, and what each character has of them;
 // seeded from assets/server/world.hub.json (the tabs themselves are rows of "promotions").
 using System.Collections.Generic;
@@ -8,33 +8,33 @@ namespace GameServer
     public partial class World
     {
         /// <summary>The rewards and keys of the activity panel's own tabs.</summary>
-        public HubP10 HubP10 = new HubP10();
+        public HubRewards Hub = new HubRewards();
     }
 
     public partial class Character
     {
         /// <summary>What the character has of the activity panel's own tabs.</summary>
-        public HubStateP10 HubP10 = new HubStateP10();
+        public HubState Hub = new HubState();
     }
 
     /// <summary>
     /// The sign-ins' rewards (daily and new-year: 14 days each; weekly: Monday to Sunday, plain and advanced), the online
     /// and level rewards, what a weekly make-up costs (magic crystal), and the CD keys.
     /// </summary>
-    public class HubP10
+    public class HubRewards
     {
-        public List<RewardP10> Daily = new List<RewardP10>();
-        public List<RewardP10> NewYear = new List<RewardP10>();
-        public List<RewardP10> Weekly = new List<RewardP10>();
-        public List<RewardP10> WeeklyAdvanced = new List<RewardP10>();
+        public List<HubReward> Daily = new List<HubReward>();
+        public List<HubReward> NewYear = new List<HubReward>();
+        public List<HubReward> Weekly = new List<HubReward>();
+        public List<HubReward> WeeklyAdvanced = new List<HubReward>();
         public int MakeUpCost = 10;
-        public List<RewardP10> Online = new List<RewardP10>();
-        public List<RewardP10> Levels = new List<RewardP10>();
-        public List<CdKeyP10> CdKeys = new List<CdKeyP10>();
+        public List<HubReward> Online = new List<HubReward>();
+        public List<HubReward> Levels = new List<HubReward>();
+        public List<CdKey> CdKeys = new List<CdKey>();
     }
 
     /// <summary>A reward row: Count of the item ItemId; an online reward after Minutes online, a level reward from Level.</summary>
-    public class RewardP10
+    public class HubReward
     {
         public int Id;
         public int ItemId;
@@ -44,13 +44,13 @@ namespace GameServer
     }
 
     /// <summary>A CD key: its code and the awards (Type 1 an item, 3 a currency) it gives once to each character.</summary>
-    public class CdKeyP10
+    public class CdKey
     {
         public string Code = "";
-        public List<AwardP10> Awards = new List<AwardP10>();
+        public List<Award> Awards = new List<Award>();
     }
 
-    public class AwardP10
+    public class Award
     {
         public int Type = 1;
         public int Id;
@@ -62,7 +62,7 @@ namespace GameServer
     /// Monday and its days signed, plain and advanced, and whether the advanced one is bought), the online seconds of
     /// the day counted up to when, the online and level rewards claimed, the keys used, and the friends invited.
     /// </summary>
-    public class HubStateP10
+    public class HubState
     {
         public int DailyDays, DailyLast, NewYearDays, NewYearLast;
         public int WeekMonday;

@@ -1,4 +1,4 @@
-// Game server stand-in: the item model (P05) — the character's bag and the item types. Item types are the rows of
+// Game server stand-in: the item model — the character's bag and the item types. Item types are the rows of
 // the client's item table source (assets/config-src/tables/item_tbitemconfig.json), so one row serves both sides.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Game server stand-in: part P03's world model — the maps (floors, their size, name, warps), the NPCs with their
+// Game server stand-in: the maps' world model — the maps (floors, their size, name, warps), the NPCs with their
 // dialogue windows, the objects on the ground (items, gold, pets), the sessions standing on the maps, and each
 // character's quest events. Seeded from assets/server/world.maps.json.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Game server stand-in: part P06's world — the character's pets, mercenaries, bond books, encyclopedia, breeding lab and
+// Game server stand-in: the pets' world — the character's pets, mercenaries, bond books, encyclopedia, breeding lab and
 // sacrifice formation. A pet is the protocol's own record, Proto_PetInfo, kept as the client receives it; its Index is its slot
 // (0 to 4). Seeds write pets in protobuf's JSON form (the proto's field names: "Index", "Name", "PetSkills"...).
 using System;

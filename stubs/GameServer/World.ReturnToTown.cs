@@ -1,5 +1,5 @@
-// Game server stand-in: P01's part of the world model — the header's balance that no other part keeps yet (the pet-reset
-// stones; vigor and its daily cap are P07's Character.Vigor, DayVigor), and what the return to town costs.
+// Game server stand-in: the return to town's part of the world model — the header's balance that no other part keeps yet (the pet-reset
+// stones; vigor and its daily cap are Character.Vigor, DayVigor), and what the return to town costs.
 using System.Collections.Generic;
 
 namespace GameServer
@@ -7,16 +7,16 @@ namespace GameServer
     public partial class World
     {
         /// <summary>The ways to pay for the return to town (MENU 3), one of which the player picks in the server's message box.</summary>
-        public List<CostP01> ReturnCosts = new List<CostP01>();
+        public List<CurrencyCost> ReturnCosts = new List<CurrencyCost>();
     }
 
     public partial class Character
     {
-        public int StoneItemP01;
+        public int StoneItem;
     }
 
     /// <summary>An amount of one currency (PROTO_CURRENCY).</summary>
-    public class CostP01
+    public class CurrencyCost
     {
         public int MoneyType;
         public string Name = "";

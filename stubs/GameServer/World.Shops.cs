@@ -1,4 +1,4 @@
-// Game server stand-in: shops and money (part P08): the mall's tabs and goods, the NPC shops, the character's
+// Game server stand-in: shops and money: the mall's tabs and goods, the NPC shops, the character's
 // currencies, stalls and their sales log, the banks, and the top-up orders (unpaid unless a test marks them paid);
 // seeded from assets/server/world.shops.json.
 using System;
@@ -35,7 +35,7 @@ namespace GameServer
         public List<StallSkin> StallSkins = new List<StallSkin>();
 
         /// <summary>When the easter egg and the fruity box end (Unix seconds), until the activities part keeps the events.</summary>
-        public int EggEndP08, FruityEndP08;
+        public int EggEnd, FruityEnd;
 
         /// <summary>The flash sale (store 0) and the single-buy store (1).</summary>
         public List<FlashGoods> FlashSales = new List<FlashGoods>();
@@ -87,11 +87,11 @@ namespace GameServer
                 role.Character.RechargeTotal += order.Rmb;
                 if (order.Currency == PROTO_CURRENCY.PROTO_CURRENCY_NONE)
                 {
-                    session.GrantOrderP08(order.RechargeId);
+                    session.GrantOrder(order.RechargeId);
                 }
                 else
                 {
-                    session.CreditP08(order.Currency, order.Amount);
+                    session.Credit(order.Currency, order.Amount);
                 }
                 return true;
             }
@@ -116,13 +116,13 @@ namespace GameServer
         public int RechargeTotal;
 
         /// <summary>Flash-sale goods priced in yuan that wait for their payment, until when (Unix seconds).</summary>
-        public Dictionary<int, int> FlashPayP08 = new Dictionary<int, int>();
+        public Dictionary<int, int> FlashPay = new Dictionary<int, int>();
 
         /// <summary>What the character has of the paid promotions.</summary>
-        public PromotionsP08 PromotionsP08 = new PromotionsP08();
+        public PaidPromotions Promotions = new PaidPromotions();
 
         /// <summary>The fruity box's score that its exchange shop takes, until the activities part keeps the box.</summary>
-        public int FruityScoreP08;
+        public int FruityScore;
     }
 
     public partial class Account
@@ -238,7 +238,7 @@ namespace GameServer
     /// (until when, -1 for good; its settings and the period of each reward last claimed); the enjoy and play cards'
     /// ends, the day the enjoy card's reward was claimed and its switches; the investment plan and its steps claimed.
     /// </summary>
-    public class PromotionsP08
+    public class PaidPromotions
     {
         public bool FirstClaimed;
         public List<int> TotalClaimed = new List<int>();

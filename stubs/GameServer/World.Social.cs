@@ -1,4 +1,4 @@
-// Game server stand-in: the social model (part P09) — friends, mail, families with their red packets, teams, trades,
+// Game server stand-in: the social model — friends, mail, families with their red packets, teams, trades,
 // the chat's channel filter and the sessions online (the relay between two players). Seeded from assets/server/world.social.json.
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +10,7 @@ namespace GameServer
     {
         /// <summary>The sessions of the characters in the game, by the cdkey of their main character: whom a relay reaches.</summary>
         [JsonIgnore]
-        public Dictionary<string, GameSession> SessionsP09 = new Dictionary<string, GameSession>();
+        public Dictionary<string, GameSession> Sessions = new Dictionary<string, GameSession>();
 
         public List<Family> Families = new List<Family>();
 
@@ -24,7 +24,7 @@ namespace GameServer
 
         /// <summary>Requests waiting for the other's answer: team invitations "inviter>invitee", trade requests "trade:asker>asked".</summary>
         [JsonIgnore]
-        public HashSet<string> InvitesP09 = new HashSet<string>();
+        public HashSet<string> Invites = new HashSet<string>();
 
         /// <summary>Crystal that a world broadcast (ChatWorldPanel) costs.</summary>
         public int BroadcastPrice = 10;

@@ -1,5 +1,5 @@
 // Config row written for the config runtime replacement from what its callers read; the columns after Id are
-// what the game server stand-in draws from (part P10).
+// what the game server stand-in draws from.
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,5 @@
 // Config row written for the config runtime replacement from what its callers read; OneCost (rockets a draw) is
-// what the game server stand-in takes (part P10).
+// what the game server stand-in takes.
 using System;
 using System.Collections.Generic;
 

@@ -8,12 +8,12 @@ using System.Threading;
 using Google.Protobuf;
 
 /// <summary>
-/// The second player of the jobs between two players (part P09): a plain protocol client on the game socket, framed
+/// The second player of the jobs between two players: a plain protocol client on the game socket, framed
 /// as the server stand-in reads it, that logs the second seed account's character in and keeps every message the
 /// server sends it. Only one game client runs in a test process, so the other side of a friend request, a team, a
 /// trade or a channel message is this one.
 /// </summary>
-public sealed class P09Peer : IDisposable
+public sealed class PeerClient : IDisposable
 {
     public const string Uid = "13800000002-1";
 
@@ -21,7 +21,7 @@ public sealed class P09Peer : IDisposable
     private readonly List<(server::LSSPROTO Id, byte[] Body)> m_Received = new List<(server::LSSPROTO, byte[])>();
     private int m_Seen;
 
-    public P09Peer()
+    public PeerClient()
     {
         m_Client.Connect("127.0.0.1", 18090);
         new Thread(Read) { IsBackground = true, Name = "peer" }.Start();
