@@ -50,13 +50,23 @@ public class P04BoardsTests : IClassFixture<TestHost.Game>
             "tap 1 1",
             "click " + Page + ":3",                                        // 家族排行
             "waitfor screen> " + Board + "Obj_FamilyWIn/URollv_FamilyScrollView/Viewport/Content/Com_FameRankListPrefab(Clone)/Txt_OneText",
+            "call P04BoardsTests.LogFamilyBadges",
             "click " + Page + ":4");                                       // 杀敌排行
         TestHost.InOrder(trace, Page + "/Name | 等级排行", Page + "/Name | 杀敌排行",
             Level + "Cell0/Txt_TwoText | 第二玩家", Level + "Cell0/Txt_ThreeText | 3", Level + "Cell0/Txt_FourText | 星辰公会",
             "<- LSSPROTO_QUERCHARACTER_FUNC", "UIRoot/PlayerInfoPanel/Obj_Main/Txt_Name | 第二玩家", "Com_FameRankListPrefab(Clone)/Txt_OneText",
+            "badges 1110",                                                 // the four families: a badge on each of the first three
             Kill + "Cell0/Txt_TwoText | 第二玩家", Kill + "Cell0/Txt_FourText | 12");
         Assert.Contains(trace, l => l.StartsWith("screen> " + Level) && l.EndsWith("/Txt_TwoText | 测试角色"));   // every character, the test's too
         m_Game.Do(t => true, 2, "click " + Board + "Btn_Close");
+    }
+
+    /// <summary>Which family rows show their rank badge, in row order (1 shown, 0 hidden).</summary>
+    private static void LogFamilyBadges(List<string> trace)
+    {
+        UnityEngine.Transform content = UnityEngine.GameObject.Find(Board + "Obj_FamilyWIn/URollv_FamilyScrollView/Viewport/Content").transform;
+        Console.WriteLine("badges " + string.Concat(content.Cast<UnityEngine.Transform>().Where(row => row.gameObject.activeSelf && row.name.StartsWith("Com_FameRankListPrefab"))
+            .Select(row => row.Find("Img_RankingImage").gameObject.activeSelf ? 1 : 0)));
     }
 
     [Fact]

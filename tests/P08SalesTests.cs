@@ -67,6 +67,8 @@ public class P08SalesTests : IClassFixture<TestHost.Game>
             "waitfor screen> UIRoot/EasterEggPanel/Txt_Title | 扭蛋机",
             "click UIRoot/EasterEggPanel/Btn_Exchange",
             "waitfor screen> " + Shop + "GRoll_itemList/Viewport/Content/Cell1/Txt_Name | 铜戒指",
+            "click " + Shop + "GRoll_itemList/Viewport/Content/Cell1",                    // dropped at logout
+            "waitfor screen> " + Shop + "Com_ItemInfoInStore/Txt_itemName | 铜戒指",
             "click " + Shop + "GRoll_itemList/Viewport/Content/Cell0",
             "click " + Shop + "Btn_Buy",
             "waitfor screen> " + Shop + "GRoll_itemList/Viewport/Content/Cell0/Com_PetAndItem/Com_Item/Txt_Num | 1/5",
@@ -74,6 +76,7 @@ public class P08SalesTests : IClassFixture<TestHost.Game>
             "click UIRoot/EasterEggPanel/Btn_Close");
 
         Assert.Contains("screen> " + Shop + "Txt_Price | 铜矿×5", trace);                  // five copper ores a time
+        Assert.Contains("screen> " + Shop + "Com_ItemInfoInStore/Txt_dropDescrib | 登出消失 ", trace);
         Assert.Contains("screen> " + Shop + "Com_ItemInfoInStore/URollv_itemInfo/Viewport/Content/Txt_discribtion(Clone) | 冒险者随身带的小瓶药水", trace);
         TestHost.InOrder(trace,
             "game 13800000001-1 <- LSSPROTO_EASTEREGG_FUNC",                             // 兑换奖励

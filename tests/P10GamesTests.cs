@@ -116,16 +116,20 @@ public class P10GamesTests : IClassFixture<TestHost.Game>
         Assert.Contains("screen> " + Panel + "Com_BuyActivityCoin/Com_EggItem/Txt_Num | 29", trace);
         int layer = int.Parse(trace.Last(l => l.StartsWith(Layer)).Substring(Layer.Length));
 
-        // The award is taken at the layer reached: the row of layer n is the grid's cell 5 - n.
-        string item = Panel + "GRoll_EasterEgg/Viewport/Content/Cell" + (5 - layer) + "/Tran_ItemGtoup/Com_EasterEggIttem(Clone)/Com_Item";
+        // The award is taken at the layer reached: the row of layer n is the grid's cell 5 - n. Its first award is gold.
+        string slot = Panel + "GRoll_EasterEgg/Viewport/Content/Cell" + (5 - layer) + "/Tran_ItemGtoup/Com_EasterEggIttem(Clone)";
         trace = m_Game.Do(t => true, 15,
-            "click " + item,
+            "click " + slot + "/Com_Item",
+            "waitfor screen> UIRoot/MessageBoxPanel/Txt_ContentClient | 确认领取魔币",
+            "click UIRoot/MessageBoxPanel/Btn_Cancel",
+            "click " + slot + ":2/Com_Item",
             "waitfor screen> UIRoot/MessageBoxPanel/Txt_ContentClient | 确认领取",
             "click UIRoot/MessageBoxPanel/Btn_Confirm",
             "waitfor " + Layer + "0",
             "click " + Panel + "Btn_Close");
         Assert.Contains("screen> " + Panel + "Btn_FreeOpen/Text | 扭蛋币x1", trace);
         TestHost.InOrder(trace,
+            "screen> UIRoot/MessageBoxPanel/Txt_ContentClient | 确认领取魔币",
             "game 13800000001-1 <- LSSPROTO_EASTEREGG_FUNC",                             // 领取奖励
             "game 13800000001-1 -> LSSPROTO_ITEM_FUNC",
             "game 13800000001-1 -> LSSPROTO_EASTEREGG_FUNC");

@@ -140,16 +140,15 @@ public class Com_BuyActivityCoin: IUIGeneral
     }
 
     /// <summary>
-    /// A step is refused when the new total would exceed the player's gold, whatever m_coinId is
-    /// set to. For example, with a cost of 50 and 120 gold, going from 2 to 3 is refused because
-    /// 150 is more than 120.
+    /// A step is refused when the new total would exceed what the player holds of m_coinId. For
+    /// example, with a cost of 50 and 120 gold, going from 2 to 3 is refused because 150 is more
+    /// than 120.
     /// </summary>
     private void OnClickEggAdd()
     {
         int num = m_eggCount + 1;
         var costCount = num * m_costCount;
-        var playerData = PlayerDataHolder.GetPlayerFromUid(m_Uid);
-        if(costCount > playerData.gold)
+        if(costCount > Manager<RoleManager>.Instance.GetCurrenyNum(m_Uid, m_coinId))
         {
             return;
         }

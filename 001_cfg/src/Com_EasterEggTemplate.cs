@@ -147,9 +147,9 @@ public class Com_EasterEggTemplate : IUIGeneral
                     if (m_isHighLayer)
                     {
                         m_ItemIndex = index;
-                        // The confirm text looks the award id up in the item table even for
-                        // currency awards.
-                        Manager<NotifyManager>.Instance.ShowMessageBox("确认领取" + Manager<ConfigManager>.Instance.GetTbItemConfig().GetOrDefault(awards[index].Id).Secretname, "", OnMessageBoxCallback, "", "", MessageBoxType.Confirm);
+                        // The confirm text names a currency award from the currency table.
+                        var name = awards[index].Type == 3 ? Manager<ConfigManager>.Instance.GetTbCurrencyTypeConfig().GetOrDefault(awards[index].Id).Name : Manager<ConfigManager>.Instance.GetTbItemConfig().GetOrDefault(awards[index].Id).Secretname;
+                        Manager<NotifyManager>.Instance.ShowMessageBox("确认领取" + name, "", OnMessageBoxCallback, "", "", MessageBoxType.Confirm);
                     }
                     else
                     {

@@ -607,13 +607,13 @@ public class Com_ItemInfoInStore : IUIGeneral
         discribtion.text = Manager<cfg.ConfigManager>.Instance.GetTbMsgConfig().DataMap[config.Exp2].Msg;
         m_Txt_itemName.text = config.Secretname;
         string descripbe = "";
-        // Dropatlogout sets the first label and Vanishatdrop sets the second. Both can show
+        // Vanishatdrop sets the first label and Dropatlogout sets the second. Both can show
         // together.
-        if (config.Dropatlogout)
+        if (config.Vanishatdrop)
         {
             descripbe = "绑定道具 ";
         }
-        if (config.Vanishatdrop)
+        if (config.Dropatlogout)
         {
             descripbe += "登出消失 ";
         }

@@ -535,11 +535,13 @@ public partial class LeaderboardPanel : UIPanel
             var color = bgImg.color;
             bgImg.color = new Color(color.r, color.g, color.b, 0);
         }
-        m_Img_FamilyRankingImage.gameObject.SetActive(i <= 3);
+        // Each row shows its own badge.
+        var rankingImage = item.GetComponent<ReferenceCollector>().GetComponent<Image>("Img_RankingImage");
+        rankingImage.gameObject.SetActive(i <= 3);
         if (i <= 3)
         {
             // Rank badges 1 to 3 load sprites 3.png to 5.png (rank + 2).
-            m_Img_FamilyRankingImage.LoadSpriteFromProject($"assets/res/art/ui/atlastex/leaderboard/{i + 2}.png");
+            rankingImage.LoadSpriteFromProject($"assets/res/art/ui/atlastex/leaderboard/{i + 2}.png");
         }
         return item;
     }
@@ -1080,10 +1082,11 @@ public partial class LeaderboardPanel : UIPanel
             var color = bgImg.color;
             bgImg.color = new Color(color.r, color.g, color.b, 0);
         }
-        m_Img_BairenRankingImage.gameObject.SetActive(i <= 3);
+        var rankingImage = item.GetComponent<ReferenceCollector>().GetComponent<Image>("Img_RankingImage");
+        rankingImage.gameObject.SetActive(i <= 3);
         if (i <= 3)
         {
-            m_Img_BairenRankingImage.LoadSpriteFromProject($"assets/res/art/ui/atlastex/leaderboard/{i + 2}.png");
+            rankingImage.LoadSpriteFromProject($"assets/res/art/ui/atlastex/leaderboard/{i + 2}.png");
         }
         return item;
     }

@@ -150,10 +150,9 @@ public class MissionData
     /// </summary>
     public void RunMoveCommand()
     {
-        var p = scriptData.movePoint;
-        // The move point is captured before the script runs, and the script resets it, so the
-        // check below looks at the value from the previous run.
+        // The script resets the move point and may set a new one, so it is read after the run.
         RunLuaScript();
+        var p = scriptData.movePoint;
         // 启动任务需要 MOVE 指令，故只设置正在执行的任务
         if (p != Vector3Int.zero)
         {

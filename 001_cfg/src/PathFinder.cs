@@ -282,13 +282,13 @@ public class PathFinder
 
     /// <summary>
     /// Only the latest request delivers a result. Starting a new one disposes the previous
-    /// subscription. GeneratePath runs off the main thread while the callback runs on it. Errors
-    /// are swallowed, so onGenerated is never called on failure.
+    /// subscription. GeneratePath runs on the main thread, as it uses the live map's A*, and so
+    /// does the callback. Errors are swallowed, so onGenerated is never called on failure.
     /// </summary>
     public void GeneratePathAsync(MapPoint x, MapPoint y, Action<List<MapPoint>> onGenerated)
     {
         m_LastGenerateAction?.Dispose();
-        m_LastGenerateAction = UniRx.Observable.Start(() => { return GeneratePath(x, y); })
+        m_LastGenerateAction = UniRx.Observable.Start(() => { return GeneratePath(x, y); }, Scheduler.MainThread)
                 .ObserveOnMainThread()
                 .Subscribe(
                 path =>

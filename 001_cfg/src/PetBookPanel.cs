@@ -277,6 +277,10 @@ public class PetBookPanel : UIPanel, IUIGeneral
         m_Btn_Go.onClick.AddListener(() =>
         {
             OnClickClose();
+            // Walks to the selected pet's catch point.
+            int time = Manager<PlayerManager>.Instance.playerEntity.MoveTo(catchPetPoint);
+            Manager<PlayerManager>.Instance.ShowMapNavgate(time);
+            Manager<PlayerManager>.Instance.ShowAutoPathFindPanel(time);
         });
         //添加事件
         m_EventHandle = Manager<PetManager>.Instance.OnEvent.Add(OnEvent);

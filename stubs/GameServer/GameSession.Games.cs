@@ -223,7 +223,7 @@ namespace GameServer
                     break;
                 case "领取奖励":
                     JsonNode award = layers.Find(l => (int)l["Id"] == c.EggLayer)?["Reward"]?[msg.Index - 1];
-                    if (!c.EggInit || award == null || !Fits(role, (int)award["Id"], (int)award["Count"]))
+                    if (!c.EggInit || award == null || (int)award["Type"] == 1 && !Fits(role, (int)award["Id"], (int)award["Count"]))
                     {
                         return true;
                     }

@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): UniRx Observable factories (FromCoroutine, ToObservable, Interval, Start) and DoOnError.
+// Engine stand-in (not Unity): UniRx Observable factories (FromCoroutine, ToObservable, Interval, Start on a scheduler) and DoOnError.
 using System;
 using System.Collections;
 using System.Threading;
@@ -65,12 +65,18 @@ namespace UniRx
         /// <summary>Runs the function at once on the thread pool; subscribers get its result when it is done.</summary>
         public static IObservable<T> Start<T>(Func<T> function)
         {
+            return Start(function, Scheduler.ThreadPool);
+        }
+
+        /// <summary>Runs the function on the scheduler; subscribers get its result when it is done.</summary>
+        public static IObservable<T> Start<T>(Func<T> function, IScheduler scheduler)
+        {
             object gate = new object();
             bool done = false;
             T result = default(T);
             Exception error = null;
             Subject<T> subject = new Subject<T>();
-            ThreadPool.QueueUserWorkItem(_ =>
+            scheduler.Schedule(() =>
             {
                 try { result = function(); } catch (Exception ex) { error = ex; }
                 lock (gate) done = true;

@@ -284,11 +284,11 @@ namespace JalvaNor
 		{
 			if (pauseState)
 			{
-				eventAppResume?.Invoke();
+				eventAppPause?.Invoke();
 			}
 			else
 			{
-				eventAppPause?.Invoke();
+				eventAppResume?.Invoke();
 			}
 			hotfixOnApplicationPause?.Invoke( pauseState );
 		}
