@@ -1,7 +1,6 @@
 // Engine stand-in (not Unity): UniRx Observable factories (FromCoroutine, ToObservable, Interval, Start on a scheduler) and DoOnError.
 using System;
 using System.Collections;
-using System.Threading;
 using UnityEngine;
 
 namespace UniRx
