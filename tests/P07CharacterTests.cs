@@ -337,7 +337,7 @@ public class P07CharacterTests : IClassFixture<TestHost.Game>
             "click " + Info + "Com_FigurePanel/GRoll_LeftHeadScrollView/Viewport/Content/Cell3",
             "click " + Info + "Com_FigurePanel/Btn_ConfirmChange",
             "waitfor -> LSSPROTO_TOOLTIP_FUNC",
-            "call P07CharacterTests.LookIsTheFourthPortrait",
+            "until P07CharacterTests.LookIsTheFourthPortrait",
             "click " + Info + "Btn_Close");
 
         Assert.Equal("<color=#008000>10</color>", shown(trace, 0, Info + "Com_FigurePanel/Com_Money/Txt_Money"));   // the table's crystal price
