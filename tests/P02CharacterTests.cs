@@ -157,7 +157,7 @@ public class P02EncounterTests
                 "click UIRoot/ToolbarPanel/Obj_Bottom/Tran_Horizontal/Btn_Commonly",
                 "click UIRoot/CommonlyPanel/Btn_Encounter",
                 "waitfor -> LSSPROTO_AUTOBATTLE_FUNC",
-                "call P02EncounterTests.On",
+                "until P02EncounterTests.On",
             }).ToArray());
         TestHost.InOrder(t, "<- LSSPROTO_AUTOBATTLE_FUNC", "-> LSSPROTO_AUTOBATTLE_FUNC", "-> LSSPROTO_BATTLE_FUNC");
     }

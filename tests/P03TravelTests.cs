@@ -95,7 +95,7 @@ public class P03QuestWalkTests : IClassFixture<TestHost.Game>
 
         trace = m_Game.Do(t => t.Any(l => l.StartsWith("screen> Entities/200 魔币")), 20,
             "click Entities/挖宝铲", "waitfor screen> UIRoot/EntityInteractionPanel/Com_item", "click UIRoot/EntityInteractionPanel/Com_item",
-            "waitfor -> LSSPROTO_ITEM_FUNC", "call P03QuestWalkTests.WearTheShovel", "waitfor -> LSSPROTO_ITEM_FUNC", "wait 0.3",
+            "waitfor -> LSSPROTO_ITEM_FUNC", "until P03QuestWalkTests.WearTheShovel", "waitfor -> LSSPROTO_ITEM_FUNC", "wait 0.3",
             "click UIRoot/ToolbarPanel/Btn_Dig");
         TestHost.InOrder(trace, "screen> UIRoot/PlayerTransportPanel/Txt_BtnName | 立即挖掘", "screen> UIRoot/PlayerTransportPanel/USld_GoTo | 0.",
             "<- LSSPROTO_SHOVEL_TREASURE", "-> LSSPROTO_UPDATE_OBJ_FUNC");
